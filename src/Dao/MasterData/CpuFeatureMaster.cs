@@ -1,0 +1,38 @@
+using UnityEngine.Scripting;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Mana.Dao.MasterData
+{
+	/// <summary>
+	/// パラメータマスターデータのDAO
+	/// </summary>
+	public class CpuFeatureMaster : TeldaRel.Transaction.MasterDaoBase<CpuFeatureMasterEntry>
+	{
+		/// <summary>
+		/// 初期化用のリストを渡すコンストラクタ
+		/// </summary>
+		/// <param name="list">初期化用リスト</param>
+		public CpuFeatureMaster( IList list ) : base( list )
+		{
+		}
+
+		/// <summary>
+		/// 初期化用のディクショナリを渡すコンストラクタ
+		/// </summary>
+		/// <param name="dict">初期化用ディクショナリ</param>
+		public CpuFeatureMaster( IDictionary dict ) : base( dict )
+		{
+		}
+
+		/// <summary>
+		/// Preserve keeps this override from being stripped. The copy is rebuilt from ToDict, so no
+		/// entries are shared.
+		/// </summary>
+		[Preserve]
+		public override TeldaRel.Transaction.Dao CloneRaw()
+		{
+			return new CpuFeatureMaster( ToDict() );
+		}
+	}
+}

@@ -1,0 +1,29 @@
+using System.Collections;
+using System.Collections.Generic;
+using TeldaRel.Transaction;
+using Mana.Network.DataTransform;
+using UnityEngine.Scripting;
+
+namespace Mana.Dao.PlayerData
+{
+    /// <summary>
+    /// Collection of story progress entries; CloneRaw copies by writing to a dictionary and
+    /// rebuilding from it.
+    /// </summary>
+    public class UserStoryProgressData : PlayerDaoBase<UserStoryProgressDataEntry>
+    {
+        public UserStoryProgressData(IList list) : base(list)
+        {
+        }
+
+        public UserStoryProgressData(IDictionary dict) : base(dict)
+        {
+        }
+
+        [Preserve]
+        public override Dao CloneRaw()
+        {
+            return new UserStoryProgressData(ToDict());
+        }
+    }
+}

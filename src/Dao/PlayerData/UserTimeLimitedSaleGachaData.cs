@@ -1,0 +1,31 @@
+using System.Collections;
+using System.Collections.Generic;
+using TeldaRel.Transaction;
+using Mana.Network.DataTransform;
+using UnityEngine.Scripting;
+
+namespace Mana.Dao.PlayerData
+{
+    /// <summary>
+    /// Collection of time-limited sale gacha entries; CloneRaw copies by writing to a dictionary
+    /// and rebuilding from it.
+    /// </summary>
+    public class UserTimeLimitedSaleGachaData : PlayerDaoBase<UserTimeLimitedSaleGachaDataEntry>
+    {
+        public UserTimeLimitedSaleGachaData(IList list)
+            : base(list)
+        {
+        }
+
+        public UserTimeLimitedSaleGachaData(IDictionary dict)
+            : base(dict)
+        {
+        }
+
+        [Preserve]
+        public override Dao CloneRaw()
+        {
+            return new UserTimeLimitedSaleGachaData(ToDict());
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System.Collections;
+using System.Collections.Generic;
+using TeldaRel.Transaction;
+using Mana.Network.DataTransform;
+using UnityEngine.Scripting;
+
+namespace Mana.Dao.PlayerData
+{
+    /// <summary>
+    /// Collection of virtual currency entries; CloneRaw copies by writing to a dictionary and
+    /// rebuilding from it.
+    /// </summary>
+    public class UserVirtualCurrencyData : PlayerDaoBase<UserVirtualCurrencyDataEntry>
+    {
+        public UserVirtualCurrencyData(IList list)
+            : base(list)
+        {
+        }
+
+        public UserVirtualCurrencyData(IDictionary dict)
+            : base(dict)
+        {
+        }
+
+        [Preserve]
+        public override Dao CloneRaw()
+        {
+            return new UserVirtualCurrencyData(ToDict());
+        }
+    }
+}

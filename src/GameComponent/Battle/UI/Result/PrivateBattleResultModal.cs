@@ -1,0 +1,76 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Mana.Library.Animation;
+using Mana.Resource;
+using Mana.Model;
+using Mana.Framework.GameComponent;
+using Mana.GameComponent.Common.UI.BackKey;
+using Mana.GameComponent.Common.Sound;
+using Mana.GameComponent.Common.UI.TouchGuard;
+
+namespace Mana.GameComponent.Battle.UI.Result
+{
+	/// <summary>
+	/// プライベートバトル専用のダイアログ
+	/// </summary>
+	public class PrivateBattleResultModal : AbstractBattleResultModal
+	{
+		[SerializeField]
+		private Text _resultText;
+
+		[SerializeField]
+		private RawImage _speakerImage;
+
+		[SerializeField]
+		private AnimatorHandler _confirmAreaHandler;
+
+		private const string _WIN_TEXT_KEY = "BATTLE_SCENE_RESULT_PRIVATE_WIN";
+		private const string _LOSE_TEXT_KEY = "BATTLE_SCENE_RESULT_PRIVATE_LOSE";
+
+		public event Action<bool /* requestRetry */> onBackClicked = (a) => { };
+
+		/// <summary>
+		/// This does the same as the free battle dialog but uses the private-battle text keys and
+		/// has no retry.
+		/// </summary>
+		public void Show(bool isWon)
+		{
+			var key = isWon ? _WIN_TEXT_KEY : _LOSE_TEXT_KEY;
+			var resultResultText = GameSingleton<LocalizationManager>.Instance.GetText(key);
+			this._resultText.text = resultResultText;
+
+			_speakerImage.texture = TeldaRel.Singleton<ResourceManager>.Instance.LoadTexture<Texture>(ResourceManager.TextureType.CharacterStage, Config.DEFAULT_NAVIGATION_CHARA_ID);
+
+			//結果発表終了まで演出で黙らせておく
+			base.Show();
+
+			// This is added on each call, so showing the modal again signals more than once.
+			onOpened += () =>
+			{
+				this._onReadyToResultEndSubject.OnNext(UniRx.Unit.Default);
+			};
+		}
+
+		public override void ShowConfirm()
+		{
+			//ロールバック出来る状態でもないので、とりあえずBackKeyManagerが消えるまで遷移できなくします
+			this._backKeySeq = GameSingleton<BackKeyManager>.Instance.SetBaseBackKey(this.ClickNextButton);
+
+			GameSingleton<TouchGuardManager>.Instance.Clear(string.Empty); // 演出を挟むので、いつでも押せないように戻す。
+
+			TeldaRel.Singleton<GameAudioManager>.Instance.PlaySE(
+				GameAudioManager.BankType.SE_Common,
+				"af_btl_result_tapnext",
+				false);
+			_confirmAreaHandler.CachedGameObject.SetActive(true);
+		}
+
+		public void ClickNextButton()
+		{
+			//ロールバック出来る状態でもないので、とりあえずBackKeyManagerが消えるまで遷移できなくします
+			GameSingleton<BackKeyManager>.Instance.RemoveIfContains(_backKeySeq);
+			onBackClicked(false);
+		}
+	}
+}

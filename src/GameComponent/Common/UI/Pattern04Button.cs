@@ -1,0 +1,9 @@
+namespace Mana.GameComponent.Common.UI
+{
+	/// <summary>
+	/// Uses the shared PatternButton behaviour with no changes of its own.
+	/// </summary>
+	public class Pattern04Button : PatternButton
+	{
+	}
+}

@@ -1,0 +1,10 @@
+namespace Mana.GameComponent.MainMenu.UI
+{
+    public enum MainItemType
+    {
+        Story,
+        Casual,
+        Colosseum,
+        Arena,
+    }
+}

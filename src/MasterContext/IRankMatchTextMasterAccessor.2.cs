@@ -1,0 +1,17 @@
+using MIDEFEN.Repository;
+using Mana.Dao.MasterData;
+using UniRx;
+
+namespace Mana.MasterContext
+{
+    /// <summary>
+    /// RankMatchTextMasterにアクセスするためのクラス;
+    /// </summary>
+    public interface IRankMatchTextMasterAccessor : IFlatBuffersAccessor<RankMatchTextMaster, RankMatchTextMasterEntry, uint>
+    {
+        /// <summary>
+        /// RankMatchTextMasterEntryのすべてのインデックスをで構築します。
+        /// </summary>
+        IObservable<Unit> BuildAllIndex();
+    }
+}

@@ -1,0 +1,17 @@
+using MIDEFEN.Repository;
+using Mana.Dao.MasterData;
+using UniRx;
+
+namespace Mana.MasterContext
+{
+    /// <summary>
+    /// RankTextMasterにアクセスするためのクラス;
+    /// </summary>
+    public interface IRankTextMasterAccessor : IFlatBuffersAccessor<RankTextMaster, RankTextMasterEntry, uint>
+    {
+        /// <summary>
+        /// RankTextMasterEntryのすべてのインデックスをで構築します。
+        /// </summary>
+        IObservable<Unit> BuildAllIndex();
+    }
+}

@@ -1,0 +1,14 @@
+using MIDEFEN.Repository;
+using Mana.Dao.MasterData;
+using UniRx;
+
+namespace Mana.MasterContext
+{
+    /// <summary>
+    /// Rank text accessor; its indexes are built by BuildAllIndex before use.
+    /// </summary>
+    public interface IRankTextMasterAccessor : IFlatBuffersAccessor<RankTextMaster, RankTextMasterEntry, uint>
+    {
+        IObservable<Unit> BuildAllIndex();
+    }
+}

@@ -1,0 +1,17 @@
+using MIDEFEN.Repository;
+using Mana.Dao.MasterData;
+using UniRx;
+
+namespace Mana.MasterContext
+{
+    /// <summary>
+    /// SkillKeywordTextMasterにアクセスするためのクラス;
+    /// </summary>
+    public interface ISkillKeywordTextMasterAccessor : IFlatBuffersAccessor<SkillKeywordTextMaster, SkillKeywordTextMasterEntry, uint>
+    {
+        /// <summary>
+        /// SkillKeywordTextMasterEntryのすべてのインデックスをで構築します。
+        /// </summary>
+        IObservable<Unit> BuildAllIndex();
+    }
+}

@@ -1,0 +1,17 @@
+using MIDEFEN.Repository;
+using Mana.Dao.MasterData;
+using UniRx;
+
+namespace Mana.MasterContext
+{
+    /// <summary>
+    /// TipsTextMasterにアクセスするためのクラス;
+    /// </summary>
+    public interface ITipsTextMasterAccessor : IFlatBuffersAccessor<TipsTextMaster, TipsTextMasterEntry, uint>
+    {
+        /// <summary>
+        /// TipsTextMasterEntryのすべてのインデックスをで構築します。
+        /// </summary>
+        IObservable<Unit> BuildAllIndex();
+    }
+}

@@ -1,0 +1,17 @@
+using Mana.Model.Battle.BattleLog;
+using Mana.Model.Card;
+
+namespace Mana.Model.Battle.Command
+{
+    /// <summary>
+    /// Holds the card added only temporarily; the private setter keeps it read-only outside this
+    /// class.
+    /// </summary>
+    public class AddExternalCardCommandBuildInfo : CommandBuildInfo
+    {
+        /// <summary>
+        /// 一時追加するカードの情報
+        /// </summary>
+        public CardInfo CardInfo { get; private set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Mana.Model.Battle.Command
+{
+	/// <summary>
+	/// ShouldIncrementSeqId has no setter outside this class, so it keeps its default of false
+	/// unless set within the class.
+	/// </summary>
+	public class DrawCardCommandBuildInfo : CommandBuildInfo
+	{
+		public bool ShouldIncrementSeqId { get; private set; }
+	}
+}

@@ -1,0 +1,11 @@
+using Mana.Config;
+using Mana.Model.Battle.Skill;
+namespace Mana.Model.Battle.Command
+{
+	public class HasteSkillCommand : GivePassiveAbilitySkillCommand
+	{
+		public HasteSkillCommand(CommandBuildInfo commandBuildInfo) : base(commandBuildInfo)
+		{
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using Mana.Config;
+using Mana.Model.Battle.Skill;
+namespace Mana.Model.Battle.Command
+{
+	/// <summary>
+	/// All behaviour is inherited from GivePassiveAbilitySkillCommand.
+	/// </summary>
+	public class SwapAtkForHpSkillCommand : GivePassiveAbilitySkillCommand
+	{
+		public SwapAtkForHpSkillCommand(CommandBuildInfo commandBuildInfo) : base(commandBuildInfo)
+		{
+		}
+	}
+}
