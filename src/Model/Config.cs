@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Mana.Model.Reward;
 
 namespace Mana.Model
 {

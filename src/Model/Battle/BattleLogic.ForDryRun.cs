@@ -1,4 +1,3 @@
-using Mana.Log;
 using Mana.Model.Battle.CPU;
 
 namespace Mana.Model.Battle {

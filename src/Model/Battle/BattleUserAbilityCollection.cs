@@ -7,7 +7,6 @@ namespace Mana.Model.Battle {
     using Mana.Model.Battle.Skill.TimingInfo;
     using Mana.Model.Card;
     using Mana.Model.Card.Ability;
-    using Config;
     using Mana.Model.MasterData;
     using Library;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Mana.Model.Card;
-using Mana.Model.Brain;
 using Mana.Model.Battle.BattleLog.Source;
 using Mana.Model.Battle.Command;
 using Mana.Model.Battle.BattleLog.Target;

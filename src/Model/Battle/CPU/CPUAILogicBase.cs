@@ -1,7 +1,6 @@
 namespace Mana.Model.Battle.CPU {
     using Card;
     using Card.Ability;
-    using Cpu.Consideration;
     using UnityEngine;
 
     /// <summary>

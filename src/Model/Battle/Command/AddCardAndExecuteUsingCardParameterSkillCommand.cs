@@ -1,10 +1,8 @@
 using System.Linq;
 using System.Collections.Generic;
-using Mana.Config;
 using Mana.Model.Card;
 using Mana.Model.Battle.Command.FollowingSkillAdditionalInfo;
 using Mana.Model.MasterData;
-using Mana.Model.Battle.SubCommand;
 using Mana.Model.Battle.Skill.AdditionalSkillParameter;
 using Mana.Repository.MasterData;
 using Mana.Model.Battle.BattleLog;

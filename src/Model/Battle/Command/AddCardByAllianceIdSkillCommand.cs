@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Mana.Config;
 using Mana.Model.Card;
-using Mana.Model.Battle.SubCommand;
 using Mana.Model.Battle.Command;
 using Mana.Model.Battle;
 using Mana.MasterContext;

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Mana.Config;
 using Mana.Model.Card;
 using Mana.Repository;
 using Mana.Repository.MasterData;
-using Mana.Model.Battle.SubCommand;
 using Mana.Model.Battle.Command;
 using Mana.Model.Battle;
 using Mana.MasterContext;

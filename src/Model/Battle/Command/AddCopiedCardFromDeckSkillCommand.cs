@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Mana.Config;
 using Mana.Model.Card;
-using Mana.Model.Battle.SubCommand;
 using Mana.Model.Battle.Command;
 using Mana.Model.Battle;
 using Mana.MasterContext;

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Mana.Config;
 using Mana.Model.Card;
 using Mana.Model.MasterData;
-using Mana.Model.Battle.SubCommand;
-using Mana.Model.Battle.Skill.ActivationCondition;
 using Mana.Model.Battle.Command.FollowingSkillAdditionalInfo;
 using Mana.Model.Battle.Command.Util;
 using Mana.Model.Battle.Skill.AdditionalSkillParameter;

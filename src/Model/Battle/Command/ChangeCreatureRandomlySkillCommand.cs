@@ -7,8 +7,6 @@ using Mana.Model.Battle.BattleLog.Target;
 using Mana.Model.Card;
 using Mana.Model.Card.Ability;
 using Mana.Repository;
-using Config;
-using Config.Card;
 
 namespace Mana.Model.Battle.Command
 {

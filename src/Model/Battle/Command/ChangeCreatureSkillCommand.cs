@@ -6,7 +6,6 @@ using Mana.Model.Battle.BattleLog.Target;
 using Mana.Model.Card;
 using Mana.Model.Card.Ability;
 using Mana.Repository;
-using Config;
 using Mana.Model.Battle.Skill;
 
 namespace Mana.Model.Battle.Command

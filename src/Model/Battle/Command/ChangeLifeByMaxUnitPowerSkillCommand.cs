@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using Config;
 
 using Mana.Repository;
 using Mana.Model.Battle.BattleLog;

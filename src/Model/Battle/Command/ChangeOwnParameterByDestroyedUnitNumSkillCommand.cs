@@ -1,4 +1,3 @@
-using Config;
 
 using Mana.Repository;
 using Mana.Model.Battle.BattleLog;

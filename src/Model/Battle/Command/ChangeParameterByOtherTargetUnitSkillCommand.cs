@@ -1,6 +1,3 @@
-using Config;
-using Config.Battle;
-using Config.Card;
 
 using Mana.Model.Battle.Command.Util;
 using Mana.Model.Battle.Skill;

@@ -1,6 +1,5 @@
 namespace Mana.Model.Battle.Command
 {
-    using Mana.Config;
     using Mana.Model.Battle;
     using Mana.Model.Battle.BattleLog;
     using Mana.Model.Battle.BattleLog.Target;

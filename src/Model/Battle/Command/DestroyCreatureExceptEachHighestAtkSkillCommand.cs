@@ -3,7 +3,6 @@ namespace Mana.Model.Battle.Command
     using System.Collections.Generic;
     using System.Linq;
 
-    using Mana.Config;
     using Mana.Model.Battle;
     using Mana.Model.Battle.BattleLog;
     using Mana.Model.Battle.BattleLog.Target;

@@ -1,17 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Extensions;
-using Mana.Config;
-using Mana.Model.BattleLog;
 using Mana.Model.Card;
 using Mana.Model.Battle.BattleLog;
 using Mana.Model.Battle.Command.Util;
 using Mana.Model.Battle.Skill;
-using Mana.Model.Environment;
 using Mana.Model.Card.Ability;
-using Masterpiece;
-using Mana.Model.SkillUseLimit;
 
 namespace Mana.Model.Battle.Command
 {

@@ -1,18 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Extensions;
-using Mana.Config;
-using Mana.Model.BattleLog;
 using Mana.Model.Battle.BattleLog;
 using Mana.Model.Card;
 using Mana.Model.Battle.Command.Util;
 using Mana.Model.Battle.Skill;
-using Mana.Model.Environment;
-using Mana.Model.Nexus;
-using Masterpiece;
-using Mana.Model.SkillUseLimit;
 using System.Linq;
-using Mana.Model.Land;
 
 
 namespace Mana.Model.Battle.Command

@@ -1,14 +1,7 @@
-using Extensions;
-using Mana.Config;
-using Mana.Model.BattleLog;
 using Mana.Model.Card;
 using Mana.Model.Battle.BattleLog;
 using Mana.Model.Battle.Command.Util;
 using Mana.Model.Battle.Skill;
-using Mana.Model.Environment;
-using Mana.Model.Nexus;
-using Masterpiece;
-using Mana.Model.SkillUseLimit;
 
 namespace Mana.Model.Battle.Command
 {

@@ -1,17 +1,7 @@
 using System.Collections.Generic;
-using Mana.Config;
 using Mana.Model.Battle.BattleLog;
 using Mana.Model.Card;
 using Mana.Model.Battle.Skill;
-using Mana.Model.SkillUseLimit;
-using Mana.Model.Nexus;
-using Mana.Model.Environment;
-using Mana.Model.Title;
-using Mana.Model.BattleLog;
-using Mana.Model.Summon;
-using Mihari;
-using Mana.Model.ArbitrationCheck;
-using Mana.Model.Assist;
 
 namespace Mana.Model.Battle.Command
 {

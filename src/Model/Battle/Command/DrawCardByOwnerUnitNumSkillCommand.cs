@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Mana.Model.Battle.BattleLog;
 using Mana.Model.Battle.Skill;
-using Mana.Model.SkillUseLimit;
 
 namespace Mana.Model.Battle.Command
 {

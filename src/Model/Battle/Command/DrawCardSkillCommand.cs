@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using Mana.Model.Battle.BattleLog;
 using Mana.Model.Battle.Skill;
-using Mana.Model.SkillUseLimit;
-using Mana.Model.Environment;
-using Mana.Config;
 
 namespace Mana.Model.Battle.Command
 {

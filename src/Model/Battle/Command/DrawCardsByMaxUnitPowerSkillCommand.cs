@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Extensions;
 using Mana.Model.Battle.BattleLog;
 using Mana.Model.Battle.Skill;
 using Mana.Model.Card;
-using Mana.Model.SkillUseLimit;
-using Mana.Model.Environment;
 
 namespace Mana.Model.Battle.Command
 {

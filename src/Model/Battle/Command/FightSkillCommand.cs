@@ -1,16 +1,7 @@
 using System.Collections.Generic;
-using Extensions;
-using Mana.Config;
-using Mana.Model.BattleLog;
 using Mana.Model.Card;
 using Mana.Model.Battle.BattleLog;
 using Mana.Model.Battle.Skill;
-using Mana.Model.Environment;
-using Mana.Model.Battle.Command.Reference;
-using Mana.Model.BattleLog.DirectEvent;
-using Mana.Model.BattleLog.DemoAction;
-using Mana.Model.SkillUseLimit;
-using Mana.Model.Battle.Skill.SkillUseLimit;
 
 namespace Mana.Model.Battle.Command
 {

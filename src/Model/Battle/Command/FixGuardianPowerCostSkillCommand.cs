@@ -1,11 +1,8 @@
-using Mana.Config;
 using Mana.Library;
 using Mana.Model.Battle;
 using Mana.Model.Battle.BattleLog;
-using Mana.Model.Battle.Helper;
 using Mana.Model.Card;
 using Mana.Model.Card.Ability;
-using Mana.Model.Skill.Master.Entity;
 using Mana.Model.Battle.Skill;
 using Mana.Model.Battle.Skill.AdditionalSkillParameter;
 namespace Mana.Model.Battle.Command

@@ -1,12 +1,9 @@
-using Mana.Config;
 using Mana.Library;
 using Mana.Model.Battle;
 using Mana.Model.Battle.BattleLog;
-using Mana.Model.Battle.Helper;
 using Mana.Model.Battle.Skill.AdditionalSkillParameter;
 using Mana.Model.Card;
 using Mana.Model.Card.Ability;
-using Mana.Model.Skill.Master.Entity;
 using Mana.Model.Battle.Skill;
 namespace Mana.Model.Battle.Command
 {

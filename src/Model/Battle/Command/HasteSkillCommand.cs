@@ -1,4 +1,3 @@
-using Mana.Config;
 using Mana.Model.Battle.Skill;
 namespace Mana.Model.Battle.Command
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Mana.Model.Common;
 using Mana.Model.Card;
 
 namespace Mana.Model.Battle.Command {

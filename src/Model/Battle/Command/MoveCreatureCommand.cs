@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Mana.Model.Card;
-using Mana.StageMap;
 
 namespace Mana.Model.Battle.Command {
     /// <summary>

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Mana.Config;
 using Mana.Library;
 using Mana.Model.Battle.BattleLog;
 using Mana.Model.Card;
-using Mana.Model.Skill.Master.Entity;
 using Mana.Model.Battle.Skill;
 namespace Mana.Model.Battle.Command
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Mana.Config;
-using Mana.External;
 using Mana.Model.Battle.BattleLog;
 using Mana.Model.Battle.Skill;
 using Mana.Model.Card;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Mana.Config;
 using Mana.Model.Battle.BattleLog;
 using Mana.Model.Battle.Skill;
 namespace Mana.Model.Battle.Command

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Mana.Config;
 using Mana.Model.Battle.BattleLog;
-using Mana.Model.Battle.Helper;
 using Mana.Model.Card;
 namespace Mana.Model.Battle.Command
 {

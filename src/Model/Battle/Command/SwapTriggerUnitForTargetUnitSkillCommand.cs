@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Mana.External;
 using Mana.Model.Battle.BattleLog;
 using Mana.Model.Battle.Skill;
 using Mana.Model.Card;

@@ -1,5 +1,4 @@
-using Mana.Model.Battle.Command.CommandBuildInfo;
-using Mana.Model.Battle.Command.LogicResult;
+using static Mana.Model.Battle.Command.CommandBuildInfo;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Mana.Model.Battle.Object;
 using Mana.Model.Card;
 using Mana.Model.Card.Ability;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Mana.Library.String;
 using Mana.Model.Battle.Skill;
 using UniRx;
 

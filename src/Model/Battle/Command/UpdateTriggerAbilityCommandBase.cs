@@ -1,4 +1,4 @@
-using Mana.Model.Battle.Command.CommandBuildInfo;
+using static Mana.Model.Battle.Command.CommandBuildInfo;
 using Mana.Model.Battle.Skill;
 using System.Collections.Generic;
 

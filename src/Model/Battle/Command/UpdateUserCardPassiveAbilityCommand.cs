@@ -1,4 +1,4 @@
-using Mana.Model.Battle.Command.CommandBuildInfo;
+using static Mana.Model.Battle.Command.CommandBuildInfo;
 using Mana.Model.Card.Ability;
 using System.Linq;
 using System.Collections.Generic;

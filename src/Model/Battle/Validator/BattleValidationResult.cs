@@ -1,5 +1,4 @@
 using UnityEngine;
-using Mana.Model.Localize;
 
 namespace Mana.Model.Battle.Validator
 {

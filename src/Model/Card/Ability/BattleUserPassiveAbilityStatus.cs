@@ -1,4 +1,3 @@
-using Mana.Framework.Containers;
 using System.Collections.Generic;
 
 namespace Mana.Model.Card.Ability

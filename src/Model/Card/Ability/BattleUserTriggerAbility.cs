@@ -3,7 +3,6 @@ using Mana.Model.Battle;
 using Mana.Model.Card;
 using Mana.Model.Battle.Skill;
 using Mana.Model.Battle.Skill.ActiveCondition;
-using Mana.Framework;
 using Mana.Framework.Lozalization;
 using Mana.Library;
 using Mana.Model.Battle.Command;

@@ -2,12 +2,9 @@ using System.Collections.Generic;
 using UniRx;
 using Mana.Model.Battle;
 using Mana.Model.Battle.Command;
-using Mana.Model.Battle.Object;
 using Mana.Model.Battle.Skill;
-using Mana.Model.Card.Ability.PassiveAbilityCondition;
 using Mana.Framework.Lozalization;
 using Mana.Library;
-using Mana.Model.Battle.Helper;
 
 namespace Mana.Model.Card.Ability
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Config;
 using Mana.Model.Battle.BattleLog;
 using Mana.Model.Battle.Skill;
 using Mana.Model.Battle.Skill.AdditionalSkillParameter;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Config;
 using Mana.Model.Card;
 
 namespace Mana.Model.Battle.Command.Util

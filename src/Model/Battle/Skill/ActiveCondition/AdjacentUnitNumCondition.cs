@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Config;
-using Mana.Model.Battle.Helper;
 
 namespace Mana.Model.Battle.Skill.ActiveCondition
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Config;
 using Mana.Model.Card;
-using Mana.Model.Element;
 
 namespace Mana.Model.Battle.Skill.ActiveCondition
 {

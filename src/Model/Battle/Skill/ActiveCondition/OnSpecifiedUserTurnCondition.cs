@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Config;
 
 namespace Mana.Model.Battle.Skill.ActiveCondition
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Config;
 using Mana.Model.Card;
 
 namespace Mana.Model.Battle.Skill.ActiveCondition

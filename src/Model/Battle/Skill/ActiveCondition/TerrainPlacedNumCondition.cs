@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Config;
 using Mana.Model.Card;
 
 namespace Mana.Model.Battle.Skill.ActiveCondition

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Mana.Model.Battle.Command;
-using Mana.Model.Battle.Object;
 using Mana.Model.Battle.Skill;
 using UniRx;
 
