@@ -6,6 +6,12 @@ namespace Mana.Model.Battle.Command
 	/// </summary>
 	public class DrawCardCommandBuildInfo : CommandBuildInfo
 	{
+		public DrawCardCommandBuildInfo(CommandSource commandSource, BattleInfo battleInfo, BattleTargetInfo battleTargetInfo, bool shouldIncrementSeqId = true)
+			: base(commandSource, CommandType.DrawCard.ToString(), battleInfo, battleTargetInfo)
+		{
+			ShouldIncrementSeqId = shouldIncrementSeqId;
+		}
+
 		public bool ShouldIncrementSeqId { get; private set; }
 	}
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Mana.Model.Battle.Skill;
-using UniRx;
 
 namespace Mana.Model.Battle.Command
 {

@@ -1,10 +1,10 @@
 using static Mana.Model.Battle.Command.CommandBuildInfo;
+using Mana.Model.Card;
 using Mana.Model.Card.Ability;
 using System.Linq;
 using System.Collections.Generic;
 using System;
 using Mana.Model.Battle.Skill;
-using UniRx;
 
 namespace Mana.Model.Battle.Command
 {
@@ -47,9 +47,9 @@ namespace Mana.Model.Battle.Command
             // Current life is read after the heal so that the reported value includes it.
             uint afterCurrentToughness = _userCard.GetCurrentLife();
 
-            var _beforeAfterPower = new UniRx.Tuple<uint, uint>(beforePower, afterPower);
-            var _beforeAfterToughness = new UniRx.Tuple<uint, uint>(beforeCurrentToughness, afterCurrentToughness);
-            var _beforeAfterMaxToughness = new UniRx.Tuple<uint, uint>(beforeMaxToughness, afterMaxToughness);
+            var _beforeAfterPower = new Tuple<uint, uint>(beforePower, afterPower);
+            var _beforeAfterToughness = new Tuple<uint, uint>(beforeCurrentToughness, afterCurrentToughness);
+            var _beforeAfterMaxToughness = new Tuple<uint, uint>(beforeMaxToughness, afterMaxToughness);
 
             LogicResultData result = new UpdateUserCardPassiveAbilityCommandResultData(_commandName,
                 _commandSource,
@@ -71,18 +71,18 @@ namespace Mana.Model.Battle.Command
     /// </summary>
     public class UpdateUserCardPassiveAbilityCommandResultData : UpdateAbilityCommandResultDataBase
     {
-        public readonly UniRx.Tuple<uint, uint> beforeAfterPower;
-        public readonly UniRx.Tuple<uint, uint> beforeAfterToughness;
-        public readonly UniRx.Tuple<uint, uint> beforeAfterMaxToughness;
+        public readonly Tuple<uint, uint> beforeAfterPower;
+        public readonly Tuple<uint, uint> beforeAfterToughness;
+        public readonly Tuple<uint, uint> beforeAfterMaxToughness;
 
         public UpdateUserCardPassiveAbilityCommandResultData(string skillName,
                                                               CommandSource commandSource,
                                                               BattleInfo battleInfo,
                                                               BattleTargetInfo battleTargetInfo,
                                                               uint groupId,
-                                                              UniRx.Tuple<uint, uint> beforeAfterPower,
-                                                              UniRx.Tuple<uint, uint> beforeAfterToughness,
-                                                              UniRx.Tuple<uint, uint> beforeAfterMaxToughness,
+                                                              Tuple<uint, uint> beforeAfterPower,
+                                                              Tuple<uint, uint> beforeAfterToughness,
+                                                              Tuple<uint, uint> beforeAfterMaxToughness,
                                                               List<SubSkill> activatedAbilitySubSkillList,
                                                               List<SubSkill> deactivatedAbilitySubSkillList)
             : base(skillName, commandSource, battleInfo, battleTargetInfo, groupId, activatedAbilitySubSkillList, deactivatedAbilitySubSkillList)

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UniRx;
 using Mana.Model.Battle;
 using Mana.Model.Battle.Command;
 using Mana.Model.Battle.Skill;
@@ -115,7 +114,7 @@ namespace Mana.Model.Card.Ability
         /// <summary>
         /// Expired abilities never satisfy any condition, regardless of type.
         /// </summary>
-        public bool SatisfiesCondition(BattleInfo battleInfo)
+        public override bool SatisfiesCondition(BattleInfo battleInfo)
         {
             if (IsExpired)
             {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Mana.Model.Battle.Command;
 using Mana.Model.Battle.Skill;
-using UniRx;
 
 namespace Mana.Model.Battle.Skill.TargetCondition
 {

@@ -1,0 +1,213 @@
+using System.Collections.Generic;
+using System.Linq;
+using Mana.Model.Battle.Command;
+using Mana.Model.Battle.Skill;
+using Mana.Model.Battle.Validator;
+using Mana.Model.Card;
+using Mana.Model.MasterData;
+
+namespace Mana.Model.Battle {
+    /// <summary>
+    /// The rules engine's entry: each user action (turn start and end, draw, mulligan, use a card,
+    /// attack, guardian power) is checked, turned into logic commands and run on the BattleInfo.
+    /// Every call returns the results for the view, in the order they happened. A move that the
+    /// rules refuse returns one result named by its error key and changes nothing.
+    /// </summary>
+    public class BattleLogic {
+        public enum Phase {
+            NONE,
+            TURN_START,
+            MAIN,
+            TURN_END,
+        }
+
+        public const string NOT_YOUR_TURN = "BATTLE_SCENE_NOT_YOUR_TURN";
+
+        protected BattleInfo _battleInfo;
+        protected LogicCommandInvoker _logicCommandInvoker;
+        protected Phase _currentPhase;
+
+        public BattleLogic(BattleInfo battleInfo) {
+            _battleInfo = battleInfo;
+            _logicCommandInvoker = new LogicCommandInvoker(battleInfo);
+            _currentPhase = Phase.NONE;
+        }
+
+        public BattleInfo BattleInfo {
+            get { return _battleInfo; }
+        }
+
+        public Phase CurrentPhase {
+            get { return _currentPhase; }
+        }
+
+        /// <summary>
+        /// Starts the turn of targetUserId: the turn count goes up, the user gains a max mana and
+        /// full mana, the turn start abilities trigger and the user draws a card.
+        /// </summary>
+        public Queue<LogicResultDataBase> TurnStart(uint callerUserId, uint targetUserId) {
+            if (_battleInfo.Turn > 0 && _battleInfo.AttackingSide.UserId != targetUserId) {
+                _battleInfo.StartNextTurn();
+            } else if (_battleInfo.Turn == 0) {
+                _battleInfo.StartNextTurn();
+            } else {
+                _battleInfo.AttackingSide.BattleStateMainStart();
+            }
+            var user = _battleInfo.GetUserByUserId(targetUserId);
+            user.OnTurnStart();
+
+            var source = CommandSource.BuildSystemCommandSource(callerUserId);
+            _logicCommandInvoker.AddCommand(new CommandBuildIntegerInfo(source, CommandType.AddMaxMana.ToString(), _battleInfo,
+                new BattleTargetInfo(callerUserId, targetUserId), null, new int[] { Config.INCREMENTAL_MAX_MANA }));
+            _logicCommandInvoker.AddCommand(new CommandBuildInfo(source, CommandType.TriggerOnTurnStart.ToString(), _battleInfo,
+                new BattleTargetInfo(callerUserId, targetUserId)));
+            _logicCommandInvoker.AddCommand(new DrawCardCommandBuildInfo(source, _battleInfo, new BattleTargetInfo(callerUserId, targetUserId)));
+            var results = _logicCommandInvoker.Execute();
+            user.IncreaseMana(user.MaxMana - user.CurrentMana);
+            _currentPhase = Phase.MAIN;
+            return results;
+        }
+
+        public Queue<LogicResultDataBase> DrawCard(uint callerUserId, uint targetUserId, uint drawNum, bool shouldIncrementSeqId = true) {
+            var source = CommandSource.BuildSystemCommandSource(callerUserId);
+            for (uint i = 0; i < drawNum; i++) {
+                _logicCommandInvoker.AddCommand(new DrawCardCommandBuildInfo(source, _battleInfo, new BattleTargetInfo(callerUserId, targetUserId), shouldIncrementSeqId));
+            }
+            return _logicCommandInvoker.Execute();
+        }
+
+        /// <summary>
+        /// The chosen hand cards go back to the library, which is shuffled, and as many cards are
+        /// drawn in their place. The result holds the ids of the new cards.
+        /// </summary>
+        public Queue<LogicResultDataBase> DoMulligan(uint callerUserId, uint[] selectedCardIdList) {
+            var user = _battleInfo.GetUserByUserId(callerUserId);
+            var drawCardIds = new List<uint>();
+            foreach (var cardId in selectedCardIdList) {
+                user.ReturnCardToLibrary(cardId);
+            }
+            user.ShuffleLibrary();
+            for (int i = 0; i < selectedCardIdList.Length; i++) {
+                var cardInfo = user.DrawCard();
+                user.AddCardToHand(cardInfo);
+                drawCardIds.Add(cardInfo.ID);
+            }
+            var results = new Queue<LogicResultDataBase>();
+            results.Enqueue(new MulliganResultData(drawCardIds.ToArray(), CommandSource.BuildSystemCommandSource(callerUserId)));
+            return results;
+        }
+
+        /// <summary>
+        /// Checks a card use without making it: an empty queue when the rules allow it, else one
+        /// result named by the error key.
+        /// </summary>
+        public Queue<LogicResultDataBase> ValidateUseCard(uint sequentialCardId, uint callerUserId, CardInfo cardInfo, BattleTargetInfo battleTargetInfo) {
+            var results = new Queue<LogicResultDataBase>();
+            if (!_IsActionable(callerUserId)) {
+                results.Enqueue(new ValidationResultData(NOT_YOUR_TURN, callerUserId));
+                return results;
+            }
+            var validation = new UseCardValidator(cardInfo, battleTargetInfo, _battleInfo).Validate();
+            if (!validation.IsValid) {
+                results.Enqueue(new ValidationResultData(validation.ErrorMessageKey, callerUserId));
+            }
+            return results;
+        }
+
+        public Queue<LogicResultDataBase> UseCard(uint sequentialCardId, uint callerUserId, CardInfo cardInfo, BattleTargetInfo dropBattleTargetInfo, BattleTargetInfo choiceBattleTargetInfo = null) {
+            var refused = ValidateUseCard(sequentialCardId, callerUserId, cardInfo, dropBattleTargetInfo);
+            if (refused.Count > 0) {
+                return refused;
+            }
+            var source = CommandSource.BuildPlayerCommandSource(callerUserId, cardInfo);
+            _logicCommandInvoker.AddCommand(new PreUseCardCommandBuildInfo(source, _battleInfo, dropBattleTargetInfo, cardInfo, sequentialCardId));
+            _logicCommandInvoker.AddCommand(new UseCardCommandBuildInfo(source, _battleInfo, dropBattleTargetInfo, choiceBattleTargetInfo, cardInfo, sequentialCardId));
+            return _logicCommandInvoker.Execute();
+        }
+
+        public Queue<LogicResultDataBase> Attack(uint callerUserId, uint attackerFieldIndex, BattleTargetInfo battleTargetInfo) {
+            var results = new Queue<LogicResultDataBase>();
+            if (!_IsActionable(callerUserId)) {
+                results.Enqueue(new ValidationResultData(NOT_YOUR_TURN, callerUserId));
+                return results;
+            }
+            var validation = new AttackValidator(callerUserId, attackerFieldIndex, _battleInfo).Validate();
+            if (!validation.IsValid) {
+                results.Enqueue(new ValidationResultData(validation.ErrorMessageKey, callerUserId));
+                return results;
+            }
+            var attacker = _battleInfo.GetUserByUserId(callerUserId).GetCreatureUserCardByFieldIndex(attackerFieldIndex);
+            var defender = battleTargetInfo.GetSingleTarget(_battleInfo);
+            var source = CommandSource.BuildUserCardCommandSource(attacker);
+            _logicCommandInvoker.AddCommand(new PreAttackCommandBuildInfo(source, callerUserId, attackerFieldIndex, _battleInfo, battleTargetInfo));
+            _logicCommandInvoker.AddCommand(new AttackCommandBuildInfo(source, _battleInfo, battleTargetInfo, attacker, defender));
+            return _logicCommandInvoker.Execute();
+        }
+
+        public Queue<LogicResultDataBase> UseGuardianPower(uint callerUserId, BattleSkill battleSkill, BattleTargetInfo battleTargetInfo) {
+            var results = new Queue<LogicResultDataBase>();
+            if (!_IsActionable(callerUserId)) {
+                results.Enqueue(new ValidationResultData(NOT_YOUR_TURN, callerUserId));
+                return results;
+            }
+            var validation = new UseGuardianPowerValidator(callerUserId, _battleInfo).Validate();
+            if (!validation.IsValid) {
+                results.Enqueue(new ValidationResultData(validation.ErrorMessageKey, callerUserId));
+                return results;
+            }
+            var user = _battleInfo.GetUserByUserId(callerUserId);
+            user.IncreaseMana(-user.GetGuardianPowerCost());
+            user.SetIsHeroPowerUsed(true);
+            _logicCommandInvoker.AddCommand(new SkillCommandBuildInfo(CommandSource.BuildGuardianPowerCommandSource(callerUserId), _battleInfo, battleTargetInfo, battleSkill));
+            return _logicCommandInvoker.Execute();
+        }
+
+        /// <summary>
+        /// Places the units and terrains that a stage sets on the field before the battle.
+        /// </summary>
+        public Queue<LogicResultDataBase> DeployCardList(List<InitPlacementModel> initPlacementList) {
+            var cardInfoRepository = new Mana.Repository.CardInfoRepository();
+            var groupId = _battleInfo.GetSequentialCommandGroupID();
+            foreach (var placement in initPlacementList ?? new List<InitPlacementModel>()) {
+                if (placement.CardId == 0) {
+                    continue;
+                }
+                // Side 0 is the self user, any other the opponent.
+                var userId = placement.PlayerSide == 0 ? _battleInfo.SelfUser.UserId : _battleInfo.OpponentUser.UserId;
+                var cardInfo = cardInfoRepository.CreateByCardId(placement.CardId);
+                var target = new BattleTargetInfo(userId, new TargetFieldArea((uint)placement.FieldIndex, userId));
+                _logicCommandInvoker.AddCommand(new SummonCommandBuildInfo(CommandSource.BuildPlayerCommandSource(userId, cardInfo), _battleInfo, target, null,
+                    cardInfo, _battleInfo.GetSequentialCardID(userId), groupId));
+            }
+            return _logicCommandInvoker.Execute();
+        }
+
+        public bool CanTurnEnd(uint callerUserId) {
+            return _battleInfo.IsUserTurn(callerUserId) && !_battleInfo.AttackingSide.IsBattleStateMainEnd;
+        }
+
+        /// <summary>
+        /// Ends the turn of the attacking user: its turn end abilities trigger and its main phase
+        /// closes. The next TurnStart hands the turn to the other user.
+        /// </summary>
+        public Queue<LogicResultDataBase> TurnEnd(uint callerUserId, bool isTimeUp) {
+            var results = new Queue<LogicResultDataBase>();
+            if (!CanTurnEnd(callerUserId)) {
+                results.Enqueue(new ValidationResultData(NOT_YOUR_TURN, callerUserId));
+                return results;
+            }
+            _currentPhase = Phase.TURN_END;
+            var user = _battleInfo.GetUserByUserId(callerUserId);
+            _logicCommandInvoker.AddCommand(new CommandBuildInfo(CommandSource.BuildSystemCommandSource(callerUserId), CommandType.TriggerOnTurnEnd.ToString(), _battleInfo,
+                new BattleTargetInfo(callerUserId, callerUserId)));
+            results = _logicCommandInvoker.Execute();
+            user.OnTurnEnd(isTimeUp);
+            _battleInfo.AttackingSide.BattleStateMainEnd();
+            return results;
+        }
+
+        private bool _IsActionable(uint callerUserId) {
+            return _currentPhase == Phase.MAIN && _battleInfo.IsUserTurn(callerUserId) && !_battleInfo.IsGameOver;
+        }
+    }
+}
