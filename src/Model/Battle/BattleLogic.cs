@@ -42,28 +42,39 @@ namespace Mana.Model.Battle {
         }
 
         /// <summary>
-        /// Starts the turn of targetUserId: the turn count goes up, the user gains a max mana and
-        /// full mana, the turn start abilities trigger and the user draws a card.
+        /// Starts the turn of targetUserId: the turn count goes up (and the turn passes to that
+        /// user), every card on the field counts a turn, the user's units may attack again and its
+        /// guardian power is ready; the user gains a max mana and its mana fills, the turn start
+        /// abilities trigger and the user draws a card.
         /// </summary>
         public Queue<LogicResultDataBase> TurnStart(uint callerUserId, uint targetUserId) {
-            if (_battleInfo.Turn > 0 && _battleInfo.AttackingSide.UserId != targetUserId) {
-                _battleInfo.StartNextTurn();
-            } else if (_battleInfo.Turn == 0) {
+            if (_battleInfo.Turn == 0 || _battleInfo.AttackingSide.UserId != targetUserId) {
                 _battleInfo.StartNextTurn();
             } else {
                 _battleInfo.AttackingSide.BattleStateMainStart();
             }
+            _currentPhase = Phase.TURN_START;
+            foreach (var battleUser in new[] { _battleInfo.SelfUser, _battleInfo.OpponentUser }) {
+                battleUser.GetCreatureUserCards().ForEach(card => card.IncrementElapsedTurnNum());
+                battleUser.GetTerrainUserCards().ForEach(card => card.IncrementElapsedTurnNum());
+            }
             var user = _battleInfo.GetUserByUserId(targetUserId);
             user.OnTurnStart();
+            user.RecoverFromAttackedStatus();
+            user.SetIsHeroPowerUsed(false);
 
             var source = CommandSource.BuildSystemCommandSource(callerUserId);
+            var targetInfo = new BattleTargetInfo(callerUserId, targetUserId);
             _logicCommandInvoker.AddCommand(new CommandBuildIntegerInfo(source, CommandType.AddMaxMana.ToString(), _battleInfo,
-                new BattleTargetInfo(callerUserId, targetUserId), null, new int[] { Config.INCREMENTAL_MAX_MANA }));
-            _logicCommandInvoker.AddCommand(new CommandBuildInfo(source, CommandType.TriggerOnTurnStart.ToString(), _battleInfo,
-                new BattleTargetInfo(callerUserId, targetUserId)));
-            _logicCommandInvoker.AddCommand(new DrawCardCommandBuildInfo(source, _battleInfo, new BattleTargetInfo(callerUserId, targetUserId)));
+                targetInfo, null, new int[] { Config.INCREMENTAL_MAX_MANA }));
             var results = _logicCommandInvoker.Execute();
-            user.IncreaseMana(user.MaxMana - user.CurrentMana);
+
+            _logicCommandInvoker.AddCommand(new ChangeManaCommandBuildInfo(source, _battleInfo, targetInfo, null, user.MaxMana - user.CurrentMana));
+            _logicCommandInvoker.AddCommand(new CommandBuildInfo(source, CommandType.TriggerOnTurnStart.ToString(), _battleInfo, targetInfo));
+            _logicCommandInvoker.AddCommand(new DrawCardCommandBuildInfo(source, _battleInfo, targetInfo));
+            foreach (var result in _logicCommandInvoker.Execute()) {
+                results.Enqueue(result);
+            }
             _currentPhase = Phase.MAIN;
             return results;
         }
@@ -120,6 +131,7 @@ namespace Mana.Model.Battle {
                 return refused;
             }
             var source = CommandSource.BuildPlayerCommandSource(callerUserId, cardInfo);
+            _logicCommandInvoker.AddCommand(new ConsumeCardResourceCommandBuildInfo(source, _battleInfo, dropBattleTargetInfo, cardInfo, sequentialCardId));
             _logicCommandInvoker.AddCommand(new PreUseCardCommandBuildInfo(source, _battleInfo, dropBattleTargetInfo, cardInfo, sequentialCardId));
             _logicCommandInvoker.AddCommand(new UseCardCommandBuildInfo(source, _battleInfo, dropBattleTargetInfo, choiceBattleTargetInfo, cardInfo, sequentialCardId));
             return _logicCommandInvoker.Execute();
@@ -136,11 +148,16 @@ namespace Mana.Model.Battle {
                 results.Enqueue(new ValidationResultData(validation.ErrorMessageKey, callerUserId));
                 return results;
             }
+            // The unit meets what stands in its line (a taunt unit draws it), or the guardian when
+            // the line is empty; the target that the caller gives is not used.
             var attacker = _battleInfo.GetUserByUserId(callerUserId).GetCreatureUserCardByFieldIndex(attackerFieldIndex);
-            var defender = battleTargetInfo.GetSingleTarget(_battleInfo);
+            var defender = AttackTargetFinder.GetDefenderLifeModelAffectedByTaunt(attacker, _battleInfo);
+            var defenderTargetInfo = defender is UserCard
+                ? new BattleTargetInfo(callerUserId, (UserCard)defender)
+                : new BattleTargetInfo(callerUserId, ((BattleUser)defender).UserId);
             var source = CommandSource.BuildUserCardCommandSource(attacker);
-            _logicCommandInvoker.AddCommand(new PreAttackCommandBuildInfo(source, callerUserId, attackerFieldIndex, _battleInfo, battleTargetInfo));
-            _logicCommandInvoker.AddCommand(new AttackCommandBuildInfo(source, _battleInfo, battleTargetInfo, attacker, defender));
+            _logicCommandInvoker.AddCommand(new PreAttackCommandBuildInfo(source, callerUserId, attackerFieldIndex, _battleInfo, defenderTargetInfo));
+            _logicCommandInvoker.AddCommand(new AttackCommandBuildInfo(source, _battleInfo, defenderTargetInfo, attacker, defender));
             return _logicCommandInvoker.Execute();
         }
 
@@ -156,9 +173,10 @@ namespace Mana.Model.Battle {
                 return results;
             }
             var user = _battleInfo.GetUserByUserId(callerUserId);
-            user.IncreaseMana(-user.GetGuardianPowerCost());
             user.SetIsHeroPowerUsed(true);
-            _logicCommandInvoker.AddCommand(new SkillCommandBuildInfo(CommandSource.BuildGuardianPowerCommandSource(callerUserId), _battleInfo, battleTargetInfo, battleSkill));
+            _logicCommandInvoker.AddCommand(new ChangeManaCommandBuildInfo(CommandSource.BuildGuardianPowerCommandSource(callerUserId), _battleInfo,
+                new BattleTargetInfo(callerUserId, callerUserId), null, -user.GetGuardianPowerCost()));
+            _logicCommandInvoker.AddCommand(new SkillLogicCommand(new SkillCommandBuildInfo(CommandSource.BuildGuardianPowerCommandSource(callerUserId), _battleInfo, battleTargetInfo, battleSkill)));
             return _logicCommandInvoker.Execute();
         }
 

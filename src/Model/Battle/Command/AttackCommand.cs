@@ -23,11 +23,14 @@ namespace Mana.Model.Battle.Command
 
         protected override LogicCommandResultInfo _Execute()
         {
+            var originalDefender = AttackTargetFinder.GetDefenderLifeModelUnaffectedByTaunt(_attacker, _battleInfo);
+            var defenderUnit = _defender as UserCard;
+            uint defenderLifeBefore = _defender.GetCurrentLife();
+
             var damageSetList = new List<DamageLifeModelSet>
             {
                 new DamageLifeModelSet(_attacker, _defender, _attacker.GetCurrentPower()),
             };
-            var defenderUnit = _defender as UserCard;
             if (defenderUnit != null)
             {
                 damageSetList.Add(new DamageLifeModelSet(defenderUnit, _attacker, defenderUnit.GetCurrentPower()));
@@ -35,12 +38,32 @@ namespace Mana.Model.Battle.Command
             _attacker.IncrementAttackCount();
 
             DamageResultCollection damageResults = _logicCommandAPI.Damage(damageSetList);
+            var toDefender = damageResults.GetDamageResultParameterByIndex(0);
+            var toAttacker = defenderUnit != null ? damageResults.GetDamageResultParameterByIndex(1) : null;
+
             var childQueue = new Queue<ILogicCommand>(damageResults.ResultQueue);
             _battleInfo.GetAttackingSideUser().TriggerUserCardOnPostAttack(_battleInfo, _attacker, _defender).ToList().ForEach(childQueue.Enqueue);
             _battleInfo.GetDefenderSideUser().TriggerUserCardOnPostAttack(_battleInfo, _attacker, _defender).ToList().ForEach(childQueue.Enqueue);
 
+            var defenderUser = _battleInfo.GetOpponentBattleUserOf(_attacker.ControllerUserId);
+            var originalTargetInfo = originalDefender is UserCard
+                ? new BattleTargetInfo(_callerUserId, (UserCard)originalDefender)
+                : new BattleTargetInfo(_callerUserId, defenderUser.UserId);
+            var result = new AttackCommandResult(
+                _commandName, _commandSource, _battleInfo, _battleTargetInfo, originalTargetInfo,
+                toAttacker == null ? 0 : toAttacker.damageValue,
+                toDefender.damageValue,
+                _attacker.ControllerUserId,
+                defenderUser.UserId,
+                _attacker.FieldIndex,
+                defenderUnit == null ? 0 : defenderUnit.FieldIndex,
+                toAttacker != null && toAttacker.isReduceDamage,
+                toDefender.isReduceDamage,
+                toAttacker != null && toAttacker.isBarrierDamage,
+                toDefender.isBarrierDamage,
+                defenderUnit != null && defenderUnit.HasGuts() && toDefender.damageValue >= defenderLifeBefore);
             var resultQueue = new Queue<LogicResultDataBase>();
-            resultQueue.Enqueue(new LogicResultData(_commandName, _commandSource, _battleInfo, _battleTargetInfo));
+            resultQueue.Enqueue(result);
             return new LogicCommandResultInfo(resultQueue, childQueue, true);
         }
     }

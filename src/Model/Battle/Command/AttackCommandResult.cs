@@ -32,5 +32,26 @@ namespace Mana.Model.Battle.Command
         /// Set when the guts effect fired during this attack.
         /// </summary>
         public readonly bool IsGutsInvoked;
+
+        public AttackCommandResult(string commandName, CommandSource commandSource, BattleInfo battleInfo, BattleTargetInfo battleTargetInfo,
+            BattleTargetInfo battleTargetInfoUnaffectedByTaunt, uint damageToAttacker, uint damageToDefender,
+            uint attackerControllerUserId, uint defenderControllerUserId, uint attackerFieldIndex, uint defenderFieldIndex,
+            bool isReduceDamageToAttacker, bool isReduceDamageToDefender, bool isBarrierDamageToAttacker, bool isBarrierDamageToDefender,
+            bool isGutsInvoked)
+            : base(commandName, commandSource, battleInfo, battleTargetInfo)
+        {
+            BattleTargetInfoUnaffectedByTaunt = battleTargetInfoUnaffectedByTaunt;
+            DamageToAttacker = damageToAttacker;
+            DamageToDefender = damageToDefender;
+            AttackerControllerUserId = attackerControllerUserId;
+            DefenderControllerUserId = defenderControllerUserId;
+            AttackerFieldIndex = attackerFieldIndex;
+            DefenderFieldIndex = defenderFieldIndex;
+            IsReduceDamageToAttacker = isReduceDamageToAttacker;
+            IsReduceDamageToDefender = isReduceDamageToDefender;
+            IsBarrierDamageToAttacker = isBarrierDamageToAttacker;
+            IsBarrierDamageToDefender = isBarrierDamageToDefender;
+            IsGutsInvoked = isGutsInvoked;
+        }
     }
 }
