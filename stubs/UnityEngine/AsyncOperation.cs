@@ -1,0 +1,25 @@
+// Stand-in for UnityEngine.AsyncOperation and ResourceRequest (Unity engine, not rebuilt): the work is done at once,
+// so the operation is already complete; yielding on it waits one frame.
+namespace UnityEngine
+{
+    public class AsyncOperation : YieldInstruction
+    {
+        public bool isDone { get { return true; } }
+        public float progress { get { return 1f; } }
+        public int priority { get; set; }
+        public bool allowSceneActivation { get; set; } = true;
+
+        public event System.Action<AsyncOperation> completed
+        {
+            add { value(this); }
+            remove { }
+        }
+    }
+
+    public class ResourceRequest : AsyncOperation
+    {
+        internal Object m_asset;
+
+        public Object asset { get { return m_asset; } }
+    }
+}

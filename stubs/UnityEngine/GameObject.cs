@@ -1,0 +1,433 @@
+// Stand-in for UnityEngine.GameObject (Unity engine, not rebuilt): a named node holding components in a Transform
+// hierarchy; activation sends Awake/OnEnable/OnDisable through the EngineLoop host.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions
+    {
+        RequireReceiver = 0,
+        DontRequireReceiver = 1
+    }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> m_components = new List<Component>();
+        internal bool m_activeSelf = true;
+        internal bool m_dontDestroyOnLoad;
+        internal Transform m_transform;
+
+        public GameObject() : this("New Game Object")
+        {
+        }
+
+        public GameObject(string name) : this(name, false)
+        {
+        }
+
+        public GameObject(string name, params System.Type[] components) : this(name, false)
+        {
+            foreach (System.Type t in components)
+            {
+                AddComponent(t);
+            }
+        }
+
+        internal GameObject(string name, bool rectTransform)
+        {
+            this.name = name;
+            m_transform = rectTransform ? new RectTransform() : new Transform();
+            m_transform.m_gameObject = this;
+            m_components.Add(m_transform);
+            EngineLoop.Register(this);
+        }
+
+        public Transform transform
+        {
+            get { return m_transform; }
+        }
+
+        public GameObject gameObject
+        {
+            get { return this; }
+        }
+
+        public string tag { get; set; } = "Untagged";
+
+        public int layer { get; set; }
+
+        public bool isStatic { get; set; }
+
+        public bool activeSelf
+        {
+            get { return m_activeSelf; }
+        }
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (m_destroyed)
+                {
+                    return false;
+                }
+                for (Transform t = m_transform; t != null; t = t.m_parent)
+                {
+                    if (!t.m_gameObject.m_activeSelf)
+                    {
+                        return false;
+                    }
+                }
+                return true;
+            }
+        }
+
+        [System.Obsolete("use activeSelf / SetActive")]
+        public bool active
+        {
+            get { return activeInHierarchy; }
+            set { SetActive(value); }
+        }
+
+        public void SetActive(bool value)
+        {
+            if (m_activeSelf == value || m_destroyed)
+            {
+                return;
+            }
+            bool parentActive = m_transform.m_parent == null || m_transform.m_parent.m_gameObject.activeInHierarchy;
+            if (!parentActive)
+            {
+                m_activeSelf = value;
+                return;
+            }
+            if (value)
+            {
+                m_activeSelf = true;
+                EngineLoop.ActivateHierarchy(this);
+            }
+            else
+            {
+                EngineLoop.DeactivateHierarchy(this);
+                m_activeSelf = false;
+            }
+        }
+
+        public bool CompareTag(string tag)
+        {
+            return this.tag == tag;
+        }
+
+        public T AddComponent<T>() where T : Component
+        {
+            return (T)AddComponent(typeof(T));
+        }
+
+        public Component AddComponent(System.Type componentType)
+        {
+            return EngineLoop.AddComponent(this, componentType, true);
+        }
+
+        public T GetComponent<T>()
+        {
+            return (T)(object)GetComponent(typeof(T));
+        }
+
+        public Component GetComponent(System.Type type)
+        {
+            foreach (Component c in m_components)
+            {
+                if (!c.m_destroyed && type.IsInstanceOfType(c))
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        public Component GetComponent(string type)
+        {
+            foreach (Component c in m_components)
+            {
+                if (!c.m_destroyed && c.GetType().Name == type)
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        public T[] GetComponents<T>()
+        {
+            List<T> list = new List<T>();
+            GetComponents(list);
+            return list.ToArray();
+        }
+
+        public void GetComponents<T>(List<T> results)
+        {
+            results.Clear();
+            foreach (Component c in m_components)
+            {
+                if (!c.m_destroyed && c is T)
+                {
+                    results.Add((T)(object)c);
+                }
+            }
+        }
+
+        public Component[] GetComponents(System.Type type)
+        {
+            List<Component> list = new List<Component>();
+            foreach (Component c in m_components)
+            {
+                if (!c.m_destroyed && type.IsInstanceOfType(c))
+                {
+                    list.Add(c);
+                }
+            }
+            return list.ToArray();
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return GetComponentInChildren<T>(false);
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+        }
+
+        public Component GetComponentInChildren(System.Type type)
+        {
+            return GetComponentInChildren(type, false);
+        }
+
+        public Component GetComponentInChildren(System.Type type, bool includeInactive)
+        {
+            List<Component> list = new List<Component>();
+            CollectInChildren(this, type, includeInactive, list, true);
+            return list.Count > 0 ? list[0] : null;
+        }
+
+        public T[] GetComponentsInChildren<T>()
+        {
+            return GetComponentsInChildren<T>(false);
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            List<T> list = new List<T>();
+            GetComponentsInChildren(includeInactive, list);
+            return list.ToArray();
+        }
+
+        public void GetComponentsInChildren<T>(List<T> results)
+        {
+            GetComponentsInChildren(false, results);
+        }
+
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
+        {
+            List<Component> list = new List<Component>();
+            CollectInChildren(this, typeof(T), includeInactive, list, false);
+            results.Clear();
+            foreach (Component c in list)
+            {
+                results.Add((T)(object)c);
+            }
+        }
+
+        public Component[] GetComponentsInChildren(System.Type type, bool includeInactive = false)
+        {
+            List<Component> list = new List<Component>();
+            CollectInChildren(this, type, includeInactive, list, false);
+            return list.ToArray();
+        }
+
+        private static bool CollectInChildren(GameObject go, System.Type type, bool includeInactive, List<Component> list, bool firstOnly)
+        {
+            if (!includeInactive && !go.activeInHierarchy)
+            {
+                return false;
+            }
+            foreach (Component c in go.m_components)
+            {
+                if (!c.m_destroyed && type.IsInstanceOfType(c))
+                {
+                    list.Add(c);
+                    if (firstOnly)
+                    {
+                        return true;
+                    }
+                }
+            }
+            foreach (Transform child in go.m_transform.m_children.ToArray())
+            {
+                if (CollectInChildren(child.m_gameObject, type, includeInactive, list, firstOnly))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            return GetComponentInParent<T>(false);
+        }
+
+        public T GetComponentInParent<T>(bool includeInactive)
+        {
+            return (T)(object)GetComponentInParent(typeof(T), includeInactive);
+        }
+
+        public Component GetComponentInParent(System.Type type, bool includeInactive = false)
+        {
+            Component[] all = GetComponentsInParent(type, includeInactive);
+            return all.Length > 0 ? all[0] : null;
+        }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            Component[] all = GetComponentsInParent(typeof(T), includeInactive);
+            T[] result = new T[all.Length];
+            for (int i = 0; i < all.Length; i++)
+            {
+                result[i] = (T)(object)all[i];
+            }
+            return result;
+        }
+
+        public Component[] GetComponentsInParent(System.Type type, bool includeInactive = false)
+        {
+            List<Component> list = new List<Component>();
+            for (Transform t = m_transform; t != null; t = t.m_parent)
+            {
+                GameObject go = t.m_gameObject;
+                if (!includeInactive && !go.activeInHierarchy)
+                {
+                    continue;
+                }
+                foreach (Component c in go.m_components)
+                {
+                    if (!c.m_destroyed && type.IsInstanceOfType(c))
+                    {
+                        list.Add(c);
+                    }
+                }
+            }
+            return list.ToArray();
+        }
+
+        public void SendMessage(string methodName)
+        {
+            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+        }
+
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            SendMessage(methodName, null, options);
+        }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            bool received = false;
+            foreach (Component c in m_components.ToArray())
+            {
+                MonoBehaviour mb = c as MonoBehaviour;
+                if (mb != null && !mb.m_destroyed && Messages.SendWithValue(mb, methodName, value))
+                {
+                    received = true;
+                }
+            }
+            if (!received && options == SendMessageOptions.RequireReceiver)
+            {
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            }
+        }
+
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            foreach (Transform t in m_transform.m_children.ToArray())
+            {
+                t.m_gameObject.BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
+            }
+            SendMessage(methodName, value, options);
+        }
+
+        public static GameObject Find(string name)
+        {
+            bool isPath = name.IndexOf('/') >= 0;
+            foreach (GameObject go in EngineLoop.AllGameObjects())
+            {
+                if (!go.activeInHierarchy)
+                {
+                    continue;
+                }
+                if (!isPath)
+                {
+                    if (go.name == name)
+                    {
+                        return go;
+                    }
+                }
+                else if (go.m_transform.m_parent == null)
+                {
+                    string path = name.StartsWith("/") ? name.Substring(1) : name;
+                    int slash = path.IndexOf('/');
+                    if (slash > 0 && go.name == path.Substring(0, slash))
+                    {
+                        Transform found = go.m_transform.Find(path.Substring(slash + 1));
+                        if (found != null && found.gameObject.activeInHierarchy)
+                        {
+                            return found.gameObject;
+                        }
+                    }
+                }
+            }
+            return null;
+        }
+
+        public static GameObject FindWithTag(string tag)
+        {
+            foreach (GameObject go in EngineLoop.AllGameObjects())
+            {
+                if (go.activeInHierarchy && go.tag == tag)
+                {
+                    return go;
+                }
+            }
+            return null;
+        }
+
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            return FindWithTag(tag);
+        }
+
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            List<GameObject> list = new List<GameObject>();
+            foreach (GameObject go in EngineLoop.AllGameObjects())
+            {
+                if (go.activeInHierarchy && go.tag == tag)
+                {
+                    list.Add(go);
+                }
+            }
+            return list.ToArray();
+        }
+
+        internal override void DestroyNow()
+        {
+            EngineLoop.DestroyGameObject(this);
+        }
+    }
+}

@@ -1,0 +1,52 @@
+// Stand-in for UnityEngine.ScriptableObject (Unity engine, not rebuilt): a data object outside the hierarchy;
+// CreateInstance sends Awake and OnEnable like Unity.
+namespace UnityEngine
+{
+    public class ScriptableObject : Object
+    {
+        public ScriptableObject()
+        {
+        }
+
+        public static T CreateInstance<T>() where T : ScriptableObject
+        {
+            return (T)CreateInstance(typeof(T));
+        }
+
+        public static ScriptableObject CreateInstance(System.Type type)
+        {
+            ScriptableObject so = (ScriptableObject)System.Activator.CreateInstance(type, true);
+            so.name = "";
+            so.SendAwake();
+            return so;
+        }
+
+        public static ScriptableObject CreateInstance(string className)
+        {
+            foreach (System.Reflection.Assembly a in System.AppDomain.CurrentDomain.GetAssemblies())
+            {
+                foreach (System.Type t in a.GetTypes())
+                {
+                    if (t.Name == className && typeof(ScriptableObject).IsAssignableFrom(t))
+                    {
+                        return CreateInstance(t);
+                    }
+                }
+            }
+            return null;
+        }
+
+        internal void SendAwake()
+        {
+            Messages.Send(this, "Awake");
+            Messages.Send(this, "OnEnable");
+        }
+
+        internal override void DestroyNow()
+        {
+            Messages.Send(this, "OnDisable");
+            Messages.Send(this, "OnDestroy");
+            base.DestroyNow();
+        }
+    }
+}
