@@ -45,9 +45,9 @@ namespace Mana
 		/// <summary>
 		/// Uses the shared IS_NULL code when the caller supplies none.
 		/// </summary>
-		public static void IsNotNull(object target, string message = "")
+		public static void IsNotNull(object target, string message = "", params object[] args)
 		{
-			Assert(target != null, Config.ErrorCode.IS_NULL, message);
+			Assert(target != null, Config.ErrorCode.IS_NULL, message, args);
 		}
 
 		public static void IsTrue(bool condition, int errorCode, string message = "")
@@ -63,9 +63,9 @@ namespace Mana
 		/// <summary>
 		/// Throws NullReferenceException instead of the assertion when expected is null.
 		/// </summary>
-		public static void Equals<T>(T expected, T actual, int errorCode, string message = "")
+		public static void Equals<T>(T expected, T actual, int errorCode, string message = "", params object[] args)
 		{
-			Assert(expected.Equals(actual), errorCode, message);
+			Assert(expected.Equals(actual), errorCode, message, args);
 		}
 
 		public static void HasKey<TKey, TValue>(Dictionary<TKey, TValue> dictionary, TKey key, int errorCode, string message = "")

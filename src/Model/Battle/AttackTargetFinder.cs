@@ -1,3 +1,4 @@
+using Mana.Model.Battle.Helper;
 using System.Collections.Generic;
 using System.Linq;
 using Mana.Model.Battle.Skill;
@@ -12,6 +13,9 @@ namespace Mana.Model.Battle
     /// </summary>
     public class AttackTargetFinder
     {
+        // Field indexes are uint, so the column count is taken as uint here.
+        private static readonly uint _FIELD_CARD_COLUMN = (uint)Config.FIELD_CARD_COLUMN;
+
         /// <summary>
         /// Direct means the attack reaches the player: unblockable, or no creature in either row of
         /// the opposing line.
@@ -28,13 +32,13 @@ namespace Mana.Model.Battle
             {
                 // When the self user attacks, the line is the attacker's column; otherwise it's
                 // mirrored, since the two fields face each other.
-                lineIndex = attackerUserCard.FieldIndex % Config.FIELD_CARD_COLUMN;
+                lineIndex = attackerUserCard.FieldIndex % _FIELD_CARD_COLUMN;
             }
             else
             {
                 // Example with 3 columns: field index 4 is column 1, and mirrored that's 3-1-1 =
                 // 1.
-                lineIndex = (Config.FIELD_CARD_COLUMN - 1) - (attackerUserCard.FieldIndex % Config.FIELD_CARD_COLUMN);
+                lineIndex = (_FIELD_CARD_COLUMN - 1) - (attackerUserCard.FieldIndex % _FIELD_CARD_COLUMN);
             }
 
             bool isExistForwardDefenderUserCard = _IsExistForwardDefenderUserCard(lineIndex, battleInfo);
@@ -62,11 +66,11 @@ namespace Mana.Model.Battle
             Side attackingSide = battleInfo.AttackingSide;
             if (battleInfo.SelfUser.UserId == attackingSide.UserId)
             {
-                lineIndex = attackerUserCard.FieldIndex % Config.FIELD_CARD_COLUMN;
+                lineIndex = attackerUserCard.FieldIndex % _FIELD_CARD_COLUMN;
             }
             else
             {
-                lineIndex = (Config.FIELD_CARD_COLUMN - 1) - (attackerUserCard.FieldIndex % Config.FIELD_CARD_COLUMN);
+                lineIndex = (_FIELD_CARD_COLUMN - 1) - (attackerUserCard.FieldIndex % _FIELD_CARD_COLUMN);
             }
 
             bool isExistForwardDefenderUserCard = _IsExistForwardDefenderUserCard(lineIndex, battleInfo);
@@ -74,12 +78,12 @@ namespace Mana.Model.Battle
             {
                 // Front-row hit: the index is mirrored back to the defender's own column numbering
                 // when self attacks.
-                return attackingSide.UserId == battleInfo.SelfUser.UserId ? (Config.FIELD_CARD_COLUMN - 1) - lineIndex : lineIndex;
+                return attackingSide.UserId == battleInfo.SelfUser.UserId ? (_FIELD_CARD_COLUMN - 1) - lineIndex : lineIndex;
             }
 
             // Back-row hit: the same column plus FIELD_CARD_COLUMN; the back card's presence is
             // assumed, since IsDirectAttack ruled out an empty line.
-            return attackingSide.UserId == battleInfo.SelfUser.UserId ? ((Config.FIELD_CARD_COLUMN - 1) - lineIndex) + Config.FIELD_CARD_COLUMN : lineIndex + Config.FIELD_CARD_COLUMN;
+            return attackingSide.UserId == battleInfo.SelfUser.UserId ? ((_FIELD_CARD_COLUMN - 1) - lineIndex) + _FIELD_CARD_COLUMN : lineIndex + _FIELD_CARD_COLUMN;
         }
 
         /// <summary>
@@ -183,7 +187,7 @@ namespace Mana.Model.Battle
             if (attackingSide.UserId == battleInfo.SelfUser.UserId)
             {
                 defender = battleInfo.OpponentUser;
-                defenderIndex = (Config.FIELD_CARD_COLUMN - 1) - lineIndex;
+                defenderIndex = (_FIELD_CARD_COLUMN - 1) - lineIndex;
             }
             else
             {
@@ -193,7 +197,7 @@ namespace Mana.Model.Battle
 
             if (isBackword)
             {
-                defenderIndex += Config.FIELD_CARD_COLUMN;
+                defenderIndex += _FIELD_CARD_COLUMN;
             }
 
             return defender.GetCreatureUserCardByFieldIndex(defenderIndex) != null;

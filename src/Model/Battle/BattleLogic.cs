@@ -109,25 +109,24 @@ namespace Mana.Model.Battle {
         }
 
         /// <summary>
-        /// Checks a card use without making it: an empty queue when the rules allow it, else one
-        /// result named by the error key.
+        /// Checks a card use without making it: null when the rules allow it, else a queue with
+        /// one result named by the error key.
         /// </summary>
-        public Queue<LogicResultDataBase> ValidateUseCard(uint sequentialCardId, uint callerUserId, CardInfo cardInfo, BattleTargetInfo battleTargetInfo) {
-            var results = new Queue<LogicResultDataBase>();
+        public Queue<LogicResultDataBase> ValidateUseCard(uint sequentialCardId, uint callerUserId, CardInfo cardInfo, BattleTargetInfo battleTargetInfo, BattleInfo battleInfo = null) {
+            _Bind(battleInfo);
             if (!_IsActionable(callerUserId)) {
-                results.Enqueue(new ValidationResultData(NOT_YOUR_TURN, callerUserId));
-                return results;
+                return _Refuse(NOT_YOUR_TURN, callerUserId);
             }
             var validation = new UseCardValidator(cardInfo, battleTargetInfo, _battleInfo).Validate();
             if (!validation.IsValid) {
-                results.Enqueue(new ValidationResultData(validation.ErrorMessageKey, callerUserId));
+                return _Refuse(validation.ErrorMessageKey, callerUserId);
             }
-            return results;
+            return null;
         }
 
-        public Queue<LogicResultDataBase> UseCard(uint sequentialCardId, uint callerUserId, CardInfo cardInfo, BattleTargetInfo dropBattleTargetInfo, BattleTargetInfo choiceBattleTargetInfo = null) {
-            var refused = ValidateUseCard(sequentialCardId, callerUserId, cardInfo, dropBattleTargetInfo);
-            if (refused.Count > 0) {
+        public Queue<LogicResultDataBase> UseCard(uint sequentialCardId, uint callerUserId, CardInfo cardInfo, BattleTargetInfo dropBattleTargetInfo, BattleTargetInfo choiceBattleTargetInfo = null, BattleInfo battleInfo = null) {
+            var refused = ValidateUseCard(sequentialCardId, callerUserId, cardInfo, dropBattleTargetInfo, battleInfo);
+            if (refused != null) {
                 return refused;
             }
             var source = CommandSource.BuildPlayerCommandSource(callerUserId, cardInfo);
@@ -137,16 +136,14 @@ namespace Mana.Model.Battle {
             return _logicCommandInvoker.Execute();
         }
 
-        public Queue<LogicResultDataBase> Attack(uint callerUserId, uint attackerFieldIndex, BattleTargetInfo battleTargetInfo) {
-            var results = new Queue<LogicResultDataBase>();
+        public Queue<LogicResultDataBase> Attack(uint callerUserId, uint attackerFieldIndex, BattleTargetInfo battleTargetInfo, BattleInfo battleInfo = null) {
+            _Bind(battleInfo);
             if (!_IsActionable(callerUserId)) {
-                results.Enqueue(new ValidationResultData(NOT_YOUR_TURN, callerUserId));
-                return results;
+                return _Refuse(NOT_YOUR_TURN, callerUserId);
             }
             var validation = new AttackValidator(callerUserId, attackerFieldIndex, _battleInfo).Validate();
             if (!validation.IsValid) {
-                results.Enqueue(new ValidationResultData(validation.ErrorMessageKey, callerUserId));
-                return results;
+                return _Refuse(validation.ErrorMessageKey, callerUserId);
             }
             // The unit meets what stands in its line (a taunt unit draws it), or the guardian when
             // the line is empty; the target that the caller gives is not used.
@@ -161,16 +158,14 @@ namespace Mana.Model.Battle {
             return _logicCommandInvoker.Execute();
         }
 
-        public Queue<LogicResultDataBase> UseGuardianPower(uint callerUserId, BattleSkill battleSkill, BattleTargetInfo battleTargetInfo) {
-            var results = new Queue<LogicResultDataBase>();
+        public Queue<LogicResultDataBase> UseGuardianPower(uint callerUserId, BattleSkill battleSkill, BattleTargetInfo battleTargetInfo, BattleInfo battleInfo = null) {
+            _Bind(battleInfo);
             if (!_IsActionable(callerUserId)) {
-                results.Enqueue(new ValidationResultData(NOT_YOUR_TURN, callerUserId));
-                return results;
+                return _Refuse(NOT_YOUR_TURN, callerUserId);
             }
             var validation = new UseGuardianPowerValidator(callerUserId, _battleInfo).Validate();
             if (!validation.IsValid) {
-                results.Enqueue(new ValidationResultData(validation.ErrorMessageKey, callerUserId));
-                return results;
+                return _Refuse(validation.ErrorMessageKey, callerUserId);
             }
             var user = _battleInfo.GetUserByUserId(callerUserId);
             user.SetIsHeroPowerUsed(true);
@@ -208,19 +203,34 @@ namespace Mana.Model.Battle {
         /// Ends the turn of the attacking user: its turn end abilities trigger and its main phase
         /// closes. The next TurnStart hands the turn to the other user.
         /// </summary>
-        public Queue<LogicResultDataBase> TurnEnd(uint callerUserId, bool isTimeUp) {
-            var results = new Queue<LogicResultDataBase>();
+        public Queue<LogicResultDataBase> TurnEnd(uint callerUserId, bool isTimeUp, BattleInfo battleInfo = null) {
+            _Bind(battleInfo);
             if (!CanTurnEnd(callerUserId)) {
-                results.Enqueue(new ValidationResultData(NOT_YOUR_TURN, callerUserId));
-                return results;
+                return _Refuse(NOT_YOUR_TURN, callerUserId);
             }
             _currentPhase = Phase.TURN_END;
             var user = _battleInfo.GetUserByUserId(callerUserId);
             _logicCommandInvoker.AddCommand(new CommandBuildInfo(CommandSource.BuildSystemCommandSource(callerUserId), CommandType.TriggerOnTurnEnd.ToString(), _battleInfo,
                 new BattleTargetInfo(callerUserId, callerUserId)));
-            results = _logicCommandInvoker.Execute();
+            var results = _logicCommandInvoker.Execute();
             user.OnTurnEnd(isTimeUp);
             _battleInfo.AttackingSide.BattleStateMainEnd();
+            return results;
+        }
+
+        /// <summary>
+        /// Works on the given battle state from now on (the CPU's dry run hands in its copy).
+        /// </summary>
+        private void _Bind(BattleInfo battleInfo) {
+            if (battleInfo != null && battleInfo != _battleInfo) {
+                _battleInfo = battleInfo;
+                _logicCommandInvoker = new LogicCommandInvoker(battleInfo);
+            }
+        }
+
+        private static Queue<LogicResultDataBase> _Refuse(string errorKey, uint callerUserId) {
+            var results = new Queue<LogicResultDataBase>();
+            results.Enqueue(new ValidationResultData(errorKey, callerUserId));
             return results;
         }
 

@@ -21,7 +21,7 @@ namespace Mana.Model.Battle
 
         public readonly uint fieldIndex;
 
-        public TargetValue(uint userId, int value1, int value2, int value3, bool bool1, bool bool2, uint fieldIndex)
+        public TargetValue(uint userId, int value1, int value2 = 0, int value3 = 0, bool bool1 = false, bool bool2 = false, uint fieldIndex = 0)
         {
             this.userId = userId;
             this.value1 = value1;

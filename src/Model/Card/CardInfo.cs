@@ -246,7 +246,7 @@ namespace Mana.Model.Card
                         throw new Exception("Spell card's timing type must be Instant CardID = " + this.ID);
                     }
                     SkillTargetType targetType = skill.targetType;
-                    if (targetType == SkillTargetType.None)
+                    if (targetType == SkillTargetType.Undef)
                     {
                         throw new Exception("There are no valid sub skills CardID = " + this.ID);
                     }
@@ -451,7 +451,7 @@ namespace Mana.Model.Card
 			{
                 // Counts as a trigger ability only for creatures, and only for timings other than
                 // none, instant, aura check, on-created and battle cry.
-                return this.CardType == CardType.Creature && this.SkillList.Any((BattleSkill skill) => skill.timingType != TimingType.None && skill.timingType != TimingType.Instant && skill.timingType != TimingType.AuraCheck && skill.timingType != TimingType.OnCreated && skill.timingType != TimingType.BattleCry);
+                return this.CardType == CardType.Creature && this.SkillList.Any((BattleSkill skill) => skill.timingType != TimingType.INVALID && skill.timingType != TimingType.Instant && skill.timingType != TimingType.AuraCheck && skill.timingType != TimingType.OnCreated && skill.timingType != TimingType.BattleCry);
 			}
 		}
 

@@ -59,7 +59,7 @@ namespace Mana.Model.Battle.BattleLog
         public static BattleLogData Create(CommandSource commandSource, BattleInfo battleInfo)
         {
             BattleLogSourceBase source;
-            var ownerType = battleInfo.IsSelfUser(commandSource.userId) ? OwnerType.SelfUser : OwnerType.OpponentUser;
+            var ownerType = battleInfo.IsSelfUser(commandSource.userId) ? OwnerType.Self : OwnerType.Opponent;
             switch (commandSource.sourceType)
             {
                 case CommandSource.SourceType.UserCard:

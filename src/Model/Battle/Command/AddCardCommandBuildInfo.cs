@@ -10,6 +10,19 @@ namespace Mana.Model.Battle.Command
     /// </summary>
     public class AddCardCommandBuildInfo : CommandBuildInfo
     {
+        public AddCardCommandBuildInfo(CommandSource commandSource, BattleInfo battleInfo, BattleTargetInfo battleTargetInfo, BattleLog.BattleLogData battleLogData,
+            List<CardType> addCardTypeList, CardTribeModel cardTribeModel1, CardTribeModel cardTribeModel2, CompareReferenceCondition compareReferenceCondition,
+            uint targetAllianceId, System.Func<LogicCommandResultInfo, ILogicCommand> followingFunc = null)
+            : base(commandSource, CommandType.AddCard.ToString(), battleInfo, battleTargetInfo, 0, battleLogData, followingFunc)
+        {
+            AddCardTypeList = addCardTypeList;
+            CardTribeModel1 = cardTribeModel1;
+            CardTribeModel2 = cardTribeModel2;
+            CompareReferenceCondition = compareReferenceCondition;
+            TargetAllianceId = targetAllianceId;
+        }
+
+
         public List<CardType> AddCardTypeList { get; protected set; }
         public CardTribeModel CardTribeModel1 { get; protected set; }
         public CardTribeModel CardTribeModel2 { get; protected set; }

@@ -9,6 +9,13 @@ namespace Mana.Model.Battle.Command
     /// </summary>
     public class AddExternalCardCommandBuildInfo : CommandBuildInfo
     {
+        public AddExternalCardCommandBuildInfo(CommandSource commandSource, BattleInfo battleInfo, BattleTargetInfo battleTargetInfo, BattleLogData battleLogData, CardInfo cardInfo)
+            : base(commandSource, CommandType.AddExternalCard.ToString(), battleInfo, battleTargetInfo, 0, battleLogData)
+        {
+            CardInfo = cardInfo;
+        }
+
+
         /// <summary>
         /// 一時追加するカードの情報
         /// </summary>

@@ -50,9 +50,9 @@ namespace Mana.Model.Battle.Command
                         SkillKeywordRepository.GetKeyToSkillKeywordModelMap()
                     );
                     var abilityInfo = new UserCardTriggerAbilityInfo(
-                        userId: userCard.ControllerUserId,
-                        battleSkill: battleSkill,
-                        sourceUserCard: userCard                    
+                        userCard.ControllerUserId,
+                        battleSkill,
+                        userCard
                     );
 
                     // Taking and incrementing the index gives each added ability on this card a
@@ -62,7 +62,7 @@ namespace Mana.Model.Battle.Command
                     var ability = new UserCardTriggerAbility(
                         abilityInfo,
                         abilityIndex,
-                        isTemporary: true
+                        isBuiltin: false
                     );
 
                     userCard.AddAbility(ability);                    
@@ -83,10 +83,10 @@ namespace Mana.Model.Battle.Command
             var subSkillTargetInfo = this._subSkillTargetInfo;
             var skillType = skill.skillType;
             var targetValueSet = new TargetValueSet(
-                targetInfo: subSkillTargetInfo, 
-                skillType: skillType, 
-                value: (List<TargetValue>) null, 
-                valueList: targetValueList
+                subSkillTargetInfo,
+                skillType,
+                (List<TargetValue>) null,
+                targetValueList
             );
             var logicResultData = new SubSkillLogicResultData(
                 commandSource: commandSource,

@@ -5,6 +5,14 @@ namespace Mana.Model.Battle.Command
     /// </summary>
     public class AwakeGuardianCommandBuildInfo : CommandBuildInfo
     {
+        public AwakeGuardianCommandBuildInfo(CommandSource sourceData, BattleInfo battleInfo, BattleTargetInfo battleTargetInfo, BattleLog.BattleLogData battleLogData, uint awakeTurnCount, uint awakeGuardianId)
+            : base(sourceData, CommandType.AwakeGuardian.ToString(), battleInfo, battleTargetInfo, 0, battleLogData)
+        {
+            AwakeTurnCount = awakeTurnCount;
+            AwakeGuardianId = awakeGuardianId;
+        }
+
+
         public uint AwakeTurnCount { get; protected set; }
         public uint AwakeGuardianId { get; protected set; }
     }

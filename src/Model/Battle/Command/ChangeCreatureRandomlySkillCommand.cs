@@ -124,7 +124,7 @@ namespace Mana.Model.Battle.Command
 					targetRarity = sourceCardInfo.Rarity;
 					break;
 				case RarityType.Legendary:
-					targetRarity = Rarity.LEGENDARY;
+					targetRarity = Config.Card.Rarity.LEGENDARY;
 					break;
 				default:
 					throw new System.Exception("レアリティのタイプが指定されていません");

@@ -20,10 +20,10 @@ namespace Mana.Model.Battle.Command
         :
             base(
                 commandSource: commandSource,
-                commandType: CommandType.ChangeLifeMulti.ToString(),
+                commandName: CommandType.ChangeLifeMulti.ToString(),
                 battleInfo: battleInfo,
                 battleTargetInfo: battleTargetInfo,
-                battleLogData: battleLogData,
+                parentBattleLogData: battleLogData,
                 followingFunc: followingFunc,
                 groupId: groupId)
         {

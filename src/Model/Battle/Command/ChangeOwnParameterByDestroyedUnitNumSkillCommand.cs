@@ -32,7 +32,7 @@ namespace Mana.Model.Battle.Command
 			// この時点で死亡確定なので、破壊後のHP/POWを0で書き換える
 			_battleLogTargetList.ForEach(target =>
 			{
-				target.UpdateResult(ValueType.None, 0, ResultType.Dead);
+				target.UpdateResult(BattleLog.ValueType.None, 0, ResultType.Dead);
 			});
 
 			// The result is logged as a destroy skill, not as this command's own skill type.
@@ -77,7 +77,7 @@ namespace Mana.Model.Battle.Command
 			iter.ForEachCreatureUserCard(_subSkillTargetInfo, (userCard) =>
 			{
 				// Each unit's owner is logged from the side of the player who controls it.
-				var ownerType = _battleInfo.IsSelfUser(userCard.ControllerUserId) ? OwnerType.Self : OwnerType.Enemy;
+				var ownerType = _battleInfo.IsSelfUser(userCard.ControllerUserId) ? OwnerType.Self : OwnerType.Opponent;
 				var target = new UnitTarget(ownerType, userCard);
 				_battleLogData.AddBattleLogTarget(target);
 				_battleLogTargetList.Add(target);

@@ -1,4 +1,5 @@
 
+using static Mana.Model.Config;
 using Mana.Model.Battle.Command.Util;
 using Mana.Model.Battle.Skill;
 using Mana.Model.Battle.BattleLog.Target;

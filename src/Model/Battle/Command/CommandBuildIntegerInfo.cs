@@ -5,6 +5,13 @@ namespace Mana.Model.Battle.Command
     /// </summary>
     public class CommandBuildIntegerInfo : CommandBuildInfo
     {
+        public CommandBuildIntegerInfo(CommandSource commandSource, string commandName, BattleInfo battleInfo, BattleTargetInfo battleTargetInfo, BattleLog.BattleLogData battleLogData, int[] parameters)
+            : base(commandSource, commandName, battleInfo, battleTargetInfo, 0, battleLogData)
+        {
+            Values = parameters;
+        }
+
+
         /// <summary>
         /// Public, mutable and may be null, so readers must check length before use.
         /// </summary>

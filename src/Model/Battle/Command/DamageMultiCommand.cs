@@ -57,7 +57,7 @@ namespace Mana.Model.Battle.Command {
                 {
                     // Death is read right after this hit, so a target that is still alive here is
                     // logged as NoDestroy even if a later queued child command kills it.
-                    var resultType = damageTargetLifeModel.IsDead() ? BattleLog.ResultType.Destroy : BattleLog.ResultType.NoDestroy;
+                    var resultType = damageTargetLifeModel.IsDead() ? BattleLog.ResultType.Dead : BattleLog.ResultType.None;
                     // ダメージを与えたターゲットをログのResultに追加する
                     if (damageTargetLifeModel is BattleUser)
                     {

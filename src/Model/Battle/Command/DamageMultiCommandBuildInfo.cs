@@ -29,6 +29,15 @@ namespace Mana.Model.Battle.Command
 		private TargetValueSet _targetDamageSet { get; set; }
 
 		/// <summary>
+		/// The damage of each target given as a value set (value1 of each target's entry).
+		/// </summary>
+		public DamageMultiCommandBuildInfo(CommandSource commandSource, BattleInfo battleInfo, BattleTargetInfo battleTargetInfo, BattleLogData parentBattleLogData, TargetValueSet targetDamageSet)
+			: base(commandSource, CommandType.DamageMulti.ToString(), battleInfo, battleTargetInfo, 0, parentBattleLogData)
+		{
+			_targetDamageSet = targetDamageSet;
+		}
+
+		/// <summary>
 		/// Returns the damage stored for a guardian by user id, or for a unit by controller and
 		/// field index. Any other model, such as terrain, gives 0. A negative stored value wraps to
 		/// a large uint on the final cast.

@@ -13,7 +13,7 @@ namespace Mana.Model.Battle.Command
 		/// All of the lists are stored by reference. SequentialCardIdList defaults to null, so
 		/// readers must handle that case.
 		/// </summary>
-		public DeployMultiCommandBuildInfo(CommandSource commandSource, BattleInfo battleInfo, BattleTargetInfo battleTargetInfo, BattleTargetInfo choiceBattleTargetInfo, BattleLogData parentBattleLogData, List<CardInfo> cardInfoList, bool isSummon, List<uint> sequentialCardIdList = null) 
+		public DeployMultiCommandBuildInfo(CommandSource commandSource, BattleInfo battleInfo, BattleTargetInfo battleTargetInfo, BattleTargetInfo choiceBattleTargetInfo, BattleLogData parentBattleLogData, List<CardInfo> cardInfoList, bool isSummon = false, List<uint> sequentialCardIdList = null) 
 			: base(commandSource, CommandType.DeployMulti.ToString(), battleInfo, battleTargetInfo, parentBattleLogData : parentBattleLogData)
 		{
 			CardInfoList = cardInfoList;

@@ -1,3 +1,4 @@
+using static Mana.Model.Config;
 namespace Mana.Model.Battle.Command
 {
     using Mana.Model.Battle;

@@ -1,3 +1,4 @@
+using static Mana.Model.Config;
 using System;
 using Mana.Model.Card;
 using Mana.Model.Battle.BattleLog;

@@ -65,7 +65,7 @@ namespace Mana.Model.Battle.Command
                 {
                     // Death is checked right after this hit, before any queued child command has
                     // run.
-                    var damageResultType = damageTargetLifeModel.IsDead() ? BattleLog.ResultType.Destroy : BattleLog.ResultType.NoDestroy;
+                    var damageResultType = damageTargetLifeModel.IsDead() ? BattleLog.ResultType.Dead : BattleLog.ResultType.None;
                     // ダメージを与えたターゲットをログのResultに追加する
                     if (damageTargetLifeModel is BattleUser)
                     {
@@ -127,8 +127,8 @@ namespace Mana.Model.Battle.Command
             if (this._parentBattleLogData != null)
             {
                 // A heal target that died from the drain damage itself is logged as Destroy.
-                var healTargetResultType = healTarget.IsDead() ? BattleLog.ResultType.Destroy : BattleLog.ResultType.NoDestroy;
-                var healTargetOwnerType = this._battleInfo.IsSelfLifeModel(healTarget) ? BattleLog.OwnerType.Own : BattleLog.OwnerType.Competitors;
+                var healTargetResultType = healTarget.IsDead() ? BattleLog.ResultType.Dead : BattleLog.ResultType.None;
+                var healTargetOwnerType = this._battleInfo.IsSelfLifeModel(healTarget) ? BattleLog.OwnerType.Self : BattleLog.OwnerType.Opponent;
 
                 BattleLog.Target.BattleLogTargetBase _healTarget;
                 if (healTarget is BattleUser)

@@ -33,6 +33,16 @@ namespace Mana.Model.Battle.Command
 		private TargetValueSet _targetDamageSet { get; set; }
 
 		/// <summary>
+		/// The damage of each target given as a value set; the damage dealt heals healTargetInfo.
+		/// </summary>
+		public DrainMultiCommandBuildInfo(CommandSource commandSource, BattleInfo battleInfo, BattleTargetInfo battleTargetInfo, BattleTargetInfo healTargetInfo, BattleLogData parentBattleLogData, TargetValueSet targetDamageSet)
+			: base(commandSource, CommandType.DrainMulti.ToString(), battleInfo, battleTargetInfo, 0, parentBattleLogData)
+		{
+			HealTargetInfo = healTargetInfo;
+			_targetDamageSet = targetDamageSet;
+		}
+
+		/// <summary>
 		/// Returns the drained amount for a guardian by user id, or for a unit by controller and
 		/// field index. Any other model returns 0.
 		/// </summary>

@@ -1,3 +1,4 @@
+using Mana.Model.Battle.Helper;
 using Mana.Library;
 using Mana.Model.Battle;
 using Mana.Model.Battle.BattleLog;

@@ -38,7 +38,7 @@ namespace Mana.Model.Battle.Command {
                 var healTargetLifeModel = healTargetLifeModels[i];
                 
                 // 回復コマンド
-                int healValue = _buildInfo.GetHealValue(healTargetLifeModel);
+                uint healValue = _buildInfo.GetHealValue(healTargetLifeModel);
                 // The heal value is worked out per target, so two targets in one command can
                 // receive different amounts.
                 var healResult = _logicCommandAPI.Heal(_commandSource.GetLifeModel(_battleInfo), healTargetLifeModel, healValue, _buildInfo.TriggerHeal);
@@ -52,7 +52,7 @@ namespace Mana.Model.Battle.Command {
                 if (_parentBattleLogData != null) {
                     // The death check runs after the heal, so a target still dead afterwards is
                     // logged as Dead rather than as healed.
-                    var resultType = healTargetLifeModel.IsDead() ? BattleLog.ResultType.Dead : BattleLog.ResultType.Undefined;
+                    var resultType = healTargetLifeModel.IsDead() ? BattleLog.ResultType.Dead : BattleLog.ResultType.None;
 
                     // A user is logged through its guardian entry, matched by controller id, and a
                     // card through its unit entry, matched by sequential card id. Any other life
@@ -62,21 +62,21 @@ namespace Mana.Model.Battle.Command {
                                 return battleLogTarget is GuardianTarget && (((GuardianTarget)battleLogTarget).UserId == healTargetLifeModel.ControllerUserId);
                             })
                             .ToList()
-                            .ForEach(target => target.UpdateResult(BattleLog.ValueType.Heal, healResult.healValue, resultType));
+                            .ForEach(target => target.UpdateResult(BattleLog.ValueType.Heal, (int)healResult.healValue, resultType));
                     }
                     else {
                         _battleLogTargetList.Where(battleLogTarget => {
                                 return battleLogTarget is UnitTarget && (((UnitTarget)battleLogTarget).SequentialCardId == ((Card.UserCard)healTargetLifeModel).SequentialCardId);
                             })
                             .ToList()
-                            .ForEach(target => target.UpdateResult(BattleLog.ValueType.Heal, healResult.healValue, resultType));
+                            .ForEach(target => target.UpdateResult(BattleLog.ValueType.Heal, (int)healResult.healValue, resultType));
                     }
                 }
 
                 // BattleResultDispatcher用に回復の結果を一時保存
                 if (healTargetLifeModel is BattleUser) {
                     var battleUser = (BattleUser)healTargetLifeModel;
-                    userHealResultList.Add(new TargetValue(battleUser.UserId, healResult.healValue));
+                    userHealResultList.Add(new TargetValue(battleUser.UserId, (int)healResult.healValue));
                 }
                 else {
                     var cardUserCard = (Card.UserCard)healTargetLifeModel;
@@ -84,7 +84,7 @@ namespace Mana.Model.Battle.Command {
                     var fieldIndex = cardUserCard.FieldIndex;
                     // Card results carry the field index so the dispatcher can find the slot,
                     // while user results need only the user id.
-                    cardHealResultList.Add(new TargetValue(userId, healResult.healValue, 0, 0, false, false, fieldIndex));
+                    cardHealResultList.Add(new TargetValue(userId, (int)healResult.healValue, 0, 0, false, false, fieldIndex));
                 }
             }
 

@@ -30,6 +30,16 @@ namespace Mana.Model.Battle.Command
 		private TargetValueSet _TargetHealSet { get; set; }
 
 		/// <summary>
+		/// The heal of each target given as a value set (value1 of each target's entry).
+		/// </summary>
+		public HealMultiCommandBuildInfo(CommandSource commandSource, BattleInfo battleInfo, BattleTargetInfo battleTargetInfo, BattleLogData parentBattleLogData, TargetValueSet targetHealSet)
+			: base(commandSource, CommandType.HealMulti.ToString(), battleInfo, battleTargetInfo, 0, parentBattleLogData)
+		{
+			_TargetHealSet = targetHealSet;
+			TriggerHeal = true;
+		}
+
+		/// <summary>
 		/// TriggerHeal is publicly settable, so it can change after construction.
 		/// </summary>
 		public bool TriggerHeal { get; set; }

@@ -19,6 +19,7 @@ namespace Mana.Model.Battle.Command {
         protected BattleInfo _battleInfo;
         protected BattleTargetInfo _battleTargetInfo;
         protected CardInfo _commandSourceCardInfo;
+        protected CardInfo _cardInfo;
         protected uint _groupId;
         protected BattleLogData _parentBattleLogData;
         protected Func<LogicCommandResultInfo, ILogicCommand> _followingFunc;
@@ -96,7 +97,7 @@ namespace Mana.Model.Battle.Command {
             iterator.ForEachBattleUser(
                 _battleTargetInfo,
                 (BattleUser battleUser) => {
-                    var ownerType = _battleInfo.IsSelfUser(battleUser) ? OwnerType.SELF : OwnerType.OPPONENT;
+                    var ownerType = _battleInfo.IsSelfUser(battleUser) ? OwnerType.Self : OwnerType.Opponent;
                     var battleLogTarget = new GuardianTarget(ownerType, battleUser);
                     _parentBattleLogData.AddBattleLogTarget(battleLogTarget);
                     _battleLogTargetList.Add(battleLogTarget);
@@ -105,7 +106,7 @@ namespace Mana.Model.Battle.Command {
             iterator.ForEachUserCard(
                 _battleTargetInfo,
                 (Action<UserCard>)((UserCard userCard) => {
-                    var ownerType = _battleInfo.IsSelfUser(userCard.ControllerUserId) ? OwnerType.SELF : OwnerType.OPPONENT;
+                    var ownerType = _battleInfo.IsSelfUser(userCard.ControllerUserId) ? OwnerType.Self : OwnerType.Opponent;
                     BattleLogTargetBase battleLogTarget;
                     // Any card that is not a creature is logged as terrain.
                     if (userCard.IsCreature()) {

@@ -17,6 +17,31 @@ namespace Mana.Model.Battle.Command
 		}
 
 		/// <summary>
+		/// One result (none when null), no child commands.
+		/// </summary>
+		public LogicCommandResultInfo( LogicResultDataBase logicResultData, bool shouldCheckStateBasedActionIfNoResult = false )
+		: this( _ToQueue( logicResultData ), new Queue< ILogicCommand >(), shouldCheckStateBasedActionIfNoResult, false )
+		{
+		}
+
+		/// <summary>
+		/// One result (none when null) and the child commands to run after it.
+		/// </summary>
+		public LogicCommandResultInfo( LogicResultDataBase logicResultData, Queue< ILogicCommand > childLogicCommandQueue, bool isBreakStack = false )
+		: this( _ToQueue( logicResultData ), childLogicCommandQueue ?? new Queue< ILogicCommand >(), isBreakStack, false )
+		{
+		}
+
+		private static Queue< LogicResultDataBase > _ToQueue( LogicResultDataBase logicResultData )
+		{
+			var queue = new Queue< LogicResultDataBase >();
+			if ( logicResultData != null ) {
+				queue.Enqueue( logicResultData );
+			}
+			return queue;
+		}
+
+		/// <summary>
 		/// コンストラクタ。
 		/// </summary>
 		/// <param name="logicResultDataQueue">処理結果情報リスト。</param>

@@ -1,3 +1,4 @@
+using Mana.Model.Battle.Helper;
 using System;
 using System.Collections.Generic;
 using Mana.Model.Battle.BattleLog;

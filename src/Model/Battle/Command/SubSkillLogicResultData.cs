@@ -30,5 +30,24 @@ namespace Mana.Model.Battle.Command
             this.targetValueSet = targetValueSet;
             this.returnTargetValueSet = returnTargetValueSet; // 処理した合計値を自身に返す場合に利用する
         }
+
+        /// <summary>
+        /// The form the skill commands use, with named arguments: extra view info (none from the
+        /// logic) and the id of a sound effect to play with the result (0 for none).
+        /// </summary>
+        public SubSkillLogicResultData(
+            CommandSource commandSource,
+            BattleInfo battleInfo,
+            SubSkill subSkill,
+            TargetValueSet targetValueSet,
+            BattleLogData battleLogData,
+            object uiInfo,
+            int seId)
+            : this(commandSource, battleInfo, subSkill, targetValueSet, null, 0, battleLogData)
+        {
+            this.seId = seId;
+        }
+
+        public readonly int seId;
     }
 }

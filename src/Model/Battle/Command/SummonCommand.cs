@@ -18,9 +18,9 @@ namespace Mana.Model.Battle.Command {
         protected override LogicCommandResultInfo _Execute () {
             var battleLogData = BattleLog.BattleLogData.Create(_commandSource, _battleInfo);
             // The card's sequential id is passed through so the deployed card keeps its identity.
-            var deployBuildInfo = new DeployMultiCommandBuildInfo (_commandSource, _battleInfo, _battleTargetInfo, _choiceBattleTargetInfo, cardInfoList: new List<Card.CardInfo>{ _cardInfo}, isIndication: true, targetSequentialCardId: new List<uint>{_sequentialCardId} );
+            var deployBuildInfo = new DeployMultiCommandBuildInfo (_commandSource, _battleInfo, _battleTargetInfo, _choiceBattleTargetInfo, null, new List<Card.CardInfo>{ _cardInfo}, true, new List<uint>{_sequentialCardId} );
             var command = new DeployMultiCommand (deployBuildInfo);
-            var childLogicCommandQueue = new Queue<ILogicCommand> { command };
+            var childLogicCommandQueue = new Queue<ILogicCommand> (new ILogicCommand[] { command });
             
             // コマンドをwrapすると余分にアニメーションが入るため、無理矢理ログだけ入れてる
             var summonCommandResultData = new LogicResultData (_commandName, _commandSource, _battleInfo, _battleTargetInfo, 0, battleLogData);

@@ -1,3 +1,4 @@
+using static Mana.Model.Config;
 using System.Collections.Generic;
 using Mana.Model.Battle.BattleLog;
 using Mana.Model.Card;

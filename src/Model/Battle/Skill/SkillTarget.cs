@@ -1,3 +1,4 @@
+using Mana.Model.Battle.Helper;
 using System.Collections.Generic;
 using System.Linq;
 using Mana.Model.Battle.ActionableConditionChecker;
@@ -155,7 +156,7 @@ namespace Mana.Model.Battle.Skill
             // Players count only when the model allows them, and a dead player is never a target.
             if (SkillTargetModel.IsPlayer)
             {
-                if (SkillTargetModel.Side == SkillTargetSideType.My || SkillTargetModel.Side == SkillTargetSideType.Both)
+                if (SkillTargetModel.Side == SkillTargetSideType.Owner || SkillTargetModel.Side == SkillTargetSideType.Both)
                 {
                     if (!battleInfo.GetUserByUserId(ownerUserId).IsDead())
                     {
@@ -183,7 +184,7 @@ namespace Mana.Model.Battle.Skill
             var opponentSide = battleInfo.GetOpponentBattleUserOf(ownerUserId).Side;
             // Both is handled as My followed by Enemy, so the owner's area always comes first, and
             // a side with no cells left adds no area.
-            if (side == SkillTargetSideType.My || side == SkillTargetSideType.Both)
+            if (side == SkillTargetSideType.Owner || side == SkillTargetSideType.Both)
             {
                 List<uint> fieldIndexList = _GetFieldIndex(currentSide, currentSide, battleInfo, targetFieldIndex);
                 if (fieldIndexList.Count > 0)

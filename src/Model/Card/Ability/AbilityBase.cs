@@ -1,3 +1,4 @@
+using Mana.Model.Battle.Helper;
 using Mana.Model.Battle;
 using Mana.Framework.Lozalization;
 using Mana.Model.Battle.Command;

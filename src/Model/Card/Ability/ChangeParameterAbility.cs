@@ -13,7 +13,7 @@ namespace Mana.Model.Card.Ability
         int _addedPower;
         int _addedMaxLife;
 
-        public ChangeParameterAbility(ChangeParameterAbilityInfo abilityInfo, bool isBuiltin) : base(abilityInfo, isBuiltin)
+        public ChangeParameterAbility(ChangeParameterAbilityInfo abilityInfo, bool isBuiltin = false) : base(abilityInfo, isBuiltin)
         {
             _addedPower = abilityInfo.AddedPower;
             _addedMaxLife = abilityInfo.AddedMaxLife;

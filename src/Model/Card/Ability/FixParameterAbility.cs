@@ -14,7 +14,7 @@ namespace Mana.Model.Card.Ability
         int _FixedAttack;
         int _FixedMaxLife;
 
-        public FixParameterAbility(FixParameterAbilityInfo abilityInfo, bool isBuiltin) : base(abilityInfo, isBuiltin)
+        public FixParameterAbility(FixParameterAbilityInfo abilityInfo, bool isBuiltin = false) : base(abilityInfo, isBuiltin)
         {
             _FixedAttack = abilityInfo.FixedPower;
             _FixedMaxLife = abilityInfo.FixedMaxLife;

@@ -35,7 +35,7 @@ namespace Mana.Model.Battle.BattleLog.Source
 			HasTaunt = hasTaunt;
 			// A death rattle takes priority over a trigger ability when both are present, so only
 			// one icon is shown.
-			TriggerIconType = ((!cardInfo.HasDeathRattle) ? (cardInfo.HasTriggerAbility ? TriggerIconType.Ability : TriggerIconType.None) : TriggerIconType.DeathRattle);
+			TriggerIconType = ((!cardInfo.HasDeathRattle) ? (cardInfo.HasTriggerAbility ? TriggerIconType.Common : TriggerIconType.None) : TriggerIconType.DeathRattle);
 		}
 
 		public uint SequentialCardId { get; private set; }

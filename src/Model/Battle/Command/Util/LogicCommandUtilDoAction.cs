@@ -61,8 +61,10 @@ namespace Mana.Model.Battle.Command.Util
         /// <summary>
         /// DoActionを行う。
         /// </summary>
-        public LogicCommandResultInfo DoAction( BattleTargetInfo subSkillTargetInfo, int value1, int value2 = 0 )
+        public LogicCommandResultInfo DoAction( BattleTargetInfo subSkillTargetInfo, int targetCardValue, int additionalValue = 0 )
         {
+            int value1 = targetCardValue;
+            int value2 = additionalValue;
             // 除算の場合、最低1除算する。
             if ( _operateType == OperateType.Divide )
             {

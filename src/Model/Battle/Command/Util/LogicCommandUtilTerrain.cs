@@ -1,3 +1,4 @@
+using static Mana.Model.Config;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -67,7 +68,7 @@ namespace Mana.Model.Battle.Command.Util
             }
             // An unknown TargetFieldUserType leaves the list null after Fail, so this line throws
             // unless Fail already stopped execution.
-            return targetTerrainUserCards.Count(terrainUserCard => _targetElementType == ElementType.NONE || terrainUserCard.CardInfo.ElementType == _targetElementType);
+            return targetTerrainUserCards.Count(terrainUserCard => _targetElementType == ElementType.Undef || terrainUserCard.CardInfo.ElementType == _targetElementType);
         }
     }
 }

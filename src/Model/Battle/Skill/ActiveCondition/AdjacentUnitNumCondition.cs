@@ -1,3 +1,4 @@
+using Mana.Model.Battle.Helper;
 using System.Collections.Generic;
 using System.Linq;
 

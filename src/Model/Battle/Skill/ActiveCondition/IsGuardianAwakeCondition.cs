@@ -1,3 +1,4 @@
+using static Mana.Model.Config;
 using System.Collections.Generic;
 
 namespace Mana.Model.Battle.Skill.ActiveCondition

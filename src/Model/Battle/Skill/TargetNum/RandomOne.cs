@@ -42,7 +42,7 @@ namespace Mana.Model.Battle.Skill.TargetNum
                 }
                 // Friend-side skills must land on the acting user's own side; enemy-side skills on
                 // the other side.
-                if (SkillTargetModel.Side == SkillTargetSideType.Friend && checkTargetInfo.ActionUserId != checkTargetInfo.GetSingleTargetFieldArea().TargetSideUserId)
+                if (SkillTargetModel.Side == SkillTargetSideType.Owner && checkTargetInfo.ActionUserId != checkTargetInfo.GetSingleTargetFieldArea().TargetSideUserId)
                 {
                     return new BattleValidationResult(false, DEFAULT_VALIDATION_TEXT_KEY);
                 }
@@ -61,7 +61,7 @@ namespace Mana.Model.Battle.Skill.TargetNum
                     return new BattleValidationResult(false, DEFAULT_VALIDATION_TEXT_KEY);
                 }
 
-                if (SkillTargetModel.Side == SkillTargetSideType.Friend && checkTargetInfo.ActionUserId != checkTargetInfo.GetSingleTargetUserId())
+                if (SkillTargetModel.Side == SkillTargetSideType.Owner && checkTargetInfo.ActionUserId != checkTargetInfo.GetSingleTargetUserId())
                 {
                     return new BattleValidationResult(false, DEFAULT_VALIDATION_TEXT_KEY);
                 }

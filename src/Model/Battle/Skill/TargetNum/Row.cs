@@ -1,3 +1,4 @@
+using Mana.Model.Battle.Helper;
 using UnityEngine;
 using Mana.Model.Battle;
 using System.Collections.Generic;
@@ -45,7 +46,7 @@ namespace Mana.Model.Battle.Skill.TargetNum
             }
             // Side is judged against the user whose turn it is, not against the selection's action
             // user.
-            if (SkillTargetModel.Side == SkillTargetSideType.Friend && checkTargetInfo.GetSingleTargetFieldArea().TargetSideUserId != battleInfo.AttackingSide.UserId)
+            if (SkillTargetModel.Side == SkillTargetSideType.Owner && checkTargetInfo.GetSingleTargetFieldArea().TargetSideUserId != battleInfo.AttackingSide.UserId)
             {
                 return new BattleValidationResult(false, DEFAULT_VALIDATION_TEXT_KEY);
             }

@@ -1,3 +1,4 @@
+using Mana.Model.Battle.Helper;
 using Mana.Model.Battle.Command;
 using Mana.Model.MasterData;
 using Mana.Model.Battle.Validator;

@@ -1,6 +1,6 @@
 using Mana.Model.Card;
 
-namespace Mana.Model.Battle.Skill.ActiveCondition
+namespace Mana.Model.Battle.Helper
 {
     /// <summary>
     /// Tells whether a unit has a passive ability of a kind; the kinds are the ids that ability
