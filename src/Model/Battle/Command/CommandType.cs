@@ -66,5 +66,6 @@ namespace Mana.Model.Battle.Command
         AwakeGuardian = 46,
         SetAwakeGuardianCount = 47,
         UpdateBattleUserPassiveAbility = 48,
+        Deploy = 49,
     }
 }

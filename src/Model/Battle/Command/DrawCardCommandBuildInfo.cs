@@ -6,8 +6,8 @@ namespace Mana.Model.Battle.Command
 	/// </summary>
 	public class DrawCardCommandBuildInfo : CommandBuildInfo
 	{
-		public DrawCardCommandBuildInfo(CommandSource commandSource, BattleInfo battleInfo, BattleTargetInfo battleTargetInfo, bool shouldIncrementSeqId = true)
-			: base(commandSource, CommandType.DrawCard.ToString(), battleInfo, battleTargetInfo)
+		public DrawCardCommandBuildInfo(CommandSource commandSource, BattleInfo battleInfo, BattleTargetInfo battleTargetInfo, bool shouldIncrementSeqId = true, BattleLog.BattleLogData battleLogData = null)
+			: base(commandSource, CommandType.DrawCard.ToString(), battleInfo, battleTargetInfo, 0, battleLogData)
 		{
 			ShouldIncrementSeqId = shouldIncrementSeqId;
 		}

@@ -5,6 +5,12 @@ namespace Mana.Model.Battle.Command
 	/// </summary>
 	public class SetAwakeGuardianCountCommandBuildInfo : CommandBuildInfo
 	{
+		public SetAwakeGuardianCountCommandBuildInfo(CommandSource commandSource, BattleInfo battleInfo, BattleTargetInfo battleTargetInfo, BattleLog.BattleLogData battleLogData, uint awakeGuardianCount)
+			: base(commandSource, CommandType.SetAwakeGuardianCount.ToString(), battleInfo, battleTargetInfo, 0, battleLogData)
+		{
+			AwakeGuardianCount = awakeGuardianCount;
+		}
+
 		public uint AwakeGuardianCount { get; protected set; }
 	}
 }

@@ -129,7 +129,7 @@ namespace Mana.Model.Card.Ability
         /// Sets the flag only; callers decide when, usually through a status object that applies a
         /// batch at once.
         /// </summary>
-        public void Activate(bool isActive)
+        public void Activate(bool isActive = true)
         {
             IsActive = isActive;
         }

@@ -8,7 +8,7 @@ namespace Mana.Model.Battle.Skill.ActiveCondition
     /// </summary>
     public abstract class ActiveConditionBase
     {
-        protected readonly List<int> _conditionArgList;
+        protected List<int> _conditionArgList;
 
         protected ActiveConditionBase(List<int> conditionArgList)
         {
