@@ -7,12 +7,19 @@ namespace Mana.Model.Battle.Command
     /// <summary>
     /// Runs logic commands against a BattleInfo and gathers their results for the view. A command's
     /// child commands run right after it, before the commands queued after it (depth first). After
-    /// a command that changed the board, the state-based actions run: units whose life is gone die.
+    /// a command that changed the board, the state-based actions run (abilities re-check, units
+    /// whose life is gone die).
     /// </summary>
     public class LogicCommandInvoker
     {
         private readonly BattleInfo _battleInfo;
         private readonly Queue<ILogicCommand> _commandQueue = new Queue<ILogicCommand>();
+        private bool _isCheckingStateBasedAction;
+
+        /// <summary>
+        /// A guard against abilities that keep killing each other forever.
+        /// </summary>
+        private const int _MAX_STATE_BASED_ACTION_PASS = 100;
 
         public LogicCommandInvoker(BattleInfo battleInfo)
         {
@@ -57,23 +64,63 @@ namespace Mana.Model.Battle.Command
         }
 
         /// <summary>
-        /// Units whose life reached zero die (one Die command per user holding such units).
+        /// The state-based actions, repeated until they change nothing more: every ability
+        /// re-checks its condition (auras and granted abilities switch on or off), then units
+        /// whose life is gone die (one Die command per user). Commands that these start run
+        /// inside the same pass.
         /// </summary>
         private void _CheckStateBasedAction(Queue<LogicResultDataBase> resultQueue)
         {
-            if (_battleInfo.SelfUser == null || _battleInfo.OpponentUser == null)
+            if (_isCheckingStateBasedAction || _battleInfo.SelfUser == null || _battleInfo.OpponentUser == null)
             {
                 return;
             }
-            foreach (var user in new[] { _battleInfo.GetAttackingSideUser(), _battleInfo.GetDefenderSideUser() })
+            _isCheckingStateBasedAction = true;
+            try
             {
-                List<UserCard> dyingList = user.ReadyToDieUserCardList();
-                if (dyingList.Count == 0)
+                for (int pass = 0; pass < _MAX_STATE_BASED_ACTION_PASS; pass++)
                 {
-                    continue;
+                    var users = new[] { _battleInfo.GetAttackingSideUser(), _battleInfo.GetDefenderSideUser() };
+                    foreach (var user in users)
+                    {
+                        _UpdateAbilities(user, resultQueue);
+                    }
+                    bool anyDeath = false;
+                    foreach (var user in users)
+                    {
+                        List<UserCard> dyingList = user.ReadyToDieUserCardList();
+                        if (dyingList.Count == 0)
+                        {
+                            continue;
+                        }
+                        anyDeath = true;
+                        var buildInfo = new DieCommandBuildInfo(CommandSource.BuildSystemCommandSource(user.UserId), _battleInfo, dyingList.ToList());
+                        _Run(LogicCommandFactory.Build(buildInfo), resultQueue);
+                    }
+                    if (!anyDeath)
+                    {
+                        return;
+                    }
                 }
-                var buildInfo = new DieCommandBuildInfo(CommandSource.BuildSystemCommandSource(user.UserId), _battleInfo, dyingList.ToList());
-                _Run(LogicCommandFactory.Build(buildInfo), resultQueue);
+            }
+            finally
+            {
+                _isCheckingStateBasedAction = false;
+            }
+        }
+
+        private void _UpdateAbilities(BattleUser user, Queue<LogicResultDataBase> resultQueue)
+        {
+            var userSource = CommandSource.BuildBattleUserCommandSource(user.UserId);
+            var userTarget = new BattleTargetInfo(user.UserId, user.UserId);
+            _Run(LogicCommandFactory.Build(new CommandBuildInfo(userSource, CommandType.UpdateBattleUserPassiveAbility.ToString(), _battleInfo, userTarget)), resultQueue);
+            _Run(LogicCommandFactory.Build(new CommandBuildInfo(userSource, CommandType.UpdateBattleUserTriggerAbility.ToString(), _battleInfo, userTarget)), resultQueue);
+            foreach (var userCard in user.AliveUserCardList())
+            {
+                var cardSource = CommandSource.BuildUserCardCommandSource(userCard);
+                var cardTarget = new BattleTargetInfo(user.UserId, userCard);
+                _Run(LogicCommandFactory.Build(new CommandBuildInfo(cardSource, CommandType.UpdateUserCardPassiveAbility.ToString(), _battleInfo, cardTarget)), resultQueue);
+                _Run(LogicCommandFactory.Build(new CommandBuildInfo(cardSource, CommandType.UpdateUserCardTriggerAbility.ToString(), _battleInfo, cardTarget)), resultQueue);
             }
         }
     }
