@@ -51,26 +51,6 @@ namespace GuardProperty
             return !(a == b);
         }
 
-        public static bool operator ==(GuardBool a, bool b)
-        {
-            return !ReferenceEquals(a, null) && a.Value == b;
-        }
-
-        public static bool operator !=(GuardBool a, bool b)
-        {
-            return !(a == b);
-        }
-
-        public static bool operator ==(bool a, GuardBool b)
-        {
-            return b == a;
-        }
-
-        public static bool operator !=(bool a, GuardBool b)
-        {
-            return !(b == a);
-        }
-
         public bool Equals(GuardBool other)
         {
             return !ReferenceEquals(other, null) && Value == other.Value;

@@ -51,26 +51,6 @@ namespace GuardProperty
             return !(a == b);
         }
 
-        public static bool operator ==(GuardInt a, int b)
-        {
-            return !ReferenceEquals(a, null) && a.Value == b;
-        }
-
-        public static bool operator !=(GuardInt a, int b)
-        {
-            return !(a == b);
-        }
-
-        public static bool operator ==(int a, GuardInt b)
-        {
-            return b == a;
-        }
-
-        public static bool operator !=(int a, GuardInt b)
-        {
-            return !(b == a);
-        }
-
         public bool Equals(GuardInt other)
         {
             return !ReferenceEquals(other, null) && Value == other.Value;

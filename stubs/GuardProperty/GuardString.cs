@@ -51,26 +51,6 @@ namespace GuardProperty
             return !(a == b);
         }
 
-        public static bool operator ==(GuardString a, string b)
-        {
-            return !ReferenceEquals(a, null) && string.Equals(a.Value, b);
-        }
-
-        public static bool operator !=(GuardString a, string b)
-        {
-            return !(a == b);
-        }
-
-        public static bool operator ==(string a, GuardString b)
-        {
-            return b == a;
-        }
-
-        public static bool operator !=(string a, GuardString b)
-        {
-            return !(b == a);
-        }
-
         public bool Equals(GuardString other)
         {
             return !ReferenceEquals(other, null) && string.Equals(Value, other.Value);

@@ -51,26 +51,6 @@ namespace GuardProperty
             return !(a == b);
         }
 
-        public static bool operator ==(GuardUint a, uint b)
-        {
-            return !ReferenceEquals(a, null) && a.Value == b;
-        }
-
-        public static bool operator !=(GuardUint a, uint b)
-        {
-            return !(a == b);
-        }
-
-        public static bool operator ==(uint a, GuardUint b)
-        {
-            return b == a;
-        }
-
-        public static bool operator !=(uint a, GuardUint b)
-        {
-            return !(b == a);
-        }
-
         public bool Equals(GuardUint other)
         {
             return !ReferenceEquals(other, null) && Value == other.Value;
