@@ -1,7 +1,7 @@
 using LitJson;
 using Mana.Framework.Lozalization;
 using Mana.Library;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.Constant;
 using Mana.Model.MasterData;
 using Mana.Repository.MasterData;

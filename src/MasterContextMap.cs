@@ -2,9 +2,7 @@ using System;
 
 using TeldaRel;
 using Mana.Framework.GameComponent;
-using Mana.Framework.MasterContext;
 
-using Mana.Core;
 
 using Mana.MasterContext;
 

@@ -1,6 +1,5 @@
 namespace Mana.Repository
 {
-    using TeldaRel.Log;
     
     using Mana.Model.Battle.Skill;
     using Mana.Model.MasterData;

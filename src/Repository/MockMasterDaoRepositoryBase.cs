@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Linq;
 using Mana.Repository;
 using TeldaRel.Transaction;
-using TeldaRel.Utils;
 using MiniJSON;
 
 namespace Mana.Repository

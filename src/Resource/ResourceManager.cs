@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using Mana.Model;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Resource.Cache;
 using Mana.GameComponent.Resource.Local;
 using Mana.GameComponent.Common;

@@ -2,13 +2,10 @@ using System.Collections.Generic;
 using Mana.Model;
 using Mana.Model.Arena;
 using Mana.Model.Card;
-using Mana.Model.ConstDefine;
-using Mana.Model.Raid;
 using Mana.Model.Reward;
 using UnityEngine.Scripting;
 using TeldaRel;
 using TeldaRel.Transaction;
-using Director = Mana.Core.Director;
 
 namespace Mana.Dao.MasterData
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Mana.Model;
-using Mana.Model.ConstDefine;
 using UnityEngine.Scripting;
 using Mana.Model.Arena;
 using TeldaRel;

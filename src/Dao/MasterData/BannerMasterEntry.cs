@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Mana.Model;
-using Mana.Model.ConstDefine;
 using TeldaRel.Transaction;
-using Director = Mana.Core.Director;
 using Mana.Model.MainMenu;
 using TeldaRel;
 using UnityEngine.Scripting;

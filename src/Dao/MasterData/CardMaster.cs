@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Mana.Model;
 using Mana.Model.Card;
-using Director = Mana.Core.Director;
 using UnityEngine.Scripting;
 using TeldaRel;
 using TeldaRel.Transaction;

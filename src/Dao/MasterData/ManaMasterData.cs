@@ -5,10 +5,8 @@ namespace Mana.Dao.MasterData
     using System.Collections.Generic;
     using System.Linq;
     using TeldaRel;
-    using TeldaRel.Debug;
     using TeldaRel.Transaction;
     using MIDEFEN.Repository;
-    using Schema;
     using UnityEngine.Scripting;
 
     public class GachaAnimationLotMaster : MasterDaoBase<GachaAnimationLotMasterEntry> {

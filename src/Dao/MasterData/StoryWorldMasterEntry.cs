@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Scripting;
 using System;
-using DnU.Tools;
 
  namespace Mana.Dao.MasterData {
     #region Dao/DaoEntry

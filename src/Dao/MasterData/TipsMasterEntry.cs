@@ -2,7 +2,6 @@ using TeldaRel.Transaction;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Scripting;
-using DnU.Tools;
 
  namespace Mana.Dao.MasterData {
     #region Dao/DaoEntry

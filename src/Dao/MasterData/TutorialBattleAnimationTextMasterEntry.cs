@@ -1,6 +1,5 @@
 using TeldaRel.Transaction;
 using FlatBuffers;
-using Mana.Dao.Header;
 using UnityEngine.Scripting;
 using MIDEFEN.Repository;
 

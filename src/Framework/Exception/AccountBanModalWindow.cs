@@ -2,7 +2,7 @@ using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.UI.BackKey;
 using Mana.GameComponent.Common.UI.UGUICustom;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Service;
 using System;
 using System.Linq;

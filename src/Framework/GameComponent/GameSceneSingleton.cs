@@ -1,5 +1,5 @@
 using Mana.GameComponent;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using System;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using PreferenceAccessor;
 using UnityEngine;
 

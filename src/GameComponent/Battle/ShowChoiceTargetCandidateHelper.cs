@@ -10,7 +10,7 @@ using Mana.Model.Battle;
 using Mana.Model.Battle.Skill;
 using Mana.Model;
 using Mana.Model.Card;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.Battle.Helper;
 
 namespace Mana.GameComponent.Battle

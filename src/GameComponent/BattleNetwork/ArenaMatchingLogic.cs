@@ -1,6 +1,6 @@
 using Mana.Framework.RealtimeNetwork;
 using Mana.Model.Battle;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.Deck;
 using Mana.Model.Profile;
 using System;

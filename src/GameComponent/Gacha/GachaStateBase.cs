@@ -3,7 +3,7 @@ using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.UI.BackKey;
 using Mana.GameComponent.Gacha.Controller;
 using Mana.Library;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.Gacha;
 using Mana.Resource;
 using Mana.Scene;

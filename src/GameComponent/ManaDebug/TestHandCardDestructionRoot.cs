@@ -3,7 +3,7 @@ using Mana.Framework.GameComponent;
 using Mana.GameComponent.Battle.UI.Common;
 using Mana.GameComponent.Battle.UI.Hand;
 using Mana.GameComponent.Common.UI;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Repository;
 using UniRx;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Mana.Framework;
 using UniRx;
 
 namespace Mana.Model.MasterData

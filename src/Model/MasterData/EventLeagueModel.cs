@@ -1,5 +1,4 @@
 using System;
-using Mana.Framework;
 using UniRx;
 
 namespace Mana.Model.MasterData

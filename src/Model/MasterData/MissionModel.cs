@@ -1,6 +1,5 @@
 using System;
 using Mana.Library;
-using Mana.Framework.GameComponent;
 using Mana.Model.MasterData;
 using Mana.Model.Mission;
 using Mana.Model.Reward;

@@ -1,6 +1,5 @@
 using System;
 using Mana.Library;
-using Mana.Framework.GameComponent;
 
 namespace Mana.Model.MasterData
 {

@@ -1,5 +1,4 @@
 using Mana.Library;
-using Mana.Framework.GameComponent;
 
 namespace Mana.Model.MasterData
 {

@@ -1,5 +1,3 @@
-using TeldaRel.Global;
-using TeldaRel.Log;
 using Mana.Dao.MasterData;
 using Mana.MasterContext;
 using Mana.Model.MasterData;

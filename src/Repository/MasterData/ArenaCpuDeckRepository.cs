@@ -2,7 +2,6 @@ namespace Mana.Repository.MasterData {
     using System.Linq;
     using BattleSkill = Mana.Model.Battle.Skill.BattleSkill;
     using System.Collections.Generic;
-    using TeldaRel.Log;
     using Mana.Dao.MasterData;
     using Mana.MasterContext;
     using Mana.Model.MasterData;

@@ -1,7 +1,6 @@
 namespace Mana.Repository.MasterData {
     using System.Collections.Generic;
     using System.Linq;
-    using TeldaRel.Log;
     using Mana.Dao.MasterData;
     using Mana.MasterContext;
     using Mana.Model.MasterData;

@@ -4,13 +4,8 @@ using System.Linq;
 using Mana.Dao;
 using Mana.Dao.MasterData;
 using Mana.MasterContext;
-using Mana.Model.Config;
-using Mana.Model.Context;
+using static Mana.Model.Config;
 using Mana.Model.MasterData;
-using Mana.Model.Observable;
-using Mana.Repository.Local;
-using Mana.Repository.Parameter;
-using Mana.Shop;
 
 using UniRx;
 

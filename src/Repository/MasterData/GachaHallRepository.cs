@@ -1,10 +1,8 @@
 using MIDEFEN.Repository;
 using UniRx;
 using Mana.Dao.MasterData;
-using Mana.Domain;
 using Mana.MasterContext;
 using Mana.Model.MasterData;
-using MIDEFEN.Repository.Util;
 using System.Collections.Generic;
 
 namespace Mana.Repository.MasterData

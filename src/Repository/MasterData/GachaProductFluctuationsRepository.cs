@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Mana.Dao.MasterData;
-using Mana.Framework.Storage.Persistence;
 using Mana.Model.MasterData;
 
 namespace Mana.Repository.MasterData

@@ -3,7 +3,7 @@ using System.Linq;
 using Mana.Dao.MasterData;
 using Mana.Model.MasterData;
 using Mana.MasterContext;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 
 namespace Mana.Repository.MasterData
 {

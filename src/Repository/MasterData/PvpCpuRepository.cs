@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Mana.Dao.MasterData;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.MasterData;
 using Mana.Model.Battle;
 

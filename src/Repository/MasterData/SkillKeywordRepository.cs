@@ -6,7 +6,7 @@ using MIDEFEN.Repository;
 using Mana.MasterContext;
 using Mana.Dao.MasterData;
 using Mana.Model.MasterData;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 
 namespace Mana.Repository.MasterData
 {

@@ -2,16 +2,13 @@ using MIDEFEN;
 
 using System.Collections.Generic;
 using System.Reflection;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Dao.MasterData;
-using Mana.MasterData;
 using Mana.Model.MasterData;
-using Mana.Common;
 using MIDEFEN.Repository;
 using Mana.MasterContext;
 using Mana.Library;
 using Mana.Model.Battle.Skill;
-using Mana.Dao.Battle;
 
 namespace Mana.Repository.MasterData
 {

@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Mana.Common;
 using Mana.Dao.MasterData;
-using Mana.MasterData;
 using Mana.Model.Battle.Skill;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.MasterData;
-using Mana.UnitLogic.Battle.Context;
 
 namespace Mana.Repository.MasterData
 {

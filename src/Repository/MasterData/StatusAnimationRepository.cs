@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using Mana.Common;
 using Mana.Dao.MasterData;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.MasterData;
 
 namespace Mana.Repository.MasterData

@@ -1,7 +1,7 @@
 using MIDEFEN.Repository;
 using Mana.Dao.MasterData;
 using Mana.MasterContext;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.MasterData;
 using System.Collections.Generic;
 using System.Linq;

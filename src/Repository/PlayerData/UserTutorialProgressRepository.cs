@@ -6,7 +6,7 @@ using DSW.CommandLine;
 using Mana.Dao.PlayerData;
 using Mana.Dao.PlayerData.Objects;
 using Mana.GameComponent.LocalizeDebug;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.MasterData;
 using Mana.Model.PlayerData;
 using Mana.Util.Debug;

@@ -9,7 +9,7 @@ using Mana.Dao.PlayerData;
 using Mana.Dao.PlayerData.Objects;
 using Mana.GameComponent.Common;
 using Mana.GameComponent.LocalizeDebug;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.PlayerData;
 using Mana.Util.Debug;
 using Mana.Util.Helper.Singleton;

@@ -12,7 +12,7 @@ using Mana.Repository.MasterData;
 using Mana.Repository.PlayerData;
 using Mana.Service.Colosseum;
 using ModelConstInduction = Mana.Model.Induction;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Framework.GameComponent;
 using Mana.Library;
 using Mana.Model.Induction;

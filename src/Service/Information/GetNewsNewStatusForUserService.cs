@@ -1,6 +1,6 @@
 using System;
 using Mana.Library;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.Information;
 using Mana.Model.PlayerData;
 using MIDEFEN.Domain.TransactionObject.Response;

@@ -16,7 +16,7 @@ using Mana.Model.Battle;
 using Mana.Model.Battle.Command;
 using Mana.Model.Battle.Skill;
 using Mana.Model.Card;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.MasterData;
 
 namespace Mana.GameComponent.Battle.Controller

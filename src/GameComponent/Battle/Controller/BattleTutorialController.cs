@@ -7,7 +7,7 @@ using Mana.GameComponent.Common.Controller;
 using Mana.GameComponent.Tutorial;
 using Mana.Library;
 using Mana.Model.Battle;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.MasterData;
 using Mana.Model.Tutorial;
 

@@ -5,7 +5,7 @@ using Mana.GameComponent.Battle.UI.Hand;
 using Mana.GameComponent.Common;
 using Mana.Model.Battle;
 using Mana.Model.Battle.CPU;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using UniRx;
 using UnityEngine;
 

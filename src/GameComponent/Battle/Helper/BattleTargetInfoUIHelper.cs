@@ -2,7 +2,7 @@ using Mana.GameComponent.Battle.UI;
 using Mana.GameComponent.Battle.UI.Field;
 using Mana.GameComponent.Battle.UI.Guardian;
 using Mana.Model.Battle;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 
 namespace Mana.GameComponent.Battle.Helper
 {

@@ -1,7 +1,7 @@
 using Mana.Library.Animation;
 using Mana.Framework.GameComponent;
 using Mana.Resource;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using UnityEngine;
 using Mana.GameComponent.Common.UI;
 

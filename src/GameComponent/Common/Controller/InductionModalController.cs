@@ -1,5 +1,5 @@
 using Mana.Framework.GameComponent;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.Induction;
 using Mana.Model.MasterData;
 using Mana.Service.Induction;

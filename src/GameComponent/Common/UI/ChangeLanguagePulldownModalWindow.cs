@@ -1,7 +1,7 @@
 using Mana;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.UI.TouchGuard;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 
 namespace Mana.GameComponent.Common.UI
 {

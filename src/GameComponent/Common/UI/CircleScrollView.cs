@@ -5,7 +5,7 @@ using Mana.Library;
 using Mana.Library.DataBind;
 
 using Mana.CRI.Network;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 
 using UniRx;
 using UniRx.Triggers;

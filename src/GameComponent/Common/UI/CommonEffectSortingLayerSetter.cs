@@ -1,5 +1,5 @@
 using Mana.Library.Logger;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 
 using UnityEngine;
 using UnityEngine.UI;

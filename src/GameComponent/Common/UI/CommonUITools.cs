@@ -1,6 +1,6 @@
 using Mana.Framework.UI.TextureLoader;
 using Mana.Library.Logger;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 
 using UnityEngine;
 

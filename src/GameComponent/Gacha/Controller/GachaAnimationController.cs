@@ -6,7 +6,7 @@ using Mana.GameComponent.Common.UI.BackKey;
 using Mana.GameComponent.Common.UI.TouchGuard;
 using Mana.GameComponent.Gacha.UI;
 using Mana.Model.Card;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.MasterData;
 using Mana.Repository.MasterData;
 using Mana.Resource;

@@ -4,7 +4,7 @@ using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.Sound;
 using Mana.GameComponent.Gacha.UI;
 using Mana.Library;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.Gacha;
 using Mana.Model.MasterData;
 using Mana.PreferenceAccessor;

@@ -9,7 +9,7 @@ using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.MainMenu.UI;
 using Mana.Model.Colosseum.EventMatch;
 using Mana.Model.Colosseum.RankMatch;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.MasterData;
 using Mana.Model.PlayerData;
 using Mana.Repository;

@@ -6,7 +6,7 @@ using Mana.GameComponent.MainMenu.UI;
 using Mana.GameComponent.MainMenu.UI.Tutorial;
 using Mana.Library;
 using Mana.Model.AnalysisLog;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.Exception;
 using Mana.Model.PlayerData;
 using Mana.Model.Player;

@@ -9,7 +9,7 @@ using Mana.GameComponent.Common.UI.BackKey;
 using Mana.GameComponent.Common.UI.Modal;
 using Mana.GameComponent.Common.UI.TouchGuard;
 using Mana.GameComponent.Platform;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Repository.MasterData;
 using Mana.Service;
 using Mana.Service.MainMenu.Manager;

@@ -19,7 +19,7 @@ using Mana.Repository;
 using Mana.Repository.MasterData;
 using Mana.Model.Config.Card;
 using Mana.MasterContext;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.UnityWrapper.UI;
 using Mana.Library;
 using Mana.Library.Animation;

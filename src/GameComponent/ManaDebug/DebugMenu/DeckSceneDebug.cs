@@ -10,7 +10,7 @@ using MIDEFEN.Repository;
 using Mana.GameComponent.Common;
 using Mana.Framework.Exception;
 
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.MasterData;
 using Mana.Model.PlayerData;
 using Mana.Model.Deck;

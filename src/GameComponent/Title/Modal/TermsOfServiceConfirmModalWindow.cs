@@ -3,7 +3,7 @@ using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.Framework.Lozalization;
 using Mana.Model.AnalysisLog;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Service;
 using Mana.GameComponent.Common;
 

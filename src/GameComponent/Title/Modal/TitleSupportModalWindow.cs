@@ -8,7 +8,7 @@ using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.Framework.GameComponent;
 using Mana.Framework.Lozalization;
 using Mana.Service;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Service.Profile;
 using UniRx;
 using UnityEngine;

@@ -22,7 +22,7 @@ using Mana.Model.AnalysisLog;
 using Mana.Model.Arena;
 using Mana.Model.Battle;
 using Mana.Model.Card;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.Deck;
 using Mana.Model.Gacha;
 using Mana.Model.MasterData;

@@ -2,7 +2,7 @@ using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.UI;
 using Mana.Library;
 using Mana.Library.Animation;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -6,7 +6,7 @@ using Mana.GameComponent.Common.UI.Card;
 using Mana.Library.Animation;
 using Mana.Model;
 using Mana.Model.Card;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.Reward;
 using Mana.Resource;
 using UnityEngine;

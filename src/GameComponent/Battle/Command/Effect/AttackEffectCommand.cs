@@ -9,7 +9,7 @@ namespace Mana.GameComponent.Battle.Command.Effect
     using Mana.GameComponent.Common.UI;
     using Mana.Library.Animation;
     using Mana.Model.Battle.Command;
-    using Mana.Model.Config;
+    using static Mana.Model.Config;
     using Mana.Resource;
     using System;
     using System.Collections;

@@ -10,7 +10,7 @@ using Mana.Model.Battle.Command;
 using Mana.Model.Battle.Skill;
 using Mana.Model.Common;
 using Mana.Model.Common.Entity;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.MasterData;
 using Mana.Model.SkillAnimation;
 using Mana.Repository.MasterData;

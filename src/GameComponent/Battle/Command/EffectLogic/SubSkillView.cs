@@ -2,7 +2,7 @@ using Mana.Framework;
 using Mana.GameComponent.Battle.BattleAnimation;
 using Mana.GameComponent.Common.UI;
 using Mana.Model.Battle.Command;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Repository.MasterData;
 using System.Collections;
 using UnityEngine;

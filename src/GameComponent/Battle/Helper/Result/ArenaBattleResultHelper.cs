@@ -9,7 +9,7 @@ using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.UI.ModalWindow;
 using Mana.Model.Arena;
 using Mana.Model.Battle;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.Entity.Result;
 using Mana.Model.MasterData;
 using Mana.Register;

@@ -11,7 +11,7 @@ using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.Card;
 using Mana.Library.Animation;
 using Mana.Model.Card;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.MasterData;
 using Mana.Resource;
 using UniRx;

@@ -2,7 +2,7 @@ using UnityEngine;
 using Mana.Model.Battle;
 using Mana.Model.Battle.Skill;
 using Mana.Model.Card;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.GameComponent.Common.UI;
 
 namespace Mana.GameComponent.Battle.UI.Hand

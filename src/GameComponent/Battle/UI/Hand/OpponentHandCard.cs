@@ -12,7 +12,7 @@ using Mana.Library.Animation;
 using Mana.Model.Battle;
 using Mana.Model.Battle.Unit;
 using Mana.Model.Card;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 
 namespace Mana.GameComponent.Battle.UI.Hand
 {

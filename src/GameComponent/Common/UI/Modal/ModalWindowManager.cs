@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using UnityEngine;
 
 namespace Mana.GameComponent.Common.UI.Modal

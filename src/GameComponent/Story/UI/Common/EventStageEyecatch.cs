@@ -5,7 +5,7 @@ using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.UI;
 using Mana.Library;
 using Mana.Library.Animation;
-using Mana.Model.Config;
+using static Mana.Model.Config;
 using Mana.Model.Story;
 using Mana.Resource;
 
