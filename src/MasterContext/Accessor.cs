@@ -14,7 +14,7 @@ namespace Mana.MasterContext
             return new Mana.Dao.MasterData.TitleTextMaster(source);
         }
         
-        public UniRx.IObservable<UniRx.Unit> BuildAllIndex()
+        public IObservable<UniRx.Unit> BuildAllIndex()
         {
             // The empty action runs on UniRx's default scheduler, and ObserveOnMainThread delivers
             // its single Unit and completion on the main thread, so subscribers can touch Unity
@@ -29,7 +29,7 @@ namespace Mana.MasterContext
             return new Mana.Dao.MasterData.TutorialBattleAnimationTextMaster(source);
         }
         
-        public UniRx.IObservable<UniRx.Unit> BuildAllIndex()
+        public IObservable<UniRx.Unit> BuildAllIndex()
         {
             // Same pattern as the title table: one Unit, delivered on the main thread, so callers
             // can treat every text table alike.
@@ -43,7 +43,7 @@ namespace Mana.MasterContext
             return new Mana.Dao.MasterData.UILocalizationTextMaster(source);
         }
         
-        public UniRx.IObservable<UniRx.Unit> BuildAllIndex()
+        public IObservable<UniRx.Unit> BuildAllIndex()
         {
             // Same pattern again; keep it matching the other accessors so code waiting on all of
             // them resumes on the main thread.

@@ -21,7 +21,7 @@ namespace Mana.Dao.MasterData
 		}
 
 		[Preserve]
-		public override Dao CloneRaw()
+		public override TeldaRel.Transaction.Dao CloneRaw()
 		{
 			// The copy is rebuilt from this table's dictionary form.
 			return new BattleBackgroundMaster( this.ToDict() );

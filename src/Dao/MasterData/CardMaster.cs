@@ -22,7 +22,7 @@ namespace Mana.Dao.MasterData
 		}
 
 		[Preserve]
-		public override Dao CloneRaw()
+		public override TeldaRel.Transaction.Dao CloneRaw()
 		{
 			// The copy is rebuilt from this table's dictionary form, so it does not share entry
 			// objects with the original.

@@ -21,7 +21,7 @@ namespace Mana.Dao.MasterData
 		}
 
 		[Preserve]
-		public override Dao CloneRaw() { return new SkillMaster(ToDict()); }
+		public override TeldaRel.Transaction.Dao CloneRaw() { return new SkillMaster(ToDict()); }
 	}
 
 	/// <summary>

@@ -20,7 +20,7 @@ namespace Mana.Dao.MasterData
 		}
 
 		[Preserve]
-		public override Dao CloneRaw() { return new SkillTargetMaster(ToDict()); }
+		public override TeldaRel.Transaction.Dao CloneRaw() { return new SkillTargetMaster(ToDict()); }
 	}
 
 	/// <summary>

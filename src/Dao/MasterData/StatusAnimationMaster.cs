@@ -19,7 +19,7 @@ namespace Mana.Dao.MasterData
         }
 
         [Preserve]
-        public override Dao CloneRaw()
+        public override TeldaRel.Transaction.Dao CloneRaw()
         {
             // Cloning goes through ToDict and back through the dictionary constructor, so a clone
             // holds no shared references.

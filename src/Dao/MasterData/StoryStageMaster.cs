@@ -19,7 +19,7 @@ namespace Mana.Dao.MasterData
         }
 
         [Preserve]
-        public override Dao CloneRaw()
+        public override TeldaRel.Transaction.Dao CloneRaw()
         {
             // Deep copy by round-tripping the whole collection through ToDict.
             return new StoryStageMaster(this.ToDict());

@@ -20,7 +20,7 @@ namespace Mana.Dao.MasterData
         {
         }
         [Preserve]
-        public override Dao CloneRaw()
+        public override TeldaRel.Transaction.Dao CloneRaw()
         {
             return new StoryWorldMaster(this.ToDict());
         }

@@ -22,7 +22,7 @@ namespace Mana.Dao.MasterData
         /// Cloning goes through ToDict, so the copy shares no state with the source.
         /// </summary>
         [Preserve]
-        public override Dao CloneRaw()
+        public override TeldaRel.Transaction.Dao CloneRaw()
         {
             return new TitleMaster(ToDict());
         }

@@ -22,7 +22,7 @@ namespace Mana.Dao.MasterData
         /// Preserve keeps this reflection-reached override alive; the clone is rebuilt from ToDict.
         /// </summary>
         [Preserve]
-        public override Dao CloneRaw()
+        public override TeldaRel.Transaction.Dao CloneRaw()
         {
             return new TutorialBattleAnimationMaster(ToDict());
         }

@@ -14,7 +14,7 @@ namespace Mana.Dao.MasterData{
     public TutorialTransitionMaster(IDictionary dict) : base(dict) {}
 
     [Preserve]
-    public override Dao CloneRaw(){
+    public override TeldaRel.Transaction.Dao CloneRaw(){
       return new TutorialTransitionMaster(ToDict());
     }
   }

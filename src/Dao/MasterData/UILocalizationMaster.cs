@@ -12,7 +12,7 @@ namespace Mana.Dao.MasterData{
     public UILocalizationMaster(IDictionary dict) : base(dict) {}
 
     [Preserve]
-    public override Dao CloneRaw(){
+    public override TeldaRel.Transaction.Dao CloneRaw(){
       return new UILocalizationMaster(ToDict());
     }
   }

@@ -18,5 +18,13 @@ namespace TeldaRel.Transaction
 		protected MutableDaoBase(IDictionary dict) : base(dict)
 		{
 		}
+
+		/// <summary>
+		/// The copy is built again from this table's dictionary form, so it shares no rows with it.
+		/// </summary>
+		public override Dao CloneRaw()
+		{
+			return (Dao)System.Activator.CreateInstance(GetType(), ToDict());
+		}
 	}
 }
