@@ -109,6 +109,45 @@ namespace Mana.Repository
 		}
 
 		/// <summary>
+		/// Reads a text table's fixture (a JSON array of rows) into entries keyed by ID. Each JSON key sets the
+		/// entry's property of the same name; a missing file leaves the dictionary as it was.
+		/// </summary>
+		protected void _LoadText<TTextEntry>(string tableName, Dictionary<uint, TTextEntry> dict) where TTextEntry : new()
+		{
+			string tableFile = "../../../_dev/master/master_data/master/" + tableName + ".json";
+			if (!File.Exists(tableFile))
+			{
+				tableFile = Directory.GetCurrentDirectory() + "/_dev/master/master_data/master/" + tableName + ".json";
+				if (!File.Exists(tableFile))
+				{
+					return;
+				}
+			}
+			var rows = Json.Deserialize(File.ReadAllText(tableFile)) as IList;
+			if (rows == null)
+			{
+				return;
+			}
+			foreach (IDictionary row in rows)
+			{
+				var entry = new TTextEntry();
+				foreach (DictionaryEntry field in row)
+				{
+					var property = typeof(TTextEntry).GetProperty((string)field.Key);
+					if (property != null && property.CanWrite && field.Value != null)
+					{
+						property.SetValue(entry, Convert.ChangeType(field.Value, property.PropertyType), null);
+					}
+				}
+				uint id = uint.Parse(row["ID"].ToString());
+				if (!dict.ContainsKey(id))
+				{
+					dict.Add(id, entry);
+				}
+			}
+		}
+
+		/// <summary>
 		/// 全テーブルのデータを取得する
 		/// </summary>
 		/// <returns>The all entries.</returns>

@@ -1,4 +1,5 @@
 using Mana.Dao.MasterData;
+using Mana.Model.Gacha;
 
 namespace Mana.Model.MasterData
 {
