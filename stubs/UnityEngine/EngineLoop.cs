@@ -174,6 +174,7 @@ namespace UnityEngine
             Coroutines.Clear();
             SceneManagement.SceneManager.Reset();
             PlayerPrefs.Unload();
+            Resources.Reset();
             BeforeUpdate = null;
             AfterUpdate = null;
             EndOfFrame = null;

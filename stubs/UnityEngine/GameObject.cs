@@ -33,13 +33,29 @@ namespace UnityEngine
             }
         }
 
-        internal GameObject(string name, bool rectTransform)
+        internal bool m_isAsset;
+
+        internal GameObject(string name, bool rectTransform) : this(name, rectTransform, false)
+        {
+        }
+
+        private GameObject(string name, bool rectTransform, bool asset)
         {
             this.name = name;
             m_transform = rectTransform ? new RectTransform() : new Transform();
             m_transform.m_gameObject = this;
             m_components.Add(m_transform);
-            EngineLoop.Register(this);
+            m_isAsset = asset;
+            if (!asset)
+            {
+                EngineLoop.Register(this);
+            }
+        }
+
+        // A prefab-like object outside the scene: it gets no messages until a copy is instantiated.
+        internal static GameObject CreateAsset(string name)
+        {
+            return new GameObject(name, false, true);
         }
 
         public Transform transform
@@ -67,13 +83,13 @@ namespace UnityEngine
         {
             get
             {
-                if (m_destroyed)
+                if (m_destroyed || m_isAsset)
                 {
                     return false;
                 }
                 for (Transform t = m_transform; t != null; t = t.m_parent)
                 {
-                    if (!t.m_gameObject.m_activeSelf)
+                    if (!t.m_gameObject.m_activeSelf || t.m_gameObject.m_isAsset)
                     {
                         return false;
                     }
@@ -95,21 +111,16 @@ namespace UnityEngine
             {
                 return;
             }
-            bool parentActive = m_transform.m_parent == null || m_transform.m_parent.m_gameObject.activeInHierarchy;
-            if (!parentActive)
+            bool wasActive = activeInHierarchy;
+            m_activeSelf = value;
+            bool nowActive = activeInHierarchy;
+            if (!wasActive && nowActive)
             {
-                m_activeSelf = value;
-                return;
-            }
-            if (value)
-            {
-                m_activeSelf = true;
                 EngineLoop.ActivateHierarchy(this);
             }
-            else
+            else if (wasActive && !nowActive)
             {
                 EngineLoop.DeactivateHierarchy(this);
-                m_activeSelf = false;
             }
         }
 

@@ -1,0 +1,502 @@
+// Stand-in for the Unity engine's asset types (Unity engine, not rebuilt: no rendering or audio): Texture(2D),
+// RenderTexture, Sprite, Material, Shader, AudioClip, TextAsset, Font, Mesh hold their values; pixels are kept.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum TextureFormat
+    {
+        Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, R16 = 9, DXT1 = 10, DXT5 = 12,
+        RGBA4444 = 13, BGRA32 = 14, PVRTC_RGB2 = 30, PVRTC_RGBA2 = 31, PVRTC_RGB4 = 32, PVRTC_RGBA4 = 33,
+        ETC_RGB4 = 34, ETC2_RGB = 45, ETC2_RGBA8 = 47, ASTC_RGB_4x4 = 48, ASTC_RGBA_4x4 = 54
+    }
+
+    public enum RenderTextureFormat
+    {
+        ARGB32 = 0, Depth = 1, ARGBHalf = 2, Shadowmap = 3, RGB565 = 4, ARGB4444 = 5, Default = 7
+    }
+
+    public enum FilterMode
+    {
+        Point = 0, Bilinear = 1, Trilinear = 2
+    }
+
+    public enum TextureWrapMode
+    {
+        Repeat = 0, Clamp = 1
+    }
+
+    public class Texture : Object
+    {
+        [SerializeField]
+        internal int m_width = 2;
+        [SerializeField]
+        internal int m_height = 2;
+
+        public virtual int width { get { return m_width; } set { m_width = value; } }
+        public virtual int height { get { return m_height; } set { m_height = value; } }
+        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
+        public int anisoLevel { get; set; } = 1;
+    }
+
+    public class Texture2D : Texture
+    {
+        private Color32[] m_pixels;
+        private byte[] m_raw;
+
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true, false)
+        {
+        }
+
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height, format, mipmap, false)
+        {
+        }
+
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear)
+        {
+            m_width = width;
+            m_height = height;
+            this.format = format;
+            m_pixels = new Color32[width * height];
+        }
+
+        internal Texture2D() : this(2, 2)
+        {
+        }
+
+        public TextureFormat format { get; private set; }
+        public int mipmapCount { get { return 1; } }
+
+        public static Texture2D whiteTexture
+        {
+            get
+            {
+                Texture2D t = new Texture2D(4, 4);
+                t.SetPixels32(Filled(16, new Color32(255, 255, 255, 255)));
+                return t;
+            }
+        }
+
+        public static Texture2D blackTexture
+        {
+            get
+            {
+                Texture2D t = new Texture2D(4, 4);
+                t.SetPixels32(Filled(16, new Color32(0, 0, 0, 255)));
+                return t;
+            }
+        }
+
+        private static Color32[] Filled(int count, Color32 c)
+        {
+            Color32[] a = new Color32[count];
+            for (int i = 0; i < count; i++)
+            {
+                a[i] = c;
+            }
+            return a;
+        }
+
+        public Color GetPixel(int x, int y)
+        {
+            x = Mathf.Clamp(x, 0, m_width - 1);
+            y = Mathf.Clamp(y, 0, m_height - 1);
+            return m_pixels[y * m_width + x];
+        }
+
+        public void SetPixel(int x, int y, Color color)
+        {
+            if (x >= 0 && y >= 0 && x < m_width && y < m_height)
+            {
+                m_pixels[y * m_width + x] = color;
+            }
+        }
+
+        public Color[] GetPixels()
+        {
+            Color[] result = new Color[m_pixels.Length];
+            for (int i = 0; i < result.Length; i++)
+            {
+                result[i] = m_pixels[i];
+            }
+            return result;
+        }
+
+        public void SetPixels(Color[] colors)
+        {
+            for (int i = 0; i < colors.Length && i < m_pixels.Length; i++)
+            {
+                m_pixels[i] = colors[i];
+            }
+        }
+
+        public Color32[] GetPixels32()
+        {
+            return (Color32[])m_pixels.Clone();
+        }
+
+        public void SetPixels32(Color32[] colors)
+        {
+            System.Array.Copy(colors, m_pixels, System.Math.Min(colors.Length, m_pixels.Length));
+        }
+
+        public void Apply()
+        {
+        }
+
+        public void Apply(bool updateMipmaps)
+        {
+        }
+
+        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
+        {
+        }
+
+        public bool Resize(int width, int height)
+        {
+            m_width = width;
+            m_height = height;
+            m_pixels = new Color32[width * height];
+            return true;
+        }
+
+        public void LoadRawTextureData(byte[] data)
+        {
+            m_raw = (byte[])data.Clone();
+        }
+
+        public byte[] GetRawTextureData()
+        {
+            if (m_raw != null)
+            {
+                return (byte[])m_raw.Clone();
+            }
+            byte[] bytes = new byte[m_pixels.Length * 4];
+            for (int i = 0; i < m_pixels.Length; i++)
+            {
+                bytes[i * 4] = m_pixels[i].r;
+                bytes[i * 4 + 1] = m_pixels[i].g;
+                bytes[i * 4 + 2] = m_pixels[i].b;
+                bytes[i * 4 + 3] = m_pixels[i].a;
+            }
+            return bytes;
+        }
+
+        // Reads the image size from PNG or JPEG data; the pixels are not decoded (nothing is drawn).
+        public bool LoadImage(byte[] data)
+        {
+            int w;
+            int h;
+            if (!ImageSize.TryRead(data, out w, out h))
+            {
+                return false;
+            }
+            m_width = w;
+            m_height = h;
+            m_pixels = new Color32[w * h];
+            m_raw = null;
+            return true;
+        }
+
+        public bool LoadImage(byte[] data, bool markNonReadable)
+        {
+            return LoadImage(data);
+        }
+    }
+
+    internal static class ImageSize
+    {
+        internal static bool TryRead(byte[] d, out int w, out int h)
+        {
+            w = 0;
+            h = 0;
+            if (d == null || d.Length < 24)
+            {
+                return false;
+            }
+            if (d[0] == 0x89 && d[1] == 'P' && d[2] == 'N' && d[3] == 'G')
+            {
+                w = (d[16] << 24) | (d[17] << 16) | (d[18] << 8) | d[19];
+                h = (d[20] << 24) | (d[21] << 16) | (d[22] << 8) | d[23];
+                return w > 0 && h > 0;
+            }
+            if (d[0] == 0xFF && d[1] == 0xD8)
+            {
+                int i = 2;
+                while (i + 9 < d.Length)
+                {
+                    if (d[i] != 0xFF)
+                    {
+                        return false;
+                    }
+                    byte marker = d[i + 1];
+                    int len = (d[i + 2] << 8) | d[i + 3];
+                    if (marker >= 0xC0 && marker <= 0xC3)
+                    {
+                        h = (d[i + 5] << 8) | d[i + 6];
+                        w = (d[i + 7] << 8) | d[i + 8];
+                        return w > 0 && h > 0;
+                    }
+                    i += 2 + len;
+                }
+            }
+            return false;
+        }
+    }
+
+    public class RenderTexture : Texture
+    {
+        public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default)
+        {
+        }
+
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
+        {
+            m_width = width;
+            m_height = height;
+            this.depth = depth;
+            this.format = format;
+        }
+
+        public int depth { get; set; }
+        public RenderTextureFormat format { get; set; }
+        public bool IsCreated() { return created; }
+        private bool created;
+        public bool Create() { created = true; return true; }
+        public void Release() { created = false; }
+        public void DiscardContents() { }
+        public void MarkRestoreExpected() { }
+        public static RenderTexture active { get; set; }
+
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0)
+        {
+            return new RenderTexture(width, height, depthBuffer);
+        }
+
+        public static void ReleaseTemporary(RenderTexture temp)
+        {
+        }
+    }
+
+    public sealed class Sprite : Object
+    {
+        [SerializeField]
+        private Texture2D m_texture;
+        [SerializeField]
+        private Rect m_rect;
+        [SerializeField]
+        private Vector2 m_pivot;
+        [SerializeField]
+        private float m_pixelsPerUnit = 100f;
+
+        internal Sprite()
+        {
+        }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return Create(texture, rect, pivot, 100f);
+        }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        {
+            Sprite s = new Sprite();
+            s.m_texture = texture;
+            s.m_rect = rect;
+            s.m_pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
+            s.m_pixelsPerUnit = pixelsPerUnit;
+            s.name = texture != null ? texture.name : "";
+            return s;
+        }
+
+        public Texture2D texture { get { return m_texture; } }
+        public Rect rect { get { return m_rect; } }
+        public Rect textureRect { get { return m_rect; } }
+        public Vector2 pivot { get { return m_pivot; } }
+        public float pixelsPerUnit { get { return m_pixelsPerUnit; } }
+        public bool packed { get { return false; } }
+        public Vector4 border { get { return Vector4.zero; } }
+    }
+
+    public sealed class Shader : Object
+    {
+        private static readonly List<string> s_properties = new List<string>();
+
+        internal Shader()
+        {
+        }
+
+        public static Shader Find(string name)
+        {
+            Shader s = new Shader();
+            s.name = name;
+            return s;
+        }
+
+        public static int PropertyToID(string name)
+        {
+            int index = s_properties.IndexOf(name);
+            if (index < 0)
+            {
+                s_properties.Add(name);
+                index = s_properties.Count - 1;
+            }
+            return index + 1;
+        }
+
+        internal static string PropertyName(int id)
+        {
+            return id > 0 && id <= s_properties.Count ? s_properties[id - 1] : "#" + id;
+        }
+
+        public bool isSupported { get { return true; } }
+    }
+
+    public class Material : Object
+    {
+        private readonly Dictionary<string, object> m_values = new Dictionary<string, object>();
+
+        public Material(Shader shader)
+        {
+            this.shader = shader;
+            name = shader != null ? shader.name : "";
+        }
+
+        public Material(Material source)
+        {
+            shader = source.shader;
+            name = source.name;
+            CopyPropertiesFromMaterial(source);
+        }
+
+        internal Material()
+        {
+        }
+
+        public Shader shader { get; set; }
+        public int renderQueue { get; set; } = 2000;
+
+        public Color color
+        {
+            get { return GetColor("_Color"); }
+            set { SetColor("_Color", value); }
+        }
+
+        public Texture mainTexture
+        {
+            get { return GetTexture("_MainTex"); }
+            set { SetTexture("_MainTex", value); }
+        }
+
+        public void CopyPropertiesFromMaterial(Material mat)
+        {
+            foreach (KeyValuePair<string, object> kv in mat.m_values)
+            {
+                m_values[kv.Key] = kv.Value;
+            }
+        }
+
+        private T Get<T>(string name, T fallback)
+        {
+            object v;
+            return m_values.TryGetValue(name, out v) && v is T ? (T)v : fallback;
+        }
+
+        public bool HasProperty(string name) { return m_values.ContainsKey(name); }
+        public void SetTexture(string name, Texture value) { m_values[name] = value; }
+        public void SetTexture(int id, Texture value) { SetTexture(Shader.PropertyName(id), value); }
+        public Texture GetTexture(string name) { return Get<Texture>(name, null); }
+        public Texture GetTexture(int id) { return GetTexture(Shader.PropertyName(id)); }
+        public void SetFloat(string name, float value) { m_values[name] = value; }
+        public void SetFloat(int id, float value) { SetFloat(Shader.PropertyName(id), value); }
+        public float GetFloat(string name) { return Get(name, 0f); }
+        public float GetFloat(int id) { return GetFloat(Shader.PropertyName(id)); }
+        public void SetInt(string name, int value) { m_values[name] = (float)value; }
+        public int GetInt(string name) { return (int)Get(name, 0f); }
+        public void SetColor(string name, Color value) { m_values[name] = value; }
+        public void SetColor(int id, Color value) { SetColor(Shader.PropertyName(id), value); }
+        public Color GetColor(string name) { return Get(name, Color.white); }
+        public Color GetColor(int id) { return GetColor(Shader.PropertyName(id)); }
+        public void SetVector(string name, Vector4 value) { m_values[name] = value; }
+        public void SetVector(int id, Vector4 value) { SetVector(Shader.PropertyName(id), value); }
+        public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
+        public void EnableKeyword(string keyword) { m_values["keyword:" + keyword] = true; }
+        public void DisableKeyword(string keyword) { m_values.Remove("keyword:" + keyword); }
+        public bool IsKeywordEnabled(string keyword) { return m_values.ContainsKey("keyword:" + keyword); }
+    }
+
+    public sealed class AudioClip : Object
+    {
+        [SerializeField]
+        internal float m_length;
+
+        internal AudioClip()
+        {
+        }
+
+        public float length { get { return m_length; } }
+        public int samples { get; internal set; }
+        public int channels { get; internal set; } = 2;
+        public int frequency { get; internal set; } = 44100;
+        public bool LoadAudioData() { return true; }
+        public bool UnloadAudioData() { return true; }
+    }
+
+    public class TextAsset : Object
+    {
+        [SerializeField]
+        internal byte[] m_bytes = new byte[0];
+
+        public TextAsset()
+        {
+        }
+
+        public TextAsset(string text)
+        {
+            m_bytes = System.Text.Encoding.UTF8.GetBytes(text ?? "");
+        }
+
+        public string text
+        {
+            get { return System.Text.Encoding.UTF8.GetString(m_bytes); }
+        }
+
+        public byte[] bytes
+        {
+            get { return m_bytes; }
+        }
+
+        public override string ToString()
+        {
+            return text;
+        }
+    }
+
+    public sealed class Font : Object
+    {
+        public Font()
+        {
+        }
+
+        public Font(string name)
+        {
+            this.name = name;
+        }
+
+        public int fontSize { get; set; } = 14;
+        public bool dynamic { get { return true; } }
+        public bool HasCharacter(char c) { return true; }
+    }
+
+    public sealed class Mesh : Object
+    {
+        public Vector3[] vertices { get; set; } = new Vector3[0];
+        public int[] triangles { get; set; } = new int[0];
+        public Vector2[] uv { get; set; } = new Vector2[0];
+        public Color[] colors { get; set; } = new Color[0];
+        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; }
+        public void RecalculateBounds() { }
+        public void RecalculateNormals() { }
+    }
+}
