@@ -108,6 +108,13 @@ namespace UnityEngine
                         Messages.Send(mb, "LateUpdate");
                     }
                 }
+                foreach (MonoBehaviour mb in s_behaviours.ToArray())
+                {
+                    if (mb.m_started && !mb.m_destroyed && mb.isActiveAndEnabled && Messages.HasMessage(mb, "OnGUI"))
+                    {
+                        Messages.Send(mb, "OnGUI");
+                    }
+                }
                 Coroutines.Resume(true);
                 Raise(EndOfFrame);
                 RunDestroys();
