@@ -1,0 +1,64 @@
+#pragma warning disable 1591
+
+using System.Linq;
+
+namespace Mana.Dao.MasterData
+{
+	/// <summary>
+	/// Allianceのエントリーレコードを格納するクラス。
+	/// The alliance's ID is its AllianceType value; its names are in AllianceTextMaster.
+	/// </summary>
+	public class AllianceMasterEntry : TeldaRel.Transaction.DaoEntry, TeldaRel.Transaction.ISchemaConvertible
+	{
+		public AllianceMasterEntry()
+		{
+			// Guarded values and lists start empty, not null, for rows built without a dictionary.
+
+		}
+
+		public AllianceMasterEntry(System.Collections.IDictionary dict) : base(dict)
+		{
+		}
+
+		#region Properties
+
+
+
+		#endregion
+
+		#region Serialization
+
+		public void SchemaConvertion(string dataSchemaVersion, System.Collections.IDictionary dict)
+		{
+		}
+
+		[UnityEngine.Scripting.PreserveAttribute]
+		public override void Init(System.Collections.IDictionary dict)
+		{
+			// ID is required; every other key is optional and a missing or null value reads as
+			// the default (0, false, null, an empty guard). Booleans go through bool.Parse, so
+			// they are stored as true/false, not 1/0.
+			ID = uint.Parse(dict["ID"].ToString());
+
+		}
+
+		[UnityEngine.Scripting.PreserveAttribute]
+		public override System.Collections.IDictionary ToDict()
+		{
+			// Numbers are written widened to long and enums as int, the forms Init reads back.
+			var dict = new System.Collections.Generic.Dictionary<string, object>();
+			dict["ID"] = (long)ID;
+
+			return dict;
+		}
+
+		[UnityEngine.Scripting.PreserveAttribute]
+		public override TeldaRel.Transaction.DaoEntry Clone()
+		{
+			return new Mana.Dao.MasterData.AllianceMasterEntry(this.ToDict());
+		}
+
+		#endregion
+	}
+}
+#pragma warning restore 1591
