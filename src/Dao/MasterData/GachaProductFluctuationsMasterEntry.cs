@@ -21,7 +21,7 @@ namespace Mana.Dao.MasterData
 
 		#region Properties
 
-		public Mana.Dao.MasterData.GachaType GachaType { get; protected set; }
+		public Mana.Model.Gacha.GachaType GachaType { get; protected set; }
 
 		public Mana.Dao.MasterData.CurrencyType CurrencyType { get; protected set; }
 
@@ -46,7 +46,7 @@ namespace Mana.Dao.MasterData
 			// the default (0, false, null, an empty guard). Booleans go through bool.Parse, so
 			// they are stored as true/false, not 1/0.
 			ID = uint.Parse(dict["ID"].ToString());
-			GachaType = (Mana.Dao.MasterData.GachaType)(dict.Contains("GachaType") && dict["GachaType"] != null ? int.Parse(dict["GachaType"].ToString()) : 0);
+			GachaType = (Mana.Model.Gacha.GachaType)(dict.Contains("GachaType") && dict["GachaType"] != null ? int.Parse(dict["GachaType"].ToString()) : 0);
 			CurrencyType = (Mana.Dao.MasterData.CurrencyType)(dict.Contains("CurrencyType") && dict["CurrencyType"] != null ? int.Parse(dict["CurrencyType"].ToString()) : 0);
 			PurchaseTimes = dict.Contains("PurchaseTimes") && dict["PurchaseTimes"] != null ? int.Parse(dict["PurchaseTimes"].ToString()) : 0;
 			ProductLabel = (Mana.Dao.MasterData.ProductLabel)(dict.Contains("ProductLabel") && dict["ProductLabel"] != null ? int.Parse(dict["ProductLabel"].ToString()) : 0);

@@ -1,16 +1,8 @@
 namespace Mana.Dao.MasterData
 {
 	// The codes of the GachaProductFluctuations table's columns. GachaProductFluctuationsModel and its
-	// repository see them through `using Mana.Dao.MasterData` alone, so they stand in this namespace.
+	// repository see them through `using Mana.Dao.MasterData`, so they stand in this namespace.
 	// No caller names a member, so each enum carries only what the table's own codes give.
-
-	/// <summary>
-	/// The gacha a fluctuating product belongs to; the same code as Mana.Model.Gacha.GachaType.
-	/// </summary>
-	public enum GachaType
-	{
-		Normal = 2,
-	}
 
 	/// <summary>
 	/// The currency a fluctuating product is paid in, as the table's integer code.

@@ -14,7 +14,7 @@ namespace Mana.Model.MasterData
         {
         }
 
-        public DeckRecipeModel(uint id, uint[] cardStatusIds, uint allianceId, uint guardianId, uint featuredCardId, uint labelId1, uint labelId2, uint labelId3, Recipe.UserType userType, string openedAt, string closedAt, string name, string title, string description, string url)
+        public DeckRecipeModel(uint id, uint[] cardStatusIds, uint allianceId, uint guardianId, uint featuredCardId, uint labelId1, uint labelId2, uint labelId3, Deck.Recipe.UserType userType, string openedAt, string closedAt, string name, string title, string description, string url)
         {
             ID = id;
             // A null card list becomes an empty array.
@@ -82,7 +82,7 @@ namespace Mana.Model.MasterData
             private set;
         }
 
-        public Recipe.UserType UserType
+        public Deck.Recipe.UserType UserType
         {
             get;
             private set;
