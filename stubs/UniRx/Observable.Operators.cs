@@ -24,17 +24,7 @@ namespace UniRx
             return RxObservable.Select(source, selector);
         }
 
-        public static IObservable<TR> Select<T, TR>(this IObservable<T> source, Func<T, int, TR> selector)
-        {
-            return RxObservable.Select(source, selector);
-        }
-
         public static IObservable<T> Where<T>(this IObservable<T> source, Func<T, bool> predicate)
-        {
-            return RxObservable.Where(source, predicate);
-        }
-
-        public static IObservable<T> Where<T>(this IObservable<T> source, Func<T, int, bool> predicate)
         {
             return RxObservable.Where(source, predicate);
         }
@@ -74,16 +64,6 @@ namespace UniRx
         public static IObservable<T> Do<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError)
         {
             return RxObservable.Do(source, onNext, onError);
-        }
-
-        public static IObservable<T> Do<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted)
-        {
-            return RxObservable.Do(source, onNext, onCompleted);
-        }
-
-        public static IObservable<T> Do<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted)
-        {
-            return RxObservable.Do(source, onNext, onError, onCompleted);
         }
 
         public static IObservable<T> DoOnError<T>(this IObservable<T> source, Action<Exception> onError)
@@ -131,6 +111,13 @@ namespace UniRx
         public static IObservable<T> OnErrorRetry<T, TException>(this IObservable<T> source, Action<TException> onError, int retryCount)
             where TException : Exception
         {
+            return OnErrorRetry(source, onError, retryCount, TimeSpan.Zero);
+        }
+
+        /// <summary>As OnErrorRetry, subscribing again once delay has passed on Time.time.</summary>
+        public static IObservable<T> OnErrorRetry<T, TException>(this IObservable<T> source, Action<TException> onError, int retryCount, TimeSpan delay)
+            where TException : Exception
+        {
             return Defer(() =>
             {
                 int failures = 0;
@@ -139,16 +126,14 @@ namespace UniRx
                 {
                     onError(e);
                     failures++;
-                    return failures < retryCount ? attempt : Throw<T>(e);
+                    if (failures >= retryCount)
+                    {
+                        return Throw<T>(e);
+                    }
+                    return delay > TimeSpan.Zero ? RxObservable.SelectMany(Timer(delay), _ => attempt) : attempt;
                 });
                 return attempt;
             });
-        }
-
-        public static IObservable<T> OnErrorRetry<T, TException>(this IObservable<T> source, Action<TException> onError)
-            where TException : Exception
-        {
-            return OnErrorRetry(source, onError, int.MaxValue);
         }
 
         public static IObservable<T> First<T>(this IObservable<T> source)

@@ -66,11 +66,6 @@ namespace UniRx
             return RxObservable.Zip(sources);
         }
 
-        public static IObservable<IList<T>> Zip<T>(IEnumerable<IObservable<T>> sources)
-        {
-            return RxObservable.Zip(sources);
-        }
-
         /// <summary>Emits the last value of every source, in the given order, once all have completed.</summary>
         public static IObservable<T[]> WhenAll<T>(params IObservable<T>[] sources)
         {
@@ -89,16 +84,6 @@ namespace UniRx
                 values.CopyTo(array, 0);
                 return array;
             });
-        }
-
-        public static IObservable<T[]> WhenAll<T>(IEnumerable<IObservable<T>> sources)
-        {
-            return WhenAll(new List<IObservable<T>>(sources).ToArray());
-        }
-
-        public static IObservable<T> Merge<T>(params IObservable<T>[] sources)
-        {
-            return RxObservable.Merge(sources);
         }
     }
 }
