@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Mana.Model;
-using Mana.Model.ConstDefine;
 using UnityEngine.Scripting;
 using TeldaRel;
 using TeldaRel.Transaction;
@@ -22,7 +21,7 @@ namespace Mana.Dao.MasterData
 		}
 
 		[Preserve]
-		public override Dao CloneRaw()
+		public override TeldaRel.Transaction.Dao CloneRaw()
 		{
 			// The copy is rebuilt from this table's dictionary form, not from shared entry
 			// objects.
