@@ -1,7 +1,6 @@
 using System;
 
 using TeldaRel;
-using Mana.Framework.GameComponent;
 
 
 using Mana.MasterContext;
