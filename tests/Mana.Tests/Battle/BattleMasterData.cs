@@ -1,0 +1,152 @@
+using System.Collections;
+using System.Collections.Generic;
+using Mana.Dao.MasterData;
+using Mana.Model.Battle;
+using Mana.Model.Battle.Skill;
+using Mana.Model.Card;
+using Mana.Repository;
+using Mana.Repository.MasterData;
+using TeldaRel.Transaction;
+
+namespace Mana.Tests.Battle
+{
+    /// <summary>
+    /// A small card pool put in the master data as the game reads it (dictionary tables on the heap), and the two
+    /// users of a battle built from it the way the battle service does.
+    /// </summary>
+    public static class BattleMasterData
+    {
+        public const uint Soldier = 1010;   // unit, cost 1, 2/2
+        public const uint Giant = 1020;     // unit, cost 3, 3/4
+        public const uint Bolt = 2010;      // spell, cost 1: 2 damage to one enemy unit
+        public const uint GuardianId = 1;   // guardian power: 1 damage to the enemy guardian
+        public const uint SelfUserId = 100;
+        public const uint OpponentUserId = 200;
+
+        private const uint _BoltSkillId = 5001;
+        private const uint _PowerSkillId = 5002;
+
+        private static readonly object _lock = new object();
+        private static bool _loaded;
+
+        public static void Load()
+        {
+            lock (_lock)
+            {
+                if (_loaded)
+                {
+                    return;
+                }
+                HeapManager.Put(new AllianceMaster(new ArrayList { Row(("ID", 1L)) }).CloneRaw());
+                HeapManager.Put(new CardTribeMaster(new ArrayList { Row(("ID", 1L)) }).CloneRaw());
+                HeapManager.Put(new SkillKeywordMaster(new ArrayList()).CloneRaw());
+                HeapManager.Put(new CardStatusMaster(new ArrayList
+                {
+                    Status(101, CardType.Creature, cost: 1, power: 2, toughness: 2, skillId: 0),
+                    Status(102, CardType.Creature, cost: 3, power: 3, toughness: 4, skillId: 0),
+                    Status(201, CardType.Sorcery, cost: 1, power: 0, toughness: 0, skillId: _BoltSkillId),
+                }).CloneRaw());
+                HeapManager.Put(new CardMaster(new ArrayList
+                {
+                    Card(Soldier, 101), Card(Giant, 102), Card(Bolt, 201),
+                }).CloneRaw());
+                HeapManager.Put(new SkillMaster(new ArrayList
+                {
+                    Skill(_BoltSkillId, TimingType.Instant, SkillType.DamageSkill, 2, SkillTargetType.EnemyUnit),
+                    Skill(_PowerSkillId, TimingType.Instant, SkillType.DamageSkill, 1, SkillTargetType.EnemyGuardian),
+                }).CloneRaw());
+                HeapManager.Put(new SkillTargetMaster(new ArrayList
+                {
+                    Target(1, SkillTargetType.EnemyUnit, SkillTargetSideType.Enemy, isUnit: true, isPlayer: false, num: SkillTargetNumType.One),
+                    Target(2, SkillTargetType.EnemyGuardian, SkillTargetSideType.Enemy, isUnit: false, isPlayer: true, num: SkillTargetNumType.All),
+                }).CloneRaw());
+                HeapManager.Put(new GuardianMaster(new ArrayList { Guardian(GuardianId, _PowerSkillId) }).CloneRaw());
+                HeapManager.Put(new CpuFeatureMaster(new ArrayList
+                {
+                    Row(("ID", 1L), ("PlayerLifeCoefficient", -10L), ("CpuLifeCoefficient", 10L), ("PlayerBoardUnitNumCoefficient", -5L),
+                        ("CpuBoardUnitNumCoefficient", 5L), ("PlayerBoardTotalStatsCoefficient", -2L), ("CpuBoardTotalStatsCoefficient", 2L)),
+                }).CloneRaw());
+                CardInfoRepository.CacheClear();
+                CardInfo.SetCardInfoRepository(new CardInfoRepository());
+                _loaded = true;
+            }
+        }
+
+        /// <summary>
+        /// A battle between two users with these decks (drawn in order), self attacking first.
+        /// </summary>
+        public static BattleInfo CreateBattle(uint[] selfDeck, uint[] opponentDeck, int life)
+        {
+            Load();
+            var self = _CreateUser(SelfUserId, 1, selfDeck, life);
+            var opponent = _CreateUser(OpponentUserId, 2, opponentDeck, life);
+            var initParam = BattleInitParam.CreateSimpleBattleInitParam(self, opponent, self.Side);
+            var battleInfo = new BattleInfo();
+            battleInfo.InitializeBattleDataByBattleInitParam(initParam);
+            return battleInfo;
+        }
+
+        private static BattleUser _CreateUser(uint userId, int sideIndex, uint[] deck, int life)
+        {
+            var keywords = SkillKeywordRepository.GetKeyToSkillKeywordModelMap();
+            var user = BattleUser.Create(userId, new Side(sideIndex, userId), new System.Random(7), new Dictionary<BattleUser.OptionalParams, object>
+            {
+                { BattleUser.OptionalParams.InitialLife, life },
+                { BattleUser.OptionalParams.KeyToSkillKeywordModelMap, keywords },
+            });
+            var guardianModel = GuardianRepository.GetRepository().CreateById(GuardianId);
+            user.SetGuardian(new Guardian(guardianModel, new BattleSkill(guardianModel.SkillId, keywords), null));
+            user.InitializeLibrary(deck);
+            return user;
+        }
+
+        private static IDictionary Row(params (string Key, object Value)[] fields)
+        {
+            var row = new Dictionary<string, object>();
+            foreach (var field in fields)
+            {
+                row[field.Key] = field.Value;
+            }
+            return row;
+        }
+
+        private static IDictionary Status(uint id, CardType cardType, long cost, long power, long toughness, uint skillId)
+        {
+            return Row(("ID", (long)id), ("AllianceId", 1L), ("Rarity", 1L), ("MaxNumInDeck", 3L), ("Power", power), ("Toughness", toughness),
+                ("Cost", cost), ("Element", 0L), ("CardType", (long)cardType), ("TribeId", 1L), ("SkillId1", (long)skillId));
+        }
+
+        private static IDictionary Card(uint id, uint statusId)
+        {
+            return Row(("ID", (long)id), ("CardStatusId", (long)statusId), ("IsGolden", false), ("ReleaseDate", "2017/01/01 00:00:00"));
+        }
+
+        private static IDictionary Skill(uint id, TimingType timing, SkillType skillType, long damage, SkillTargetType target)
+        {
+            return Row(("ID", (long)id), ("TimingType", (long)timing), ("SkillType1", (long)skillType), ("SkillArg1A", damage), ("SkillArg1B", damage),
+                ("TargetType1", (long)target), ("ContinuousType1", 0L));
+        }
+
+        private static IDictionary Target(uint id, SkillTargetType type, SkillTargetSideType side, bool isUnit, bool isPlayer, SkillTargetNumType num)
+        {
+            return Row(("ID", (long)id), ("Type", (long)type), ("Select", 0L), ("Side", (long)side), ("Place", 0L), ("IsUnit", isUnit),
+                ("IsTerrain", false), ("IsCell", false), ("IsPlayer", isPlayer), ("Num", (long)num), ("Condition", ""));
+        }
+
+        private static IDictionary Guardian(uint id, uint skillId)
+        {
+            var row = Row(("ID", (long)id), ("AllianceId", 1L), ("CharacterId", 1L), ("DisplayOrder", 1L), ("IsPlayerAvailable", true),
+                ("SkillId", (long)skillId));
+            foreach (var name in new[] { "WinMessageVoiceName", "LoseMessageVoiceName" })
+            {
+                row[name] = "";
+            }
+            for (int i = 1; i <= 6; i++)
+            {
+                row["Chat" + i + "MessageVoiceName"] = "";
+                row["AutoChat" + i + "MessageVoiceName"] = "";
+            }
+            return row;
+        }
+    }
+}
