@@ -59,6 +59,7 @@ namespace Mana.Tests.Battle
                 {
                     Target(1, SkillTargetType.EnemyUnit, SkillTargetSideType.Enemy, isUnit: true, isPlayer: false, num: SkillTargetNumType.One),
                     Target(2, SkillTargetType.EnemyGuardian, SkillTargetSideType.Enemy, isUnit: false, isPlayer: true, num: SkillTargetNumType.All),
+                    Target(3, SkillTargetType.OwnerFieldNoUnit, SkillTargetSideType.Owner, isUnit: false, isPlayer: false, num: SkillTargetNumType.One, isCell: true),
                 }).CloneRaw());
                 HeapManager.Put(new GuardianMaster(new ArrayList { Guardian(GuardianId, _PowerSkillId) }).CloneRaw());
                 HeapManager.Put(new CpuFeatureMaster(new ArrayList
@@ -127,10 +128,10 @@ namespace Mana.Tests.Battle
                 ("TargetType1", (long)target), ("ContinuousType1", 0L));
         }
 
-        private static IDictionary Target(uint id, SkillTargetType type, SkillTargetSideType side, bool isUnit, bool isPlayer, SkillTargetNumType num)
+        private static IDictionary Target(uint id, SkillTargetType type, SkillTargetSideType side, bool isUnit, bool isPlayer, SkillTargetNumType num, bool isCell = false)
         {
             return Row(("ID", (long)id), ("Type", (long)type), ("Select", 0L), ("Side", (long)side), ("Place", 0L), ("IsUnit", isUnit),
-                ("IsTerrain", false), ("IsCell", false), ("IsPlayer", isPlayer), ("Num", (long)num), ("Condition", ""));
+                ("IsTerrain", false), ("IsCell", isCell), ("IsPlayer", isPlayer), ("Num", (long)num), ("Condition", ""));
         }
 
         private static IDictionary Guardian(uint id, uint skillId)
