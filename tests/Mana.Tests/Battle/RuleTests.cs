@@ -1,0 +1,105 @@
+using System.Collections.Generic;
+using System.Linq;
+using Mana.Model.Battle;
+using Mana.Model.Battle.Skill;
+using Mana.Model.Battle.Skill.ActiveCondition;
+using Mana.Model.Card;
+using Xunit;
+using static Mana.Tests.Battle.BattleMasterData;
+
+namespace Mana.Tests.Battle
+{
+    /// <summary>
+    /// The rules the battle rests on: damage in combat, skill targets, activation conditions and the validators.
+    /// </summary>
+    [Collection("Battle")]
+    public class RuleTests
+    {
+        /// <summary>
+        /// A battle on self's first turn, with a Giant that may attack on self's front left cell and the opponent's
+        /// Soldier across from it (the opponent's front right cell).
+        /// </summary>
+        private static (BattleInfo, BattleLogic) FacingUnits()
+        {
+            var battleInfo = CreateBattle(new[] { Soldier, Giant, Soldier }, new[] { Soldier, Soldier }, life: 10);
+            var logic = new BattleLogic(battleInfo);
+            logic.DrawCard(SelfUserId, SelfUserId, 1);
+            logic.TurnStart(SelfUserId, SelfUserId);
+            var giant = UserCard.CreateByCardInfo(SelfUserId, 1900, CardInfo.Create(Giant), SelfUserId, 0, battleInfo);
+            battleInfo.SelfUser.DeployCreature(giant, battleInfo);
+            giant.IncrementElapsedTurnNum();
+            var soldier = UserCard.CreateByCardInfo(OpponentUserId, 2900, CardInfo.Create(Soldier), OpponentUserId, 2, battleInfo);
+            battleInfo.OpponentUser.DeployCreature(soldier, battleInfo);
+            return (battleInfo, logic);
+        }
+
+        [Fact]
+        public void Damage_UnitsInOneLineTradeBlows_TheDeadLeaveTheField()
+        {
+            var (battleInfo, logic) = FacingUnits();
+
+            logic.Attack(SelfUserId, 0, null);
+
+            // The Giant (3/4) meets the Soldier (2/2) in its line: both deal their power at once.
+            var giant = battleInfo.SelfUser.GetCreatureUserCardByFieldIndex(0);
+            Assert.Equal(2u, giant.GetCurrentLife());
+            Assert.Null(battleInfo.OpponentUser.GetCreatureUserCardByFieldIndex(2));
+            Assert.Equal(10u, battleInfo.OpponentUser.GetCurrentLife());
+            // An attack is used up.
+            Assert.Equal("ALREADY_ATTACKED", logic.Attack(SelfUserId, 0, null).Single().name);
+        }
+
+        [Fact]
+        public void SkillTarget_OneEnemyUnit_AcceptsOnlyAnEnemyUnit()
+        {
+            var (battleInfo, _) = FacingUnits();
+            var target = SkillTargetFactory.Build(SkillTargetType.EnemyUnit);
+
+            Assert.True(target.UserSelectTargetValidate(battleInfo, Cell(OpponentUserId, 2)).IsValid);
+            Assert.False(target.UserSelectTargetValidate(battleInfo, Cell(SelfUserId, 0)).IsValid);
+            Assert.False(target.UserSelectTargetValidate(battleInfo, Cell(OpponentUserId, 0)).IsValid);
+            Assert.False(target.UserSelectTargetValidate(battleInfo, new BattleTargetInfo(SelfUserId, OpponentUserId)).IsValid);
+        }
+
+        [Fact]
+        public void ActivationCondition_GuardianLife_HoldsOnceTheOpponentIsLow()
+        {
+            var (battleInfo, _) = FacingUnits();
+            // Opponent's guardian, life 3 or less.
+            var condition = new GuardianLifeCondition(SelfUserId, battleInfo, new List<int> { 2, 3, 1 });
+            Assert.False(condition.SatisfiesCondition());
+
+            battleInfo.OpponentUser.ApplyDamage(7);
+            Assert.True(condition.SatisfiesCondition());
+            // The same condition from the opponent's side looks at self's guardian.
+            Assert.False(new GuardianLifeCondition(OpponentUserId, battleInfo, new List<int> { 2, 3, 1 }).SatisfiesCondition());
+        }
+
+        [Fact]
+        public void Validators_RefuseWhatTheRulesForbid()
+        {
+            var (battleInfo, logic) = FacingUnits();
+            var self = battleInfo.SelfUser;
+
+            // One mana does not pay for the Giant: the use is refused and nothing changes.
+            var refused = logic.ValidateUseCard(1901, SelfUserId, CardInfo.Create(Giant), Cell(SelfUserId, 1));
+            Assert.Equal("BATTLE_SCENE_NOT_ENOUGH_MANA_FOR_USE", refused.Single().name);
+            Assert.Equal("BATTLE_SCENE_NOT_ENOUGH_MANA_FOR_USE", logic.UseCard(1901, SelfUserId, CardInfo.Create(Giant), Cell(SelfUserId, 1)).Single().name);
+            Assert.Equal(1, self.CurrentMana);
+            Assert.Null(self.GetCreatureUserCardByFieldIndex(1));
+
+            // A Soldier just played may not attack yet.
+            logic.UseCard(1902, SelfUserId, CardInfo.Create(Soldier), Cell(SelfUserId, 1));
+            Assert.Equal("CANT_ATTACK_BY_SUMMONING_SICKNESS", logic.Attack(SelfUserId, 1, null).Single().name);
+
+            // Nothing is played on the other user's turn.
+            logic.TurnEnd(SelfUserId, false);
+            Assert.Equal("BATTLE_SCENE_NOT_YOUR_TURN", logic.ValidateUseCard(1903, SelfUserId, CardInfo.Create(Soldier), Cell(SelfUserId, 2)).Single().name);
+        }
+
+        private static BattleTargetInfo Cell(uint sideUserId, uint fieldIndex)
+        {
+            return new BattleTargetInfo(SelfUserId, new TargetFieldArea(fieldIndex, sideUserId));
+        }
+    }
+}
