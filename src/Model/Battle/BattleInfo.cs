@@ -66,12 +66,23 @@ namespace Mana.Model.Battle
 		public BattleMissionLogModel BattleMissionLogModel { get; private set; }
 
 		/// <summary>
-		/// The battle is over once either guardian is dead.
+		/// A result forced from outside the rules (the debug menu sends the battle to its result);
+		/// a forced win is read before a forced loss.
+		/// </summary>
+		public bool ForceWinResult { get; set; }
+		public bool ForceLoseResult { get; set; }
+
+		/// <summary>
+		/// The battle is over once either guardian is dead, or a result is forced.
 		/// </summary>
 		public bool IsGameOver
 		{
 			get
 			{
+				if (ForceWinResult || ForceLoseResult)
+				{
+					return true;
+				}
 				return SelfUser != null && OpponentUser != null && (SelfUser.IsDead() || OpponentUser.IsDead());
 			}
 		}
