@@ -88,21 +88,23 @@ namespace Mana.Model.Battle {
         }
 
         /// <summary>
-        /// The chosen hand cards go back to the library, which is shuffled, and as many cards are
-        /// drawn in their place. The result holds the ids of the new cards.
+        /// The chosen hand cards are replaced: as many cards are drawn from the library, then the
+        /// chosen ones go back into it and it is shuffled. The result holds the ids of the new
+        /// cards; the user's mulligan is then finished.
         /// </summary>
         public Queue<LogicResultDataBase> DoMulligan(uint callerUserId, uint[] selectedCardIdList) {
             var user = _battleInfo.GetUserByUserId(callerUserId);
             var drawCardIds = new List<uint>();
-            foreach (var cardId in selectedCardIdList) {
-                user.ReturnCardToLibrary(cardId);
-            }
-            user.ShuffleLibrary();
-            for (int i = 0; i < selectedCardIdList.Length; i++) {
+            for (int i = 0; i < selectedCardIdList.Length && user.IsRemainingCardInLibrary(); i++) {
                 var cardInfo = user.DrawCard();
                 user.AddCardToHand(cardInfo);
                 drawCardIds.Add(cardInfo.ID);
             }
+            foreach (var cardId in selectedCardIdList) {
+                user.ReturnCardToLibrary(cardId);
+            }
+            user.ShuffleLibrary();
+            user.FinishedMulligan = true;
             var results = new Queue<LogicResultDataBase>();
             results.Enqueue(new MulliganResultData(drawCardIds.ToArray(), CommandSource.BuildSystemCommandSource(callerUserId)));
             return results;
