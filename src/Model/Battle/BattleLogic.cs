@@ -202,8 +202,9 @@ namespace Mana.Model.Battle {
         }
 
         /// <summary>
-        /// Ends the turn of the attacking user: its turn end abilities trigger and its main phase
-        /// closes. The next TurnStart hands the turn to the other user.
+        /// Ends the turn of the attacking user: its turn end abilities trigger, its awakening counts
+        /// down, the states that last until the end of the turn expire and its main phase closes.
+        /// The next TurnStart hands the turn to the other user.
         /// </summary>
         public Queue<LogicResultDataBase> TurnEnd(uint callerUserId, bool isTimeUp, BattleInfo battleInfo = null) {
             _Bind(battleInfo);
@@ -214,7 +215,13 @@ namespace Mana.Model.Battle {
             var user = _battleInfo.GetUserByUserId(callerUserId);
             _logicCommandInvoker.AddCommand(new CommandBuildInfo(CommandSource.BuildSystemCommandSource(callerUserId), CommandType.TriggerOnTurnEnd.ToString(), _battleInfo,
                 new BattleTargetInfo(callerUserId, callerUserId)));
+            if (user.IsAwake) {
+                // An awakening counts down at the end of its user's turn and ends at 0.
+                _logicCommandInvoker.AddCommand(new SetAwakeGuardianCountCommandBuildInfo(CommandSource.BuildSystemCommandSource(callerUserId), _battleInfo,
+                    new BattleTargetInfo(callerUserId, callerUserId), null, user.RestAwakeTurnCount > 0 ? user.RestAwakeTurnCount - 1 : 0));
+            }
             var results = _logicCommandInvoker.Execute();
+            user.CheckAndExpirePassiveAbility(_battleInfo);
             user.OnTurnEnd(isTimeUp);
             _battleInfo.AttackingSide.BattleStateMainEnd();
             return results;
