@@ -19,12 +19,14 @@ namespace Mana.Tests.Battle
         public const uint Soldier = 1010;   // unit, cost 1, 2/2
         public const uint Giant = 1020;     // unit, cost 3, 3/4
         public const uint Bolt = 2010;      // spell, cost 1: 2 damage to one enemy unit
+        public const uint Rally = 2020;     // spell, cost 1: one own unit gets +1/+1
         public const uint GuardianId = 1;   // guardian power: 1 damage to the enemy guardian
         public const uint SelfUserId = 100;
         public const uint OpponentUserId = 200;
 
         private const uint _BoltSkillId = 5001;
         private const uint _PowerSkillId = 5002;
+        private const uint _RallySkillId = 5003;
 
         private static readonly object _lock = new object();
         private static bool _loaded;
@@ -45,20 +47,23 @@ namespace Mana.Tests.Battle
                     Status(101, CardType.Creature, cost: 1, power: 2, toughness: 2, skillId: 0),
                     Status(102, CardType.Creature, cost: 3, power: 3, toughness: 4, skillId: 0),
                     Status(201, CardType.Sorcery, cost: 1, power: 0, toughness: 0, skillId: _BoltSkillId),
+                    Status(202, CardType.Sorcery, cost: 1, power: 0, toughness: 0, skillId: _RallySkillId),
                 }).CloneRaw());
                 HeapManager.Put(new CardMaster(new ArrayList
                 {
-                    Card(Soldier, 101), Card(Giant, 102), Card(Bolt, 201),
+                    Card(Soldier, 101), Card(Giant, 102), Card(Bolt, 201), Card(Rally, 202),
                 }).CloneRaw());
                 HeapManager.Put(new SkillMaster(new ArrayList
                 {
                     Skill(_BoltSkillId, TimingType.Instant, SkillType.DamageSkill, 2, SkillTargetType.EnemyUnit),
                     Skill(_PowerSkillId, TimingType.Instant, SkillType.DamageSkill, 1, SkillTargetType.EnemyGuardian),
+                    Skill(_RallySkillId, TimingType.Instant, SkillType.ChangeParameter, 1, SkillTargetType.OwnerUnit, continuous: ContinuousType.Eternal),
                 }).CloneRaw());
                 HeapManager.Put(new SkillTargetMaster(new ArrayList
                 {
                     Target(1, SkillTargetType.EnemyUnit, SkillTargetSideType.Enemy, isUnit: true, isPlayer: false, num: SkillTargetNumType.One),
                     Target(2, SkillTargetType.EnemyGuardian, SkillTargetSideType.Enemy, isUnit: false, isPlayer: true, num: SkillTargetNumType.All),
+                    Target(4, SkillTargetType.OwnerUnit, SkillTargetSideType.Owner, isUnit: true, isPlayer: false, num: SkillTargetNumType.One),
                     Target(3, SkillTargetType.OwnerFieldNoUnit, SkillTargetSideType.Owner, isUnit: false, isPlayer: false, num: SkillTargetNumType.One, isCell: true),
                 }).CloneRaw());
                 HeapManager.Put(new GuardianMaster(new ArrayList { Guardian(GuardianId, _PowerSkillId) }).CloneRaw());
@@ -122,10 +127,10 @@ namespace Mana.Tests.Battle
             return Row(("ID", (long)id), ("CardStatusId", (long)statusId), ("IsGolden", false), ("ReleaseDate", "2017/01/01 00:00:00"));
         }
 
-        private static IDictionary Skill(uint id, TimingType timing, SkillType skillType, long damage, SkillTargetType target)
+        private static IDictionary Skill(uint id, TimingType timing, SkillType skillType, long value, SkillTargetType target, ContinuousType continuous = ContinuousType.None)
         {
-            return Row(("ID", (long)id), ("TimingType", (long)timing), ("SkillType1", (long)skillType), ("SkillArg1A", damage), ("SkillArg1B", damage),
-                ("TargetType1", (long)target), ("ContinuousType1", 0L));
+            return Row(("ID", (long)id), ("TimingType", (long)timing), ("SkillType1", (long)skillType), ("SkillArg1A", value), ("SkillArg1B", value),
+                ("SkillArg1C", value), ("SkillArg1D", value), ("TargetType1", (long)target), ("ContinuousType1", (long)continuous));
         }
 
         private static IDictionary Target(uint id, SkillTargetType type, SkillTargetSideType side, bool isUnit, bool isPlayer, SkillTargetNumType num, bool isCell = false)

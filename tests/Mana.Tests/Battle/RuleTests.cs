@@ -62,6 +62,25 @@ namespace Mana.Tests.Battle
         }
 
         [Fact]
+        public void SkillTarget_OneOwnUnit_TheUnitGetsTheSpellsAbility()
+        {
+            var (battleInfo, logic) = FacingUnits();
+            battleInfo.SelfUser.AddCardToHand(CardInfo.Create(Rally));
+
+            // Dropped on the enemy Soldier, the spell finds no own unit there and changes nothing.
+            logic.UseCard(1904, SelfUserId, CardInfo.Create(Rally), Cell(OpponentUserId, 2));
+            Assert.Equal(2u, battleInfo.OpponentUser.GetCreatureUserCardByFieldIndex(2).GetCurrentPower());
+
+            battleInfo.SelfUser.AddCardToHand(CardInfo.Create(Rally));
+            battleInfo.SelfUser.IncreaseMaxMana(1);
+            battleInfo.SelfUser.IncreaseMana(1);
+            logic.UseCard(1905, SelfUserId, CardInfo.Create(Rally), Cell(SelfUserId, 0));
+            var giant = battleInfo.SelfUser.GetCreatureUserCardByFieldIndex(0);
+            Assert.Equal(4u, giant.GetCurrentPower());
+            Assert.Equal(5u, giant.GetCurrentLife());
+        }
+
+        [Fact]
         public void ActivationCondition_GuardianLife_HoldsOnceTheOpponentIsLow()
         {
             var (battleInfo, _) = FacingUnits();
