@@ -1,4 +1,4 @@
-// Stand-in for the UnityEngine-namespace types of Unity's UI module (Unity engine, not rebuilt): CanvasGroup, Canvas, UIVertex, RectOffset and the text enums hold their values.
+// Stand-in for the UnityEngine-namespace types of Unity's UI module (Unity engine, not rebuilt): UIVertex, RectOffset and the text enums hold their values.
 namespace UnityEngine
 {
     public enum TextAnchor
@@ -52,21 +52,5 @@ namespace UnityEngine
         public Color32 color;
         public Vector2 uv0;
         public Vector2 uv1;
-    }
-
-    public sealed class CanvasGroup : Behaviour
-    {
-        public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
-    }
-
-    public sealed class Canvas : Behaviour
-    {
-        public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
-        public float scaleFactor { get; set; } = 1f;
-        public Camera worldCamera { get; set; }
     }
 }
