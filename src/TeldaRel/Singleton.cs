@@ -1,22 +1,60 @@
+using UnityEngine;
+
 namespace TeldaRel
 {
-	/// <summary>
-	/// One shared instance of T, made on first use.
-	/// </summary>
-	public class Singleton<T> where T : class, new()
-	{
-		private static T instance;
+    /// <summary>
+    /// One instance for the whole game: the first access finds the one in the scene or creates it on
+    /// a new GameObject named after T, which survives scene changes.
+    /// </summary>
+    public abstract class Singleton<T> : GameBehaviour where T : Singleton<T>
+    {
+        private static T _instance;
 
-		public static T Instance
-		{
-			get
-			{
-				if (instance == null)
-				{
-					instance = new T();
-				}
-				return instance;
-			}
-		}
-	}
+        public static T Instance
+        {
+            get
+            {
+                if (_instance == null)
+                {
+                    _instance = Object.FindObjectOfType<T>();
+                    if (_instance == null)
+                    {
+                        GameObject go = new GameObject(typeof(T).Name);
+                        Object.DontDestroyOnLoad(go);
+                        _instance = go.AddComponent<T>();
+                    }
+                }
+                return _instance;
+            }
+        }
+
+        public static bool HasInstance
+        {
+            get { return _instance != null; }
+        }
+
+        /// <summary>
+        /// A second instance destroys itself and the first stays.
+        /// </summary>
+        protected virtual void Awake()
+        {
+            if (_instance == null)
+            {
+                _instance = (T)this;
+            }
+            else if (_instance != this)
+            {
+                Destroy(gameObject);
+            }
+        }
+
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            if (_instance == this)
+            {
+                _instance = null;
+            }
+        }
+    }
 }

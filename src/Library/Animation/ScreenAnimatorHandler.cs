@@ -1,0 +1,23 @@
+using System;
+
+namespace Mana.Library.Animation
+{
+    /// <summary>
+    /// Animator handler of a whole screen: fades it in with the "In" state and out with "Out".
+    /// </summary>
+    public class ScreenAnimatorHandler : AnimatorHandler
+    {
+        public const string FadeInAnimationName = "In";
+        public const string FadeOutAnimationName = "Out";
+
+        public void PlayFadeInAnimation(Action nextCallback, Action endCallback, bool isCheckAnimationFinished = true)
+        {
+            Play(FadeInAnimationName, nextCallback, endCallback, isCheckAnimationFinished);
+        }
+
+        public void PlayFadeOutAnimation(Action nextCallback, Action endCallback, bool isCheckAnimationFinished = true)
+        {
+            Play(FadeOutAnimationName, nextCallback, endCallback, isCheckAnimationFinished);
+        }
+    }
+}

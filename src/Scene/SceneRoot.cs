@@ -1,0 +1,29 @@
+using UnityEngine;
+
+namespace Mana.Scene
+{
+    /// <summary>
+    /// The root object of a scene: Awake calls _EarlyInitialize ahead of every Start in the scene, and
+    /// Start calls _Initialize, where each scene sets itself up.
+    /// </summary>
+    public abstract class SceneRoot : TeldaRel.GameBehaviour
+    {
+        void Awake()
+        {
+            _EarlyInitialize();
+        }
+
+        protected virtual void Start()
+        {
+            _Initialize();
+        }
+
+        protected virtual void _EarlyInitialize() { }
+
+        protected virtual void _Initialize()
+        {
+            // 時間経過を通常に
+            Time.timeScale = 1.0f;
+        }
+    }
+}
