@@ -6,7 +6,6 @@ using TeldaRel.Reactive.Core;
 using Mana.Framework.Exception;
 using UnityEngine;
 using Mana.Framework.GameComponent;
-using DeNA.Sakasho.Logic;
 using UniRx.Triggers;
 
 namespace Mana

@@ -1,7 +1,6 @@
 using System;
 using TeldaRel;
 using TeldaRel.Transaction;
-using Mana.Framework.TeldaRelEx.Transaction;
 
 namespace Mana
 {

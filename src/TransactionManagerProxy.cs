@@ -2,7 +2,6 @@ using MIDEFEN.DomainEvents;
 
 using TeldaRel.Transaction;
 
-using Mana.Framework.Tools;
 using Mana.Framework.Exception;
 
 using Mana.Framework;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using TeldaRel;
-using Mana.Core;
-using Mana.Util;
 
 namespace Mana.GameComponent
 {

@@ -15,7 +15,7 @@ namespace Mana.Resource
             _cache = new Dictionary<string, object>();
         }
 
-        public void Set<T>(string path, T asset) where T : Object
+        public void Set<T>(string path, T asset) where T : UnityEngine.Object
         {
             if (!_cache.ContainsKey(path))
             {
@@ -26,7 +26,7 @@ namespace Mana.Resource
         /// <summary>
         /// A missing path gives null; a stored asset of another type throws on the cast.
         /// </summary>
-        public T Get<T>(string path) where T : Object
+        public T Get<T>(string path) where T : UnityEngine.Object
         {
             if (!_cache.ContainsKey(path))
             {

@@ -2,8 +2,7 @@ using UnityEngine;
 
 using Mana.Model;
 using static Mana.Model.Config;
-using Mana.Resource.Cache;
-using Mana.GameComponent.Resource.Local;
+
 using Mana.GameComponent.Common;
 using TeldaRel.AssetBundle;
 
@@ -35,7 +34,7 @@ namespace Mana.Resource
 			this._loadingContextDisposer.Disposable = _loadingContext;
 		}
 
-		public T Load<T>(string path, ICache cache) where T:Object
+		public T Load<T>(string path, ICache cache) where T:UnityEngine.Object
 		{
 			// The key holds the type as well as the path, so a Sprite and a Texture2D from the
 			// same path are cached apart, e.g. "Cards/12.png/UnityEngine.Sprite".
@@ -61,12 +60,12 @@ namespace Mana.Resource
 			return loadedObject;
 		}
 
-		public T Load<T>(string path, bool doCache = true) where T : Object
+		public T Load<T>(string path, bool doCache = true) where T : UnityEngine.Object
 		{
 			return this.Load<T>(path, doCache? this.Cache : null);
 		}
 
-		public IObservable<T> LoadAsync<T>(string path, ICache cache) where T: Object
+		public IObservable<T> LoadAsync<T>(string path, ICache cache) where T: UnityEngine.Object
 		{
 			string cachePath = path + '/' + typeof(T);
 			if( cache != null)
@@ -92,7 +91,7 @@ namespace Mana.Resource
 			});
 		}
 
-		public IObservable<T> LoadAsync<T>(string path, bool doCache = true) where T : Object
+		public IObservable<T> LoadAsync<T>(string path, bool doCache = true) where T : UnityEngine.Object
 		{
 			return this.LoadAsync<T>(path, doCache? this.Cache : null);
 		}
@@ -100,7 +99,7 @@ namespace Mana.Resource
 		/// <summary>
 		/// Same as LoadAsync but with the loader's local path, which takes no loading context.
 		/// </summary>
-		public IObservable<T> LoadAsyncFromLocal<T>(string path, ICache cache) where T : Object
+		public IObservable<T> LoadAsyncFromLocal<T>(string path, ICache cache) where T : UnityEngine.Object
 		{
 			var cachePath = path + '/' + typeof(T);
 			if (cache != null)
@@ -124,19 +123,19 @@ namespace Mana.Resource
 			});
 		}
 
-		public IObservable<T> LoadAsyncFromLocal<T>(string path, bool doCache = true) where T : Object
+		public IObservable<T> LoadAsyncFromLocal<T>(string path, bool doCache = true) where T : UnityEngine.Object
 		{
 			return this.LoadAsyncFromLocal<T>(path, doCache ? this.Cache : null);
 		}
 
-		public T LoadLocalizedTexture<T>(TextureType textureType, string idStr) where T : Object
+		public T LoadLocalizedTexture<T>(TextureType textureType, string idStr) where T : UnityEngine.Object
 		{
 			// The language string is appended to the id, e.g. "12" becomes "12_" plus the current
 			// language string.
 			return this.LoadTexture<T>(textureType, idStr + "_" + LocalizationManager.Instance.GetCurrentLanguageString());
 		}
 
-		public T LoadTexture<T>(TextureType spriteType, uint id) where T:Object
+		public T LoadTexture<T>(TextureType spriteType, uint id) where T:UnityEngine.Object
 		{
 			return this.LoadTexture<T>(spriteType, id.ToString());
 		}
@@ -147,7 +146,7 @@ namespace Mana.Resource
 		/// <param name="spriteType"></param>
 		/// <param name="id"></param>
 		/// <returns></returns>
-		public T GetAlphaTexture<T>(TextureType spriteType, uint id) where T: Object
+		public T GetAlphaTexture<T>(TextureType spriteType, uint id) where T: UnityEngine.Object
 		{
 			string idStr = id.ToString();
 			// For TitleThumbnail and WorldThumbnail the path is fixed, so the id plays no part.
@@ -188,7 +187,7 @@ namespace Mana.Resource
 			return alphaTextureObject;
 		}
 
-		public T LoadTexture<T>(TextureType spriteType, string idStr) where T : Object
+		public T LoadTexture<T>(TextureType spriteType, string idStr) where T : UnityEngine.Object
 		{
 			var basePath = _GetSpriteFilePath(spriteType, idStr);
 			// basePathに対するalphaTexturePath
@@ -235,12 +234,12 @@ namespace Mana.Resource
 			return baseTextureObject;
 		}
 
-		public IObservable<T> LoadAsyncTexture<T>(TextureType textureType, uint id) where T : Object
+		public IObservable<T> LoadAsyncTexture<T>(TextureType textureType, uint id) where T : UnityEngine.Object
 		{
 			return this.LoadAsyncTexture<T>(textureType, id.ToString());
 		}
 
-		public IObservable<T> LoadAsyncTexture<T>(TextureType textureType, string idStr) where T : Object
+		public IObservable<T> LoadAsyncTexture<T>(TextureType textureType, string idStr) where T : UnityEngine.Object
 		{
 			var basePath = _GetSpriteFilePath(textureType, idStr);
 			// basePathに対するalphaTexturePath
@@ -394,12 +393,12 @@ namespace Mana.Resource
 			return prefab;
 		}
 
-		public T LoadFromLocal<T>(string path) where T : Object
+		public T LoadFromLocal<T>(string path) where T : UnityEngine.Object
 		{
 			return _loader.LoadFromLocal<T>(path);
 		}
 
-		public T[] LoadAllFromLocal<T>(string path) where T : Object
+		public T[] LoadAllFromLocal<T>(string path) where T : UnityEngine.Object
 		{
 			return _loader.LoadAllFromLocal<T>(path);
 		}

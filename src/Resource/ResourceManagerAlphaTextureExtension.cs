@@ -18,7 +18,7 @@ namespace Mana.Resource {
 		/// Alphaテクスチャの更新
 		/// </summary>
 		public void OnLoadedAlphaTextureAsync<T>(IObservable<T> baseObservable, string basePath, 
-						IObservable<T> alphaObservable, string alphaPath) where T : Object
+						IObservable<T> alphaObservable, string alphaPath) where T : UnityEngine.Object
 		{
 			if( alphaObservable == null || baseObservable == null )
 			{
@@ -42,7 +42,7 @@ namespace Mana.Resource {
 		}
 
 		//SpriteかTexture2D以外を入れてはいかん
-		private Texture2D GetTexture2D<T>(T _object) where T:Object
+		private Texture2D GetTexture2D<T>(T _object) where T:UnityEngine.Object
 		{
 			// Returns null for any type that is neither a Texture2D nor a Sprite, which stops the
 			// pairing.
@@ -65,7 +65,7 @@ namespace Mana.Resource {
 		}
 
 		//baseObject, alphaObjectの内容をもとにbasePath, alphaPathのペアをペアリングする
-		public void UpdateBaseAndAlphaTexturePair<T>(T baseObject, string basePath, T alphaObject, string alphaPath) where T : Object
+		public void UpdateBaseAndAlphaTexturePair<T>(T baseObject, string basePath, T alphaObject, string alphaPath) where T : UnityEngine.Object
 		{
 			Texture2D baseTex  = GetTexture2D<T>(baseObject);
 			Texture2D alphaTex = GetTexture2D<T>(alphaObject);

@@ -3,9 +3,6 @@ using TeldaRel;
 namespace Mana.Scene {
 	using GameComponent.Common;
 	using GameComponent.Common.Sound;
-	using GameComponent.Casual.View.Common;
-	using Util.Helper.Singleton;
-    using GameComponent.Common.Behaviour;
 
     /// <summary>
     /// Casualシーンのルート

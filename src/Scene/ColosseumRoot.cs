@@ -5,14 +5,10 @@ namespace Mana.Scene {
 
 	using TeldaRel;
 	using GameComponent.Common;
-	using Mana.GameComponent.Common.Behaviour;
 	using Mana.GameComponent.Common.Sound;
-	using GameComponent.Framework.GameView.MethodBehaviour;
-	using GameComponent.Colosseum.Controller;
 	using Framework.Exception;
 	using Framework.UI;
 	using Framework.GameComponent;
-	using Service.Colosseum.Manager;
 
 	/// <summary>
 	/// Colosseumシーンのルート

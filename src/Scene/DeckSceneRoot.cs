@@ -3,9 +3,7 @@ using TeldaRel;
 namespace Mana.Scene
 {
 	using GameComponent.Common;
-    using Mana.GameComponent.Common.Behaviour;
     using Mana.GameComponent.Common.Sound;
-	using Util.Helper.Singleton;
 
 	/// <summary>
 	/// Scene root that starts the deck music, then initializes the child state machine and enters

@@ -3,7 +3,6 @@ using UniRx;
 using TeldaRel.AssetBundle;
 using Mana.Framework.GameComponent;
 using AssetBundleType = TeldaRel.AssetBundle.AssetBundleType;
-using Mana.GameComponent.Tutorial;
 using Mana.Framework.AssetDownload;
 using Mana.Model;
 

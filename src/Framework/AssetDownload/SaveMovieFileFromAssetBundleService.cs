@@ -4,7 +4,6 @@ using UnityEngine;
 using UniRx;
 using Mana.Framework.AssetDownload;
 using Mana.Framework.GameComponent;
-using Mana.GameComponent.Tutorial;
 using Mana.Model;
 using Mana.Framework;
 

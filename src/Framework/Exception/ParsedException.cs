@@ -1,5 +1,4 @@
 using System;
-using Mana.Api.Exception;
 
 namespace Mana.Framework.Exception
 {

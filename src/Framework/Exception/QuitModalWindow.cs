@@ -1,4 +1,3 @@
-using Mana.Framework.GameApplication;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.BackKey;

@@ -1,4 +1,3 @@
-using SystemAccessor;
 using UniRx;
 
 namespace Mana.Framework.Login

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using DnProgramCore;
 using Mana.Framework;
 using Mana.Resource;
 

@@ -3,7 +3,6 @@ using UniRx;
 
 using Mana.Service;
 
-using DeNA.WebViewPlus.Ui;
 using TeldaRel.Transaction;
 using TeldaRel.Exception;
 

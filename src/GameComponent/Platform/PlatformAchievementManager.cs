@@ -9,7 +9,6 @@ using Mana.Repository.MasterData;
 using Mana.Scene.Mission.Manager;
 using UniRx;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 namespace Mana.GameComponent.Platform
 {

@@ -1,7 +1,6 @@
 namespace Mana.Framework.UI.TextureLoader
 {
     using UnityEngine;
-    using WebP;
 
     public class WebpTextureLoader : ITextureLoader
     {

@@ -1,5 +1,4 @@
 using System;
-using DeNA.Anesthesia.Ratmw12;
 using TeldaRel.Reactive.Core;
 using TeldaRel.Transaction;
 using MIDEFEN.Domain.TransactionObject.SakashoGetPlayerData;

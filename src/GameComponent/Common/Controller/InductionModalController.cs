@@ -7,7 +7,6 @@ using UnityEngine;
 using UniRx;
 using System.Collections.Generic;
 using Mana.GameComponent.Common.UI;
-using Mana.GameComponent.Common.UI.Induction;
 using Mana.Model.SceneParameter;
 using MIDEFEN.Repository;
 

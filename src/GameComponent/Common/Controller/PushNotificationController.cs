@@ -10,13 +10,10 @@ using Mana.Framework.Exception;
 using Mana.GameComponent.Common.UI.Modal;
 using Mana.Framework.GameComponent;
 using Mana.Service.Util;
-using Mana.GameComponent.Common.UI.Modals;
 using Mana.Model.SceneParameter;
 using Mana.Service.Sakasho.Userdata;
 using Mana.Service.Inquiry;
 using Mana.Service.Sakasho.Notifcation;
-using Mana.Model.MasterData.Profile;
-using Mana.GameComponent.Common.UI.Profile;
 
 namespace Mana.GameComponent.Common.Controller
 {

@@ -6,7 +6,6 @@ using Mana.Framework.UI;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.DeviceMigrate;
 using Mana.Library;
-using Mana.Library.Tracking;
 using Mana.Model.PlayerData;
 using Mana.Repository.PlayerData;
 using System;

@@ -8,8 +8,6 @@ using Mana.Framework.Exception;
 using Mana.Framework.UI;
 using Mana.Service;
 using Mana.Framework.Login;
-using Mana.GameComponent.Common.UI.MigratePlayerData;
-using Mana.GameComponent.Common.Sequencing.Input;
 using MIDEFEN.Domain.TransactionObject.SakashoGetPlayerData;
 using MIDEFEN.Domain.TransactionObject.SakashoUnlinkTwitter;
 

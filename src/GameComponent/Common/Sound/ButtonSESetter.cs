@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using Mana.GameComponent.Common.UI.UGUICustom;
-using Mana.Api;
 
 namespace Mana.GameComponent.Common.Sound
 {

@@ -8,7 +8,6 @@ using UniRx;
 using TeldaRel;
 using DeAL = TeldaRel.DeAL;
 
-using Mana.Api;
 using Mana.Framework.Audio;
 using Mana.Framework.GameComponent;
 using Mana.Model;

@@ -1,6 +1,5 @@
 using System;
 
-using Mana.Library.DataBind;
 
 using UniRx;
 using UnityEngine;

@@ -2,9 +2,7 @@ using System;
 using System.Linq;
 
 using Mana.Library;
-using Mana.Library.DataBind;
 
-using Mana.CRI.Network;
 using static Mana.Model.Config;
 
 using UniRx;

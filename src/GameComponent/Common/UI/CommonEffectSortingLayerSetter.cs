@@ -1,4 +1,3 @@
-using Mana.Library.Logger;
 using static Mana.Model.Config;
 
 using UnityEngine;

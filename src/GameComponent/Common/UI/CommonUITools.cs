@@ -1,5 +1,4 @@
 using Mana.Framework.UI.TextureLoader;
-using Mana.Library.Logger;
 using static Mana.Model.Config;
 
 using UnityEngine;

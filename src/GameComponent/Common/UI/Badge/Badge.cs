@@ -1,4 +1,3 @@
-using Mana.Data;
 
 namespace Mana.GameComponent.Common.UI.Badge
 {

@@ -1,4 +1,3 @@
-using Mana.Applicaiton;
 using Mana.GameComponent.Common.UI.Modal;
 using UnityEngine;
 using Mana.Framework.GameComponent;

@@ -3,7 +3,6 @@ namespace Mana.GameComponent.Common.UI.Broadcast
 	using Mana.Framework.GameComponent;
 	using Object = UnityEngine.Object;
 	using PreferenceAccessor;
-	using ReplayKit;
 	using System;
 	using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System;
 using Mana.Framework.GameComponent;
-using Mana.Model.Common;
 using UnityEngine;
 
 namespace Mana.GameComponent.Common.UI.DeckSelect

@@ -1,12 +1,7 @@
-using Mana.Model.Common;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
 using Mana.Framework.GameComponent;
-using Mana.Framework.Zip;
-using Mana.Model.Serialization;
-using Mana.Model.Save;
-using Mana.Model.Notifications;
 using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.Framework.Login.Serialization.Response;
 using Mana.Framework.Login;

@@ -1,4 +1,3 @@
-using Mana.Model.Common;
 using UnityEngine;
 using UnityEngine.UI;
 using Mana.Framework.GameComponent;

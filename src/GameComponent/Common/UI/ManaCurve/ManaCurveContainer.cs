@@ -1,14 +1,11 @@
 using System.Collections.Generic;
 using Mana.Framework.GameComponent;
-using Mana.Framework.NetComponent;
 using Mana.GameComponent.Common.UI.UGUICustom;
-using Mana.GameComponent.Common.Utility;
 using Mana.Library;
 using Mana.Model;
 using Mana.Model.Card;
 using Mana.Model.Deck;
 using Mana.Model.MasterData;
-using Mana.Model.Player;
 using Mana.Model.PlayerData;
 using Mana.Resource;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using Mana.Framework.GameComponent;
-using Mana.GameComponent.Common.Utility;
 using Mana.Model;
 using Mana.Model.Card;
 using Mana.Model.MasterData;

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.UI.BackKey;
 using Mana.GameComponent.Common.UI.UGUICustom;
-using Mana.GameComponent.Common.Utility;
 using Mana.Model;
 using Mana.Model.MasterData;
-using Mana.Model.Player;
 using UnityEngine;
 
 namespace Mana.GameComponent.Common.UI.Matching

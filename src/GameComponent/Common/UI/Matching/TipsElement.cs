@@ -1,5 +1,4 @@
 using Mana.Framework.GameComponent;
-using Mana.GameComponent.Common.Utility;
 using Mana.Model.MasterData;
 using UnityEngine;
 using UnityEngine.UI;

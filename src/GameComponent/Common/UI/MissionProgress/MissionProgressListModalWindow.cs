@@ -1,6 +1,5 @@
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.UI.BackKey;
-using Mana.GameComponent.Common.Utility;
 using Mana.GameComponent.Gacha.UI;
 using Mana.Model;
 using Mana.Model.MasterData;

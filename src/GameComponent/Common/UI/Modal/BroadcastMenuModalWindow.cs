@@ -1,8 +1,6 @@
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.UI.BackKey;
-using Mana.GameComponent.Common.Utility;
 using Mana.Model;
-using Mana.Utility;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

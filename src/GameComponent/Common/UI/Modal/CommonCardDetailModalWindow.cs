@@ -1,5 +1,3 @@
-using Mana.GameComponent.Common.UI.Card;
-using Mana.GameComponent.Common.Utility;
 using Mana.Model;
 using Mana.Resource;
 using UnityEngine;

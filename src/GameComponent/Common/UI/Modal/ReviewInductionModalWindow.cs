@@ -1,7 +1,4 @@
-using DeNACGCommon;
-using LogLibrary;
 using Mana.Framework.GameComponent;
-using ManaPlugin.Features.ReviewMenu;
 using UnityEngine;
 
 namespace Mana.GameComponent.Common.UI.Modal

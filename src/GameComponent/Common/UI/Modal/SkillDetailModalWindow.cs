@@ -6,7 +6,6 @@ using Mana.GameComponent.Common.UI.BackKey;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.UI.TouchGuard;
 using Mana.Model.Battle.Skill;
-using Mana.PageTransition;
 using Mana.Model.Card;
 using Mana.GameComponent.Common.UI.Modal.SkillDetail;
 using Mana.Library.Animation;

@@ -1,7 +1,6 @@
 using System;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.UI.BackKey;
-using Mana.GameComponent.Common.UI.Card;
 using Mana.GameComponent.Common.UI.TouchGuard;
 using Mana.Model.Card;
 using UniRx;

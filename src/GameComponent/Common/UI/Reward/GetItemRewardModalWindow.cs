@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Mana.GameComponent.Common.UI.Card;
 using Mana.Library.Animation;
 using Mana.Model.Card;
 using Mana.Model.MasterData;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Mana.Framework.GameComponent;
-using Mana.GameComponent.Common.UI.Base.Controller;
 using Mana.GameComponent.Common.UI.TouchGuard;
 using Mana.GameComponent.Common.Sound;
 using UniRx;
