@@ -1,0 +1,69 @@
+using System.Collections;
+using System.Collections.Generic;
+using TeldaRel.Transaction;
+using UniRx;
+
+namespace MIDEFEN.Repository
+{
+	/// <summary>
+	/// Saves the registered entries to the player data on the server, one record per entry under its table
+	/// (the DAO whose class name is the entry's less "Entry"); an entry no longer in its table is removed there.
+	/// </summary>
+	public class StorableDaoTransaction : IStorableDaoTransaction
+	{
+		private readonly List<DaoEntry> _entries = new List<DaoEntry>();
+
+		public StorableDaoTransaction()
+		{
+		}
+
+		public int RegisteredCount { get { return _entries.Count; } }
+
+		public void Register(DaoEntry entry)
+		{
+			if (!_entries.Contains(entry))
+			{
+				_entries.Add(entry);
+			}
+		}
+
+		/// <summary>
+		/// The changes as table name to record key to record (null for a removed record).
+		/// </summary>
+		public IDictionary CreateSaveData()
+		{
+			var data = new Dictionary<string, object>();
+			foreach (var entry in _entries)
+			{
+				var entryTypeName = entry.GetType().FullName;
+				var daoTypeName = entryTypeName.EndsWith("Entry") ? entryTypeName.Substring(0, entryTypeName.Length - "Entry".Length) : entryTypeName;
+				var dao = HeapManager.Get(daoTypeName);
+				var tableName = daoTypeName.Substring(daoTypeName.LastIndexOf('.') + 1) + TransactionSetting.PlayerClassPrefix;
+				object records;
+				if (!data.TryGetValue(tableName, out records))
+				{
+					records = new Dictionary<string, object>();
+					data[tableName] = records;
+				}
+				var held = dao != null && dao.GetEntry(entry.DictionaryKey) == entry;
+				((Dictionary<string, object>)records)[entry.DictionaryKey] = held ? entry.ToDict() : null;
+			}
+			return data;
+		}
+
+		/// <summary>
+		/// Sends the registered changes and forgets them; with UseSakasho off, answers at once.
+		/// </summary>
+		public virtual IObservable<SakashoSavePlayerData.Result> Commit()
+		{
+			var data = CreateSaveData();
+			_entries.Clear();
+			if (!TransactionSetting.UseSakasho)
+			{
+				return Observable.Return(new SakashoSavePlayerData.Result());
+			}
+			var api = new SakashoSavePlayerData(data);
+			return api.EnqueueOrStart();
+		}
+	}
+}

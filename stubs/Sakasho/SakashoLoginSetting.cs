@@ -1,0 +1,13 @@
+// Stand-in for the Sakasho game server SDK: the logged-in player's ids.
+public static class SakashoLoginSetting
+{
+    public static uint PlayerId
+    {
+        get { return SakashoServer.PlayerId; }
+    }
+
+    public static int SakashoGameId
+    {
+        get { return SakashoServer.GameId; }
+    }
+}

@@ -1,0 +1,160 @@
+// Stand-in for the Sakasho game server: an in-memory store that the SDK calls fill and read (no canned answers).
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+public static class SakashoServer
+{
+    /// <summary>One score a player holds in a ranking.</summary>
+    public class RankingRecord
+    {
+        public uint PlayerId;
+        public double Score;
+        public string Extra;
+    }
+
+    /// <summary>One ranking: its key ("name_for_api") and records.</summary>
+    public class Ranking
+    {
+        public int Id;
+        public string Key;
+        public bool Closed;
+        public readonly List<RankingRecord> Records = new List<RankingRecord>();
+        public readonly HashSet<uint> Claimed = new HashSet<uint>();
+    }
+
+    private static readonly Dictionary<uint, Dictionary<string, Dictionary<string, object>>> playerData =
+        new Dictionary<uint, Dictionary<string, Dictionary<string, object>>>();
+    private static readonly Dictionary<int, Ranking> rankings = new Dictionary<int, Ranking>();
+
+    /// <summary>The logged-in player (0 until Login).</summary>
+    public static uint PlayerId { get; set; }
+
+    public static int GameId { get; set; }
+
+    /// <summary>Whether a purchase goes through; false (unpaid) unless a test's own call sets it.</summary>
+    public static bool PurchasesPaid { get; set; }
+
+    /// <summary>Lots by product id: the items a draw picks from, each a dictionary of the item's fields.</summary>
+    public static readonly Dictionary<int, List<Dictionary<string, object>>> Lots = new Dictionary<int, List<Dictionary<string, object>>>();
+
+    /// <summary>Item sets drawn, by the unique key of the draw.</summary>
+    public static readonly Dictionary<string, List<Dictionary<string, object>>> ItemSetRecords = new Dictionary<string, List<Dictionary<string, object>>>();
+
+    /// <summary>Products on sale: each a dictionary of the product's fields ("id", "currency_id", "price", ...).</summary>
+    public static readonly List<Dictionary<string, object>> Products = new List<Dictionary<string, object>>();
+
+    /// <summary>Currency balances of the logged-in player by currency id.</summary>
+    public static readonly Dictionary<int, long> Balances = new Dictionary<int, long>();
+
+    /// <summary>News (informations) the server publishes, newest first; each a dictionary of fields.</summary>
+    public static readonly List<Dictionary<string, object>> Informations = new List<Dictionary<string, object>>();
+
+    /// <summary>Inquiries the player sent and the answers, each a dictionary of fields.</summary>
+    public static readonly List<Dictionary<string, object>> InquiryResponses = new List<Dictionary<string, object>>();
+
+    private static readonly System.Random random = new System.Random();
+
+    /// <summary>Starts a session for the player (a new player id when 0).</summary>
+    public static uint Login(uint playerId = 0)
+    {
+        if (playerId == 0)
+        {
+            playerId = (uint)(playerData.Keys.Count == 0 ? 100001 : playerData.Keys.Max() + 1);
+        }
+        PlayerId = playerId;
+        if (!playerData.ContainsKey(playerId))
+        {
+            playerData[playerId] = new Dictionary<string, Dictionary<string, object>>();
+        }
+        return playerId;
+    }
+
+    /// <summary>Forgets everything stored.</summary>
+    public static void Reset()
+    {
+        playerData.Clear();
+        rankings.Clear();
+        Lots.Clear();
+        ItemSetRecords.Clear();
+        Products.Clear();
+        Balances.Clear();
+        Informations.Clear();
+        InquiryResponses.Clear();
+        PlayerId = 0;
+        PurchasesPaid = false;
+    }
+
+    internal static Dictionary<string, Dictionary<string, object>> DataOf(uint playerId)
+    {
+        Dictionary<string, Dictionary<string, object>> data;
+        return playerData.TryGetValue(playerId, out data) ? data : null;
+    }
+
+    internal static Dictionary<string, Dictionary<string, object>> OwnData()
+    {
+        if (PlayerId == 0)
+        {
+            Login();
+        }
+        return playerData[PlayerId];
+    }
+
+    /// <summary>Adds a ranking with its key; rankings are also made on the first score sent.</summary>
+    public static Ranking AddRanking(int id, string key)
+    {
+        Ranking ranking;
+        if (!rankings.TryGetValue(id, out ranking))
+        {
+            ranking = new Ranking { Id = id };
+            rankings[id] = ranking;
+        }
+        ranking.Key = key;
+        return ranking;
+    }
+
+    internal static Ranking FindRanking(int id)
+    {
+        Ranking ranking;
+        return rankings.TryGetValue(id, out ranking) ? ranking : null;
+    }
+
+    internal static IEnumerable<Ranking> AllRankings()
+    {
+        return rankings.Values;
+    }
+
+    internal static int Next(int max)
+    {
+        return random.Next(max);
+    }
+
+    /// <summary>Runs a call: the answer as JSON to onSuccess, or a SakashoError to onError.</summary>
+    internal static SakashoAPICallContext Answer(System.Func<object> work, OnSuccess onSuccess, OnError onError)
+    {
+        var context = new SakashoAPICallContext();
+        object answer;
+        try
+        {
+            answer = work();
+        }
+        catch (SakashoServerError e)
+        {
+            onError(e.Error);
+            return context;
+        }
+        onSuccess(MiniJSON.Json.Serialize(answer));
+        return context;
+    }
+}
+
+/// <summary>Raised inside the stand-in server to answer with an error.</summary>
+internal class SakashoServerError : System.Exception
+{
+    public SakashoServerError(SakashoErrorId id, string detail = null) : base(id.ToString())
+    {
+        Error = new SakashoError(id, detail);
+    }
+
+    public SakashoError Error { get; private set; }
+}
