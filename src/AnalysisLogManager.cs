@@ -1,4 +1,3 @@
-using TeldaRel.HadoopLog;
 using System.Collections.Generic;
 using Mana.Framework.GameComponent;
 using Mana.Model.AnalysisLog;

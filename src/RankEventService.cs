@@ -1,15 +1,12 @@
 using Mana;
-using Mana.EnumType;
 using Mana.Model.MasterData;
 using Mana.Model.PlayerData;
 using Mana.Model.Colosseum;
 using Mana.Model.Colosseum.EventMatch;
-using Mana.Model.Colosseum.Rank;
 using Mana.Library;
 using Mana.MasterContext;
 using Mana.Repository.MasterData;
 using Mana.Repository.PlayerData;
-using Mana.Service.Battle.Note;
 
 /// <summary>
 /// Collects the rank, rank match, event, league and reward repositories and the player's own rank

@@ -1,5 +1,4 @@
 using System;
-using Mana.Manager.DataManager;
 
 namespace Mana.Model
 {

@@ -3,17 +3,11 @@ using Mana.GameComponent.MainMenu;
 using Mana.GameComponent.Mission;
 using Mana.Model.Deck;
 using Mana.Model.MasterData;
-using Mana.Model.MasterData.Entity;
 using Mana.Model.MainMenu;
 using Mana.Model.PlayerData;
 using Mana.Repository.MasterData;
 using Mana.Repository.PlayerData;
 using Mana.Service.Deck;
-using Mana.UIComponent.Library;
-using Mana.UIComponent.Visitor;
-using Mana.GameComponent.Tutorial;
-using Mana.Constant;
-using Mana.Model.TutorialBattle;
 using Mana.MasterContext;
 using Mana.Model.Story;
 

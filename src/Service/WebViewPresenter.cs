@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UniRx;
 using Mana.Framework.GameComponent;
-using Mana.Service.Domain;
-using Mana.Framework.Network.x_scene;
-using DeNA.WebViewPlus;
-using DeNA.WebViewPlus.Ui;
 
 namespace Mana.Service
 {

@@ -11,7 +11,7 @@ namespace Mana.Dao.PlayerData{
     public UserArenaChallengeData(IDictionary dict) : base(dict) { }
 
     [Preserve]
-    public override Dao CloneRaw() {
+    public override TeldaRel.Transaction.Dao CloneRaw() {
       return new UserArenaChallengeData(ToDict());
     }
   }

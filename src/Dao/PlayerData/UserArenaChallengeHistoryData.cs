@@ -11,7 +11,7 @@ namespace Mana.Dao.PlayerData{
     public UserArenaChallengeHistoryData(IDictionary dict) : base(dict) {}
 
     [Preserve]
-    public override Dao CloneRaw() {
+    public override TeldaRel.Transaction.Dao CloneRaw() {
       return new UserArenaChallengeHistoryData(ToDict());
     }
   }

@@ -37,7 +37,7 @@ namespace Mana.Dao.PlayerData
         /// </summary>
         /// <returns>複製されたDAO</returns>
         [UnityEngine.Scripting.Preserve]
-        public override Dao CloneRaw()
+        public override TeldaRel.Transaction.Dao CloneRaw()
         {
             // Copies by serializing every entry to a dictionary and building a new DAO from it, so
             // the copy holds no references to this one.

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using TeldaRel.Transaction;
-using Mana.Model.PlayerStatus;
-using Mana.Network.DataTransform;
 using UnityEngine.Scripting;
 
 namespace Mana.Dao.PlayerData

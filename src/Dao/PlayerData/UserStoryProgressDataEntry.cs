@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using TeldaRel.Transaction;
-using Mana.Model.PlayerStatus;
 using Mana.Model.Story;
-using Mana.Network.DataTransform;
 using UnityEngine.Scripting;
 
 namespace Mana.Dao.PlayerData

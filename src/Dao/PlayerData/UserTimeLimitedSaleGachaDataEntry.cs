@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using TeldaRel.Transaction;
 using GuardProperty;
-using Mana.Model.PlayerStatus;
-using Mana.Network.DataTransform;
 using UnityEngine.Scripting;
 
 namespace Mana.Dao.PlayerData

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using TeldaRel.Transaction;
 using Mana.Dao.PlayerData;
-using Mana.Network.DataTransform;
 using UnityEngine.Scripting;
 
 namespace Mana.Dao.PlayerData
@@ -22,7 +21,7 @@ namespace Mana.Dao.PlayerData
         }
 
         [Preserve]
-        public override Dao CloneRaw()
+        public override TeldaRel.Transaction.Dao CloneRaw()
         {
             return new UserTitleData(ToDict());
         }

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using TeldaRel.Transaction;
-using Mana.Network.DataTransform;
 using UnityEngine.Scripting;
 
 namespace Mana.Dao.PlayerData
@@ -21,7 +20,7 @@ namespace Mana.Dao.PlayerData
         }
 
         [Preserve]
-        public override Dao CloneRaw()
+        public override TeldaRel.Transaction.Dao CloneRaw()
         {
             return new UserUsableGuardianData(ToDict());
         }

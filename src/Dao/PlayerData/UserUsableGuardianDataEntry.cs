@@ -1,11 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using TeldaRel.Transaction;
-using DnUtils.FileQuery;
 using GuardProperty;
-using Mana.DataResource;
-using Mana.Model.PlayerStatus;
-using Mana.Network.DataTransform;
 using UnityEngine.Scripting;
 
 namespace Mana.Dao.PlayerData

@@ -3,8 +3,6 @@ using System.Linq;
 using Mana.Dao.MasterData;
 using Mana.Library;
 using Mana.Model.Card;
-using Mana.Model.Deck.Filter;
-using Mana.Model.O2O;
 using Mana.Model.Tutorial;
 using Mana.Repository.MasterData;
 

@@ -1,7 +1,6 @@
 using GuardProperty;
 using Mana.MasterContext;
 using Mana.Model.Card;
-using Mana.Model.Exception;
 using Mana.Model.MasterData;
 using Mana.Model.PlayerData;
 using Mana.Repository.MasterData;

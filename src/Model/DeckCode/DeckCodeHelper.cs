@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using MiniJSON;
 using UniRx;
-using Mana.Domain.DeckAggregate;
-using Mana.Framework.Log;
 using Mana.Model.MasterData;
 using Mana.Repository;
 using Mana.Repository.MasterData;

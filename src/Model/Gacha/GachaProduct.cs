@@ -1,9 +1,5 @@
-using Mana.Config;
-using Mana.Framework.Crypto;
-using Mana.Framework.DnBuildConfig;
 using Mana.Framework.Exception;
 using Mana.Framework.GameComponent;
-using Mana.Framework.I18N;
 using Mana.Framework.UI;
 using Mana.Model.AnalysisLog;
 using Mana.Model.Deck;
@@ -15,7 +11,6 @@ using Mana.Repository.PlayerData;
 using Mana.Service;
 using Mana.Service.Deck;
 using Mana.Service.Gacha;
-using Mana.Service.MasterData;
 using Mana.Service.Review;
 using Mana.Service.Sakasho.Payment;
 using System.Collections.Generic;
@@ -23,8 +18,6 @@ using System.Linq;
 using UniRx;
 using System;
 using MIDEFEN.Repository;
-using Card.Common.SakashoPayment;
-using MIDEFEN.Domain.TransactionObject.SakashoGetNormalLotItems;
 
 namespace Mana.Model.Gacha
 {

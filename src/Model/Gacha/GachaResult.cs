@@ -1,6 +1,5 @@
 using MIDEFEN.Domain;
 using System.Collections.Generic;
-using MIDEFEN.Service.Geo;
 using UnityEngine;
 
 namespace Mana.Model.Gacha

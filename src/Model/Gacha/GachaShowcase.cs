@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using MIDEFEN;
-using MIDEFEN.Common.FuncTask;
 using MIDEFEN.Domain.Collections.Generic;
 using MIDEFEN.Domain.TransactionObject.Response;
-using MIDEFEN.Domain.TransactionObject.Routing;
-using MIDEFEN.Domain.TransactionObject.SakashoGetProducts;
 using Mana.Service;
 using UniRx;
 

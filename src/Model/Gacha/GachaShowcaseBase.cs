@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MIDEFEN.Common.FuncTask;
 using Mana.Service;
 using Mana.Service.Sakasho.Payment;
 using UniRx;

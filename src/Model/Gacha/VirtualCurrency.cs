@@ -1,4 +1,3 @@
-using MIDEFEN.Const;
 
 namespace Mana.Model.Gacha
 {

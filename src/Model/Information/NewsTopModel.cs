@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using MiniJSON;
 using MIDEFEN.Domain.TransactionObject.Response;
-using MIDEFEN.Domain.TransactionObject.SakashoGetInformations;
 using UnityEngine;
 
 namespace Mana.Model.Information

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using MIDEFEN.Domain.TransactionObject.Response;
-using MIDEFEN.Domain.TransactionObject.SakashoGetInformations;
 using Mana.Service.Information;
 
 namespace Mana.Model.Information

@@ -1,4 +1,3 @@
-using MIDEFEN.Const;
 using Mana.Model.PlayerData;
 using System.Collections.Generic;
 using MIDEFEN.Domain.Collections.Generic;

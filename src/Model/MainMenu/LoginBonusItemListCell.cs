@@ -1,5 +1,4 @@
 using Mana.Model.Reward;
-using MIDEFEN.Const;
 
 namespace Mana.Model.MainMenu {
     /// <summary>

@@ -2,15 +2,11 @@ using System;
 using System.Collections.Generic;
 using Mana.Dao.MutableDao;
 using Mana.GameComponent;
-using Mana.GameComponent.Text;
 using Mana.Library;
-using Mana.Manager;
-using Mana.Manager.DataManager;
 using Mana.Model.Battle;
 using Mana.Model.MasterData;
 using Mana.Model.PlayerData;
 using Mana.Resource;
-using Mana.Util;
 using UnityEngine;
 
 namespace Mana.Model.Reward

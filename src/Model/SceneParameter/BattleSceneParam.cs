@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent;
 using Mana.Library;
-using Mana.Library.Network.Http.Response;
-using Mana.Manager;
 using Mana.Model.Battle;
 using Mana.Model.MasterData;
 using Mana.Model.PlayerData;

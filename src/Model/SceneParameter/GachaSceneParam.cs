@@ -1,4 +1,3 @@
-using Mana.GameComponent.Sound;
 
 namespace Mana.Model.SceneParameter
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MIDEFEN.Repository;
-using TeldaRel.Repository;
 using Mana.Dao.PlayerData;
 using Mana.Model.PlayerData;
 using Mana.Repository.PlayerData;

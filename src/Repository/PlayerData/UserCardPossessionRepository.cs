@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using MIDEFEN.Repository;
-using TeldaRel.Repository;
 using Mana.Dao.PlayerData;
 using Mana.Model.Deck;
 using Mana.Model.MasterData;

@@ -5,7 +5,6 @@ using System.Linq;
 
 using Mana.Dao.PlayerData;
 using Mana.Model.PlayerData;
-using Mana.Model.RankMatch;
 
 namespace Mana.Repository.PlayerData
 {

@@ -1,15 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using MIDEFEN.Repository;
-using DSW.CommandLine;
 using Mana.Dao.PlayerData;
-using Mana.Dao.PlayerData.Objects;
-using Mana.GameComponent.LocalizeDebug;
-using Mana.Model.Config;
 using Mana.Model.MasterData;
 using Mana.Model.PlayerData;
-using Mana.Util.Debug;
-using Mana.Util.Helper.Singleton;
 using UnityEngine;
 
 namespace Mana.Repository.PlayerData

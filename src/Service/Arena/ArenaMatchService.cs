@@ -1,8 +1,6 @@
 using Mana.Model.Arena;
 using Mana.Model.PlayerData;
-using Mana.Model.PlayerData.Extension;
 using Mana.Model.MasterData;
-using Mana.Model.MasterData.Extension;
 using Mana.Repository.PlayerData;
 using MIDEFEN.Repository;
 

@@ -8,7 +8,6 @@ using Mana.Model.MasterData;
 using Mana.Model.PlayerData;
 using Mana.Repository.MasterData;
 using Mana.Repository.PlayerData;
-using Mana.UIComponent.Visitor;
 using Mana.MasterContext;
 
 namespace Mana.Service.Banner

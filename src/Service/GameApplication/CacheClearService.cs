@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using ApplicationVersion;
 using Mana.Model;
 using PreferenceAccessor;
 using UniRx;

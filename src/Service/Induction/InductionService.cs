@@ -1,18 +1,15 @@
 using System;
 using System.Linq;
 using MIDEFEN.Repository;
-using Mana.GameComponent.Tutorial;
 using Mana.MasterContext;
 using Mana.Model;
 using Mana.Model.MasterData;
-using Mana.Model.MasterData.Entity;
 using Mana.Model.PlayerData;
 using Mana.Model.Story;
 using Mana.Repository.MasterData;
 using Mana.Repository.PlayerData;
 using Mana.Service.Colosseum;
 using ModelConstInduction = Mana.Model.Induction;
-using Mana.Model.Config;
 using Mana.Framework.GameComponent;
 using Mana.Library;
 using Mana.Model.Induction;

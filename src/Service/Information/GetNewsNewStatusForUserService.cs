@@ -1,6 +1,5 @@
 using System;
 using Mana.Library;
-using Mana.Model.Config;
 using Mana.Model.Information;
 using Mana.Model.PlayerData;
 using MIDEFEN.Domain.TransactionObject.Response;

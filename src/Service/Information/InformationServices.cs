@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MIDEFEN.Domain.TransactionObject;
-using MIDEFEN.Domain.TransactionObject.SakashoGetInformation;
 using UniRx;
 using TeldaRel.Reactive.Core;
 

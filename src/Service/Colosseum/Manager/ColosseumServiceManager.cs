@@ -1,22 +1,15 @@
-using Mana.EnumType;
 using Mana.Model.Colosseum;
 using Mana.Model.Colosseum.EventMatch;
-using Mana.Model.Colosseum.Rank;
 using Mana.Model.MasterData;
 using Mana.Model.PlayerData;
 using Mana.Model.Card;
 using Mana.Model.Deck;
-using Mana.Model.PvP;
 using Mana.Library;
-using Mana.Library.Exception;
 using Mana.MasterContext;
-using Mana.Repository.ExternalData;
 using Mana.Repository.MasterData;
 using Mana.Repository.PlayerData;
-using Mana.Service.Battle.Note;
 using Mana.Service.Deck;
 using Mana.TransactionObject;
-using Mana.Extension;
 using MIDEFEN.Repository;
 
 namespace Mana.Service.Colosseum.Manager

@@ -4,20 +4,12 @@ using Mana.Model;
 using Mana.Repository.MasterData;
 using Mana.Service;
 using Mana.Service.Gacha;
-using Mana.Service.Galaxy;
 using Mana.Service.Reward;
 using Mana.GameComponent.Common.Sound;
-using Mana.GameComponent.Common.Menu;
 using Mana.MasterContext;
 using Mana.Repository;
-using Mana.Model.MasterEntity.Attribute;
 using Mana.Service.Deck;
-using Mana.Model.MasterEntity.Story;
-using Mana.Service.Story.Battle.Controller;
 using Mana.Service.Story.Battle;
-using Mana.Service.Multi;
-using Mana.Model.MasterEntity;
-using Mana.Model.Log;
 
 namespace Mana.Service.Story.Manager
 {
