@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Mana.Framework.GameComponent;
+using TeldaRel.HadoopLog;
 using Mana.Model.AnalysisLog;
 
 namespace Mana

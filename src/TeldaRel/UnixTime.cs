@@ -9,19 +9,19 @@ namespace TeldaRel
 
 		public UnixTime(long seconds)
 		{
-			Seconds = seconds;
+			Value = seconds;
 		}
 
-		public long Seconds { get; private set; }
+		public long Value { get; private set; }
 
 		public System.DateTime ToDateTime()
 		{
-			return epoch.AddSeconds(Seconds);
+			return epoch.AddValue(Value);
 		}
 
 		public bool Equals(UnixTime other)
 		{
-			return Seconds == other.Seconds;
+			return Value == other.Value;
 		}
 
 		public override bool Equals(object obj)
@@ -31,29 +31,29 @@ namespace TeldaRel
 
 		public override int GetHashCode()
 		{
-			return Seconds.GetHashCode();
+			return Value.GetHashCode();
 		}
 
 		public int CompareTo(UnixTime other)
 		{
-			return Seconds.CompareTo(other.Seconds);
+			return Value.CompareTo(other.Value);
 		}
 
 		public override string ToString()
 		{
-			return Seconds.ToString();
+			return Value.ToString();
 		}
 
 		public static System.TimeSpan operator -(UnixTime a, UnixTime b)
 		{
-			return System.TimeSpan.FromSeconds(a.Seconds - b.Seconds);
+			return System.TimeSpan.FromValue(a.Value - b.Value);
 		}
 
-		public static bool operator <(UnixTime a, UnixTime b) { return a.Seconds < b.Seconds; }
-		public static bool operator >(UnixTime a, UnixTime b) { return a.Seconds > b.Seconds; }
-		public static bool operator <=(UnixTime a, UnixTime b) { return a.Seconds <= b.Seconds; }
-		public static bool operator >=(UnixTime a, UnixTime b) { return a.Seconds >= b.Seconds; }
-		public static bool operator ==(UnixTime a, UnixTime b) { return a.Seconds == b.Seconds; }
-		public static bool operator !=(UnixTime a, UnixTime b) { return a.Seconds != b.Seconds; }
+		public static bool operator <(UnixTime a, UnixTime b) { return a.Value < b.Value; }
+		public static bool operator >(UnixTime a, UnixTime b) { return a.Value > b.Value; }
+		public static bool operator <=(UnixTime a, UnixTime b) { return a.Value <= b.Value; }
+		public static bool operator >=(UnixTime a, UnixTime b) { return a.Value >= b.Value; }
+		public static bool operator ==(UnixTime a, UnixTime b) { return a.Value == b.Value; }
+		public static bool operator !=(UnixTime a, UnixTime b) { return a.Value != b.Value; }
 	}
 }

@@ -53,7 +53,29 @@ public static class SakashoServer
     /// <summary>Inquiries the player sent and the answers, each a dictionary of fields.</summary>
     public static readonly List<Dictionary<string, object>> InquiryResponses = new List<Dictionary<string, object>>();
 
+    /// <summary>Analysis log lines received, oldest first, with their labels.</summary>
+    public static readonly List<KeyValuePair<string, string>> Logs = new List<KeyValuePair<string, string>>();
+
     private static readonly System.Random random = new System.Random();
+
+    private static readonly List<System.Action> answers = new List<System.Action>();
+
+    /// <summary>Calls whose answers wait for the next frame.</summary>
+    public static int PendingAnswers
+    {
+        get { return answers.Count; }
+    }
+
+    private static void DeliverAnswers()
+    {
+        UnityEngine.EngineLoop.BeforeUpdate -= DeliverAnswers;
+        var due = answers.ToArray();
+        answers.Clear();
+        foreach (var answer in due)
+        {
+            answer();
+        }
+    }
 
     /// <summary>Starts a session for the player (a new player id when 0).</summary>
     public static uint Login(uint playerId = 0)
@@ -81,8 +103,10 @@ public static class SakashoServer
         Balances.Clear();
         Informations.Clear();
         InquiryResponses.Clear();
+        Logs.Clear();
         PlayerId = 0;
         PurchasesPaid = false;
+        answers.Clear();
     }
 
     internal static Dictionary<string, Dictionary<string, object>> DataOf(uint playerId)
@@ -129,21 +153,33 @@ public static class SakashoServer
         return random.Next(max);
     }
 
-    /// <summary>Runs a call: the answer as JSON to onSuccess, or a SakashoError to onError.</summary>
+    /// <summary>
+    /// Runs a call on the server at once; its answer (JSON to onSuccess, or a SakashoError to onError) arrives
+    /// on the next frame of the engine loop, as a network answer would. A cancelled call gets no answer.
+    /// </summary>
     internal static SakashoAPICallContext Answer(System.Func<object> work, OnSuccess onSuccess, OnError onError)
     {
         var context = new SakashoAPICallContext();
-        object answer;
+        System.Action deliver;
         try
         {
-            answer = work();
+            var json = MiniJSON.Json.Serialize(work());
+            deliver = () => onSuccess(json);
         }
         catch (SakashoServerError e)
         {
-            onError(e.Error);
-            return context;
+            deliver = () => onError(e.Error);
         }
-        onSuccess(MiniJSON.Json.Serialize(answer));
+        answers.Add(() =>
+        {
+            if (!context.IsCancelled)
+            {
+                deliver();
+            }
+        });
+        // Re-added each time: the engine loop's Reset forgets its handlers.
+        UnityEngine.EngineLoop.BeforeUpdate -= DeliverAnswers;
+        UnityEngine.EngineLoop.BeforeUpdate += DeliverAnswers;
         return context;
     }
 }

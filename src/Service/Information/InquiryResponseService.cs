@@ -12,7 +12,12 @@ namespace Mana.Service.Information
     internal class InquiryResponseService : InformationServiceBase<InquiryResponse>
     {
         #region InformationServiceBase
-        protected override IObservable<List<InquiryResponse>> GetEntryObservable(int page)
+        protected override void FetchList(List<InquiryResponse> list, int page = 1, int ipp = 30)
+        {
+            GetEntryObservable(page).Subscribe(entries => { list.AddRange(entries); disposer.Clear(); serviceSubject.OnNext(list); }).AddTo(disposer);
+        }
+
+        protected IObservable<List<InquiryResponse>> GetEntryObservable(int page)
         {
             // Page numbers start at 1. Zero or a negative page returns an empty list without
             // sending a request.

@@ -34,6 +34,7 @@ namespace TeldaRel.Transaction
 			"Mana.Dao.PlayerData.UserItemData",
 			"Mana.Dao.PlayerData.UserMatchingAdjustData",
 			"Mana.Dao.PlayerData.UserMissionData",
+			"Mana.Dao.PlayerData.UserNewsReadLogData",
 			"Mana.Dao.PlayerData.UserProfileData",
 			"Mana.Dao.PlayerData.UserRankMatchData",
 			"Mana.Dao.PlayerData.UserRankingScoreData",
