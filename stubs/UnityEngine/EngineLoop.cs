@@ -108,6 +108,13 @@ namespace UnityEngine
                         Messages.Send(mb, "LateUpdate");
                     }
                 }
+                foreach (MonoBehaviour mb in s_behaviours.ToArray())
+                {
+                    if (mb.m_started && !mb.m_destroyed && mb.isActiveAndEnabled && Messages.HasMessage(mb, "OnGUI"))
+                    {
+                        Messages.Send(mb, "OnGUI");
+                    }
+                }
                 Coroutines.Resume(true);
                 Raise(EndOfFrame);
                 RunDestroys();
@@ -174,6 +181,7 @@ namespace UnityEngine
             Coroutines.Clear();
             SceneManagement.SceneManager.Reset();
             PlayerPrefs.Unload();
+            Resources.Reset();
             BeforeUpdate = null;
             AfterUpdate = null;
             EndOfFrame = null;

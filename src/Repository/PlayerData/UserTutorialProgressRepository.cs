@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using MIDEFEN.Repository;
 using Mana.Dao.PlayerData;
+using static Mana.Model.Config;
 using Mana.Model.MasterData;
 using Mana.Model.PlayerData;
 using UnityEngine;

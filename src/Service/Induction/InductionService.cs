@@ -10,6 +10,7 @@ using Mana.Repository.MasterData;
 using Mana.Repository.PlayerData;
 using Mana.Service.Colosseum;
 using ModelConstInduction = Mana.Model.Induction;
+using static Mana.Model.Config;
 using Mana.Framework.GameComponent;
 using Mana.Library;
 using Mana.Model.Induction;
