@@ -148,6 +148,13 @@ public static class SakashoServer
         return rankings.Values;
     }
 
+    private static long inventoryId;
+
+    internal static long NextInventoryId()
+    {
+        return ++inventoryId;
+    }
+
     internal static int Next(int max)
     {
         return random.Next(max);

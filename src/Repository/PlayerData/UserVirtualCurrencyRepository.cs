@@ -1,3 +1,4 @@
+using static MIDEFEN.Domain.TransactionObject.SakashoPurchase;
 using System.Collections.Generic;
 using System.Linq;
 using MIDEFEN.DomainEvents;
