@@ -1,4 +1,4 @@
-// Stand-in for ExitGames.Client.Photon (Photon client library, not rebuilt): the property table and operation response types.
+// Stand-in for ExitGames.Client.Photon (Photon client library, not rebuilt): the property table, operation response and gizmo kind types.
 using System.Collections.Generic;
 
 namespace ExitGames.Client.Photon
@@ -23,5 +23,17 @@ namespace ExitGames.Client.Photon
         public short ReturnCode;
         public string DebugMessage;
         public Dictionary<byte, object> Parameters = new Dictionary<byte, object>();
+    }
+}
+
+namespace ExitGames.Client.GUI
+{
+    /// <summary>How a Photon inspector helper draws a point.</summary>
+    public enum GizmoType
+    {
+        WireSphere,
+        Sphere,
+        WireCube,
+        Cube
     }
 }

@@ -1,11 +1,9 @@
 using System;
 using System.Linq;
 using MIDEFEN.Repository;
-using Mana.GameComponent.Tutorial;
 using Mana.MasterContext;
 using Mana.Model;
 using Mana.Model.MasterData;
-using Mana.Model.MasterData.Entity;
 using Mana.Model.PlayerData;
 using Mana.Model.Story;
 using Mana.Repository.MasterData;

@@ -10,7 +10,7 @@ using Mana.GameComponent.Common.UI.Purchase;
 using Mana.Service.Sakasho.Payment;
 using TeldaRel.Transaction;
 using Mana.Framework.Exception;
-using MIDEFEN.Domain.TransactionObject.SakashoPurchase;
+using static MIDEFEN.Domain.TransactionObject.SakashoPurchase;
 using Mana.Service.Sakasho.Purchase;
 using MIDEFEN.Domain.TransactionObject.SakashoRecover;
 using Mana.Repository.PlayerData;

@@ -10,7 +10,7 @@ using Mana.Service.Deck;
 using Mana.GameComponent.Common.UI.Modal;
 using Mana.Model.SceneParameter;
 using Mana.Model;
-using Mana.GameComponent.Common.UI.PvPViewState;
+using static Mana.GameComponent.Common.UI.PvPViewState;
 using Mana.Library;
 using Mana.GameComponent.Common.UI.Matching;
 using Mana.Model.MasterData;

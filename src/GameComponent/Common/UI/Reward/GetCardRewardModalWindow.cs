@@ -53,7 +53,7 @@ namespace Mana.GameComponent.Common.UI.Reward
             this.gameObject.SetActive(false);
         }
 
-        public UniRx.IObservable<Unit> OnClickNextAsObservable()
+        public IObservable<Unit> OnClickNextAsObservable()
         {
             return _onClickNextSubject.AsUnitObservable();
         }
