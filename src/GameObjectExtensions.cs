@@ -9,4 +9,12 @@ public static class GameObjectExtensions
     {
         return target.activeInHierarchy;
     }
+
+    /// <summary>
+    /// A copy of the prefab under the parent (see CommonUITools.SpawnPrefab).
+    /// </summary>
+    public static GameObject SpawnPrefab(this GameObject prefab, Transform spawnParent)
+    {
+        return Mana.GameComponent.Common.UI.CommonUITools.SpawnPrefab(prefab, spawnParent);
+    }
 }

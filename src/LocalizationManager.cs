@@ -2,6 +2,7 @@ using LitJson;
 using Mana.Framework.Lozalization;
 using Mana.Library;
 using static Mana.Model.Config;
+using Mana.Model;
 using Mana.Model.MasterData;
 using Mana.Repository.MasterData;
 using PreferenceAccessor;

@@ -31,7 +31,7 @@ namespace Mana
 		
 		public static string GameId
 		{
-			get	{ return SakashoLoginSetting.SakashoGameId; }
+			get	{ return SakashoLoginSetting.SakashoGameId.ToString(); }
 		}
 
 		public static string Organized

@@ -15,7 +15,7 @@ namespace Mana.GameComponent
     {
       get
       {
-        if ((Object) this._gameObject == (Object) null)
+        if ((UnityEngine.Object) this._gameObject == (UnityEngine.Object) null)
           this._gameObject = this.gameObject;
         return this._gameObject;
       }
@@ -25,7 +25,7 @@ namespace Mana.GameComponent
     {
       get
       {
-        if ((Object) this._transform == (Object) null)
+        if ((UnityEngine.Object) this._transform == (UnityEngine.Object) null)
           this._transform = this.transform;
         return this._transform;
       }
@@ -37,7 +37,7 @@ namespace Mana.GameComponent
       {
         // Null when the transform is not a RectTransform. The lookup is then tried again on each
         // access.
-        if ((Object) this._rectTransform == (Object) null)
+        if ((UnityEngine.Object) this._rectTransform == (UnityEngine.Object) null)
           this._rectTransform = this.CachedTransform as RectTransform;
         return this._rectTransform;
       }

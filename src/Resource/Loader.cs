@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using TeldaRel;
 using TeldaRel.AssetBundle;
 using TeldaRel.Reactive.Core;
-using TeldaRel.Reactive.Observable;
 using UniRx;
 using UnityEngine;
 

@@ -24,7 +24,7 @@ namespace Mana.Resource
 		
 		public ResourceManager() : base()
 		{
-			this.Cache      = new Cache.Cache();
+			this.Cache      = new Mana.Resource.Cache();
 			this._loader    = new Loader();
             this._alphaTexEx = new ResourceManagerAlphaTextureExtension();
 			this._loadingContext          = new AssetBundleLoader.LoadingContext();

@@ -16,11 +16,11 @@ namespace TeldaRel
             {
                 if (_instance == null)
                 {
-                    _instance = Object.FindObjectOfType<T>();
+                    _instance = UnityEngine.Object.FindObjectOfType<T>();
                     if (_instance == null)
                     {
                         GameObject go = new GameObject(typeof(T).Name);
-                        Object.DontDestroyOnLoad(go);
+                        UnityEngine.Object.DontDestroyOnLoad(go);
                         _instance = go.AddComponent<T>();
                     }
                 }
@@ -29,6 +29,11 @@ namespace TeldaRel
         }
 
         public static bool HasInstance
+        {
+            get { return _instance != null; }
+        }
+
+        public static bool IsInstanceExist
         {
             get { return _instance != null; }
         }

@@ -4,17 +4,8 @@ using System.Collections.Generic;
 namespace ExitGames.Client.Photon
 {
     /// <summary>Photon's property table: a missing key reads as null.</summary>
-    public class Hashtable : Dictionary<object, object>
+    public class Hashtable : System.Collections.Hashtable
     {
-        public new object this[object key]
-        {
-            get
-            {
-                object value;
-                return TryGetValue(key, out value) ? value : null;
-            }
-            set { base[key] = value; }
-        }
     }
 
     public class OperationResponse

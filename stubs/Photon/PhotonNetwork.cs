@@ -365,7 +365,7 @@ public static class PhotonNetwork
         PhotonServer.ServerRoom found = PhotonServer.rooms.Values.FirstOrDefault(sr =>
             sr.room.visible && _CanJoin(sr) && sr.lobby.Name == lobbyName
             && (expectedMaxPlayers == 0 || sr.room.maxPlayers == expectedMaxPlayers)
-            && (expectedCustomRoomProperties == null || expectedCustomRoomProperties.All(kv => Equals(sr.room.customProperties[kv.Key], kv.Value))));
+            && (expectedCustomRoomProperties == null || expectedCustomRoomProperties.Cast<System.Collections.DictionaryEntry>().All(kv => Equals(sr.room.customProperties[kv.Key], kv.Value))));
         if (found == null)
         {
             c.Post(() => c.Callback("OnPhotonRandomJoinFailed", new object[] { new object[] { (short)32760, "No match found" } }));

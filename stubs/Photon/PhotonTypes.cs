@@ -118,7 +118,7 @@ public class Room : RoomInfo
 
     public void SetCustomProperties(Hashtable propertiesToSet)
     {
-        foreach (KeyValuePair<object, object> kv in propertiesToSet)
+        foreach (System.Collections.DictionaryEntry kv in propertiesToSet)
         {
             m_properties[kv.Key] = kv.Value;
         }

@@ -4,6 +4,7 @@ public static class SakashoLoginSetting
     public static uint PlayerId
     {
         get { return SakashoServer.PlayerId; }
+        set { SakashoServer.PlayerId = value; }
     }
 
     public static int SakashoGameId

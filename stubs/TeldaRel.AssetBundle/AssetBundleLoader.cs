@@ -40,8 +40,12 @@ namespace TeldaRel.AssetBundle
 
     public static class AssetBundleLoader
     {
-        public class LoadingContext
+        /// <summary>Groups the loads of one screen; disposing it forgets them (nothing is held here).</summary>
+        public class LoadingContext : IDisposable
         {
+            public void Dispose()
+            {
+            }
         }
 
         public class AssetProgress
@@ -52,6 +56,12 @@ namespace TeldaRel.AssetBundle
             public ulong SavedBytes { get; internal set; }
             public ulong TotalBytes { get; internal set; }
             public ulong DownloadedBytes { get; internal set; }
+
+            /// <summary>The share of the bytes downloaded, 0 to 1.</summary>
+            public float DownloadProgress
+            {
+                get { return TotalBytes == 0 ? 1f : (float)DownloadedBytes / TotalBytes; }
+            }
         }
 
         /// <summary>

@@ -113,8 +113,13 @@ namespace TeldaRel.DeAL
             Status = AudioPartStatus.Unloaded;
         }
 
-        /// <summary>No bank data is here: the events are the ones played from it so far.</summary>
-        public string[] GetEventNames()
+        /// <summary>No bank data is here: the events are the ones played from it so far (available at once).</summary>
+        public AudioEventNames GetEventNames()
+        {
+            return new AudioEventNames(_PlayedEventNames());
+        }
+
+        private string[] _PlayedEventNames()
         {
             List<string> names = new List<string>();
             foreach (string played in AudioControlManager.Played)
@@ -134,6 +139,21 @@ namespace TeldaRel.DeAL
                 return null;
             }
             return new AudioEvent(BankName, eventName, finishCallback);
+        }
+    }
+
+    public class AudioEventNames
+    {
+        public string[] Names { get; private set; }
+
+        public bool IsAvailable
+        {
+            get { return true; }
+        }
+
+        internal AudioEventNames(string[] names)
+        {
+            Names = names;
         }
     }
 

@@ -26,9 +26,33 @@ namespace UnityEngine.UI
             get { return null; }
         }
 
-        public virtual void SetAllDirty() { }
+        private UnityEngine.Events.UnityAction _onDirtyMaterial;
+
+        public virtual void SetAllDirty()
+        {
+            SetMaterialDirty();
+        }
+
         public virtual void SetVerticesDirty() { }
-        public virtual void SetMaterialDirty() { }
+
+        /// <summary>Tells the material listeners (there is no render pass to do it later).</summary>
+        public virtual void SetMaterialDirty()
+        {
+            if (_onDirtyMaterial != null)
+            {
+                _onDirtyMaterial();
+            }
+        }
+
+        public void RegisterDirtyMaterialCallback(UnityEngine.Events.UnityAction action)
+        {
+            _onDirtyMaterial += action;
+        }
+
+        public void UnregisterDirtyMaterialCallback(UnityEngine.Events.UnityAction action)
+        {
+            _onDirtyMaterial -= action;
+        }
         public virtual void SetNativeSize() { }
 
         protected virtual void OnPopulateMesh(VertexHelper vh)

@@ -6,6 +6,9 @@ namespace Xft
     public class XffectComponent : MonoBehaviour
     {
         public bool IsEmitting { get; private set; }
+        public bool UseWith2DSprite;
+        public string SortingLayerName = "Default";
+        public int SortingOrder;
 
         public void Active()
         {

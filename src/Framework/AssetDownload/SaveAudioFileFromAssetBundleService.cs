@@ -1,5 +1,6 @@
 using UnityEngine;
 using UniRx;
+using Mana.GameComponent.Tutorial;
 using TeldaRel.AssetBundle;
 using Mana.Framework.GameComponent;
 using AssetBundleType = TeldaRel.AssetBundle.AssetBundleType;

@@ -2,6 +2,7 @@ using System;
 using TeldaRel.MoviePlayer;
 using UnityEngine;
 using UniRx;
+using Mana.GameComponent.Tutorial;
 using Mana.Framework.AssetDownload;
 using Mana.Framework.GameComponent;
 using Mana.Model;

@@ -49,7 +49,7 @@ namespace Mana.Framework.Login
         private void _DoneLogin(LoginContext context)
         {
             _context = context;
-            SakashoLoginSetting.PlayerId = context.LoginPlayerId;
+            SakashoLoginSetting.PlayerId = (uint)context.LoginPlayerId;
         }
     }
 }

@@ -58,7 +58,7 @@ namespace Mana.Framework.Lozalization
                 // Debug builds throw with full details; other builds return an empty string.
                 if (Debug.isDebugBuild)
                 {
-                    throw new Exception(
+                    throw new System.Exception(
                         string.Format("[置換エラー] テキストキー: {0}, 置換元のテキスト: {1}, 置換前処理後のテキスト: {2}, 置換に使う変数の数: {3}, 置換に使う変数: {4}, システムメッセージ: {5}",
                             key, text, plural, replacement.Length, string.Join(",", replacement.Cast<string>().ToArray()), e.Message));
                 }

@@ -5,6 +5,7 @@ using Mana.GameComponent.Common.UI.TouchGuard;
 using Mana.Library;
 using Mana.Model;
 using Mana.Model.SceneParameter;
+using Mana.GameComponent.Common.Sound;
 
 namespace Mana.GameComponent.Common
 {

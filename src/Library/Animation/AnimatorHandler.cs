@@ -41,6 +41,17 @@ namespace Mana.Library.Animation
             }
         }
 
+        /// <summary>
+        /// Plays the state on an Animator that has no handler.
+        /// </summary>
+        public static void Play(Animator animator, string animationName)
+        {
+            if (animator != null)
+            {
+                animator.Play(animationName, 0, 0f);
+            }
+        }
+
         public void EnableAnimator(bool isEnabled)
         {
             EnableAnimator(Animator, isEnabled);

@@ -3,6 +3,7 @@ using UnityEngine;
 using Mana.Framework.GameComponent;
 using TeldaRel;
 using TeldaRel.DeAL;
+using TeldaRel.Extension;
 
 namespace Mana.GameComponent.Common.Sound
 {

@@ -128,7 +128,7 @@ namespace Mana.GameComponent.Common.UI
         private static GameObject _SpawnPrefab(GameObject prefab)
         {
             // Spawned at the world origin; the final placement is set after parenting.
-            GameObject result = Object.Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject result = UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
             return result;
         }
 

@@ -142,7 +142,7 @@ namespace Mana.GameComponent.Common.UI
 			// that state off.
 			if (!string.IsNullOrEmpty(animationName) && _ButtonAnimatorHandler != null)
 			{
-				_ButtonAnimatorHandler.Play(animationName, updateCallback, endCallback, forcePlayMode);
+				_ButtonAnimatorHandler.Play(animationName, updateCallback == null ? (System.Action)null : () => updateCallback(animationName), endCallback, forcePlayMode);
 			}
 		}
 

@@ -1,5 +1,6 @@
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.UI.UGUICustom;
+using Mana.GameComponent.Common.Utility;
 using Mana.Library;
 using Mana.Model.MasterData;
 using System.Collections.Generic;

@@ -53,15 +53,15 @@ namespace Mana.GameComponent.Common.UI.UGUICustom
         public void ReplaceTextByKey(string key, params object[] replacement)
         {
             _localizationKey = key;
-            SetValue(GameSingleton<LocalizationManager>.Instance.GetText(key, replacement));
+            SetValue(replacement);
         }
 
         /// <summary>
-        /// Shows text that is already localized.
+        /// Shows the key's text with the values put in its placeholders.
         /// </summary>
-        public void SetValue(string value)
+        public void SetValue(params object[] values)
         {
-            _Text.text = value;
+            _Text.text = GameSingleton<LocalizationManager>.Instance.GetText(_localizationKey, values);
             IsLocalized = true;
         }
     }

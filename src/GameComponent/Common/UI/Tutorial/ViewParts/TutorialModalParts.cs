@@ -1,4 +1,5 @@
 using Mana.Framework.GameComponent;
+using Mana.GameComponent.Tutorial;
 using Mana.GameComponent.Common.UI.UGUICustom.Hyphenation;
 using Mana.Library.Animation;
 using Mana.Resource;

@@ -1,0 +1,34 @@
+using System;
+
+namespace Mana.Library
+{
+    /// <summary>
+    /// Calls a callback that may be null.
+    /// </summary>
+    public static class CallbackUtil
+    {
+        public static void Run(Action callback)
+        {
+            if (callback != null)
+            {
+                callback();
+            }
+        }
+
+        public static void Run<T>(Action<T> callback, T arg)
+        {
+            if (callback != null)
+            {
+                callback(arg);
+            }
+        }
+
+        public static void Run<T1, T2>(Action<T1, T2> callback, T1 arg1, T2 arg2)
+        {
+            if (callback != null)
+            {
+                callback(arg1, arg2);
+            }
+        }
+    }
+}

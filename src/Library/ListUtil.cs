@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+
+namespace Mana.Library
+{
+    public static class ListUtil
+    {
+        public static bool IsNullOrEmpty<T>(ICollection<T> list)
+        {
+            return list == null || list.Count == 0;
+        }
+
+        /// <summary>
+        /// One element picked at random (with the given generator, or a new one); the list must not be empty.
+        /// </summary>
+        public static T RandomElementAt<T>(IList<T> list, System.Random random = null)
+        {
+            System.Random r = random ?? new System.Random();
+            return list[r.Next(list.Count)];
+        }
+    }
+}
