@@ -16,7 +16,7 @@ namespace TeldaRel
 
 		public System.DateTime ToDateTime()
 		{
-			return epoch.AddValue(Value);
+			return epoch.AddSeconds(Value);
 		}
 
 		public bool Equals(UnixTime other)
@@ -46,7 +46,7 @@ namespace TeldaRel
 
 		public static System.TimeSpan operator -(UnixTime a, UnixTime b)
 		{
-			return System.TimeSpan.FromValue(a.Value - b.Value);
+			return System.TimeSpan.FromSeconds(a.Value - b.Value);
 		}
 
 		public static bool operator <(UnixTime a, UnixTime b) { return a.Value < b.Value; }

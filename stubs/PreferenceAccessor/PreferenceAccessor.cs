@@ -8,6 +8,8 @@ namespace PreferenceAccessor
         void SetBool(string key, bool value);
         int GetInt(string key, int defaultValue = 0);
         void SetInt(string key, int value);
+        float GetFloat(string key, float defaultValue = 0f);
+        void SetFloat(string key, float value);
         string GetString(string key, string defaultValue = "");
         void SetString(string key, string value);
         void DeleteKey(string key);
@@ -47,6 +49,16 @@ namespace PreferenceAccessor
         public void SetInt(string key, int value)
         {
             UnityEngine.PlayerPrefs.SetInt(key, value);
+        }
+
+        public float GetFloat(string key, float defaultValue = 0f)
+        {
+            return UnityEngine.PlayerPrefs.GetFloat(key, defaultValue);
+        }
+
+        public void SetFloat(string key, float value)
+        {
+            UnityEngine.PlayerPrefs.SetFloat(key, value);
         }
 
         public string GetString(string key, string defaultValue = "")

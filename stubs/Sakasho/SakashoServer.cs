@@ -32,6 +32,15 @@ public static class SakashoServer
 
     public static int GameId { get; set; }
 
+    private static System.DateTime? now;
+
+    /// <summary>The server's clock (UTC): the machine's, unless set.</summary>
+    public static System.DateTime Now
+    {
+        get { return now ?? System.DateTime.UtcNow; }
+        set { now = value; }
+    }
+
     /// <summary>Whether a purchase goes through; false (unpaid) unless a test's own call sets it.</summary>
     public static bool PurchasesPaid { get; set; }
 
@@ -106,6 +115,7 @@ public static class SakashoServer
         Logs.Clear();
         PlayerId = 0;
         PurchasesPaid = false;
+        now = null;
         answers.Clear();
     }
 

@@ -22,7 +22,7 @@ namespace Mana.Model.Deck
         public UserCardPossession UserCardPossession { get; set; } // ユーザーの所持カード
 
         public UserCardSearchConditionForCardList(List<uint> allianceIdList, UserCardPossession userCardPossession)
-            : base(allianceIdList)
+            : base(allianceIdList, userCardPossession)
         {
             UserCardPossession = userCardPossession;
 

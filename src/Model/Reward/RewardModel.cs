@@ -6,7 +6,6 @@ using Mana.Library;
 using Mana.Model.Battle;
 using Mana.Model.MasterData;
 using Mana.Model.PlayerData;
-using Mana.Resource;
 using UnityEngine;
 
 namespace Mana.Model.Reward

@@ -38,7 +38,7 @@ namespace Mana.Repository.PlayerData
 		private UserProfileModel _CreateByEntry(UserProfileDataEntry daoEntry)
 		{
 			var modelEntry = new UserProfileModel(
-				iD: daoEntry.ID,
+				id: daoEntry.ID,
 				userName: daoEntry.UserName,
 				titleID: daoEntry.TitleID,
                 sakashoUserId: daoEntry.SakashoUserId,

@@ -37,7 +37,7 @@ namespace Mana.Repository.PlayerData
 		private UserRankMatchModel _CreateByEntry(UserRankMatchDataEntry daoEntry)
 		{
 			var modelEntry = new UserRankMatchModel(
-				iD: daoEntry.ID,
+				id: daoEntry.ID,
 				rankMatchId: daoEntry.RankMatchId,
 			    startNum: daoEntry.StartNum,
 			    maxStarNum: daoEntry.MaxStarNum,

@@ -35,7 +35,7 @@ namespace Mana.Repository.PlayerData
 		private UserSNSMigrationModel _CreateByEntry(UserSNSMigrationDataEntry daoEntry)
 		{
 			var modelEntry = new UserSNSMigrationModel(
-				iD: daoEntry.ID,
+				id: daoEntry.ID,
 				sNSMigrated: daoEntry.SNSMigrated
 			);
 			return modelEntry;

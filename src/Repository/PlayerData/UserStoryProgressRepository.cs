@@ -38,7 +38,7 @@ namespace Mana.Repository.PlayerData
 		private UserStoryProgressModel _CreateByEntry(UserStoryProgressDataEntry daoEntry)
 		{
 			var modelEntry = new UserStoryProgressModel(
-				iD: daoEntry.ID,
+				id: daoEntry.ID,
 				targetId: daoEntry.TargetId,
 				targetType: daoEntry.TargetType,
 				progress: daoEntry.Progress
@@ -122,7 +122,7 @@ namespace Mana.Repository.PlayerData
 			if (result == null)
 			{
 				return new UserStoryProgressModel(
-					iD: 0,
+					id: 0,
 					targetId: targetId,
 					targetType: targetType,
 					progress: StoryProgress.New

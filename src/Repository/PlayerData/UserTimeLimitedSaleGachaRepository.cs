@@ -37,7 +37,7 @@ namespace Mana.Repository.PlayerData
 		private UserTimeLimitedSaleGachaModel _CreateByEntry(UserTimeLimitedSaleGachaDataEntry daoEntry)
 		{
 			var modelEntry = new UserTimeLimitedSaleGachaModel(
-				iD: daoEntry.ID,
+				id: daoEntry.ID,
 				gachaHallId: daoEntry.GachaHallId,
 				timeLimitedSaleCloseTime: daoEntry.TimeLimitedSaleCloseTime
 			);

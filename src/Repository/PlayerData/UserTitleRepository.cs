@@ -57,7 +57,7 @@ namespace Mana.Repository.PlayerData
         {
             // Inserts a new entry when none exists for the model's ID, so storing both creates and
             // updates.
-            var entry = GetEntryOrInsert(model.ID, isInsert: true);
+            var entry = GetEntryOrInsert(model.ID, isAutoIncrement: true);
 
             entry.TitleId = model.TitleId;
             tx.Register(entry);

@@ -55,7 +55,7 @@ namespace Mana.Repository.PlayerData
         /// </summary>
         public override void Store(UserTutorialProgressModel model, IStorableDaoTransaction tx)
         {
-            var entry = GetEntryOrInsert(model.ID, isInsert: true);
+            var entry = GetEntryOrInsert(model.ID, isAutoIncrement: true);
 
             entry.ProgressKey = model.ProgressKey;
             entry.ProgressValue = model.ProgressValue;

@@ -54,7 +54,7 @@ namespace Mana.Repository.PlayerData
         /// </summary>
         public override void Store(UserUsableGuardianModel model, IStorableDaoTransaction tx)
         {
-            var entry = GetEntryOrInsert(model.ID, isInsert: true);
+            var entry = GetEntryOrInsert(model.ID, isAutoIncrement: true);
 
 			entry.GuardianId.Value =  model.GuardianId;
 			entry.IsWatchedUnlockedAnimation =  model.IsWatchedUnlockedAnimation;

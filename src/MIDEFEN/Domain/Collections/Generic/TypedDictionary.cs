@@ -7,5 +7,12 @@ namespace MIDEFEN.Domain.Collections.Generic
 	/// </summary>
 	public class TypedDictionary<TKey, TValue> : Dictionary<TKey, TValue>
 	{
+		/// <summary>
+		/// The values as a list of their own.
+		/// </summary>
+		public List<TValue> GetValues()
+		{
+			return new List<TValue>(Values);
+		}
 	}
 }

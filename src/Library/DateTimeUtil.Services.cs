@@ -1,0 +1,56 @@
+using System.Globalization;
+
+namespace Mana.Library
+{
+    /// <summary>
+    /// Times of player data: UTC strings as the game stores them, JST (UTC+9) as the game shows them, unix seconds.
+    /// </summary>
+    public static partial class DateTimeUtil
+    {
+        private static readonly System.DateTime unixEpoch = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
+
+        /// <summary>
+        /// The UTC time a stored string gives; DateTime.MinValue (UTC) when it is empty or no date.
+        /// </summary>
+        public static System.DateTime ParseToUTC(this string text)
+        {
+            System.DateTime dateTime;
+            if (!string.IsNullOrEmpty(text) && System.DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out dateTime))
+            {
+                return System.DateTime.SpecifyKind(dateTime, System.DateTimeKind.Utc);
+            }
+            return System.DateTime.SpecifyKind(System.DateTime.MinValue, System.DateTimeKind.Utc);
+        }
+
+        public static System.DateTime ConvertFromUTCtoJST(System.DateTime utc)
+        {
+            return utc == System.DateTime.MinValue ? utc : utc.AddHours(9);
+        }
+
+        /// <summary>
+        /// Now in UTC, from the fetcher when one is given, else from the server's clock.
+        /// </summary>
+        public static System.DateTime UtcDateTime(IDateTimeFetcher fetcher = null)
+        {
+            return fetcher != null ? fetcher.UtcDateTime() : TeldaRel.Transaction.ServerTime.ServerDateTime;
+        }
+
+        /// <summary>
+        /// The start (00:00) of the day of the time.
+        /// </summary>
+        public static System.DateTime StartDateTimeOfUnixTime(System.DateTime dateTime)
+        {
+            return dateTime.Date;
+        }
+
+        public static long UtcDateTimeToUnixTime(System.DateTime utc)
+        {
+            return (long)(System.DateTime.SpecifyKind(utc, System.DateTimeKind.Utc) - unixEpoch).TotalSeconds;
+        }
+
+        public static long UtcCurrentUnixTime()
+        {
+            return UtcDateTimeToUnixTime(UtcDateTime());
+        }
+    }
+}
