@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Mana.Model;
+using ApplicationVersion;
 using PreferenceAccessor;
 using UniRx;
 using UnityEngine;
