@@ -48,6 +48,29 @@ namespace Mana.Library
             return (long)(System.DateTime.SpecifyKind(utc, System.DateTimeKind.Utc) - unixEpoch).TotalSeconds;
         }
 
+        /// <summary>
+        /// Whether now lies between the dates two master data strings give in the format; an empty or unreadable
+        /// start is no lower bound and an empty or unreadable end no upper bound.
+        /// </summary>
+        public static bool IsInPeriod(System.DateTime now, string start, string end, string format = "yyyy/MM/dd HH:mm:ss")
+        {
+            var startDate = ParseDate(start, format);
+            var endDate = ParseDate(end, format);
+            if (endDate == System.DateTime.MinValue)
+            {
+                endDate = System.DateTime.MaxValue;
+            }
+            return IsInPeriod(now, startDate, endDate);
+        }
+
+        /// <summary>
+        /// The JST time of unix seconds.
+        /// </summary>
+        public static System.DateTime UnixTimeToDateTime(long unixTime)
+        {
+            return ConvertFromUTCtoJST(unixEpoch.AddSeconds(unixTime));
+        }
+
         public static long UtcCurrentUnixTime()
         {
             return UtcDateTimeToUnixTime(UtcDateTime());

@@ -2,6 +2,8 @@ namespace Mana.Model.Reward
 {
     public enum RewardType
     {
+        None = 0,
+
         Gem = 1,
         Dust = 2,
         Card = 3,
