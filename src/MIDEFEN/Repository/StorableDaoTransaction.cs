@@ -7,7 +7,7 @@ namespace MIDEFEN.Repository
 {
 	/// <summary>
 	/// Saves the registered entries to the player data on the server, one record per entry under its table
-	/// (the DAO whose class name is the entry's less "Entry"); an entry no longer in its table is removed there.
+	/// (the DAO whose class name is the entry's less "Entry"); an entry removed from its table is removed there.
 	/// </summary>
 	public class StorableDaoTransaction : IStorableDaoTransaction
 	{
@@ -37,7 +37,6 @@ namespace MIDEFEN.Repository
 			{
 				var entryTypeName = entry.GetType().FullName;
 				var daoTypeName = entryTypeName.EndsWith("Entry") ? entryTypeName.Substring(0, entryTypeName.Length - "Entry".Length) : entryTypeName;
-				var dao = HeapManager.Get(daoTypeName);
 				var tableName = daoTypeName.Substring(daoTypeName.LastIndexOf('.') + 1) + TransactionSetting.PlayerClassPrefix;
 				object records;
 				if (!data.TryGetValue(tableName, out records))
@@ -45,8 +44,7 @@ namespace MIDEFEN.Repository
 					records = new Dictionary<string, object>();
 					data[tableName] = records;
 				}
-				var held = dao != null && dao.GetEntry(entry.DictionaryKey) == entry;
-				((Dictionary<string, object>)records)[entry.DictionaryKey] = held ? entry.ToDict() : null;
+				((Dictionary<string, object>)records)[entry.DictionaryKey] = PlayerDaoRemovals.IsRemoved(entry) ? null : entry.ToDict();
 			}
 			return data;
 		}

@@ -9,6 +9,7 @@ namespace TeldaRel.Transaction
 	/// </summary>
 	public abstract class PlayerDaoBase<TEntry> : MutableDaoBase<TEntry> where TEntry : DaoEntry, new()
 	{
+
 		protected PlayerDaoBase()
 		{
 		}
@@ -44,6 +45,7 @@ namespace TeldaRel.Transaction
 				entry.ID = entryDict.Count == 0 ? 1u : entryDict.Values.Max(e => e.ID) + 1;
 			}
 			entryDict[entry.DictionaryKey] = entry;
+			PlayerDaoRemovals.Unmark(entry);
 			return entry;
 		}
 
@@ -57,6 +59,7 @@ namespace TeldaRel.Transaction
 				return null;
 			}
 			entryDict.Remove(entry.DictionaryKey);
+			PlayerDaoRemovals.Mark(entry);
 			return entry;
 		}
 
