@@ -2,20 +2,33 @@ using System.Collections.Generic;
 
 namespace Mana.Library
 {
-    public static class ListUtil
+    /// <summary>
+    /// List helpers: shuffling in place (Fisher-Yates) with a given generator, so that a seeded
+    /// battle shuffles the same way on every device.
+    /// </summary>
+    public static partial class ListUtil
     {
-        public static bool IsNullOrEmpty<T>(ICollection<T> list)
+        /// <summary>
+        /// Shuffles the list in place; a null generator means a new unseeded one.
+        /// </summary>
+        public static void Shuffle<T>(this IList<T> list, System.Random random = null)
         {
-            return list == null || list.Count == 0;
+            if (random == null)
+            {
+                random = new System.Random();
+            }
+            for (int i = list.Count - 1; i > 0; i--)
+            {
+                int j = random.Next(i + 1);
+                T swap = list[i];
+                list[i] = list[j];
+                list[j] = swap;
+            }
         }
 
-        /// <summary>
-        /// One element picked at random (with the given generator, or a new one); the list must not be empty.
-        /// </summary>
-        public static T RandomElementAt<T>(IList<T> list, System.Random random = null)
+        public static void Shuffle<T>(this List<T> list, System.Random random = null)
         {
-            System.Random r = random ?? new System.Random();
-            return list[r.Next(list.Count)];
+            Shuffle((IList<T>)list, random);
         }
     }
 }
