@@ -5,9 +5,9 @@ using UniRx;
 namespace Mana.Framework.Login
 {
     /// <summary>
-    /// The login at the title: sign in to the game server (a new player on first start), read the
-    /// player's data into the heap, make the player's first data when there is none yet, then set up
-    /// what needs a logged-in player. Emits the context once, when all is done.
+    /// The login at the title: sign in to the game server (a new player on first start) and read the
+    /// player's data into the heap. Emits the context once, when all is done. (A player's first data
+    /// is made afterwards, by InitializePlayerDataProcess.)
     /// </summary>
     public class LoginProcess
     {
@@ -19,8 +19,7 @@ namespace Mana.Framework.Login
                 List<System.Func<ILoginProcess>> steps = new List<System.Func<ILoginProcess>>
                 {
                     () => new GetOrCreatePlayerDataProcess(context),
-                    () => new LoadPlayerDataProcess(),
-                    () => new InitializePlayerDataProcess()
+                    () => new LoadPlayerDataProcess()
                 };
                 return LoginProcessRunner.Run(context, steps).Select(_ => context);
             });

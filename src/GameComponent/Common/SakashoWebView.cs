@@ -12,6 +12,7 @@ using Mana.Framework.UI;
 using Mana.Framework.Exception;
 using Mana.GameComponent.Common.UI.BackKey;
 using Mana.GameComponent.Common.UI.TouchGuard;
+using DeNA.WebViewPlus.Ui;
 
 namespace Mana.GameComponent.Common
 {

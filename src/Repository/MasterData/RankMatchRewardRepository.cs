@@ -6,6 +6,7 @@ using Mana.MasterContext;
 using Mana.Dao.MasterData;
 using Mana.Model.MasterData;
 using static Mana.Model.Config;
+using Mana.Model;
 
 namespace Mana.Repository.MasterData
 {

@@ -15,6 +15,11 @@ namespace TeldaRel.RawAsset
 			this.fileNames = new Dictionary<string, string>(fileNames);
 		}
 
+		public IEnumerable<string> FileNames
+		{
+			get { return fileNames.Values; }
+		}
+
 		public static string Key(string assetName, string variant)
 		{
 			return string.IsNullOrEmpty(variant) ? assetName : assetName + "." + variant;

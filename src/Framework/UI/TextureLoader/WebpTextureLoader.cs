@@ -1,6 +1,7 @@
 namespace Mana.Framework.UI.TextureLoader
 {
     using UnityEngine;
+    using WebP;
 
     public class WebpTextureLoader : ITextureLoader
     {

@@ -158,12 +158,7 @@ namespace Mana.GameComponent.Title.Controller
                 .Subscribe(_ =>
                 {
                     _SetStep("main menu");
-                    MainMenuSceneParam param = new MainMenuSceneParam();
-                    if (_sceneParam != null && _sceneParam.IsTutorial)
-                    {
-                        param.SetTutorialStep(_sceneParam.TutorialStep);
-                    }
-                    SceneSwitcher.SwitchScene(Scenes.MainMenu, param);
+                    SceneSwitcher.SwitchScene(Scenes.MainMenu);
                 }).AddTo(_subscriptions);
         }
 
