@@ -94,7 +94,8 @@ namespace TeldaRel.AssetBundle
 
         /// <summary>
         /// Fetches the index of the groups and downloads what the cache lacks, one bundle a frame:
-        /// reports FetchIndex with the totals, Write after each bundle and WriteEnd at the end.
+        /// reports FetchIndex with the totals, Write after each bundle and WriteEnd at the end. A caller
+        /// that only wants the index unsubscribes after the first report, before anything is written.
         /// </summary>
         public static IObservable<AssetProgress> FetchGroupIndex(Regex groups)
         {

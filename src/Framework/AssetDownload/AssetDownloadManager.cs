@@ -45,7 +45,8 @@ namespace Mana.Framework.AssetDownload
 
         public IObservable<AssetDownloadCheckResult> IsRequiredDownload(string[] assetGroupStrings)
         {
-            return new CheckIsRequiredDownloadService(assetGroupStrings).Execute();
+            // The first answer is the index's: what is missing now. Later ones would report the download.
+            return new CheckIsRequiredDownloadService(assetGroupStrings).Execute().Take(1);
         }
 
         /// <summary>
@@ -53,7 +54,7 @@ namespace Mana.Framework.AssetDownload
         /// </summary>
         public IObservable<float> GetDownloadSize(string[] assetGroupStrings)
         {
-            return new CheckDownloadSizeService(assetGroupStrings).Execute()
+            return new CheckDownloadSizeService(assetGroupStrings).Execute().Take(1)
                 .Select(bytes => bytes * _REQUIRED_SPACE_RATE / _BYTES_PER_MB);
         }
 

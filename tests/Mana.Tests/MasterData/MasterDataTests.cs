@@ -9,6 +9,7 @@ using Mana.Repository.MasterData;
 using TeldaRel.RawAsset;
 using TeldaRel.Transaction;
 using UniRx;
+using System.Reactive.Linq;
 using Xunit;
 
 namespace Mana.Tests.MasterData
