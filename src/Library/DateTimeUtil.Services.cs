@@ -71,6 +71,14 @@ namespace Mana.Library
             return ConvertFromUTCtoJST(unixEpoch.AddSeconds(unixTime));
         }
 
+        /// <summary>
+        /// The unix epoch as a stored date string ("yyyy/MM/dd HH:mm:ss"): a time that has always passed.
+        /// </summary>
+        public static string UnixDateTimeAsString()
+        {
+            return unixEpoch.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
+        }
+
         public static long UtcCurrentUnixTime()
         {
             return UtcDateTimeToUnixTime(UtcDateTime());

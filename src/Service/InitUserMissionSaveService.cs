@@ -1,6 +1,4 @@
 using MIDEFEN.Repository;
-using Mana.GameComponent.MainMenu;
-using Mana.GameComponent.Mission;
 using Mana.Model.Deck;
 using Mana.Model.MasterData;
 using Mana.Model.MainMenu;

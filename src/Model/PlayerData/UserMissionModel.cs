@@ -77,7 +77,7 @@ namespace Mana.Model.PlayerData {
             if (!MissionModel.IsDailyMission)
                 return;
 
-            if (_resetsAtAsDateTime < GameComponent.GameSingleton<TimeManager>.Instance.GetCurrentJSTTime())
+            if (_resetsAtAsDateTime < Framework.GameComponent.GameSingleton<TimeManager>.Instance.GetCurrentJSTTime())
             {
                 Reset();
             }
@@ -90,7 +90,7 @@ namespace Mana.Model.PlayerData {
 
             // The next reset is set to the start of tomorrow, taken from the current JST time, and
             // stored in the same format the constructor parses.
-            _resetsAtAsDateTime = DateTimeUtil.StartDateTimeOfUnixTime(GameComponent.GameSingleton<TimeManager>.Instance.GetCurrentJSTTime()).AddDays(1);
+            _resetsAtAsDateTime = DateTimeUtil.StartDateTimeOfUnixTime(Framework.GameComponent.GameSingleton<TimeManager>.Instance.GetCurrentJSTTime()).AddDays(1);
             ResetsAt = _resetsAtAsDateTime.ToString("yyyy/MM/dd HH:mm:ss");
         }
 

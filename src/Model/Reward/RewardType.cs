@@ -14,6 +14,9 @@ namespace Mana.Model.Reward
         Coin = 8,
         Ticket = 9,
         ArenaChip = 10,
+        // Names the ranking reward items use for a card and a title.
+        SheerArmorCard = Card,
+        Nameplate = Title,
 
         /// <summary>
         /// Random card values are 10000 plus 2 to 5; golden ones add a further 10, for example

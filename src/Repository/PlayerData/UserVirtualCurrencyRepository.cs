@@ -5,7 +5,6 @@ using MIDEFEN.DomainEvents;
 using TeldaRel.Transaction;
 using MIDEFEN.Repository;
 using Mana.Dao.PlayerData;
-using Mana.GameComponent.Common;
 using static Mana.Model.Config;
 using Mana.Model.PlayerData;
 using UnityEngine;

@@ -13,6 +13,8 @@ using Mana.Repository.MasterData;
 using Mana.Repository.PlayerData;
 using Mana.TransactionObject;
 using Mana.Model.Colosseum;
+using static Mana.Model.Colosseum.RankingReward;
+using Mana.Model.EventMatch;
 using MIDEFEN.Repository;
 
 namespace Mana.Service.Colosseum

@@ -7,6 +7,7 @@ namespace Mana.Service.Colosseum
         using Mana.Model.Battle;
     using Mana.Model.Card;
     using Mana.Model.Colosseum.RankMatch;
+    using static Mana.Model.Colosseum.RankingReward;
     using Mana.MasterContext;
     using Mana.Model;
 	using Mana.Model.MasterData;

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using MIDEFEN.Repository;
+using Mana.GameComponent.Tutorial;
 using Mana.MasterContext;
 using Mana.Model;
 using Mana.Model.MasterData;

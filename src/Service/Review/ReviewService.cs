@@ -1,7 +1,5 @@
 using System.Linq;
 using MIDEFEN.Repository;
-using Mana.Model.Card;
-using Mana.Model.Gacha;
 using Mana.Model.MasterData;
 using Mana.Model.PlayerData;
 using Mana.Repository.MasterData;
@@ -14,7 +12,7 @@ namespace Mana.Service.Review
 	/// The main menu later asks for a review once for each flag set (story, gacha card, rank up).
 	/// Nothing is flagged while VariousMaster's DENIED_REVIEW_INDUCTION is set.
 	/// </summary>
-	public class ReviewService
+	public partial class ReviewService
 	{
 		private UserProfileRepository _userProfileRepository;
 		private VariousRepository _variousRepository;
@@ -46,23 +44,6 @@ namespace Mana.Service.Review
 		}
 
 		/// <summary>
-		/// ガチャでレジェンドのカードを引いた時にガチャ条件のフラグを立てる。
-		/// </summary>
-		public void CheckAndSaveGachaReviewTrigger(GachaResult gachaResult, UserProfileModel userProfile, IStorableDaoTransaction tx)
-		{
-			var hasLegendary = gachaResult.Inventories.Any(inventory =>
-			{
-				var cardInfo = CardInfo.Create((uint)inventory.ItemId);
-				return cardInfo != null && (uint)cardInfo.Rarity == Mana.Model.Config.Card.Rarity.LEGENDARY;
-			});
-			if (!hasLegendary)
-			{
-				return;
-			}
-			_SaveFlag(profile => profile.ReviewCardConditionFlg, profile => profile.SetReviewCardConditionFlg(true), tx);
-		}
-
-		/// <summary>
 		/// ランクがVariousMasterのREVIEW_RANKUP_RANK_ID_THRESHOLDに届いた時にランクアップ条件のフラグを立てる。
 		/// </summary>
 		public void CheckAndSaveRankupReviewTrigger(UserRankMatchModel userRankMatchModel, IStorableDaoTransaction tx)
@@ -75,7 +56,7 @@ namespace Mana.Service.Review
 			_SaveFlag(profile => profile.ReviewRankupConditionFlg, profile => profile.SetReviewRankupConditionFlg(true), tx);
 		}
 
-		private void _SaveFlag(System.Func<UserProfileModel, bool> isSet, System.Action<UserProfileModel> set, IStorableDaoTransaction tx)
+		internal void _SaveFlag(System.Func<UserProfileModel, bool> isSet, System.Action<UserProfileModel> set, IStorableDaoTransaction tx)
 		{
 			if (!_variousRepository.IsReviewInductionActive())
 			{

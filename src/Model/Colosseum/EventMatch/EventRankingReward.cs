@@ -3,6 +3,7 @@ using System;
 namespace Mana.Model.Colosseum.EventMatch 
 {
     using System.Collections.Generic;
+	using Framework.GameComponent;
 	using Mana.Model.Card;
 
 	public class EventRankingReward

@@ -5,7 +5,6 @@ using Mana.Repository.MasterData;
 using Mana.Service;
 using Mana.Service.Gacha;
 using Mana.Service.Reward;
-using Mana.GameComponent.Common.Sound;
 using Mana.MasterContext;
 using Mana.Repository;
 using Mana.Service.Deck;
