@@ -1,0 +1,83 @@
+using System.Collections;
+using System.Collections.Generic;
+using Mana.Dao.MasterData;
+using Mana.Framework.GameComponent;
+using Mana.Model.Card;
+using Mana.Repository;
+using Mana.Scene.Mission.Manager;
+using Mana.Tests.Battle;
+using TeldaRel.Transaction;
+
+namespace Mana.Tests.Services
+{
+    /// <summary>
+    /// The master data the player services read, put on the heap as the game reads it: the battle tests' card
+    /// pool with dust prices, titles, the initial deck, cards, title and missions, and one mission (save a deck).
+    /// </summary>
+    internal static class ServicesMasterData
+    {
+        public const int SoldierBuyDust = 40;
+        public const int SoldierSellDust = 10;
+        public const uint DeckSaveMissionId = 10;
+
+        private static IDictionary Row(params (string Key, object Value)[] fields)
+        {
+            var row = new Dictionary<string, object>();
+            foreach (var field in fields)
+            {
+                row[field.Key] = field.Value;
+            }
+            return row;
+        }
+
+        private static IDictionary Card(uint id, uint statusId, long buy, long sell)
+        {
+            return Row(("ID", (long)id), ("CardStatusId", (long)statusId), ("IsGolden", false), ("DustNumForBuy", buy), ("DustNumForSell", sell),
+                ("ImageId", 0L), ("SummonAnimationId", 0L), ("FlavorTextVoiceId", 0L), ("ExpansionId", 0L), ("SerialId", 0L),
+                ("ReleaseDate", "2017/01/01 00:00:00"), ("AttackVoiceName", ""), ("SummonVoiceName", ""), ("DeathVoiceName", ""));
+        }
+
+        public static void Load()
+        {
+            BattleMasterData.Load();
+            HeapManager.Put(new CardMaster(new ArrayList
+            {
+                Card(BattleMasterData.Soldier, 101, SoldierBuyDust, SoldierSellDust),
+                Card(BattleMasterData.Giant, 102, 100, 25),
+                Card(BattleMasterData.Bolt, 201, 40, 10),
+            }).CloneRaw());
+            CardInfoRepository.CacheClear();
+            CardInfo.SetCardInfoRepository(new CardInfoRepository());
+
+            HeapManager.Put(new TitleMaster(new ArrayList { Row(("ID", 1L), ("IsInitialUnlocked", true)), Row(("ID", 2L), ("IsInitialUnlocked", false)) }).CloneRaw());
+            HeapManager.Put(new InitTitleMaster(new ArrayList { Row(("ID", 1L), ("TitleId", 1L)) }).CloneRaw());
+            HeapManager.Put(new InitDeckMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("AllianceId", 1L), ("GuardianId", (long)BattleMasterData.GuardianId),
+                    ("CardIds", new List<object> { (long)BattleMasterData.Soldier, (long)BattleMasterData.Soldier, (long)BattleMasterData.Giant })),
+            }).CloneRaw());
+            HeapManager.Put(new InitCardPossessionMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("CardId", (long)BattleMasterData.Soldier), ("Num", 2L)),
+                Row(("ID", 2L), ("CardId", (long)BattleMasterData.Giant), ("Num", 1L)),
+            }).CloneRaw());
+            HeapManager.Put(new ScheduleMaster(new ArrayList()).CloneRaw());
+            HeapManager.Put(new MissionMaster(new ArrayList
+            {
+                Row(("ID", (long)DeckSaveMissionId), ("MissionType", 1L), ("MissionConditionType", (long)Mana.Model.Mission.MissionConditionType.DeckSave),
+                    ("ConditionNum", 1L), ("RewardItemType", (long)Mana.Model.Reward.RewardType.Dust), ("RewardNum", 50L),
+                    ("ChildMissionIds", new List<object>()), ("ScheduleId", 0L)),
+            }).CloneRaw());
+            HeapManager.Put(new InitMissionMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("MissionID", (long)DeckSaveMissionId), ("MissionStatus", 0L), ("CurrentNum", 0L), ("ResetsAt", "1970/01/01 00:00:00")),
+            }).CloneRaw());
+        }
+
+        /// <summary>The mission manager reads the player's missions, as the title does after loading.</summary>
+        public static void InitializeMissions()
+        {
+            ServerSession.Wait(GameSingleton<MissionManager>.Instance.Initialize());
+        }
+    }
+}
