@@ -22,19 +22,6 @@ namespace Mana.Library
             return System.DateTime.SpecifyKind(System.DateTime.MinValue, System.DateTimeKind.Utc);
         }
 
-        public static System.DateTime ConvertFromUTCtoJST(System.DateTime utc)
-        {
-            return utc == System.DateTime.MinValue ? utc : utc.AddHours(9);
-        }
-
-        /// <summary>
-        /// Now in UTC, from the fetcher when one is given, else from the server's clock.
-        /// </summary>
-        public static System.DateTime UtcDateTime(IDateTimeFetcher fetcher = null)
-        {
-            return fetcher != null ? fetcher.UtcDateTime() : TeldaRel.Transaction.ServerTime.ServerDateTime;
-        }
-
         /// <summary>
         /// The start (00:00) of the day of the time.
         /// </summary>
@@ -49,31 +36,16 @@ namespace Mana.Library
         }
 
         /// <summary>
-        /// Whether now lies between the dates two master data strings give in the format; an empty or unreadable
-        /// start is no lower bound and an empty or unreadable end no upper bound.
+        /// The unix epoch as a stored date string ("yyyy/MM/dd HH:mm:ss"): a time that has always passed.
         /// </summary>
-        public static bool IsInPeriod(System.DateTime now, string start, string end, string format = "yyyy/MM/dd HH:mm:ss")
+        public static string UnixDateTimeAsString()
         {
-            var startDate = ParseDate(start, format);
-            var endDate = ParseDate(end, format);
-            if (endDate == System.DateTime.MinValue)
-            {
-                endDate = System.DateTime.MaxValue;
-            }
-            return IsInPeriod(now, startDate, endDate);
-        }
-
-        /// <summary>
-        /// The JST time of unix seconds.
-        /// </summary>
-        public static System.DateTime UnixTimeToDateTime(long unixTime)
-        {
-            return ConvertFromUTCtoJST(unixEpoch.AddSeconds(unixTime));
+            return unixEpoch.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
         }
 
         public static long UtcCurrentUnixTime()
         {
-            return UtcDateTimeToUnixTime(UtcDateTime());
+            return UtcDateTimeToUnixTime(TeldaRel.Transaction.ServerTime.ServerDateTime);
         }
     }
 }
