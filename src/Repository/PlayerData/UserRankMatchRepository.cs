@@ -5,7 +5,6 @@ using System.Linq;
 
 using Mana.Dao.PlayerData;
 using Mana.Model.PlayerData;
-using Mana.Model.RankMatch;
 
 namespace Mana.Repository.PlayerData
 {
@@ -38,7 +37,7 @@ namespace Mana.Repository.PlayerData
 		private UserRankMatchModel _CreateByEntry(UserRankMatchDataEntry daoEntry)
 		{
 			var modelEntry = new UserRankMatchModel(
-				iD: daoEntry.ID,
+				id: daoEntry.ID,
 				rankMatchId: daoEntry.RankMatchId,
 			    startNum: daoEntry.StartNum,
 			    maxStarNum: daoEntry.MaxStarNum,

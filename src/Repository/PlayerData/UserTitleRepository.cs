@@ -1,15 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using MIDEFEN.Repository;
-using DSW.CommandLine;
 using Mana.Dao.PlayerData;
-using Mana.Dao.PlayerData.Objects;
-using Mana.GameComponent.LocalizeDebug;
 using static Mana.Model.Config;
 using Mana.Model.MasterData;
 using Mana.Model.PlayerData;
-using Mana.Util.Debug;
-using Mana.Util.Helper.Singleton;
 using UnityEngine;
 
 namespace Mana.Repository.PlayerData
@@ -62,7 +57,7 @@ namespace Mana.Repository.PlayerData
         {
             // Inserts a new entry when none exists for the model's ID, so storing both creates and
             // updates.
-            var entry = GetEntryOrInsert(model.ID, isInsert: true);
+            var entry = GetEntryOrInsert(model.ID, isAutoIncrement: true);
 
             entry.TitleId = model.TitleId;
             tx.Register(entry);

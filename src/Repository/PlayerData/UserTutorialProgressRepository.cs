@@ -2,15 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MIDEFEN.Repository;
-using DSW.CommandLine;
 using Mana.Dao.PlayerData;
-using Mana.Dao.PlayerData.Objects;
-using Mana.GameComponent.LocalizeDebug;
 using static Mana.Model.Config;
 using Mana.Model.MasterData;
 using Mana.Model.PlayerData;
-using Mana.Util.Debug;
-using Mana.Util.Helper.Singleton;
 using UnityEngine;
 
 namespace Mana.Repository.PlayerData
@@ -60,7 +55,7 @@ namespace Mana.Repository.PlayerData
         /// </summary>
         public override void Store(UserTutorialProgressModel model, IStorableDaoTransaction tx)
         {
-            var entry = GetEntryOrInsert(model.ID, isInsert: true);
+            var entry = GetEntryOrInsert(model.ID, isAutoIncrement: true);
 
             entry.ProgressKey = model.ProgressKey;
             entry.ProgressValue = model.ProgressValue;

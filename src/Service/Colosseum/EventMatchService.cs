@@ -3,19 +3,18 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Linq;
 using Mana;
-using Mana.EnumType;
 using Mana.Model.MasterData;
 using Mana.Model.PlayerData;
 using Mana.Model.Card;
 using Mana.Model.Colosseum.EventMatch;
-using Mana.Model.Colosseum.RankingReward;
-using Mana.Model.Colosseum.Rank;
 using Mana.Library;
 using Mana.MasterContext;
 using Mana.Repository.MasterData;
 using Mana.Repository.PlayerData;
 using Mana.TransactionObject;
 using Mana.Model.Colosseum;
+using static Mana.Model.Colosseum.RankingReward;
+using Mana.Model.EventMatch;
 using MIDEFEN.Repository;
 
 namespace Mana.Service.Colosseum

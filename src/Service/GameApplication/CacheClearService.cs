@@ -1,7 +1,7 @@
 using System;
 using System.IO;
-using ApplicationVersion;
 using Mana.Model;
+using ApplicationVersion;
 using PreferenceAccessor;
 using UniRx;
 using UnityEngine;

@@ -5,7 +5,6 @@ using Mana.GameComponent.Tutorial;
 using Mana.MasterContext;
 using Mana.Model;
 using Mana.Model.MasterData;
-using Mana.Model.MasterData.Entity;
 using Mana.Model.PlayerData;
 using Mana.Model.Story;
 using Mana.Repository.MasterData;

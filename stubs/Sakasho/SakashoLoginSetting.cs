@@ -1,0 +1,14 @@
+// Stand-in for the Sakasho game server SDK: the logged-in player's ids.
+public static class SakashoLoginSetting
+{
+    public static uint PlayerId
+    {
+        get { return SakashoServer.PlayerId; }
+        set { SakashoServer.PlayerId = value; }
+    }
+
+    public static int SakashoGameId
+    {
+        get { return SakashoServer.GameId; }
+    }
+}
