@@ -29,16 +29,11 @@ namespace Mana.Tests.Battle
         private const uint _RallySkillId = 5003;
 
         private static readonly object _lock = new object();
-        private static bool _loaded;
 
         public static void Load()
         {
             lock (_lock)
             {
-                if (_loaded)
-                {
-                    return;
-                }
                 HeapManager.Put(new AllianceMaster(new ArrayList { Row(("ID", 1L)) }).CloneRaw());
                 HeapManager.Put(new CardTribeMaster(new ArrayList { Row(("ID", 1L)) }).CloneRaw());
                 HeapManager.Put(new SkillKeywordMaster(new ArrayList()).CloneRaw());
@@ -74,7 +69,6 @@ namespace Mana.Tests.Battle
                 }).CloneRaw());
                 CardInfoRepository.CacheClear();
                 CardInfo.SetCardInfoRepository(new CardInfoRepository());
-                _loaded = true;
             }
         }
 
