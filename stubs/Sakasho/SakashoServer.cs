@@ -62,6 +62,9 @@ public static class SakashoServer
     /// <summary>Inquiries the player sent and the answers, each a dictionary of fields.</summary>
     public static readonly List<Dictionary<string, object>> InquiryResponses = new List<Dictionary<string, object>>();
 
+    /// <summary>Whether each player accepts push notifications.</summary>
+    public static readonly Dictionary<uint, bool> NotificationAccepted = new Dictionary<uint, bool>();
+
     /// <summary>Analysis log lines received, oldest first, with their labels.</summary>
     public static readonly List<KeyValuePair<string, string>> Logs = new List<KeyValuePair<string, string>>();
 
@@ -113,6 +116,7 @@ public static class SakashoServer
         Informations.Clear();
         InquiryResponses.Clear();
         Logs.Clear();
+        NotificationAccepted.Clear();
         PlayerId = 0;
         PurchasesPaid = false;
         now = null;

@@ -63,6 +63,12 @@ namespace Mana.Tests.Services
             var retired = new UserArenaChallengeRepository().CreateSingleOrDefault();
             Assert.True(retired.IsRetired);
             Assert.Equal(0, retired.WinCount);
+
+            // Another player reads this player's arena data from the server (as the migration screens read profiles).
+            var me = SakashoLoginSetting.PlayerId;
+            SakashoServer.Login(0);
+            var other = ServerSession.Wait(new Mana.Service.SakashoGetPlayerDataProcess().StartProcess(new[] { (int)me }, new[] { "UserArenaChallengeData" }));
+            Assert.Single(other.PlayerDataDict[(int)me]["UserArenaChallengeData"]);
         }
     }
 }
