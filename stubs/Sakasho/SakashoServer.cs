@@ -62,6 +62,24 @@ public static class SakashoServer
     /// <summary>Inquiries the player sent and the answers, each a dictionary of fields.</summary>
     public static readonly List<Dictionary<string, object>> InquiryResponses = new List<Dictionary<string, object>>();
 
+    /// <summary>A player's progress in one login bonus.</summary>
+    public class LoginBonusState
+    {
+        public int Count;
+        public System.DateTime LastDay;
+    }
+
+    /// <summary>
+    /// Login bonuses: {"id","name","name_for_apis","bonuses":[{"required_count","items":[{"name","value","count"}]}]}.
+    /// </summary>
+    public static readonly List<Dictionary<string, object>> LoginBonuses = new List<Dictionary<string, object>>();
+
+    /// <summary>Progress in the login bonuses by player and bonus.</summary>
+    public static readonly Dictionary<KeyValuePair<uint, int>, LoginBonusState> LoginBonusStates = new Dictionary<KeyValuePair<uint, int>, LoginBonusState>();
+
+    /// <summary>Items given to players (login bonuses, purchases) waiting in their present boxes.</summary>
+    public static readonly List<Dictionary<string, object>> Inventories = new List<Dictionary<string, object>>();
+
     /// <summary>Whether each player accepts push notifications.</summary>
     public static readonly Dictionary<uint, bool> NotificationAccepted = new Dictionary<uint, bool>();
 
@@ -117,6 +135,9 @@ public static class SakashoServer
         InquiryResponses.Clear();
         Logs.Clear();
         NotificationAccepted.Clear();
+        LoginBonuses.Clear();
+        LoginBonusStates.Clear();
+        Inventories.Clear();
         PlayerId = 0;
         PurchasesPaid = false;
         now = null;
