@@ -100,7 +100,7 @@ public static class SakashoLoginBonus
                     .SelectMany(step => ((IEnumerable<object>)step["items"]).Cast<Dictionary<string, object>>()).ToList();
                 foreach (var item in items)
                 {
-                    SakashoServer.Inventories.Add(new Dictionary<string, object>(item) { ["id"] = SakashoServer.NextInventoryId(), ["player_id"] = (long)SakashoLoginSetting.PlayerId, ["type"] = "login_bonus" });
+                    SakashoInventory.Give(SakashoLoginSetting.PlayerId, "login_bonus", item["name"].ToString(), Number(item, "value"), Number(item, "count"));
                 }
                 results.Add(new Dictionary<string, object> { ["id"] = Number(bonus, "id"), ["count"] = (long)state.Count, ["items"] = items.Cast<object>().ToList() });
             }

@@ -39,34 +39,36 @@ public static class SakashoPlayerData
     /// </summary>
     public static SakashoAPICallContext SavePlayerData(IDictionary playerData, OnSuccess onSuccess, OnError onError)
     {
-        return SakashoServer.Answer(() =>
+        return SakashoServer.Answer(() => Save(playerData), onSuccess, onError);
+    }
+
+    internal static Dictionary<string, object> Save(IDictionary playerData)
+    {
+        var own = SakashoServer.OwnData();
+        var saved = new List<object>();
+        foreach (DictionaryEntry table in playerData)
         {
-            var own = SakashoServer.OwnData();
-            var saved = new List<object>();
-            foreach (DictionaryEntry table in playerData)
+            var name = table.Key.ToString();
+            Dictionary<string, object> records;
+            if (!own.TryGetValue(name, out records))
             {
-                var name = table.Key.ToString();
-                Dictionary<string, object> records;
-                if (!own.TryGetValue(name, out records))
-                {
-                    records = new Dictionary<string, object>();
-                    own[name] = records;
-                }
-                foreach (DictionaryEntry record in (IDictionary)table.Value)
-                {
-                    if (record.Value == null)
-                    {
-                        records.Remove(record.Key.ToString());
-                    }
-                    else
-                    {
-                        // Stored as JSON text read back, so later answers do not share the caller's objects.
-                        records[record.Key.ToString()] = MiniJSON.Json.Deserialize(MiniJSON.Json.Serialize(record.Value));
-                    }
-                }
-                saved.Add(name);
+                records = new Dictionary<string, object>();
+                own[name] = records;
             }
-            return new Dictionary<string, object> { ["saved"] = saved, ["player_id"] = (long)SakashoServer.PlayerId };
-        }, onSuccess, onError);
+            foreach (DictionaryEntry record in (IDictionary)table.Value)
+            {
+                if (record.Value == null)
+                {
+                    records.Remove(record.Key.ToString());
+                }
+                else
+                {
+                    // Stored as JSON text read back, so later answers do not share the caller's objects.
+                    records[record.Key.ToString()] = MiniJSON.Json.Deserialize(MiniJSON.Json.Serialize(record.Value));
+                }
+            }
+            saved.Add(name);
+        }
+        return new Dictionary<string, object> { ["saved"] = saved, ["player_id"] = (long)SakashoServer.PlayerId };
     }
 }

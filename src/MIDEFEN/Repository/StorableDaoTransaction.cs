@@ -19,6 +19,14 @@ namespace MIDEFEN.Repository
 
 		public int RegisteredCount { get { return _entries.Count; } }
 
+		/// <summary>
+		/// Forgets the registered entries.
+		/// </summary>
+		protected void Clear()
+		{
+			_entries.Clear();
+		}
+
 		public void Register(DaoEntry entry)
 		{
 			if (!_entries.Contains(entry))

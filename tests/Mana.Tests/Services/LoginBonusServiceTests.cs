@@ -52,5 +52,34 @@ namespace Mana.Tests.Services
             Assert.Equal(new[] { 1, 2 }, record.EntryList.Select(step => step.RequiredCount));
             Assert.Equal(2, SakashoServer.Inventories.Count);
         }
+
+        [Fact]
+        public void PresentBox_ItemsAreReceivedWithThePlayerDataInOneCommit()
+        {
+            PlayerServiceTests.NewInitializedPlayer();
+            SakashoInventory.Give(SakashoLoginSetting.PlayerId, "login_bonus", "Dust", 0, 70);
+            SakashoInventory.Give(SakashoLoginSetting.PlayerId, "purchased", "PowerGem", 100, 5);
+
+            var types = new[] { SakashoGetInventoriesProcess.InventoryType.GivenAsLoginBonus, SakashoGetInventoriesProcess.InventoryType.Purchased };
+            var page = ServerSession.Wait(new SakashoGetInventoriesProcess().StartProcess(1, 20, types));
+            Assert.Equal(new[] { "Dust", "PowerGem" }, page.EntryList.Select(item => item.ItemName));
+            Assert.Equal(0, page.NextId);
+
+            var dust = page.EntryList[0];
+            var tx = new MIDEFEN.Repository.StorableInventoryTransaction();
+            new UserProfileService().GiveDust(dust.ItemCount, tx);
+            tx.Register(new[] { dust.ID });
+            ServerSession.Wait(tx.Commit());
+            var gems = ServerSession.Wait(new SakashoReceiveVirtualCurrencyFromInventoryProcess().StartProcess(new[] { page.EntryList[1].ID }));
+            Assert.Equal(5, gems.EntryList.Single().Total);
+
+            ServerSession.LoadPlayerData();
+            Assert.Equal(70, new UserProfileService().GetUserProfileModel().DustNum);
+            Assert.Empty(ServerSession.Wait(new SakashoGetInventoriesProcess().StartProcess(1, 20, types)).EntryList);
+            // Receiving an item twice is refused by the server.
+            var twice = Assert.Throws<TeldaRel.Transaction.SakashoException>(() =>
+                ServerSession.Wait(new SakashoReceiveVirtualCurrencyFromInventoryProcess().StartProcess(new[] { page.EntryList[1].ID })));
+            Assert.Equal(SakashoErrorId.NotRegisteredData, twice.ErrorId);
+        }
     }
 }
