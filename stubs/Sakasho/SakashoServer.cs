@@ -80,6 +80,12 @@ public static class SakashoServer
     /// <summary>Items given to players (login bonuses, purchases) waiting in their present boxes.</summary>
     public static readonly List<Dictionary<string, object>> Inventories = new List<Dictionary<string, object>>();
 
+    /// <summary>Achievements: {"key","items":[{"item_type","item_value","count"}]} (gems: item_value is the currency ID).</summary>
+    public static readonly List<Dictionary<string, object>> Achievements = new List<Dictionary<string, object>>();
+
+    /// <summary>The achievement prizes each player received.</summary>
+    public static readonly Dictionary<uint, HashSet<string>> ClaimedAchievements = new Dictionary<uint, HashSet<string>>();
+
     /// <summary>Whether each player accepts push notifications.</summary>
     public static readonly Dictionary<uint, bool> NotificationAccepted = new Dictionary<uint, bool>();
 
@@ -135,6 +141,8 @@ public static class SakashoServer
         InquiryResponses.Clear();
         Logs.Clear();
         NotificationAccepted.Clear();
+        Achievements.Clear();
+        ClaimedAchievements.Clear();
         LoginBonuses.Clear();
         LoginBonusStates.Clear();
         Inventories.Clear();
