@@ -86,6 +86,9 @@ public static class SakashoServer
     /// <summary>The achievement prizes each player received.</summary>
     public static readonly Dictionary<uint, HashSet<string>> ClaimedAchievements = new Dictionary<uint, HashSet<string>>();
 
+    /// <summary>The device migration passphrase last issued to each player.</summary>
+    public static readonly Dictionary<uint, string> Passphrases = new Dictionary<uint, string>();
+
     /// <summary>Whether each player accepts push notifications.</summary>
     public static readonly Dictionary<uint, bool> NotificationAccepted = new Dictionary<uint, bool>();
 
@@ -141,6 +144,7 @@ public static class SakashoServer
         InquiryResponses.Clear();
         Logs.Clear();
         NotificationAccepted.Clear();
+        Passphrases.Clear();
         Achievements.Clear();
         ClaimedAchievements.Clear();
         LoginBonuses.Clear();
