@@ -1,4 +1,4 @@
-// Stand-in for TeldaRel.Extension's coroutine jobs (in-house, not in the first commit): a Job is a named coroutine, a SerializeJob runs jobs one after another, JobManager runs them on the frame loop.
+// Stand-in for TeldaRel.Extension's coroutine jobs (in-house, not in the first commit; the DeAL audio stand-in builds on it): a Job is a named coroutine, a SerializeJob runs jobs one after another, JobManager runs them on the frame loop.
 using System.Collections;
 using System.Collections.Generic;
 using UniRx;

@@ -1,4 +1,4 @@
-// Stand-in for the TeldaRel asset bundle library (in-house, not in the first commit): bundles are files of a server folder that a download copies into a cache folder; assets load from the cache, then from Resources.
+// TeldaRel asset bundles: bundles are files of a server folder that a download copies into a cache folder; assets load from the cache, then from Resources.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the TeldaRel scene switcher (in-house, not in the first commit): keeps the parameter for the next scene and loads it through the engine's SceneManager, then reports the switch complete.
+// TeldaRel scene switcher: keeps the parameter for the next scene and loads it through the engine's SceneManager, then reports the switch complete.
 using UnityEngine.SceneManagement;
 
 namespace TeldaRel.Scene

@@ -1,4 +1,4 @@
-// Stand-in for the TeldaRel library's error types (in-house, not in the first commit): the exception its calls fail with and its kinds.
+// TeldaRel error types: the exception its calls fail with and its kinds.
 namespace TeldaRel
 {
     /// <summary>
