@@ -3,7 +3,6 @@ using UniRx;
 
 using Mana.Service;
 
-using DeNA.WebViewPlus.Ui;
 using TeldaRel.Transaction;
 using TeldaRel.Exception;
 
@@ -13,6 +12,7 @@ using Mana.Framework.UI;
 using Mana.Framework.Exception;
 using Mana.GameComponent.Common.UI.BackKey;
 using Mana.GameComponent.Common.UI.TouchGuard;
+using DeNA.WebViewPlus.Ui;
 
 namespace Mana.GameComponent.Common
 {

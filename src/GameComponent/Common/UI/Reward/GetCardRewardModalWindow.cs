@@ -1,7 +1,6 @@
 using System;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.UI.BackKey;
-using Mana.GameComponent.Common.UI.Card;
 using Mana.GameComponent.Common.UI.TouchGuard;
 using Mana.Model.Card;
 using UniRx;
@@ -54,7 +53,7 @@ namespace Mana.GameComponent.Common.UI.Reward
             this.gameObject.SetActive(false);
         }
 
-        public UniRx.IObservable<Unit> OnClickNextAsObservable()
+        public IObservable<Unit> OnClickNextAsObservable()
         {
             return _onClickNextSubject.AsUnitObservable();
         }
