@@ -12,7 +12,7 @@ namespace MIDEFEN.Repository
 	{
 		private readonly List<long> _inventoryIds = new List<long>();
 
-		public void Register(long[] inventoryIds)
+		public void Register(IEnumerable<long> inventoryIds)
 		{
 			_inventoryIds.AddRange(inventoryIds);
 		}

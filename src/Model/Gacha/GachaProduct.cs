@@ -1,3 +1,4 @@
+using static Mana.Model.Config;
 using Mana.Framework.Exception;
 using Mana.Framework.GameComponent;
 using Mana.Framework.UI;
