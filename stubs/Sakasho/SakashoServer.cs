@@ -62,6 +62,33 @@ public static class SakashoServer
     /// <summary>Inquiries the player sent and the answers, each a dictionary of fields.</summary>
     public static readonly List<Dictionary<string, object>> InquiryResponses = new List<Dictionary<string, object>>();
 
+    /// <summary>A player's progress in one login bonus.</summary>
+    public class LoginBonusState
+    {
+        public int Count;
+        public System.DateTime LastDay;
+    }
+
+    /// <summary>
+    /// Login bonuses: {"id","name","name_for_apis","bonuses":[{"required_count","items":[{"name","value","count"}]}]}.
+    /// </summary>
+    public static readonly List<Dictionary<string, object>> LoginBonuses = new List<Dictionary<string, object>>();
+
+    /// <summary>Progress in the login bonuses by player and bonus.</summary>
+    public static readonly Dictionary<KeyValuePair<uint, int>, LoginBonusState> LoginBonusStates = new Dictionary<KeyValuePair<uint, int>, LoginBonusState>();
+
+    /// <summary>Items given to players (login bonuses, purchases) waiting in their present boxes.</summary>
+    public static readonly List<Dictionary<string, object>> Inventories = new List<Dictionary<string, object>>();
+
+    /// <summary>Achievements: {"key","items":[{"item_type","item_value","count"}]} (gems: item_value is the currency ID).</summary>
+    public static readonly List<Dictionary<string, object>> Achievements = new List<Dictionary<string, object>>();
+
+    /// <summary>The achievement prizes each player received.</summary>
+    public static readonly Dictionary<uint, HashSet<string>> ClaimedAchievements = new Dictionary<uint, HashSet<string>>();
+
+    /// <summary>The device migration passphrase last issued to each player.</summary>
+    public static readonly Dictionary<uint, string> Passphrases = new Dictionary<uint, string>();
+
     /// <summary>Whether each player accepts push notifications.</summary>
     public static readonly Dictionary<uint, bool> NotificationAccepted = new Dictionary<uint, bool>();
 
@@ -117,6 +144,12 @@ public static class SakashoServer
         InquiryResponses.Clear();
         Logs.Clear();
         NotificationAccepted.Clear();
+        Passphrases.Clear();
+        Achievements.Clear();
+        ClaimedAchievements.Clear();
+        LoginBonuses.Clear();
+        LoginBonusStates.Clear();
+        Inventories.Clear();
         PlayerId = 0;
         PurchasesPaid = false;
         now = null;
