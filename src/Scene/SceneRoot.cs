@@ -1,4 +1,5 @@
 using UnityEngine;
+using Mana.GameComponent.ManaDebug.DebugMenu;
 
 namespace Mana.Scene
 {
@@ -24,6 +25,16 @@ namespace Mana.Scene
         {
             // 時間経過を通常に
             Time.timeScale = 1.0f;
+
+            // デバッグモードを起動する: in a debug build the scene's debug menu sits on the root
+            if (Debug.isDebugBuild)
+            {
+                SceneDebug sceneDebug = GetComponent<SceneDebug>();
+                if (sceneDebug != null)
+                {
+                    sceneDebug.StartDebugMode();
+                }
+            }
         }
     }
 }

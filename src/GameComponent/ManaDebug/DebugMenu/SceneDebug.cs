@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using Mana.Framework.UI.Components;
 using Mana.Library;
 using UnityEngine;
 using UnityEngine.EventSystems;
