@@ -1,15 +1,11 @@
 using System.Linq;
 using Mana;
 using Mana.Framework.GameComponent;
-using Mana.GameComponent.Battle.Skill.Proxy;
 using Mana.GameComponent.Common.Sound;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.BackKey;
 using Mana.GameComponent.Common.UI.TouchGuard;
 using Mana.Model.Battle;
-using Mana.Model.Exception;
-using Mana.Model.Secretary;
-using Mana.Repository.BattleHand;
 using UniRx;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,30 +1,18 @@
 using UnityEngine;
 using Mana;
-using Mana.Framework.Network;
 using Mana.Model.Colosseum;
 using Mana.Model.Colosseum.EventMatch;
 using Mana.Model.MasterData;
-using Mana.Repository.EventMatch.Sakasho;
 using Mana.Service.Colosseum;
 using Mana.GameComponent.Colosseum.UI.Ranking;
 using Mana.GameComponent.Common.UI.TouchGuard;
-using Mana.Repository.UserProfile;
-using Mana.Repository.Colosseum;
 using Mana.TransactionObject;
-using Mana.GameComponent.UserProfile.UI;
 using Mana.GameComponent.Common.UI.BackKey;
 using Mana.Service;
 using Mana.Framework.GameComponent;
 using Mana.Framework.UI;
-using Mana.Framework.Extension;
 using UniRx;
-using Mana.Router;
-using Mana.Message.Colosseum.PreLoad;
-using Mana.Framework.UI.Message;
-using Mana.Model.Config.Resource;
-using Mana.Model.MasterData.Enum;
 using Mana.Model.EventMatch;
-using Mana.Framework.Battle;
 using Mana.Model.PlayerData;
 using Mana.Model.Battle;
 
@@ -65,7 +53,7 @@ public class TestRankingModalWindow : global::Mana.Scene.SceneRoot {
 				});
 	}
 
-	private UniRx.IObservable<UniRx.Unit> PreLoad()
+	private IObservable<UniRx.Unit> PreLoad()
 	{
 		_rankingService = new RankingService ();
 		_eventMatchService = new EventMatchService (null,null );

@@ -1,6 +1,4 @@
 using UnityEngine;
-using TeldaRel.Bridge.Sakasho.Ranking;
-using TeldaRel.Utility;
 using Mana.Model.PlayerData;
 using UniRx;
 

@@ -6,8 +6,8 @@ using Mana.Scene;
 using Mana.Model.Card;
 using Mana.Model.MasterData;
 using Mana.Model.PlayerData;
-using Mana.Model.Colosseum.RankingReward;
 using Mana.Model.Colosseum.EventMatch;
+using static Mana.Model.Colosseum.RankingReward;
 using Mana.Repository;
 using Mana.GameComponent.Common.UI;
 

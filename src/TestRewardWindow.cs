@@ -11,7 +11,6 @@ using Mana.Model.Colosseum.EventMatch;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Colosseum.UI.Reward;
 using Mana.Model.MasterData;
-using Mana.GameComponent.Common.UI.Item;
 using Mana.GameComponent.Deck.UI.Modal;
 using Mana.Model.Card;
 using Mana.GameComponent.Battle.UI.Field;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using U5;
 using Mana;
 using Mana.Framework.UI;
 using Mana.GameComponent.Common.UI;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 
-using SakashoAPI.Views;
 
 using Mana.Scene;
 

@@ -1,6 +1,5 @@
 using System;
 using Mana.Framework.GameComponent;
-using Mana.GameComponent.Battle.UI.Common;
 using Mana.GameComponent.Battle.UI.Hand;
 using Mana.GameComponent.Common.UI;
 using static Mana.Model.Config;

@@ -540,7 +540,7 @@ namespace Mana.GameComponent.ManaDebug.DebugMenu
 		/// Sakasho errors are rethrown, and game errors show a retry dialog before the caller's
 		/// subscription runs.
 		/// </summary>
-		private UniRx.IObservable<TeldaRel.Transaction.SakashoSavePlayerData.Result> _Commit(StorableDaoTransaction tx)
+		private IObservable<TeldaRel.Transaction.SakashoSavePlayerData.Result> _Commit(StorableDaoTransaction tx)
 		{
 			return tx
 				.Commit()
@@ -552,7 +552,7 @@ namespace Mana.GameComponent.ManaDebug.DebugMenu
 		{
 			for (int i = 0; i < messageList.Count; ++i)
 			{
-				Toast.Show(messageList[i], new Vector2(0, 10));
+				Toast.Show(messageList[i], new Vector2(0, 10), null);
 				// Waits one frame per message so the toasts are shown one after another.
 				yield return null;
 			}

@@ -4,7 +4,6 @@ using UnityEngine;
 using Mana.GameComponent.Battle;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Battle.UI.Guardian;
-using Mana.Framework.GUI;
 using Mana.Library.Animation;
 using Mana.Resource;
 using TeldaRel;

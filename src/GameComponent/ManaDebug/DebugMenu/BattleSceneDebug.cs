@@ -17,17 +17,13 @@ using Mana.Model.Battle.Skill;
 using Mana.Model.Card;
 using Mana.Repository;
 using Mana.Repository.MasterData;
-using Mana.Model.Config.Card;
 using Mana.MasterContext;
 using static Mana.Model.Config;
-using Mana.UnityWrapper.UI;
 using Mana.Library;
 using Mana.Library.Animation;
 using Mana.GameComponent.Battle.Command.Effect;
 using Mana.GameComponent.Battle.Command;
-using Mana.GameComponent.Battle.Command.Phase;
 using Mana.Model.Battle.Command;
-using Mana.GameComponent.Battle.Command.Effect.EffectObject;
 
 namespace Mana.GameComponent.ManaDebug.DebugMenu
 {

@@ -4,7 +4,6 @@ using System.Linq;
 
 using UniRx;
 
-using Mana.Framework.Dao;
 using MIDEFEN.Repository;
 
 using Mana.GameComponent.Common;
@@ -15,11 +14,9 @@ using Mana.Model.MasterData;
 using Mana.Model.PlayerData;
 using Mana.Model.Deck;
 using Mana.Model.SceneParameter;
-using Mana.Model.Local;
 
 using Mana.Repository.MasterData;
 using Mana.Repository.PlayerData;
-using Mana.GameComponent.WebView;
 using Mana.GameComponent.Deck.Controller;
 
 using Mana.Service.Deck;

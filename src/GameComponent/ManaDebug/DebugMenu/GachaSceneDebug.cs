@@ -4,23 +4,18 @@ using System.Linq;
 
 using MIDEFEN.Repository;
 using UniRx;
-using UniRx.Operators;
 
 using Mana.Model.Card;
 using Mana.Model.Gacha;
-using Mana.Model.Local;
 using Mana.Model.Profile;
 
-using Mana.Framework.Dao;
 using Mana.Framework.Exception;
 using Mana.Repository;
 using Mana.Repository.PlayerData;
 
 using Mana.GameComponent.Common;
-using Mana.GameComponent.WebView;
 using Mana.Scene;
 using Mana.Service.Gacha;
-using Mana.Framework.System;
 using Mana.GameComponent.Tutorial;
 using Mana.Framework.GameComponent;
 using Mana.Framework.UI;

@@ -4,7 +4,6 @@ using System.Linq;
 using Mana.GameComponent.Common;
 using Mana.Model.SceneParameter;
 using Mana.Repository.MasterData;
-using Mana.GameComponent.Story.Stage;
 using Mana.Service.Story;
 using Mana.Model.MasterData;
 using Mana.Model.Story;

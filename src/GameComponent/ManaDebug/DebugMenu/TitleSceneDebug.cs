@@ -8,8 +8,6 @@ namespace Mana.GameComponent.ManaDebug.DebugMenu {
     using MIDEFEN.Domain.TransactionObject.SakashoGetTwitterLinkageStatus;
     using MIDEFEN.Domain.TransactionObject.SakashoLinkWithTwitter;
     using MIDEFEN.Domain.TransactionObject.SakashoUnlinkTwitter;
-    using MIDEFEN.Domain.Exception;
-    using DnGameConfig.Version;
     using TeldaRel;
     using TeldaRel.PlatformGame;
     using TeldaRel.Transaction;

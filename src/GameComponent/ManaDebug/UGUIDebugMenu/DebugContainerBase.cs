@@ -1,4 +1,3 @@
-using Mana.GameComponent.Common.Singleton;
 
 namespace Mana.GameComponent.ManaDebug.UGUIDebugMenu {
     /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Mana.GameComponent.Common.Singleton;
 using Mana.GameComponent.Common.UI;
 using UnityEngine;
 using UnityEngine.Assertions;

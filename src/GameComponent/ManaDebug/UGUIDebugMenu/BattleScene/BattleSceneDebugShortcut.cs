@@ -1,18 +1,14 @@
 namespace Mana.GameComponent.ManaDebug.UGUIDebugMenu.BattleScene {
     using Mana.Framework.GameComponent;
     using Mana.GameComponent.Common;
-    using Mana.GameComponent.Common.Log;
-    using Mana.GameComponent.Battle.UI.Board;
     using Mana.GameComponent.Battle.UI.Hand;
     using Mana.GameComponent.Battle;
     using Mana.GameComponent.Battle.Controller;
 
     using Mana.Scene;
     using Mana.Model.Battle;
-    using Mana.Model.Leader;
     using Mana.Model.Card;
 
-    using TeldaRel.Authentication;
 
 
     using UnityEngine;

@@ -1,8 +1,6 @@
 namespace Mana.GameComponent.ManaDebug.UGUIDebugMenu.BattleScene {
     using Mana.Framework.GameComponent;
     using Mana.GameComponent.Common;
-    using Mana.GameComponent.Common.Log;
-    using Mana.GameComponent.Battle.UI.Board;
     using Mana.GameComponent.Battle.UI.Hand;
     using Mana.GameComponent.Battle;
 
@@ -10,7 +8,6 @@ namespace Mana.GameComponent.ManaDebug.UGUIDebugMenu.BattleScene {
     using Mana.Repository;
     using Mana.Model.Card;
 
-    using TeldaRel.Authentication;
 
     using System.Collections.Generic;
     using System.Linq;
