@@ -18,8 +18,26 @@ namespace Mana.Start
 
         public static int Main(string[] args)
         {
-            string sceneName = args.Length > 0 ? args[0] : "Title";
-            int frames = args.Length > 1 ? int.Parse(args[1]) : 600;
+            // --debug-menu: the scene's debug menu on its root, as a debug build's scene holds it;
+            // --tap "<item>[=<text>]": the player taps that item of the menu (typing the text in its field first).
+            var positional = new System.Collections.Generic.List<string>();
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "--debug-menu")
+                {
+                    s_debugMenu = true;
+                }
+                else if (args[i] == "--tap" && i + 1 < args.Length)
+                {
+                    s_taps.Add(args[++i].Replace("\\n", "\n"));
+                }
+                else
+                {
+                    positional.Add(args[i]);
+                }
+            }
+            string sceneName = positional.Count > 0 ? positional[0] : "Title";
+            int frames = positional.Count > 1 ? int.Parse(positional[1]) : 600;
 
             Resources.RootPath = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
             SceneManager.SceneLoader = name => BuildScene(name);
@@ -45,6 +63,8 @@ namespace Mana.Start
                     Console.WriteLine("[frame " + Time.frameCount + "] state: " + (lastState != null ? lastState.StateName + " (" + lastState.GetType().Name + ")" : "none"));
                 }
             };
+
+            EngineLoop.EndOfFrame += TapDebugMenu;
 
             int run = EngineLoop.RunFrames(frames);
             Console.WriteLine("start: ran " + run + " frame(s)" + (Application.QuitRequested ? "; the game called Application.Quit" : string.Empty) + ".");
@@ -102,7 +122,62 @@ namespace Mana.Start
                 Console.WriteLine("start:   state " + stateType.Name);
             }
             root.AddComponent(rootType);
+            Type menuType = s_debugMenu ? FindDebugMenuType(scene) : null;
+            if (menuType != null)
+            {
+                // The menu turns the scene's EventSystem off while it is open.
+                new GameObject("EventSystem").transform.SetParent(root.transform);
+                root.transform.GetChild(root.transform.childCount - 1).gameObject.AddComponent<UnityEngine.EventSystems.EventSystem>();
+                root.AddComponent(menuType);
+                Console.WriteLine("start:   debug menu " + menuType.Name);
+            }
             return root;
+        }
+
+        private static bool s_debugMenu;
+        private static readonly System.Collections.Generic.List<string> s_taps = new System.Collections.Generic.List<string>();
+
+        /// <summary>The scene's debug menu: DeckSceneDebug for Deck, CasualDebug for Casual.</summary>
+        private static Type FindDebugMenuType(string scene)
+        {
+            const string menus = "Mana.GameComponent.ManaDebug.DebugMenu.";
+            return s_game.GetType(menus + scene + "SceneDebug") ?? s_game.GetType(menus + scene + "Debug");
+        }
+
+        /// <summary>
+        /// One tap a frame, from the second frame on (once the menu has set up its items): the menu draws its
+        /// items with IMGUI, which the engine stand-in does not click, so the tap runs the item the menu holds
+        /// under that name, as its button would, with the text put where the menu keeps what was typed.
+        /// </summary>
+        private static void TapDebugMenu()
+        {
+            if (s_taps.Count == 0 || Time.frameCount < 2)
+            {
+                return;
+            }
+            var menu = UnityEngine.Object.FindObjectOfType<Mana.GameComponent.ManaDebug.DebugMenu.SceneDebug>();
+            if (menu == null)
+            {
+                return;
+            }
+            string tap = s_taps[0];
+            s_taps.RemoveAt(0);
+            int eq = tap.IndexOf('=');
+            string name = eq < 0 ? tap : tap.Substring(0, eq);
+            const BindingFlags own = BindingFlags.Instance | BindingFlags.NonPublic;
+            if (eq >= 0)
+            {
+                var typed = (System.Collections.Hashtable)typeof(Mana.GameComponent.ManaDebug.DebugMenu.SceneDebug).GetField("_textValues", own).GetValue(menu);
+                typed[name] = tap.Substring(eq + 1);
+            }
+            var items = (System.Collections.IDictionary)typeof(Mana.GameComponent.ManaDebug.DebugMenu.SceneDebug).GetField("_debugDictionary", own).GetValue(menu);
+            object button = items.Values.Cast<object>().LastOrDefault(item =>
+                item.GetType().GetProperty("Type").GetValue(item).ToString() == "Button" && (string)item.GetType().GetProperty("ItemName").GetValue(item) == name);
+            Console.WriteLine("[frame " + Time.frameCount + "] debug menu " + menu.GetType().Name + ": tap '" + tap.Replace("\n", " ") + "'" + (button == null ? " (no such button)" : string.Empty));
+            if (button != null)
+            {
+                button.GetType().GetMethod("Run").Invoke(button, null);
+            }
         }
     }
 }
