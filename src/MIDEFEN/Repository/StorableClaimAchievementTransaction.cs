@@ -24,7 +24,7 @@ namespace MIDEFEN.Repository
 
 		public override IObservable<SakashoSavePlayerData.Result> Commit()
 		{
-			if (_achievementKeys.Count == 0 || !TransactionSetting.UseSakasho)
+			if (_achievementKeys.Count == 0 || !TransactionSetting.UseSakasho || IsBlock)
 			{
 				return base.Commit();
 			}

@@ -9,7 +9,7 @@ namespace MIDEFEN.Repository
 	/// Saves the registered entries to the player data on the server, one record per entry under its table
 	/// (the DAO whose class name is the entry's less "Entry"); an entry removed from its table is removed there.
 	/// </summary>
-	public class StorableDaoTransaction : IStorableDaoTransaction
+	public class StorableDaoTransaction : StorableDaoTransactionBase, IStorableDaoTransaction
 	{
 		private readonly List<DaoEntry> _entries = new List<DaoEntry>();
 
@@ -58,10 +58,15 @@ namespace MIDEFEN.Repository
 		}
 
 		/// <summary>
-		/// Sends the registered changes and forgets them; with UseSakasho off, answers at once.
+		/// Sends the registered changes and forgets them; with UseSakasho off, answers at once; refused when IsBlock.
 		/// </summary>
 		public virtual IObservable<SakashoSavePlayerData.Result> Commit()
 		{
+			if (IsBlock)
+			{
+				// The server answers a blocked player as blacklisted.
+				return Observable.Throw<SakashoSavePlayerData.Result>(new SakashoException(new SakashoError(SakashoErrorId.FATAL_TRANSACTION_API_INVALID_AUTHENTICATIONINFO_BY_BLACKLIST)));
+			}
 			var data = CreateSaveData();
 			_entries.Clear();
 			if (!TransactionSetting.UseSakasho)

@@ -19,7 +19,7 @@ namespace MIDEFEN.Repository
 
 		public override IObservable<SakashoSavePlayerData.Result> Commit()
 		{
-			if (_inventoryIds.Count == 0 || !TransactionSetting.UseSakasho)
+			if (_inventoryIds.Count == 0 || !TransactionSetting.UseSakasho || IsBlock)
 			{
 				return base.Commit();
 			}
