@@ -73,7 +73,7 @@ namespace Mana.Model.PlayerData
 			if (entry == null && createIfNotExists)
 			{
 				entry = new UserRankingScoreDataEntry();
-				dao.InsertEntry(entry, true);
+				dao.InsertNewEntry(entry, true);
 			}
 
 			return entry;

@@ -13,6 +13,14 @@ namespace TeldaRel.Transaction
 
 		public int Count { get { return entryDict.Count; } }
 
+		/// <summary>
+		/// The loaded table of type T, or null before it is loaded.
+		/// </summary>
+		public static T GetInstance<T>() where T : Dao
+		{
+			return HeapManager.Get(typeof(T).FullName) as T;
+		}
+
 		public DaoEntry GetEntry(string key)
 		{
 			DaoEntry entry;

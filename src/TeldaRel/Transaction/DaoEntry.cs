@@ -26,6 +26,16 @@ namespace TeldaRel.Transaction
 		/// </summary>
 		public virtual string DictionaryKey { get { return IDAsString; } }
 
+		/// <summary>
+		/// Whether the row changed since it was last saved; HeapManager.UpdateDirtyDao saves such rows.
+		/// </summary>
+		public bool IsDirty { get; set; }
+
+		public void SetDirty()
+		{
+			IsDirty = true;
+		}
+
 		public virtual void Init(IDictionary dict)
 		{
 			ID = uint.Parse(dict["ID"].ToString());

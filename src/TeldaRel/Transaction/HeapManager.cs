@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace TeldaRel.Transaction
 {
@@ -18,6 +19,23 @@ namespace TeldaRel.Transaction
 		public static void Put(Dao dao)
 		{
 			heap[dao.GetType().FullName] = dao;
+		}
+
+		/// <summary>
+		/// Saves the rows marked dirty in every loaded table, in one transaction, and clears their marks.
+		/// </summary>
+		public static IObservable<SakashoSavePlayerData.Result> UpdateDirtyDao()
+		{
+			var tx = new MIDEFEN.Repository.StorableDaoTransaction();
+			foreach (var dao in heap.Values)
+			{
+				foreach (var entry in dao.Entries<DaoEntry>().Where(entry => entry.IsDirty))
+				{
+					entry.IsDirty = false;
+					tx.Register(entry);
+				}
+			}
+			return tx.Commit();
 		}
 
 		public static void Remove(string key)

@@ -37,7 +37,7 @@ namespace TeldaRel.Transaction
 			"Mana.Dao.PlayerData.UserNewsReadLogData",
 			"Mana.Dao.PlayerData.UserProfileData",
 			"Mana.Dao.PlayerData.UserRankMatchData",
-			// UserRankingScoreData is out of the build until the DAO base has SetDirty and Dao.GetInstance<T> (see Mana.csproj).
+			"Mana.Dao.PlayerData.UserRankingScoreData",
 			"Mana.Dao.PlayerData.UserSNSMigrationData",
 			"Mana.Dao.PlayerData.UserStoryProgressData",
 			"Mana.Dao.PlayerData.UserTimeLimitedSaleGachaData",
