@@ -40,15 +40,15 @@ namespace Mana.Service
 			var selfSide = new Side(1, selfUserId);
 			var selfOption = new Dictionary<BattleUser.OptionalParams, object>
 			{
-				{BattleUser.OptionalParams.USER_NAME, battleSceneParam.SelfUserName},
-				{BattleUser.OptionalParams.TITLE_NAME, battleSceneParam.SelfTitleName},
-				{BattleUser.OptionalParams.PLAYER_HP, battleSceneParam.SelfHp},
-				{BattleUser.OptionalParams.RANK_ID, battleSceneParam.SelfRankId},
-				{BattleUser.OptionalParams.RATE, battleSceneParam.SelfRate},
-				{BattleUser.OptionalParams.RANKING, battleSceneParam.SelfRanking},
-				{BattleUser.OptionalParams.INITIAL_MANA, battleSceneParam.SelfInitialMana},
-				{BattleUser.OptionalParams.MAX_MANA, battleSceneParam.SelfInitialMaxMana},
-				{BattleUser.OptionalParams.SKILL_KEYWORD_DATA, skillKeywordModelMap},
+				{BattleUser.OptionalParams.UserName, battleSceneParam.SelfUserName},
+				{BattleUser.OptionalParams.UserTitleName, battleSceneParam.SelfTitleName},
+				{BattleUser.OptionalParams.InitialLife, battleSceneParam.SelfHp},
+				{BattleUser.OptionalParams.RankId, battleSceneParam.SelfRankId},
+				{BattleUser.OptionalParams.Rate, battleSceneParam.SelfRate},
+				{BattleUser.OptionalParams.Ranking, battleSceneParam.SelfRanking},
+				{BattleUser.OptionalParams.InitialMana, battleSceneParam.SelfInitialMana},
+				{BattleUser.OptionalParams.InitialMaxMana, battleSceneParam.SelfInitialMaxMana},
+				{BattleUser.OptionalParams.KeyToSkillKeywordModelMap, skillKeywordModelMap},
 			};
 			// Each user's deck shuffle is seeded from its own internal random, so the same seed
 			// reproduces the same library order.
@@ -60,15 +60,15 @@ namespace Mana.Service
 			var opponentSide = new Side(2, opponentUserId);
 			var opponentOption = new Dictionary<BattleUser.OptionalParams, object>
 			{
-				{BattleUser.OptionalParams.USER_NAME, battleSceneParam.OpponentUserName},
-				{BattleUser.OptionalParams.TITLE_NAME, battleSceneParam.OpponentTitleName},
-				{BattleUser.OptionalParams.PLAYER_HP, battleSceneParam.OpponentHp},
-				{BattleUser.OptionalParams.RANK_ID, battleSceneParam.OpponentRankId},
-				{BattleUser.OptionalParams.RATE, battleSceneParam.OpponentRate},
-				{BattleUser.OptionalParams.RANKING, battleSceneParam.OpponentRanking},
-				{BattleUser.OptionalParams.INITIAL_MANA, battleSceneParam.OpponentInitialMana},
-				{BattleUser.OptionalParams.MAX_MANA, battleSceneParam.OpponentInitialMaxMana},
-				{BattleUser.OptionalParams.SKILL_KEYWORD_DATA, skillKeywordModelMap},
+				{BattleUser.OptionalParams.UserName, battleSceneParam.OpponentUserName},
+				{BattleUser.OptionalParams.UserTitleName, battleSceneParam.OpponentTitleName},
+				{BattleUser.OptionalParams.InitialLife, battleSceneParam.OpponentHp},
+				{BattleUser.OptionalParams.RankId, battleSceneParam.OpponentRankId},
+				{BattleUser.OptionalParams.Rate, battleSceneParam.OpponentRate},
+				{BattleUser.OptionalParams.Ranking, battleSceneParam.OpponentRanking},
+				{BattleUser.OptionalParams.InitialMana, battleSceneParam.OpponentInitialMana},
+				{BattleUser.OptionalParams.InitialMaxMana, battleSceneParam.OpponentInitialMaxMana},
+				{BattleUser.OptionalParams.KeyToSkillKeywordModelMap, skillKeywordModelMap},
 			};
 			var opponentUser = this._CreateUser(opponentUserId, battleSceneParam.OpponentCardIds, battleSceneParam.OpponentInternalRandom, opponentSide, opponentOption);
 			opponentUser.SetGuardian(battleSceneParam.OpponentGuardian);

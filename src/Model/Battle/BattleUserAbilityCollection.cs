@@ -398,8 +398,7 @@ namespace Mana.Model.Battle {
 			// OnCreated is rejected here and throws. That timing cannot be held by a user-level
 			// ability.
 			if( battleSkill.timingType == TimingType.OnCreated ) {
-				// GameException (root, needs the server SDK stand-in) is not in the build yet; the same failure is raised as an assertion.
-				MANA_ASSERT.Fail( ErrorCode.INVALID_PARAMETERS, "BattleUserAbilityに許可されていないTimingType.OnCreatedが指定されました。" );
+				throw new GameException( "BattleUserAbilityに許可されていないTimingType.OnCreatedが指定されました。" );
 			}
 
 			var triggerAbilityInfo = new Card.Ability.BattleUserTriggerAbilityInfo( _controllerUserId, battleSkill, isAwake );
