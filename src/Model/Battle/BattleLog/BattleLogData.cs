@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Mana.Model.Card;
-using Mana.Model.Brain;
 using Mana.Model.Battle.BattleLog.Source;
 using Mana.Model.Battle.Command;
 using Mana.Model.Battle.BattleLog.Target;
@@ -60,7 +59,7 @@ namespace Mana.Model.Battle.BattleLog
         public static BattleLogData Create(CommandSource commandSource, BattleInfo battleInfo)
         {
             BattleLogSourceBase source;
-            var ownerType = battleInfo.IsSelfUser(commandSource.userId) ? OwnerType.SelfUser : OwnerType.OpponentUser;
+            var ownerType = battleInfo.IsSelfUser(commandSource.userId) ? OwnerType.Self : OwnerType.Opponent;
             switch (commandSource.sourceType)
             {
                 case CommandSource.SourceType.UserCard:

@@ -7,8 +7,6 @@ using Mana.Model.Battle.BattleLog.Target;
 using Mana.Model.Card;
 using Mana.Model.Card.Ability;
 using Mana.Repository;
-using Config;
-using Config.Card;
 
 namespace Mana.Model.Battle.Command
 {
@@ -126,7 +124,7 @@ namespace Mana.Model.Battle.Command
 					targetRarity = sourceCardInfo.Rarity;
 					break;
 				case RarityType.Legendary:
-					targetRarity = Rarity.LEGENDARY;
+					targetRarity = Config.Card.Rarity.LEGENDARY;
 					break;
 				default:
 					throw new System.Exception("レアリティのタイプが指定されていません");

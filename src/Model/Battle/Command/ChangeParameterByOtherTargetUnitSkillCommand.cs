@@ -1,7 +1,5 @@
-using Config;
-using Config.Battle;
-using Config.Card;
 
+using static Mana.Model.Config;
 using Mana.Model.Battle.Command.Util;
 using Mana.Model.Battle.Skill;
 using Mana.Model.Battle.BattleLog.Target;

@@ -1,5 +1,5 @@
+using static Mana.Model.Config;
 using System.Collections.Generic;
-using Mana.External;
 using Mana.Model.Battle.BattleLog;
 using Mana.Model.Battle.Skill;
 using Mana.Model.Card;

@@ -1,10 +1,10 @@
+using Mana.Model.Battle.Helper;
 using Mana.Model.Battle;
 using Mana.Framework.Lozalization;
 using Mana.Model.Battle.Command;
 using Mana.Model.Battle.Skill;
 using Mana.Model.Battle.Skill.ActiveCondition;
 using Mana.Model.Battle.Skill.AdditionalSkillParameter;
-using Mana.Model.Battle.Helper;
 using Mana.Library;
 
 namespace Mana.Model.Card.Ability
@@ -129,7 +129,7 @@ namespace Mana.Model.Card.Ability
         /// Sets the flag only; callers decide when, usually through a status object that applies a
         /// batch at once.
         /// </summary>
-        public void Activate(bool isActive)
+        public void Activate(bool isActive = true)
         {
             IsActive = isActive;
         }

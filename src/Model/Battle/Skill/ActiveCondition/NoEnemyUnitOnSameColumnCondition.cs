@@ -1,6 +1,5 @@
-using System.Collections.Generic;
-using Config;
 using Mana.Model.Battle.Helper;
+using System.Collections.Generic;
 using Mana.Model.Card;
 
 namespace Mana.Model.Battle.Skill.ActiveCondition
