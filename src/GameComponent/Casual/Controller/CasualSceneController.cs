@@ -11,7 +11,6 @@ using Mana.Model.SceneParameter;
 using Mana.Service.Casual.Manager;
 using Mana.Service.Colosseum;
 using Mana.Service.Colosseum.Manager;
-using Mana.Service.PvP;
 using UnityEngine;
 
 namespace Mana.GameComponent.Casual.Controller

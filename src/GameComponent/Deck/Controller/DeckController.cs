@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using Mana.Service.Deck.Repository;
-using Mana.Service.Deck.Service;
-using Mana.GameComponent.Common.Helper;
 using Mana.Model.Card;
 using Mana.Model.MasterData;
-using Mana.Service.Home.Result;
 using Mana.Model.Deck;
 using Mana.GameComponent.Deck.UI.DeckSelect;
 

@@ -2,7 +2,7 @@ namespace Mana.GameComponent.Scenario.Controller
 {
     using Common;
     using Mana.Model.SceneParameter;
-    using Mana.Service.Scenario.Manager;
+    using Mana.Service.Scenario;
     using UnityEngine;
 
     /// <summary>

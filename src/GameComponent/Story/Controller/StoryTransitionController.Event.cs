@@ -1,6 +1,5 @@
 using MIDEFEN.Repository;
 using TeldaRel.Transaction;
-using DnTransaction.Step.DnHttp;
 using Mana.GameComponent;
 using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.UI.Modal;
@@ -9,7 +8,6 @@ using Mana.GameComponent.Story.UI.WorldSelect;
 using Mana.GameComponent.Story.UI.StageSelect;
 using Mana.GameComponent.Story.UI.Modal;
 using Mana.Model.Story;
-using Mana.Service.PollingData.Story;
 using Mana.Library;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.UI.DeckSelect;
-using Mana.GameComponent.Common.UI.Deck.ListItem;
 using Mana.GameComponent.Common.UI.Modal;
 using Mana.Library;
 using Mana.Model.Deck;

@@ -322,13 +322,13 @@ namespace Mana.GameComponent.Deck.UI.DeckEdit {
 				.ThenBy( ( cardInfo ) => cardInfo.ID ).ToList() );
 		}
 
-		private List<UniRx.Tuple<CardInfo, int, bool>> _GetSortedThumbnailArgList( List<CardInfo> cardInfoList ) {
+		private List<Tuple<CardInfo, int, bool>> _GetSortedThumbnailArgList( List<CardInfo> cardInfoList ) {
 			var sortedList = _GetSortedCardInfoList( cardInfoList );
 			// Copies of the same card collapse into one entry with their count, e.g. three copies
 			// of one ID give that card with 3.
 			return sortedList
 				.GroupBy( ( cardInfo ) => cardInfo.ID )
-				.Select( ( group ) => new UniRx.Tuple<CardInfo, int, bool>( group.First(), group.Count(), group.First().IsValidDeckGuardianId( _deckGuardianId ) ) )
+				.Select( ( group ) => new Tuple<CardInfo, int, bool>( group.First(), group.Count(), group.First().IsValidDeckGuardianId( _deckGuardianId ) ) )
 				.ToList();
 		}
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.Framework.GameComponent;
-using TeldaRel = TeldaRelUnityToolUtil.TeldaRel;
 
 namespace Mana.GameComponent.Deck.UI.DeckSelect
 {

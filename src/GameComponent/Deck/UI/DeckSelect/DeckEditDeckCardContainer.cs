@@ -5,7 +5,7 @@ using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.Framework.GameComponent;
 
-using LocalizationManager = Mana.Framework.GameComponent.GameSingleton<Mana.GameComponent.Localization.LocalizationManager>;
+using LocalizationManager = Mana.Framework.GameComponent.GameSingleton<Mana.LocalizationManager>;
 
 namespace Mana.GameComponent.Deck.UI.DeckSelect
 {

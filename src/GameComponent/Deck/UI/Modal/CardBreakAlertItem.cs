@@ -1,4 +1,3 @@
-using Mana.GameComponent.Common.UI.List;
 using UnityEngine;
 using UnityEngine.UI;
 

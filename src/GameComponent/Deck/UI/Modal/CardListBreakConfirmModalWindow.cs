@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.UI;
 using Mana.Model.Card;
-using Mana.Model.Config.Card;
+using static Mana.Model.Config.Card;
 
 namespace Mana.GameComponent.Deck.UI.Modal {
     /// <summary>

@@ -5,17 +5,14 @@ using System.Linq;
 using DG.Tweening;
 using UniRx;
 using UnityEngine;
-using Mana.GameComponent.Attackable;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.GameComponent.Deck.UI;
 using Mana.GameComponent.Deck.UI.DeckSelect;
-using Mana.GameComponent.Deck.UI.DeckSelect.DeckCard;
+using static Mana.GameComponent.Deck.UI.DeckSelect.DeckCard;
 using Mana.GameComponent.Deck.UI.Recipe;
-using Mana.GameComponent.Utility;
 using Mana.Library;
 using Mana.Library.Animation;
-using Mana.Library.ObjectManager;
 using Mana.Model.Card;
 using Mana.Model.Deck;
 

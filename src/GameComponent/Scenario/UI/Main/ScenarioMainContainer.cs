@@ -2,14 +2,13 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Mana.GameComponent.Scenario.UI.ScenarioParts;
 using Mana.GameComponent.Common.UI;
+using Mana.GameComponent.Scenario.UI.ScenarioParts;
 using Mana.Model.Story;
 using Mana.Model.MasterData;
 using Mana.Resource;
 using Mana.Model.Scenario;
 using TeldaRel;
-using Mana.Extensions;
 
 namespace Mana.GameComponent.Scenario.UI.Main
 {

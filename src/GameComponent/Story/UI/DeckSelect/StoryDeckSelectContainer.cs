@@ -1,6 +1,5 @@
 using UnityEngine;
 using Mana.Framework.GameComponent;
-using Mana.GameComponent.Common.Model;
 using Mana.Library.Animation;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.DeckSelect;

@@ -6,7 +6,6 @@ using Mana.Library;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.TouchGuard;
-using Mana.GameComponent.Common.UI.Event;
 using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.Library.Animation;
 

@@ -1,0 +1,57 @@
+using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace Mana.GameComponent.Common.UI.UGUICustom
+{
+	/// <summary>
+	/// Tells a vertical flick of its object: a drag that ends at least <see cref="_threshold"/>
+	/// above where it began is positive, one that ends that far below is negative. Shorter drags
+	/// and drags while the component is disabled tell nothing.
+	/// </summary>
+	public class UIFlick : MonoBehaviour, IBeginDragHandler, IEndDragHandler
+	{
+		[SerializeField]
+		private float _threshold = 40f;
+
+		public event Action<GameObject> onBeginDrag;
+		public event Action<GameObject> onPositiveFlicked;
+		public event Action<GameObject> onNegativeFlicked;
+
+		private bool _isTracking;
+		private Vector2 _beginPosition;
+
+		public void OnBeginDrag(PointerEventData eventData)
+		{
+			if (!enabled)
+			{
+				return;
+			}
+			_isTracking = true;
+			_beginPosition = eventData.pressPosition;
+			if (onBeginDrag != null) { onBeginDrag(gameObject); }
+		}
+
+		public void OnEndDrag(PointerEventData eventData)
+		{
+			if (!_isTracking)
+			{
+				return;
+			}
+			_isTracking = false;
+			if (!enabled)
+			{
+				return;
+			}
+			float distance = eventData.position.y - _beginPosition.y;
+			if (distance >= _threshold)
+			{
+				if (onPositiveFlicked != null) { onPositiveFlicked(gameObject); }
+			}
+			else if (distance <= -_threshold)
+			{
+				if (onNegativeFlicked != null) { onNegativeFlicked(gameObject); }
+			}
+		}
+	}
+}
