@@ -1,9 +1,9 @@
 using System;
 using TeldaRel.Reactive.Core;
 using TeldaRel.Transaction;
-using MIDEFEN.Domain.TransactionObject.SakashoGetPlayerData;
-using MIDEFEN.Domain.TransactionObject.SakashoLinkWithFacebook;
-using MIDEFEN.Domain.TransactionObject.SakashoUnlinkFacebook;
+using static MIDEFEN.Domain.TransactionObject.SakashoGetPlayerData;
+using static MIDEFEN.Domain.TransactionObject.SakashoLinkWithFacebook;
+using static MIDEFEN.Domain.TransactionObject.SakashoUnlinkFacebook;
 using Mana.Framework.Exception;
 using Mana.Framework.GameComponent;
 using Mana.Framework.Login;

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using Mana.Framework.Login.Process;
+using UniRx;
+
+namespace Mana.Framework.Login
+{
+    /// <summary>
+    /// The login at the title: sign in to the game server (a new player on first start), read the
+    /// player's data into the heap, make the player's first data when there is none yet, then set up
+    /// what needs a logged-in player. Emits the context once, when all is done.
+    /// </summary>
+    public class LoginProcess
+    {
+        public IObservable<LoginContext> Execute(IProgress<LoadingNotifier.LoadingStatus> loadingReporter)
+        {
+            return Observable.Defer(() =>
+            {
+                LoginContext context = new LoginContext(loadingReporter);
+                List<System.Func<ILoginProcess>> steps = new List<System.Func<ILoginProcess>>
+                {
+                    () => new GetOrCreatePlayerDataProcess(context),
+                    () => new LoadPlayerDataProcess(),
+                    () => new InitializePlayerDataProcess()
+                };
+                return LoginProcessRunner.Run(context, steps).Select(_ => context);
+            });
+        }
+    }
+}
