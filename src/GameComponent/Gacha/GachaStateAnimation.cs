@@ -1,7 +1,6 @@
 using Mana.GameComponent.Common.UI.TouchGuard;
 using Mana.Framework.Exception;
 using Mana.Scene;
-using TeldaRel.Exception;
 using Mana.GameComponent.Gacha.Controller;
 using Mana.Framework.GameComponent;
 using Mana.Framework.UI;

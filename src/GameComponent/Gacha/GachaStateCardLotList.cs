@@ -1,10 +1,7 @@
-using Mana.Framework.Asset;
 using Mana.GameComponent.Common.UI.TouchGuard;
-using Mana.Service.ApplicationStateManage;
 using UnityEngine;
 using Mana.Framework.Exception;
 using Mana.Scene;
-using TeldaRel.Exception;
 using Mana.GameComponent.Common.Sound;
 using Mana.GameComponent.Gacha.Controller;
 using Mana.Framework.GameComponent;

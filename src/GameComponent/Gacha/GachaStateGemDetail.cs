@@ -1,7 +1,5 @@
-using Mana.Framework.Asset;
 using Mana.GameComponent.Common;
 using Mana.GameComponent.Gacha.UI;
-using Mana.Service.ApplicationStateManage;
 using UnityEngine;
 using Mana.Framework.UI;
 using Mana.GameComponent.Gacha.Controller;

@@ -2,7 +2,6 @@ using System.Linq;
 using UnityEngine;
 using UniRx;
 using Mana.Framework.GameComponent;
-using Mana.Framework.GameComponent.Debug;
 using Mana.GameComponent.Gacha.Controller;
 using Mana.Resource;
 using Mana.Model.Gacha;

@@ -1,5 +1,4 @@
-using MIDEFEN.Domain.TransactionObject.SakashoGetItemSetRecord;
-using Mana.CharacterCard;
+using static MIDEFEN.Domain.TransactionObject.SakashoGetItemSetRecord;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.Sound;
 using Mana.GameComponent.Common.UI;
@@ -7,7 +6,7 @@ using Mana.GameComponent.Common.UI.Modal;
 using Mana.GameComponent.Common.UI.TouchGuard;
 using Mana.GameComponent.Gacha.UI;
 using Mana.Model.Card;
-using Mana.Model.Config.Card;
+using static Mana.Model.Config.Card;
 using Mana.Service.Gacha;
 using System;
 using System.Collections;

@@ -7,7 +7,6 @@ namespace Mana.GameComponent.Gacha.Controller {
 	using GuardProperty;
 	using UniRx;
 	using UnityEngine;
-	using Utility;
 
 	using Framework;
 	using Mana.Framework.GameComponent;
@@ -15,26 +14,20 @@ namespace Mana.GameComponent.Gacha.Controller {
 	using Mana.GameComponent.Common.UI;
 	using Mana.GameComponent.Common.UI.Card;
 	using Mana.GameComponent.Common.UI.Modal;
-	using Mana.GameComponent.Common.UI.ScrollView;
-	using Mana.GameComponent.Common.UI.Tab;
 	using Mana.GameComponent.Common.UI.TouchGuard;
 	using Mana.GameComponent.Common.UI.UGUICustom;
-	using Mana.GameComponent.Common.UI.UIList;
 	using Mana.GameComponent.Gacha.UI;
 	using Mana.GameComponent.Tutorial;
 	using Mana.Model.Card;
-	using Mana.Model.Card.List;
 	using Mana.Model.Gacha;
 	using Mana.Model.MasterData;
 	using Mana.Model.Reward;
 	using Mana.Model.Tutorial;
 	using Mana.Repository.MasterData;
 	using Mana.Resource;
-	using Mana.Scene.Quest.Controller;
 	using Mana.Service.Gacha;
 
 	using Inventory = Mana.Model.Gacha.GachaResult.Inventory;
-	using GachaCall = Mana.IApiGachaData.GachaCall;
 
 	/// <summary>
 	/// Builds the free and paid gacha detail pages under _detailParent and keeps the one built last

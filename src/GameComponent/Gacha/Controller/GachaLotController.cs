@@ -7,7 +7,6 @@ namespace Mana.GameComponent.Gacha.Controller {
 	using UI;
 	using UniRx;
 	using UnityEngine;
-	using Utility;
 	
 	using Framework;
 	using Framework.UI;
@@ -15,28 +14,18 @@ namespace Mana.GameComponent.Gacha.Controller {
 	using Mana.Framework.GameComponent;
 	using Mana.GameComponent.Common;
 	using Mana.GameComponent.Common.UI;
-	using Mana.GameComponent.KeyLink.View;
 	using Mana.GameComponent.MainMenu.Controller;
-	using Mana.GameComponent.Tutorial;
-	using Mana.GameComponent.Tutorial.Step;
-	using Mana.GameComponent.Tutorial.Trigger;
 	using Mana.Model.Card;
 	using Mana.Model.Gacha;
 	using Mana.Model.MasterData;
 	using Mana.Model.Mission;
-	using Mana.Model.Quest.Trigger;
 	using Mana.Model.Tutorial;
-	using Mana.Model.UserExecutedGacha;
 	using Mana.Repository.MasterData;
-	using Mana.Repository.UserData;
 	using Mana.Scene.Mission.Manager;
 	using Mana.Service.Gacha;
 	using Mana.Service.Mission;
 	using Mana.Service.Sakasho.Payment;
-	using Mana.Service.VirtualCurrency;
 	
-	using Reward = Mana.Model.UserData.Reward;
-	using Presents = Mana.IApiGachaData.Presents;
 
 	/// <summary>
 	/// Runs a draw: checks the time sale, then draws, reports mission progress, saves the result

@@ -1,26 +1,18 @@
 namespace Mana.GameComponent.Gacha.Controller {
 	using System.Collections.Generic;
 	using System.Linq;
-	using TeldaRel.Toplevel;
-	using Ganymede.Core;
 	using GuardProperty;
 	using UnityEngine;
 	
 	using Framework;
 	using Mana.GameComponent.Common.UI;
 	using Mana.GameComponent.Common.UI.Modal;
-	using Mana.GameComponent.Common.UI.Tab;
 	using Mana.GameComponent.Common.UI.UGUICustom;
-	using Mana.GameComponent.Common.UI.UIList;
 	using Mana.GameComponent.Gacha.UI;
-	using Mana.GameComponent.Tutorial;
-	using Mana.GameComponent.Tutorial.Step;
-	using Mana.GameComponent.Tutorial.Trigger;
 	using Mana.Model.Card;
 	using Mana.Model.Gacha;
 	using Mana.Model.MasterData;
 	using Mana.Model.Tutorial;
-	using Mana.Repository.UserData;
 	using Mana.Service.Gacha;
 	
 	using Inventory = Mana.Model.Gacha.GachaResult.Inventory;

@@ -2,14 +2,12 @@
 
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common;
-using Mana.GameComponent.Common.Component;
 using Mana.GameComponent.Common.Controller;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.Modal;
 using Mana.GameComponent.Gacha.UI;
 using Mana.GameComponent.Gacha.UI.Modal;
 using Mana.GameComponent.Tutorial;
-using Mana.I18N;
 using Mana.Model.Card;
 using Mana.Model.Gacha;
 using Mana.Model.MasterData;

@@ -7,7 +7,6 @@ using Mana.Library;
 using static Mana.Model.Config;
 using Mana.Model.Gacha;
 using Mana.Model.MasterData;
-using Mana.PreferenceAccessor;
 using Mana.Resource;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using Mana.Framework.GameComponent;
 using Mana.Model.Gacha;
 using UnityEngine;
 using UnityEngine.UI;
-using Mana.Framework.GameComponent.Debug;
 using Mana.Resource;
 
 namespace Mana.GameComponent.Gacha.UI

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using Mana.Scene;
 using Mana.Resource;
 using Mana.Framework.GameComponent;
-using Mana.Framework.GameComponent.Debug;
 
 namespace Mana.GameComponent.Gacha.UI
 {

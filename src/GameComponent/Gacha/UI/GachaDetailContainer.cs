@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Mana.Framework.GameComponent;
-using Mana.GameComponent.Battle.UI;
 using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.Library.Animation;

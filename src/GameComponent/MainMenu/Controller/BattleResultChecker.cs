@@ -10,7 +10,6 @@ using Mana.Model.Battle;
 using PreferenceAccessor;
 using System.Security.Cryptography;
 using System.Text;
-using Mana.GameComponent.Battle.Helper.Result;
 using Mana.Service;
 using UnityEngine.SceneManagement;
 using Mana.Model.Battle.MissionLog;
@@ -24,7 +23,6 @@ using Mana.GameComponent.MainMenu;
 using Mana.Framework.Exception;
 using Mana.Library.Animation;
 using Mana.GameComponent.Common.UI.UGUICustom;
-using Mana.GameComponent.Common.UI.UGUICustom.Effect;
 using DG.Tweening;
 
 namespace Mana.GameComponent.MainMenu.Controller

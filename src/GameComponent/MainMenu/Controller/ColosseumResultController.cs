@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using MIDEFEN.Repository;
 using TeldaRel.Transaction;
-using Mana.Domain.RankingReward;
 using Mana.Framework.Exception;
 using Mana.Framework.GameComponent;
 using Mana.Framework.UI;

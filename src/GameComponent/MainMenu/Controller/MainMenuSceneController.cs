@@ -1,7 +1,4 @@
-using DeNA.AntiCheat;
 using MIDEFEN.Domain.TransactionObject.Response;
-using TeldaRel.Domain;
-using GameScene = Mana.Framework.GameComponent.GameScene;
 using TeldaRel;
 using TeldaRel.Reactive;
 using System;
@@ -13,28 +10,19 @@ using Mana.GameComponent.Common.UI.Modal;
 using Mana.GameComponent.MainMenu.UI;
 using Mana.Model.MainMenu;
 using Mana.Service;
-using Mana.Service.Manager;
 using Mana.Framework.Exception;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using UnityEngine.Networking;
 using Mana.Framework;
 using UniRx;
 using Mana.GameComponent.Mission.Controller;
-using Mana.Service.Entity;
-using Mana.Service.MainMenu.Entity;
 using Mana.Service.MainMenu.Manager;
 using Mana.Framework.GameComponent;
 using Mana.Framework.UI;
-using Mana.Framework.UI.NEW;
 using Mana.Model.Tutorial;
-using Mana.GameComponent.Mission.Model;
 using Mana.Model.Mission;
-using Mana.GameComponent.Mission.View;
 using Mana.GameComponent.Tutorial;
-using Mana.Model.Collab;
-using Mana.Model.Master.MasterAccessor;
 
 namespace Mana.GameComponent.MainMenu.Controller
 {

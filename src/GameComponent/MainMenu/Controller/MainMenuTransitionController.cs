@@ -1,4 +1,3 @@
-using MIDEFEN.Scene.Database.MasterData;
 using TeldaRel.Transaction;
 using Mana.Framework.Exception;
 using Mana.Framework.GameComponent;
@@ -11,7 +10,6 @@ using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.Banner;
 using Mana.GameComponent.Common.UI.Broadcast;
 using Mana.GameComponent.Common.UI.TouchGuard;
-using Mana.GameComponent.GemPurchase.Controller;
 using Mana.GameComponent.Mission.Controller;
 using Mana.Library;
 using Mana.Library.Animation;
@@ -36,15 +34,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MIDEFEN.Repository;
-using Mana.Framework.GameApplication;
-using Mana.GameComponent.Gacha.Util;
 using Mana.GameComponent.MainMenu.UI;
 using Mana.GameComponent.Mission;
 using Mana.Model.PlayerData;
-using Mana.Service.Login;
-using Mana.Service.Profile;
-using Mana.Service.Profile.Migrate;
-using Mana.Service.Profile.Migrate.Model;
 using Object = UnityEngine.Object;
 
 namespace Mana.GameComponent.MainMenu.Controller

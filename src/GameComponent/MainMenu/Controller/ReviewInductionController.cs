@@ -2,7 +2,6 @@ using UnityEngine;
 using Mana.GameComponent.Common.UI;
 using System;
 using Mana.GameComponent.Common.UI.Modal;
-using script;
 using Mana.Service;
 using UniRx;
 using Mana.GameComponent.Common;

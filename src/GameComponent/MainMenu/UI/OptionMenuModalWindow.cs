@@ -1,5 +1,4 @@
 using MIDEFEN.Domain.TransactionObject.SakashoEntryContainers;
-using DeNA.WebViewPlus.Ui;
 using Mana;
 using Mana.Framework.Exception;
 using Mana.Framework.GameComponent;
@@ -13,7 +12,6 @@ using static Mana.Model.Config;
 using Mana.Repository.MasterData;
 using Mana.Service;
 using Mana.Service.MainMenu.Manager;
-using Mana.Service.Profile;
 using System;
 using UniRx;
 using UnityEngine;

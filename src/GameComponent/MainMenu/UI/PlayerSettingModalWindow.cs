@@ -5,7 +5,6 @@ using UniRx;
 using Mana.GameComponent.Common.UI;
 using UnityEngine.UI;
 using Mana.Framework.GameComponent;
-using Mana.Exception;
 using Mana.GameComponent.Common.Sound;
 using Mana.Model;
 using System.Linq;
@@ -13,8 +12,6 @@ using Mana.GameComponent.Common;
 using Mana.Framework.Exception;
 using Mana.Resource;
 using MIDEFEN.Repository;
-using ReplayKit;
-using TeldaRel.Constant;
 
 namespace Mana.GameComponent.MainMenu.UI {
 	public class PlayerSettingModalWindow : ModalWindow {

@@ -5,7 +5,6 @@ using TeldaRel.Transaction;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.UGUICustom;
-using Mana.Library.Util;
 using Mana.Repository;
 using Mana.Repository.MasterData;
 using UnityEngine;

@@ -4,11 +4,7 @@ using Mana.GameComponent.Achivement.UI;
 using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.Modal;
-using Mana.GameComponent.Result.UI;
-using Mana.GameComponent.ScreenModal.Controller;
-using Mana.GameComponent.ScreenModal.UI;
 using Mana.Model.AnalysisLog;
-using Mana.Model.EventMission;
 using Mana.Model.MasterData;
 using Mana.Model.Mission;
 using Mana.Model.PlayerData;
@@ -18,14 +14,11 @@ using Mana.Framework.UI;
 using Mana.Model;
 using Mana.Repository.MasterData;
 using Mana.GameComponent.Mission.Controller;
-using Mana.GameComponent.Mission.Manager;
 using Mana.GameComponent.Mission.UI;
 using UnityEngine;
 using UniRx;
 using Mana.Framework.GameComponent;
 using Mana.Framework.Exception;
-using Mana.Framework.ScreenModal.Data;
-using Mana.Scene.ScreenModal.Manager;
 
 namespace Mana.GameComponent.Mission.Controller
 {
