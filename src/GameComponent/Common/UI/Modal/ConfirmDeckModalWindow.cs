@@ -162,7 +162,7 @@ namespace Mana.GameComponent.Common.UI.Modal
 		protected override void SetBackKeyAfterOpen()
 		{
 			// The back key is routed to ClickNoButton, so pressing back acts as choosing No.
-			_backKeySeq = GameSingleton<BackKeyManager>.Instance.PushBackKey(ClickNoButton, overrideBackKey: true);
+			_backKeySeq = GameSingleton<BackKeyManager>.Instance.PushBackKey(ClickNoButton, true);
 		}
 
 		public enum ModalType

@@ -135,7 +135,7 @@ namespace Mana.GameComponent.Deck.UI.Common
                 // only becomes selectable when it completes. Otherwise it is selectable at once.
                 if (!isWatchedUnlockedAnimation)
                 {
-                    _guardianButton.PlayButtonAnimation(_ButtonAnimation.UnLocked.ToString(), completeCallback: () =>
+                    _guardianButton.PlayButtonAnimation(_ButtonAnimation.UnLocked.ToString(), endCallback: () =>
                     {
                         _toggle.interactable = true;
                     });

@@ -129,6 +129,8 @@ namespace Mana.GameComponent.Deck.UI.DeckSelect
             BeforeBattle, // バトルするとき
             BeforeEdit,   // 編集前
             EditableDetail, // 編集できる詳細
+            EditableDeck, // 編集できるデッキの詳細（デッキ一覧から開く）
+            ReadableDeck, // 読み取り専用のデッキの詳細
         }
 
         private CanvasGroup _CachedCanvasGroup

@@ -186,19 +186,19 @@ namespace Mana.GameComponent.Deck.UI.DeckSelect
         /// </summary>
         private void _OnPositiveFlicked(GameObject go)
         {
-            Common.Sound.GameAudioManager.Instance.PlaySE(Common.Sound.GameAudioManager.BankType.SE_Common, "cmn_set-card_1");
+            Mana.GameComponent.Common.Sound.GameAudioManager.Instance.PlaySE(Mana.GameComponent.Common.Sound.GameAudioManager.BankType.SE_Common, "cmn_set-card_1");
             _onPositiveFlicked.Invoke(this);
         }
 
         private void _OnNegativeFlicked(GameObject go)
         {
-            Common.Sound.GameAudioManager.Instance.PlaySE(Common.Sound.GameAudioManager.BankType.SE_Common, "cmn_release_2");
+            Mana.GameComponent.Common.Sound.GameAudioManager.Instance.PlaySE(Mana.GameComponent.Common.Sound.GameAudioManager.BankType.SE_Common, "cmn_release_2");
             _onNegativeFlicked.Invoke(this);
         }
 
         private void _OnBeginDrag(GameObject go)
         {
-            Common.Sound.GameAudioManager.Instance.PlaySE(Common.Sound.GameAudioManager.BankType.SE_Common, "cmn_release_1");
+            Mana.GameComponent.Common.Sound.GameAudioManager.Instance.PlaySE(Mana.GameComponent.Common.Sound.GameAudioManager.BankType.SE_Common, "cmn_release_1");
         }
     }
 }

@@ -163,7 +163,7 @@ namespace Mana.GameComponent.Story.UI.StageSelect {
             if (listBase == null) {
                 var prefab = _GetStagePrefab(stageType);
                 listBase =
-                    CommonUITools.SpawnPrefab<StageListBase>(prefab, _stageListParentTransform, worldDoll: true);
+                    CommonUITools.SpawnPrefab<StageListBase>(prefab, _stageListParentTransform, worldPositionStays: true);
 
                 // The click reports the world and episode as they are when clicked, so reused rows
                 // always give the latest selection.

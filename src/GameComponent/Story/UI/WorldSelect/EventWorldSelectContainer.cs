@@ -121,7 +121,7 @@ namespace Mana.GameComponent.Story.UI.WorldSelect {
         private void _DeployWorldView(List<StoryWorld> worldList, DateTime currentDateTime) {
             foreach (StoryWorld world in worldList) {
                 EventWorldListBase eventWorldListBase =
-                    CommonUITools.SpawnPrefab<EventWorldListBase>(_eventWorldListBasePrefab, _eventWorldListParentTransform, worldDoll: true);
+                    CommonUITools.SpawnPrefab<EventWorldListBase>(_eventWorldListBasePrefab, _eventWorldListParentTransform, worldPositionStays: true);
 
                 // The handler reads _selectedEpisode when clicked, not when the row is built, so
                 // it reports the episode of the latest Show.
