@@ -174,7 +174,7 @@ namespace Mana.Model.DeckCode
 					return false;
 				}
 
-				if (cardinfo.AllianceId == Mana.Config.ALLIANCE_NEUTRAL_ID) {
+				if (cardinfo.AllianceId == Config.ALLIANCE_NEUTRAL_ID) {
 					continue;
 				}
 
