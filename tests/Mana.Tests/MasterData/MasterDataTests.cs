@@ -62,7 +62,7 @@ namespace Mana.Tests.MasterData
             var master = new BannerMaster(new ArrayList { BannerRow(7, 3), BannerRow(8, 1) });
             HeapManager.Put(master.CloneRaw());
             var context = new DefaultMasterContext();
-            ((BannerTextMasterAccessor)context.BannerTextMaster).LoadAsync(loader, "ja").Wait();
+            System.Reactive.Linq.Observable.Wait(((BannerTextMasterAccessor)context.BannerTextMaster).LoadAsync(loader, "ja"));
 
             var repository = new BannerRepository(context);
             var banner = repository.CreateById(7);
