@@ -287,7 +287,7 @@ namespace Mana.GameComponent.Deck.Controller
                 Debug.LogWarning("DeckTransitionController: guardian " + guardianId + " is not usable");
                 return;
             }
-            _guardianContainer.Hide(null);
+            _guardianContainer.Hide(() => { });
 
             if (_isNewDeck)
             {

@@ -1,0 +1,141 @@
+using System.Collections;
+using System.Collections.Generic;
+using Mana.Dao.MasterData;
+using Mana.Model.Battle.Skill;
+using Mana.Model.Card;
+using Mana.Model.Deck;
+using Mana.Model.PlayerData;
+using Mana.Repository;
+using Mana.Repository.MasterData;
+using Mana.Repository.PlayerData;
+using MIDEFEN.Repository;
+using TeldaRel.Transaction;
+using Mana.Tests.Services;
+using Mana.Framework.GameComponent;
+using Mana.Scene.Mission.Manager;
+
+namespace Mana.Tests.Deck
+{
+    /// <summary>
+    /// A small card pool in the master data as the game reads it (dictionary tables on the heap), and a player on the
+    /// server stand-in who owns some of it.
+    /// </summary>
+    public static class DeckMasterData
+    {
+        public const uint Alliance = 1;
+        public const uint Guardian = 101;
+        public const uint OtherGuardian = 102;
+        public const uint Soldier = 1010;       // unit, cost 1, at most 3 in a deck; 40 dust to make, 10 back
+        public const uint Giant = 1020;         // unit, cost 3, at most 3 in a deck
+        public const uint Legend = 1030;        // unit, cost 5, at most 1 in a deck
+        public const uint GuardianOnly = 1040;  // unit only a deck of OtherGuardian may hold
+        public const uint Recipe = 9001;        // Soldier x2, Giant x1
+
+        private const uint _PowerSkillId = 5002;
+
+        public const int SoldierBuy = 40;
+        public const int SoldierSell = 10;
+
+        public static void Load()
+        {
+            HeapManager.Put(new AllianceMaster(new ArrayList { Row(("ID", (long)Alliance)) }).CloneRaw());
+            HeapManager.Put(new CardTribeMaster(new ArrayList { Row(("ID", 1L)) }).CloneRaw());
+            HeapManager.Put(new SkillKeywordMaster(new ArrayList()).CloneRaw());
+            HeapManager.Put(new ExpansionMaster(new ArrayList { Row(("ID", 2L), ("DisplayOrder", 1L), ("ReleaseDate", "2017/01/01 00:00:00")) }).CloneRaw());
+            HeapManager.Put(new CardStatusMaster(new ArrayList
+            {
+                Status(101, cost: 1, maxNum: 3, validGuardian: 0),
+                Status(102, cost: 3, maxNum: 3, validGuardian: 0),
+                Status(103, cost: 5, maxNum: 1, validGuardian: 0),
+                Status(104, cost: 2, maxNum: 3, validGuardian: OtherGuardian),
+            }).CloneRaw());
+            HeapManager.Put(new CardMaster(new ArrayList
+            {
+                Card(Soldier, 101, SoldierBuy, SoldierSell), Card(Giant, 102, 100, 20), Card(Legend, 103, 400, 100), Card(GuardianOnly, 104, 40, 10),
+            }).CloneRaw());
+            HeapManager.Put(new SkillMaster(new ArrayList
+            {
+                Row(("ID", (long)_PowerSkillId), ("TimingType", (long)TimingType.Instant), ("SkillType1", (long)SkillType.DamageSkill), ("SkillArg1A", 1L),
+                    ("SkillArg1B", 1L), ("TargetType1", (long)SkillTargetType.EnemyGuardian), ("ContinuousType1", 0L)),
+            }).CloneRaw());
+            HeapManager.Put(new SkillTargetMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("Type", (long)SkillTargetType.EnemyGuardian), ("Select", 0L), ("Side", (long)SkillTargetSideType.Enemy), ("Place", 0L),
+                    ("IsUnit", false), ("IsTerrain", false), ("IsCell", false), ("IsPlayer", true), ("Num", (long)SkillTargetNumType.All), ("Condition", "")),
+            }).CloneRaw());
+            HeapManager.Put(new GuardianMaster(new ArrayList { GuardianRow(Guardian), GuardianRow(OtherGuardian) }).CloneRaw());
+            HeapManager.Put(new DeckRecipeMaster(new ArrayList
+            {
+                Row(("ID", (long)Recipe), ("CardStatusIds", new ArrayList { 101L, 101L, 102L }), ("AllianceId", (long)Alliance), ("GuardianId", (long)Guardian),
+                    ("FeaturedCardId", (long)Soldier), ("LabelId1", 0L), ("LabelId2", 0L), ("LabelId3", 0L), ("UserType", 1L),
+                    ("OpenedAt", "2017/01/01 00:00:00"), ("ClosedAt", "2099/01/01 00:00:00")),
+            }).CloneRaw());
+            HeapManager.Put(new DeckRecipeLabelMaster(new ArrayList()).CloneRaw());
+            HeapManager.Put(new TutorialBattleAnimationMaster(new ArrayList()).CloneRaw());
+            HeapManager.Put(new MissionMaster(new ArrayList()).CloneRaw());
+            CardInfoRepository.CacheClear();
+            CardInfo.SetCardInfoRepository(new CardInfoRepository());
+        }
+
+        /// <summary>
+        /// The player owns these cards and this much dust, and may use both guardians; saved on the server and read
+        /// back, as the next start of the game would.
+        /// </summary>
+        public static void GivePlayer(IDictionary<uint, int> cards, int dust, params UserDeck[] decks)
+        {
+            var tx = new StorableDaoTransaction();
+            var possession = new UserCardPossessionRepository();
+            foreach (var card in cards)
+            {
+                possession.Store(new UserCardPossessionModel(card.Key, card.Value), tx);
+            }
+            var guardians = new UserUsableGuardianRepository();
+            guardians.Store(new UserUsableGuardianModel(1, Guardian, true), tx);
+            guardians.Store(new UserUsableGuardianModel(2, OtherGuardian, true), tx);
+            new UserProfileRepository().Store(new UserProfileModel(1, "player", 0, 0, 0, dust, 0, false, false, false, 0, 0, "2026/12/13 00:00:00", "", "2026/12/13 00:00:00", true), tx);
+            var deckRepository = new UserDeckRepository();
+            foreach (var deck in decks)
+            {
+                deckRepository.Store(deck, tx);
+            }
+            ServerSession.Wait(tx.Commit());
+            ServerSession.LoadPlayerData();
+            // The login reads the player's missions before any scene runs.
+            ServerSession.Wait(GameSingleton<MissionManager>.Instance.Initialize());
+        }
+
+        private static IDictionary Row(params (string Key, object Value)[] fields)
+        {
+            var row = new Dictionary<string, object>();
+            foreach (var field in fields)
+            {
+                row[field.Key] = field.Value;
+            }
+            return row;
+        }
+
+        private static IDictionary Status(uint id, long cost, long maxNum, uint validGuardian)
+        {
+            return Row(("ID", (long)id), ("AllianceId", (long)Alliance), ("Rarity", 1L), ("MaxNumInDeck", maxNum), ("Power", 2L), ("Toughness", 2L),
+                ("Cost", cost), ("Element", 0L), ("CardType", (long)CardType.Creature), ("TribeId", 1L), ("ValidDeckGuardianId", (long)validGuardian));
+        }
+
+        private static IDictionary Card(uint id, uint statusId, long buy, long sell)
+        {
+            return Row(("ID", (long)id), ("CardStatusId", (long)statusId), ("IsGolden", false), ("DustNumForBuy", buy), ("DustNumForSell", sell),
+                ("ExpansionId", 2L), ("ReleaseDate", "2017/01/01 00:00:00"));
+        }
+
+        private static IDictionary GuardianRow(uint id)
+        {
+            var row = Row(("ID", (long)id), ("AllianceId", (long)Alliance), ("CharacterId", 1L), ("DisplayOrder", (long)id), ("IsPlayerAvailable", true),
+                ("SkillId", (long)_PowerSkillId), ("WinMessageVoiceName", ""), ("LoseMessageVoiceName", ""));
+            for (int i = 1; i <= 6; i++)
+            {
+                row["Chat" + i + "MessageVoiceName"] = "";
+                row["AutoChat" + i + "MessageVoiceName"] = "";
+            }
+            return row;
+        }
+    }
+}
