@@ -104,7 +104,7 @@ namespace DG.Tweening
             playing = false;
         }
 
-        public void Kill(bool complete = false)
+        internal void KillTween(bool complete = false)
         {
             if (killed)
             {

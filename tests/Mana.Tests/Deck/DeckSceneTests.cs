@@ -82,5 +82,99 @@ namespace Mana.Tests.Deck
             Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Legend }, saved.CardIds.OrderBy(id => id).ToArray());
             _AssertNoErrors();
         }
+
+        [Fact]
+        public void BuyAndSellCards_DustAndDecksFollow_ShortDustRefused()
+        {
+            var soldiers = new UserDeck(1, "soldiers", DeckMasterData.Alliance, DeckMasterData.Guardian,
+                new List<uint> { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Soldier }, "2026/12/01 00:00:00");
+            var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 3 } }, 50, soldiers);
+            var transition = scene.Transition;
+            transition.ShowCardList();
+            Assert.Equal(DisplayState.CardList, transition.CurrentDisplayState);
+            var soldier = CardInfo.Create(DeckMasterData.Soldier);
+            var giant = CardInfo.Create(DeckMasterData.Giant);
+
+            // Making a Giant needs 100 dust; with 50 the game does not even ask.
+            Assert.False(transition.ConfirmBuyCard(giant));
+            Assert.Equal(50, transition.DustNum);
+
+            // A Soldier for 40: the confirm window's Yes makes it.
+            Assert.True(transition.ConfirmBuyCard(soldier));
+            var createWindow = scene.Controller.GetComponentInChildren<CardListCreateConfirmModalWindow>(true);
+            Assert.Equal(soldier.ID, createWindow.CardInfo.ID);
+            createWindow.OnYesClicked();
+            scene.Settle();
+            Assert.Equal(4, transition.UserCardPossession.GetCardNumByCardId(DeckMasterData.Soldier));
+            Assert.Equal(50 - DeckMasterData.SoldierBuy, transition.DustNum);
+
+            // Breaking two: the deck holds three, so after the second the game warns first and the deck loses one.
+            Assert.True(transition.ConfirmSellCard(soldier));
+            scene.Controller.GetComponentInChildren<CardListBreakConfirmModalWindow>(true).OnYesClicked();
+            scene.Settle();
+            Assert.True(transition.ConfirmSellCard(soldier));
+            var alert = scene.Controller.GetComponentInChildren<CardListBreakAlertModalWindow>(true);
+            Assert.True(alert.IsOpen);
+            alert.OnYesClicked();
+            scene.Controller.GetComponentInChildren<CardListBreakConfirmModalWindow>(true).OnYesClicked();
+            scene.Settle();
+
+            ServerSession.LoadPlayerData();
+            Assert.Equal(2, new UserCardPossessionRepository().CreateByCardId(DeckMasterData.Soldier).Num);
+            Assert.Equal(50 - DeckMasterData.SoldierBuy + 2 * DeckMasterData.SoldierSell, new UserProfileRepository().CreateSingleOrDefault().DustNum);
+            Assert.Equal(2, new UserDeckRepository().CreateById(1).CardIds.Length);
+            _AssertNoErrors();
+        }
+
+        [Fact]
+        public void DeleteDeck_AfterTheConfirm_GoneFromTheServerAndTheList()
+        {
+            var first = new UserDeck(1, "first", DeckMasterData.Alliance, DeckMasterData.Guardian, new List<uint> { DeckMasterData.Soldier }, "2026/12/01 00:00:00");
+            var second = new UserDeck(2, "second", DeckMasterData.Alliance, DeckMasterData.Guardian, new List<uint> { DeckMasterData.Giant }, "2026/12/02 00:00:00");
+            var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 1 }, { DeckMasterData.Giant, 1 } }, 0, first, second);
+            var transition = scene.Transition;
+            transition.ShowDeckSelect();
+            Assert.Equal(2, transition.UserDeckList.Count);
+
+            transition.ConfirmDeleteDeck(transition.UserDeckList.Single(deck => deck.ID == 1));
+            var confirm = scene.Controller.GetComponentInChildren<DeckResetConfirmModalWindow>(true);
+            Assert.True(confirm.IsOpen);
+            confirm.ClickYesButton();
+            scene.Settle();
+
+            Assert.Equal(new uint[] { 2 }, transition.UserDeckList.Select(deck => deck.ID).ToArray());
+            ServerSession.LoadPlayerData();
+            Assert.Equal(new uint[] { 2 }, new UserDeckRepository().CreateAll().Select(deck => deck.ID).ToArray());
+            _AssertNoErrors();
+        }
+
+        [Fact]
+        public void Recipe_ShortCardsSaid_OwnedRecipeBecomesANewDeck()
+        {
+            var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 1 }, { DeckMasterData.Giant, 1 } }, DeckMasterData.SoldierBuy);
+            var transition = scene.Transition;
+            transition.ShowDeckRecipeList();
+            Assert.Equal(DisplayState.DeckRecipeList, transition.CurrentDisplayState);
+            var recipe = scene.Controller.ServiceManager.DeckRecipeService.CreateAllDeckRecipe().Single();
+
+            // The recipe takes two Soldiers; one is owned.
+            Assert.False(transition.ConfirmUseRecipe(recipe));
+            Assert.True(scene.Controller.GetComponentInChildren<RecipeCardShortModalWindow>(true).IsOpen);
+
+            // The second Soldier made from dust; then the recipe goes into a deck: none exists, so a new one.
+            Assert.True(transition.ConfirmBuyCard(CardInfo.Create(DeckMasterData.Soldier)));
+            scene.Controller.GetComponentInChildren<CardListCreateConfirmModalWindow>(true).OnYesClicked();
+            scene.Settle();
+            Assert.True(transition.ConfirmUseRecipe(recipe));
+            scene.Controller.GetComponentInChildren<RecipeSetDeckModalWindow>(true).OnYesClicked();
+            scene.Settle();
+
+            ServerSession.LoadPlayerData();
+            var deck = new UserDeckRepository().CreateAll().Single();
+            Assert.Equal(DeckMasterData.Guardian, deck.GuardianId);
+            Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Giant }, deck.CardIds.OrderBy(id => id).ToArray());
+            _AssertNoErrors();
+        }
+
     }
 }
