@@ -78,6 +78,18 @@ namespace Mana.Tests.Deck
         }
 
         /// <summary>
+        /// The deck code web API the game asks (its address and key are master data).
+        /// </summary>
+        public static void UseDeckCodeApi(string url, string apiKey)
+        {
+            HeapManager.Put(new VariousMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("Key", "DECK_CODE_API_URL_ANDROID"), ("Value", url)),
+                Row(("ID", 2L), ("Key", "DECK_CODE_API_KEY"), ("Value", apiKey)),
+            }).CloneRaw());
+        }
+
+        /// <summary>
         /// The player owns these cards and this much dust, and may use both guardians; saved on the server and read
         /// back, as the next start of the game would.
         /// </summary>

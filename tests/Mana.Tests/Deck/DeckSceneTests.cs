@@ -5,6 +5,7 @@ using Mana.Model.Card;
 using Mana.Model.Deck;
 using Mana.Repository.PlayerData;
 using Mana.Tests.Services;
+using UniRx;
 using UnityEngine;
 using Xunit;
 using static Mana.GameComponent.Deck.UI.ViewState;
@@ -176,5 +177,62 @@ namespace Mana.Tests.Deck
             _AssertNoErrors();
         }
 
+
+        /// <summary>
+        /// Runs frames (in real time: the answer comes over the network) until the observable ends.
+        /// </summary>
+        private static T _WaitWeb<T>(IObservable<T> observable)
+        {
+            T result = default(T);
+            System.Exception error = null;
+            bool done = false;
+            observable.Subscribe(value => result = value, e => { error = e; done = true; }, () => done = true);
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!done && watch.ElapsedMilliseconds < 10000)
+            {
+                EngineLoop.Tick();
+                System.Threading.Thread.Sleep(2);
+            }
+            Assert.True(done, "no answer from the deck code API");
+            if (error != null)
+            {
+                throw error;
+            }
+            return result;
+        }
+
+        [Fact]
+        public void DeckCode_PublishedThenInput_BecomesADeck_UnknownCodeRefused()
+        {
+            using (var server = new DeckCodeServer())
+            {
+                var deck = new UserDeck(1, "mine", DeckMasterData.Alliance, DeckMasterData.Guardian,
+                    new List<uint> { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Giant }, "2026/12/01 00:00:00");
+                var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 2 }, { DeckMasterData.Giant, 1 } }, 0, deck);
+                DeckMasterData.UseDeckCodeApi(server.Url, "test-key");
+                var transition = scene.Transition;
+
+                string code = _WaitWeb(transition.PublishDeckCode(transition.UserDeckList.Single()));
+                Assert.Equal(code, transition.LastPublishedDeckCode);
+                Assert.Equal("test-key", server.LastApiKey);
+
+                // A code the API never gave: the game gets an error and changes nothing.
+                Assert.ThrowsAny<System.Exception>(() => _WaitWeb(transition.InputDeckCode("NOPE")));
+
+                var recipe = _WaitWeb(transition.InputDeckCode(code));
+                Assert.Equal(DisplayState.DeckCodeConfirm, transition.CurrentDisplayState);
+                Assert.Equal(DeckMasterData.Guardian, recipe.GuardianModel.ID);
+                Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Giant }, recipe.CardIdList.OrderBy(id => id).ToArray());
+
+                // Put into the player's deck (the first one the window offers).
+                Assert.True(transition.ConfirmUseRecipe(recipe));
+                scene.Controller.GetComponentInChildren<RecipeSetDeckModalWindow>(true).OnYesClicked();
+                scene.Settle();
+                ServerSession.LoadPlayerData();
+                var saved = new UserDeckRepository().CreateAll().Single();
+                Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Giant }, saved.CardIds.OrderBy(id => id).ToArray());
+                _AssertNoErrors();
+            }
+        }
     }
 }
