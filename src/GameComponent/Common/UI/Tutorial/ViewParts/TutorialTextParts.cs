@@ -1,68 +1,65 @@
+using Mana.Library.Animation;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace Mana.GameComponent.Common.UI.Tutorial.ViewParts
 {
   /// <summary>
-  /// テキストのチュートリアルのView: a text window placed by the step's position data; the navi text part adds a
-  /// character image and a tap icon on top of it.
+  /// A tutorial text window: placed and sized by the position text ("x:, y:, w:, h:"), it shows the
+  /// text and, once its open animation has played, tells OnOpened.
   /// </summary>
   public class TutorialTextParts : AbstractTutorialParts
   {
     [SerializeField]
-    private Text _mainText;
+    private Text _text;
 
     [SerializeField]
-    private RectTransform _textSizeRectTransform;
+    private RectTransform _windowSizeRectTransform;
 
-    /// <summary>
-    /// The text shown now.
-    /// </summary>
-    public string Text
+    [SerializeField]
+    private AnimatorHandler _windowAnimatorHandler;
+
+    private enum _WindowTrigger
     {
-      get { return _mainText == null ? string.Empty : _mainText.text; }
+      Open
     }
 
-    /// <summary>
-    /// Open
-    /// </summary>
-    /// <param name="text">テキスト</param>
-    /// <param name="positionText">位置指定データ ("x:0, y:1, w:2, h:3"); empty keeps the current place</param>
+    public string CurrentText
+    {
+      get { return _text != null ? _text.text : string.Empty; }
+    }
+
     public void Open(string text, string positionText)
     {
       if (!string.IsNullOrEmpty(positionText))
       {
-        _ChangePartsSizePosition(positionText, CachedTransform, _textSizeRectTransform != null ? _textSizeRectTransform : (RectTransform)CachedTransform);
+        _ChangePartsSizePosition(positionText, CachedTransform, _windowSizeRectTransform != null ? _windowSizeRectTransform : CachedRectTransform);
       }
-      _SetText(text);
-
+      ChangeContents(text, 0);
       base.Open();
-      OnOpened();
+      if (_windowAnimatorHandler != null)
+      {
+        _windowAnimatorHandler.Play(_WindowTrigger.Open.ToString(), OnOpened, false);
+      }
+      else
+      {
+        OnOpened();
+      }
     }
 
     /// <summary>
-    /// コンテンツを切り替える: the next text of the same step; the image id is for parts that show one.
+    /// Shows the next text in the open window (the base window has no image, so the id is not used).
     /// </summary>
-    /// <param name="text">再生するテキスト</param>
-    /// <param name="imageId">切り替える画像のキャラID</param>
     public virtual void ChangeContents(string text, uint imageId)
     {
-      _SetText(text);
+      if (_text != null)
+      {
+        _text.text = text ?? string.Empty;
+      }
     }
 
-    /// <summary>
-    /// Called once the part is shown.
-    /// </summary>
     protected virtual void OnOpened()
     {
-    }
-
-    private void _SetText(string text)
-    {
-      if (_mainText != null)
-      {
-        _mainText.text = text ?? string.Empty;
-      }
     }
   }
 }
