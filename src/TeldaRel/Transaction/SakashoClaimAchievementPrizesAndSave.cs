@@ -5,35 +5,32 @@ using UniRx;
 namespace TeldaRel.Transaction
 {
 	/// <summary>
-	/// Claims the prizes of achievement keys and saves the player's changed records (table name to record key
-	/// to record, null removes) in one request, so a reward and the data that earned it land together.
+	/// Claims achievement prizes and saves the player's changed records in one call, so both happen or neither.
 	/// </summary>
 	public class SakashoClaimAchievementPrizesAndSave : ObservableSakashoApiBase<SakashoClaimAchievementPrizesAndSave.Result>
 	{
-		public class Result : SakashoResponseBase
+		public class Result : SakashoSavePlayerData.Result
 		{
 			public Result()
 			{
 				ClaimedKeys = new List<string>();
 			}
 
-			public uint PlayerId { get; set; }
-
 			public List<string> ClaimedKeys { get; private set; }
 		}
 
-		private readonly string[] _achievementKeys;
+		private readonly string[] _keys;
 		private readonly IDictionary _playerData;
 
-		public SakashoClaimAchievementPrizesAndSave(string[] achievementKeys, IDictionary playerData)
+		public SakashoClaimAchievementPrizesAndSave(string[] keys, IDictionary playerData)
 		{
-			_achievementKeys = achievementKeys;
+			_keys = keys;
 			_playerData = playerData;
 		}
 
 		protected override ICancelable SendSakashoRequest(ISakashoHandler sakashoHandler)
 		{
-			return SakashoAchievement.ClaimAchievementPrizesAndSave(_achievementKeys, _playerData, sakashoHandler.OnSuccess, sakashoHandler.OnError).ToCancelable();
+			return SakashoAchievement.ClaimPrizesAndSave(_keys, _playerData, sakashoHandler.OnSuccess, sakashoHandler.OnError).ToCancelable();
 		}
 
 		protected override Result Parse(IDictionary dict)

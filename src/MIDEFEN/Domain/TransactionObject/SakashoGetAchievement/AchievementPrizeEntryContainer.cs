@@ -4,7 +4,7 @@ using MIDEFEN.Domain.TransactionObject.SakashoEntryContainers;
 namespace MIDEFEN.Domain.TransactionObject.SakashoGetAchievement
 {
 	/// <summary>
-	/// The player's achievement prizes, received or not.
+	/// The achievements' prizes, and whether the player received each.
 	/// </summary>
 	public class AchievementPrizeEntryContainer : EntryContainer<AchievementPrize>
 	{
