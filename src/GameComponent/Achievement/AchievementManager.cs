@@ -11,6 +11,7 @@ using Mana.Model;
 using Mana.Repository.PlayerData;
 using Mana.Service;
 using UniRx;
+using SakashoGetAchievementProcess = Mana.Service.SakashoGetAchievementProcess;
 
 namespace Mana.GameComponent.Achievement
 {

@@ -2,6 +2,7 @@ using System.Collections;
 using MIDEFEN.Domain.TransactionObject.Response;
 using TeldaRel.Transaction;
 using UniRx;
+using Inventory = MIDEFEN.Domain.TransactionObject.Response.Inventory;
 
 namespace MIDEFEN.Domain.TransactionObject
 {
