@@ -1,0 +1,238 @@
+using System.Collections.Generic;
+using System.Linq;
+using Mana.GameComponent.Deck.UI.Modal;
+using Mana.Model.Card;
+using Mana.Model.Deck;
+using Mana.Repository.PlayerData;
+using Mana.Tests.Services;
+using UniRx;
+using UnityEngine;
+using Xunit;
+using static Mana.GameComponent.Deck.UI.ViewState;
+
+namespace Mana.Tests.Deck
+{
+    /// <summary>
+    /// The deck scene started as the program starts it (root, states, controllers) over the server stand-in, and
+    /// driven as its buttons drive it.
+    /// </summary>
+    public class DeckSceneTests
+    {
+        private static DeckScene _StartScene(IDictionary<uint, int> cards, int dust, params UserDeck[] decks)
+        {
+            ServerSession.NewPlayer();
+            DeckMasterData.Load();
+            DeckMasterData.GivePlayer(cards, dust, decks);
+            var scene = DeckScene.Start();
+            Assert.True(scene.StateMachine.CurrentState.StateName == "main", "the scene stopped in " + scene.StateMachine.CurrentState.StateName + ": " + string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
+            return scene;
+        }
+
+        /// <summary>
+        /// Nothing went wrong on the frames the scene ran, but for fades of a canvas group the card thumbnail list never
+        /// sets (DOTween's safe mode only logs those; the stand-in reports them).
+        /// </summary>
+        private static void _AssertNoErrors()
+        {
+            var errors = EngineLoop.Exceptions.Where(e => !(e is System.NullReferenceException && e.StackTrace.Contains("DG.Tweening.ShortcutExtensions"))).ToList();
+            Assert.True(errors.Count == 0, string.Join("\n", errors.Select(e => e.ToString())));
+        }
+
+        [Fact]
+        public void NewDeck_AddAndRemoveCardsUnderTheRules_SaveKeepsItOnTheServer()
+        {
+            var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 3 }, { DeckMasterData.Giant, 2 }, { DeckMasterData.Legend, 2 }, { DeckMasterData.GuardianOnly, 1 } }, 0);
+            var transition = scene.Transition;
+            Assert.Equal(DisplayState.DeckLanding, transition.CurrentDisplayState);
+
+            transition.ShowDeckSelect();
+            Assert.Empty(transition.UserDeckList);
+            transition.StartNewDeck();
+            Assert.Equal(DisplayState.AllianceSelection, transition.CurrentDisplayState);
+            transition.SelectAlliance(DeckMasterData.Alliance);
+            Assert.Equal(DisplayState.GuardianDetail, transition.CurrentDisplayState);
+            transition.SelectGuardian(DeckMasterData.Guardian);
+            scene.Settle();
+            Assert.Equal(DisplayState.DeckEditForNew, transition.CurrentDisplayState);
+
+            var soldier = CardInfo.Create(DeckMasterData.Soldier);
+            var legend = CardInfo.Create(DeckMasterData.Legend);
+            var guardianOnly = CardInfo.Create(DeckMasterData.GuardianOnly);
+            Assert.True(transition.AddCard(soldier));
+            Assert.True(transition.AddCard(soldier));
+            Assert.True(transition.AddCard(soldier));
+            Assert.False(transition.AddCard(soldier));          // three are owned and in the deck
+            Assert.True(transition.AddCard(legend));
+            Assert.False(transition.AddCard(legend));           // at most one of it in a deck, though two are owned
+            Assert.False(transition.AddCard(guardianOnly));     // only another guardian's deck may hold it
+            Assert.True(transition.RemoveCard(soldier));
+            Assert.False(transition.RemoveCard(CardInfo.Create(DeckMasterData.Giant)));   // none in the deck
+            Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Legend }, transition.EditingDeck.CardIdList.OrderBy(id => id).ToArray());
+
+            // Fewer cards than a deck needs: the game asks first, and Yes saves it as it is.
+            transition.SaveDeck();
+            scene.Settle();
+            scene.Controller.GetComponentInChildren<DeckIllegalModalWindow>(true).ClickYesButton();
+            scene.Settle();
+            Assert.Equal(DisplayState.DeckSelect, transition.CurrentDisplayState);
+
+            ServerSession.LoadPlayerData();
+            var saved = new UserDeckRepository().CreateAll().Single();
+            Assert.Equal(DeckMasterData.Guardian, saved.GuardianId);
+            Assert.Equal(DeckMasterData.Alliance, saved.AllianceId);
+            Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Legend }, saved.CardIds.OrderBy(id => id).ToArray());
+            _AssertNoErrors();
+        }
+
+        [Fact]
+        public void BuyAndSellCards_DustAndDecksFollow_ShortDustRefused()
+        {
+            var soldiers = new UserDeck(1, "soldiers", DeckMasterData.Alliance, DeckMasterData.Guardian,
+                new List<uint> { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Soldier }, "2026/12/01 00:00:00");
+            var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 3 } }, 50, soldiers);
+            var transition = scene.Transition;
+            transition.ShowCardList();
+            Assert.Equal(DisplayState.CardList, transition.CurrentDisplayState);
+            var soldier = CardInfo.Create(DeckMasterData.Soldier);
+            var giant = CardInfo.Create(DeckMasterData.Giant);
+
+            // Making a Giant needs 100 dust; with 50 the game does not even ask.
+            Assert.False(transition.ConfirmBuyCard(giant));
+            Assert.Equal(50, transition.DustNum);
+
+            // A Soldier for 40: the confirm window's Yes makes it.
+            Assert.True(transition.ConfirmBuyCard(soldier));
+            var createWindow = scene.Controller.GetComponentInChildren<CardListCreateConfirmModalWindow>(true);
+            Assert.Equal(soldier.ID, createWindow.CardInfo.ID);
+            createWindow.OnYesClicked();
+            scene.Settle();
+            Assert.Equal(4, transition.UserCardPossession.GetCardNumByCardId(DeckMasterData.Soldier));
+            Assert.Equal(50 - DeckMasterData.SoldierBuy, transition.DustNum);
+
+            // Breaking two: the deck holds three, so after the second the game warns first and the deck loses one.
+            Assert.True(transition.ConfirmSellCard(soldier));
+            scene.Controller.GetComponentInChildren<CardListBreakConfirmModalWindow>(true).OnYesClicked();
+            scene.Settle();
+            Assert.True(transition.ConfirmSellCard(soldier));
+            var alert = scene.Controller.GetComponentInChildren<CardListBreakAlertModalWindow>(true);
+            Assert.True(alert.IsOpen);
+            alert.OnYesClicked();
+            scene.Controller.GetComponentInChildren<CardListBreakConfirmModalWindow>(true).OnYesClicked();
+            scene.Settle();
+
+            ServerSession.LoadPlayerData();
+            Assert.Equal(2, new UserCardPossessionRepository().CreateByCardId(DeckMasterData.Soldier).Num);
+            Assert.Equal(50 - DeckMasterData.SoldierBuy + 2 * DeckMasterData.SoldierSell, new UserProfileRepository().CreateSingleOrDefault().DustNum);
+            Assert.Equal(2, new UserDeckRepository().CreateById(1).CardIds.Length);
+            _AssertNoErrors();
+        }
+
+        [Fact]
+        public void DeleteDeck_AfterTheConfirm_GoneFromTheServerAndTheList()
+        {
+            var first = new UserDeck(1, "first", DeckMasterData.Alliance, DeckMasterData.Guardian, new List<uint> { DeckMasterData.Soldier }, "2026/12/01 00:00:00");
+            var second = new UserDeck(2, "second", DeckMasterData.Alliance, DeckMasterData.Guardian, new List<uint> { DeckMasterData.Giant }, "2026/12/02 00:00:00");
+            var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 1 }, { DeckMasterData.Giant, 1 } }, 0, first, second);
+            var transition = scene.Transition;
+            transition.ShowDeckSelect();
+            Assert.Equal(2, transition.UserDeckList.Count);
+
+            transition.ConfirmDeleteDeck(transition.UserDeckList.Single(deck => deck.ID == 1));
+            var confirm = scene.Controller.GetComponentInChildren<DeckResetConfirmModalWindow>(true);
+            Assert.True(confirm.IsOpen);
+            confirm.ClickYesButton();
+            scene.Settle();
+
+            Assert.Equal(new uint[] { 2 }, transition.UserDeckList.Select(deck => deck.ID).ToArray());
+            ServerSession.LoadPlayerData();
+            Assert.Equal(new uint[] { 2 }, new UserDeckRepository().CreateAll().Select(deck => deck.ID).ToArray());
+            _AssertNoErrors();
+        }
+
+        [Fact]
+        public void Recipe_ShortCardsSaid_OwnedRecipeBecomesANewDeck()
+        {
+            var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 1 }, { DeckMasterData.Giant, 1 } }, DeckMasterData.SoldierBuy);
+            var transition = scene.Transition;
+            transition.ShowDeckRecipeList();
+            Assert.Equal(DisplayState.DeckRecipeList, transition.CurrentDisplayState);
+            var recipe = scene.Controller.ServiceManager.DeckRecipeService.CreateAllDeckRecipe().Single();
+
+            // The recipe takes two Soldiers; one is owned.
+            Assert.False(transition.ConfirmUseRecipe(recipe));
+            Assert.True(scene.Controller.GetComponentInChildren<RecipeCardShortModalWindow>(true).IsOpen);
+
+            // The second Soldier made from dust; then the recipe goes into a deck: none exists, so a new one.
+            Assert.True(transition.ConfirmBuyCard(CardInfo.Create(DeckMasterData.Soldier)));
+            scene.Controller.GetComponentInChildren<CardListCreateConfirmModalWindow>(true).OnYesClicked();
+            scene.Settle();
+            Assert.True(transition.ConfirmUseRecipe(recipe));
+            scene.Controller.GetComponentInChildren<RecipeSetDeckModalWindow>(true).OnYesClicked();
+            scene.Settle();
+
+            ServerSession.LoadPlayerData();
+            var deck = new UserDeckRepository().CreateAll().Single();
+            Assert.Equal(DeckMasterData.Guardian, deck.GuardianId);
+            Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Giant }, deck.CardIds.OrderBy(id => id).ToArray());
+            _AssertNoErrors();
+        }
+
+
+        /// <summary>
+        /// Runs frames (in real time: the answer comes over the network) until the observable ends.
+        /// </summary>
+        private static T _WaitWeb<T>(IObservable<T> observable)
+        {
+            T result = default(T);
+            System.Exception error = null;
+            bool done = false;
+            observable.Subscribe(value => result = value, e => { error = e; done = true; }, () => done = true);
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!done && watch.ElapsedMilliseconds < 10000)
+            {
+                EngineLoop.Tick();
+                System.Threading.Thread.Sleep(2);
+            }
+            Assert.True(done, "no answer from the deck code API");
+            if (error != null)
+            {
+                throw error;
+            }
+            return result;
+        }
+
+        [Fact]
+        public void DeckCode_PublishedThenInput_BecomesADeck_UnknownCodeRefused()
+        {
+            using (var server = new DeckCodeServer())
+            {
+                var deck = new UserDeck(1, "mine", DeckMasterData.Alliance, DeckMasterData.Guardian,
+                    new List<uint> { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Giant }, "2026/12/01 00:00:00");
+                var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 2 }, { DeckMasterData.Giant, 1 } }, 0, deck);
+                DeckMasterData.UseDeckCodeApi(server.Url, "test-key");
+                var transition = scene.Transition;
+
+                string code = _WaitWeb(transition.PublishDeckCode(transition.UserDeckList.Single()));
+                Assert.Equal(code, transition.LastPublishedDeckCode);
+                Assert.Equal("test-key", server.LastApiKey);
+
+                // A code the API never gave: the game gets an error and changes nothing.
+                Assert.ThrowsAny<System.Exception>(() => _WaitWeb(transition.InputDeckCode("NOPE")));
+
+                var recipe = _WaitWeb(transition.InputDeckCode(code));
+                Assert.Equal(DisplayState.DeckCodeConfirm, transition.CurrentDisplayState);
+                Assert.Equal(DeckMasterData.Guardian, recipe.GuardianModel.ID);
+                Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Giant }, recipe.CardIdList.OrderBy(id => id).ToArray());
+
+                // Put into the player's deck (the first one the window offers).
+                Assert.True(transition.ConfirmUseRecipe(recipe));
+                scene.Controller.GetComponentInChildren<RecipeSetDeckModalWindow>(true).OnYesClicked();
+                scene.Settle();
+                ServerSession.LoadPlayerData();
+                var saved = new UserDeckRepository().CreateAll().Single();
+                Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Giant }, saved.CardIds.OrderBy(id => id).ToArray());
+                _AssertNoErrors();
+            }
+        }
+    }
+}
