@@ -8,6 +8,7 @@ using UnityEngine;
 using Mana.Model.AnalysisLog;
 using Mana.GameComponent.Common.Sound;
 using TeldaRel;
+using DeAL = TeldaRel.DeAL;
 
 namespace Mana.Service
 {

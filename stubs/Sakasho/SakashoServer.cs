@@ -154,6 +154,7 @@ public static class SakashoServer
         PurchasesPaid = false;
         now = null;
         answers.Clear();
+        DeckCodeApiServer.Reset();
     }
 
     internal static Dictionary<string, Dictionary<string, object>> DataOf(uint playerId)

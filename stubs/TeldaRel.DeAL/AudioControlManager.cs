@@ -194,7 +194,7 @@ namespace TeldaRel.DeAL
         }
     }
 
-    public class AudioProject
+    public partial class AudioProject
     {
         private readonly Dictionary<string, AudioBank> _banks = new Dictionary<string, AudioBank>();
         private readonly Dictionary<string, AudioChannel> _channels = new Dictionary<string, AudioChannel>();

@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : System.IDisposable
+    public partial class WWW : System.IDisposable
     {
         private static readonly HttpClient s_client = new HttpClient();
 
@@ -17,7 +17,7 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            _request = _Fetch(url);
+            _request = _AnswerInProcess(url) ?? _Fetch(url);
         }
 
         public string url { get; private set; }
