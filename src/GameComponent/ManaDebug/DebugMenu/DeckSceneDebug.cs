@@ -9,6 +9,7 @@ using MIDEFEN.Repository;
 using Mana.GameComponent.Common;
 using Mana.Framework.Exception;
 
+using Mana.Model;
 using static Mana.Model.Config;
 using Mana.Model.MasterData;
 using Mana.Model.PlayerData;
@@ -173,19 +174,18 @@ namespace Mana.GameComponent.ManaDebug.DebugMenu
 
 				UserDeckInfo userDeckInfo = leftUserDeckInfoList.First();
 				
-				// ID 0 and an empty passcode are handed to the save service, which stores the deck
-				// with validation skipped.
+				// ID 0 is handed to the save service, which stores the deck as it is (the save
+				// service checks nothing).
 				var userDeck = new UserDeck
 				( 
-					ID: 0,
+					id: 0,
 					name: userDeckInfo.name,
 					allianceId: userDeckInfo.allianceId,
 					guardianId: userDeckInfo.guardianId,
-					cardIdList: userDeckInfo.cardIdList,
-					passcode: string.Empty
+					cardIdList: userDeckInfo.cardIdList
 				);
 
-				var saveService = new SaveDeckService( userDeck, deckService, isIgnoredValidation: true );
+				var saveService = new SaveDeckService( userDeck, deckService );
 				// All saves share one transaction, so nothing is written until the single Commit
 				// below.
 				saveService.Execute( tx );
