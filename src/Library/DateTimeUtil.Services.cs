@@ -22,19 +22,6 @@ namespace Mana.Library
             return System.DateTime.SpecifyKind(System.DateTime.MinValue, System.DateTimeKind.Utc);
         }
 
-        public static System.DateTime ConvertFromUTCtoJST(System.DateTime utc)
-        {
-            return utc == System.DateTime.MinValue ? utc : utc.AddHours(9);
-        }
-
-        /// <summary>
-        /// Now in UTC, from the fetcher when one is given, else from the server's clock.
-        /// </summary>
-        public static System.DateTime UtcDateTime(IDateTimeFetcher fetcher = null)
-        {
-            return fetcher != null ? fetcher.UtcDateTime() : TeldaRel.Transaction.ServerTime.ServerDateTime;
-        }
-
         /// <summary>
         /// The start (00:00) of the day of the time.
         /// </summary>
@@ -48,9 +35,17 @@ namespace Mana.Library
             return (long)(System.DateTime.SpecifyKind(utc, System.DateTimeKind.Utc) - unixEpoch).TotalSeconds;
         }
 
+        /// <summary>
+        /// The unix epoch as a stored date string ("yyyy/MM/dd HH:mm:ss"): a time that has always passed.
+        /// </summary>
+        public static string UnixDateTimeAsString()
+        {
+            return unixEpoch.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
+        }
+
         public static long UtcCurrentUnixTime()
         {
-            return UtcDateTimeToUnixTime(UtcDateTime());
+            return UtcDateTimeToUnixTime(TeldaRel.Transaction.ServerTime.ServerDateTime);
         }
     }
 }

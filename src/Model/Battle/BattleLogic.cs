@@ -88,21 +88,23 @@ namespace Mana.Model.Battle {
         }
 
         /// <summary>
-        /// The chosen hand cards go back to the library, which is shuffled, and as many cards are
-        /// drawn in their place. The result holds the ids of the new cards.
+        /// The chosen hand cards are replaced: as many cards are drawn from the library, then the
+        /// chosen ones go back into it and it is shuffled. The result holds the ids of the new
+        /// cards; the user's mulligan is then finished.
         /// </summary>
         public Queue<LogicResultDataBase> DoMulligan(uint callerUserId, uint[] selectedCardIdList) {
             var user = _battleInfo.GetUserByUserId(callerUserId);
             var drawCardIds = new List<uint>();
-            foreach (var cardId in selectedCardIdList) {
-                user.ReturnCardToLibrary(cardId);
-            }
-            user.ShuffleLibrary();
-            for (int i = 0; i < selectedCardIdList.Length; i++) {
+            for (int i = 0; i < selectedCardIdList.Length && user.IsRemainingCardInLibrary(); i++) {
                 var cardInfo = user.DrawCard();
                 user.AddCardToHand(cardInfo);
                 drawCardIds.Add(cardInfo.ID);
             }
+            foreach (var cardId in selectedCardIdList) {
+                user.ReturnCardToLibrary(cardId);
+            }
+            user.ShuffleLibrary();
+            user.FinishedMulligan = true;
             var results = new Queue<LogicResultDataBase>();
             results.Enqueue(new MulliganResultData(drawCardIds.ToArray(), CommandSource.BuildSystemCommandSource(callerUserId)));
             return results;
@@ -200,8 +202,9 @@ namespace Mana.Model.Battle {
         }
 
         /// <summary>
-        /// Ends the turn of the attacking user: its turn end abilities trigger and its main phase
-        /// closes. The next TurnStart hands the turn to the other user.
+        /// Ends the turn of the attacking user: its turn end abilities trigger, its awakening counts
+        /// down, the states that last until the end of the turn expire and its main phase closes.
+        /// The next TurnStart hands the turn to the other user.
         /// </summary>
         public Queue<LogicResultDataBase> TurnEnd(uint callerUserId, bool isTimeUp, BattleInfo battleInfo = null) {
             _Bind(battleInfo);
@@ -212,7 +215,13 @@ namespace Mana.Model.Battle {
             var user = _battleInfo.GetUserByUserId(callerUserId);
             _logicCommandInvoker.AddCommand(new CommandBuildInfo(CommandSource.BuildSystemCommandSource(callerUserId), CommandType.TriggerOnTurnEnd.ToString(), _battleInfo,
                 new BattleTargetInfo(callerUserId, callerUserId)));
+            if (user.IsAwake) {
+                // An awakening counts down at the end of its user's turn and ends at 0.
+                _logicCommandInvoker.AddCommand(new SetAwakeGuardianCountCommandBuildInfo(CommandSource.BuildSystemCommandSource(callerUserId), _battleInfo,
+                    new BattleTargetInfo(callerUserId, callerUserId), null, user.RestAwakeTurnCount > 0 ? user.RestAwakeTurnCount - 1 : 0));
+            }
             var results = _logicCommandInvoker.Execute();
+            user.CheckAndExpirePassiveAbility(_battleInfo);
             user.OnTurnEnd(isTimeUp);
             _battleInfo.AttackingSide.BattleStateMainEnd();
             return results;
