@@ -1,102 +1,63 @@
-// Stand-in for the Sakasho game server SDK: achievements (prizes a player claims once, by key) over SakashoServer.
+// Stand-in for the Sakasho game server SDK: achievements and their prizes over SakashoServer. A prize is claimed once per
+// player; its gems go to the player's balance.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
 public static class SakashoAchievement
 {
-    /// <summary>
-    /// The achievements the server holds: each {"key", "items":[{"item_type","item_value","count"}]}; a test fills it.
-    /// </summary>
-    public static readonly List<Dictionary<string, object>> Prizes = new List<Dictionary<string, object>>();
-
-    private static readonly Dictionary<uint, HashSet<string>> received = new Dictionary<uint, HashSet<string>>();
-
-    /// <summary>Forgets the achievements and who claimed them.</summary>
-    public static void Reset()
+    private static HashSet<string> Claimed()
     {
-        Prizes.Clear();
-        received.Clear();
-    }
-
-    private static HashSet<string> ReceivedOf(uint playerId)
-    {
-        HashSet<string> keys;
-        if (!received.TryGetValue(playerId, out keys))
+        HashSet<string> claimed;
+        if (!SakashoServer.ClaimedAchievements.TryGetValue(SakashoLoginSetting.PlayerId, out claimed))
         {
-            keys = new HashSet<string>();
-            received[playerId] = keys;
+            claimed = new HashSet<string>();
+            SakashoServer.ClaimedAchievements[SakashoLoginSetting.PlayerId] = claimed;
         }
-        return keys;
+        return claimed;
     }
 
-    /// <summary>
-    /// Answers {"achievements":[{"key","received","items"}]} for the logged-in player.
-    /// </summary>
+    /// <summary>Answers the achievements with their prizes and whether the player received each, under "achievements".</summary>
     public static SakashoAPICallContext GetAchievements(OnSuccess onSuccess, OnError onError)
     {
-        return SakashoServer.Answer(() =>
+        return SakashoServer.Answer(() => new Dictionary<string, object>
         {
-            SakashoServer.OwnData();
-            var keys = ReceivedOf(SakashoServer.PlayerId);
-            var list = Prizes.Select(prize => (object)new Dictionary<string, object>
+            ["achievements"] = SakashoServer.Achievements.Select(achievement => (object)new Dictionary<string, object>
             {
-                ["key"] = prize["key"].ToString(),
-                ["received"] = keys.Contains(prize["key"].ToString()),
-                ["items"] = prize.ContainsKey("items") ? prize["items"] : new List<object>(),
-            }).ToList();
-            return new Dictionary<string, object> { ["achievements"] = list };
+                ["key"] = achievement["key"],
+                ["items"] = achievement["items"],
+                ["received"] = Claimed().Contains(achievement["key"].ToString()),
+            }).ToList(),
         }, onSuccess, onError);
     }
 
     /// <summary>
-    /// Claims the prizes of the keys and saves the player data (as SakashoPlayerData.SavePlayerData) in one call:
-    /// an unknown key or a key claimed before is COMMON_ERROR_BAD_REQUEST, and then
-    /// nothing is claimed or saved. Answers {"player_id", "claimed":[keys]}.
+    /// Claims the prizes of the achievements and saves the player data, in one call; an unknown key or a prize
+    /// received before is NotRegisteredData and nothing happens.
     /// </summary>
-    public static SakashoAPICallContext ClaimAchievementPrizesAndSave(string[] keys, IDictionary playerData, OnSuccess onSuccess, OnError onError)
+    public static SakashoAPICallContext ClaimPrizesAndSave(string[] keys, IDictionary playerData, OnSuccess onSuccess, OnError onError)
     {
         return SakashoServer.Answer(() =>
         {
-            var own = SakashoServer.OwnData();
-            var claimed = ReceivedOf(SakashoServer.PlayerId);
-            foreach (var key in keys)
+            var achievements = keys.Select(key => SakashoServer.Achievements.FirstOrDefault(a => a["key"].ToString() == key)).ToList();
+            if (achievements.Any(a => a == null) || keys.Any(key => Claimed().Contains(key)))
             {
-                if (!Prizes.Any(prize => prize["key"].ToString() == key))
+                throw new SakashoServerError(SakashoErrorId.NotRegisteredData);
+            }
+            foreach (var achievement in achievements)
+            {
+                Claimed().Add(achievement["key"].ToString());
+                foreach (Dictionary<string, object> item in (IEnumerable<object>)achievement["items"])
                 {
-                    throw new SakashoServerError(SakashoErrorId.COMMON_ERROR_BAD_REQUEST, "unknown achievement " + key);
-                }
-                if (claimed.Contains(key))
-                {
-                    throw new SakashoServerError(SakashoErrorId.COMMON_ERROR_BAD_REQUEST, "achievement already received " + key);
+                    var currency = System.Convert.ToInt32(item["item_value"]);
+                    long balance;
+                    SakashoServer.Balances.TryGetValue(currency, out balance);
+                    SakashoServer.Balances[currency] = balance + System.Convert.ToInt64(item["count"]);
                 }
             }
-            foreach (var key in keys)
-            {
-                claimed.Add(key);
-            }
-            foreach (DictionaryEntry table in playerData)
-            {
-                var name = table.Key.ToString();
-                Dictionary<string, object> records;
-                if (!own.TryGetValue(name, out records))
-                {
-                    records = new Dictionary<string, object>();
-                    own[name] = records;
-                }
-                foreach (DictionaryEntry record in (IDictionary)table.Value)
-                {
-                    if (record.Value == null)
-                    {
-                        records.Remove(record.Key.ToString());
-                    }
-                    else
-                    {
-                        records[record.Key.ToString()] = MiniJSON.Json.Deserialize(MiniJSON.Json.Serialize(record.Value));
-                    }
-                }
-            }
-            return new Dictionary<string, object> { ["player_id"] = (long)SakashoServer.PlayerId, ["claimed"] = keys.Cast<object>().ToList() };
+            var saved = SakashoPlayerData.Save(playerData);
+            saved["claimed"] = keys.Cast<object>().ToList();
+            return saved;
         }, onSuccess, onError);
     }
 }

@@ -5,9 +5,9 @@ using UniRx;
 namespace MIDEFEN.Domain.TransactionObject.SakashoGetAchievement
 {
 	/// <summary>
-	/// Reads every achievement prize of the player with whether it was received.
+	/// Reads the achievements' prizes from the server.
 	/// </summary>
-	public class SakashoGetAchievements : ObservableSakashoApiBase<AchievementPrizeEntryContainer>
+	public class SakashoGetAchievementApi : ObservableSakashoApiBase<AchievementPrizeEntryContainer>
 	{
 		protected override ICancelable SendSakashoRequest(ISakashoHandler sakashoHandler)
 		{
