@@ -250,7 +250,9 @@ namespace UnityEngine.UI
         public OnValidateInput onValidateInput;
 
         public int characterLimit { get; set; }
-        public KeyboardType keyboardType { get; set; }
+        public TouchScreenKeyboardType keyboardType { get; set; }
+        /// <summary>Whether the field has the focus (ActivateInputField gives it, DeactivateInputField takes it).</summary>
+        public bool isFocused { get; private set; }
         public Text textComponent { get; set; }
         public Graphic placeholder { get; set; }
 
@@ -276,6 +278,16 @@ namespace UnityEngine.UI
                 }
                 onValueChanged.Invoke(v);
             }
+        }
+
+        public void ActivateInputField()
+        {
+            isFocused = true;
+        }
+
+        public void DeactivateInputField()
+        {
+            isFocused = false;
         }
     }
 

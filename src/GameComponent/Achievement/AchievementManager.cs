@@ -116,8 +116,8 @@ namespace Mana.GameComponent.Achievement
 				// balance of 100 leave 150.
 				var model = userGemRepository.Get(100u);
 				userGemRepository.Store(new global::Mana.Model.PlayerData.UserVirtualCurrencyModel(
-					currencyId: 100u,
-					balance: model.Balance + gemCount
+					CurrencyID: 100u,
+					Balance: model.Balance + gemCount
 				));
 
 				//2. 受け取り履歴にTrueで書き込む

@@ -2,6 +2,7 @@ using Mana.Framework.Exception;
 using Mana.Framework.GameComponent;
 using Mana.Framework.UI;
 using Mana.Model.AnalysisLog;
+using static Mana.Model.Config;
 using Mana.Model.Deck;
 using Mana.Model.MasterData;
 using Mana.Model.PlayerData;
@@ -285,7 +286,7 @@ namespace Mana.Model.Gacha
 				var txInventory = new StorableInventoryTransaction();
 				// The server inventory ids go into the transaction so the commit covers those
 				// items.
-				txInventory.Register(gachaResult.InventoryIds);
+				txInventory.Register(gachaResult.InventoryIds.ToArray());
 
 				_GiveGachaCard(gachaResult, userProfileModel, userPossession, cardPossessionService, reviewService, txInventory);
 

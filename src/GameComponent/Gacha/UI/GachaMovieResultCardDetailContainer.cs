@@ -241,11 +241,11 @@ namespace Mana.GameComponent.Gacha.UI
             if (_cardDetailCommon == null)
             {
                 // Spawned only once, so calling Initialize again reuses the same instances.
-                _cardDetailCommon = _cardDetailCommonPrefab.SpawnPrefab<CardDetailCommon>(_cardDetailCommonParentTransform, true);
+                _cardDetailCommon = CommonUITools.SpawnPrefab<CardDetailCommon>(_cardDetailCommonPrefab, _cardDetailCommonParentTransform, true);
             }
             if (_allianceContainer == null)
             {
-                _allianceContainer = _allianceContainerPrefab.SpawnPrefab<RewardAllianceContainer>(_allianceContainerParentTransform, true);
+                _allianceContainer = CommonUITools.SpawnPrefab<RewardAllianceContainer>(_allianceContainerPrefab, _allianceContainerParentTransform, true);
             }
         }
 

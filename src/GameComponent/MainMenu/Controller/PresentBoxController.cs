@@ -21,7 +21,7 @@ using UnityEngine;
 using Mana.Framework.UI;
 using System.Diagnostics;
 using Mana.Model.Profile;
-using Inventory = TeldaRel.Transaction.Inventory;
+using Inventory = MIDEFEN.Domain.TransactionObject.Response.Inventory;
 
 namespace Mana.GameComponent.MainMenu.Controller
 {

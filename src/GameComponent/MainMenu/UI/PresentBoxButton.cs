@@ -1,3 +1,4 @@
+using MIDEFEN.Domain.TransactionObject.Response;
 using UnityEngine;
 using System;
 using System.Collections.Generic;

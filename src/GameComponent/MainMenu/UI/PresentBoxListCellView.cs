@@ -1,3 +1,4 @@
+using MIDEFEN.Domain.TransactionObject.Response;
 using System;
 using TeldaRel.Transaction;
 using Mana.Framework.GameComponent;

@@ -1,3 +1,4 @@
+using MIDEFEN.Domain.TransactionObject.Response;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -65,7 +66,7 @@ namespace Mana.GameComponent.MainMenu.UI
 			
 			// Every pooled cell is hidden first so _GetAvaiableItemCell can hand them out again
 			// for this page.
-			ItemCellList.ForEach(itemCell => itemCell.CachedGameObject.SetActive(false));
+			ItemCellList.ForEach(itemCell => itemCell.gameObject.SetActive(false));
 			
 			// Clamped before the page text is updated, so the indicator never shows a page beyond
 			// the last one; _lastPage must already be current.
@@ -76,12 +77,12 @@ namespace Mana.GameComponent.MainMenu.UI
 			_UpdatePageText();
 			if (itemListInPage.Count == 0)
 			{
-				_backText.CachedGameObject.SetActive(true);
+				_backText.gameObject.SetActive(true);
 				_backText.ReplaceTextByKey(isShowNotReceived ? _TextKey.MAIN_MENU_PRESENT_BOX_NULL_RECEIVED.ToString() : _TextKey.MAIN_MENU_PRESENT_BOX_NULL_NOT_RECEIVED.ToString());
 			}
 			else
 			{
-				_backText.CachedGameObject.SetActive(false);
+				_backText.gameObject.SetActive(false);
 			}
 			
 			var cardRepository = CardInfoRepository.GetRepository();
@@ -100,7 +101,7 @@ namespace Mana.GameComponent.MainMenu.UI
 					itemCell.onTouchPickUpItemButton += _OnTouchPickUpItemButton;
 					_cachedItemCellList.Add(itemCell);
 				}
-				itemCell.CachedGameObject.SetActive(true);
+				itemCell.gameObject.SetActive(true);
 				
 				var itemName = inventory.ItemName;
 				// Card and gacha ticket gifts carry an id in ItemValue; their display name comes
@@ -140,12 +141,12 @@ namespace Mana.GameComponent.MainMenu.UI
 			_receiveAllItemButton.gameObject.SetActive(active);
 			if (!active)
 			{
-				_backText.CachedGameObject.SetActive(true);
+				_backText.gameObject.SetActive(true);
 				_backText.ReplaceTextByKey(_TextKey.MAIN_MENU_PRESENT_BOX_NULL_RECEIVED.ToString());
 			}
 			else
 			{
-				_backText.CachedGameObject.SetActive(false);
+				_backText.gameObject.SetActive(false);
 			}
 		}
 			
@@ -184,7 +185,7 @@ namespace Mana.GameComponent.MainMenu.UI
 		{
 			for (var i = 0; i < _cachedItemCellList.Count; i++)
 			{
-				if (!_cachedItemCellList[i].CachedGameObject.activeSelf)
+				if (!_cachedItemCellList[i].gameObject.activeSelf)
 				{
 					return _cachedItemCellList[i];
 				}

@@ -224,7 +224,7 @@ namespace Mana.GameComponent.Mission.Controller
         private void _FinishProcess()
 		{
 			// Prefabを破棄
-        	Object.Destroy(_achievedWindow.CachedGameObject);
+        	UnityEngine.Object.Destroy(_achievedWindow.CachedGameObject);
         	_achievedWindow = null;
 			
 			_ShowAchievementWindow();

@@ -272,7 +272,7 @@ namespace Mana.GameComponent.Mission.Controller
 			_missionSceneContentContainer.DestroyAllMissionList();
 
 			// Any tab index other than left or center shows main missions.
-			var missionType = index == TAB_LEFT ? MissionType.Limited : index == TAB_CENTER ? MissionType.Daily : MissionType.Main;
+			var missionType = index == TAB_LEFT ? MissionType.Limited : index == TAB_CENTER ? MissionType.Daily : MissionType.Normal;
 			var dailyMissionChallengableNum = 0;
 			var limitedMissionChallengableNum = 0;
 			

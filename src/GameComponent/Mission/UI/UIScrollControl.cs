@@ -115,6 +115,11 @@ namespace Mana.GameComponent.Mission.UI
         /// </summary>
         /// <param name="contentIndex">移動したいリストコンテンツの順番</param>
         /// <param name="onFinish">終了時コールバック(null禁止)</param>
+        public void MoveContentsScroll(int contentIndex)
+        {
+            MoveContentsScroll(contentIndex, () => { });
+        }
+
         public void MoveContentsScroll(int contentIndex, System.Action onFinish)
         {
             StartCoroutine(_UpdateScroll(contentIndex, onFinish));

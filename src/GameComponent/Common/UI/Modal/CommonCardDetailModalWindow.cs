@@ -1,3 +1,4 @@
+using Mana.GameComponent.Common.UI.Card;
 using Mana.Model;
 using Mana.Resource;
 using UnityEngine;

@@ -17,6 +17,8 @@ namespace MIDEFEN.Domain.TransactionObject.Response
 		public int ItemCount { get; private set; }
 		/// <summary>How the item came (purchase, login bonus, ...).</summary>
 		public string Type { get; private set; }
+		/// <summary>The text that came with the item (shown in the present box).</summary>
+		public string Message { get; private set; }
 		public UnixTime CreatedAt { get; private set; }
 		/// <summary>Until when it can be received; null when for ever.</summary>
 		public UnixTime? ClosedAt { get; private set; }
@@ -36,6 +38,7 @@ namespace MIDEFEN.Domain.TransactionObject.Response
 			ItemValue = (int)Number(parameters, "item_value");
 			ItemCount = (int)Number(parameters, "item_count");
 			Type = parameters.Contains("type") ? parameters["type"].ToString() : string.Empty;
+			Message = parameters.Contains("message") && parameters["message"] != null ? parameters["message"].ToString() : string.Empty;
 			CreatedAt = new UnixTime(Number(parameters, "created_at"));
 			var closedAt = Number(parameters, "closed_at");
 			ClosedAt = closedAt > 0 ? new UnixTime(closedAt) : (UnixTime?)null;

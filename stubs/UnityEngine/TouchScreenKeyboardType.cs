@@ -1,0 +1,17 @@
+// Stands in for UnityEngine.TouchScreenKeyboardType (the on-screen keyboard an input field asks for).
+namespace UnityEngine
+{
+    public enum TouchScreenKeyboardType
+    {
+        Default,
+        ASCIICapable,
+        NumbersAndPunctuation,
+        URL,
+        NumberPad,
+        PhonePad,
+        NamePhonePad,
+        EmailAddress,
+        Social,
+        Search
+    }
+}
