@@ -1,0 +1,136 @@
+using System.Collections.Generic;
+using System.Linq;
+using Mana.Framework.GameComponent;
+using Mana.GameComponent.Achievement;
+using Mana.GameComponent.Achivement.UI;
+using Mana.GameComponent.Mission.Controller;
+using Mana.Model;
+using Mana.Model.Battle;
+using Mana.Model.Mission;
+using Mana.Model.PlayerData;
+using Mana.Repository.PlayerData;
+using Mana.Scene.Mission.Manager;
+using Mana.Service;
+using Mana.Service.Mission.MissionChecker;
+using Mana.Tests.Services;
+using MIDEFEN.Repository;
+using UniRx;
+using UnityEngine;
+using Xunit;
+
+namespace Mana.Tests.Menu
+{
+    /// <summary>
+    /// Missions and achievements: progress after a battle as the battle result records it, and the rewards claimed
+    /// through the main menu's MissionAchievementController, with its reward windows.
+    /// </summary>
+    public class MissionTests
+    {
+        private static UserMissionModel Mission(uint missionId)
+        {
+            return GameSingleton<MissionManager>.Instance.UserMissionCollection.Entities.SingleOrDefault(m => m.MissionID == missionId);
+        }
+
+        [Fact]
+        public void ProgressAfterBattle_CountsOnlyItsBattleType_ClearsAndOpensTheChild_AndIsSaved()
+        {
+            MenuScene.NewPlayer();
+            var missions = GameSingleton<MissionManager>.Instance;
+            Assert.Null(Mission(MenuScene.WinChildMissionId));
+
+            // A story battle streak is not a rank battle streak: nothing moves.
+            Assert.False(missions.CheckAndProgress(MissionConditionType.ContinuousWinNum, new ContinuousWinNumMissionParameter(BattleType.StoryBattle, 3)));
+            Assert.Equal(0, Mission(MenuScene.WinStreakMissionId).CurrentNum);
+
+            // Two, then three rank battle wins in a row: the mission is cleared and its child opened.
+            Assert.True(missions.CheckAndProgress(MissionConditionType.ContinuousWinNum, new ContinuousWinNumMissionParameter(BattleType.RankBattle, 2)));
+            Assert.False(Mission(MenuScene.WinStreakMissionId).IsClear());
+            Assert.True(missions.CheckAndProgress(MissionConditionType.ContinuousWinNum, new ContinuousWinNumMissionParameter(BattleType.RankBattle, 3)));
+            Assert.True(Mission(MenuScene.WinStreakMissionId).CanReceiveRewards());
+            Assert.NotNull(Mission(MenuScene.WinChildMissionId));
+
+            var tx = new StorableDaoTransaction();
+            missions.Save(tx);
+            ServerSession.Wait(tx.Commit());
+
+            // The next start of the game reads the progress back.
+            ServerSession.LoadPlayerData();
+            ServicesMasterData.InitializeMissions();
+            Assert.True(Mission(MenuScene.WinStreakMissionId).CanReceiveRewards());
+            Assert.Equal(MissionStatus.Unlocked, Mission(MenuScene.WinChildMissionId).MissionStatus);
+            Assert.Equal(0, Mission(MenuScene.WinChildMissionId).CurrentNum);
+        }
+
+        [Fact]
+        public void ClaimRewards_GivesDustAndTheGemPrize_ShowsAWindowPerMission_AndCannotClaimTwice()
+        {
+            MenuScene.NewPlayer();
+            var missions = GameSingleton<MissionManager>.Instance;
+            missions.CheckAndProgress(MissionConditionType.ContinuousWinNum, new ContinuousWinNumMissionParameter(BattleType.RankBattle, 3));
+            missions.CheckAndProgress(MissionConditionType.DeckSave, new DeckSaveMissionParameter(null));
+            var tx = new StorableDaoTransaction();
+            missions.Save(tx);
+            ServerSession.Wait(tx.Commit());
+            // The achievements' prizes as the title reads them.
+            ServerSession.Wait(GameSingleton<AchievementManager>.Instance.InitializeAllAchievementListAsObservable());
+
+            // The controller as the main menu scene holds it, with its reward window prefab.
+            var canvas = new GameObject("ScreenModalCanvas");
+            var prefab = MenuScene.Window<AchievedWindow>("AchievedWindow");
+            prefab.gameObject.SetActive(false);
+            var controller = new GameObject("MissionAchievementController").AddComponent<MissionAchievementController>();
+            MenuScene.Set(controller, "_screenModalCanvasTransform", canvas.transform);
+            MenuScene.Set(controller, "_achievementWindowPrefab", prefab.gameObject);
+            controller.Initialize();
+
+            bool finished = false;
+            controller.StartProcess().Subscribe(_ => finished = true);
+            EngineLoop.RunFrames(10);
+
+            // One window per cleared mission, one after the other; each shows its mission's rewards.
+            var shown = new List<string>();
+            for (int i = 0; i < 5 && !finished; i++)
+            {
+                var window = canvas.GetComponentsInChildren<AchievedWindow>().Single(w => w.gameObject.activeSelf && !w.IsFinished);
+                shown.Add(window.CurrentReward.Type.ToString());
+                window.OnClickScreen();
+                EngineLoop.RunFrames(10);
+            }
+            Assert.True(finished);
+            Assert.Equal(new[] { "Dust", "Gem" }, shown.OrderBy(s => s));
+
+            // Saved on the server with the claim: the dust, the gems of the prize, both missions received.
+            ServerSession.LoadPlayerData();
+            ServicesMasterData.InitializeMissions();
+            Assert.Equal(MenuScene.WinStreakDust, new UserProfileService().GetUserProfileModel().DustNum);
+            Assert.Equal(MenuScene.GemPrizeCount, SakashoServer.Balances[100]);
+            Assert.Equal(MissionStatus.ReceivedRewards, Mission(MenuScene.WinStreakMissionId).MissionStatus);
+            Assert.Equal(MissionStatus.ReceivedRewards, Mission(MenuScene.GemMissionId).MissionStatus);
+
+            // Nothing left to claim: the process ends at once and gives nothing more.
+            finished = false;
+            controller.StartProcess().Subscribe(_ => finished = true);
+            EngineLoop.RunFrames(5);
+            Assert.True(finished);
+            ServerSession.LoadPlayerData();
+            Assert.Equal(MenuScene.WinStreakDust, new UserProfileService().GetUserProfileModel().DustNum);
+        }
+
+        [Fact]
+        public void GemPrize_ClaimedBefore_IsRefusedByTheAchievementCheck()
+        {
+            MenuScene.NewPlayer();
+            var achievements = GameSingleton<AchievementManager>.Instance;
+            ServerSession.Wait(achievements.InitializeAllAchievementListAsObservable());
+            var tx = new StorableClaimAchievementTransaction();
+            achievements.GiveGemReward(new[] { uint.Parse(MenuScene.GemPrizeKey) }, tx);
+            ServerSession.Wait(tx.Commit());
+
+            // The same prize again: the manager knows it is received and refuses before anything is registered.
+            var again = new StorableClaimAchievementTransaction();
+            Assert.ThrowsAny<System.Exception>(() => achievements.GiveGemReward(new[] { uint.Parse(MenuScene.GemPrizeKey) }, again));
+            Assert.Empty(again.AchievementKeys);
+            Assert.Equal(MenuScene.GemPrizeCount, SakashoServer.Balances[100]);
+        }
+    }
+}
