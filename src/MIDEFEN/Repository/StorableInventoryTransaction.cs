@@ -12,14 +12,14 @@ namespace MIDEFEN.Repository
 	{
 		private readonly List<long> _inventoryIds = new List<long>();
 
-		public void Register(long[] inventoryIds)
+		public void Register(IEnumerable<long> inventoryIds)
 		{
 			_inventoryIds.AddRange(inventoryIds);
 		}
 
 		public override IObservable<SakashoSavePlayerData.Result> Commit()
 		{
-			if (_inventoryIds.Count == 0 || !TransactionSetting.UseSakasho)
+			if (_inventoryIds.Count == 0 || !TransactionSetting.UseSakasho || IsBlock)
 			{
 				return base.Commit();
 			}
