@@ -304,7 +304,7 @@ namespace Mana.GameComponent.Gacha.Controller {
 				// Created at the origin with no parent; AddFeatureCard receives the object and is
 				// expected to place it.
 				var detailObject = Instantiate(this._cardDetailContainerPrefab, Vector3.zero, Quaternion.identity) as GameObject;
-				var cardDetail = CommonUITools.SpawnPrefab<CardDetailCommon>(this._cardDetailPrefab, detailObject.transform, isUICoreInjector: true);
+				var cardDetail = CommonUITools.SpawnPrefab<CardDetailCommon>(this._cardDetailPrefab, detailObject.transform);
 
 				Action openSkillDetail = () =>
 					this._gachaSceneController.ModalWindowManager.Get<SkillDetailModalWindow>().Show(cardInfo);

@@ -89,7 +89,7 @@ namespace Mana.GameComponent.Gacha.Controller {
 					// ミッション確認・報告
 					GameSingleton<MissionManager>.Instance.CheckAndProgress(
 						MissionConditionType.GachaExecute,
-						new MissionChecker.GachaExecuteMissionParameter(gachaProduct.IsFree, model.ID)
+						new Mana.Service.Mission.MissionChecker.GachaExecuteMissionParameter(gachaProduct.IsFree, model.ID)
 						);
 					// ガチャ結果の保存と、ガチャ結果の返却.
 					return GachaProduct.Save(result,

@@ -260,7 +260,7 @@ namespace Mana.GameComponent.Gacha.Controller
             }
 
 			// 購入回数が超えておらず、割引対象じゃないガチャの確認
-			GachaProduct notReachedBuyLimitGacha = GachaProductList.FirstOrDefault(a =>a.GachaDiscountType == GachaProduct.DiscountType.None &&
+			GachaProduct notReachedBuyLimitGacha = GachaProductList.FirstOrDefault(a =>a.GachaDiscountType == GachaProduct.DiscountType.Undef &&
                 a.BuyLimit > 0 && !a.IsReachedBuyLimit() && a.GachaHallId == gachaHallModel.ID);
 			if (notReachedBuyLimitGacha != null)
 			{
@@ -268,7 +268,7 @@ namespace Mana.GameComponent.Gacha.Controller
 			}
 
 			// 割引対象外のガチャの確認(基本的に宝石ガチャ)
-			return GachaProductList.FirstOrDefault(a =>a.GachaDiscountType == GachaProduct.DiscountType.None && 
+			return GachaProductList.FirstOrDefault(a =>a.GachaDiscountType == GachaProduct.DiscountType.Undef && 
                 a.BuyLimit == 0 && a.GachaHallId == gachaHallModel.ID);
         }
 

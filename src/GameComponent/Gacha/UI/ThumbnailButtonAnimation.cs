@@ -24,13 +24,13 @@ namespace Mana.GameComponent.Gacha.UI
       this.IsOn = isOn;
       // The state is always stored. Animation and sound play only if an AnimatorHandler is
       // present.
-      if (!((Object) this._buttonAnimatorHandler != (Object) null))
+      if (!((UnityEngine.Object) this._buttonAnimatorHandler != (UnityEngine.Object) null))
         return;
       ThumbnailButtonAnimation.Trigger trigger = !this.IsOn ? ThumbnailButtonAnimation.Trigger.ToOff : ThumbnailButtonAnimation.Trigger.ToOn;
       // The trigger name is the enum name, so Trigger members must match the animator's trigger
       // names.
       this._buttonAnimatorHandler.Play(trigger.ToString(), false);
-      TeldaRel.Singleton<GameAudioManager>.Instance.PlaySE(GameAudioManager.BankType.SE_Common, "cmn_button_1", false, (AudioClipLoader.AudioClipLoadCompleteEventHandler) null);
+      TeldaRel.Singleton<GameAudioManager>.Instance.PlaySE(GameAudioManager.BankType.SE_Common, "cmn_button_1", false);
     }
 
     public void ClickToggleButton()
