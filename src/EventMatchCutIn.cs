@@ -5,8 +5,6 @@ using DG.Tweening;
 
 using Mana.GameComponent;
 using Mana.Framework.GameComponent;
-using Mana.SoundManager;
-using Mana.Framework.Sound;
 using Mana.Library.Animation;
 using Mana.Resource;
 

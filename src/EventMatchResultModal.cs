@@ -120,7 +120,7 @@ public class EventMatchResultModal : GameBehaviour {
         // is created.
         _cardInfoRepository = _cardInfoRepository ?? new CardInfoRepository();
 
-        if(eventMatchModel.EventMatchType == EventMatchType.Elimination)
+        if(eventMatchModel.EventMatchType == EventMatchType.THREE_TIMES_LOSE_END)
         {
             _recordTitleText.gameObject.SetActive(true);
             _recordTitleTextForTripleElimination.gameObject.SetActive(false);
@@ -143,7 +143,7 @@ public class EventMatchResultModal : GameBehaviour {
         _leagueNameText.SetValue(eventLeagueModel.LeagueName);
         // Rank 0 means no rank and shows the placeholder text instead of "0".
         _rankNumText.SetValue(rankNum == 0 ? Config.VOID_TEXT : rankNum.ToString());
-        if(eventMatchModel.EventMatchType == EventMatchType.Elimination)
+        if(eventMatchModel.EventMatchType == EventMatchType.THREE_TIMES_LOSE_END)
         {
             _pointNumText.gameObject.SetActive(true);
             _pointNumText.SetValue(userEventMatchModel.Point.ToString());

@@ -1,7 +1,5 @@
 using Mana.Model.Colosseum;
 using Mana.Model.MasterData;
-using Mana.Repository.TransactionRepository;
-using Mana.GameComponent.Colosseum.EventMatch;
 using Mana.Model.Colosseum.EventMatch;
 
 /// <summary>

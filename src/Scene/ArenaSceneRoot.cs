@@ -2,10 +2,7 @@ using TeldaRel;
 
 namespace Mana.Scene {
     using GameComponent.Common;
-    using GameComponent.Common.Behaviour;
     using GameComponent.Common.Sound;
-    using GameComponent.Colosseum.View.Arena;
-    using Util.Helper.Singleton;
 
     /// <summary>
     /// Arenaシーンのルート

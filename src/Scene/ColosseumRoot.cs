@@ -5,9 +5,7 @@ namespace Mana.Scene {
 
 	using TeldaRel;
 	using GameComponent.Common;
-	using Mana.GameComponent.Common.Behaviour;
 	using Mana.GameComponent.Common.Sound;
-	using GameComponent.Framework.GameView.MethodBehaviour;
 	using GameComponent.Colosseum.Controller;
 	using Framework.Exception;
 	using Framework.UI;

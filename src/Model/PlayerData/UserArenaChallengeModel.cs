@@ -40,5 +40,13 @@ namespace Mana.Model.PlayerData
 		public uint[] OpponentUserIds { get; private set; }
 
 		public string EntryDateTime { get; private set; }
+
+		/// <summary>
+		/// The challenge is over and its rewards wait: entered, and retired or at the win or loss cap.
+		/// </summary>
+		public bool CanGetReward
+		{
+			get { return IsEntered && (IsRetired || WinCount >= Config.Arena.WIN_COUNT_CAP || LoseCount >= Config.Arena.LOSE_COUNT_CAP); }
+		}
 	}
 }

@@ -70,5 +70,31 @@ namespace Mana.Model.PlayerData
 		public int GuardianChoiceCount502 { get; private set; }
 
 		public int GuardianChoiceCount503 { get; private set; }
+
+		/// <summary>
+		/// How many times the guardian was picked in arena challenges; 0 for a guardian that has no count.
+		/// </summary>
+		public int GetChoiceCount(uint guardianId)
+		{
+			switch (guardianId)
+			{
+				case 101: return GuardianChoiceCount101;
+				case 102: return GuardianChoiceCount102;
+				case 103: return GuardianChoiceCount103;
+				case 201: return GuardianChoiceCount201;
+				case 202: return GuardianChoiceCount202;
+				case 203: return GuardianChoiceCount203;
+				case 301: return GuardianChoiceCount301;
+				case 302: return GuardianChoiceCount302;
+				case 303: return GuardianChoiceCount303;
+				case 401: return GuardianChoiceCount401;
+				case 402: return GuardianChoiceCount402;
+				case 403: return GuardianChoiceCount403;
+				case 501: return GuardianChoiceCount501;
+				case 502: return GuardianChoiceCount502;
+				case 503: return GuardianChoiceCount503;
+				default: return 0;
+			}
+		}
 	}
 }

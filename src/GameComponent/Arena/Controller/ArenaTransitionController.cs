@@ -11,7 +11,6 @@ using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.Controller;
 using Mana.GameComponent.Common.UI.TouchGuard;
 using Mana.GameComponent.Common.UI.Modal;
-using Mana.GameComponent.Deck.UI.Modal;
 using Mana.GameComponent.Tutorial;
 using Mana.Model;
 using Mana.Model.Arena;

@@ -5,7 +5,6 @@ using UnityEngine;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Arena.UI.Common;
 using Mana.GameComponent.Arena.UI.DeckDetail;
-using Mana.GameComponent.Deck.UI.Modal;
 using Mana.GameComponent.Common.UI.Modal;
 using Mana.Model.Card;
 using Mana.Model.Deck;

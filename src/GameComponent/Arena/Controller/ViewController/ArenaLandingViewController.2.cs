@@ -13,7 +13,6 @@ using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.Controller;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.Modal;
-using Mana.GameComponent.Deck.UI.Modal;
 using Mana.GameComponent.Gacha.UI.Modal;
 using Mana.GameComponent.Mission.Controller;
 using Mana.Library;
@@ -75,7 +74,7 @@ namespace Mana.GameComponent.Arena.Controller.ViewController
         private ArenaRewardEffectContainer _arenaRewardEffectContainer = null;
 
         [SerializeField]
-        private Controller.ViewController.ArenaMatchingController _arenaMatchingController = null;
+        private ArenaMatchingController _arenaMatchingController = null;
 
         [SerializeField]
         private Mission.Controller.MissionController _missionController = null;

@@ -9,7 +9,6 @@ using Mana.GameComponent.Arena.UI.Modal;
 using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.Modal;
-using Mana.GameComponent.Common.UI.Dialog;
 using Mana.Model.Arena;
 using Mana.Model.Card;
 using Mana.Model.MasterData;
@@ -17,7 +16,6 @@ using Mana.Model.PlayerData;
 using Mana.Model.Reward;
 using Mana.Repository.MasterData;
 using Mana.Repository.PlayerData;
-using Mana.UI.Parts.Animation;
 
 namespace Mana.GameComponent.Arena.Controller.ViewController
 {

@@ -7,7 +7,6 @@ using Mana.GameComponent.Arena.UI;
 using Mana.GameComponent.Arena.UI.CardPick;
 using Mana.GameComponent.Arena.UI.Common;
 using Mana.GameComponent.Common.UI.Modal;
-using Mana.GameComponent.Deck.UI.Modal;
 using Mana.Library.Animation;
 using Mana.MasterContext;
 using Mana.Model;

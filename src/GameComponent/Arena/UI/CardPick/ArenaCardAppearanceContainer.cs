@@ -3,7 +3,7 @@ using Mana.GameComponent.Common.UI;
 using Mana.Library;
 using Mana.Library.Animation;
 using Mana.Model.Card;
-using Mana.Model.Config.Card;
+using static Mana.Model.Config.Card;
 using Mana.Model.PlayerData;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Mana.Framework.Api;
 using Mana.GameComponent.Arena.UI.Common;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.Card;

@@ -1,5 +1,4 @@
 using Mana.Framework.GameComponent;
-using Mana.Framework.Mvp;
 using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.UI;
 using Mana.Service;

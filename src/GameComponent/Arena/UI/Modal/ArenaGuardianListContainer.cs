@@ -1,5 +1,4 @@
 using Mana.Framework.GameComponent;
-using Mana.Library.Extension;
 using Mana.Model.MasterData;
 using Mana.Model.PlayerData;
 using Mana.Resource;

@@ -142,8 +142,8 @@ namespace Mana.GameComponent.Arena.UI.RewardEffect
                     CardInfo cardInfo = rewardInfo.cardInfo;
 
                     CardCommon cardCommon = CommonUITools.SpawnPrefab<CardCommon>(
-                        originalObject: _cardCommonPrefab,
-                        parent: _cardParentTransform,
+                        prefab: _cardCommonPrefab,
+                        spawnParent: _cardParentTransform,
                         worldPositionStays: false
                     );
                     // Each call spawns another card under the card parent without removing a

@@ -8,7 +8,6 @@ using Mana.GameComponent.Common.UI;
 using Mana.Model.Battle;
 using Mana.Library.Animation;
 using Mana.Library;
-using Mana.Model.User;
 using Mana.Resource;
 using Mana.GameComponent.Common.Sound;
 

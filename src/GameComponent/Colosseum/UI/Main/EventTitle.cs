@@ -1,5 +1,4 @@
 using Mana.GameComponent.Common.UI;
-using Mana.GameComponent.Common.UI.Helper;
 using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.Model.Colosseum.EventMatch;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Mana.Event.MasterData;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.Model.Colosseum;
@@ -49,7 +48,7 @@ namespace Mana.GameComponent.Colosseum.UI.PastRanking
             _recordText.SetValue(pastRanking.Record.ToString());
             // The points line appears only for WinLose records. Other match types hide it and
             // leave its old text unchanged.
-            if (eventMatchType == EventMatchType.WinLose)
+            if (eventMatchType == EventMatchType.THREE_TIMES_LOSE_END)
             {
                 _pointNumText.gameObject.SetActive(true);
                 _pointNumText.SetValue(pastRanking.PointNum.ToString());

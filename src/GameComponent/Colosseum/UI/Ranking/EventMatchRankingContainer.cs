@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.GameComponent.Common.Sound;
-using Mana.Model.Common;
 using Mana.Resource;
 using Mana.TransactionObject;
 using UniRx;
@@ -10,7 +9,6 @@ using UnityEngine;
 using System.Collections;
 using Mana.GameComponent.Common.UI;
 using UnityEngine.UI;
-using Mana.Event.MasterData;
 using Mana.Model.EventMatch;
 using Mana.Model.MasterData;
 
@@ -124,7 +122,7 @@ namespace Mana.GameComponent.Colosseum.UI.Ranking
 
             // In a WinLose match the record line shows the win count; any other match type shows
             // the points in that slot instead. The loseNum argument is never displayed.
-            if (_eventMatchType == EventMatchType.WinLose)
+            if (_eventMatchType == EventMatchType.THREE_TIMES_LOSE_END)
             {
                 _recordTextLocalization.SetValue(new string[] { winNum });
             }
@@ -139,7 +137,7 @@ namespace Mana.GameComponent.Colosseum.UI.Ranking
             // Only WinLose shows the separate points line and badge, because other types already
             // put points in the record line. The title switches between current record and best
             // record to match.
-            if (_eventMatchType == EventMatchType.WinLose)
+            if (_eventMatchType == EventMatchType.THREE_TIMES_LOSE_END)
             {
                 _recordTitleText.text = GameSingleton<LocalizationManager>.Instance.GetText("COLOSSEUM_MODAL_RANKING_SUB_TITLE_CURRENT_RECORD");
                 _pointNumTextLocalization.gameObject.SetActive(true);
@@ -257,7 +255,7 @@ namespace Mana.GameComponent.Colosseum.UI.Ranking
                 }
                 else
                 {
-                    listBase = _rankingListBasePrefab.SpawnPrefab<RankingListBase>(_rankingScrollContent);
+                    listBase = CommonUITools.SpawnPrefab<RankingListBase>(_rankingListBasePrefab, _rankingScrollContent);
                     listBase.SetData(rankData, _eventMatchType);
                     _rankingListBase.Add(listBase);
                 }

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Mana.Event.MasterData;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.UGUICustom;
@@ -226,7 +225,7 @@ namespace Mana.GameComponent.Colosseum.UI.Ranking
                 }
                 else
                 {
-                    listBase = _rankingListBasePrefab.SpawnPrefab<RankMatchRankingList>(_rankingScrollContent);
+                    listBase = CommonUITools.SpawnPrefab<RankMatchRankingList>(_rankingListBasePrefab, _rankingScrollContent);
 
                     RankMatchRankingReward rankingReward = _rankMatchService.GetReward(rankData);
                     RankMatchRewardIdDesignModel rankMatchRewardIdDesignModel = _rankMatchRewardIdDesignRepository.CreateById(rankingReward.Id);

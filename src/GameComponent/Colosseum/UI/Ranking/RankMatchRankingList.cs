@@ -5,7 +5,6 @@ using Mana.Model.Colosseum.RankMatch;
 using Mana.Model.MasterData;
 using Mana.Model.RankMatchRewardIdDesign;
 using Mana.Resource;
-using Mana.Asset;
 using Mana.TransactionObject;
 using UnityEngine;
 using UnityEngine.UI;

@@ -93,7 +93,7 @@ namespace Mana.GameComponent.Colosseum.UI.Ranking
             _guardianImage.texture = resourceManager.LoadTexture<Texture>(ResourceManager.TextureType.CharacterMedium, rankData.GuardianCharacterId);
             _userNameText.SetValue(rankData.PlayerName);
             _rankNumText.SetValue(rankData.Rank.ToString());
-            if(eventMatchType == EventMatchType.Elimination)
+            if(eventMatchType == EventMatchType.THREE_TIMES_LOSE_END)
             {
                 _pointNumText.gameObject.SetActive(true);
                 _pointNumText.SetValue(rankData.Score.ToString());

@@ -3,7 +3,6 @@ using UnityEngine;
 using Mana.GameComponent.Common.UI;
 using Mana.Model.MasterData;
 using Mana.TransactionObject;
-using Mana.DataContainer;
 
 namespace Mana.GameComponent.Colosseum.UI.Ranking
 {

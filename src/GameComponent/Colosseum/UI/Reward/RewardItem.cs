@@ -13,7 +13,7 @@ namespace Mana.GameComponent.Colosseum.UI.Reward
         /// アイテム名。
         /// </summary>
         [SerializeField]
-        private Common.UI.UGUICustom.TextLocalization _itemNameText = null;
+        private Mana.GameComponent.Common.UI.UGUICustom.TextLocalization _itemNameText = null;
 
         /// <summary>
         /// アイテム画像。
@@ -25,7 +25,7 @@ namespace Mana.GameComponent.Colosseum.UI.Reward
         /// 渡す数。
         /// </summary>
         [SerializeField]
-        private Common.UI.UGUICustom.TextLocalization _numText = null;
+        private Mana.GameComponent.Common.UI.UGUICustom.TextLocalization _numText = null;
 
         /// <summary>
         /// データを設定します。

@@ -191,7 +191,7 @@ namespace Mana.GameComponent.Colosseum.UI.Reward
                     CardInfo cardInfo = cardList[count];
                     // A fresh card prefab is spawned into the slot on every call, so repeated
                     // SetData stacks card views in one slot.
-                    var ui = CommonUITools.SpawnPrefab<Common.UI.Card.CardCommon>(_uiCardCommonPrefab, rewardCard.transform);
+                    var ui = CommonUITools.SpawnPrefab<Mana.GameComponent.Common.UI.Card.CardCommon>(_uiCardCommonPrefab, rewardCard.transform);
                     ui.SetCard(cardInfo, ResourceManager.TextureType.Card, leaderFlag: false, growedCostOn: true);
                     rewardCard.CachedGameObject.SetActive(true);
                     rewardCard.SetCard(cardInfo);
@@ -223,10 +223,10 @@ namespace Mana.GameComponent.Colosseum.UI.Reward
 
             // Cards are grouped by the CardInfo itself, so the count only merges entries that
             // compare equal as objects. Two equal cards show as "Name x2".
-            UniRx.Tuple<string, int, bool>[] groupedCardLabelDatas =
+            Tuple<string, int, bool>[] groupedCardLabelDatas =
                 cardList
                     .GroupBy(a => a, a => a.ID)
-                    .Select(g => new UniRx.Tuple<string, int, bool>(g.Key.Name, g.Count(), g.Key.IsGolden))
+                    .Select(g => new Tuple<string, int, bool>(g.Key.Name, g.Count(), g.Key.IsGolden))
                     .ToArray();
 
             // Label and golden-icon lists are indexed together and must be the same length.

@@ -83,16 +83,16 @@ namespace Mana.GameComponent.Colosseum.UI.Reward
                 // 現在の順位が一致する称号
                 switch (rankMatchRewardIdDesign.ColosseumSceneRankMatchButtonType)
                 {
-                    case RankMatchRewardIdDesign.ColosseumSceneRankMatchButtonType.SRank:
+                    case Model.RankMatchRewardIdDesign.ColosseumSceneRankMatchButtonType.SRank:
                         _selfMasterSubject.SetActive(true);
                         break;
-                    case RankMatchRewardIdDesign.ColosseumSceneRankMatchButtonType.GrandMaster:
+                    case Model.RankMatchRewardIdDesign.ColosseumSceneRankMatchButtonType.GrandMaster:
                         _selfGrandMasterSubject.SetActive(true);
                         break;
-                    case RankMatchRewardIdDesign.ColosseumSceneRankMatchButtonType.RoyalMaster:
+                    case Model.RankMatchRewardIdDesign.ColosseumSceneRankMatchButtonType.RoyalMaster:
                         _selfRoyalMasterSubject.SetActive(true);
                         break;
-                    case RankMatchRewardIdDesign.ColosseumSceneRankMatchButtonType.LegendMaster:
+                    case Model.RankMatchRewardIdDesign.ColosseumSceneRankMatchButtonType.LegendMaster:
                         _selfLegendMasterSubject.SetActive(true);
                         break;
                 }
@@ -102,16 +102,16 @@ namespace Mana.GameComponent.Colosseum.UI.Reward
                 // 称号
                 switch (rankMatchRewardIdDesign.ColosseumSceneRankMatchButtonType)
                 {
-                    case RankMatchRewardIdDesign.ColosseumSceneRankMatchButtonType.SRank:
+                    case Model.RankMatchRewardIdDesign.ColosseumSceneRankMatchButtonType.SRank:
                         _masterSubject.SetActive(true);
                         break;
-                    case RankMatchRewardIdDesign.ColosseumSceneRankMatchButtonType.GrandMaster:
+                    case Model.RankMatchRewardIdDesign.ColosseumSceneRankMatchButtonType.GrandMaster:
                         _grandMasterSubject.SetActive(true);
                         break;
-                    case RankMatchRewardIdDesign.ColosseumSceneRankMatchButtonType.RoyalMaster:
+                    case Model.RankMatchRewardIdDesign.ColosseumSceneRankMatchButtonType.RoyalMaster:
                         _royalMasterSubject.SetActive(true);
                         break;
-                    case RankMatchRewardIdDesign.ColosseumSceneRankMatchButtonType.LegendMaster:
+                    case Model.RankMatchRewardIdDesign.ColosseumSceneRankMatchButtonType.LegendMaster:
                         _legendMasterSubject.SetActive(true);
                         break;
                 }

@@ -5,7 +5,7 @@ using Mana.Framework.GameComponent;
 using Mana.GameComponent.Arena.UI.Common;
 using Mana.GameComponent.Common.UI;
 using Mana.Model.Card;
-using Mana.Model.Config.Card;
+using static Mana.Model.Config.Card;
 using UnityEngine;
 using UnityEngine.UI;
 using Rarity = Mana.Model.Config.Card.Rarity;

@@ -60,8 +60,8 @@ namespace Mana.GameComponent.Arena.UI.Modal.ArenaRewardModal
                 
                 // Table 生成
                 var winNumRewardListTable = CommonUITools.SpawnPrefab<WinNumRewardListTable>(
-                    originalObject: _winNumRewardListTablePrefab,
-                    parent: _winNumRewardListTableParentTransform,
+                    prefab: _winNumRewardListTablePrefab,
+                    spawnParent: _winNumRewardListTableParentTransform,
                     worldPositionStays: true
                 );
                 

@@ -84,8 +84,8 @@ namespace Mana.GameComponent.Arena.UI.Modal.ArenaRewardModal
                 {
                     // RandomRewardListContainer 生成
                     var randomRewardListContainer = CommonUITools.SpawnPrefab<RandomRewardListContainer>(
-                        originalObject: _randomRewardListContainerPrefab,
-                        parent: _randomRewardListContainerParentTransform,
+                        prefab: _randomRewardListContainerPrefab,
+                        spawnParent: _randomRewardListContainerParentTransform,
                         worldPositionStays: true
                         );
                     randomRewardListContainer.Initialize(winNumReward.randomWinNumRewardItemList, winNumReward.probabilityForRandom);
@@ -96,8 +96,8 @@ namespace Mana.GameComponent.Arena.UI.Modal.ArenaRewardModal
                     {
                         // RandomRewardSeparateLine 生成
                         CommonUITools.SpawnPrefab<RandomRewardListContainer>(
-                            originalObject: _randomRewardSeparateLinePrefab,
-                            parent: _randomRewardListContainerParentTransform,
+                            prefab: _randomRewardSeparateLinePrefab,
+                            spawnParent: _randomRewardListContainerParentTransform,
                             worldPositionStays: true
                         );
                     }
