@@ -177,17 +177,12 @@ namespace Mana.GameComponent.Arena.Controller
 			//auto Deck
 			const int defaultUserDeckId = 0;
 			const string defaultUserDeckName = "";
-			const uint defaultLeaderCardId = 0u;
-			const uint defaultMemberCardSlot = 0u;
-			const string defaultGuardianActiveSkillDetailCaption = "";
 
 			var userDeckAuto = new UserDeck(
 				id: defaultUserDeckId,
 				name: defaultUserDeckName,
-				leaderCardId: defaultLeaderCardId,
-				memberCardSlot: defaultMemberCardSlot,
-				cardIds: arenaCpuDeckModel.CardIds.ToList(),
-				guardianActiveSkillDetailCaption: defaultGuardianActiveSkillDetailCaption
+				guardianId: arenaCpuDeckModel.GuardianId,
+				cardIdList: arenaCpuDeckModel.CardIds.ToList()
 			);
 			// The CPU deck gets the same banned-card replacement as the player deck, so both sides
 			// follow the current ban list.
@@ -209,46 +204,32 @@ namespace Mana.GameComponent.Arena.Controller
 			// This reuses the rate that was set up for matching, so the "rate" message parameter
 			// must already exist.
 			var rate = (Rate)_matchingLogic.GetMessageParams()["rate"];
+			// The CPU side has no rank, and each side draws its own battle random seed here.
 			var battleSceneParam = new BattleSceneParam(
 				battleType: _battleType,
-
-				ownUserId: userProfileId,
+				selfUserId: userProfileId,
 				opponentUserId: opponentUserId,
-
-				ownCardIdList: userDeckPlayerCardIdList.ToArray(),
-				opponentCardIdList: userDeckAutoCardIdList.ToArray(),
-
-				//player
-				ownGuardian: userDeckPlayerGuardian,
-				//auto
+				selfCardIs: userDeckPlayerCardIdList.ToArray(),
+				opponentCardIds: userDeckAutoCardIdList.ToArray(),
+				selfGuardian: userDeckPlayerGuardian,
 				opponentGuardian: userDeckAutoGuardian,
-
-				//both
-				ownLife: Config.INITIAL_LIFE,
-				opponentLife: Config.INITIAL_LIFE,
-				ownUserName: userProfile.UserProfileModel.UserName,
+				selfHp: Config.INITIAL_LIFE,
+				opponentHp: Config.INITIAL_LIFE,
+				selfUserName: userProfile.UserProfileModel.UserName,
 				opponentUserName: pvpCpu.CpuName,
-				ownTitleName: userProfile.CurrentTitleModel.Name,
+				selfTitleName: userProfile.CurrentTitleModel.Name,
 				opponentTitleName: pvpCpuUser.CurrentTitleModel.Name,
-				//both
-				ownClassType: 0u,
-				opponentClassType: 0u,
-				ownFraction: _winNum,
-				opponentFraction: _loseNum,
-				ownDivisionType: 0,
-				opponentDivisionType: 0,
-				ownLastWinStreakNumber: 0,
-				opponentLastWinStreakNumber: 0,
-
-				//両方とも
-				firstTurnUserId: UnityEngine.Random.value < 0.5 ? userProfileId : opponentUserId,
-				rate: rate,
-
-				//闘技場用
-				opponentNewRate: new Rate(0),
-				ownCurrentRanking: null,
-				opponentCurrentRanking: null
-
+				selfRankId: 0u,
+				opponentRankId: 0u,
+				selfInternalRandom: UnityEngine.Random.Range(0, int.MaxValue),
+				opponentInternalRandom: UnityEngine.Random.Range(0, int.MaxValue),
+				selfWinNum: _winNum,
+				selfLoseNum: _loseNum,
+				opponentWinNum: 0,
+				opponentLoseNum: 0,
+				firstAttackerUserId: UnityEngine.Random.value < 0.5 ? userProfileId : opponentUserId,
+				selfRate: rate,
+				opponentRate: new Rate(0)
 			);
 
 			var battleName = (string)_matchingParamDictionary[MatchingParamKey.BattleName.ToString()];

@@ -163,7 +163,7 @@ namespace Mana.GameComponent.Colosseum.Controller
 				RankingService rankingService = this.ServiceManager.RankingService;
 				RankData selfRankData = rankingService.GetSelfRankData(value, rankMatchModel.UniqueKey);
 				// A player with no ranking entry gets order 0.
-				uint value3 = (selfRankData == null) ? 0U : selfRankData.Rank;
+				uint value3 = (selfRankData == null) ? 0U : (uint)selfRankData.Rank;
 				dictionary.Add(MatchingParamKey.RankingOrder.ToString(), value3);
 			}
 			switch (battleType)
