@@ -10,7 +10,6 @@ namespace Mana.Scene {
 	using Framework.Exception;
 	using Framework.UI;
 	using Framework.GameComponent;
-	using Service.Colosseum.Manager;
 
 	/// <summary>
 	/// Colosseumシーンのルート

@@ -9,7 +9,6 @@ using Mana.Repository.MasterData;
 using Mana.Scene.Mission.Manager;
 using UniRx;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 namespace Mana.GameComponent.Platform
 {
@@ -48,7 +47,7 @@ namespace Mana.GameComponent.Platform
                 // the stream completes after the error callback instead of failing.
                 IDisposable disposable = _platformGameAccessor.SignIn()
                     .CatchIf<Unit, PlatformGameException>((Predicate<PlatformGameException>) (e => true),
-                        (Func<PlatformGameException, UniRx.IObservable<Unit>>) (e =>
+                        (Func<PlatformGameException, IObservable<Unit>>) (e =>
                         {
                             CallbackUtil.Run(errorCallback);
                             return Observable.ReturnUnit();
@@ -123,22 +122,22 @@ namespace Mana.GameComponent.Platform
                 .Any(achievement => achievement.id.Equals(key));
         }
 
-        public UniRx.IObservable<IAchievement[]> LoadAchievedItems()
+        public IObservable<IAchievement[]> LoadAchievedItems()
         {
             return _platformGameAccessor.LoadAchievements()
                 .CatchIf<IAchievement[], PlatformGameException>((Predicate<PlatformGameException>) (e => true),
-                    (Func<PlatformGameException, UniRx.IObservable<IAchievement[]>>) (e => Observable.Return<IAchievement[]>(new IAchievement[0])))
+                    (Func<PlatformGameException, IObservable<IAchievement[]>>) (e => Observable.Return<IAchievement[]>(new IAchievement[0])))
                 .Select(achievements => achievements.Where(achievement => achievement.completed).ToArray());
         }
 
-        private UniRx.IObservable<Unit> _Achieve(string achievementKey)
+        private IObservable<Unit> _Achieve(string achievementKey)
         {
             Debug.LogWarning("##### プラットフォームのアチーブメントを達成済にします: " + achievementKey);
 
             // A failed unlock is swallowed so one bad key does not stop the rest of the sync.
             return _platformGameAccessor.Achieve(achievementKey)
                 .CatchIf((Predicate<PlatformGameException>)(e => true),
-                    (Func<PlatformGameException, UniRx.IObservable<Unit>>)(e => Observable.Return<Unit>(Unit.Default)));
+                    (Func<PlatformGameException, IObservable<Unit>>)(e => Observable.Return<Unit>(Unit.Default)));
         }
     }
 }

@@ -1,0 +1,175 @@
+using System;
+using Mana.Framework.AssetDownload;
+using Mana.Framework.Exception;
+using Mana.Framework.GameComponent;
+using Mana.Framework.Login;
+using Mana.Framework.UI;
+using Mana.GameComponent.Common;
+using Mana.GameComponent.Common.UI.Modal;
+using Mana.GameComponent.Title.Container;
+using Mana.GameComponent.Title.Modal;
+using Mana.Model.SceneParameter;
+using UniRx;
+using UnityEngine;
+
+namespace Mana.GameComponent.Title.Controller
+{
+    /// <summary>
+    /// Leads the player through the title after the login: the title screen, then on start the terms
+    /// of service (until agreed to), the asset download when the assets are not all there (with the
+    /// disk space check), the master data, and into the main menu.
+    /// </summary>
+    public class TitleTransitionController : GameBehaviour
+    {
+        [SerializeField]
+        private TitleContainer _titleContainer;
+
+        [SerializeField]
+        private AssetDownloadContainer _assetDownloadContainer;
+
+        [SerializeField]
+        private ModalWindowManager _modalWindowManager;
+
+        private TitleSceneController _sceneController;
+        private TitleSceneParam _sceneParam;
+        private bool _isTutorial;
+        private bool _isStarting;
+        private readonly CompositeDisposable _subscriptions = new CompositeDisposable();
+
+        /// <summary>
+        /// The step the title has reached, for the log and the tests.
+        /// </summary>
+        public string CurrentStep { get; private set; }
+
+        public event Action<string> onStepChanged = delegate { };
+
+        public void Initialize(TitleSceneController sceneController, TitleSceneParam sceneParam)
+        {
+            _sceneController = sceneController;
+            _sceneParam = sceneParam;
+            _modalWindowManager.Initialize();
+            _titleContainer.Initialize(_modalWindowManager);
+            _titleContainer.onStartButtonClicked += _OnStartButtonClicked;
+            _titleContainer.onSupportButtonClicked += () => _modalWindowManager.Get<TitleSupportModalWindow>().Show();
+            _modalWindowManager.SetInitializer<TitleSupportModalWindow>(window => window.Initialize(_modalWindowManager));
+        }
+
+        /// <summary>
+        /// Shows the title screen with the player's id; the player starts from there.
+        /// </summary>
+        public void ShowInit(bool isTutorial)
+        {
+            _isTutorial = isTutorial;
+            _assetDownloadContainer.Hide();
+            _titleContainer.Show(_sceneController.UserProfileRepository.CreateSingleOrDefault(), _sceneController.IsPlatformActiveForTitle);
+            _SetStep("title");
+        }
+
+        private void _SetStep(string step)
+        {
+            CurrentStep = step;
+            Debug.Log("Title: " + step);
+            onStepChanged(step);
+        }
+
+        private void _OnStartButtonClicked()
+        {
+            if (_isStarting)
+            {
+                return;
+            }
+            _isStarting = true;
+            if (GameSingleton<LocalizationManager>.Instance.IsAgreedTermsOfService())
+            {
+                _CheckAssetDownload();
+                return;
+            }
+            _SetStep("terms");
+            TermsOfServiceConfirmModalWindow terms = _modalWindowManager.Get<TermsOfServiceConfirmModalWindow>();
+            terms.OnYesObservable().First().Subscribe(_ =>
+            {
+                GameSingleton<LocalizationManager>.Instance.SetAgreedTermsOfServiceTime(DateTime.UtcNow.ToString("o"));
+                terms.Hide();
+                _CheckAssetDownload();
+            }).AddTo(_subscriptions);
+            terms.OnNoObservable().First().Subscribe(_ =>
+            {
+                terms.Hide();
+                _isStarting = false;
+                _SetStep("title");
+            }).AddTo(_subscriptions);
+            terms.Show();
+        }
+
+        private void _CheckAssetDownload()
+        {
+            _SetStep("asset download check");
+            string[] groups = AssetDownloadGroupDefinition.GetAssetGroupStrings(AssetDownloadGroupDefinition.AssetGroups.All);
+            GameSingleton<AssetDownloadManager>.Instance.IsRequiredDownload(groups)
+                .RethrowIfSakashoException()
+                .ShowDialogIfGameException(ExceptionDialogType.Retry)
+                .ShowDialogIfGameFatalException(ExceptionDialogType.Quit)
+                .Subscribe(result =>
+                {
+                    if (result.IsRequiredDownload)
+                    {
+                        _ConfirmAssetDownload(groups);
+                    }
+                    else
+                    {
+                        _LoadMasterDataAndGoToMainMenu();
+                    }
+                }).AddTo(_subscriptions);
+        }
+
+        private void _ConfirmAssetDownload(string[] groups)
+        {
+            _SetStep("asset download confirm");
+            AssetDownloadConfirmModalWindow confirm = _modalWindowManager.Get<AssetDownloadConfirmModalWindow>();
+            confirm.onSufficientCapacity += () => confirm.Hide(() => _StartAssetDownload(groups));
+            confirm.onInsufficientCapacity += (freeSpaceMB, requiredMB) =>
+            {
+                confirm.Hide(() =>
+                {
+                    _SetStep("out of disk");
+                    _modalWindowManager.Get<AssetDownloadOutOfDiskModalWindow>().Show(freeSpaceMB, requiredMB);
+                    _isStarting = false;
+                });
+            };
+            confirm.Show(groups).Subscribe().AddTo(_subscriptions);
+        }
+
+        private void _StartAssetDownload(string[] groups)
+        {
+            _SetStep("asset download");
+            _titleContainer.Hide();
+            _assetDownloadContainer.Initialize(!_isTutorial);
+            _assetDownloadContainer.onDownloadCompleted += _LoadMasterDataAndGoToMainMenu;
+            _assetDownloadContainer.Show(groups);
+        }
+
+        private void _LoadMasterDataAndGoToMainMenu()
+        {
+            _SetStep("master data");
+            Observable.ReturnUnit()
+                .UsingConnectingOverlayWith(_ => GameSingleton<LoginManager>.Instance.ExecuteStartup(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter))
+                .ShowDialogIfGameException(ExceptionDialogType.Retry)
+                .ShowDialogIfGameFatalException(ExceptionDialogType.Quit)
+                .Subscribe(_ =>
+                {
+                    _SetStep("main menu");
+                    MainMenuSceneParam param = new MainMenuSceneParam();
+                    if (_sceneParam != null && _sceneParam.IsTutorial)
+                    {
+                        param.SetTutorialStep(_sceneParam.TutorialStep);
+                    }
+                    SceneSwitcher.SwitchScene(Scenes.MainMenu, param);
+                }).AddTo(_subscriptions);
+        }
+
+        private void OnDestroy()
+        {
+            _subscriptions.Dispose();
+        }
+    }
+}
