@@ -40,8 +40,12 @@ namespace TeldaRel.AssetBundle
 
     public static class AssetBundleLoader
     {
-        public class LoadingContext
+        /// <summary>Groups the loads of one screen; disposing it forgets them (nothing is held here).</summary>
+        public class LoadingContext : IDisposable
         {
+            public void Dispose()
+            {
+            }
         }
 
         public class AssetProgress
@@ -52,6 +56,12 @@ namespace TeldaRel.AssetBundle
             public ulong SavedBytes { get; internal set; }
             public ulong TotalBytes { get; internal set; }
             public ulong DownloadedBytes { get; internal set; }
+
+            /// <summary>The share of the bytes downloaded, 0 to 1.</summary>
+            public float DownloadProgress
+            {
+                get { return TotalBytes == 0 ? 1f : (float)DownloadedBytes / TotalBytes; }
+            }
         }
 
         /// <summary>
@@ -84,7 +94,8 @@ namespace TeldaRel.AssetBundle
 
         /// <summary>
         /// Fetches the index of the groups and downloads what the cache lacks, one bundle a frame:
-        /// reports FetchIndex with the totals, Write after each bundle and WriteEnd at the end.
+        /// reports FetchIndex with the totals, Write after each bundle and WriteEnd at the end. A caller
+        /// that only wants the index unsubscribes after the first report, before anything is written.
         /// </summary>
         public static IObservable<AssetProgress> FetchGroupIndex(Regex groups)
         {
