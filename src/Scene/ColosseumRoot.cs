@@ -10,6 +10,7 @@ namespace Mana.Scene {
 	using Framework.Exception;
 	using Framework.UI;
 	using Framework.GameComponent;
+	using Service.Colosseum.Manager;
 
 	/// <summary>
 	/// Colosseumシーンのルート
