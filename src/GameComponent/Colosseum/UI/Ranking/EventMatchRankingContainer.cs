@@ -202,14 +202,14 @@ namespace Mana.GameComponent.Colosseum.UI.Ranking
                     // stops a half-finished row-building coroutine, so two pages never fill the
                     // same rows.
                     serialDisposable.Disposable = _SetupList(_rankingPage).Subscribe();
-                    _tabButton01.SetButtonEnabled(false, useAnimation: true);
-                    _tabButton02.SetButtonEnabled(true, useAnimation: true);
+                    _tabButton01.SetButtonEnabled(false, withAnimation: true);
+                    _tabButton02.SetButtonEnabled(true, withAnimation: true);
                     break;
 
                 case 1:
                     serialDisposable.Disposable = _SetupList(_topRankingPage).Subscribe();
-                    _tabButton01.SetButtonEnabled(true, useAnimation: true);
-                    _tabButton02.SetButtonEnabled(false, useAnimation: true);
+                    _tabButton01.SetButtonEnabled(true, withAnimation: true);
+                    _tabButton02.SetButtonEnabled(false, withAnimation: true);
                     break;
 
                 // Only tab indices 0 and 1 exist. With any other index no list is rebuilt, but the

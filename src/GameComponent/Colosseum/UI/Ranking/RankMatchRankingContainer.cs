@@ -169,14 +169,14 @@ namespace Mana.GameComponent.Colosseum.UI.Ranking
                     // The SerialDisposable disposes the previous coroutine, so a half-built page
                     // stops before the other page starts filling rows.
                     serialDisposable.Disposable = _SetupList(_rankingPage).Subscribe();
-                    _tabButton01.SetButtonEnabled(false, useAnimation: true);
-                    _tabButton02.SetButtonEnabled(true, useAnimation: true);
+                    _tabButton01.SetButtonEnabled(false, withAnimation: true);
+                    _tabButton02.SetButtonEnabled(true, withAnimation: true);
                     break;
 
                 case 1:
                     serialDisposable.Disposable = _SetupList(_topRankingPage).Subscribe();
-                    _tabButton01.SetButtonEnabled(true, useAnimation: true);
-                    _tabButton02.SetButtonEnabled(false, useAnimation: true);
+                    _tabButton01.SetButtonEnabled(true, withAnimation: true);
+                    _tabButton02.SetButtonEnabled(false, withAnimation: true);
                     break;
 
                 default:
