@@ -1,0 +1,121 @@
+using System.Linq;
+using Mana.GameComponent.Arena.Controller.ViewController;
+using Mana.GameComponent.Arena.UI.Common;
+using Mana.GameComponent.Arena.UI.GuardianSelect;
+using Mana.Repository.MasterData;
+using Mana.Repository.PlayerData;
+using Mana.Service.Arena;
+using Mana.Tests.Services;
+using MIDEFEN.Repository;
+using UnityEngine;
+using Xunit;
+
+namespace Mana.Tests.Arena
+{
+    /// <summary>
+    /// The arena screens as the scene joins them, on the engine loop over the server stand-in.
+    /// </summary>
+    public class ArenaScreenTests
+    {
+        private static void UseResources()
+        {
+            var folder = System.IO.Directory.CreateTempSubdirectory("arena-scene").FullName;
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Texts"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Texts", "Japanese.json"), "{}");
+            Resources.RootPath = folder;
+        }
+
+        private static SceneWiring Wiring()
+        {
+            return new SceneWiring()
+                .Override("GuardianSelectListContainer._guardianSelectButtonContainerOpenAnimationNameList", go => new System.Collections.Generic.List<string> { "In1", "In2", "In3" })
+                .Override("GuardianSelectListContainer._guardianSelectListContainerCloseAnimationNameList", go => new System.Collections.Generic.List<string> { "Out1", "Out2", "Out3" })
+                .Override("GuardianSelectListContainer._guardianSelectButtonParentTransformList", go => Enumerable.Range(1, 3).Select(i =>
+                {
+                    var slot = SceneWiring.NewObject("Slot" + i);
+                    slot.transform.SetParent(go.transform, false);
+                    return slot.transform;
+                }).ToList())
+                .Override("GuardianSelectButtonContainer._backgroundOnGameObject", go => ChildWith<Mana.Library.Animation.AnimatorHandler>(go, "BackgroundOn"))
+                .Configure("ResourceStore", store => SetResources(store, "1", "2", "3"));
+        }
+
+        /// <summary>A child object holding a component that the owner's script looks up with GetComponent.</summary>
+        private static GameObject ChildWith<T>(GameObject owner, string name) where T : Component
+        {
+            var child = SceneWiring.NewObject(name);
+            child.transform.SetParent(owner.transform, false);
+            child.AddComponent<T>();
+            return child;
+        }
+
+        /// <summary>A resource store (an asset of the scene) holding an empty sprite for each key.</summary>
+        private static void SetResources(object store, params string[] keys)
+        {
+            var list = (System.Collections.IList)store.GetType().GetField("_resourceList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(store);
+            foreach (var key in keys)
+            {
+                var resource = new Mana.GameComponent.Common.Resource();
+                typeof(Mana.GameComponent.Common.Resource).GetField("_key", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(resource, key);
+                list.Add(resource);
+            }
+        }
+
+        /// <summary>
+        /// What the lobby commits when the player enters: the run opened and three heroes drawn for the choice.
+        /// </summary>
+        private static void EnterAsTheLobbyDoes()
+        {
+            var tx = new StorableDaoTransaction();
+            new EnterArenaService(new UserArenaChallengeRepository(), new System.DateTime(2026, 12, 13, 10, 0, 0)).Execute(tx);
+            new LotPickGuardianListService(new UserArenaPickGuardianRepository(),
+                new GuardianRepository(MasterContextMap.Default).CreateAll().Where(model => model.IsPlayerAvailable).ToList(),
+                new ArenaPickGuardianWeightRepository().CreateAll()).Execute(tx);
+            ServerSession.Wait(tx.Commit());
+        }
+
+        [Fact]
+        public void GuardianSelect_PickAHero_SavesTheChoiceAndDrawsThreeCardsOfItsAlliance()
+        {
+            ServerSession.NewPlayer();
+            UseResources();
+            ArenaMasterData.Load();
+            EnterAsTheLobbyDoes();
+            var offered = new UserArenaPickGuardianRepository().CreateSingleOrDefault();
+            var offeredIds = new[] { offered.GuardianId1, offered.GuardianId2, offered.GuardianId3 };
+            // One hero of each alliance, in the order drawn.
+            Assert.Equal(ArenaMasterData.Heroes, offeredIds.OrderBy(id => id).ToArray());
+
+            var wiring = Wiring();
+            var header = wiring.Build<ArenaMainHeader>("ArenaMainHeader");
+            var footer = wiring.Build<ArenaMainFooter>("ArenaMainFooter");
+            var screen = wiring.Build<GuardianSelectListViewController>("GuardianSelectListViewController");
+            bool saved = false;
+            screen.onPickAndSaved += () => saved = true;
+            screen.Initialize(header, footer, null);
+            bool opened = false;
+            screen.Open(new GuardianSelectListViewControllerParam(() => { }), () => opened = true);
+            EngineLoop.RunUntil(() => opened, 30);
+            Assert.True(opened);
+
+            // The three offered heroes stand in their slots; the player taps the second, then the decision button.
+            var buttons = screen.GetComponentsInChildren<GuardianSelectButtonContainer>();
+            Assert.Equal(offeredIds, buttons.Select(b => b.GuardianModel.ID).ToArray());
+            buttons[1].OnGuardianSelected();
+            screen.GetComponentInChildren<GuardianSelectListContainer>().OnDecisionButtonClicked();
+            EngineLoop.RunUntil(() => saved, 100);
+            Assert.True(saved);
+
+            // The choice and the first three candidates were committed to the server.
+            ServerSession.LoadPlayerData();
+            var run = new UserArenaChallengeRepository().CreateSingleOrDefault();
+            Assert.True(run.IsEntered);
+            Assert.Equal(offeredIds[1], run.GuardianId);
+            Assert.Empty(run.CardIds);
+            var candidates = new UserArenaPickCardRepository().CreateSingleOrDefault();
+            var candidateIds = new[] { candidates.CardId1, candidates.CardId2, candidates.CardId3 };
+            var chosenAlliance = new GuardianRepository(MasterContextMap.Default).CreateById(offeredIds[1]).AllianceId;
+            Assert.All(candidateIds, id => Assert.Contains(id, ArenaMasterData.CardsOfAlliance(chosenAlliance)));
+        }
+    }
+}
