@@ -192,7 +192,8 @@ namespace Mana.GameComponent.Colosseum.UI.Reward
                     // A fresh card prefab is spawned into the slot on every call, so repeated
                     // SetData stacks card views in one slot.
                     var ui = CommonUITools.SpawnPrefab<Mana.GameComponent.Common.UI.Card.CardCommon>(_uiCardCommonPrefab, rewardCard.transform);
-                    ui.SetCard(cardInfo, ResourceManager.TextureType.Card, leaderFlag: false, growedCostOn: true);
+                    // Shown as a plain card (not a leader) with its cost, which CardCommon.SetCard always shows.
+                    ui.SetCard(cardInfo, ResourceManager.TextureType.Card);
                     rewardCard.CachedGameObject.SetActive(true);
                     rewardCard.SetCard(cardInfo);
                     // The handler is added, never removed, so each call adds another forwarder to
