@@ -1,7 +1,11 @@
 using System.Linq;
 using Mana.GameComponent.Arena.Controller.ViewController;
 using Mana.GameComponent.Arena.UI.Common;
+using Mana.GameComponent.Arena.UI.CardPick;
 using Mana.GameComponent.Arena.UI.GuardianSelect;
+using Mana.GameComponent.Common.UI.UGUICustom;
+using Mana.Model;
+using UnityEngine.EventSystems;
 using Mana.Repository.MasterData;
 using Mana.Repository.PlayerData;
 using Mana.Service.Arena;
@@ -37,6 +41,14 @@ namespace Mana.Tests.Arena
                     return slot.transform;
                 }).ToList())
                 .Override("GuardianSelectButtonContainer._backgroundOnGameObject", go => ChildWith<Mana.Library.Animation.AnimatorHandler>(go, "BackgroundOn"))
+                .Override("ArenaCardAppearanceContainer._pickTargetCardParentTransformList", go => Enumerable.Range(1, 3).Select(i =>
+                {
+                    var slot = SceneWiring.NewObject("PickSlot" + i);
+                    slot.transform.SetParent(go.transform, false);
+                    return slot.transform;
+                }).ToList())
+                .Prefab("ArenaCardAppearanceContainer._arenaPickCardTargetCardPrefab", typeof(ArenaPickTargetCard))
+                .Prefab("CardPickContainer._arenaDeckCompletedPrefab", typeof(Mana.Library.Animation.AnimatorHandler))
                 .Configure("ResourceStore", store => SetResources(store, "1", "2", "3"));
         }
 
@@ -116,6 +128,63 @@ namespace Mana.Tests.Arena
             var candidateIds = new[] { candidates.CardId1, candidates.CardId2, candidates.CardId3 };
             var chosenAlliance = new GuardianRepository(MasterContextMap.Default).CreateById(offeredIds[1]).AllianceId;
             Assert.All(candidateIds, id => Assert.Contains(id, ArenaMasterData.CardsOfAlliance(chosenAlliance)));
+        }
+    
+        /// <summary>A flick upwards on the card, as the finger does it: begin, then end 100 points higher.</summary>
+        private static void FlickUp(ArenaPickTargetCard card)
+        {
+            var flick = card.GetComponentInChildren<UIFlick>();
+            flick.OnBeginDrag(new PointerEventData(EventSystem.current) { pressPosition = new Vector2(0f, 0f), position = new Vector2(0f, 0f) });
+            flick.OnEndDrag(new PointerEventData(EventSystem.current) { pressPosition = new Vector2(0f, 0f), position = new Vector2(0f, 100f) });
+        }
+
+        [Fact]
+        public void CardPick_FlickOneOfThreeCandidatesThirtyTimes_BuildsTheDeckAndFinishes()
+        {
+            ServerSession.NewPlayer();
+            UseResources();
+            ArenaMasterData.Load();
+            EnterAsTheLobbyDoes();
+            var hero = new UserArenaPickGuardianRepository().CreateSingleOrDefault().GuardianId1;
+            var heroAlliance = new GuardianRepository(MasterContextMap.Default).CreateById(hero).AllianceId;
+            // What the hero choice commits: the hero and the first candidates.
+            var tx = new StorableDaoTransaction();
+            new PickGuardianService(new UserArenaChallengeRepository(), new UserArenaTotalStatisticsRepository(), hero).Execute(tx);
+            new LotPickCardListService(new UserArenaPickCardRepository(), new ArenaVariousRepository(), new Mana.Repository.CardInfoRepository().CreateForArenaPick(heroAlliance),
+                new ArenaPickCardRarityWeightRepository().CreateAll(), new ArenaPickCardWeightRepository().CreateAll(), 1).Execute(tx);
+            ServerSession.Wait(tx.Commit());
+
+            var wiring = Wiring();
+            var header = wiring.Build<ArenaMainHeader>("ArenaMainHeader");
+            var footer = wiring.Build<ArenaMainFooter>("ArenaMainFooter");
+            var screen = wiring.Build<CardPickViewController>("CardPickViewController");
+            bool finished = false;
+            screen.onAllCardPickFinished += () => finished = true;
+            screen.Initialize(header, footer, null);
+            screen.Open(new CardPickViewControllerParam(() => { }));
+            EngineLoop.RunFrames(3);
+
+            var picked = new System.Collections.Generic.List<uint>();
+            for (int pick = 1; pick <= Config.VALID_DECK_CARD_NUM; pick++)
+            {
+                // The three candidates on the table are the ones saved on the server; the player flicks the first up.
+                var offer = new UserArenaPickCardRepository().CreateSingleOrDefault();
+                var cards = screen.GetComponentsInChildren<ArenaPickTargetCard>();
+                Assert.Equal(new[] { offer.CardId1, offer.CardId2, offer.CardId3 }, cards.Select(c => c.CardInfo.ID).ToArray());
+                Assert.All(cards, c => Assert.Contains(c.CardInfo.ID, ArenaMasterData.CardsOfAlliance(heroAlliance)));
+                FlickUp(cards[0]);
+                picked.Add(cards[0].CardInfo.ID);
+                EngineLoop.RunFrames(5);
+                Assert.Equal(picked, new UserArenaChallengeRepository().CreateSingleOrDefault().CardIds);
+            }
+            EngineLoop.RunUntil(() => finished, 30);
+            Assert.True(finished);
+
+            // The thirty cards are the run's deck on the server.
+            ServerSession.LoadPlayerData();
+            var run = new UserArenaChallengeRepository().CreateSingleOrDefault();
+            Assert.Equal(hero, run.GuardianId);
+            Assert.Equal(picked, run.CardIds);
         }
     }
 }
