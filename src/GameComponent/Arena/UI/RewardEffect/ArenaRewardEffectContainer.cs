@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Mana.GameComponent.Battle.UI.Card;
 using Mana.GameComponent.Arena.Controller.ViewController;
 using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.GameComponent.Common.UI;
