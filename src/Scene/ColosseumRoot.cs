@@ -6,9 +6,11 @@ namespace Mana.Scene {
 	using TeldaRel;
 	using GameComponent.Common;
 	using Mana.GameComponent.Common.Sound;
+	using GameComponent.Colosseum.Controller;
 	using Framework.Exception;
 	using Framework.UI;
 	using Framework.GameComponent;
+	using Service.Colosseum.Manager;
 
 	/// <summary>
 	/// Colosseumシーンのルート

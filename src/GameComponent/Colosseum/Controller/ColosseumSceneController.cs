@@ -2,31 +2,19 @@ using System;
 using System.Collections.Generic;
 using MIDEFEN.Repository;
 using TeldaRel.Transaction;
-using Mana.Config;
 using Mana.Framework.GameComponent;
-using Mana.GameComponent.Colosseum.View;
 using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.Controller;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.Modal;
-using Mana.GameComponent.Event;
-using Mana.GameComponent.Event.UI;
-using Mana.GameComponent.Gacha.UI;
-using Mana.GameComponent.Home.UI;
-using Mana.GameComponent.Main.UI;
-using Mana.GameComponent.PvP.UI;
-using Mana.Login.Menu;
 using Mana.Model.Battle;
 using Mana.Model.Colosseum.EventMatch;
 using Mana.Model.MasterData;
-using Mana.Model.MasterData.Repository;
 using Mana.Model.PlayerData;
 using Mana.Model.Profile;
 using Mana.Service.Colosseum;
 using Mana.Service.Colosseum.Manager;
 using Mana.Service.PvP;
-using Mana.Utility;
-using Mana.WebApi.API;
 using Mana.TransactionObject;
 using UniRx;
 using UnityEngine;
@@ -175,7 +163,7 @@ namespace Mana.GameComponent.Colosseum.Controller
 				RankingService rankingService = this.ServiceManager.RankingService;
 				RankData selfRankData = rankingService.GetSelfRankData(value, rankMatchModel.UniqueKey);
 				// A player with no ranking entry gets order 0.
-				uint value3 = (selfRankData == null) ? 0U : selfRankData.Rank;
+				uint value3 = (selfRankData == null) ? 0U : (uint)selfRankData.Rank;
 				dictionary.Add(MatchingParamKey.RankingOrder.ToString(), value3);
 			}
 			switch (battleType)

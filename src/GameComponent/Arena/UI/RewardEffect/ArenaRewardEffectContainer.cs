@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Mana.GameComponent.Battle.UI.Card;
 using Mana.GameComponent.Arena.Controller.ViewController;
 using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.GameComponent.Common.UI;
 using Mana.Model.Battle;
 using Mana.Library.Animation;
 using Mana.Library;
-using Mana.Model.User;
 using Mana.Resource;
 using Mana.GameComponent.Common.Sound;
 

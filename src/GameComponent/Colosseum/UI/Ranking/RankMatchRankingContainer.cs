@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Mana.Event.MasterData;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.UGUICustom;
@@ -170,14 +169,14 @@ namespace Mana.GameComponent.Colosseum.UI.Ranking
                     // The SerialDisposable disposes the previous coroutine, so a half-built page
                     // stops before the other page starts filling rows.
                     serialDisposable.Disposable = _SetupList(_rankingPage).Subscribe();
-                    _tabButton01.SetButtonEnabled(false, useAnimation: true);
-                    _tabButton02.SetButtonEnabled(true, useAnimation: true);
+                    _tabButton01.SetButtonEnabled(false, withAnimation: true);
+                    _tabButton02.SetButtonEnabled(true, withAnimation: true);
                     break;
 
                 case 1:
                     serialDisposable.Disposable = _SetupList(_topRankingPage).Subscribe();
-                    _tabButton01.SetButtonEnabled(true, useAnimation: true);
-                    _tabButton02.SetButtonEnabled(false, useAnimation: true);
+                    _tabButton01.SetButtonEnabled(true, withAnimation: true);
+                    _tabButton02.SetButtonEnabled(false, withAnimation: true);
                     break;
 
                 default:
@@ -226,7 +225,7 @@ namespace Mana.GameComponent.Colosseum.UI.Ranking
                 }
                 else
                 {
-                    listBase = _rankingListBasePrefab.SpawnPrefab<RankMatchRankingList>(_rankingScrollContent);
+                    listBase = CommonUITools.SpawnPrefab<RankMatchRankingList>(_rankingListBasePrefab, _rankingScrollContent);
 
                     RankMatchRankingReward rankingReward = _rankMatchService.GetReward(rankData);
                     RankMatchRewardIdDesignModel rankMatchRewardIdDesignModel = _rankMatchRewardIdDesignRepository.CreateById(rankingReward.Id);

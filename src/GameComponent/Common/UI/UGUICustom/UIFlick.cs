@@ -17,6 +17,8 @@ namespace Mana.GameComponent.Common.UI.UGUICustom
 		public event Action<GameObject> onBeginDrag;
 		public event Action<GameObject> onPositiveFlicked;
 		public event Action<GameObject> onNegativeFlicked;
+		/// <summary>Every drag that began while enabled tells its end, flick or not (the arena pick card waits for it).</summary>
+		public event Action<GameObject> onEndDrag;
 
 		private bool _isTracking;
 		private Vector2 _beginPosition;
@@ -39,6 +41,7 @@ namespace Mana.GameComponent.Common.UI.UGUICustom
 				return;
 			}
 			_isTracking = false;
+			if (onEndDrag != null) { onEndDrag(gameObject); }
 			if (!enabled)
 			{
 				return;

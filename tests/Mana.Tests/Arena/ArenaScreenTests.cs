@@ -1,0 +1,190 @@
+using System.Linq;
+using Mana.GameComponent.Arena.Controller.ViewController;
+using Mana.GameComponent.Arena.UI.Common;
+using Mana.GameComponent.Arena.UI.CardPick;
+using Mana.GameComponent.Arena.UI.GuardianSelect;
+using Mana.GameComponent.Common.UI.UGUICustom;
+using Mana.Model;
+using UnityEngine.EventSystems;
+using Mana.Repository.MasterData;
+using Mana.Repository.PlayerData;
+using Mana.Service.Arena;
+using Mana.Tests.Services;
+using MIDEFEN.Repository;
+using UnityEngine;
+using Xunit;
+
+namespace Mana.Tests.Arena
+{
+    /// <summary>
+    /// The arena screens as the scene joins them, on the engine loop over the server stand-in.
+    /// </summary>
+    public class ArenaScreenTests
+    {
+        private static void UseResources()
+        {
+            var folder = System.IO.Directory.CreateTempSubdirectory("arena-scene").FullName;
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Texts"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Texts", "Japanese.json"), "{}");
+            Resources.RootPath = folder;
+        }
+
+        private static SceneWiring Wiring()
+        {
+            return new SceneWiring()
+                .Override("GuardianSelectListContainer._guardianSelectButtonContainerOpenAnimationNameList", go => new System.Collections.Generic.List<string> { "In1", "In2", "In3" })
+                .Override("GuardianSelectListContainer._guardianSelectListContainerCloseAnimationNameList", go => new System.Collections.Generic.List<string> { "Out1", "Out2", "Out3" })
+                .Override("GuardianSelectListContainer._guardianSelectButtonParentTransformList", go => Enumerable.Range(1, 3).Select(i =>
+                {
+                    var slot = SceneWiring.NewObject("Slot" + i);
+                    slot.transform.SetParent(go.transform, false);
+                    return slot.transform;
+                }).ToList())
+                .Override("GuardianSelectButtonContainer._backgroundOnGameObject", go => ChildWith<Mana.Library.Animation.AnimatorHandler>(go, "BackgroundOn"))
+                .Override("ArenaCardAppearanceContainer._pickTargetCardParentTransformList", go => Enumerable.Range(1, 3).Select(i =>
+                {
+                    var slot = SceneWiring.NewObject("PickSlot" + i);
+                    slot.transform.SetParent(go.transform, false);
+                    return slot.transform;
+                }).ToList())
+                .Prefab("ArenaCardAppearanceContainer._arenaPickCardTargetCardPrefab", typeof(ArenaPickTargetCard))
+                .Prefab("CardPickContainer._arenaDeckCompletedPrefab", typeof(Mana.Library.Animation.AnimatorHandler))
+                .Configure("ResourceStore", store => SetResources(store, "1", "2", "3"));
+        }
+
+        /// <summary>A child object holding a component that the owner's script looks up with GetComponent.</summary>
+        private static GameObject ChildWith<T>(GameObject owner, string name) where T : Component
+        {
+            var child = SceneWiring.NewObject(name);
+            child.transform.SetParent(owner.transform, false);
+            child.AddComponent<T>();
+            return child;
+        }
+
+        /// <summary>A resource store (an asset of the scene) holding an empty sprite for each key.</summary>
+        private static void SetResources(object store, params string[] keys)
+        {
+            var list = (System.Collections.IList)store.GetType().GetField("_resourceList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(store);
+            foreach (var key in keys)
+            {
+                var resource = new Mana.GameComponent.Common.Resource();
+                typeof(Mana.GameComponent.Common.Resource).GetField("_key", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(resource, key);
+                list.Add(resource);
+            }
+        }
+
+        /// <summary>
+        /// What the lobby commits when the player enters: the run opened and three heroes drawn for the choice.
+        /// </summary>
+        private static void EnterAsTheLobbyDoes()
+        {
+            var tx = new StorableDaoTransaction();
+            new EnterArenaService(new UserArenaChallengeRepository(), new System.DateTime(2026, 12, 13, 10, 0, 0)).Execute(tx);
+            new LotPickGuardianListService(new UserArenaPickGuardianRepository(),
+                new GuardianRepository(MasterContextMap.Default).CreateAll().Where(model => model.IsPlayerAvailable).ToList(),
+                new ArenaPickGuardianWeightRepository().CreateAll()).Execute(tx);
+            ServerSession.Wait(tx.Commit());
+        }
+
+        [Fact]
+        public void GuardianSelect_PickAHero_SavesTheChoiceAndDrawsThreeCardsOfItsAlliance()
+        {
+            ServerSession.NewPlayer();
+            UseResources();
+            ArenaMasterData.Load();
+            EnterAsTheLobbyDoes();
+            var offered = new UserArenaPickGuardianRepository().CreateSingleOrDefault();
+            var offeredIds = new[] { offered.GuardianId1, offered.GuardianId2, offered.GuardianId3 };
+            // One hero of each alliance, in the order drawn.
+            Assert.Equal(ArenaMasterData.Heroes, offeredIds.OrderBy(id => id).ToArray());
+
+            var wiring = Wiring();
+            var header = wiring.Build<ArenaMainHeader>("ArenaMainHeader");
+            var footer = wiring.Build<ArenaMainFooter>("ArenaMainFooter");
+            var screen = wiring.Build<GuardianSelectListViewController>("GuardianSelectListViewController");
+            bool saved = false;
+            screen.onPickAndSaved += () => saved = true;
+            screen.Initialize(header, footer, null);
+            bool opened = false;
+            screen.Open(new GuardianSelectListViewControllerParam(() => { }), () => opened = true);
+            EngineLoop.RunUntil(() => opened, 30);
+            Assert.True(opened);
+
+            // The three offered heroes stand in their slots; the player taps the second, then the decision button.
+            var buttons = screen.GetComponentsInChildren<GuardianSelectButtonContainer>();
+            Assert.Equal(offeredIds, buttons.Select(b => b.GuardianModel.ID).ToArray());
+            buttons[1].OnGuardianSelected();
+            screen.GetComponentInChildren<GuardianSelectListContainer>().OnDecisionButtonClicked();
+            EngineLoop.RunUntil(() => saved, 100);
+            Assert.True(saved);
+
+            // The choice and the first three candidates were committed to the server.
+            ServerSession.LoadPlayerData();
+            var run = new UserArenaChallengeRepository().CreateSingleOrDefault();
+            Assert.True(run.IsEntered);
+            Assert.Equal(offeredIds[1], run.GuardianId);
+            Assert.Empty(run.CardIds);
+            var candidates = new UserArenaPickCardRepository().CreateSingleOrDefault();
+            var candidateIds = new[] { candidates.CardId1, candidates.CardId2, candidates.CardId3 };
+            var chosenAlliance = new GuardianRepository(MasterContextMap.Default).CreateById(offeredIds[1]).AllianceId;
+            Assert.All(candidateIds, id => Assert.Contains(id, ArenaMasterData.CardsOfAlliance(chosenAlliance)));
+        }
+    
+        /// <summary>A flick upwards on the card, as the finger does it: begin, then end 100 points higher.</summary>
+        private static void FlickUp(ArenaPickTargetCard card)
+        {
+            var flick = card.GetComponentInChildren<UIFlick>();
+            flick.OnBeginDrag(new PointerEventData(EventSystem.current) { pressPosition = new Vector2(0f, 0f), position = new Vector2(0f, 0f) });
+            flick.OnEndDrag(new PointerEventData(EventSystem.current) { pressPosition = new Vector2(0f, 0f), position = new Vector2(0f, 100f) });
+        }
+
+        [Fact]
+        public void CardPick_FlickOneOfThreeCandidatesThirtyTimes_BuildsTheDeckAndFinishes()
+        {
+            ServerSession.NewPlayer();
+            UseResources();
+            ArenaMasterData.Load();
+            EnterAsTheLobbyDoes();
+            var hero = new UserArenaPickGuardianRepository().CreateSingleOrDefault().GuardianId1;
+            var heroAlliance = new GuardianRepository(MasterContextMap.Default).CreateById(hero).AllianceId;
+            // What the hero choice commits: the hero and the first candidates.
+            var tx = new StorableDaoTransaction();
+            new PickGuardianService(new UserArenaChallengeRepository(), new UserArenaTotalStatisticsRepository(), hero).Execute(tx);
+            new LotPickCardListService(new UserArenaPickCardRepository(), new ArenaVariousRepository(), new Mana.Repository.CardInfoRepository().CreateForArenaPick(heroAlliance),
+                new ArenaPickCardRarityWeightRepository().CreateAll(), new ArenaPickCardWeightRepository().CreateAll(), 1).Execute(tx);
+            ServerSession.Wait(tx.Commit());
+
+            var wiring = Wiring();
+            var header = wiring.Build<ArenaMainHeader>("ArenaMainHeader");
+            var footer = wiring.Build<ArenaMainFooter>("ArenaMainFooter");
+            var screen = wiring.Build<CardPickViewController>("CardPickViewController");
+            bool finished = false;
+            screen.onAllCardPickFinished += () => finished = true;
+            screen.Initialize(header, footer, null);
+            screen.Open(new CardPickViewControllerParam(() => { }));
+            EngineLoop.RunFrames(3);
+
+            var picked = new System.Collections.Generic.List<uint>();
+            for (int pick = 1; pick <= Config.VALID_DECK_CARD_NUM; pick++)
+            {
+                // The three candidates on the table are the ones saved on the server; the player flicks the first up.
+                var offer = new UserArenaPickCardRepository().CreateSingleOrDefault();
+                var cards = screen.GetComponentsInChildren<ArenaPickTargetCard>();
+                Assert.Equal(new[] { offer.CardId1, offer.CardId2, offer.CardId3 }, cards.Select(c => c.CardInfo.ID).ToArray());
+                Assert.All(cards, c => Assert.Contains(c.CardInfo.ID, ArenaMasterData.CardsOfAlliance(heroAlliance)));
+                FlickUp(cards[0]);
+                picked.Add(cards[0].CardInfo.ID);
+                EngineLoop.RunFrames(5);
+                Assert.Equal(picked, new UserArenaChallengeRepository().CreateSingleOrDefault().CardIds);
+            }
+            EngineLoop.RunUntil(() => finished, 30);
+            Assert.True(finished);
+
+            // The thirty cards are the run's deck on the server.
+            ServerSession.LoadPlayerData();
+            var run = new UserArenaChallengeRepository().CreateSingleOrDefault();
+            Assert.Equal(hero, run.GuardianId);
+            Assert.Equal(picked, run.CardIds);
+        }
+    }
+}
