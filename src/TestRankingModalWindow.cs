@@ -47,7 +47,7 @@ public class TestRankingModalWindow : global::Mana.Scene.SceneRoot {
 			.ReturnUnit()
 			.UsingConnectingOverlayWith(_ => PreLoad ())
 			.RethrowIfSakashoException()
-			.ShowDialogIfGameException()
+			.ShowDialogIfGameException(Mana.Framework.Exception.ExceptionDialogType.Retry)
 			.Subscribe(_ => {
 				_ShowRankingModal ();
 				});

@@ -13,7 +13,6 @@ using Mana.GameComponent.Colosseum.UI.Reward;
 using Mana.Model.MasterData;
 using Mana.GameComponent.Deck.UI.Modal;
 using Mana.Model.Card;
-using Mana.GameComponent.Battle.UI.Field;
 
 public class TestRewardWindow : SceneRoot
 {
@@ -88,12 +87,12 @@ public class TestRewardWindow : SceneRoot
         var rewardList = service.GetRewardListByEventLeagueId(7000101);
 
         // Requires at least one reward for league 7000101.
-        MANA_ASSERT.Assert(rewardList.Count > 0);
+        MANA_ASSERT.Assert(rewardList.Count > 0, Mana.Model.Config.ErrorCode.UNEXPECTED_VALUE);
 
         // One slot per reward, in list order.
         var slotModel = rewardList.Select(eventReward => eventReward.ToRankingReward()).ToList();
 
-        var rewardWindow = _rewardWin.Show(slotModel, "COLOSSEUM_MODAL_REWARD_TITLE", 0, false, false);
+        _rewardWin.Show(slotModel, "COLOSSEUM_MODAL_REWARD_TITLE", 0, false, false);
     }
 
     public void TestShowModal()
