@@ -16,7 +16,8 @@ namespace Mana.Tests.Debug
     /// </summary>
     public class CasualDebugMenuTests
     {
-        private static CasualDebug BuildCasualScene()
+        /// <summary>The casual scene as its scene file holds it in a debug build: root, debug menu, EventSystem, state machine.</summary>
+        internal static CasualDebug BuildCasualScene()
         {
             var root = new GameObject("CasualRoot");
             new GameObject("EventSystem").transform.SetParent(root.transform);
