@@ -88,6 +88,14 @@ namespace Mana
             return source.ShowDialogIf<T, GameException>(_ => true, dialogType);
         }
 
+        /// <summary>
+        /// As above; onCaught is told of each GameException before its dialog shows.
+        /// </summary>
+        public static IObservable<T> ShowDialogIfGameException<T>(this IObservable<T> source, ExceptionDialogType dialogType, Action<GameException> onCaught)
+        {
+            return source.ShowDialogIf<T, GameException>(e => { onCaught(e); return true; }, dialogType);
+        }
+
         public static IObservable<T> ShowDialogIfGameFatalException<T>(this IObservable<T> source, ExceptionDialogType dialogType = ExceptionDialogType.Title)
         {
             return source.ShowDialogIf<T, GameFatalException>(_ => true, dialogType);

@@ -19,7 +19,7 @@ namespace UnityEngine
         public Texture2D background { get; set; }
     }
 
-    public class GUIStyle
+    public partial class GUIStyle
     {
         public GUIStyle()
         {
@@ -85,7 +85,7 @@ namespace UnityEngine
         }
     }
 
-    public static class GUI
+    public static partial class GUI
     {
         private static GUISkin s_skin;
 

@@ -88,4 +88,12 @@ public class DashboardDialog : DeNA.WebViewPlus.Ui.WebViewDialog
     public DashboardDialog(string name) : base(name)
     {
     }
+
+    /// <summary>Whether the page may raise the software keyboard (for pages with input fields).</summary>
+    public bool IsKeyboardEnabled { get; private set; }
+
+    public void SetEnableKeyboard(bool enable)
+    {
+        IsKeyboardEnabled = enable;
+    }
 }

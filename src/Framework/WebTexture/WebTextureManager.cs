@@ -54,7 +54,7 @@ namespace Mana.Framework.WebTexture
 
             // All textures share a single server version, so raising it invalidates every cached
             // image.
-            var serverVersion = Version.WebTexture;
+            var serverVersion = Mana.Version.WebTexture;
             // Path.GetExtension keeps case, so ".PNG" finds no loader.
             var extension = Path.GetExtension(path);
             if (GameComponent.GameSingleton<WebTextureManager>.Instance.spriteCache.TryGetValue(path, out cache))

@@ -4,7 +4,6 @@ using UniRx;
 using Mana.Service;
 
 using TeldaRel.Transaction;
-using TeldaRel.Exception;
 
 
 using Mana.Framework.GameComponent;

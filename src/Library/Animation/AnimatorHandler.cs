@@ -72,6 +72,11 @@ namespace Mana.Library.Animation
             Play(animationName, nextCallback, endCallback, true);
         }
 
+        public void PlayWithNext(string animationName, Action nextCallback, Action endCallback, bool isCheckAnimationFinished)
+        {
+            Play(animationName, nextCallback, endCallback, isCheckAnimationFinished);
+        }
+
         /// <summary>
         /// Starts the state. A new Play replaces the one still running, whose callbacks are then not
         /// called. With isCheckAnimationFinished false, end is called once the state has started,

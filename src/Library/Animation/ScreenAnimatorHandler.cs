@@ -10,12 +10,12 @@ namespace Mana.Library.Animation
         public const string FadeInAnimationName = "In";
         public const string FadeOutAnimationName = "Out";
 
-        public void PlayFadeInAnimation(Action nextCallback, Action endCallback, bool isCheckAnimationFinished = true)
+        public void PlayFadeInAnimation(Action nextCallback = null, Action endCallback = null, bool isCheckAnimationFinished = true)
         {
             Play(FadeInAnimationName, nextCallback, endCallback, isCheckAnimationFinished);
         }
 
-        public void PlayFadeOutAnimation(Action nextCallback, Action endCallback, bool isCheckAnimationFinished = true)
+        public void PlayFadeOutAnimation(Action nextCallback = null, Action endCallback = null, bool isCheckAnimationFinished = true)
         {
             Play(FadeOutAnimationName, nextCallback, endCallback, isCheckAnimationFinished);
         }

@@ -9,10 +9,7 @@ using Mana.Framework.UI;
 using Mana.Framework.Exception;
 using Mana.GameComponent.Common.UI.Modal;
 using Mana.Framework.GameComponent;
-using Mana.Service.Util;
 using Mana.Model.SceneParameter;
-using Mana.Service.Sakasho.Userdata;
-using Mana.Service.Inquiry;
 using Mana.Service.Sakasho.Notifcation;
 
 namespace Mana.GameComponent.Common.Controller

@@ -19,7 +19,7 @@ namespace Mana.GameComponent.Common.UI.UGUICustom
       base.OnPointerClick(eventData);
       if (this.onClickHandler != null)
         this.onClickHandler();
-      TeldaRel.Singleton<GameAudioManager>.Instance.PlaySE(GameAudioManager.BankType.SE_Common, "cmn_button_1", false, (AudioClipLoader.AudioClipLoadCompleteEventHandler) null);
+      TeldaRel.Singleton<GameAudioManager>.Instance.PlaySE(GameAudioManager.BankType.SE_Common, "cmn_button_1", false, null);
     }
   }
 }
