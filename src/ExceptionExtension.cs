@@ -83,9 +83,18 @@ namespace Mana
         /// <summary>
         /// Every GameException shows a dialog, and the source is retried after the user responds.
         /// </summary>
-        public static IObservable<T> ShowDialogIfGameException<T>(this IObservable<T> source, ExceptionDialogType dialogType)
+        public static IObservable<T> ShowDialogIfGameException<T>(this IObservable<T> source, ExceptionDialogType dialogType = ExceptionDialogType.RetryOrCancel)
         {
             return source.ShowDialogIf<T, GameException>(_ => true, dialogType);
+        }
+
+        /// <summary>
+        /// An error for which the predicate holds is thrown on as the converter makes it; other errors pass as
+        /// they are.
+        /// </summary>
+        public static IObservable<T> RethrowIf<T>(this IObservable<T> source, Func<System.Exception, bool> predicate, Func<System.Exception, System.Exception> converter)
+        {
+            return source.Catch<T, System.Exception>(e => Observable.Throw<T>(predicate(e) ? converter(e) : e));
         }
 
         /// <summary>

@@ -274,10 +274,9 @@ namespace Mana.GameComponent.Common.Controller
                 GameSingleton<LocalizationManager>.Instance.GetText(_TextKey.MAIN_MENU_OPTIONS_MODAL_DEVICEMIGRATE_BASIC_CODE_ATTENTION_TEXT.ToString())
                                                 , CommonModalWindow.ModalType.Normal,
                 CommonModalWindow.BodyTextAreaSize.Large,
-                onOK: onOK, onClosed: null,
-                okButtonName: _TextKey.COMMON_BUTTON_NAME_OK.ToString(),
-                noButtonName: null,
-                isDefautOkButtonActive: true
+                onOK: onOK ?? (() => { }), onCancel: null,
+                okTextKey: _TextKey.COMMON_BUTTON_NAME_OK.ToString(),
+                cancelTextKey: null
             );
         }
     }

@@ -84,7 +84,7 @@ namespace Mana.GameComponent.Common.Controller {
 			this._disposable.Clear ();
 			Observable.ReturnUnit ()
 				.UsingConnectingOverlayWith (_ => new SakashoLinkWithFacebookProcess ().StartProcess (_facebookAccessToken, false)) // コネクトオーバーレイ展開
-				.CatchIgnoreIf (se => se.ErrorId == SakashoErrorId.CONFLICT_FB_USER_ID, se => {
+				.CatchIgnoreIf ((SakashoException se) => se.ErrorId == SakashoErrorId.CONFLICT_FB_USER_ID, se => {
 					// このアカウントは引き継ぎ済みの旨を伝える
 					var e = se as SakashoLinkWithFacebookException;
 					// A conflict that carries a network user ID means that account already belongs

@@ -213,7 +213,7 @@ namespace Mana.GameComponent.Common.Controller
             Observable.ReturnUnit()
                 .UsingConnectingOverlayWith(_ => new Mana.Framework.Login.MigratePlayerDataProcess(null, tokenKey, accessToken).Execute())
                 .CatchIgnoreIf(
-                    (TeldaRel.Transaction.SakashoException se) => se.ErrorId == TeldaRel.Transaction.SakashoErrorId.NO_SUCH_PLATFORM,
+                    (TeldaRel.Transaction.SakashoException se) => se.ErrorId == SakashoErrorId.NO_SUCH_PLATFORM,
                     e => _facebookHelper.ShowPlayerNotExistWindow(null))
                 .CatchIgnoreIf(
                     (TeldaRel.Transaction.SakashoException se) => (int)(se.ErrorId) == 254,

@@ -142,7 +142,7 @@ namespace Mana.GameComponent.Common.Controller
         /// <summary>
         /// Unlike the others, this one has no explicit button label.
         /// </summary>
-        public void ShowMigrateCancelAlreadyMigratedWindow(System.Action callback)
+        public void ShowMigrateCancelAlreadyMigratedWindow(System.Action callback = null)
         {
             _commonModalWindow.Show(
                 Framework.GameComponent.GameSingleton<LocalizationManager>.Instance.GetText("MAIN_MENU_OPTIONS_MODAL_DEVICEMIGRATE_SNS_PLAYER_ALREADY_CONNECTED_TITLE"),
@@ -154,7 +154,7 @@ namespace Mana.GameComponent.Common.Controller
                 });
         }
 
-        public void ShowMigrateCancelWindow(System.Action callback)
+        public void ShowMigrateCancelWindow(System.Action callback = null)
         {
             _commonModalWindow.Show(Framework.GameComponent.GameSingleton<LocalizationManager>.Instance.GetText(_TextKey.MAIN_MENU_OPTIONS_MODAL_DEVICEMIGRATE_SNS_COOPERATION_CANCEL_DONE_TITLE.ToString()),
                 Framework.GameComponent.GameSingleton<LocalizationManager>.Instance.GetText(_TextKey.MAIN_MENU_OPTIONS_MODAL_DEVICEMIGRATE_SNS_COOPERATION_CANCEL_DONE_TEXT.ToString()), CommonModalWindow.ModalType.Normal, CommonModalWindow.BodyTextAreaSize.Small,
