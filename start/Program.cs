@@ -77,6 +77,22 @@ namespace Mana.Start
             return SceneRootTypes().FirstOrDefault(t => string.Equals(SceneNameOf(t), name, StringComparison.OrdinalIgnoreCase));
         }
 
+        private static bool _IsSceneSingleton(Type type)
+        {
+            if (type.IsAbstract || type.IsGenericTypeDefinition)
+            {
+                return false;
+            }
+            for (Type t = type.BaseType; t != null; t = t.BaseType)
+            {
+                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(SceneSingleton<>))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         /// <summary>
         /// The root object with its SceneRoot, and under it the state machine with the scene's states
         /// (the ManaState types of Mana.GameComponent.&lt;Scene&gt;), as the scene file would hold them.
@@ -100,6 +116,13 @@ namespace Mana.Start
             {
                 machineObject.AddComponent(stateType);
                 Console.WriteLine("start:   state " + stateType.Name);
+            }
+            // The scene's controllers (its SceneSingletons), with their references filled as the scene file would.
+            SceneWiring wiring = new SceneWiring();
+            foreach (Type controllerType in s_game.GetTypes().Where(t => _IsSceneSingleton(t) && t.Namespace != null && (t.Namespace == statesNamespace || t.Namespace.StartsWith(statesNamespace + ".", StringComparison.Ordinal))).OrderBy(t => t.Name))
+            {
+                wiring.Build<Component>(controllerType.Name, root.transform, controllerType);
+                Console.WriteLine("start:   controller " + controllerType.Name);
             }
             root.AddComponent(rootType);
             return root;
