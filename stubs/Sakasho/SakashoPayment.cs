@@ -5,13 +5,13 @@ using System.Linq;
 
 public static class SakashoPayment
 {
-    private static long Number(Dictionary<string, object> dict, string key, long defaultValue = 0)
+    internal static long Number(Dictionary<string, object> dict, string key, long defaultValue = 0)
     {
         object value;
         return dict.TryGetValue(key, out value) && value != null ? System.Convert.ToInt64(value) : defaultValue;
     }
 
-    private static List<object> BalancesOf(IEnumerable<int> currencyIds)
+    internal static List<object> BalancesOf(IEnumerable<int> currencyIds)
     {
         return currencyIds.Select(id =>
         {

@@ -98,6 +98,7 @@ public static class SakashoServer
     private static readonly System.Random random = new System.Random();
 
     private static readonly List<System.Action> answers = new List<System.Action>();
+    private static readonly List<SakashoAPICallContext> answerContexts = new List<SakashoAPICallContext>();
 
     /// <summary>Calls whose answers wait for the next frame.</summary>
     public static int PendingAnswers
@@ -110,10 +111,24 @@ public static class SakashoServer
         UnityEngine.EngineLoop.BeforeUpdate -= DeliverAnswers;
         var due = answers.ToArray();
         answers.Clear();
+        answerContexts.Clear();
         foreach (var answer in due)
         {
             answer();
         }
+    }
+
+    /// <summary>
+    /// The game lost its connection (it was closed, say): the answers on their way to it never arrive. The work of
+    /// those calls was done on the server.
+    /// </summary>
+    public static void DropConnection()
+    {
+        foreach (var context in answerContexts)
+        {
+            context.Cancel();
+        }
+        DeliverAnswers();
     }
 
     /// <summary>Starts a session for the player (a new player id when 0).</summary>
@@ -154,7 +169,9 @@ public static class SakashoServer
         PurchasesPaid = false;
         now = null;
         answers.Clear();
+        answerContexts.Clear();
         DeckCodeApiServer.Reset();
+        SakashoInAppPurchase.Reset();
     }
 
     internal static Dictionary<string, Dictionary<string, object>> DataOf(uint playerId)
@@ -210,9 +227,9 @@ public static class SakashoServer
 
     /// <summary>
     /// Runs a call on the server at once; its answer (JSON to onSuccess, or a SakashoError to onError) arrives
-    /// on the next frame of the engine loop, as a network answer would. A cancelled call gets no answer.
+    /// on the next frame of the engine loop, as a network answer would. A cancelled call gets no answer (undelivered runs instead).
     /// </summary>
-    internal static SakashoAPICallContext Answer(System.Func<object> work, OnSuccess onSuccess, OnError onError)
+    internal static SakashoAPICallContext Answer(System.Func<object> work, OnSuccess onSuccess, OnError onError, System.Action undelivered = null)
     {
         var context = new SakashoAPICallContext();
         System.Action deliver;
@@ -225,11 +242,16 @@ public static class SakashoServer
         {
             deliver = () => onError(e.Error);
         }
+        answerContexts.Add(context);
         answers.Add(() =>
         {
             if (!context.IsCancelled)
             {
                 deliver();
+            }
+            else if (undelivered != null)
+            {
+                undelivered();
             }
         });
         // Re-added each time: the engine loop's Reset forgets its handlers.

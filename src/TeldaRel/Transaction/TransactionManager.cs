@@ -28,6 +28,16 @@ namespace TeldaRel.Transaction
 			}
 		}
 
+		/// <summary>
+		/// Forgets the queued and running requests (the game started again).
+		/// </summary>
+		public static void Reset()
+		{
+			queue.Clear();
+			running = null;
+			starting = false;
+		}
+
 		private static void StartNext()
 		{
 			starting = true;

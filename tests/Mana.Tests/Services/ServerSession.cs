@@ -23,6 +23,7 @@ namespace Mana.Tests.Services
         public static uint NewPlayer()
         {
             EngineLoop.Reset();
+            TransactionManager.Reset();
             SakashoServer.Reset();
             var playerId = SakashoServer.Login();
             LoadPlayerData();

@@ -14,5 +14,14 @@ namespace Mana.Service.Sakasho.Payment
 			return Observable.Defer(() => new SakashoPurchase(productId, quantity, currencyId).EnqueueOrStart())
 				.Do(_ => SakashoGetProductsProcess.ResetProcessCache());
 		}
+
+		/// <summary>
+		/// Buys a product in the platform store (gems for real money).
+		/// </summary>
+		public IObservable<SakashoPurchase.PurchaseResult> StartProcess(int productId, int quantity)
+		{
+			return Observable.Defer(() => new SakashoPurchase(productId, quantity).EnqueueOrStart())
+				.Do(_ => SakashoGetProductsProcess.ResetProcessCache());
+		}
 	}
 }

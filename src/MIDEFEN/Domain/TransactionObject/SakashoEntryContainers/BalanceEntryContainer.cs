@@ -1,4 +1,4 @@
-using MIDEFEN.Domain.TransactionObject.Response;
+using TeldaRel.Transaction;
 
 namespace MIDEFEN.Domain.TransactionObject.SakashoEntryContainers
 {

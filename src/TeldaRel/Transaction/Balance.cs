@@ -1,7 +1,6 @@
 using System.Collections;
-using TeldaRel.Transaction;
 
-namespace MIDEFEN.Domain.TransactionObject.Response
+namespace TeldaRel.Transaction
 {
 	/// <summary>
 	/// The player's balance of one virtual currency: the total and how much of it is free or paid.
