@@ -1,16 +1,16 @@
-using MIDEFEN.Domain.TransactionObject.SakashoGetTwitterLinkageStatus;
+using MIDEFEN.Domain.TransactionObject.SakashoLinkWithTwitter;
 using UniRx;
 
 namespace Mana.Service
 {
 	/// <summary>
-	/// Asks whether the player's account is linked to Twitter.
+	/// Whether the player's account is linked to Twitter.
 	/// </summary>
 	public class SakashoGetTwitterLinkageStatusProcess
 	{
-		public IObservable<SakashoGetTwitterLinkageStatusApi.LinkageStatus> StartProcess()
+		public IObservable<SakashoGetTwitterLinkageStatus.LinkageStatus> StartProcess()
 		{
-			return Observable.Defer(() => new SakashoGetTwitterLinkageStatusApi().EnqueueOrStart());
+			return Observable.Defer(() => new SakashoGetTwitterLinkageStatus().EnqueueOrStart());
 		}
 	}
 }

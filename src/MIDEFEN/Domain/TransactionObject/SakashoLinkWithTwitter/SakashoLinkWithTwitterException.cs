@@ -3,8 +3,8 @@ using TeldaRel.Transaction;
 namespace MIDEFEN.Domain.TransactionObject.SakashoLinkWithTwitter
 {
 	/// <summary>
-	/// A Twitter link's error; when the Twitter user is already linked to another player, that player's id (the
-	/// error detail's "player_id").
+	/// A refused Twitter link, with the id of the player the Twitter account already belongs to when the
+	/// error detail names one ("player_id").
 	/// </summary>
 	public class SakashoLinkWithTwitterException : SakashoException
 	{
@@ -16,9 +16,6 @@ namespace MIDEFEN.Domain.TransactionObject.SakashoLinkWithTwitter
 			}
 		}
 
-		/// <summary>
-		/// Null when the error detail is missing or has no "player_id".
-		/// </summary>
 		public long? ExistsPlayerId { get; private set; }
 	}
 }
