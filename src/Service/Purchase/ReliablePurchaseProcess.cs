@@ -1,5 +1,6 @@
 using System.Linq;
 using MIDEFEN.Domain.TransactionObject.Response;
+using TeldaRel.Transaction;
 using Mana.Model.Gacha;
 using Mana.Repository.PlayerData;
 using UniRx;
