@@ -134,3 +134,69 @@ namespace Mana.Tests.Menu
         }
     }
 }
+
+namespace Mana.Tests.Menu
+{
+    using Mana.GameComponent.Gacha.UI;
+    using Mana.Tests.Deck;
+
+    /// <summary>The mission list screen as the main menu opens it (MissionController over its content container).</summary>
+    public class MissionListTests
+    {
+        private static List<uint> ShownMissionIds(MissionController controller)
+        {
+            var content = MenuScene.Get<MissionContentContainer>(controller, "_missionSceneContentContainer");
+            var parent = MenuScene.Get<Transform>(content, "_missionScrollParent");
+            return parent.GetComponentsInChildren<MissionListContainer>(true)
+                .Where(row => row.gameObject.activeSelf)
+                .Select(row => row.UserMissionModel.MissionID).OrderBy(id => id).ToList();
+        }
+
+        [Fact]
+        public void MissionList_ShowsTheChallengeableMissions_ThenTheClearedOnes_AndBackCloses()
+        {
+            MenuScene.NewPlayer();
+            var missions = GameSingleton<MissionManager>.Instance;
+            missions.CheckAndProgress(MissionConditionType.ContinuousWinNum, new ContinuousWinNumMissionParameter(BattleType.RankBattle, 3));
+            ServerSession.Wait(GameSingleton<AchievementManager>.Instance.InitializeAllAchievementListAsObservable());
+
+            var wiring = new SceneWiring()
+                .Prefab("MissionContentContainer._missionListPrefab", typeof(MissionListContainer))
+                .Override("MissionListContainer._thumbnailFrameSprites", _ => new[] { Resources.Load<Sprite>("Mission/FrameTappable"), Resources.Load<Sprite>("Mission/Frame") })
+                .Sibling("TextLocalization", typeof(UnityEngine.UI.Text))
+                .Sibling("PatternButton", typeof(Mana.GameComponent.Common.UI.UGUICustom.UIGameButton));
+            // The three tabs (limited, daily, main) and their labels, as the scene file lists them.
+            wiring.Override("MissionContentContainer._missionTabList", _ => Enumerable.Range(0, 3).Select(i =>
+            {
+                var tab = (MissionTab)wiring.Wire(SceneWiring.NewObject("Tab" + i), typeof(MissionTab));
+                MenuScene.Set(tab, "_index", i);
+                return tab;
+            }).ToList());
+            wiring.Override("MissionContentContainer._missionTabTextList", _ => Enumerable.Range(0, 3)
+                .Select(i => (Mana.GameComponent.Common.UI.UGUICustom.TextLocalization)wiring.Wire(SceneWiring.NewObject("TabText" + i), typeof(Mana.GameComponent.Common.UI.UGUICustom.TextLocalization)))
+                .ToList());
+            var controller = wiring.Build<MissionController>("MissionController");
+            var modalWindows = wiring.Build<Mana.GameComponent.Common.UI.Modal.ModalWindowManager>("ModalWindowManager");
+            modalWindows.Initialize();
+            bool back = false;
+            controller.Initialize(() => back = true, modalWindows);
+
+            // The main missions' tab: the ones still to play, the win streak's child and the gem mission (the cleared
+            // win streak is no longer one to challenge).
+            controller.BuildPage(MissionController.TAB_RIGHT);
+            EngineLoop.RunFrames(10);
+            Assert.Empty(EngineLoop.Exceptions);
+            Assert.Equal(new[] { MenuScene.WinChildMissionId, MenuScene.GemMissionId }, ShownMissionIds(controller));
+
+            // The cleared ones only.
+            controller.OnChangeTabButton();
+            EngineLoop.RunFrames(10);
+            Assert.Equal(new[] { MenuScene.WinStreakMissionId }, ShownMissionIds(controller));
+
+            controller.OnClickBackButton();
+            EngineLoop.RunFrames(5);
+            Assert.True(back);
+            Assert.Empty(ShownMissionIds(controller));
+        }
+    }
+}
