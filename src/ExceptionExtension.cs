@@ -83,7 +83,7 @@ namespace Mana
         /// <summary>
         /// Every GameException shows a dialog, and the source is retried after the user responds.
         /// </summary>
-        public static IObservable<T> ShowDialogIfGameException<T>(this IObservable<T> source, ExceptionDialogType dialogType)
+        public static IObservable<T> ShowDialogIfGameException<T>(this IObservable<T> source, ExceptionDialogType dialogType = ExceptionDialogType.Retry)
         {
             return source.ShowDialogIf<T, GameException>(_ => true, dialogType);
         }

@@ -157,13 +157,13 @@ namespace Mana.GameComponent.MainMenu.Controller
         private BattleInfo _CreateBatleInfo(ResultCache result)
         {
             var selfUser = BattleUser.Create(result.selfUserId, new Side(0, result.selfUserId), null, new System.Collections.Generic.Dictionary<BattleUser.OptionalParams, object> {
-                { BattleUser.OptionalParams.rate, new Rate(result.selfRate) }
+                { BattleUser.OptionalParams.Rate, new Rate(result.selfRate) }
             });
             var selfGuardian = new GuardianService().CreateById(result.selfGuardianId);
             selfUser.SetGuardian(selfGuardian);
 
             var opponentUser = BattleUser.Create(result.opponentUserId, new Side(1, result.opponentUserId), null, new System.Collections.Generic.Dictionary<BattleUser.OptionalParams, object> {
-                { BattleUser.OptionalParams.rate, new Rate(result.opponentRate) }
+                { BattleUser.OptionalParams.Rate, new Rate(result.opponentRate) }
             });
             var opponentGuardian = new GuardianService().CreateById(result.opponentGuardianId);
             opponentUser.SetGuardian(opponentGuardian);

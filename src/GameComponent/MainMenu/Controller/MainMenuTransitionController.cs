@@ -38,6 +38,7 @@ using Mana.GameComponent.MainMenu.UI;
 using Mana.GameComponent.Mission;
 using Mana.Model.PlayerData;
 using Object = UnityEngine.Object;
+using Mana.Framework.GameApplication;
 
 namespace Mana.GameComponent.MainMenu.Controller
 {
@@ -204,7 +205,7 @@ namespace Mana.GameComponent.MainMenu.Controller
 			// leaves input blocked.
 			GameSingleton<TouchGuardManager>.Instance.Guard("InAnimation");
 
-			_inAnimationAnimatorHandler.EnableAnimator(setActive:true);
+			_inAnimationAnimatorHandler.EnableAnimator(true);
 			_inAnimationAnimatorHandler.Play("InAnimeFull", () => {
 				_inAnimationPlayed = true;
 
@@ -348,7 +349,7 @@ namespace Mana.GameComponent.MainMenu.Controller
 						}
 
 						// 時間的に表示しないものは次のガシャへ
-					    if (!currentTime.IsInPeriod(GameSingleton<TimeManager>.Instance.GetJSTTime(gacha.OpenedAt.ToDateTime()), GameSingleton<TimeManager>.Instance.GetJSTTime(gacha.ClosedAt.ToDateTime())))
+					    if (!DateTimeUtil.IsInPeriod(currentTime, GameSingleton<TimeManager>.Instance.GetJSTTime(gacha.OpenedAt.ToDateTime()), GameSingleton<TimeManager>.Instance.GetJSTTime(gacha.ClosedAt.ToDateTime())))
 						{
 							continue;
 						}
@@ -599,7 +600,7 @@ namespace Mana.GameComponent.MainMenu.Controller
 
 		public void OnGoToDeckButtonClicked()
 		{
-			var param = new DeckSceneParam(DeckSceneParam.SceneType.Default, nextScene: Scenes.MainMenu, nextParamater: null);
+			var param = new DeckSceneParam(DeckSceneParam.SceneType.Default, Scenes.MainMenu, null);
 			SceneSwitcher.SwitchScene(Scenes.Deck, param);
 		}
 

@@ -1,4 +1,5 @@
 using MIDEFEN.Domain.TransactionObject.SakashoEntryContainers;
+using DeNA.WebViewPlus.Ui;
 using Mana;
 using Mana.Framework.Exception;
 using Mana.Framework.GameComponent;
@@ -194,7 +195,7 @@ namespace Mana.GameComponent.MainMenu.UI
 			{
 				// Only one currency id is requested, so the first entry is taken; an empty list
 				// would throw here.
-				TeldaRel.Transaction.Balance balance = a.EntryList[0];
+				MIDEFEN.Domain.TransactionObject.Response.Balance balance = a.EntryList[0];
 				int paid = balance.Paid;
 				int free = balance.Free;
 				int total = balance.Total;
