@@ -117,6 +117,40 @@ namespace Mana.Tests.Menu
         }
 
         [Fact]
+        public void ClaimCardReward_TheCardsAreGiven_AndTheWindowMarksTheCardNew()
+        {
+            MenuScene.NewPlayer();
+            GameSingleton<MissionManager>.Instance.CheckAndProgress(MissionConditionType.SellCard, new SellCardMissionParameter());
+            var tx = new StorableDaoTransaction();
+            GameSingleton<MissionManager>.Instance.Save(tx);
+            ServerSession.Wait(tx.Commit());
+            Assert.Null(new UserCardPossessionRepository().CreateByCardId(Mana.Tests.Battle.BattleMasterData.Bolt));
+
+            var canvas = new GameObject("ScreenModalCanvas");
+            var prefab = MenuScene.Window<AchievedWindow>("AchievedWindow");
+            prefab.gameObject.SetActive(false);
+            var controller = new GameObject("MissionAchievementController").AddComponent<MissionAchievementController>();
+            MenuScene.Set(controller, "_screenModalCanvasTransform", canvas.transform);
+            MenuScene.Set(controller, "_achievementWindowPrefab", prefab.gameObject);
+            controller.Initialize();
+            bool finished = false;
+            controller.StartProcess().Subscribe(_ => finished = true);
+            EngineLoop.RunFrames(10);
+
+            // A card reward comes one card at a time: two Bolts, each marked new (the player held none before).
+            var window = canvas.GetComponentsInChildren<AchievedWindow>().Single(w => w.gameObject.activeSelf);
+            Assert.Equal(Mana.Model.Reward.RewardType.Card, window.CurrentReward.Type);
+            Assert.Equal(new[] { Mana.Tests.Battle.BattleMasterData.Bolt }, window.NewCardIdList);
+            window.OnClickScreen();
+            window.OnClickScreen();
+            EngineLoop.RunFrames(10);
+            Assert.True(finished);
+
+            ServerSession.LoadPlayerData();
+            Assert.Equal(2, new UserCardPossessionRepository().CreateByCardId(Mana.Tests.Battle.BattleMasterData.Bolt).Num);
+        }
+
+        [Fact]
         public void GemPrize_ClaimedBefore_IsRefusedByTheAchievementCheck()
         {
             MenuScene.NewPlayer();
@@ -186,7 +220,7 @@ namespace Mana.Tests.Menu
             controller.BuildPage(MissionController.TAB_RIGHT);
             EngineLoop.RunFrames(10);
             Assert.Empty(EngineLoop.Exceptions);
-            Assert.Equal(new[] { MenuScene.WinChildMissionId, MenuScene.GemMissionId }, ShownMissionIds(controller));
+            Assert.Equal(new[] { MenuScene.WinChildMissionId, MenuScene.GemMissionId, MenuScene.CardMissionId }, ShownMissionIds(controller));
 
             // The cleared ones only.
             controller.OnChangeTabButton();
