@@ -83,9 +83,26 @@ namespace Mana
         /// <summary>
         /// Every GameException shows a dialog, and the source is retried after the user responds.
         /// </summary>
-        public static IObservable<T> ShowDialogIfGameException<T>(this IObservable<T> source, ExceptionDialogType dialogType = ExceptionDialogType.Retry)
+        public static IObservable<T> ShowDialogIfGameException<T>(this IObservable<T> source, ExceptionDialogType dialogType = ExceptionDialogType.RetryOrCancel)
         {
             return source.ShowDialogIf<T, GameException>(_ => true, dialogType);
+        }
+
+        /// <summary>
+        /// An error for which the predicate holds is thrown on as the converter makes it; other errors pass as
+        /// they are.
+        /// </summary>
+        public static IObservable<T> RethrowIf<T>(this IObservable<T> source, Func<System.Exception, bool> predicate, Func<System.Exception, System.Exception> converter)
+        {
+            return source.Catch<T, System.Exception>(e => Observable.Throw<T>(predicate(e) ? converter(e) : e));
+        }
+
+        /// <summary>
+        /// As above; onCaught is told of each GameException before its dialog shows.
+        /// </summary>
+        public static IObservable<T> ShowDialogIfGameException<T>(this IObservable<T> source, ExceptionDialogType dialogType, Action<GameException> onCaught)
+        {
+            return source.ShowDialogIf<T, GameException>(e => { onCaught(e); return true; }, dialogType);
         }
 
         public static IObservable<T> ShowDialogIfGameFatalException<T>(this IObservable<T> source, ExceptionDialogType dialogType = ExceptionDialogType.Title)
