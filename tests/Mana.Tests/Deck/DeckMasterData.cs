@@ -73,6 +73,7 @@ namespace Mana.Tests.Deck
             HeapManager.Put(new DeckRecipeLabelMaster(new ArrayList()).CloneRaw());
             HeapManager.Put(new TutorialBattleAnimationMaster(new ArrayList()).CloneRaw());
             HeapManager.Put(new MissionMaster(new ArrayList()).CloneRaw());
+            HeapManager.Put(new TitleMaster(new ArrayList { Row(("ID", 1L), ("IsInitialUnlocked", true)) }).CloneRaw());
             CardInfoRepository.CacheClear();
             CardInfo.SetCardInfoRepository(new CardInfoRepository());
         }
@@ -104,7 +105,7 @@ namespace Mana.Tests.Deck
             var guardians = new UserUsableGuardianRepository();
             guardians.Store(new UserUsableGuardianModel(1, Guardian, true), tx);
             guardians.Store(new UserUsableGuardianModel(2, OtherGuardian, true), tx);
-            new UserProfileRepository().Store(new UserProfileModel(1, "player", 0, 0, 0, dust, 0, false, false, false, 0, 0, "2026/12/13 00:00:00", "", "2026/12/13 00:00:00", true), tx);
+            new UserProfileRepository().Store(new UserProfileModel(1, "player", 1, 0, 0, dust, 0, false, false, false, 0, 0, "2026/12/13 00:00:00", "", "2026/12/13 00:00:00", true), tx);
             var deckRepository = new UserDeckRepository();
             foreach (var deck in decks)
             {

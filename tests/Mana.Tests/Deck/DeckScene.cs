@@ -35,6 +35,9 @@ namespace Mana.Tests.Deck
             typeof(CardListCreateConfirmModalWindow), typeof(CardListCreateToastWindow), typeof(CardListBreakAlertModalWindow),
             typeof(CardListBreakConfirmModalWindow), typeof(CardListBreakToastWindow), typeof(RecipeSetDeckModalWindow),
             typeof(RecipeCardShortModalWindow), typeof(CardSearchModalWindow), typeof(CardListSearchModalWindow),
+            typeof(DeckBanCardListModalWindow), typeof(ConfirmDeckModalWindow), typeof(GuardianDetailModalWindow),
+            typeof(SkillDetailModalWindow), typeof(CommonModalWindow), typeof(Mana.GameComponent.Story.UI.Modal.StageDetailModalWindow),
+            typeof(Mana.GameComponent.Story.UI.Modal.LockedWorldDetailModalWindow),
         };
 
         public DeckSceneRoot Root { get; private set; }
@@ -59,9 +62,11 @@ namespace Mana.Tests.Deck
             Resources.RootPath = folder;
         }
 
-        public static DeckScene Start()
+        /// <summary>
+        /// The wiring of the deck-related screens (the deck scene; the story and casual scenes' deck select and windows).
+        /// </summary>
+        public static SceneWiring NewWiring()
         {
-            UseResources();
             var wiring = new SceneWiring()
                 .Prefab("DeckEditController._deckCardPrefab", typeof(DeckCard))
                 .Prefab("DeckCard._cardCommonPrefab", typeof(CardCommon))
@@ -95,6 +100,7 @@ namespace Mana.Tests.Deck
                 .Sibling("RecipeSetDeckToggleItem", typeof(UnityEngine.UI.Toggle))
                 .Sibling("CardThumbnail", typeof(UIEventTrigger), typeof(UIGameButton), typeof(UIFlick))
                 .Sibling("TextLocalization", typeof(UnityEngine.UI.Text))
+                .Sibling("Ticker", typeof(UnityEngine.UI.Text), typeof(TextLocalization))
                 .Sibling("Hyphenation", typeof(UnityEngine.UI.Text))
                 .Sibling("UIImageSplitAlpha", typeof(UnityEngine.UI.Image))
                 .Sibling("UIRawImageSplitAlpha", typeof(UnityEngine.UI.RawImage))
@@ -117,6 +123,13 @@ namespace Mana.Tests.Deck
             });
             wiring.Override("ModalWindowManager._modalWindowPrefabList", _ => _ModalWindows.Select(type => wiring.BuildPrefab(type)).ToList());
 
+            return wiring;
+        }
+
+        public static DeckScene Start()
+        {
+            UseResources();
+            var wiring = NewWiring();
             var rootObject = SceneWiring.NewObject("DeckSceneRoot");
             rootObject.SetActive(false);
             var scene = new DeckScene();

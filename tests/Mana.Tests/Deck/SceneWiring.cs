@@ -278,7 +278,12 @@ namespace Mana.Tests.Deck
             }
             name = char.ToUpperInvariant(name[0]) + name.Substring(1);
             Type found;
-            return _componentTypesByName.TryGetValue(name, out found) ? found : null;
+            if (_componentTypesByName.TryGetValue(name, out found))
+            {
+                return found;
+            }
+            // "_worldElements3Prefab": one of several layouts of WorldElements.
+            return _componentTypesByName.TryGetValue(name.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9'), out found) ? found : null;
         }
 
         private object _Create(Component owner, FieldInfo field, string key, int depth)

@@ -36,7 +36,11 @@ namespace Mana.GameComponent.Story.Controller
 
         public List<StoryStage> CreateStageList(StoryWorldModel worldModel, StoryEpisodeModel episodeModel)
         {
-            return _rootController.ServiceManager.StoryListService.CreatePlayableStageList(worldModel.ID, GameSingleton<TimeManager>.Instance.GetCurrentJSTTime());
+            var stageList = _rootController.ServiceManager.StoryListService.CreatePlayableStageList(worldModel.ID, GameSingleton<TimeManager>.Instance.GetCurrentJSTTime());
+            // Each stage knows its world and episode: the stage screens, the period checks before a stage starts
+            // and the scene parameters read them.
+            stageList.ForEach(stage => stage.SetWorldEpisode(worldModel, episodeModel));
+            return stageList;
         }
     }
 }
