@@ -113,7 +113,8 @@ namespace Mana.Tests.Deck
             }
             ServerSession.Wait(tx.Commit());
             ServerSession.LoadPlayerData();
-            // The login reads the player's missions before any scene runs.
+            // The login reads the player's gems (the purchase server's balance) and missions before any scene runs.
+            new UserVirtualCurrencyRepository().Store(100u, 0);
             ServerSession.Wait(GameSingleton<MissionManager>.Instance.Initialize());
         }
 

@@ -6,6 +6,8 @@ using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.UI.Modal;
 using Mana.GameComponent.Story;
 using Mana.GameComponent.Story.Controller;
+using Mana.GameComponent.Scenario.Controller;
+using Mana.Framework.GameComponent;
 using Mana.GameComponent.Story.UI.Modal;
 using Mana.Model.Deck;
 using Mana.Model.SceneParameter;
@@ -44,9 +46,14 @@ namespace Mana.Tests.Deck
 
         private static IDictionary Stage(uint id, StageType type, uint cpuBattleId, int order, params uint[] lockStages)
         {
+            return Stage(id, type, cpuBattleId, order, 0, lockStages);
+        }
+
+        private static IDictionary Stage(uint id, StageType type, uint cpuBattleId, int order, int dustReward, params uint[] lockStages)
+        {
             return Row(("ID", (long)id), ("WorldId", (long)_World), ("StageType", (long)type), ("CpuBattleId", (long)cpuBattleId),
                 ("StageTypeDescription", ""), ("DisplayOrder", (long)order), ("LockConditionStageIds", new ArrayList(lockStages.Select(s => (object)(long)s).ToList())),
-                ("RewardType1", 0L), ("RewardNum1", 0L), ("RewardItemId1", 0L), ("RewardType2", 0L), ("RewardNum2", 0L), ("RewardItemId2", 0L),
+                ("RewardType1", dustReward > 0 ? (long)StoryRewardType.Dust : 0L), ("RewardNum1", (long)dustReward), ("RewardItemId1", 0L), ("RewardType2", 0L), ("RewardNum2", 0L), ("RewardItemId2", 0L),
                 ("WinCharacterId", 0L), ("LoseCharacterId", 0L), ("InfoImageId", 0L), ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00"));
         }
 
@@ -70,7 +77,7 @@ namespace Mana.Tests.Deck
             }).CloneRaw());
             HeapManager.Put(new StoryStageMaster(new ArrayList
             {
-                Stage(_ScenarioStage, StageType.Scenario, 0, 1),
+                Stage(_ScenarioStage, StageType.Scenario, 0, 1, dustReward: 100),
                 Stage(_BattleStage, StageType.Battle, _CpuBattle, 2),
                 Stage(_LockedStage, StageType.Battle, _CpuBattle, 3, _BattleStage),
             }).CloneRaw());
@@ -83,6 +90,14 @@ namespace Mana.Tests.Deck
                     ("HasMenu", true), ("HasGuardianChat", false), ("BackgroundId", 1L)),
             }).CloneRaw());
             HeapManager.Put(new InitPlacementMaster(new ArrayList()).CloneRaw());
+            // The scenario of the scenario stage: music, then the camera, then the scenario ends.
+            HeapManager.Put(new ScenarioAnimationMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("AnimationId", (long)_ScenarioStage), ("GroupId", 1L), ("StartFrameNum", 0L), ("EventType", (long)Mana.Model.Scenario.ScenarioEventType.BGM),
+                    ("PrefabName", ""), ("AnimationName", ""), ("CommandType", 0L), ("VoiceFile", ""), ("SoundFile", "bgm_story_1")),
+                Row(("ID", 2L), ("AnimationId", (long)_ScenarioStage), ("GroupId", 2L), ("StartFrameNum", 0L), ("EventType", (long)Mana.Model.Scenario.ScenarioEventType.ScenarioCamera),
+                    ("PrefabName", "ScenarioCamera"), ("AnimationName", "Shake"), ("CommandType", 0L), ("VoiceFile", ""), ("SoundFile", "")),
+            }).CloneRaw());
             HeapManager.Put(new BattleBackgroundMaster(new ArrayList { Row(("ID", 1L), ("BackgroundId", 1L), ("BgmName", "bgm_battle"), ("IsRandomAvailable", false)) }).CloneRaw());
         }
 
@@ -175,6 +190,75 @@ namespace Mana.Tests.Deck
             Assert.True(TeldaRel.Scene.SceneSwitchManager.CurrentSceneName == "BattleScene", string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
             var battleParam = TeldaRel.Scene.SceneSwitchManager.GetParameterAndDelete() as BattleSceneParam;
             Assert.NotNull(battleParam);
+        }
+
+        [Fact]
+        public void ScenarioStage_PlayedToTheEnd_ClearedWithItsRewardAndBackToTheStory()
+        {
+            _StartScene();
+            var now = GameSingleton<TimeManager>.Instance.GetCurrentJSTTime();
+            var list = new Mana.Service.Story.StoryListService();
+            var episode = list.CreatePlayableEpisodeList(now).Single();
+            var world = episode.GetWorldById(_World);
+            var stage = list.CreatePlayableStageList(_World, now).Single(s => s.StageModel.ID == _ScenarioStage);
+            stage.SetWorldEpisode(world.WorldModel, episode.EpisodeModel);
+            SceneSwitcher.SwitchScene(Scenes.Scenario, new ScenarioSceneParam(_ScenarioStage, stage));
+
+            // The scenario scene as its root starts it: the controller first, then the "main" state.
+            DeckScene.UseResources();
+            var rootObject = SceneWiring.NewObject("ScenarioScene");
+            rootObject.SetActive(false);
+            var stateObject = SceneWiring.NewObject("StateMachine");
+            stateObject.transform.SetParent(rootObject.transform, false);
+            var stateMachine = stateObject.AddComponent<ManaStateMachine>();
+            stateObject.AddComponent<ScenarioStateMain>();
+            stateObject.AddComponent<ScenarioStateResult>();
+            var controller = DeckScene.NewWiring()
+                .Prefab("StoryScenarioResultModal._achievementWindowPrefab", typeof(Mana.GameComponent.Achivement.UI.AchievedWindow))
+                .Prefab("DescriptionModalWindow._descriptionModalPrefab", typeof(Mana.GameComponent.Common.UI.Modal.AchievedDescriptionWindow))
+                .Build<ScenarioSceneController>("ScenarioSceneController", rootObject.transform);
+            rootObject.SetActive(true);
+            stateMachine.Initialize();
+            controller.Initialize(stateMachine);
+            stateMachine.Goto("main");
+            EngineLoop.RunFrames(5);
+            Assert.Equal("main", stateMachine.CurrentState.StateName);
+
+            // The player taps through the groups; after the last one the result is saved.
+            var hud = controller.GetComponentInChildren<Mana.GameComponent.Scenario.UI.Main.HudContainer>(true);
+            for (int i = 0; i < 5 && stateMachine.CurrentState.StateName == "main"; i++)
+            {
+                hud.ClickScreen();
+                EngineLoop.RunFrames(30);
+            }
+            Assert.Equal("result", stateMachine.CurrentState.StateName);
+            // The reward is shown (the stage-clear window); a tap past each reward closes it.
+            EngineLoop.RunFrames(30);
+            var achieved = UnityEngine.Object.FindObjectOfType<Mana.GameComponent.Achivement.UI.AchievedWindow>();
+            Assert.True(achieved != null, string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
+            Assert.Equal(Mana.Model.Reward.RewardType.Dust, achieved.CurrentReward.Type);
+            for (int i = 0; i < 10 && !achieved.IsFinished; i++)
+            {
+                var description = UnityEngine.Object.FindObjectOfType<Mana.GameComponent.Common.UI.Modal.AchievedDescriptionWindow>();
+                if (description != null && description.IsOpen)
+                {
+                    description.ClickNextButton();
+                }
+                else
+                {
+                    achieved.OnClickScreen();
+                }
+                EngineLoop.RunFrames(30);
+            }
+            Assert.True(achieved.IsFinished, "the stage-clear window did not finish");
+            EngineLoop.RunUntil(() => TeldaRel.Scene.SceneSwitchManager.CurrentSceneName == "StoryScene", 300);
+            Assert.True(TeldaRel.Scene.SceneSwitchManager.CurrentSceneName == "StoryScene", string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
+            var back = (StorySceneParam)TeldaRel.Scene.SceneSwitchManager.GetParameterAndDelete();
+            Assert.Equal(_ScenarioStage, back.StoryStage.StageModel.ID);
+
+            ServerSession.LoadPlayerData();
+            Assert.Equal(StoryProgress.Cleared, new UserStoryProgressRepository().CreateByTarget(_ScenarioStage, StoryTargetType.Stage).Progress);
+            Assert.Equal(100, new UserProfileRepository().CreateSingleOrDefault().DustNum);
         }
     }
 }
