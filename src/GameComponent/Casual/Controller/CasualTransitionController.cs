@@ -203,11 +203,11 @@ namespace Mana.GameComponent.Casual.Controller
 
                 commonModalWindow.Initialize();
                 commonModalWindow.Show(
-                    title: repository.Value("DENIED_ACCESS_PVP_TITLE_" + languageString),
-                    message: repository.Value("DENIED_ACCESS_PVP_BODY_" + languageString),
+                    titleText: repository.Value("DENIED_ACCESS_PVP_TITLE_" + languageString),
+                    bodyText: repository.Value("DENIED_ACCESS_PVP_BODY_" + languageString),
                     modalType: CommonModalWindow.ModalType.Alert,
                     bodyTextAreaSize: CommonModalWindow.BodyTextAreaSize.Small,
-                    okButtonOnClick: () =>
+                    onOK: () =>
                 {
                     SceneSwitcher.SwitchScene(Scenes.MainMenu);
                 }
@@ -411,9 +411,9 @@ namespace Mana.GameComponent.Casual.Controller
 
         public void CreatePrivateRoom ()
         {
-            // If room creation fails, the room window is closed. The shown code has no separate
-            // failure path for joining.
-            _rootController.PrivateMatchingController.CreateRoom(_selectedUserDeck, _userProfile, _userRank, onFailed: () =>
+            // Once the room is made, the room window closes; the matching window then shows the room
+            // number.
+            _rootController.PrivateMatchingController.CreateRoom(_selectedUserDeck, _userProfile, _userRank, roomCreatedCallback: () =>
             {
                 _roomCreateModalWindow.Hide();
             });
@@ -445,11 +445,11 @@ namespace Mana.GameComponent.Casual.Controller
         public void ShowFatalError()
         {
             _modalWindowManager.Get<CommonModalWindow>().Show(
-                title:GameSingleton<LocalizationManager>.Instance.GetText("COMMON_NETWORK_ERROR_DIALOG_TITLE"),
-                message:GameSingleton<LocalizationManager>.Instance.GetText("COMMON_NETWORK_ERROR_DIALOG_MESSAGE"),
+                titleText:GameSingleton<LocalizationManager>.Instance.GetText("COMMON_NETWORK_ERROR_DIALOG_TITLE"),
+                bodyText:GameSingleton<LocalizationManager>.Instance.GetText("COMMON_NETWORK_ERROR_DIALOG_MESSAGE"),
                 modalType:CommonModalWindow.ModalType.Alert,
                 bodyTextAreaSize:CommonModalWindow.BodyTextAreaSize.Small,
-                okButtonOnClick:() =>
+                onOK:() =>
                 {
                     // Reloading the casual scene resets all state held by this controller.
                     SceneSwitcher.SwitchScene(Scenes.Casual);
