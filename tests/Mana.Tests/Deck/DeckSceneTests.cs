@@ -234,5 +234,40 @@ namespace Mana.Tests.Deck
                 _AssertNoErrors();
             }
         }
+
+        [Fact]
+        public void EditThenCancel_StoredDeckKept_NoNewDeckPastTheLimit()
+        {
+            var decks = Enumerable.Range(1, Mana.Model.Config.MAX_DECK_NUM)
+                .Select(id => new UserDeck((uint)id, "deck " + id, DeckMasterData.Alliance, DeckMasterData.Guardian,
+                    new List<uint> { DeckMasterData.Soldier, DeckMasterData.Giant }, "2026/12/01 00:00:00"))
+                .ToArray();
+            var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 2 }, { DeckMasterData.Giant, 1 } }, 0, decks);
+            var transition = scene.Transition;
+            transition.ShowDeckSelect();
+
+            // Every deck slot is used: a new deck is not started.
+            transition.StartNewDeck();
+            Assert.Equal(DisplayState.DeckSelect, transition.CurrentDisplayState);
+
+            // An existing deck edited, then the edit cancelled after the confirm: the stored deck stays as it was.
+            transition.EditDeck(1);
+            scene.Settle();
+            Assert.Equal(DisplayState.DeckEdit, transition.CurrentDisplayState);
+            Assert.True(transition.RemoveCard(CardInfo.Create(DeckMasterData.Giant)));
+            Assert.True(transition.AddCard(CardInfo.Create(DeckMasterData.Soldier)));
+            transition.ConfirmCancelEdit();
+            var cancel = scene.Controller.GetComponentInChildren<DeckEditCancelConfirmModalWindow>(true);
+            Assert.True(cancel.IsOpen);
+            cancel.ClickYesButton();
+            scene.Settle();
+            Assert.Equal(DisplayState.DeckSelect, transition.CurrentDisplayState);
+            Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Giant },
+                transition.UserDeckList.Single(deck => deck.ID == 1).CardIdList.ToArray());
+            ServerSession.LoadPlayerData();
+            Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Giant }, new UserDeckRepository().CreateById(1).CardIds);
+            Assert.Equal(Mana.Model.Config.MAX_DECK_NUM, new UserDeckRepository().CreateAll().Count);
+            _AssertNoErrors();
+        }
     }
 }

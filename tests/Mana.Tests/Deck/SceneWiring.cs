@@ -183,7 +183,7 @@ namespace Mana.Tests.Deck
                 foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     bool serialized = field.IsPublic || field.GetCustomAttribute<SerializeField>() != null;
-                    if (!serialized || field.IsInitOnly || field.IsNotSerialized)
+                    if (!serialized || field.IsInitOnly || (field.Attributes & FieldAttributes.NotSerialized) != 0)
                     {
                         continue;
                     }

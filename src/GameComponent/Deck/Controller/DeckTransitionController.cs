@@ -87,7 +87,8 @@ namespace Mana.GameComponent.Deck.Controller
         private List<UserDeck> _userDeckList = new List<UserDeck>();
 
         /// <summary>
-        /// The deck being edited (a copy: the stored deck stays as it was until the save commits).
+        /// The deck being edited (the deck its list entry shows; the player's data keeps the stored deck until the save
+        /// commits).
         /// </summary>
         private UserDeck _editingDeck;
 
@@ -323,7 +324,8 @@ namespace Mana.GameComponent.Deck.Controller
             {
                 _deckSelectContainer.TransitFromListToEdit(_editingDeckBaseContainer);
             }
-            _BeginEdit(new UserDeck(userDeck.ID, userDeck.Name, userDeck.AllianceId, userDeck.GuardianId, userDeck.CardIdList.ToList(), userDeck.LastBattleDateTime));
+            // The edit controller changes the deck its list entry holds; the stored deck is read again on a cancel.
+            _BeginEdit(_editingDeckBaseContainer != null ? _editingDeckBaseContainer.GetDeck() : userDeck);
         }
 
         public void ShowDeckEdit()
@@ -411,6 +413,8 @@ namespace Mana.GameComponent.Deck.Controller
             }
             else
             {
+                // The edits went into the list entry's deck: the stored one is read back from the player's data.
+                _ReloadUserData();
                 var stored = _userDeckList.FirstOrDefault(deck => deck.ID == deckId);
                 if (stored != null)
                 {
