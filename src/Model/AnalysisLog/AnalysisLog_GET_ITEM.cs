@@ -3,9 +3,7 @@ using Mana.Model.Reward;
 
 namespace Mana.Model.AnalysisLog
 {
-    /// <summary>
-    /// One row for each item got: what it is, by which route, how many and the amount held afterwards.
-    /// </summary>
+    // CREATE TABLE "GET_ITEM" ("stuff_id" varchar(255), "stuff_type" varchar(255), "route_type" int, "route_id" int, "num" int, "num_af" int)
     public class AnalysisLog_GET_ITEM : AnalysisLogBase
     {
         private readonly HashSet<string> logFields = new HashSet<string>
@@ -48,8 +46,7 @@ namespace Mana.Model.AnalysisLog
         public object num_af { set { SetField("num_af", value); } }
 
         /// <summary>
-        /// The item, its type, route and amount come from the reward; routeID names the source within the route
-        /// (0 where there is none) and numAfter is the amount held after getting it.
+        /// The reward got (its ID, type, route and number), where it came from and how many the player has after.
         /// </summary>
         public static AnalysisLog_GET_ITEM Create(RewardModel reward, uint routeID, int numAfter)
         {
