@@ -45,13 +45,17 @@ namespace Mana.Tests.Deck
             var transition = scene.Transition;
             Assert.Equal(DisplayState.DeckLanding, transition.CurrentDisplayState);
 
-            transition.ShowDeckSelect();
+            // The buttons as the player presses them: the landing's deck list, the list's "new deck" entry, the
+            // footer's main button on the alliance and the guardian screens (the first of each is chosen).
+            var footer = scene.Controller.GetComponentInChildren<Mana.GameComponent.Deck.UI.Main.DeckMainFooter>(true);
+            scene.Controller.GetComponentInChildren<Mana.GameComponent.Deck.UI.Landing.DeckLandingContainer>(true).OnDeckListButtonClicked();
+            Assert.Equal(DisplayState.DeckSelect, transition.CurrentDisplayState);
             Assert.Empty(transition.UserDeckList);
-            transition.StartNewDeck();
+            scene.Controller.GetComponentInChildren<Mana.GameComponent.Deck.UI.DeckSelect.DeckNewContainer>(true).OnClicked();
             Assert.Equal(DisplayState.AllianceSelection, transition.CurrentDisplayState);
-            transition.SelectAlliance(DeckMasterData.Alliance);
+            footer.ClickMainButton();
             Assert.Equal(DisplayState.GuardianDetail, transition.CurrentDisplayState);
-            transition.SelectGuardian(DeckMasterData.Guardian);
+            footer.ClickMainButton();
             scene.Settle();
             Assert.Equal(DisplayState.DeckEditForNew, transition.CurrentDisplayState);
 
@@ -69,8 +73,8 @@ namespace Mana.Tests.Deck
             Assert.False(transition.RemoveCard(CardInfo.Create(DeckMasterData.Giant)));   // none in the deck
             Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Legend }, transition.EditingDeck.CardIdList.OrderBy(id => id).ToArray());
 
-            // Fewer cards than a deck needs: the game asks first, and Yes saves it as it is.
-            transition.SaveDeck();
+            // Fewer cards than a deck needs: the footer's "fix" button asks first, and Yes saves it as it is.
+            footer.ClickMainButton();
             scene.Settle();
             scene.Controller.GetComponentInChildren<DeckIllegalModalWindow>(true).ClickYesButton();
             scene.Settle();
