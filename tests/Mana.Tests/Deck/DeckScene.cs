@@ -99,6 +99,8 @@ namespace Mana.Tests.Deck
                 .Sibling("AllianceAllToggle", typeof(UnityEngine.UI.Toggle))
                 .Sibling("RecipeSetDeckToggleItem", typeof(UnityEngine.UI.Toggle))
                 .Sibling("CardThumbnail", typeof(UIEventTrigger), typeof(UIGameButton), typeof(UIFlick))
+                .Sibling("DeckEditDeckCardContainer", typeof(UIEventTrigger), typeof(UIGameButton), typeof(UIFlick))
+                .Sibling("DeckDetailDeckCardContainer", typeof(UIEventTrigger), typeof(UIGameButton), typeof(UIFlick))
                 .Sibling("TextLocalization", typeof(UnityEngine.UI.Text))
                 .Sibling("Ticker", typeof(UnityEngine.UI.Text), typeof(TextLocalization))
                 .Sibling("Hyphenation", typeof(UnityEngine.UI.Text))

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Mana.GameComponent.Deck.UI.Modal;
+using Mana.GameComponent.Deck.UI.DeckSelect;
 using Mana.Model.Card;
 using Mana.Model.Deck;
 using Mana.Repository.PlayerData;
@@ -38,6 +39,21 @@ namespace Mana.Tests.Deck
             Assert.True(errors.Count == 0, string.Join("\n", errors.Select(e => e.ToString())));
         }
 
+        /// <summary>
+        /// A flick up on the owned card's tile: the flick starts where the finger goes down and ends 100 points higher.
+        /// </summary>
+        private static void _FlickUp(DeckScene scene, uint cardId)
+        {
+            var tile = scene.Controller.GetComponentInChildren<DeckCardContainerList>(true)
+                .GetComponentsInChildren<DeckEditDeckCardContainer>(true)
+                .First(container => container.CardInfo != null && container.CardInfo.ID == cardId);
+            var flick = tile.GetComponent<Mana.GameComponent.Common.UI.UGUICustom.UIFlick>();
+            flick.enabled = true;
+            flick.OnBeginDrag(new UnityEngine.EventSystems.PointerEventData(null) { pressPosition = new Vector2(0f, 0f) });
+            flick.OnEndDrag(new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(0f, 100f) });
+            scene.Settle(10);
+        }
+
         [Fact]
         public void NewDeck_AddAndRemoveCardsUnderTheRules_SaveKeepsItOnTheServer()
         {
@@ -58,11 +74,15 @@ namespace Mana.Tests.Deck
             footer.ClickMainButton();
             scene.Settle();
             Assert.Equal(DisplayState.DeckEditForNew, transition.CurrentDisplayState);
+            // The owned cards are laid out under the deck to be flicked in.
+            Assert.True(scene.Controller.GetComponentInChildren<DeckCardContainerList>(true).Visible);
 
             var soldier = CardInfo.Create(DeckMasterData.Soldier);
             var legend = CardInfo.Create(DeckMasterData.Legend);
             var guardianOnly = CardInfo.Create(DeckMasterData.GuardianOnly);
-            Assert.True(transition.AddCard(soldier));
+            // The first Soldier flicked up from the owned cards, the others put in as the flick handler does.
+            _FlickUp(scene, DeckMasterData.Soldier);
+            Assert.Equal(1, transition.EditingDeck.GetCardNumByCardId(DeckMasterData.Soldier));
             Assert.True(transition.AddCard(soldier));
             Assert.True(transition.AddCard(soldier));
             Assert.False(transition.AddCard(soldier));          // three are owned and in the deck

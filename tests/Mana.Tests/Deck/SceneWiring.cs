@@ -334,6 +334,12 @@ namespace Mana.Tests.Deck
                 {
                     return shared;
                 }
+                // A reference to a component the object itself holds (its flick, its button) points at that one.
+                var own = owner.GetComponent(type);
+                if (own != null && own != owner)
+                {
+                    return own;
+                }
                 var child = NewObject(field.Name);
                 child.transform.SetParent(owner.transform, false);
                 var created = _Add(child, type, depth + 1);

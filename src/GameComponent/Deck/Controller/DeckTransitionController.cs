@@ -61,6 +61,12 @@ namespace Mana.GameComponent.Deck.Controller
         [SerializeField]
         private DeckEditContainer _deckEditContainer;
 
+        /// <summary>
+        /// The owned cards under the deck being edited: a flick up puts one in, a flick down takes one out.
+        /// </summary>
+        [SerializeField]
+        private DeckCardContainerList _deckCardContainerList;
+
         [SerializeField]
         private DeckAllianceContainer _allianceContainer;
 
@@ -101,6 +107,8 @@ namespace Mana.GameComponent.Deck.Controller
         private DeckRecipe _selectedRecipe;
 
         private UserCardSearchCondition _cardListSearchCondition;
+
+        private UserCardSearchCondition _editSearchCondition;
 
         #endregion
 
@@ -178,6 +186,16 @@ namespace Mana.GameComponent.Deck.Controller
             _deckEditContainer.onCardClicked += _ShowCardDetail;
             _deckEditContainer.onPublishDeckCodeButtonClicked += userDeck => PublishDeckCode(userDeck).Subscribe();
             _deckEditContainer.onHelpButtonClicked += () => _modalWindowManager.Get<DeckHelpModalWindow>().Show();
+            _deckEditContainer.onAllianceFilterChanged += allianceIdList =>
+            {
+                _EditSearchCondition.SetAllianceFilter(allianceIdList);
+                _ShowOwnedCardsForEdit();
+            };
+
+            _deckCardContainerList.Initialize();
+            _deckCardContainerList.onCardPositiveFlicked += cardInfo => AddCard(cardInfo);
+            _deckCardContainerList.onCardNegativeFlicked += cardInfo => RemoveCard(cardInfo);
+            _deckCardContainerList.onDeckCardForEditClicked += _ShowCardDetail;
 
             _guardianContainer.Initialize(_modalWindowManager);
             _guardianContainer.onGuardianChanged += guardian => _selectedGuardianId = guardian.ID;
@@ -332,6 +350,7 @@ namespace Mana.GameComponent.Deck.Controller
         {
             _HideAll(keepDeckSelect: true);
             _deckEditContainer.Show(_editingDeck, DustNum);
+            _ShowOwnedCardsForEdit();
             _SetDisplayState(_isNewDeck ? DisplayState.DeckEditForNew : DisplayState.DeckEdit);
             _mainFooter.SetMainButtonAction(() => SaveDeck());
             _mainFooter.SetBackButtonAction(ConfirmCancelEdit);
@@ -523,6 +542,13 @@ namespace Mana.GameComponent.Deck.Controller
             {
                 _ReloadUserData();
                 _RefreshCardViews();
+                if (_editingDeck != null && _deckEditContainer.Visible)
+                {
+                    foreach (var sold in cardInfoList.GroupBy(cardInfo => cardInfo.ID).Select(group => group.First()))
+                    {
+                        _rootController.DeckEditController.UpdateViewBySellInDeckEdit(sold, _userCardPossession, _EditSearchCondition, _UsableCardInfoList());
+                    }
+                }
                 _modalWindowManager.Get<CardListBreakToastWindow>().Show(cardInfoList.Count);
             });
         }
@@ -672,6 +698,16 @@ namespace Mana.GameComponent.Deck.Controller
                     }
                 };
                 window.onNoButtonClicked += window.Hide;
+            });
+            _modalWindowManager.SetInitializer<CardSearchModalWindow>(window =>
+            {
+                window.onSearchButtonClicked += condition =>
+                {
+                    window.Hide();
+                    _editSearchCondition = condition;
+                    _ShowOwnedCardsForEdit();
+                };
+                window.onCancelButtonClicked += window.Hide;
             });
             _modalWindowManager.SetInitializer<CardDetailModalWindow>(window =>
             {
@@ -824,10 +860,32 @@ namespace Mana.GameComponent.Deck.Controller
             return new UserCardSearchCondition(allianceIdList, _userCardPossession);
         }
 
+        private UserCardSearchCondition _EditSearchCondition
+        {
+            get { return _editSearchCondition ?? (_editSearchCondition = _NewSearchCondition()); }
+        }
+
+        /// <summary>
+        /// The owned cards the search condition lets through, under the deck being edited.
+        /// </summary>
+        private void _ShowOwnedCardsForEdit()
+        {
+            if (_editingDeck == null)
+            {
+                return;
+            }
+            _EditSearchCondition.UserCardPossession = _userCardPossession;
+            if (_deckCardContainerList.Visible)
+            {
+                _deckCardContainerList.Hide(true);
+            }
+            _deckCardContainerList.Show(_EditSearchCondition.ApplyFilter(_UsableCardInfoList()), _editingDeck, _userCardPossession);
+        }
+
         private void _ShowCardSearch()
         {
             var window = _modalWindowManager.Get<CardSearchModalWindow>();
-            window.Show(_NewSearchCondition(), _UsableCardInfoList());
+            window.Show(_EditSearchCondition, _UsableCardInfoList());
         }
 
         private void _ShowCardListSearch()
@@ -896,6 +954,10 @@ namespace Mana.GameComponent.Deck.Controller
             if (_deckEditContainer.Visible)
             {
                 _deckEditContainer.Hide(false);
+            }
+            if (_deckCardContainerList.Visible)
+            {
+                _deckCardContainerList.Hide();
             }
             if (_cardListContainer.Visible)
             {
