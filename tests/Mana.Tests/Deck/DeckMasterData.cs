@@ -67,10 +67,10 @@ namespace Mana.Tests.Deck
             HeapManager.Put(new DeckRecipeMaster(new ArrayList
             {
                 Row(("ID", (long)Recipe), ("CardStatusIds", new ArrayList { 101L, 101L, 102L }), ("AllianceId", (long)Alliance), ("GuardianId", (long)Guardian),
-                    ("FeaturedCardId", (long)Soldier), ("LabelId1", 0L), ("LabelId2", 0L), ("LabelId3", 0L), ("UserType", 1L),
+                    ("FeaturedCardId", (long)Soldier), ("LabelId1", 1L), ("LabelId2", 0L), ("LabelId3", 0L), ("UserType", 1L),
                     ("OpenedAt", "2017/01/01 00:00:00"), ("ClosedAt", "2099/01/01 00:00:00")),
             }).CloneRaw());
-            HeapManager.Put(new DeckRecipeLabelMaster(new ArrayList()).CloneRaw());
+            HeapManager.Put(new DeckRecipeLabelMaster(new ArrayList { Row(("ID", 1L)) }).CloneRaw());
             HeapManager.Put(new TutorialBattleAnimationMaster(new ArrayList()).CloneRaw());
             HeapManager.Put(new MissionMaster(new ArrayList()).CloneRaw());
             HeapManager.Put(new TitleMaster(new ArrayList { Row(("ID", 1L), ("IsInitialUnlocked", true)) }).CloneRaw());

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Mana.GameComponent.Deck.UI.Modal;
 using Mana.GameComponent.Deck.UI.DeckSelect;
+using Mana.GameComponent.Deck.UI.Recipe;
 using Mana.Model.Card;
 using Mana.Model.Deck;
 using Mana.Repository.PlayerData;
@@ -181,6 +182,10 @@ namespace Mana.Tests.Deck
             transition.ShowDeckRecipeList();
             Assert.Equal(DisplayState.DeckRecipeList, transition.CurrentDisplayState);
             var recipe = scene.Controller.ServiceManager.DeckRecipeService.CreateAllDeckRecipe().Single();
+            scene.Settle();
+            // The recipe list shows the one recipe of the open tab.
+            Assert.Equal(new uint[] { DeckMasterData.Recipe }, scene.Controller.GetComponentInChildren<DeckRecipeContainer>(true)
+                .GetCurrentAllDeckReicpeBaseContainer().Select(container => container.DeckRecipe.DeckRecipeModel.ID).ToArray());
 
             // The recipe takes two Soldiers; one is owned.
             Assert.False(transition.ConfirmUseRecipe(recipe));

@@ -110,6 +110,12 @@ namespace Mana.GameComponent.Deck.Controller
 
         private UserCardSearchCondition _editSearchCondition;
 
+        private CardListContainer.TabType _cardListTab = CardListContainer.TabType.PossessionOnly;
+
+        private List<uint> _cardListAllianceIdList;
+
+        private UserRecipeSearchCondition _recipeSearchCondition;
+
         #endregion
 
         #region property
@@ -202,11 +208,26 @@ namespace Mana.GameComponent.Deck.Controller
 
             _cardListContainer.Initialize(_rootController.ServiceManager.AllianceService.CreateSelectableAll());
             _cardListContainer.onDeckCardClicked += _ShowCardDetail;
+            _cardListContainer.onTabClick += tabType =>
+            {
+                _cardListTab = tabType;
+                ShowCardList();
+            };
+            _cardListContainer.onAllianceFilterChanged += allianceIdList =>
+            {
+                _cardListAllianceIdList = allianceIdList;
+                ShowCardList();
+            };
 
             _deckRecipeContainer.Initialize();
             _deckRecipeContainer.onDeckRecipeOpened += recipeContainer => _ShowDeckRecipeDetail(recipeContainer.DeckRecipe);
             _deckRecipeContainer.onDeckRecipeClosed += _ => ShowDeckRecipeList();
             _deckRecipeContainer.onDeckRecipeCardClicked += _ShowCardDetail;
+            _deckRecipeContainer.onTabClick += userType =>
+            {
+                _RecipeSearchCondition.UserType = userType;
+                ShowDeckRecipeList();
+            };
 
             _InitializeModalWindows();
 
@@ -569,10 +590,12 @@ namespace Mana.GameComponent.Deck.Controller
         {
             _HideAll();
             _selectedRecipe = null;
-            var recipeList = _rootController.ServiceManager.DeckRecipeService.CreateAllDeckRecipe();
-            _deckRecipeContainer.Show(recipeList, _userCardPossession, DustNum, UserType.Middle);
+            var recipeList = _RecipeSearchCondition.SortAndFilter(_rootController.ServiceManager.DeckRecipeService.CreateAllDeckRecipe());
+            _deckRecipeContainer.Show(recipeList, _userCardPossession, DustNum, _RecipeSearchCondition.UserType);
             _SetDisplayState(DisplayState.DeckRecipeList);
             _mainFooter.SetBackButtonAction(ShowLanding);
+            _mainFooter.SetSearchButtonAction(() =>
+                _modalWindowManager.Get<RecipeSearchModalWindow>().Show(_RecipeSearchCondition, _rootController.ServiceManager.DeckRecipeService.CreateAllDeckRecipe()));
         }
 
         /// <summary>
@@ -698,6 +721,28 @@ namespace Mana.GameComponent.Deck.Controller
                     }
                 };
                 window.onNoButtonClicked += window.Hide;
+            });
+            _modalWindowManager.SetInitializer<CardListSearchModalWindow>(window =>
+            {
+                window.onSearchButtonClicked += condition =>
+                {
+                    window.Hide();
+                    _cardListSearchCondition = condition;
+                    ShowCardList();
+                };
+                window.onCancelButtonClicked += window.Hide;
+            });
+            _modalWindowManager.SetInitializer<RecipeSearchModalWindow>(window =>
+            {
+                window.Initialize(_rootController.ServiceManager.AllianceService.CreateSelectableAll(),
+                                  _rootController.ServiceManager.DeckRecipeService.CreateAllDeckRecipeLabelModel());
+                window.onOkButtonClicked += () =>
+                {
+                    window.Hide();
+                    _recipeSearchCondition = window.UserRecipeSearchCondition;
+                    ShowDeckRecipeList();
+                };
+                window.onCancelButtonClicked += window.Hide;
             });
             _modalWindowManager.SetInitializer<CardSearchModalWindow>(window =>
             {
@@ -858,6 +903,22 @@ namespace Mana.GameComponent.Deck.Controller
         {
             var allianceIdList = _rootController.ServiceManager.AllianceService.CreateSelectableAll().Select(model => model.ID).ToList();
             return new UserCardSearchCondition(allianceIdList, _userCardPossession);
+        }
+
+        private UserRecipeSearchCondition _RecipeSearchCondition
+        {
+            get
+            {
+                if (_recipeSearchCondition == null)
+                {
+                    _recipeSearchCondition = new UserRecipeSearchCondition(_userCardPossession,
+                        _rootController.ServiceManager.AllianceService.CreateSelectableAll(),
+                        _rootController.ServiceManager.DeckRecipeService.CreateAllDeckRecipeLabelModel());
+                    // The first tab (light players' recipes) is open at first.
+                    _recipeSearchCondition.UserType = UserType.Light;
+                }
+                return _recipeSearchCondition;
+            }
         }
 
         private UserCardSearchCondition _EditSearchCondition
