@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Mana.GameComponent.Deck.UI.Modal;
+using Mana.GameComponent.Common.UI.DeckSelect;
 using Mana.GameComponent.Deck.UI.DeckSelect;
 using Mana.GameComponent.Deck.UI.Recipe;
 using Mana.Model.Card;
@@ -296,6 +297,37 @@ namespace Mana.Tests.Deck
             ServerSession.LoadPlayerData();
             Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Giant }, new UserDeckRepository().CreateById(1).CardIds);
             Assert.Equal(Mana.Model.Config.MAX_DECK_NUM, new UserDeckRepository().CreateAll().Count);
+            _AssertNoErrors();
+        }
+
+        [Fact]
+        public void GuardianChangedWhileEditing_ItsOwnCardThenAllowed_SavedWithTheNewGuardian()
+        {
+            var deck = new UserDeck(1, "mine", DeckMasterData.Alliance, DeckMasterData.Guardian, new List<uint> { DeckMasterData.Soldier }, "2026/12/01 00:00:00");
+            var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 1 }, { DeckMasterData.GuardianOnly, 1 } }, 0, deck);
+            var transition = scene.Transition;
+            transition.ShowDeckSelect();
+            transition.EditDeck(1);
+            scene.Settle();
+            var guardianOnly = CardInfo.Create(DeckMasterData.GuardianOnly);
+            Assert.False(transition.AddCard(guardianOnly));
+
+            // The guardian button of the deck being edited, then the other guardian chosen.
+            var entry = scene.Controller.GetComponentsInChildren<DeckBaseContainer>(true).First(container => container.GetDeck() != null && container.GetDeck().ID == 1);
+            entry.OnGuardianClicked();
+            Assert.Equal(DisplayState.GuardianDetail, transition.CurrentDisplayState);
+            transition.SelectGuardian(DeckMasterData.OtherGuardian);
+            scene.Settle();
+            Assert.Equal(DisplayState.DeckEdit, transition.CurrentDisplayState);
+            Assert.True(transition.AddCard(guardianOnly));
+
+            transition.SaveDeck();
+            scene.Controller.GetComponentInChildren<DeckIllegalModalWindow>(true).ClickYesButton();
+            scene.Settle();
+            ServerSession.LoadPlayerData();
+            var saved = new UserDeckRepository().CreateById(1);
+            Assert.Equal(DeckMasterData.OtherGuardian, saved.GuardianId);
+            Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.GuardianOnly }, saved.CardIds.OrderBy(id => id).ToArray());
             _AssertNoErrors();
         }
     }

@@ -182,6 +182,14 @@ namespace Mana.GameComponent.Deck.Controller
             _deckSelectContainer.onNewDeckClicked += StartNewDeck;
             _deckSelectContainer.onDeckDetailClickedEnd += _OnDeckDetailClicked;
             _deckSelectContainer.onResetClicked += deckBaseContainer => ConfirmDeleteDeck(deckBaseContainer.GetDeck());
+            // The guardian of the deck being edited is changed on the guardian screen of its alliance.
+            _deckSelectContainer.onGuardianClicked += deckBaseContainer =>
+            {
+                if (_editingDeck != null && deckBaseContainer.GetDeck().ID == _editingDeck.ID)
+                {
+                    SelectAlliance(_editingDeck.AllianceId);
+                }
+            };
             _deckSelectContainer.onDeckCardClicked += _ShowCardDetail;
             _deckSelectContainer.onDeckCardPositiveFlicked += cardInfo => AddCard(cardInfo);
             _deckSelectContainer.onDeckCardNegativeFlicked += cardInfo => RemoveCard(cardInfo);
@@ -306,13 +314,14 @@ namespace Mana.GameComponent.Deck.Controller
             var allianceModel = _rootController.ServiceManager.AllianceService.CreateById(allianceId);
             var guardianList = _rootController.ServiceManager.GuardianService.CreateByAllianceId(allianceId);
             var firstUsable = guardianList.FirstOrDefault(guardian => guardian.IsUsable);
-            _selectedGuardianId = firstUsable == null ? 0u : firstUsable.ID;
+            // A deck being edited starts from its own guardian; a new deck from the first one the player may use.
+            _selectedGuardianId = !_isNewDeck && _editingDeck != null ? _editingDeck.GuardianId : (firstUsable == null ? 0u : firstUsable.ID);
 
             _allianceContainer.Hide();
             _guardianContainer.Show(allianceModel, guardianList, _selectedGuardianId);
             _SetDisplayState(DisplayState.GuardianDetail);
             _mainFooter.SetMainButtonAction(() => SelectGuardian(_selectedGuardianId));
-            _mainFooter.SetBackButtonAction(ShowAllianceSelection);
+            _mainFooter.SetBackButtonAction(_isNewDeck ? (Action)ShowAllianceSelection : ShowDeckEdit);
         }
 
         /// <summary>
