@@ -183,7 +183,7 @@ namespace Mana.Tests.Deck
                 foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     bool serialized = field.IsPublic || field.GetCustomAttribute<SerializeField>() != null;
-                    if (!serialized || field.IsInitOnly || field.IsNotSerialized)
+                    if (!serialized || field.IsInitOnly || (field.Attributes & FieldAttributes.NotSerialized) != 0)
                     {
                         continue;
                     }
@@ -278,7 +278,12 @@ namespace Mana.Tests.Deck
             }
             name = char.ToUpperInvariant(name[0]) + name.Substring(1);
             Type found;
-            return _componentTypesByName.TryGetValue(name, out found) ? found : null;
+            if (_componentTypesByName.TryGetValue(name, out found))
+            {
+                return found;
+            }
+            // "_worldElements3Prefab": one of several layouts of WorldElements.
+            return _componentTypesByName.TryGetValue(name.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9'), out found) ? found : null;
         }
 
         private object _Create(Component owner, FieldInfo field, string key, int depth)
@@ -328,6 +333,12 @@ namespace Mana.Tests.Deck
                 if (_shared.TryGetValue(type, out shared))
                 {
                     return shared;
+                }
+                // A reference to a component the object itself holds (its flick, its button) points at that one.
+                var own = owner.GetComponent(type);
+                if (own != null && own != owner)
+                {
+                    return own;
                 }
                 var child = NewObject(field.Name);
                 child.transform.SetParent(owner.transform, false);
