@@ -3,6 +3,8 @@ using Mana.GameComponent.Arena.Controller.ViewController;
 using Mana.GameComponent.Arena.UI.Common;
 using Mana.GameComponent.Arena.UI.CardPick;
 using Mana.GameComponent.Arena.UI.GuardianSelect;
+using Mana.GameComponent.Arena.UI.Landing;
+using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.Model;
 using UnityEngine.EventSystems;
@@ -185,6 +187,75 @@ namespace Mana.Tests.Arena
             var run = new UserArenaChallengeRepository().CreateSingleOrDefault();
             Assert.Equal(hero, run.GuardianId);
             Assert.Equal(picked, run.CardIds);
+        }
+    
+        /// <summary>A tap on the button as the event system delivers it.</summary>
+        private static void Tap(PatternButton button)
+        {
+            var target = button.GetComponentInChildren<UIGameButton>();
+            target.OnPointerClick(new PointerEventData(EventSystem.current));
+        }
+
+        private static int ArenaChips()
+        {
+            return new Mana.Service.UserProfileService().CreateCurrentUserProfile().UserProfileModel.ArenaChipNum;
+        }
+
+        [Fact]
+        public void EntryPanel_ChipsShortOfTheFee_ChipEntryStaysClosedAndThePaymentIsRefused()
+        {
+            // A new player as the title makes one: the player data initialized (profile with no chips).
+            ServerSession.NewPlayer();
+            UseResources();
+            ServicesMasterData.Load();
+            var tx = new StorableDaoTransaction();
+            new Mana.Service.UserDataInitService().Execute(tx);
+            ServerSession.Wait(tx.Commit());
+            ServerSession.LoadPlayerData();
+            ArenaMasterData.Load();
+            int fee = Config.Arena.ARENA_CHIP_ENTRY_FEE;
+            tx = new StorableDaoTransaction();
+            new Mana.Service.UserProfileService().GiveArenaChip(fee - 1, tx);
+            ServerSession.Wait(tx.Commit());
+            ServerSession.LoadPlayerData();
+            Assert.Equal(fee - 1, ArenaChips());
+
+            // The lobby's entry panel, its chip button wired to the panel as in the scene.
+            var wiring = Wiring();
+            var panel = wiring.Build<ArenaLandingCloseContainer>("ArenaLandingCloseContainer");
+            var chipButton = (PatternButton)typeof(ArenaLandingCloseContainer).GetField("_enterByArenaChipButton", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(panel);
+            chipButton.GetComponentInChildren<UIGameButton>().onClick.AddListener(panel.OnEnterByArenaChipButtonClicked);
+            int entries = 0;
+            panel.onEnterByArenaChipButtonClicked += () => entries++;
+
+            // One chip short: the button is closed and a tap does nothing.
+            panel.Open(ArenaChips());
+            Assert.False(chipButton.IsInteractable);
+            Tap(chipButton);
+            Assert.Equal(0, entries);
+
+            // Were the payment made anyway, the profile refuses it and nothing is saved.
+            tx = new StorableDaoTransaction();
+            Assert.ThrowsAny<System.Exception>(() => new Mana.Service.UserProfileService().RemoveArenaChip(fee, tx));
+            ServerSession.LoadPlayerData();
+            Assert.Equal(fee - 1, ArenaChips());
+            Assert.Null(new UserArenaChallengeRepository().CreateSingleOrDefault());
+
+            // With the fee in hand (equal is enough) the tap goes through, and the lobby's payment and entry commit together.
+            tx = new StorableDaoTransaction();
+            new Mana.Service.UserProfileService().GiveArenaChip(1, tx);
+            ServerSession.Wait(tx.Commit());
+            panel.Open(ArenaChips());
+            Assert.True(chipButton.IsInteractable);
+            Tap(chipButton);
+            Assert.Equal(1, entries);
+            tx = new StorableDaoTransaction();
+            new Mana.Service.UserProfileService().RemoveArenaChip(fee, tx);
+            new EnterArenaService(new UserArenaChallengeRepository(), new System.DateTime(2026, 12, 13, 10, 0, 0)).Execute(tx);
+            ServerSession.Wait(tx.Commit());
+            ServerSession.LoadPlayerData();
+            Assert.Equal(0, ArenaChips());
+            Assert.True(new UserArenaChallengeRepository().CreateSingleOrDefault().IsEntered);
         }
     }
 }
