@@ -2,6 +2,7 @@ using System.Linq;
 using MIDEFEN.Domain.TransactionObject.Response;
 using Mana.Model.Gacha;
 using Mana.Repository.PlayerData;
+using TeldaRel.Transaction;
 using UniRx;
 
 namespace Mana.Service.Purchase
