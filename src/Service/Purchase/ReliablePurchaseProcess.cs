@@ -3,6 +3,7 @@ using MIDEFEN.Domain.TransactionObject.Response;
 using TeldaRel.Transaction;
 using Mana.Model.Gacha;
 using Mana.Repository.PlayerData;
+using TeldaRel.Transaction;
 using UniRx;
 
 namespace Mana.Service.Purchase
