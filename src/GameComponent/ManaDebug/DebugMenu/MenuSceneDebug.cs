@@ -14,6 +14,7 @@ using Mana.Model.Story;
 using Mana.Model.PlayerData;
 using Mana.Repository.PlayerData;
 using Mana.Scene.Mission.Manager;
+using Mana.Service.Sakasho.Purchase;
 using TeldaRel;
 using UnityEngine;
 using UniRx;
