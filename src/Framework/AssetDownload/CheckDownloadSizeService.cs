@@ -23,9 +23,9 @@ namespace Mana.Framework.AssetDownload
         /// <returns>総ファイルサイズ(byte)</returns>
         public IObservable<ulong> Execute()
         {
-            // Defer rebuilds the regex and refetches per subscription; every progress notification
-            // yields its TotalBytes, so the last value is the final size.
-            return Observable.Defer(() => AssetBundleLoader.FetchGroupIndex(AssetGroupResolver.Resolve(_targetGroups)).Select(progress => progress.TotalBytes));
+            // Defer rebuilds the regex and refetches per subscription; the first notification (the
+            // index's) gives the total size, and taking only it ends the fetch before anything is saved.
+            return Observable.Defer(() => AssetBundleLoader.FetchGroupIndex(AssetGroupResolver.Resolve(_targetGroups)).Select(progress => progress.TotalBytes).Take(1));
         }
     }
 }

@@ -5,7 +5,8 @@ using UniRx;
 namespace Mana.Framework.Login
 {
     /// <summary>
-    /// What the game reads from the server without a login: the master data of the current language.
+    /// What the game reads from the server without a login: the raw assets, and from them the master data of the
+    /// current language.
     /// Emits the context once, when done.
     /// </summary>
     public class StartupProcess
@@ -17,6 +18,7 @@ namespace Mana.Framework.Login
                 StartupContext context = new StartupContext(loadingReporter);
                 List<System.Func<ILoginProcess>> steps = new List<System.Func<ILoginProcess>>
                 {
+                    () => new SetupRawAssetProcess(),
                     () => new LoadMasterDataProcess()
                 };
                 return LoginProcessRunner.Run(context, steps).Select(_ => context);

@@ -25,14 +25,15 @@ namespace Mana.Framework.Login.Process
 
         public IObservable<Unit> Execute()
         {
-            return Observable.Defer(() =>
+            // The server's answer to the sign-in comes on a later frame, as over the network.
+            return Observable.ReturnUnit().DelayFrame(1).Select(_ =>
             {
                 uint savedId = (uint)PlayerPrefs.GetInt(PLAYER_ID_KEY, 0);
                 uint playerId = SakashoServer.Login(savedId);
                 PlayerPrefs.SetInt(PLAYER_ID_KEY, (int)playerId);
                 PlayerPrefs.Save();
                 _context.LoginPlayerId = (int)playerId;
-                return Observable.ReturnUnit();
+                return Unit.Default;
             });
         }
     }

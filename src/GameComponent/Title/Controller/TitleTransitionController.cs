@@ -60,7 +60,8 @@ namespace Mana.GameComponent.Title.Controller
         public void ShowInit(bool isTutorial)
         {
             _isTutorial = isTutorial;
-            _assetDownloadContainer.Hide();
+            // Not Hide(): that disposes the container's subscriptions for good, and its Show comes later.
+            _assetDownloadContainer.CachedGameObject.SetActive(false);
             _titleContainer.Show(_sceneController.UserProfileRepository.CreateSingleOrDefault(), _sceneController.IsPlatformActiveForTitle);
             _SetStep("title");
         }
@@ -86,15 +87,16 @@ namespace Mana.GameComponent.Title.Controller
             }
             _SetStep("terms");
             TermsOfServiceConfirmModalWindow terms = _modalWindowManager.Get<TermsOfServiceConfirmModalWindow>();
-            terms.OnYesObservable().First().Subscribe(_ =>
-            {
-                GameSingleton<LocalizationManager>.Instance.SetAgreedTermsOfServiceTime(DateTime.UtcNow.ToString("o"));
-                terms.Hide();
-                _CheckAssetDownload();
-            }).AddTo(_subscriptions);
-            terms.OnNoObservable().First().Subscribe(_ =>
+            // One answer a showing: yes or no, whichever comes first.
+            new[] { terms.OnYesObservable().Select(_ => true), terms.OnNoObservable().Select(_ => false) }.Merge().First().Subscribe(agreed =>
             {
                 terms.Hide();
+                if (agreed)
+                {
+                    GameSingleton<LocalizationManager>.Instance.SetAgreedTermsOfServiceTime(DateTime.UtcNow.ToString("o"));
+                    _CheckAssetDownload();
+                    return;
+                }
                 _isStarting = false;
                 _SetStep("title");
             }).AddTo(_subscriptions);
