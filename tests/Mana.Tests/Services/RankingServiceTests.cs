@@ -1,4 +1,8 @@
+using System.Collections.Generic;
 using Mana.Model.Battle;
+using Mana.Model.MasterData;
+using Mana.Model.PlayerData;
+using Mana.Model.Profile;
 using Mana.Service.Colosseum;
 using Xunit;
 
@@ -40,6 +44,44 @@ namespace Mana.Tests.Services
             var top = service.GetTopRankingPage("rank_match_1");
             Assert.Equal(1500, top.EntryList[0].Score);
             Assert.Equal(3, top.EntryList.Count);
+        }
+
+        private static UserProfile Profile(uint sakashoUserId)
+        {
+            return new UserProfile(new UserProfileModel(1, "player", 1, sakashoUserId, 0, 0, 0, false, false, false, 0, 0,
+                "2026/12/13 00:00:00", "", "2026/12/13 00:00:00", true), null, new List<TitleModel>());
+        }
+
+        /// <summary>
+        /// The score to reach next is the one of the player ranked just above (the top player's is its own); a player
+        /// not in the ranking has none (-1).
+        /// </summary>
+        [Fact]
+        public void NextRank_IsTheScoreOfThePlayerJustAbove_NoneOutsideTheRanking()
+        {
+            ServerSession.NewPlayer();
+            RankingService.ResetProcessCache();
+            SakashoServer.AddRanking(12, "rank_match_1");
+            PostScore(200001, 1500, "Alice");
+            PostScore(200002, 1200, "Bob");
+            PostScore(200003, 900, "Carol");
+
+            var service = new RankingService();
+            ServerSession.Wait(service.SakashoGetRanksAroundSelf("rank_match_1"));
+            ServerSession.Wait(service.SakashoGetNextRankProcess("rank_match_1", Profile(200003)));
+            Assert.Equal(1200, service.GetNextRewardPointNum("rank_match_1", null));
+
+            SakashoServer.Login(200001);
+            service = new RankingService();
+            ServerSession.Wait(service.SakashoGetRanksAroundSelf("rank_match_1"));
+            ServerSession.Wait(service.SakashoGetNextRankProcess("rank_match_1", Profile(200001)));
+            Assert.Equal(1500, service.GetNextRewardPointNum("rank_match_1", null));
+
+            SakashoServer.Login(200009);
+            service = new RankingService();
+            ServerSession.Wait(service.SakashoGetRanksAroundSelf("rank_match_1"));
+            ServerSession.Wait(service.SakashoGetNextRankProcess("rank_match_1", Profile(200009)));
+            Assert.Equal(-1, service.GetNextRewardPointNum("rank_match_1", null));
         }
     }
 }
