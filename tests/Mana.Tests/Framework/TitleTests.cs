@@ -42,7 +42,7 @@ namespace Mana.Tests.Framework
             return Path.GetDirectoryName(dir);
         }
 
-        private static void NewStart()
+        internal static void NewStart()
         {
             Resources.RootPath = s_resources;
             EngineLoop.Reset();
@@ -55,7 +55,7 @@ namespace Mana.Tests.Framework
         /// The title scene as its scene file holds it: the root (with TitleRoot unless the test plays the
         /// root's part itself), and the state machine with the title's states.
         /// </summary>
-        private static ManaStateMachine BuildTitleScene(bool withTitleRoot)
+        internal static ManaStateMachine BuildTitleScene(bool withTitleRoot)
         {
             GameObject root = new GameObject("TitleRoot");
             GameObject machine = new GameObject("StateMachine");
@@ -70,7 +70,7 @@ namespace Mana.Tests.Framework
             return stateMachine;
         }
 
-        private static T Wait<T>(IObservable<T> observable, int maxFrames = 100)
+        internal static T Wait<T>(IObservable<T> observable, int maxFrames = 100)
         {
             T result = default(T);
             System.Exception error = null;
@@ -156,7 +156,7 @@ namespace Mana.Tests.Framework
         /// purchase, transition and device migration controllers, the title and download screens, and the
         /// modal windows the transition asks its window manager for.
         /// </summary>
-        private static TitleSceneController BuildTitleSceneController(Transform root)
+        internal static TitleSceneController BuildTitleSceneController(Transform root)
         {
             SceneWiring wiring = new SceneWiring()
                 .Prefab("SNSMigrateController._deviceMigrateSNSListModalWindowPrefab", typeof(DeviceMigrateSNSModalWindow))

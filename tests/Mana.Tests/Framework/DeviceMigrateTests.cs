@@ -1,0 +1,91 @@
+using System.Collections.Generic;
+using Mana.Framework.GameComponent;
+using Mana.Framework.Login;
+using Mana.Framework.Login.Process;
+using Mana.GameComponent.Common;
+using Mana.GameComponent.Common.Controller;
+using Mana.GameComponent.Common.UI.DeviceMigrate;
+using Mana.GameComponent.Title.Controller;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Mana.Tests.Framework
+{
+    /// <summary>
+    /// Device migration from the title scene's migrate controller: the old device publishes its code, the new
+    /// device enters it (a wrong passphrase is refused with the error window) and then plays as the old player.
+    /// </summary>
+    public class DeviceMigrateTests
+    {
+        private static void _Enter(DeviceMigrateModalWindow window, string playerId, string passPhrase)
+        {
+            window.transform.Find("_playerIdInputField").GetComponent<InputField>().text = playerId;
+            window.transform.Find("_passPhraseInputField").GetComponent<InputField>().text = passPhrase;
+        }
+
+        [Fact]
+        public void CodeMigration_PublishedCodeMovesThePlayer_WrongPassphraseRefused()
+        {
+            TitleTests.NewStart();
+            List<string> loadedScenes = new List<string>();
+            UnityEngine.SceneManagement.SceneManager.SceneLoader = name => loadedScenes.Add(name);
+            try
+            {
+                // The old device: its player publishes the migration code.
+                TitleTests.Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
+                int oldPlayerId = GameSingleton<LoginManager>.Instance.LoginPlayerId;
+                ManaStateMachine stateMachine = TitleTests.BuildTitleScene(false);
+                TitleSceneController sceneController = TitleTests.BuildTitleSceneController(stateMachine.transform.parent);
+                stateMachine.Initialize();
+                stateMachine.Goto("init");
+                EngineLoop.RunUntil(() => stateMachine.IsInState("main"), 30);
+                DeviceMigrateController migrate = sceneController.GetComponentInChildren<DeviceMigrateController>(true);
+                migrate.ShowModalWindow(null);
+                DeviceMigrateModalWindow codeWindow = migrate.GetComponentInChildren<DeviceMigrateModalWindow>(true);
+                codeWindow.OnClickCodePublish();
+                CodePublishModalWindow publish = migrate.GetComponentInChildren<CodePublishModalWindow>(true);
+                EngineLoop.RunUntil(() => publish.IsOpen, 30);
+                Assert.Equal(oldPlayerId.ToString(), publish.PlayerIdText);
+                string passPhrase = publish.PassPhrase;
+                Assert.False(string.IsNullOrEmpty(passPhrase));
+
+                // The new device signs in as a new player.
+                PlayerPrefs.DeleteKey(GetOrCreatePlayerDataProcess.PLAYER_ID_KEY);
+                TitleTests.Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
+                Assert.NotEqual(oldPlayerId, GameSingleton<LoginManager>.Instance.LoginPlayerId);
+
+                // An id that is no number is not sent; a wrong passphrase is refused by the server.
+                CodeInputConfirmModalWindow confirm = migrate.GetComponentInChildren<CodeInputConfirmModalWindow>(true);
+                _Enter(codeWindow, "abc", passPhrase);
+                Assert.False(codeWindow.OnClickInputConfirm());
+                Assert.False(confirm.IsOpen);
+                _Enter(codeWindow, oldPlayerId.ToString(), passPhrase + "X");
+                Assert.True(codeWindow.OnClickInputConfirm());
+                Assert.True(confirm.IsOpen);
+                confirm.OnClickYes();
+                CodeInputErrorModalWindow error = migrate.GetComponentInChildren<CodeInputErrorModalWindow>(true);
+                EngineLoop.RunUntil(() => error.IsOpen, 30);
+                Assert.True(error.IsOpen);
+
+                // The right code: done, back to the title, and the next login plays as the old player.
+                _Enter(codeWindow, oldPlayerId.ToString(), passPhrase);
+                codeWindow.OnClickInputConfirm();
+                confirm.OnClickYes();
+                CodeInputFinishModalWindow finish = migrate.GetComponentInChildren<CodeInputFinishModalWindow>(true);
+                EngineLoop.RunUntil(() => finish.IsOpen, 30);
+                Assert.True(finish.IsOpen);
+                finish.OnClickOk();
+                EngineLoop.RunUntil(() => loadedScenes.Count > 0, 30);
+                Assert.Equal(new[] { "TitleScene" }, loadedScenes);
+                TitleTests.Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
+                Assert.Equal(oldPlayerId, GameSingleton<LoginManager>.Instance.LoginPlayerId);
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+            finally
+            {
+                UnityEngine.SceneManagement.SceneManager.SceneLoader = null;
+            }
+        }
+    }
+}
