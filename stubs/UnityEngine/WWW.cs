@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.WWW (Unity engine, not rebuilt): an HTTP GET over System.Net.Http that fills text, bytes and error when done.
+// Stand-in for UnityEngine.WWW (Unity engine, not rebuilt): a GET that fills text, bytes and error when done; over HTTP only for a server on this machine.
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -17,7 +17,7 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            _request = _AnswerInProcess(url) ?? _Fetch(url);
+            _request = _AnswerInProcess(url) ?? _AnswerFromFolder(url) ?? _Fetch(url);
         }
 
         public string url { get; private set; }
