@@ -100,6 +100,7 @@ namespace Mana.Tests.Deck
                 .Sibling("RecipeSetDeckToggleItem", typeof(UnityEngine.UI.Toggle))
                 .Sibling("CardThumbnail", typeof(UIEventTrigger), typeof(UIGameButton), typeof(UIFlick))
                 .Sibling("DeckEditDeckCardContainer", typeof(UIEventTrigger), typeof(UIGameButton), typeof(UIFlick))
+                .OwnReference(typeof(UIEventTrigger), typeof(UIGameButton), typeof(UIFlick))
                 .Sibling("DeckDetailDeckCardContainer", typeof(UIEventTrigger), typeof(UIGameButton), typeof(UIFlick))
                 .Sibling("TextLocalization", typeof(UnityEngine.UI.Text))
                 .Sibling("Ticker", typeof(UnityEngine.UI.Text), typeof(TextLocalization))

@@ -26,6 +26,21 @@ namespace Mana.Tests.Deck
         /// </summary>
         private static readonly Type[] _CommonSiblings = { typeof(CanvasGroup), typeof(UnityEngine.UI.LayoutElement), typeof(Animator), typeof(Mana.Library.Animation.AnimatorHandler) };
 
+        private readonly HashSet<Type> _ownReferenceTypes = new HashSet<Type>();
+
+        /// <summary>
+        /// A reference of one of these types points at the component the object itself holds, when it holds one (as a
+        /// card tile's flick, event trigger and button are on the tile).
+        /// </summary>
+        public SceneWiring OwnReference(params Type[] types)
+        {
+            foreach (var type in types)
+            {
+                _ownReferenceTypes.Add(type);
+            }
+            return this;
+        }
+
         private readonly Dictionary<string, Action<object>> _configure = new Dictionary<string, Action<object>>();
 
         /// <summary>
@@ -334,8 +349,9 @@ namespace Mana.Tests.Deck
                 {
                     return shared;
                 }
-                // A reference to a component the object itself holds (its flick, its button) points at that one.
-                var own = owner.GetComponent(type);
+                // A reference to a component the object itself holds (its flick, its button) points at that one, for the
+                // types the test names so.
+                var own = _ownReferenceTypes.Contains(type) ? owner.GetComponent(type) : null;
                 if (own != null && own != owner)
                 {
                     return own;
