@@ -33,6 +33,10 @@ namespace Mana.Tests.Deck
         private const uint _BattleStage = 112;
         private const uint _LockedStage = 113;
         private const uint _CpuBattle = 7;
+        private const uint _EventEpisode = 3;
+        private const uint _EventWorld = 31;
+        private const uint _LockedEventWorld = 32;
+        private const uint _EventStage = 311;
 
         private static IDictionary Row(params (string Key, object Value)[] fields)
         {
@@ -51,7 +55,12 @@ namespace Mana.Tests.Deck
 
         private static IDictionary Stage(uint id, StageType type, uint cpuBattleId, int order, int dustReward, params uint[] lockStages)
         {
-            return Row(("ID", (long)id), ("WorldId", (long)_World), ("StageType", (long)type), ("CpuBattleId", (long)cpuBattleId),
+            return StageIn(_World, id, type, cpuBattleId, order, dustReward, lockStages);
+        }
+
+        private static IDictionary StageIn(uint worldId, uint id, StageType type, uint cpuBattleId, int order, int dustReward, params uint[] lockStages)
+        {
+            return Row(("ID", (long)id), ("WorldId", (long)worldId), ("StageType", (long)type), ("CpuBattleId", (long)cpuBattleId),
                 ("StageTypeDescription", ""), ("DisplayOrder", (long)order), ("LockConditionStageIds", new ArrayList(lockStages.Select(s => (object)(long)s).ToList())),
                 ("RewardType1", dustReward > 0 ? (long)StoryRewardType.Dust : 0L), ("RewardNum1", (long)dustReward), ("RewardItemId1", 0L), ("RewardType2", 0L), ("RewardNum2", 0L), ("RewardItemId2", 0L),
                 ("WinCharacterId", 0L), ("LoseCharacterId", 0L), ("InfoImageId", 0L), ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00"));
@@ -69,10 +78,16 @@ namespace Mana.Tests.Deck
                     ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
                 Row(("ID", (long)_LockedEpisode), ("ImageId", 2L), ("DisplayOrder", 2L), ("IsEvent", false), ("LockConditionEpisodeIds", new ArrayList { (long)_Episode }),
                     ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
+                Row(("ID", (long)_EventEpisode), ("ImageId", 3L), ("DisplayOrder", 1L), ("IsEvent", true), ("LockConditionEpisodeIds", new ArrayList()),
+                    ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
             }).CloneRaw());
             HeapManager.Put(new StoryWorldMaster(new ArrayList
             {
                 Row(("ID", (long)_World), ("EpisodeId", (long)_Episode), ("ImageId", 1L), ("BgmName", ""), ("DisplayOrder", 1L), ("LockConditionWorldIds", new ArrayList()),
+                    ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
+                Row(("ID", (long)_EventWorld), ("EpisodeId", (long)_EventEpisode), ("ImageId", 1L), ("BgmName", ""), ("DisplayOrder", 1L), ("LockConditionWorldIds", new ArrayList()),
+                    ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
+                Row(("ID", (long)_LockedEventWorld), ("EpisodeId", (long)_EventEpisode), ("ImageId", 1L), ("BgmName", ""), ("DisplayOrder", 2L), ("LockConditionWorldIds", new ArrayList { (long)_EventWorld }),
                     ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
             }).CloneRaw());
             HeapManager.Put(new StoryStageMaster(new ArrayList
@@ -80,6 +95,7 @@ namespace Mana.Tests.Deck
                 Stage(_ScenarioStage, StageType.Scenario, 0, 1, dustReward: 100),
                 Stage(_BattleStage, StageType.Battle, _CpuBattle, 2),
                 Stage(_LockedStage, StageType.Battle, _CpuBattle, 3, _BattleStage),
+                StageIn(_EventWorld, _EventStage, StageType.Battle, _CpuBattle, 1, 0),
             }).CloneRaw());
             HeapManager.Put(new CpuBattleMaster(new ArrayList
             {
@@ -259,6 +275,33 @@ namespace Mana.Tests.Deck
             ServerSession.LoadPlayerData();
             Assert.Equal(StoryProgress.Cleared, new UserStoryProgressRepository().CreateByTarget(_ScenarioStage, StoryTargetType.Stage).Progress);
             Assert.Equal(100, new UserProfileRepository().CreateSingleOrDefault().DustNum);
+        }
+
+        [Fact]
+        public void EventList_EpisodeAndItsOpenWorlds_LockedWorldOnlyDescribed()
+        {
+            var controller = _StartScene();
+            var transition = controller.TransitionController;
+
+            transition.ShowEventList();
+            EngineLoop.RunFrames(60);
+            var events = controller.ProgressController.CreateEpisodeList(true);
+            Assert.Equal(new uint[] { _EventEpisode }, events.Select(e => e.EpisodeModel.ID).ToArray());
+            var episode = events.Single();
+
+            // The event's second world waits for its first: it is not among the worlds to pick, only described.
+            Assert.Equal(new uint[] { _LockedEventWorld }, episode.WorldList.Where(w => w.IsLocked).Select(w => w.WorldModel.ID).ToArray());
+            transition.SelectEventEpisode(episode);
+            EngineLoop.RunFrames(60);
+            transition.ShowLockedWorldDetail(episode.GetWorldById(_LockedEventWorld), episode);
+            Assert.True(controller.GetComponentInChildren<LockedWorldDetailModalWindow>(true).IsOpen);
+
+            transition.SelectEventWorld(episode.GetWorldById(_EventWorld), episode);
+            EngineLoop.RunFrames(60);
+            var stages = controller.ProgressController.CreateStageList(episode.GetWorldById(_EventWorld).WorldModel, episode.EpisodeModel);
+            Assert.Equal(new uint[] { _EventStage }, stages.Select(s => s.StageModel.ID).ToArray());
+            Assert.True(stages.Single().EpisodeModel.IsEvent);
+            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
         }
     }
 }
