@@ -67,12 +67,13 @@ namespace Mana.Tests.Deck
             HeapManager.Put(new DeckRecipeMaster(new ArrayList
             {
                 Row(("ID", (long)Recipe), ("CardStatusIds", new ArrayList { 101L, 101L, 102L }), ("AllianceId", (long)Alliance), ("GuardianId", (long)Guardian),
-                    ("FeaturedCardId", (long)Soldier), ("LabelId1", 0L), ("LabelId2", 0L), ("LabelId3", 0L), ("UserType", 1L),
+                    ("FeaturedCardId", (long)Soldier), ("LabelId1", 1L), ("LabelId2", 0L), ("LabelId3", 0L), ("UserType", 1L),
                     ("OpenedAt", "2017/01/01 00:00:00"), ("ClosedAt", "2099/01/01 00:00:00")),
             }).CloneRaw());
-            HeapManager.Put(new DeckRecipeLabelMaster(new ArrayList()).CloneRaw());
+            HeapManager.Put(new DeckRecipeLabelMaster(new ArrayList { Row(("ID", 1L)) }).CloneRaw());
             HeapManager.Put(new TutorialBattleAnimationMaster(new ArrayList()).CloneRaw());
             HeapManager.Put(new MissionMaster(new ArrayList()).CloneRaw());
+            HeapManager.Put(new TitleMaster(new ArrayList { Row(("ID", 1L), ("IsInitialUnlocked", true)) }).CloneRaw());
             CardInfoRepository.CacheClear();
             CardInfo.SetCardInfoRepository(new CardInfoRepository());
         }
@@ -104,7 +105,7 @@ namespace Mana.Tests.Deck
             var guardians = new UserUsableGuardianRepository();
             guardians.Store(new UserUsableGuardianModel(1, Guardian, true), tx);
             guardians.Store(new UserUsableGuardianModel(2, OtherGuardian, true), tx);
-            new UserProfileRepository().Store(new UserProfileModel(1, "player", 0, 0, 0, dust, 0, false, false, false, 0, 0, "2026/12/13 00:00:00", "", "2026/12/13 00:00:00", true), tx);
+            new UserProfileRepository().Store(new UserProfileModel(1, "player", 1, 0, 0, dust, 0, false, false, false, 0, 0, "2026/12/13 00:00:00", "", "2026/12/13 00:00:00", true), tx);
             var deckRepository = new UserDeckRepository();
             foreach (var deck in decks)
             {
@@ -112,7 +113,8 @@ namespace Mana.Tests.Deck
             }
             ServerSession.Wait(tx.Commit());
             ServerSession.LoadPlayerData();
-            // The login reads the player's missions before any scene runs.
+            // The login reads the player's gems (the purchase server's balance) and missions before any scene runs.
+            new UserVirtualCurrencyRepository().Store(100u, 0);
             ServerSession.Wait(GameSingleton<MissionManager>.Instance.Initialize());
         }
 

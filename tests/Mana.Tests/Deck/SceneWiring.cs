@@ -26,6 +26,21 @@ namespace Mana.Tests.Deck
         /// </summary>
         private static readonly Type[] _CommonSiblings = { typeof(CanvasGroup), typeof(UnityEngine.UI.LayoutElement), typeof(Animator), typeof(Mana.Library.Animation.AnimatorHandler) };
 
+        private readonly HashSet<Type> _ownReferenceTypes = new HashSet<Type>();
+
+        /// <summary>
+        /// A reference of one of these types points at the component the object itself holds, when it holds one (as a
+        /// card tile's flick, event trigger and button are on the tile).
+        /// </summary>
+        public SceneWiring OwnReference(params Type[] types)
+        {
+            foreach (var type in types)
+            {
+                _ownReferenceTypes.Add(type);
+            }
+            return this;
+        }
+
         private readonly Dictionary<string, Action<object>> _configure = new Dictionary<string, Action<object>>();
 
         /// <summary>
@@ -183,7 +198,7 @@ namespace Mana.Tests.Deck
                 foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     bool serialized = field.IsPublic || field.GetCustomAttribute<SerializeField>() != null;
-                    if (!serialized || field.IsInitOnly || field.IsNotSerialized)
+                    if (!serialized || field.IsInitOnly || (field.Attributes & FieldAttributes.NotSerialized) != 0)
                     {
                         continue;
                     }
@@ -278,7 +293,12 @@ namespace Mana.Tests.Deck
             }
             name = char.ToUpperInvariant(name[0]) + name.Substring(1);
             Type found;
-            return _componentTypesByName.TryGetValue(name, out found) ? found : null;
+            if (_componentTypesByName.TryGetValue(name, out found))
+            {
+                return found;
+            }
+            // "_worldElements3Prefab": one of several layouts of WorldElements.
+            return _componentTypesByName.TryGetValue(name.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9'), out found) ? found : null;
         }
 
         private object _Create(Component owner, FieldInfo field, string key, int depth)
@@ -328,6 +348,13 @@ namespace Mana.Tests.Deck
                 if (_shared.TryGetValue(type, out shared))
                 {
                     return shared;
+                }
+                // A reference to a component the object itself holds (its flick, its button) points at that one, for the
+                // types the test names so.
+                var own = _ownReferenceTypes.Contains(type) ? owner.GetComponent(type) : null;
+                if (own != null && own != owner)
+                {
+                    return own;
                 }
                 var child = NewObject(field.Name);
                 child.transform.SetParent(owner.transform, false);
