@@ -85,7 +85,7 @@ namespace Mana.Tests.Menu
 
             bool finished = false;
             controller.StartProcess().Subscribe(_ => finished = true);
-            EngineLoop.RunFrames(10);
+            EngineLoop.RunUntil(() => canvas.GetComponentsInChildren<AchievedWindow>().Any(w => w.gameObject.activeSelf), 60);
 
             // One window per cleared mission, one after the other; each shows its mission's rewards.
             var shown = new List<string>();
@@ -135,7 +135,7 @@ namespace Mana.Tests.Menu
             controller.Initialize();
             bool finished = false;
             controller.StartProcess().Subscribe(_ => finished = true);
-            EngineLoop.RunFrames(10);
+            EngineLoop.RunUntil(() => canvas.GetComponentsInChildren<AchievedWindow>().Any(w => w.gameObject.activeSelf), 60);
 
             // A card reward comes one card at a time: two Bolts, each marked new (the player held none before).
             var window = canvas.GetComponentsInChildren<AchievedWindow>().Single(w => w.gameObject.activeSelf);
@@ -218,17 +218,17 @@ namespace Mana.Tests.Menu
             // The main missions' tab: the ones still to play, the win streak's child and the gem mission (the cleared
             // win streak is no longer one to challenge).
             controller.BuildPage(MissionController.TAB_RIGHT);
-            EngineLoop.RunFrames(10);
+            EngineLoop.RunUntil(() => ShownMissionIds(controller).Count == 3, 60);
             Assert.Empty(EngineLoop.Exceptions);
             Assert.Equal(new[] { MenuScene.WinChildMissionId, MenuScene.GemMissionId, MenuScene.CardMissionId }, ShownMissionIds(controller));
 
             // The cleared ones only.
             controller.OnChangeTabButton();
-            EngineLoop.RunFrames(10);
+            EngineLoop.RunUntil(() => ShownMissionIds(controller).Count == 1, 60);
             Assert.Equal(new[] { MenuScene.WinStreakMissionId }, ShownMissionIds(controller));
 
             controller.OnClickBackButton();
-            EngineLoop.RunFrames(5);
+            EngineLoop.RunUntil(() => ShownMissionIds(controller).Count == 0, 60);
             Assert.True(back);
             Assert.Empty(ShownMissionIds(controller));
         }
