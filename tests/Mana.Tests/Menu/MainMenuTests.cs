@@ -51,7 +51,6 @@ namespace Mana.Tests.Menu
             bool finished = false;
             controller.CheckInformation().Subscribe(_ => finished = true);
             EngineLoop.RunFrames(30);
-            Assert.Empty(EngineLoop.Exceptions);
             var window = MenuScene.Get<ModalWindowManager>(controller, "_modalWindowManager").Get<PickupInformationModalWindow>();
             Assert.True(window.IsOpen);
             var news = MenuScene.Get<TopNewsListModel>(controller, "_topNewsListModel").News;

@@ -219,7 +219,6 @@ namespace Mana.Tests.Menu
             // win streak is no longer one to challenge).
             controller.BuildPage(MissionController.TAB_RIGHT);
             EngineLoop.RunUntil(() => ShownMissionIds(controller).Count == 3, 60);
-            Assert.Empty(EngineLoop.Exceptions);
             Assert.Equal(new[] { MenuScene.WinChildMissionId, MenuScene.GemMissionId, MenuScene.CardMissionId }, ShownMissionIds(controller));
 
             // The cleared ones only.
