@@ -232,4 +232,46 @@ namespace Mana.Tests.Menu
             Assert.Empty(ShownMissionIds(controller));
         }
     }
+
+    /// <summary>After a battle: the notice of the missions that moved, and the list behind it (MissionProgressModalController).</summary>
+    public class MissionProgressTests
+    {
+        [Fact]
+        public void AfterABattle_TheNoticeShowsTheMissionThatMoved_AndItsListOpensOnTap()
+        {
+            MenuScene.NewPlayer();
+            var missions = GameSingleton<MissionManager>.Instance;
+            var controllerWiring = new SceneWiring()
+                .Prefab("MissionProgressListModalWindow._missionContentContainerPrefab", typeof(MissionListContainer))
+                .Override("MissionListContainer._thumbnailFrameSprites", _ => new[] { Resources.Load<Sprite>("Mission/FrameTappable"), Resources.Load<Sprite>("Mission/Frame") })
+                .Sibling("MissionListContainer", typeof(Mana.GameComponent.Common.UI.MissionProgress.MissionProgressNoticeModalWindow))
+                .Sibling("TextLocalization", typeof(UnityEngine.UI.Text))
+                .Sibling("PatternButton", typeof(Mana.GameComponent.Common.UI.UGUICustom.UIGameButton));
+            var controller = controllerWiring.Build<Mana.GameComponent.Common.Controller.MissionProgressModalController>("MissionProgressModalController");
+            controller.Initialize();
+
+            // A battle with nothing for the missions: no notice.
+            controller.ShowMissionProgressIfNeeded();
+            EngineLoop.RunFrames(5);
+            var notice = MenuScene.Get<MissionListContainer>(controller, "_noticeModalWindow");
+            Assert.Null(notice.UserMissionModel);
+
+            // A rank battle won, the second in a row: the win streak mission moves (2 of 3) and its notice shows.
+            missions.ClearProgressedModel();
+            missions.CheckAndProgress(MissionConditionType.ContinuousWinNum, new ContinuousWinNumMissionParameter(BattleType.RankBattle, 2));
+            controller.ShowMissionProgressIfNeeded();
+            EngineLoop.RunFrames(5);
+            Assert.Equal(MenuScene.WinStreakMissionId, notice.UserMissionModel.MissionID);
+            Assert.Equal(2, notice.UserMissionModel.CurrentNum);
+            var noticeWindow = notice.GetComponent<Mana.GameComponent.Common.UI.MissionProgress.MissionProgressNoticeModalWindow>();
+            Assert.True(noticeWindow.IsOpen);
+
+            // A tap on the notice opens the list of the missions that moved.
+            noticeWindow.OnTapNoticeModalWindow();
+            EngineLoop.RunFrames(5);
+            var list = MenuScene.Get<Mana.GameComponent.Common.UI.MissionProgress.MissionProgressListModalWindow>(controller, "_listModalWindow");
+            var rows = list.GetComponentsInChildren<MissionListContainer>(true).Select(row => row.UserMissionModel.MissionID).ToList();
+            Assert.Equal(new[] { MenuScene.WinStreakMissionId }, rows);
+        }
+    }
 }
