@@ -18,6 +18,7 @@ using Mana.GameComponent.Deck.UI.Modal;
 using Mana.GameComponent.Deck.UI.Recipe;
 using Mana.Scene;
 using UnityEngine;
+using Xunit;
 
 namespace Mana.Tests.Deck
 {
@@ -147,6 +148,31 @@ namespace Mana.Tests.Deck
 
             EngineLoop.RunUntil(() => scene.StateMachine.CurrentState != null && scene.StateMachine.CurrentState.StateName == "main", 30);
             return scene;
+        }
+
+        /// <summary>
+        /// Nothing went wrong on the frames the scene ran, but for fades of a canvas group the card thumbnail list never
+        /// sets, or whose target an earlier scene took down (DOTween's safe mode only logs those; the stand-in reports them).
+        /// </summary>
+        public static void AssertNoErrors()
+        {
+            var errors = EngineLoop.Exceptions.Where(e => !(e is System.NullReferenceException && e.StackTrace.Contains("DG.Tweening.ShortcutExtensions"))).ToList();
+            Assert.True(errors.Count == 0, string.Join("\n", errors.Select(e => e.ToString())));
+        }
+
+        /// <summary>
+        /// A flick up on the owned card's tile: the flick starts where the finger goes down and ends 100 points higher.
+        /// </summary>
+        internal static void FlickUp(DeckScene scene, uint cardId)
+        {
+            var tile = scene.Controller.GetComponentInChildren<DeckCardContainerList>(true)
+                .GetComponentsInChildren<DeckEditDeckCardContainer>(true)
+                .First(container => container.CardInfo != null && container.CardInfo.ID == cardId);
+            var flick = tile.GetComponent<Mana.GameComponent.Common.UI.UGUICustom.UIFlick>();
+            flick.enabled = true;
+            flick.OnBeginDrag(new UnityEngine.EventSystems.PointerEventData(null) { pressPosition = new Vector2(0f, 0f) });
+            flick.OnEndDrag(new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(0f, 100f) });
+            scene.Settle(10);
         }
 
         /// <summary>

@@ -31,29 +31,9 @@ namespace Mana.Tests.Deck
             return scene;
         }
 
-        /// <summary>
-        /// Nothing went wrong on the frames the scene ran, but for fades of a canvas group the card thumbnail list never
-        /// sets (DOTween's safe mode only logs those; the stand-in reports them).
-        /// </summary>
         private static void _AssertNoErrors()
         {
-            var errors = EngineLoop.Exceptions.Where(e => !(e is System.NullReferenceException && e.StackTrace.Contains("DG.Tweening.ShortcutExtensions"))).ToList();
-            Assert.True(errors.Count == 0, string.Join("\n", errors.Select(e => e.ToString())));
-        }
-
-        /// <summary>
-        /// A flick up on the owned card's tile: the flick starts where the finger goes down and ends 100 points higher.
-        /// </summary>
-        private static void _FlickUp(DeckScene scene, uint cardId)
-        {
-            var tile = scene.Controller.GetComponentInChildren<DeckCardContainerList>(true)
-                .GetComponentsInChildren<DeckEditDeckCardContainer>(true)
-                .First(container => container.CardInfo != null && container.CardInfo.ID == cardId);
-            var flick = tile.GetComponent<Mana.GameComponent.Common.UI.UGUICustom.UIFlick>();
-            flick.enabled = true;
-            flick.OnBeginDrag(new UnityEngine.EventSystems.PointerEventData(null) { pressPosition = new Vector2(0f, 0f) });
-            flick.OnEndDrag(new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(0f, 100f) });
-            scene.Settle(10);
+            DeckScene.AssertNoErrors();
         }
 
         [Fact]
@@ -83,7 +63,7 @@ namespace Mana.Tests.Deck
             var legend = CardInfo.Create(DeckMasterData.Legend);
             var guardianOnly = CardInfo.Create(DeckMasterData.GuardianOnly);
             // The first Soldier flicked up from the owned cards, the others put in as the flick handler does.
-            _FlickUp(scene, DeckMasterData.Soldier);
+            DeckScene.FlickUp(scene, DeckMasterData.Soldier);
             Assert.Equal(1, transition.EditingDeck.GetCardNumByCardId(DeckMasterData.Soldier));
             Assert.True(transition.AddCard(soldier));
             Assert.True(transition.AddCard(soldier));

@@ -301,7 +301,7 @@ namespace Mana.Tests.Deck
             var stages = controller.ProgressController.CreateStageList(episode.GetWorldById(_EventWorld).WorldModel, episode.EpisodeModel);
             Assert.Equal(new uint[] { _EventStage }, stages.Select(s => s.StageModel.ID).ToArray());
             Assert.True(stages.Single().EpisodeModel.IsEvent);
-            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
+            DeckScene.AssertNoErrors();
         }
     }
 }
