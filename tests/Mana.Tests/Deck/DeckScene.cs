@@ -31,7 +31,7 @@ namespace Mana.Tests.Deck
     {
         private static readonly Type[] _ModalWindows =
         {
-            typeof(DeckIllegalModalWindow), typeof(DeckEditCancelConfirmModalWindow), typeof(DeckResetConfirmModalWindow),
+            typeof(DeckIllegalModalWindow), typeof(CardDetailEditModalWindow), typeof(DeckEditCancelConfirmModalWindow), typeof(DeckResetConfirmModalWindow),
             typeof(DeckResetToastWindow), typeof(DeckHelpModalWindow), typeof(CardDetailModalWindow),
             typeof(CardListCreateConfirmModalWindow), typeof(CardListCreateToastWindow), typeof(CardListBreakAlertModalWindow),
             typeof(CardListBreakConfirmModalWindow), typeof(CardListBreakToastWindow), typeof(RecipeSetDeckModalWindow),

@@ -36,6 +36,20 @@ namespace Mana.Tests.Deck
             DeckScene.AssertNoErrors();
         }
 
+        /// <summary>
+        /// A tap on the owned card's tile in the edit screen: the card's detail window for editing.
+        /// </summary>
+        private static CardDetailEditModalWindow _TapOwnedCard(DeckScene scene, uint cardId)
+        {
+            var tile = scene.Controller.GetComponentInChildren<DeckCardContainerList>(true)
+                .GetComponentsInChildren<DeckEditDeckCardContainer>(true)
+                .First(container => container.CardInfo != null && container.CardInfo.ID == cardId);
+            tile.OnClicked();
+            var window = scene.Controller.GetComponentInChildren<CardDetailEditModalWindow>(true);
+            Assert.True(window != null && window.IsOpen, "no card detail window");
+            return window;
+        }
+
         [Fact]
         public void NewDeck_AddAndRemoveCardsUnderTheRules_SaveKeepsItOnTheServer()
         {
@@ -68,8 +82,12 @@ namespace Mana.Tests.Deck
             Assert.True(transition.AddCard(soldier));
             Assert.True(transition.AddCard(soldier));
             Assert.False(transition.AddCard(soldier));          // three are owned and in the deck
-            Assert.True(transition.AddCard(legend));
-            Assert.False(transition.AddCard(legend));           // at most one of it in a deck, though two are owned
+            // The Legend tapped in the owned list: its detail's plus puts it in; a second plus is refused (at most one of it
+            // in a deck, though two are owned).
+            var detail = _TapOwnedCard(scene, DeckMasterData.Legend);
+            detail.OnPlusButtonClicked();
+            Assert.Equal(1, transition.EditingDeck.GetCardNumByCardId(DeckMasterData.Legend));
+            Assert.False(transition.AddCard(legend));
             Assert.False(transition.AddCard(guardianOnly));     // only another guardian's deck may hold it
             Assert.True(transition.RemoveCard(soldier));
             Assert.False(transition.RemoveCard(CardInfo.Create(DeckMasterData.Giant)));   // none in the deck

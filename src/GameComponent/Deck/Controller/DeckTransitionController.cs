@@ -197,7 +197,7 @@ namespace Mana.GameComponent.Deck.Controller
 
             _deckEditContainer.onCardPositiveFlicked += cardInfo => AddCard(cardInfo);
             _deckEditContainer.onCardNegativeFlicked += cardInfo => RemoveCard(cardInfo);
-            _deckEditContainer.onCardClicked += _ShowCardDetail;
+            _deckEditContainer.onCardClicked += _ShowCardDetailForEdit;
             _deckEditContainer.onPublishDeckCodeButtonClicked += userDeck => PublishDeckCode(userDeck).Subscribe();
             _deckEditContainer.onHelpButtonClicked += () => _modalWindowManager.Get<DeckHelpModalWindow>().Show();
             _deckEditContainer.onAllianceFilterChanged += allianceIdList =>
@@ -209,7 +209,7 @@ namespace Mana.GameComponent.Deck.Controller
             _deckCardContainerList.Initialize();
             _deckCardContainerList.onCardPositiveFlicked += cardInfo => AddCard(cardInfo);
             _deckCardContainerList.onCardNegativeFlicked += cardInfo => RemoveCard(cardInfo);
-            _deckCardContainerList.onDeckCardForEditClicked += _ShowCardDetail;
+            _deckCardContainerList.onDeckCardForEditClicked += _ShowCardDetailForEdit;
 
             _guardianContainer.Initialize(_modalWindowManager);
             _guardianContainer.onGuardianChanged += guardian => _selectedGuardianId = guardian.ID;
@@ -768,6 +768,15 @@ namespace Mana.GameComponent.Deck.Controller
                 window.onCardBuyButtonClicked += cardInfo => ConfirmBuyCard(cardInfo);
                 window.onCardSellButtonClicked += cardInfo => ConfirmSellCard(cardInfo);
             });
+            _modalWindowManager.SetInitializer<CardDetailEditModalWindow>(window =>
+            {
+                // Plus and minus put a copy in and take one out, under the deck's rules.
+                window.onPlusButtonClicked += cardInfo => AddCard(cardInfo);
+                window.onMinusButtonClicked += cardInfo => RemoveCard(cardInfo);
+                window.onOkButtonClicked += window.Hide;
+                window.onCardBuyButtonClicked += cardInfo => ConfirmBuyCard(cardInfo);
+                window.onCardSellButtonClicked += cardInfo => ConfirmSellCard(cardInfo);
+            });
             _modalWindowManager.SetInitializer<CardListCreateConfirmModalWindow>(window =>
             {
                 window.OnYesObservable().Subscribe(_ => BuyCard(window.CardInfo).Subscribe());
@@ -967,6 +976,26 @@ namespace Mana.GameComponent.Deck.Controller
         private void _ShowCardDetail(CardInfo cardInfo)
         {
             _modalWindowManager.Get<CardDetailModalWindow>().Show(cardInfo, _userCardPossession.GetCardNumByCardId(cardInfo.ID), DustNum);
+        }
+
+        /// <summary>
+        /// A card tapped while editing: its detail with the copies in the deck, and plus, minus, make and break.
+        /// </summary>
+        private void _ShowCardDetailForEdit(CardInfo cardInfo)
+        {
+            if (_editingDeck == null)
+            {
+                _ShowCardDetail(cardInfo);
+                return;
+            }
+            _modalWindowManager.Get<CardDetailEditModalWindow>().Show(cardInfo,
+                _editingDeck.GetCardNumByCardId(cardInfo.ID),
+                _editingDeck.GetCardNumByCardStatusId(cardInfo.CardStatusId),
+                _editingDeck.GetAllCardNum(),
+                _userCardPossession.GetCardNumByCardId(cardInfo.ID),
+                DustNum,
+                cardInfo.IsValidDeckGuardianId(_editingDeck.GuardianId),
+                cardInfo.IsCraftable);
         }
 
         private void _ShowDeckRecipeDetail(DeckRecipe deckRecipe)
