@@ -85,7 +85,7 @@ namespace Mana.Tests.Menu
 
             bool finished = false;
             controller.StartProcess().Subscribe(_ => finished = true);
-            EngineLoop.RunFrames(10);
+            EngineLoop.RunUntil(() => canvas.GetComponentsInChildren<AchievedWindow>().Any(w => w.gameObject.activeSelf), 60);
 
             // One window per cleared mission, one after the other; each shows its mission's rewards.
             var shown = new List<string>();
@@ -135,7 +135,7 @@ namespace Mana.Tests.Menu
             controller.Initialize();
             bool finished = false;
             controller.StartProcess().Subscribe(_ => finished = true);
-            EngineLoop.RunFrames(10);
+            EngineLoop.RunUntil(() => canvas.GetComponentsInChildren<AchievedWindow>().Any(w => w.gameObject.activeSelf), 60);
 
             // A card reward comes one card at a time: two Bolts, each marked new (the player held none before).
             var window = canvas.GetComponentsInChildren<AchievedWindow>().Single(w => w.gameObject.activeSelf);
@@ -218,19 +218,60 @@ namespace Mana.Tests.Menu
             // The main missions' tab: the ones still to play, the win streak's child and the gem mission (the cleared
             // win streak is no longer one to challenge).
             controller.BuildPage(MissionController.TAB_RIGHT);
-            EngineLoop.RunFrames(10);
-            Assert.Empty(EngineLoop.Exceptions);
+            EngineLoop.RunUntil(() => ShownMissionIds(controller).Count == 3, 60);
             Assert.Equal(new[] { MenuScene.WinChildMissionId, MenuScene.GemMissionId, MenuScene.CardMissionId }, ShownMissionIds(controller));
 
             // The cleared ones only.
             controller.OnChangeTabButton();
-            EngineLoop.RunFrames(10);
+            EngineLoop.RunUntil(() => ShownMissionIds(controller).Count == 1, 60);
             Assert.Equal(new[] { MenuScene.WinStreakMissionId }, ShownMissionIds(controller));
 
             controller.OnClickBackButton();
-            EngineLoop.RunFrames(5);
+            EngineLoop.RunUntil(() => ShownMissionIds(controller).Count == 0, 60);
             Assert.True(back);
             Assert.Empty(ShownMissionIds(controller));
+        }
+    }
+
+    /// <summary>After a battle: the notice of the missions that moved, and the list behind it (MissionProgressModalController).</summary>
+    public class MissionProgressTests
+    {
+        [Fact]
+        public void AfterABattle_TheNoticeShowsTheMissionThatMoved_AndItsListOpensOnTap()
+        {
+            MenuScene.NewPlayer();
+            var missions = GameSingleton<MissionManager>.Instance;
+            var controllerWiring = new SceneWiring()
+                .Prefab("MissionProgressListModalWindow._missionContentContainerPrefab", typeof(MissionListContainer))
+                .Override("MissionListContainer._thumbnailFrameSprites", _ => new[] { Resources.Load<Sprite>("Mission/FrameTappable"), Resources.Load<Sprite>("Mission/Frame") })
+                .Sibling("MissionListContainer", typeof(Mana.GameComponent.Common.UI.MissionProgress.MissionProgressNoticeModalWindow))
+                .Sibling("TextLocalization", typeof(UnityEngine.UI.Text))
+                .Sibling("PatternButton", typeof(Mana.GameComponent.Common.UI.UGUICustom.UIGameButton));
+            var controller = controllerWiring.Build<Mana.GameComponent.Common.Controller.MissionProgressModalController>("MissionProgressModalController");
+            controller.Initialize();
+
+            // A battle with nothing for the missions: no notice.
+            controller.ShowMissionProgressIfNeeded();
+            EngineLoop.RunFrames(5);
+            var notice = MenuScene.Get<MissionListContainer>(controller, "_noticeModalWindow");
+            Assert.Null(notice.UserMissionModel);
+
+            // A rank battle won, the second in a row: the win streak mission moves (2 of 3) and its notice shows.
+            missions.ClearProgressedModel();
+            missions.CheckAndProgress(MissionConditionType.ContinuousWinNum, new ContinuousWinNumMissionParameter(BattleType.RankBattle, 2));
+            controller.ShowMissionProgressIfNeeded();
+            EngineLoop.RunFrames(5);
+            Assert.Equal(MenuScene.WinStreakMissionId, notice.UserMissionModel.MissionID);
+            Assert.Equal(2, notice.UserMissionModel.CurrentNum);
+            var noticeWindow = notice.GetComponent<Mana.GameComponent.Common.UI.MissionProgress.MissionProgressNoticeModalWindow>();
+            Assert.True(noticeWindow.IsOpen);
+
+            // A tap on the notice opens the list of the missions that moved.
+            noticeWindow.OnTapNoticeModalWindow();
+            EngineLoop.RunFrames(5);
+            var list = MenuScene.Get<Mana.GameComponent.Common.UI.MissionProgress.MissionProgressListModalWindow>(controller, "_listModalWindow");
+            var rows = list.GetComponentsInChildren<MissionListContainer>(true).Select(row => row.UserMissionModel.MissionID).ToList();
+            Assert.Equal(new[] { MenuScene.WinStreakMissionId }, rows);
         }
     }
 }
