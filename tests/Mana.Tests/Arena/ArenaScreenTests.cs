@@ -4,6 +4,9 @@ using Mana.GameComponent.Arena.UI.Common;
 using Mana.GameComponent.Arena.UI.CardPick;
 using Mana.GameComponent.Arena.UI.GuardianSelect;
 using Mana.GameComponent.Arena.UI.Landing;
+using Mana.GameComponent.Arena.UI.Modal;
+using Mana.GameComponent.Arena.UI.Modal.ArenaRewardModal;
+using Mana.Model.Reward;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.Model;
@@ -256,6 +259,63 @@ namespace Mana.Tests.Arena
             ServerSession.LoadPlayerData();
             Assert.Equal(0, ArenaChips());
             Assert.True(new UserArenaChallengeRepository().CreateSingleOrDefault().IsEntered);
+        }
+    
+        private static System.Collections.IDictionary Reward(uint id, int winCount, int weight, params (RewardType Type, int Num)[] items)
+        {
+            var row = ArenaMasterData.Row(("ID", (long)id), ("WinCount", (long)winCount), ("Weight", (long)weight));
+            for (int i = 0; i < items.Length; i++)
+            {
+                row["RewardType" + (i + 1)] = (long)items[i].Type;
+                row["RewardId" + (i + 1)] = 0L;
+                row["RewardNum" + (i + 1)] = (long)items[i].Num;
+            }
+            return row;
+        }
+
+        [Fact]
+        public void RewardTable_PerWinCount_ItemsOfEveryDrawAreFixedAndTheOthersShowTheirOdds()
+        {
+            ServerSession.NewPlayer();
+            UseResources();
+            ArenaMasterData.Load();
+            // Three wins draw one of two rewards, both with 50 chips: 100 coins (weight 30) or 20 dust (weight 70). No win: 10 chips.
+            TeldaRel.Transaction.HeapManager.Put(new Mana.Dao.MasterData.ArenaRewardMaster(new System.Collections.ArrayList
+            {
+                Reward(1, 3, 30, (RewardType.ArenaChip, 50), (RewardType.Coin, 100)),
+                Reward(2, 3, 70, (RewardType.ArenaChip, 50), (RewardType.Dust, 20)),
+                Reward(3, 0, 1, (RewardType.ArenaChip, 10)),
+            }).CloneRaw());
+
+            SceneWiring wiring = null;
+            wiring = Wiring()
+                .Prefab("WinNumRewardListTable._randomRewardSeparateLinePrefab", typeof(RandomRewardListContainer))
+                .Override("ArenaRewardModalWindow._arenaRewardContentsTabList", go => Enumerable.Range(1, 2).Select(i =>
+                {
+                    var tab = SceneWiring.NewObject("Tab" + i);
+                    tab.transform.SetParent(go.transform, false);
+                    return (ArenaRewardContentsTab)wiring.Wire(tab, typeof(ArenaRewardContentsTab));
+                }).ToList());
+            var window = wiring.Build<ArenaRewardModalWindow>("ArenaRewardModalWindow");
+            window.Initialize();
+            // What the lobby's reward button passes: the cards a reward can give and the reward table.
+            window.InitializeParameters(new Mana.Repository.CardInfoRepository().CreateForArenaReward(), new ArenaRewardRepository().CreateAll());
+            window.Show();
+
+            var tables = window.GetComponentsInChildren<WinNumRewardListTable>();
+            Assert.Equal(2, tables.Length);
+            string Text(Component owner, string field)
+            {
+                return ((UnityEngine.UI.Text)owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner)).text;
+            }
+            // Ordered by win count; the items common to every draw of a win count are fixed, the rest come with their odds.
+            Assert.Equal("COMMON_ITEM_ARENA_CHIPx10", Text(tables[0], "_fixedRewardListText"));
+            Assert.Empty(tables[0].GetComponentsInChildren<RandomRewardListContainer>());
+            Assert.Equal("COMMON_ITEM_ARENA_CHIPx50", Text(tables[1], "_fixedRewardListText"));
+            // Two draws with a separator line (a blank block) between them.
+            var draws = tables[1].GetComponentsInChildren<RandomRewardListContainer>()
+                .Select(c => Text(c, "_rewardNameText") + " " + Text(c, "_probabilityText")).ToArray();
+            Assert.Equal(new[] { "COMMON_ITEM_COINx100 30%", " ", "COMMON_ITEM_DUSTx20 70%" }, draws);
         }
     }
 }
