@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using Mana.GameComponent.Deck.UI.Modal;
+using Mana.GameComponent.Common.UI.DeckSelect;
+using Mana.GameComponent.Deck.UI.DeckSelect;
+using Mana.GameComponent.Deck.UI.Recipe;
 using Mana.Model.Card;
 using Mana.Model.Deck;
 using Mana.Repository.PlayerData;
@@ -38,6 +41,21 @@ namespace Mana.Tests.Deck
             Assert.True(errors.Count == 0, string.Join("\n", errors.Select(e => e.ToString())));
         }
 
+        /// <summary>
+        /// A flick up on the owned card's tile: the flick starts where the finger goes down and ends 100 points higher.
+        /// </summary>
+        private static void _FlickUp(DeckScene scene, uint cardId)
+        {
+            var tile = scene.Controller.GetComponentInChildren<DeckCardContainerList>(true)
+                .GetComponentsInChildren<DeckEditDeckCardContainer>(true)
+                .First(container => container.CardInfo != null && container.CardInfo.ID == cardId);
+            var flick = tile.GetComponent<Mana.GameComponent.Common.UI.UGUICustom.UIFlick>();
+            flick.enabled = true;
+            flick.OnBeginDrag(new UnityEngine.EventSystems.PointerEventData(null) { pressPosition = new Vector2(0f, 0f) });
+            flick.OnEndDrag(new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(0f, 100f) });
+            scene.Settle(10);
+        }
+
         [Fact]
         public void NewDeck_AddAndRemoveCardsUnderTheRules_SaveKeepsItOnTheServer()
         {
@@ -45,20 +63,28 @@ namespace Mana.Tests.Deck
             var transition = scene.Transition;
             Assert.Equal(DisplayState.DeckLanding, transition.CurrentDisplayState);
 
-            transition.ShowDeckSelect();
+            // The buttons as the player presses them: the landing's deck list, the list's "new deck" entry, the
+            // footer's main button on the alliance and the guardian screens (the first of each is chosen).
+            var footer = scene.Controller.GetComponentInChildren<Mana.GameComponent.Deck.UI.Main.DeckMainFooter>(true);
+            scene.Controller.GetComponentInChildren<Mana.GameComponent.Deck.UI.Landing.DeckLandingContainer>(true).OnDeckListButtonClicked();
+            Assert.Equal(DisplayState.DeckSelect, transition.CurrentDisplayState);
             Assert.Empty(transition.UserDeckList);
-            transition.StartNewDeck();
+            scene.Controller.GetComponentInChildren<Mana.GameComponent.Deck.UI.DeckSelect.DeckNewContainer>(true).OnClicked();
             Assert.Equal(DisplayState.AllianceSelection, transition.CurrentDisplayState);
-            transition.SelectAlliance(DeckMasterData.Alliance);
+            footer.ClickMainButton();
             Assert.Equal(DisplayState.GuardianDetail, transition.CurrentDisplayState);
-            transition.SelectGuardian(DeckMasterData.Guardian);
+            footer.ClickMainButton();
             scene.Settle();
             Assert.Equal(DisplayState.DeckEditForNew, transition.CurrentDisplayState);
+            // The owned cards are laid out under the deck to be flicked in.
+            Assert.True(scene.Controller.GetComponentInChildren<DeckCardContainerList>(true).Visible);
 
             var soldier = CardInfo.Create(DeckMasterData.Soldier);
             var legend = CardInfo.Create(DeckMasterData.Legend);
             var guardianOnly = CardInfo.Create(DeckMasterData.GuardianOnly);
-            Assert.True(transition.AddCard(soldier));
+            // The first Soldier flicked up from the owned cards, the others put in as the flick handler does.
+            _FlickUp(scene, DeckMasterData.Soldier);
+            Assert.Equal(1, transition.EditingDeck.GetCardNumByCardId(DeckMasterData.Soldier));
             Assert.True(transition.AddCard(soldier));
             Assert.True(transition.AddCard(soldier));
             Assert.False(transition.AddCard(soldier));          // three are owned and in the deck
@@ -69,8 +95,8 @@ namespace Mana.Tests.Deck
             Assert.False(transition.RemoveCard(CardInfo.Create(DeckMasterData.Giant)));   // none in the deck
             Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Legend }, transition.EditingDeck.CardIdList.OrderBy(id => id).ToArray());
 
-            // Fewer cards than a deck needs: the game asks first, and Yes saves it as it is.
-            transition.SaveDeck();
+            // Fewer cards than a deck needs: the footer's "fix" button asks first, and Yes saves it as it is.
+            footer.ClickMainButton();
             scene.Settle();
             scene.Controller.GetComponentInChildren<DeckIllegalModalWindow>(true).ClickYesButton();
             scene.Settle();
@@ -157,6 +183,10 @@ namespace Mana.Tests.Deck
             transition.ShowDeckRecipeList();
             Assert.Equal(DisplayState.DeckRecipeList, transition.CurrentDisplayState);
             var recipe = scene.Controller.ServiceManager.DeckRecipeService.CreateAllDeckRecipe().Single();
+            scene.Settle();
+            // The recipe list shows the one recipe of the open tab.
+            Assert.Equal(new uint[] { DeckMasterData.Recipe }, scene.Controller.GetComponentInChildren<DeckRecipeContainer>(true)
+                .GetCurrentAllDeckReicpeBaseContainer().Select(container => container.DeckRecipe.DeckRecipeModel.ID).ToArray());
 
             // The recipe takes two Soldiers; one is owned.
             Assert.False(transition.ConfirmUseRecipe(recipe));
@@ -233,6 +263,72 @@ namespace Mana.Tests.Deck
                 Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Giant }, saved.CardIds.OrderBy(id => id).ToArray());
                 _AssertNoErrors();
             }
+        }
+
+        [Fact]
+        public void EditThenCancel_StoredDeckKept_NoNewDeckPastTheLimit()
+        {
+            var decks = Enumerable.Range(1, Mana.Model.Config.MAX_DECK_NUM)
+                .Select(id => new UserDeck((uint)id, "deck " + id, DeckMasterData.Alliance, DeckMasterData.Guardian,
+                    new List<uint> { DeckMasterData.Soldier, DeckMasterData.Giant }, "2026/12/01 00:00:00"))
+                .ToArray();
+            var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 2 }, { DeckMasterData.Giant, 1 } }, 0, decks);
+            var transition = scene.Transition;
+            transition.ShowDeckSelect();
+
+            // Every deck slot is used: a new deck is not started.
+            transition.StartNewDeck();
+            Assert.Equal(DisplayState.DeckSelect, transition.CurrentDisplayState);
+
+            // An existing deck edited, then the edit cancelled after the confirm: the stored deck stays as it was.
+            transition.EditDeck(1);
+            scene.Settle();
+            Assert.Equal(DisplayState.DeckEdit, transition.CurrentDisplayState);
+            Assert.True(transition.RemoveCard(CardInfo.Create(DeckMasterData.Giant)));
+            Assert.True(transition.AddCard(CardInfo.Create(DeckMasterData.Soldier)));
+            transition.ConfirmCancelEdit();
+            var cancel = scene.Controller.GetComponentInChildren<DeckEditCancelConfirmModalWindow>(true);
+            Assert.True(cancel.IsOpen);
+            cancel.ClickYesButton();
+            scene.Settle();
+            Assert.Equal(DisplayState.DeckSelect, transition.CurrentDisplayState);
+            Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Giant },
+                transition.UserDeckList.Single(deck => deck.ID == 1).CardIdList.ToArray());
+            ServerSession.LoadPlayerData();
+            Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Giant }, new UserDeckRepository().CreateById(1).CardIds);
+            Assert.Equal(Mana.Model.Config.MAX_DECK_NUM, new UserDeckRepository().CreateAll().Count);
+            _AssertNoErrors();
+        }
+
+        [Fact]
+        public void GuardianChangedWhileEditing_ItsOwnCardThenAllowed_SavedWithTheNewGuardian()
+        {
+            var deck = new UserDeck(1, "mine", DeckMasterData.Alliance, DeckMasterData.Guardian, new List<uint> { DeckMasterData.Soldier }, "2026/12/01 00:00:00");
+            var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 1 }, { DeckMasterData.GuardianOnly, 1 } }, 0, deck);
+            var transition = scene.Transition;
+            transition.ShowDeckSelect();
+            transition.EditDeck(1);
+            scene.Settle();
+            var guardianOnly = CardInfo.Create(DeckMasterData.GuardianOnly);
+            Assert.False(transition.AddCard(guardianOnly));
+
+            // The guardian button of the deck being edited, then the other guardian chosen.
+            var entry = scene.Controller.GetComponentsInChildren<DeckBaseContainer>(true).First(container => container.GetDeck() != null && container.GetDeck().ID == 1);
+            entry.OnGuardianClicked();
+            Assert.Equal(DisplayState.GuardianDetail, transition.CurrentDisplayState);
+            transition.SelectGuardian(DeckMasterData.OtherGuardian);
+            scene.Settle();
+            Assert.Equal(DisplayState.DeckEdit, transition.CurrentDisplayState);
+            Assert.True(transition.AddCard(guardianOnly));
+
+            transition.SaveDeck();
+            scene.Controller.GetComponentInChildren<DeckIllegalModalWindow>(true).ClickYesButton();
+            scene.Settle();
+            ServerSession.LoadPlayerData();
+            var saved = new UserDeckRepository().CreateById(1);
+            Assert.Equal(DeckMasterData.OtherGuardian, saved.GuardianId);
+            Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.GuardianOnly }, saved.CardIds.OrderBy(id => id).ToArray());
+            _AssertNoErrors();
         }
     }
 }

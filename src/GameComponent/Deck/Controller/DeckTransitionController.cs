@@ -61,6 +61,12 @@ namespace Mana.GameComponent.Deck.Controller
         [SerializeField]
         private DeckEditContainer _deckEditContainer;
 
+        /// <summary>
+        /// The owned cards under the deck being edited: a flick up puts one in, a flick down takes one out.
+        /// </summary>
+        [SerializeField]
+        private DeckCardContainerList _deckCardContainerList;
+
         [SerializeField]
         private DeckAllianceContainer _allianceContainer;
 
@@ -87,7 +93,8 @@ namespace Mana.GameComponent.Deck.Controller
         private List<UserDeck> _userDeckList = new List<UserDeck>();
 
         /// <summary>
-        /// The deck being edited (a copy: the stored deck stays as it was until the save commits).
+        /// The deck being edited (the deck its list entry shows; the player's data keeps the stored deck until the save
+        /// commits).
         /// </summary>
         private UserDeck _editingDeck;
 
@@ -100,6 +107,14 @@ namespace Mana.GameComponent.Deck.Controller
         private DeckRecipe _selectedRecipe;
 
         private UserCardSearchCondition _cardListSearchCondition;
+
+        private UserCardSearchCondition _editSearchCondition;
+
+        private CardListContainer.TabType _cardListTab = CardListContainer.TabType.PossessionOnly;
+
+        private List<uint> _cardListAllianceIdList;
+
+        private UserRecipeSearchCondition _recipeSearchCondition;
 
         #endregion
 
@@ -167,6 +182,14 @@ namespace Mana.GameComponent.Deck.Controller
             _deckSelectContainer.onNewDeckClicked += StartNewDeck;
             _deckSelectContainer.onDeckDetailClickedEnd += _OnDeckDetailClicked;
             _deckSelectContainer.onResetClicked += deckBaseContainer => ConfirmDeleteDeck(deckBaseContainer.GetDeck());
+            // The guardian of the deck being edited is changed on the guardian screen of its alliance.
+            _deckSelectContainer.onGuardianClicked += deckBaseContainer =>
+            {
+                if (_editingDeck != null && deckBaseContainer.GetDeck().ID == _editingDeck.ID)
+                {
+                    SelectAlliance(_editingDeck.AllianceId);
+                }
+            };
             _deckSelectContainer.onDeckCardClicked += _ShowCardDetail;
             _deckSelectContainer.onDeckCardPositiveFlicked += cardInfo => AddCard(cardInfo);
             _deckSelectContainer.onDeckCardNegativeFlicked += cardInfo => RemoveCard(cardInfo);
@@ -177,17 +200,42 @@ namespace Mana.GameComponent.Deck.Controller
             _deckEditContainer.onCardClicked += _ShowCardDetail;
             _deckEditContainer.onPublishDeckCodeButtonClicked += userDeck => PublishDeckCode(userDeck).Subscribe();
             _deckEditContainer.onHelpButtonClicked += () => _modalWindowManager.Get<DeckHelpModalWindow>().Show();
+            _deckEditContainer.onAllianceFilterChanged += allianceIdList =>
+            {
+                _EditSearchCondition.SetAllianceFilter(allianceIdList);
+                _ShowOwnedCardsForEdit();
+            };
+
+            _deckCardContainerList.Initialize();
+            _deckCardContainerList.onCardPositiveFlicked += cardInfo => AddCard(cardInfo);
+            _deckCardContainerList.onCardNegativeFlicked += cardInfo => RemoveCard(cardInfo);
+            _deckCardContainerList.onDeckCardForEditClicked += _ShowCardDetail;
 
             _guardianContainer.Initialize(_modalWindowManager);
             _guardianContainer.onGuardianChanged += guardian => _selectedGuardianId = guardian.ID;
 
             _cardListContainer.Initialize(_rootController.ServiceManager.AllianceService.CreateSelectableAll());
             _cardListContainer.onDeckCardClicked += _ShowCardDetail;
+            _cardListContainer.onTabClick += tabType =>
+            {
+                _cardListTab = tabType;
+                ShowCardList();
+            };
+            _cardListContainer.onAllianceFilterChanged += allianceIdList =>
+            {
+                _cardListAllianceIdList = allianceIdList;
+                ShowCardList();
+            };
 
             _deckRecipeContainer.Initialize();
             _deckRecipeContainer.onDeckRecipeOpened += recipeContainer => _ShowDeckRecipeDetail(recipeContainer.DeckRecipe);
             _deckRecipeContainer.onDeckRecipeClosed += _ => ShowDeckRecipeList();
             _deckRecipeContainer.onDeckRecipeCardClicked += _ShowCardDetail;
+            _deckRecipeContainer.onTabClick += userType =>
+            {
+                _RecipeSearchCondition.UserType = userType;
+                ShowDeckRecipeList();
+            };
 
             _InitializeModalWindows();
 
@@ -266,13 +314,14 @@ namespace Mana.GameComponent.Deck.Controller
             var allianceModel = _rootController.ServiceManager.AllianceService.CreateById(allianceId);
             var guardianList = _rootController.ServiceManager.GuardianService.CreateByAllianceId(allianceId);
             var firstUsable = guardianList.FirstOrDefault(guardian => guardian.IsUsable);
-            _selectedGuardianId = firstUsable == null ? 0u : firstUsable.ID;
+            // A deck being edited starts from its own guardian; a new deck from the first one the player may use.
+            _selectedGuardianId = !_isNewDeck && _editingDeck != null ? _editingDeck.GuardianId : (firstUsable == null ? 0u : firstUsable.ID);
 
             _allianceContainer.Hide();
             _guardianContainer.Show(allianceModel, guardianList, _selectedGuardianId);
             _SetDisplayState(DisplayState.GuardianDetail);
             _mainFooter.SetMainButtonAction(() => SelectGuardian(_selectedGuardianId));
-            _mainFooter.SetBackButtonAction(ShowAllianceSelection);
+            _mainFooter.SetBackButtonAction(_isNewDeck ? (Action)ShowAllianceSelection : ShowDeckEdit);
         }
 
         /// <summary>
@@ -323,13 +372,15 @@ namespace Mana.GameComponent.Deck.Controller
             {
                 _deckSelectContainer.TransitFromListToEdit(_editingDeckBaseContainer);
             }
-            _BeginEdit(new UserDeck(userDeck.ID, userDeck.Name, userDeck.AllianceId, userDeck.GuardianId, userDeck.CardIdList.ToList(), userDeck.LastBattleDateTime));
+            // The edit controller changes the deck its list entry holds; the stored deck is read again on a cancel.
+            _BeginEdit(_editingDeckBaseContainer != null ? _editingDeckBaseContainer.GetDeck() : userDeck);
         }
 
         public void ShowDeckEdit()
         {
             _HideAll(keepDeckSelect: true);
             _deckEditContainer.Show(_editingDeck, DustNum);
+            _ShowOwnedCardsForEdit();
             _SetDisplayState(_isNewDeck ? DisplayState.DeckEditForNew : DisplayState.DeckEdit);
             _mainFooter.SetMainButtonAction(() => SaveDeck());
             _mainFooter.SetBackButtonAction(ConfirmCancelEdit);
@@ -411,6 +462,8 @@ namespace Mana.GameComponent.Deck.Controller
             }
             else
             {
+                // The edits went into the list entry's deck: the stored one is read back from the player's data.
+                _ReloadUserData();
                 var stored = _userDeckList.FirstOrDefault(deck => deck.ID == deckId);
                 if (stored != null)
                 {
@@ -519,6 +572,13 @@ namespace Mana.GameComponent.Deck.Controller
             {
                 _ReloadUserData();
                 _RefreshCardViews();
+                if (_editingDeck != null && _deckEditContainer.Visible)
+                {
+                    foreach (var sold in cardInfoList.GroupBy(cardInfo => cardInfo.ID).Select(group => group.First()))
+                    {
+                        _rootController.DeckEditController.UpdateViewBySellInDeckEdit(sold, _userCardPossession, _EditSearchCondition, _UsableCardInfoList());
+                    }
+                }
                 _modalWindowManager.Get<CardListBreakToastWindow>().Show(cardInfoList.Count);
             });
         }
@@ -539,10 +599,12 @@ namespace Mana.GameComponent.Deck.Controller
         {
             _HideAll();
             _selectedRecipe = null;
-            var recipeList = _rootController.ServiceManager.DeckRecipeService.CreateAllDeckRecipe();
-            _deckRecipeContainer.Show(recipeList, _userCardPossession, DustNum, UserType.Middle);
+            var recipeList = _RecipeSearchCondition.SortAndFilter(_rootController.ServiceManager.DeckRecipeService.CreateAllDeckRecipe());
+            _deckRecipeContainer.Show(recipeList, _userCardPossession, DustNum, _RecipeSearchCondition.UserType);
             _SetDisplayState(DisplayState.DeckRecipeList);
             _mainFooter.SetBackButtonAction(ShowLanding);
+            _mainFooter.SetSearchButtonAction(() =>
+                _modalWindowManager.Get<RecipeSearchModalWindow>().Show(_RecipeSearchCondition, _rootController.ServiceManager.DeckRecipeService.CreateAllDeckRecipe()));
         }
 
         /// <summary>
@@ -668,6 +730,38 @@ namespace Mana.GameComponent.Deck.Controller
                     }
                 };
                 window.onNoButtonClicked += window.Hide;
+            });
+            _modalWindowManager.SetInitializer<CardListSearchModalWindow>(window =>
+            {
+                window.onSearchButtonClicked += condition =>
+                {
+                    window.Hide();
+                    _cardListSearchCondition = condition;
+                    ShowCardList();
+                };
+                window.onCancelButtonClicked += window.Hide;
+            });
+            _modalWindowManager.SetInitializer<RecipeSearchModalWindow>(window =>
+            {
+                window.Initialize(_rootController.ServiceManager.AllianceService.CreateSelectableAll(),
+                                  _rootController.ServiceManager.DeckRecipeService.CreateAllDeckRecipeLabelModel());
+                window.onOkButtonClicked += () =>
+                {
+                    window.Hide();
+                    _recipeSearchCondition = window.UserRecipeSearchCondition;
+                    ShowDeckRecipeList();
+                };
+                window.onCancelButtonClicked += window.Hide;
+            });
+            _modalWindowManager.SetInitializer<CardSearchModalWindow>(window =>
+            {
+                window.onSearchButtonClicked += condition =>
+                {
+                    window.Hide();
+                    _editSearchCondition = condition;
+                    _ShowOwnedCardsForEdit();
+                };
+                window.onCancelButtonClicked += window.Hide;
             });
             _modalWindowManager.SetInitializer<CardDetailModalWindow>(window =>
             {
@@ -820,10 +914,48 @@ namespace Mana.GameComponent.Deck.Controller
             return new UserCardSearchCondition(allianceIdList, _userCardPossession);
         }
 
+        private UserRecipeSearchCondition _RecipeSearchCondition
+        {
+            get
+            {
+                if (_recipeSearchCondition == null)
+                {
+                    _recipeSearchCondition = new UserRecipeSearchCondition(_userCardPossession,
+                        _rootController.ServiceManager.AllianceService.CreateSelectableAll(),
+                        _rootController.ServiceManager.DeckRecipeService.CreateAllDeckRecipeLabelModel());
+                    // The first tab (light players' recipes) is open at first.
+                    _recipeSearchCondition.UserType = UserType.Light;
+                }
+                return _recipeSearchCondition;
+            }
+        }
+
+        private UserCardSearchCondition _EditSearchCondition
+        {
+            get { return _editSearchCondition ?? (_editSearchCondition = _NewSearchCondition()); }
+        }
+
+        /// <summary>
+        /// The owned cards the search condition lets through, under the deck being edited.
+        /// </summary>
+        private void _ShowOwnedCardsForEdit()
+        {
+            if (_editingDeck == null)
+            {
+                return;
+            }
+            _EditSearchCondition.UserCardPossession = _userCardPossession;
+            if (_deckCardContainerList.Visible)
+            {
+                _deckCardContainerList.Hide(true);
+            }
+            _deckCardContainerList.Show(_EditSearchCondition.ApplyFilter(_UsableCardInfoList()), _editingDeck, _userCardPossession);
+        }
+
         private void _ShowCardSearch()
         {
             var window = _modalWindowManager.Get<CardSearchModalWindow>();
-            window.Show(_NewSearchCondition(), _UsableCardInfoList());
+            window.Show(_EditSearchCondition, _UsableCardInfoList());
         }
 
         private void _ShowCardListSearch()
@@ -892,6 +1024,10 @@ namespace Mana.GameComponent.Deck.Controller
             if (_deckEditContainer.Visible)
             {
                 _deckEditContainer.Hide(false);
+            }
+            if (_deckCardContainerList.Visible)
+            {
+                _deckCardContainerList.Hide();
             }
             if (_cardListContainer.Visible)
             {

@@ -1,0 +1,307 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Mana.Dao.MasterData;
+using Mana.GameComponent.Common;
+using Mana.GameComponent.Common.UI.Modal;
+using Mana.GameComponent.Story;
+using Mana.GameComponent.Story.Controller;
+using Mana.GameComponent.Scenario.Controller;
+using Mana.Framework.GameComponent;
+using Mana.GameComponent.Story.UI.Modal;
+using Mana.Model.Deck;
+using Mana.Model.SceneParameter;
+using Mana.Model.Story;
+using Mana.Repository.PlayerData;
+using Mana.Tests.Services;
+using TeldaRel.Transaction;
+using UnityEngine;
+using Xunit;
+
+namespace Mana.Tests.Deck
+{
+    /// <summary>
+    /// The story scene started as its root starts it (the state machine's "init", then "main") over the server
+    /// stand-in: worlds, stages, the stage detail, and the scenario and battle stages handed on to their scenes.
+    /// </summary>
+    public class StorySceneTests
+    {
+        private const uint _Episode = 1;
+        private const uint _LockedEpisode = 2;
+        private const uint _World = 11;
+        private const uint _ScenarioStage = 111;
+        private const uint _BattleStage = 112;
+        private const uint _LockedStage = 113;
+        private const uint _CpuBattle = 7;
+        private const uint _EventEpisode = 3;
+        private const uint _EventWorld = 31;
+        private const uint _LockedEventWorld = 32;
+        private const uint _EventStage = 311;
+
+        private static IDictionary Row(params (string Key, object Value)[] fields)
+        {
+            var row = new Dictionary<string, object>();
+            foreach (var field in fields)
+            {
+                row[field.Key] = field.Value;
+            }
+            return row;
+        }
+
+        private static IDictionary Stage(uint id, StageType type, uint cpuBattleId, int order, params uint[] lockStages)
+        {
+            return Stage(id, type, cpuBattleId, order, 0, lockStages);
+        }
+
+        private static IDictionary Stage(uint id, StageType type, uint cpuBattleId, int order, int dustReward, params uint[] lockStages)
+        {
+            return StageIn(_World, id, type, cpuBattleId, order, dustReward, lockStages);
+        }
+
+        private static IDictionary StageIn(uint worldId, uint id, StageType type, uint cpuBattleId, int order, int dustReward, params uint[] lockStages)
+        {
+            return Row(("ID", (long)id), ("WorldId", (long)worldId), ("StageType", (long)type), ("CpuBattleId", (long)cpuBattleId),
+                ("StageTypeDescription", ""), ("DisplayOrder", (long)order), ("LockConditionStageIds", new ArrayList(lockStages.Select(s => (object)(long)s).ToList())),
+                ("RewardType1", dustReward > 0 ? (long)StoryRewardType.Dust : 0L), ("RewardNum1", (long)dustReward), ("RewardItemId1", 0L), ("RewardType2", 0L), ("RewardNum2", 0L), ("RewardItemId2", 0L),
+                ("WinCharacterId", 0L), ("LoseCharacterId", 0L), ("InfoImageId", 0L), ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00"));
+        }
+
+        /// <summary>
+        /// Two normal episodes, the second locked behind the first; one world with a scenario stage, a battle stage
+        /// and a stage locked behind the battle.
+        /// </summary>
+        private static void _LoadStory()
+        {
+            HeapManager.Put(new StoryEpisodeMaster(new ArrayList
+            {
+                Row(("ID", (long)_Episode), ("ImageId", 1L), ("DisplayOrder", 1L), ("IsEvent", false), ("LockConditionEpisodeIds", new ArrayList()),
+                    ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
+                Row(("ID", (long)_LockedEpisode), ("ImageId", 2L), ("DisplayOrder", 2L), ("IsEvent", false), ("LockConditionEpisodeIds", new ArrayList { (long)_Episode }),
+                    ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
+                Row(("ID", (long)_EventEpisode), ("ImageId", 3L), ("DisplayOrder", 1L), ("IsEvent", true), ("LockConditionEpisodeIds", new ArrayList()),
+                    ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
+            }).CloneRaw());
+            HeapManager.Put(new StoryWorldMaster(new ArrayList
+            {
+                Row(("ID", (long)_World), ("EpisodeId", (long)_Episode), ("ImageId", 1L), ("BgmName", ""), ("DisplayOrder", 1L), ("LockConditionWorldIds", new ArrayList()),
+                    ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
+                Row(("ID", (long)_EventWorld), ("EpisodeId", (long)_EventEpisode), ("ImageId", 1L), ("BgmName", ""), ("DisplayOrder", 1L), ("LockConditionWorldIds", new ArrayList()),
+                    ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
+                Row(("ID", (long)_LockedEventWorld), ("EpisodeId", (long)_EventEpisode), ("ImageId", 1L), ("BgmName", ""), ("DisplayOrder", 2L), ("LockConditionWorldIds", new ArrayList { (long)_EventWorld }),
+                    ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
+            }).CloneRaw());
+            HeapManager.Put(new StoryStageMaster(new ArrayList
+            {
+                Stage(_ScenarioStage, StageType.Scenario, 0, 1, dustReward: 100),
+                Stage(_BattleStage, StageType.Battle, _CpuBattle, 2),
+                Stage(_LockedStage, StageType.Battle, _CpuBattle, 3, _BattleStage),
+                StageIn(_EventWorld, _EventStage, StageType.Battle, _CpuBattle, 1, 0),
+            }).CloneRaw());
+            HeapManager.Put(new CpuBattleMaster(new ArrayList
+            {
+                Row(("ID", (long)_CpuBattle), ("PlayerHp", 20L), ("EnemyHp", 20L), ("AILogicType", 0L), ("AILogicId", 0L),
+                    ("EnemyCardIds", new ArrayList { (long)DeckMasterData.Soldier }), ("EnemyGuardianId", (long)DeckMasterData.OtherGuardian),
+                    ("PlayerCardIds", new ArrayList()), ("PlayerGuardianId", 0L), ("OptionalEnemyName", ""), ("OptionalEnemyAllianceId", 0L),
+                    ("IsPlayerDeckShuffle", true), ("IsEnemyDeckShuffle", true), ("IsFirstAttacker", true), ("HasTimeLimit", false), ("HasMulligan", true),
+                    ("HasMenu", true), ("HasGuardianChat", false), ("BackgroundId", 1L)),
+            }).CloneRaw());
+            HeapManager.Put(new InitPlacementMaster(new ArrayList()).CloneRaw());
+            // The scenario of the scenario stage: music, then the camera, then the scenario ends.
+            HeapManager.Put(new ScenarioAnimationMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("AnimationId", (long)_ScenarioStage), ("GroupId", 1L), ("StartFrameNum", 0L), ("EventType", (long)Mana.Model.Scenario.ScenarioEventType.BGM),
+                    ("PrefabName", ""), ("AnimationName", ""), ("CommandType", 0L), ("VoiceFile", ""), ("SoundFile", "bgm_story_1")),
+                Row(("ID", 2L), ("AnimationId", (long)_ScenarioStage), ("GroupId", 2L), ("StartFrameNum", 0L), ("EventType", (long)Mana.Model.Scenario.ScenarioEventType.ScenarioCamera),
+                    ("PrefabName", "ScenarioCamera"), ("AnimationName", "Shake"), ("CommandType", 0L), ("VoiceFile", ""), ("SoundFile", "")),
+            }).CloneRaw());
+            HeapManager.Put(new BattleBackgroundMaster(new ArrayList { Row(("ID", 1L), ("BackgroundId", 1L), ("BgmName", "bgm_battle"), ("IsRandomAvailable", false)) }).CloneRaw());
+        }
+
+        private static StorySceneController _StartScene(params UserDeck[] decks)
+        {
+            ServerSession.NewPlayer();
+            DeckMasterData.Load();
+            _LoadStory();
+            DeckMasterData.GivePlayer(new Dictionary<uint, int> { { DeckMasterData.Soldier, 3 } }, 0, decks);
+            return _BuildScene();
+        }
+
+        /// <summary>
+        /// The story scene loaded (again): what the switch to "StoryScene" brings up.
+        /// </summary>
+        private static StorySceneController _BuildScene()
+        {
+            DeckScene.UseResources();
+
+            var wiring = DeckScene.NewWiring()
+                .Prefab("NormalWorldSelectContainer._eventBannerPrefab", typeof(Mana.GameComponent.Story.UI.WorldSelect.EventBannerButton));
+            // The stage lists' eyecatch is the normal one on the normal list and the event one on the event list.
+            wiring.Override("StageSelectContainer._eyecatch", owner =>
+            {
+                var child = SceneWiring.NewObject("Eyecatch");
+                child.transform.SetParent(owner.transform, false);
+                var type = owner.GetComponent<Mana.GameComponent.Story.UI.StageSelect.NormalStageSelectContainer>() != null
+                    ? typeof(Mana.GameComponent.Story.UI.Common.NormalStageEyecatch) : typeof(Mana.GameComponent.Story.UI.Common.EventStageEyecatch);
+                return wiring.Wire(child, type);
+            });
+            var rootObject = SceneWiring.NewObject("StoryScene");
+            rootObject.SetActive(false);
+            var stateObject = SceneWiring.NewObject("StateMachine");
+            stateObject.transform.SetParent(rootObject.transform, false);
+            var stateMachine = stateObject.AddComponent<ManaStateMachine>();
+            stateObject.AddComponent<StoryStateInit>();
+            stateObject.AddComponent<StoryStateMain>();
+            var controller = wiring.Build<StorySceneController>("StorySceneController", rootObject.transform);
+            rootObject.SetActive(true);
+            // What the scene's root does on start.
+            stateMachine.Initialize();
+            stateMachine.Goto("init");
+            EngineLoop.RunUntil(() => stateMachine.CurrentState != null && stateMachine.CurrentState.StateName == "main", 30);
+            Assert.True(stateMachine.CurrentState.StateName == "main", "the scene stopped in " + stateMachine.CurrentState.StateName + ": "
+                + string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
+            return controller;
+        }
+
+        [Fact]
+        public void WorldsAndStages_LockedOnesLeftOut_ScenarioAndBattleStagesGoToTheirScenes()
+        {
+            var deck = new UserDeck(1, "mine", DeckMasterData.Alliance, DeckMasterData.Guardian,
+                new List<uint> { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Soldier }, "2026/12/01 00:00:00");
+            var controller = _StartScene(deck);
+            var transition = controller.TransitionController;
+
+            // The world map: the second episode waits for the first to be complete.
+            var episodes = controller.ProgressController.CreateEpisodeList(false);
+            Assert.Equal(new uint[] { _Episode }, episodes.Select(e => e.EpisodeModel.ID).ToArray());
+            var episode = episodes.Single();
+            var world = episode.GetWorldById(_World);
+
+            // The world's stages: the one behind the battle stage is not shown yet.
+            transition.SelectNormalWorld(world, episode, Vector3.zero);
+            EngineLoop.RunFrames(60);
+            var stages = controller.ProgressController.CreateStageList(world.WorldModel, episode.EpisodeModel);
+            Assert.Equal(new uint[] { _BattleStage, _ScenarioStage }, stages.Select(s => s.StageModel.ID).OrderByDescending(id => id).ToArray());
+
+            transition.ShowStageDetail(stages.Single(s => s.StageModel.ID == _BattleStage));
+            Assert.True(controller.GetComponentInChildren<StageDetailModalWindow>(true).IsOpen);
+
+            // The scenario stage: its start is saved, then the scenario scene gets the stage.
+            transition.SelectStage(stages.Single(s => s.StageModel.ID == _ScenarioStage), world, episode);
+            EngineLoop.RunFrames(10);
+            Assert.Equal("ScenarioScene", TeldaRel.Scene.SceneSwitchManager.CurrentSceneName);
+            var scenarioParam = (ScenarioSceneParam)TeldaRel.Scene.SceneSwitchManager.GetParameterAndDelete();
+            Assert.Equal(_ScenarioStage, scenarioParam.StoryStage.StageModel.ID);
+            ServerSession.LoadPlayerData();
+            Assert.NotEqual(StoryProgress.New, new UserStoryProgressRepository().CreateByTarget(_ScenarioStage, StoryTargetType.Stage).Progress);
+
+            // Back from the scenario (the story scene loads again); the battle stage: the player's deck is picked and
+            // confirmed, then the battle scene starts.
+            controller = _BuildScene();
+            transition = controller.TransitionController;
+            stages = controller.ProgressController.CreateStageList(world.WorldModel, episode.EpisodeModel);
+            transition.SelectStage(stages.Single(s => s.StageModel.ID == _BattleStage), world, episode);
+            transition.ShowDeckConfirm(new UserDeckRepository().CreateAll().Select(model => new UserDeck(model)).Single());
+            transition.StartBattle();
+            EngineLoop.RunUntil(() => TeldaRel.Scene.SceneSwitchManager.CurrentSceneName == "BattleScene", 100);
+            Assert.True(TeldaRel.Scene.SceneSwitchManager.CurrentSceneName == "BattleScene", string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
+            var battleParam = TeldaRel.Scene.SceneSwitchManager.GetParameterAndDelete() as BattleSceneParam;
+            Assert.NotNull(battleParam);
+        }
+
+        [Fact]
+        public void ScenarioStage_PlayedToTheEnd_ClearedWithItsRewardAndBackToTheStory()
+        {
+            _StartScene();
+            var now = GameSingleton<TimeManager>.Instance.GetCurrentJSTTime();
+            var list = new Mana.Service.Story.StoryListService();
+            var episode = list.CreatePlayableEpisodeList(now).Single();
+            var world = episode.GetWorldById(_World);
+            var stage = list.CreatePlayableStageList(_World, now).Single(s => s.StageModel.ID == _ScenarioStage);
+            stage.SetWorldEpisode(world.WorldModel, episode.EpisodeModel);
+            SceneSwitcher.SwitchScene(Scenes.Scenario, new ScenarioSceneParam(_ScenarioStage, stage));
+
+            // The scenario scene as its root starts it: the controller first, then the "main" state.
+            DeckScene.UseResources();
+            var rootObject = SceneWiring.NewObject("ScenarioScene");
+            rootObject.SetActive(false);
+            var stateObject = SceneWiring.NewObject("StateMachine");
+            stateObject.transform.SetParent(rootObject.transform, false);
+            var stateMachine = stateObject.AddComponent<ManaStateMachine>();
+            stateObject.AddComponent<ScenarioStateMain>();
+            stateObject.AddComponent<ScenarioStateResult>();
+            var controller = DeckScene.NewWiring()
+                .Prefab("StoryScenarioResultModal._achievementWindowPrefab", typeof(Mana.GameComponent.Achivement.UI.AchievedWindow))
+                .Prefab("DescriptionModalWindow._descriptionModalPrefab", typeof(Mana.GameComponent.Common.UI.Modal.AchievedDescriptionWindow))
+                .Build<ScenarioSceneController>("ScenarioSceneController", rootObject.transform);
+            rootObject.SetActive(true);
+            stateMachine.Initialize();
+            controller.Initialize(stateMachine);
+            stateMachine.Goto("main");
+            EngineLoop.RunFrames(5);
+            Assert.Equal("main", stateMachine.CurrentState.StateName);
+
+            // The player taps through the groups; after the last one the result is saved.
+            var hud = controller.GetComponentInChildren<Mana.GameComponent.Scenario.UI.Main.HudContainer>(true);
+            for (int i = 0; i < 5 && stateMachine.CurrentState.StateName == "main"; i++)
+            {
+                hud.ClickScreen();
+                EngineLoop.RunFrames(30);
+            }
+            Assert.Equal("result", stateMachine.CurrentState.StateName);
+            // The reward is shown (the stage-clear window); a tap past each reward closes it.
+            EngineLoop.RunFrames(30);
+            var achieved = UnityEngine.Object.FindObjectOfType<Mana.GameComponent.Achivement.UI.AchievedWindow>();
+            Assert.True(achieved != null, string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
+            Assert.Equal(Mana.Model.Reward.RewardType.Dust, achieved.CurrentReward.Type);
+            for (int i = 0; i < 10 && !achieved.IsFinished; i++)
+            {
+                var description = UnityEngine.Object.FindObjectOfType<Mana.GameComponent.Common.UI.Modal.AchievedDescriptionWindow>();
+                if (description != null && description.IsOpen)
+                {
+                    description.ClickNextButton();
+                }
+                else
+                {
+                    achieved.OnClickScreen();
+                }
+                EngineLoop.RunFrames(30);
+            }
+            Assert.True(achieved.IsFinished, "the stage-clear window did not finish");
+            EngineLoop.RunUntil(() => TeldaRel.Scene.SceneSwitchManager.CurrentSceneName == "StoryScene", 300);
+            Assert.True(TeldaRel.Scene.SceneSwitchManager.CurrentSceneName == "StoryScene", string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
+            var back = (StorySceneParam)TeldaRel.Scene.SceneSwitchManager.GetParameterAndDelete();
+            Assert.Equal(_ScenarioStage, back.StoryStage.StageModel.ID);
+
+            ServerSession.LoadPlayerData();
+            Assert.Equal(StoryProgress.Cleared, new UserStoryProgressRepository().CreateByTarget(_ScenarioStage, StoryTargetType.Stage).Progress);
+            Assert.Equal(100, new UserProfileRepository().CreateSingleOrDefault().DustNum);
+        }
+
+        [Fact]
+        public void EventList_EpisodeAndItsOpenWorlds_LockedWorldOnlyDescribed()
+        {
+            var controller = _StartScene();
+            var transition = controller.TransitionController;
+
+            transition.ShowEventList();
+            EngineLoop.RunFrames(60);
+            var events = controller.ProgressController.CreateEpisodeList(true);
+            Assert.Equal(new uint[] { _EventEpisode }, events.Select(e => e.EpisodeModel.ID).ToArray());
+            var episode = events.Single();
+
+            // The event's second world waits for its first: it is not among the worlds to pick, only described.
+            Assert.Equal(new uint[] { _LockedEventWorld }, episode.WorldList.Where(w => w.IsLocked).Select(w => w.WorldModel.ID).ToArray());
+            transition.SelectEventEpisode(episode);
+            EngineLoop.RunFrames(60);
+            transition.ShowLockedWorldDetail(episode.GetWorldById(_LockedEventWorld), episode);
+            Assert.True(controller.GetComponentInChildren<LockedWorldDetailModalWindow>(true).IsOpen);
+
+            transition.SelectEventWorld(episode.GetWorldById(_EventWorld), episode);
+            EngineLoop.RunFrames(60);
+            var stages = controller.ProgressController.CreateStageList(episode.GetWorldById(_EventWorld).WorldModel, episode.EpisodeModel);
+            Assert.Equal(new uint[] { _EventStage }, stages.Select(s => s.StageModel.ID).ToArray());
+            Assert.True(stages.Single().EpisodeModel.IsEvent);
+            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
+        }
+    }
+}
