@@ -26,11 +26,26 @@ namespace DG.Tweening
             s_running.Remove(tween);
         }
 
+        /// <summary>
+        /// Steps each running tween; as DOTween's safe mode does, a tween whose target is gone (destroyed, or
+        /// null when its setter runs) is killed with a warning instead of failing the frame.
+        /// </summary>
         internal static void StepAll(float dt)
         {
             foreach (Tween t in s_running.ToArray())
             {
-                if (!t.Step(dt))
+                bool targetDestroyed = t.target is Object && (Object)t.target == null;
+                bool alive;
+                try
+                {
+                    alive = !targetDestroyed && t.Step(dt);
+                }
+                catch (System.NullReferenceException)
+                {
+                    Debug.LogWarning("DOTween: a tween's target is missing; the tween is killed.");
+                    alive = false;
+                }
+                if (!alive)
                 {
                     s_running.Remove(t);
                 }
