@@ -64,10 +64,14 @@ namespace Mana.Start
             return s_game.GetTypes().Where(t => typeof(SceneRoot).IsAssignableFrom(t) && !t.IsAbstract && t.Namespace == "Mana.Scene").ToArray();
         }
 
-        /// <summary>"Title" for TitleRoot, "Deck" for DeckSceneRoot.</summary>
+        /// <summary>"Title" for TitleRoot, "Deck" for DeckSceneRoot, "MainMenu" for MenuRoot (its scene is MainMenuScene).</summary>
         private static string SceneNameOf(Type rootType)
         {
             string n = rootType.Name;
+            if (n == "MenuRoot")
+            {
+                return "MainMenu";
+            }
             return n.EndsWith("SceneRoot") ? n.Substring(0, n.Length - "SceneRoot".Length) : n.Substring(0, n.Length - "Root".Length);
         }
 
