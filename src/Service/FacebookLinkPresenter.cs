@@ -4,26 +4,27 @@ using UniRx;
 namespace Mana.Service
 {
 	/// <summary>
-	/// Names of Facebook accounts for the migration windows: the signed-in account's name, and the name of the
-	/// account a user id links to. Both need a Facebook sign-in; without one they end in an error.
+	/// Names of Facebook accounts for the migration windows (the signed-in account's, and the one a user id
+	/// links to), asked of Facebook's Graph API. Both need a Facebook sign-in, and the SDK of this build has no
+	/// Graph API: without a sign-in they end in a "not signed in" error, with one in a "not available" error.
 	/// </summary>
 	public class FacebookLinkPresenter
 	{
 		public IObservable<string> GetLoginAccountUserName()
 		{
-			return _RequireLogin().Select(_ => "me");
+			return _AskName("me");
 		}
 
 		public IObservable<string> GetUserNameFromUserId(string userId)
 		{
-			return _RequireLogin().Select(_ => userId);
+			return _AskName(userId);
 		}
 
-		private static IObservable<Unit> _RequireLogin()
+		private static IObservable<string> _AskName(string who)
 		{
-			return Observable.Defer(() => FB.IsLoggedIn
-				? Observable.ReturnUnit()
-				: Observable.Throw<Unit>(new System.InvalidOperationException("Facebook: not signed in")));
+			return Observable.Defer(() => Observable.Throw<string>(FB.IsLoggedIn
+				? new System.NotSupportedException("Facebook: the Graph API (name of " + who + ") is not available in this build")
+				: new System.InvalidOperationException("Facebook: not signed in")));
 		}
 	}
 }
