@@ -39,6 +39,7 @@ using Mana.GameComponent.Mission;
 using Mana.Model.PlayerData;
 using Object = UnityEngine.Object;
 using Mana.Framework.GameApplication;
+using Mana.Service.Profile;
 
 namespace Mana.GameComponent.MainMenu.Controller
 {
@@ -148,7 +149,7 @@ namespace Mana.GameComponent.MainMenu.Controller
 		    _optionMenuModalWindow.onBroadcastChanged           += isOn => GameSingleton<BroadcastManager>.Instance.ChangeBroadcastMenuSettings(isOn);
 		    _optionMenuModalWindow.onGemPurchaseClicked         += _ShowPurchaseModal;
 			_optionMenuModalWindow.onGemRecoverClicked          += () => _rootController.PurchaseController.ShowProductRecoverConfirmWindow(_screenModalCanvasTransform);
-			_optionMenuModalWindow.onDeviceMigrateClicked       += () => _rootController.DeviceMigrateController.ShowModalWindow();
+			_optionMenuModalWindow.onDeviceMigrateClicked       += () => _rootController.DeviceMigrateController.ShowModalWindow(null);
 		    _optionMenuModalWindow.onReviewClicked              += () => _rootController.ReviewController.OpenStorePage();
 			_optionMenuModalWindow.onClosed                     += () =>
 			{
@@ -491,7 +492,7 @@ namespace Mana.GameComponent.MainMenu.Controller
 						_mainMenuHeader.ShowPresentBoxHeader();
 						_mainMenuFooterButton.ChangeFooterIcon(isPresentBox: true);
 
-						_presentBoxModalWindow.Show(isAnimated: false);
+						_presentBoxModalWindow.Show(false);
 
 						_frontButtonContainerCanvasGroup.alpha = 0f;
 						_frontButtonContainerCanvasGroup.interactable = false;
