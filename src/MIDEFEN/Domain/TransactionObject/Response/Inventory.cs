@@ -20,10 +20,13 @@ namespace MIDEFEN.Domain.TransactionObject.Response
 		/// <summary>The text that came with the item (shown in the present box).</summary>
 		public string Message { get; private set; }
 		public UnixTime CreatedAt { get; private set; }
-		/// <summary>Until when it can be received; null when for ever.</summary>
+		/// <summary>Until when it can be received (NeverClosed when for ever).</summary>
 		public UnixTime? ClosedAt { get; private set; }
-		/// <summary>When it was received; null when not yet.</summary>
+		/// <summary>When it was received; 0, before the creation, when not yet.</summary>
 		public UnixTime? ReceivedAt { get; private set; }
+
+		/// <summary>The close time of an item the server keeps for ever (2100-01-01 UTC).</summary>
+		public const long NeverClosed = 4102444800L;
 
 		private static long Number(IDictionary parameters, string key)
 		{
@@ -40,10 +43,11 @@ namespace MIDEFEN.Domain.TransactionObject.Response
 			Type = parameters.Contains("type") ? parameters["type"].ToString() : string.Empty;
 			Message = parameters.Contains("message") && parameters["message"] != null ? parameters["message"].ToString() : string.Empty;
 			CreatedAt = new UnixTime(Number(parameters, "created_at"));
+			// The present box reads both times as given: a close time of 0 (none) as one that never comes, a receive
+			// time before the creation (0) as not received yet.
 			var closedAt = Number(parameters, "closed_at");
-			ClosedAt = closedAt > 0 ? new UnixTime(closedAt) : (UnixTime?)null;
-			var receivedAt = Number(parameters, "received_at");
-			ReceivedAt = receivedAt > 0 ? new UnixTime(receivedAt) : (UnixTime?)null;
+			ClosedAt = new UnixTime(closedAt > 0 ? closedAt : NeverClosed);
+			ReceivedAt = new UnixTime(Number(parameters, "received_at"));
 		}
 	}
 }
