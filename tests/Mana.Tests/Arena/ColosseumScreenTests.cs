@@ -4,6 +4,9 @@ using System.Linq;
 using Mana.Dao.MasterData;
 using Mana.GameComponent.Colosseum.UI;
 using Mana.GameComponent.Colosseum.UI.Main;
+using Mana.GameComponent.Colosseum.UI.PastRanking;
+using Mana.GameComponent.Colosseum.UI.Ranking;
+using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.Modal;
 using Mana.Model.EventMatch;
@@ -40,6 +43,7 @@ namespace Mana.Tests.Arena
             }).CloneRaw());
             HeapManager.Put(new RankMatchMaster(new ArrayList
             {
+                Row(("ID", 20000L), ("UniqueKey", "rank_match_20000"), ("StartTime", "2026/11/01 00:00:00"), ("EndTime", "2026/11/30 23:59:59")),
                 Row(("ID", 20001L), ("UniqueKey", "rank_match_20001"), ("StartTime", "2026/12/01 00:00:00"), ("EndTime", "2026/12/31 23:59:59")),
             }).CloneRaw());
             HeapManager.Put(new VariousMaster(new ArrayList
@@ -56,19 +60,31 @@ namespace Mana.Tests.Arena
             {
                 Row(("ID", 1L), ("EventID", (long)_EventId), ("UniqueKey", "event_30001_1"), ("StartTime", "2026/12/10 00:00:00"),
                     ("EndTime", "2026/12/20 00:00:00"), ("RequireRankIDs", new List<object> { 115L })),
+                Row(("ID", 2L), ("EventID", (long)_EventId), ("UniqueKey", "event_30001_2"), ("StartTime", "2026/11/01 00:00:00"),
+                    ("EndTime", "2026/11/10 00:00:00"), ("RequireRankIDs", new List<object> { 115L })),
             }).CloneRaw());
             HeapManager.Put(new EventRewardMaster(new ArrayList()).CloneRaw());
         }
 
         /// <summary>The player joins the event and loses this many times, saved as the result screens save them.</summary>
-        private static void PlayEventMatch(int losses)
+        private static void PlayEventMatch(int losses, int wins = 0, System.DateTime? when = null, int finalRankOrder = 0)
         {
+            var now = when ?? s_now;
             var service = new EventMatchService();
-            var userRankMatch = new RankMatchService().CurrentUserRankMatch(s_now);
-            var model = service.CreateUserEventMatchModel(s_now, userRankMatch);
+            var userRankMatch = new RankMatchService().CurrentUserRankMatch(now);
+            var model = service.CreateUserEventMatchModel(now, userRankMatch);
+            for (int i = 0; i < wins; i++)
+            {
+                service.ProcessWinLose(true, model);
+            }
             for (int i = 0; i < losses; i++)
             {
                 service.ProcessWinLose(false, model);
+            }
+            if (finalRankOrder != 0)
+            {
+                // What the main menu's result check writes once the league has closed: the final place from the ranking.
+                model.UpdateFinalRankOrder(finalRankOrder);
             }
             var tx = new StorableDaoTransaction();
             service.Store(model, tx);
@@ -133,6 +149,61 @@ namespace Mana.Tests.Arena
 
             Assert.Equal(new[] { PvPViewState.MatchMode.EventMatch }, modes);
             Assert.Null(modals.GetComponentInChildren<EventMatchRetryModalWindow>(true));
+        }
+    
+        /// <summary>A text of the scene: a Text with its TextLocalization, the key as the scene file sets it.</summary>
+        private static TextLocalization LocalizedText(GameObject owner, string name, string key)
+        {
+            var go = SceneWiring.NewObject(name);
+            go.transform.SetParent(owner.transform, false);
+            go.AddComponent<UnityEngine.UI.Text>();
+            var text = go.AddComponent<TextLocalization>();
+            typeof(TextLocalization).GetField("_localizationKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(text, key);
+            return text;
+        }
+
+        [Fact]
+        public void PastRanking_ClosedLeagueWithAFinalPlace_ListedWithItsPlaceTermAndPoints()
+        {
+            PlayerServiceTests.NewInitializedPlayer();
+            LoadColosseumMasters();
+            // November's league: two wins and a loss, 12th at the close. December's league (open now): no final place yet.
+            PlayEventMatch(1, 2, new System.DateTime(2026, 11, 5, 10, 0, 0), 12);
+            PlayEventMatch(1);
+
+            var folder = System.IO.Directory.CreateTempSubdirectory("colosseum-scene").FullName;
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Texts"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Texts", "Japanese.json"),
+                "{\"PR_COUNT\": \"No.{0}\", \"PR_TERM\": \"{0} - {1}\", \"PR_POINT\": \"{0} pt\"}");
+            Resources.RootPath = folder;
+            var wiring = new SceneWiring()
+                .Override("PastRankingListBase._rankingCountText", go => LocalizedText(go, "RankingCount", "PR_COUNT"))
+                .Override("PastRankingListBase._termText", go => LocalizedText(go, "Term", "PR_TERM"))
+                .Override("PastRankingListBase._pointNumText", go => LocalizedText(go, "PointNum", "PR_POINT"))
+                .Override("PastRankingListBase._titleText", go => LocalizedText(go, "Title", "PR_TITLE"))
+                .Override("PastRankingListBase._recordText", go => LocalizedText(go, "Record", "PR_RECORD"))
+                .Override("PastRankingListBase._leagueNameText", go => LocalizedText(go, "LeagueName", "PR_LEAGUE"))
+                .Override("PastRankingListBase._rankText", go => LocalizedText(go, "Rank", "PR_RANK"))
+                .Sibling("TextLocalization", typeof(UnityEngine.UI.Text));
+            var window = wiring.Build<PastRankingWindow>("PastRankingWindow");
+            window.Initialize();
+            // What the ranking window's past ranking button shows.
+            window.Show(new EventMatchService().CreatePastRankingList(s_now));
+            EngineLoop.RunFrames(3);
+
+            var rows = window.GetComponentsInChildren<PastRankingListBase>();
+            var row = Assert.Single(rows);
+            string Shown(string field)
+            {
+                var text = (TextLocalization)typeof(PastRankingListBase).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(row);
+                return text.GetComponent<UnityEngine.UI.Text>().text;
+            }
+            Assert.Equal("No.12", Shown("_rankingCountText"));
+            Assert.Equal("2026/11/01 00:00:00 - 2026/11/10 00:00:00", Shown("_termText"));
+            // A three-losses-end event shows its points.
+            var point = (TextLocalization)typeof(PastRankingListBase).GetField("_pointNumText", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(row);
+            Assert.True(point.gameObject.activeSelf);
+            Assert.Equal(new EventMatchService().CreatePastRankingList(s_now).Single().PointNum + " pt", Shown("_pointNumText"));
         }
     }
 }
