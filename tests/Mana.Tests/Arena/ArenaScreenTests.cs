@@ -190,6 +190,8 @@ namespace Mana.Tests.Arena
             var run = new UserArenaChallengeRepository().CreateSingleOrDefault();
             Assert.Equal(hero, run.GuardianId);
             Assert.Equal(picked, run.CardIds);
+            // The deck list's fade ends before the scene goes (no tween is left to run on the next scene's frames).
+            EngineLoop.RunFrames(120);
         }
     
         /// <summary>A tap on the button as the event system delivers it.</summary>
