@@ -33,13 +33,15 @@ namespace Mana.Tests.Arena
         }
 
         /// <summary>
-        /// A rank match season with its first rank (G, 115), and a three-losses-end event open now for that rank.
+        /// A rank match season with its first rank (G, 115) and the S rank (101), and a three-losses-end event open now
+        /// for rank G (and one closed in November).
         /// </summary>
         private static void LoadColosseumMasters()
         {
             HeapManager.Put(new RankMaster(new ArrayList
             {
                 Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
+                Row(("ID", 101L), ("NextRankId", 0L), ("PreviousRankId", 102L), ("StarBaseNum", 0L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
             }).CloneRaw());
             HeapManager.Put(new RankMatchMaster(new ArrayList
             {
@@ -204,6 +206,73 @@ namespace Mana.Tests.Arena
             var point = (TextLocalization)typeof(PastRankingListBase).GetField("_pointNumText", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(row);
             Assert.True(point.gameObject.activeSelf);
             Assert.Equal(new EventMatchService().CreatePastRankingList(s_now).Single().PointNum + " pt", Shown("_pointNumText"));
+        }
+    
+        private static void PostScore(uint playerId, double score, string name)
+        {
+            SakashoServer.Login(playerId);
+            ServerSession.Wait(new RankingService().SakashoUpdateRankingScore("rank_match_20001", score,
+                "{\"name\":\"" + name + "\",\"numWin\":3,\"numLose\":1,\"guardianId\":101}"));
+        }
+
+        [Fact]
+        public void RankMatchRanking_ScoresOfThePlayers_ListedInOrderWithTheSelfBadge()
+        {
+            PlayerServiceTests.NewInitializedPlayer();
+            LoadColosseumMasters();
+            // The S rank's ranking rewards (places 1 to 100) and their look.
+            HeapManager.Put(new RankMatchRewardMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("RankMatchId", 20001L), ("MinOrder", 1L), ("MaxOrder", 100L), ("RankId", (long)Mana.Model.Config.SRANK_ID), ("CardIdList", "")),
+            }).CloneRaw());
+            HeapManager.Put(new RankMatchRewardIdDesignMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("ColosseumSceneRankMatchButtonType", 0L), ("BattleSceneGardianFrameType", 0L), ("BattleSceneVsFrameType", 0L)),
+            }).CloneRaw());
+            RankingService.ResetProcessCache();
+            SakashoServer.AddRanking(12, "rank_match_20001");
+            PostScore(200001, 1500, "Alice");
+            PostScore(200002, 900, "Bob");
+            PostScore(200003, 1200, "Carol");
+
+            // What the colosseum loads for its ranking window (as Carol): the places around her and the top.
+            var service = new RankingService();
+            ServerSession.Wait(service.SakashoGetRanksAroundSelf("rank_match_20001"));
+            ServerSession.Wait(service.SakashoGetTopRanksProcess("rank_match_20001", Mana.Model.Battle.BattleType.RankBattle));
+
+            var folder = System.IO.Directory.CreateTempSubdirectory("colosseum-scene").FullName;
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Texts"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Texts", "Japanese.json"), "{\"RK_NAME\": \"{0}\", \"RK_POINT\": \"{0}\"}");
+            Resources.RootPath = folder;
+            var wiring = new SceneWiring()
+                .Prefab("RankMatchRankingContainer._rankingListBasePrefab", typeof(RankMatchRankingList))
+                .Override("RankMatchRankingList._userNameText", go => LocalizedText(go, "UserName", "RK_NAME"))
+                .Override("RankMatchRankingList._pointNumText", go => LocalizedText(go, "PointNum", "RK_POINT"))
+                .Override("RankMatchRankingList._rankNumText", go => LocalizedText(go, "RankNum", "RK_RANK"))
+                .Override("RankMatchRankingList._recordText", go => LocalizedText(go, "Record", "RK_RECORD"))
+                .Override("RankMatchRankingContainer._pointNumTextLocalization", go => LocalizedText(go, "SelfPoint", "RK_POINT"))
+                .Override("RankMatchRankingContainer._emptyTextLocalization", go => LocalizedText(go, "Empty", "RK_EMPTY"))
+                .Sibling("TextLocalization", typeof(UnityEngine.UI.Text));
+            var window = wiring.Build<RankingWindow>("RankingWindow");
+            window.Initialize();
+            window.SetRankMatchRankingData("3", "Carol", Mana.Model.Config.SRANK_ID, "2", "1200",
+                service.GetRankingPage("rank_match_20001"), service.GetTopRankingPage("rank_match_20001"), 0);
+            EngineLoop.RunFrames(10);
+
+            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
+            var rows = window.GetComponentsInChildren<RankMatchRankingList>(true);
+            string Shown(RankMatchRankingList row, string field)
+            {
+                var text = (TextLocalization)typeof(RankMatchRankingList).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(row);
+                return text.GetComponent<UnityEngine.UI.Text>().text;
+            }
+            Assert.Equal(new[] { "Alice", "Carol", "Bob" }, rows.Select(r => Shown(r, "_userNameText")).ToArray());
+            Assert.Equal(new[] { "1500", "1200", "900" }, rows.Select(r => Shown(r, "_pointNumText")).ToArray());
+            GameObject Badge(RankMatchRankingList row)
+            {
+                return (GameObject)typeof(RankMatchRankingList).GetField("_selfBadgeImageObject", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(row);
+            }
+            Assert.Equal(new[] { false, true, false }, rows.Select(r => Badge(r).activeSelf).ToArray());
         }
     }
 }
