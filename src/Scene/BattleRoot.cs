@@ -5,11 +5,9 @@ namespace Mana.Scene {
     using System.Collections.Generic;
 
     using Mana.GameComponent.Common;
-    using Mana.GameComponent.Common.Behaviour;
     using Mana.GameComponent.Common.Sound;
     using Mana.GameComponent.Battle.DebugState;
     using Mana.GameComponent.ManaDebug;
-    using Mana.Util.Debug;
 
     /// <summary>
     /// バトルシーンのルート

@@ -128,7 +128,7 @@ namespace Mana.GameComponent.Battle
 			// 非同期処理中にロジック結果内のスキルのロック状態が変更される可能性を加味してあらかじめ加算したスキルのロック数を保持している。
 			viewCommandRootSerial.AddCommand(serialViewCommandForDrawCardWithMana);
 
-			_viewCommandInvoker.AddCommand(viewCommandRootSerial);
+			_viewCommandInvoker.AddCommand(viewCommandRootSerial, null);
 		}
 
 		/// <summary>
@@ -177,7 +177,7 @@ namespace Mana.GameComponent.Battle
 			manaChangeViewCommand.AddCommand(serialViewCommandForOthers);
 			viewCommandRootSerial.AddCommand(manaChangeViewCommand);
 			viewCommandRootSerial.AddCommand(cardDeadViewCommand);
-			_viewCommandInvoker.AddCommand(viewCommandRootSerial);
+			_viewCommandInvoker.AddCommand(viewCommandRootSerial, null);
 		}
 
 		/// <summary>
@@ -224,14 +224,14 @@ namespace Mana.GameComponent.Battle
 			// The effect is attributed to whichever side is attacking when this runs, not to a
 			// value taken from the results.
 			var usedUserId = BattleGameInfo.Instance.AttackingSide.UserId;
-			var resultData = new LogicResultData("UseGuardianPower", CommandSource.BuildSystemCommandSource(usedUserId), null);
+			var resultData = new LogicResultData("UseGuardianPower", CommandSource.BuildSystemCommandSource(usedUserId), null, null);
 			var guardianPowerEffectCommand = new Command.Effect.UseGuardianPowerEffectCommand(resultData, _battleUI);
 
 			manaChangeViewCommand.AddCommand(guardianPowerEffectCommand);
 			manaChangeViewCommand.AddCommand(serialViewCommandForOthers);
 			viewCommandRootSerial.AddCommand(manaChangeViewCommand);
 			viewCommandRootSerial.AddCommand(cardDeadViewCommand);
-			_viewCommandInvoker.AddCommand(viewCommandRootSerial);
+			_viewCommandInvoker.AddCommand(viewCommandRootSerial, null);
 		}
 
 		/// <summary>
@@ -272,7 +272,7 @@ namespace Mana.GameComponent.Battle
 
 			viewCommandRootSerial.AddCommand(serialViewCommand);
 			viewCommandRootSerial.AddCommand(subSkillEndViewCommand);
-			_viewCommandInvoker.AddCommand(viewCommandRootSerial);
+			_viewCommandInvoker.AddCommand(viewCommandRootSerial, null);
 		}
 
 		/// <summary>
@@ -297,7 +297,7 @@ namespace Mana.GameComponent.Battle
 				_AddDefaultViewCommand(viewCommand, result, viewCommandRootSerial, groupedParallelViewCommandDict);
 			}
 
-			_viewCommandInvoker.AddCommand(viewCommandRootSerial);
+			_viewCommandInvoker.AddCommand(viewCommandRootSerial, null);
 		}
 
 		/// <summary>

@@ -21,7 +21,7 @@ namespace Mana.GameComponent.Battle
 		{
 			get
 			{
-				return _battleInfo.Turn;
+				return (uint)_battleInfo.Turn;
 			}
 		}
 

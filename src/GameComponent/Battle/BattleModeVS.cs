@@ -7,7 +7,6 @@ using Mana.GameComponent.Common;
 using Mana.Model.Battle;
 using Mana.Model.Battle.Command;
 
-using NetworkFactory = Mana.Framework.RealtimeNetwork.NetworkFactory;
 
 namespace Mana.GameComponent.Battle
 {
@@ -228,7 +227,7 @@ namespace Mana.GameComponent.Battle
     ) {
       // Playing a card is asserted to happen on the own turn, unlike the UI notifications below,
       // which are silently ignored outside it.
-      MANA_ASSERT.IsTrue(BattleGameInfo.Instance.IsSelfTurn());
+      MANA_ASSERT.IsTrue(BattleGameInfo.Instance.IsSelfTurn(), Mana.Model.Config.ErrorCode.INVALID_METHOD_CALL);
 
       _battleMessageHandler.UseCard(
         sequentialCardId,
@@ -245,7 +244,7 @@ namespace Mana.GameComponent.Battle
       uint attackerFieldIndex,
       BattleTargetInfo battleTargetInfo
     ) {
-      MANA_ASSERT.IsTrue(BattleGameInfo.Instance.IsSelfTurn());
+      MANA_ASSERT.IsTrue(BattleGameInfo.Instance.IsSelfTurn(), Mana.Model.Config.ErrorCode.INVALID_METHOD_CALL);
 
       _battleMessageHandler.Attack(
         attackerUserId,
@@ -260,7 +259,7 @@ namespace Mana.GameComponent.Battle
       uint callerUserId,
       BattleTargetInfo battleTargetInfo
     ) {
-      MANA_ASSERT.IsTrue(BattleGameInfo.Instance.IsSelfTurn());
+      MANA_ASSERT.IsTrue(BattleGameInfo.Instance.IsSelfTurn(), Mana.Model.Config.ErrorCode.INVALID_METHOD_CALL);
 
       // Guardian power is sent through the handler's UseHeroPower call.
       _battleMessageHandler.UseHeroPower(callerUserId, battleTargetInfo);

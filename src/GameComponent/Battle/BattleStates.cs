@@ -27,7 +27,6 @@ using Mana.GameComponent.MainMenu.Controller;
 using Mana.GameComponent.Common.UI.TouchGuard;
 
 using Mana.Service;
-using Mana.Service.PvP;
 
 
 namespace Mana.GameComponent.Battle
@@ -252,8 +251,7 @@ namespace Mana.GameComponent.Battle
         _opponentUser.UserId,
         _opponentUser.UserId,
         opponentUserDrawNum,
-        skipDrawMotion: false,
-          skipMoveMotion: false
+        isAnimation: true
       );
     }
 

@@ -1,14 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
-using KMath = Mana.Model.Math;
 
 using M = Mana.Model;
-using R = Mana.GameComponent.Resource;
 using Mana.Library;
 
 using Mana.Model;
 using Mana.Model.Battle;
-using Mana.Model.Math;
 
 using Mana.Service.Battle.Manager;
 
@@ -20,11 +17,8 @@ using Mana.GameComponent.Battle.Helper;
 
 using C = Mana.GameComponent.Common.Controller;
 
-using Mana.GameComponent.Battle.UI.Sense.CharacterCutin;
-using Mana.GameComponent.Battle.UI.Sense.Exceed;
 using ModalWindow = Mana.GameComponent.Common.UI.Modal;
 using U = UnityEngine.UI;
-using UN = Mana.GameComponent.Input.UberNative;
 using Mana.GameComponent.Battle.Record;
 using Mana.GameComponent.Mission.Controller;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Mana.GameComponent;
-using Mana.GameComponent.Battle.Network;
 using Mana.GameComponent.Battle.UI.Deck;
 using Mana.GameComponent.Battle.UI.Hand;
 using Mana.GameComponent.Battle.UI.TurnEnd;
@@ -9,7 +8,6 @@ using Mana.Model.Battle;
 using UnityEngine;
 using Mana.Model.Card;
 using UniRx;
-using Mana.Register;
 
 namespace Mana.GameComponent.Battle
 {

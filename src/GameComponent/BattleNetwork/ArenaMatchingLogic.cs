@@ -1,5 +1,6 @@
 using Mana.Framework.RealtimeNetwork;
 using Mana.Model.Battle;
+using Mana.Model;
 using static Mana.Model.Config;
 using Mana.Model.Deck;
 using Mana.Model.Profile;

@@ -176,7 +176,7 @@ namespace Mana.GameComponent.BattleNetwork
 
             // Uses the same lobby name as _CreateRoom, which is split per battle type, so searches
             // only ever see rooms of the same mode.
-            RNTypedLobby sqlLobby = new RNTypedLobby(_GetLobbyName(), RNLobbyType.SQL);
+            RNTypedLobby sqlLobby = new RNTypedLobby(_GetLobbyName(), RNLobbyType.SqlLobby);
 
             IDictionary playersExtendedProperties = new Dictionary<string, object>();
 
@@ -230,7 +230,7 @@ namespace Mana.GameComponent.BattleNetwork
                     break;
             }
 
-            RNTypedLobby sqlLobby = new RNTypedLobby(_GetLobbyName(), RNLobbyType.SQL);
+            RNTypedLobby sqlLobby = new RNTypedLobby(_GetLobbyName(), RNLobbyType.SqlLobby);
             _network.CreateRoom(_GenerateRoomName(), option, sqlLobby);
         }
 

@@ -9,7 +9,7 @@ namespace Mana.Library.Animation
     /// Plays a named state on the Animator of this GameObject and calls back when it is under way
     /// (next) and when it has finished (end). Callbacks run from a coroutine, never inside Play.
     /// </summary>
-    public class AnimatorHandler : GameBehaviour
+    public partial class AnimatorHandler : GameBehaviour
     {
         private Animator _animator;
         private Coroutine _playing;

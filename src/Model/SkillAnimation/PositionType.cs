@@ -75,6 +75,10 @@ namespace Mana.Model.SkillAnimation
         /// </summary>
         MANA_AREA = 80,
         /// <summary>
+        /// 挑発シールド (the shield shown over each taunting unit)
+        /// </summary>
+        TAUNTSHIELD = 90,
+        /// <summary>
         /// 座標なし	Noposition
         /// </summary>
         NOP = 99,

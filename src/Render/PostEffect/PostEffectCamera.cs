@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Mana.GameComponent;
-using Mana.Util;
 
 namespace Mana.Render.PostEffect
 {

@@ -7,16 +7,11 @@ using Mana.Library.Animation;
 using Mana.Model.Battle.Command;
 using Mana.Model.Battle;
 using Mana.Model.Card;
-using Mana.Model.Common;
-using Mana.Model.Guardian;
-using Mana.Model.Master;
 using Mana.Library;
 using Mana.Resource;
 using Mana.GameComponent.Battle.UI;
 using Mana.GameComponent.Battle.UI.Field;
 using Mana.GameComponent.Common.Sound;
-using Mana.Constant;
-using Mana.GameComponent.Battle.UI.Card;
 
 namespace Mana.GameComponent.Battle.BattleAnimation{
 	/// <summary>

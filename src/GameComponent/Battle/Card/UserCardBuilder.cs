@@ -1,8 +1,5 @@
-using Mana.Model.Banner;
 using Mana.Model.Card;
 using UnityEngine;
-using Mana.GameComponent.Battle.UI.Card;
-using Mana.GameComponent.Resource;
 using BattleCon = Mana.GameComponent.Battle.Controller;
 using Mana.GameComponent.Common;
 using Mana.Model.Battle;

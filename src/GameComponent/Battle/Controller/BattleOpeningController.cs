@@ -152,7 +152,7 @@ namespace Mana.GameComponent.Battle.Controller
             }, () =>
             {
                 // The window is destroyed after it closes; the debug path destroys it directly.
-                Object.Destroy(_battleOpeningWindow.CachedGameObject);
+                UnityEngine.Object.Destroy(_battleOpeningWindow.CachedGameObject);
             });
 
             return result;
@@ -164,7 +164,7 @@ namespace Mana.GameComponent.Battle.Controller
 
             // An empty or missing BGM name falls back to DEFAULT_BATTLE_BGM_NAME.
             var bgmName = !string.IsNullOrEmpty(_battleInfo.InitParam.BgmName) ? _battleInfo.InitParam.BgmName : DEFAULT_BATTLE_BGM_NAME;
-            GameAudioManager.Instance.PlayBGM(GameAudioManager.BankType.BGM_Common, bgmName, isForce: true);
+            GameAudioManager.Instance.PlayBGM(GameAudioManager.BankType.BGM_Common, bgmName, stopPreviousBGM: true);
 
             // 背景から演出を開始する
             _bgCameraAnimatorHandler.Play(_Trigger.Show.ToString(), (string eventName) =>
@@ -186,7 +186,7 @@ namespace Mana.GameComponent.Battle.Controller
             // バトル名・バトル名サブ演出
             _backgroundNameContainer.Show(_battleInfo.InitParam.BattleName, _battleInfo.InitParam.BattleSubName, () =>
             {
-                Object.Destroy(_backgroundNameContainer.CachedGameObject);
+                UnityEngine.Object.Destroy(_backgroundNameContainer.CachedGameObject);
                 _EndBackgroundEffect(result);
             });
 
@@ -203,7 +203,7 @@ namespace Mana.GameComponent.Battle.Controller
 
             // If ShowTutorial never calls onExecute, the result never completes and the guard
             // stays cleared.
-            _battleUI.GetTutorialController().ShowTutorial(TutorialEventTrigger.BattleEndBackgroundScroll, progress: 0, onExecute: () =>
+            _battleUI.GetTutorialController().ShowTutorial(TutorialEventTrigger.BattleEndBackgroundScroll, triggerParamId: 0, callback: () =>
             {
                 // チュートリアルの初期カード有効化演出の邪魔をさせない
                 GameSingleton<TouchGuardManager>.Instance.Guard(BATTLE_INIT_TOUCH_GUARD_KEY);
@@ -222,7 +222,7 @@ namespace Mana.GameComponent.Battle.Controller
                 // Done is called before the container is destroyed, so anything waiting resumes
                 // first.
                 result.Done();
-                Object.Destroy(_openingTitleContainer.CachedGameObject);
+                UnityEngine.Object.Destroy(_openingTitleContainer.CachedGameObject);
             });
 
             // Menu, log button and mana/turn-end UI start at once, alongside the title animation.
@@ -236,7 +236,7 @@ namespace Mana.GameComponent.Battle.Controller
         /// </summary>
         public AnimationResult DebugStartBackgroundEffect()
         {
-            Object.Destroy(_battleOpeningWindow.CachedGameObject);
+            UnityEngine.Object.Destroy(_battleOpeningWindow.CachedGameObject);
             _ShowBattleUI();
             _ShowGuardian();
             var result = new AnimationResult();

@@ -19,7 +19,6 @@ using Mana.GameComponent.Common.Sound;
 using Mana.GameComponent.Battle.UI;
 using Mana.GameComponent.Battle.UI.Result;
 using Mana.GameComponent.Battle.UI.Field;
-using Mana.GameComponent.Battle.UI.Control;
 using Mana.GameComponent.Battle.UI.Guardian;
 
 using Mana.GameComponent.Battle.BattleAnimation;
@@ -30,7 +29,6 @@ using Mana.Scene.Mission.Manager;
 using Mana.GameComponent.Platform;
 using MIDEFEN.Repository;
 using TeldaRel.Transaction;
-using Mana.Sakasho;
 using UniRx;
 
 namespace Mana.GameComponent.Battle.Controller

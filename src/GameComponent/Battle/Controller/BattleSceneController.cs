@@ -4,10 +4,8 @@ using Mana.GameComponent.Battle.Command;
 using Mana.GameComponent.Battle.Record;
 using Mana.GameComponent.Battle.UI;
 using Mana.GameComponent.Battle.UI.Chat;
-using Mana.GameComponent.Battle.UI.Common;
 using Mana.GameComponent.Battle.UI.Field;
 using Mana.GameComponent.Battle.UI.Hand;
-using Mana.GameComponent.Battle.UI.Skill;
 using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.Sound;
 using Mana.GameComponent.Common.UI;
@@ -123,7 +121,7 @@ namespace Mana.GameComponent.Battle.Controller
             if(_battleInfo.IsSelfUser(callerUserId)) {
                 // The unlock is appended after the logic results, so the local player regains
                 // control only after the turn start animations in this queue.
-                resultQueue.Enqueue(new LogicResultData(CommandType.SelfTurnStartUnlock.ToString(), CommandSource.BuildSystemCommandSource(callerUserId)));
+                resultQueue.Enqueue(new LogicResultData(CommandType.SelfTurnStartUnlock.ToString(), CommandSource.BuildSystemCommandSource(callerUserId), _battleInfo, null));
             }
 
             _animationPlayer.Play(resultQueue, BattleAnimationPlayer.UserOperation.TurnStart);
@@ -141,7 +139,7 @@ namespace Mana.GameComponent.Battle.Controller
                 // After game over, the end button is still locked once (guarded by IsButtonLocked)
                 // so repeated presses do not relock it, and no turn-end logic runs.
                 if(!_turnController.IsButtonLocked) {
-                    _turnController.LockTurnEndButton();
+                    _turnController.LockTurnEndButton(true);
                     _turnController.SwitchToEnemyInEffect(ViewCommandCount() > 0);
                 }
                 return;
@@ -166,7 +164,7 @@ namespace Mana.GameComponent.Battle.Controller
             if(_battleInfo.IsSelfUser(callerUserId)) {
                 // The lock is appended so it is played in order after the turn end results, not
                 // applied before them.
-                resultQueue.Enqueue(new LogicResultData(CommandType.SelfTurnEndLock.ToString(), CommandSource.BuildSystemCommandSource(callerUserId)));
+                resultQueue.Enqueue(new LogicResultData(CommandType.SelfTurnEndLock.ToString(), CommandSource.BuildSystemCommandSource(callerUserId), _battleInfo, null));
             }
 
             // The forced turn end message is shown only to the local player whose timer ran out.
@@ -258,8 +256,8 @@ namespace Mana.GameComponent.Battle.Controller
             _rk.Put(RecordKeeper.ActionType.UseCard, sequentialCardId, callerUserId, cardId, dropBattleTargetInfo, choiceBattleTargetInfo);
             CommandSource commandSource = CommandSource.BuildPlayerCommandSource(callerUserId, card);
             // UseCard内での各処理タイミングでは、スキルの対象を切り替える必要があるため、ここで通知する
-            resultQueue.Enqueue(new LogicResultData(CommandType.UseCardStart.ToString(), commandSource, _battleInfo));
-            resultQueue.Enqueue(new LogicResultData(CommandType.UseCardEnd.ToString(), commandSource, _battleInfo));
+            resultQueue.Enqueue(new LogicResultData(CommandType.UseCardStart.ToString(), commandSource, _battleInfo, null));
+            resultQueue.Enqueue(new LogicResultData(CommandType.UseCardEnd.ToString(), commandSource, _battleInfo, null));
             _animationPlayer.Play(resultQueue, BattleAnimationPlayer.UserOperation.UseCard);
 
             // Playing a card can leave the player unable to act, so the automatic turn end check
@@ -338,8 +336,8 @@ namespace Mana.GameComponent.Battle.Controller
             // after validation passes.
             _battleUI.GetChatController().ShowAutoChat(ChatBalloon.AutoChatType.UseGuardianPower, callerUserId);
             CommandSource commandSource = CommandSource.BuildGuardianPowerCommandSource(callerUserId);
-            resultQueue.Enqueue(new LogicResultData(CommandType.UseGuardianPowerStart.ToString(), commandSource, _battleInfo));
-            resultQueue.Enqueue(new LogicResultData(CommandType.UseGuardianPowerEnd.ToString(), commandSource, _battleInfo));
+            resultQueue.Enqueue(new LogicResultData(CommandType.UseGuardianPowerStart.ToString(), commandSource, _battleInfo, null));
+            resultQueue.Enqueue(new LogicResultData(CommandType.UseGuardianPowerEnd.ToString(), commandSource, _battleInfo, null));
             _animationPlayer.Play(resultQueue, BattleAnimationPlayer.UserOperation.UseGuardianPower);
 
             ActionableCheck();

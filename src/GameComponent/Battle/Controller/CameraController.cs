@@ -76,7 +76,7 @@ namespace Mana.GameComponent.Battle.Controller
             //　フィールドガーディアンの時のみ起動
             if ( lifeGameComponent is GameComponent.Battle.UI.Guardian.FieldGuardian )
             {
-                if ( GameConstant.LARGE_DAMAGE_VALUE <= damageValue )
+                if ( Mana.Model.Config.LARGE_DAMAGE_VALUE <= damageValue )
                 {
                     Play( _Trigger.ShakeDirectDamageMedium.ToString() );
                 }

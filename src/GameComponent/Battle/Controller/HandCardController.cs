@@ -817,7 +817,7 @@ namespace Mana.GameComponent.Battle.Controller
 			});
 		}
 
-		private UniRx.Tuple<int, Vector3> _GetHandCardIndexAndPosition(uint userId, HandCard handCard)
+		private Tuple<int, Vector3> _GetHandCardIndexAndPosition(uint userId, HandCard handCard)
 		{
 			// Works on a copy, so the real hand is not changed or re-sorted before the card
 			// arrives.
@@ -842,7 +842,7 @@ namespace Mana.GameComponent.Battle.Controller
 				localPosition = _opponentHandGridContainer.CalcPosition(index, handCardList.Count);
 			}
 
-			return new UniRx.Tuple<int, Vector3>(index, localPosition);
+			return new Tuple<int, Vector3>(index, localPosition);
 		}
 
 		public AnimationResult AddCardExceptDeck(uint userId, uint cardId, bool canAddCardToHand, uint seqId = 0, float repositionDuration = 0)

@@ -5,7 +5,6 @@ using Mana.GameComponent.Common.Sound;
 using Mana.GameComponent.Common.UI;
 using Mana.Library.Animation;
 using Mana.Model.Battle;
-using Mana.Model.Master;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -432,11 +432,11 @@ namespace Mana.GameComponent.Battle.Controller
         }
         public void _AddManaBox(GridLayoutGroup grid)
         {
-            _manaBoxPrefab.SpawnPrefab(grid.transform);
+            CommonUITools.SpawnPrefab(_manaBoxPrefab, grid.transform);
         }
         ManaCrystal _AddManaCrystal(GridLayoutGroup grid)
         {
-            var manaCrystal = _manaCrystalPrefab.SpawnPrefab<ManaCrystal>(grid.transform, true);
+            var manaCrystal = CommonUITools.SpawnPrefab<ManaCrystal>(_manaCrystalPrefab, grid.transform, true);
             return manaCrystal;
         }
 

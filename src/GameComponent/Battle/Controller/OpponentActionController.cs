@@ -2,7 +2,6 @@ using System.Linq;
 
 using UnityEngine;
 
-using Mana.Common;
 using Mana.Library.Animation;
 using Mana.Model.Battle;
 using Mana.GameComponent.Battle.UI.Hand;

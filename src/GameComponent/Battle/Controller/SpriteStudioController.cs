@@ -4,7 +4,6 @@ using System.Linq;
 
 using UnityEngine;
 
-using Mana.Common;
 using Mana.Model.Battle;
 using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.UI;

@@ -4,15 +4,11 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Mana.Common;
 using Mana.Library.Animation;
 using Mana.Model.Card;
-using Mana.Model.Ability.Infomation;
 using Mana.Model.Battle;
 using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.UI;
-using Mana.GameComponent.Battle.UI.Root;
-using Mana.GameComponent.Battle.UI.Card;
 using Mana.GameComponent.Battle.UI.Field;
 using Mana.GameComponent.Battle.UI.Terrain;
 using Mana.GameComponent.Battle.UI.Hand;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Mana.GameComponent.Battle.Controller;
 using Mana.GameComponent.Battle.UI;
 using Mana.GameComponent.Common;
-using Mana.Library.Logger;
 using Mana.Model;
 using Mana.Model.Battle;
 using Mana.Model.Battle.CPU;

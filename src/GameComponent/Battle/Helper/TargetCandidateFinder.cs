@@ -8,7 +8,6 @@ using Mana.Model.Battle.Skill;
 using Mana.GameComponent.Battle.UI;
 using Mana.GameComponent.Battle.UI.Field;
 using Mana.GameComponent.Battle.Controller;
-using Mana.GameComponent.Battle.UI.Player;
 using Mana.Model.Battle.Validator;
 using UnityEngine.EventSystems;
 using Mana.Model.Card;
@@ -220,7 +219,7 @@ namespace Mana.GameComponent.Battle.Helper
 			// still returned.
 			if (place == SkillTargetPlaceType.Row && model.Num == SkillTargetNumType.Row)
 			{
-				if (side == SkillTargetSideType.Self)
+				if (side == SkillTargetSideType.Owner)
 				{
 					candidateTypeList.Add(CandidateType.SelfRow);
 				}
@@ -237,7 +236,7 @@ namespace Mana.GameComponent.Battle.Helper
 
 			if (place == SkillTargetPlaceType.Column && model.Num == SkillTargetNumType.Column)
 			{
-				if (side == SkillTargetSideType.Self)
+				if (side == SkillTargetSideType.Owner)
 				{
 					candidateTypeList.Add(CandidateType.SelfHalfColumn);
 				}
@@ -254,7 +253,7 @@ namespace Mana.GameComponent.Battle.Helper
 
 			if (place == SkillTargetPlaceType.Front)
 			{
-				if (side == SkillTargetSideType.Self)
+				if (side == SkillTargetSideType.Owner)
 				{
 					candidateTypeList.Add(CandidateType.SelfForwardFieldArea);
 				}
@@ -273,7 +272,7 @@ namespace Mana.GameComponent.Battle.Helper
 			// added as well when players can be targets.
 			if (model.Num == SkillTargetNumType.RandomOne)
 			{
-				if (side == SkillTargetSideType.Self)
+				if (side == SkillTargetSideType.Owner)
 				{
 					candidateTypeList.Add(CandidateType.SelfFieldArea);
 				}
@@ -287,7 +286,7 @@ namespace Mana.GameComponent.Battle.Helper
 				}
 				if (model.IsPlayer)
 				{
-					if (model.Side == SkillTargetSideType.Self || model.Side == SkillTargetSideType.Both)
+					if (model.Side == SkillTargetSideType.Owner || model.Side == SkillTargetSideType.Both)
 					{
 						candidateTypeList.Add(CandidateType.SelfGuardian);
 					}
@@ -303,7 +302,7 @@ namespace Mana.GameComponent.Battle.Helper
 			{
 				if (model.IsUnit || model.IsCell || model.IsTerrain)
 				{
-					if (side == SkillTargetSideType.Self)
+					if (side == SkillTargetSideType.Owner)
 					{
 						candidateTypeList.Add(CandidateType.SelfFieldArea);
 					}
@@ -318,7 +317,7 @@ namespace Mana.GameComponent.Battle.Helper
 				}
 				if (model.IsPlayer)
 				{
-					if (model.Side == SkillTargetSideType.Self || model.Side == SkillTargetSideType.Both)
+					if (model.Side == SkillTargetSideType.Owner || model.Side == SkillTargetSideType.Both)
 					{
 						candidateTypeList.Add(CandidateType.SelfGuardian);
 					}
@@ -334,7 +333,7 @@ namespace Mana.GameComponent.Battle.Helper
 			// cells may all appear together with guardians.
 			if ((model.IsUnit || model.IsTerrain || model.IsCell))
 			{
-				if (model.Side == SkillTargetSideType.Self || model.Side == SkillTargetSideType.Both)
+				if (model.Side == SkillTargetSideType.Owner || model.Side == SkillTargetSideType.Both)
 				{
 					candidateTypeList.Add(CandidateType.SelfTargetCells);
 				}
@@ -346,7 +345,7 @@ namespace Mana.GameComponent.Battle.Helper
 
 			if (model.IsPlayer)
 			{
-				if (model.Side == SkillTargetSideType.Self || model.Side == SkillTargetSideType.Both)
+				if (model.Side == SkillTargetSideType.Owner || model.Side == SkillTargetSideType.Both)
 				{
 					candidateTypeList.Add(CandidateType.SelfGuardian);
 				}

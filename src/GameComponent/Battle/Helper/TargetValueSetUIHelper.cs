@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Mana.GameComponent.Battle.Controller;
-using Mana.GameComponent.Battle.UI.Player;
 using Mana.GameComponent.Battle.UI.Field;
 using Mana.GameComponent.Battle.UI.Guardian;
 using Mana.GameComponent.Battle.UI;

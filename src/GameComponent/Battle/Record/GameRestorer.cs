@@ -8,7 +8,6 @@ using Mana.Model.Battle.Command;
 using Mana.Repository;
 using Mana.Model.Battle.Skill;
 using Mana.Library;
-using Mana.Model.Environment;
 using Mana.Model.Battle.Validator;
 
 namespace Mana.GameComponent.Battle.Record

@@ -1,13 +1,9 @@
 using UnityEngine;
 using System;
 using UI = Mana.GameComponent.Common.UI;
-using Data = Mana.Framework.GameComponent.Data;
-using Serializable = Mana.GameComponent.Common.Model.Serializable;
 
-using Mana.GameComponent.Common.UI.Indicator;
 using Mana.Library.Animation;
 using DG.Tweening;
-using DG.Tweening.Core;
 using Mana.Framework.GameComponent;
 
 namespace Mana.GameComponent.Battle.UI

@@ -8,7 +8,6 @@ using Mana.Library.Animation;
 using BattleCon = Mana.GameComponent.Battle.Controller;
 
 using Mana.GameComponent.Battle.Card;
-using Mana.GameComponent.Resource;
 
 using Mana.GameComponent.Common;
 

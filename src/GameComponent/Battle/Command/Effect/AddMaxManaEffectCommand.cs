@@ -9,21 +9,12 @@ using Mana.Library.Animation;
 using BattleCon = Mana.GameComponent.Battle.Controller;
 
 using Mana.GameComponent.Battle.Card;
-using Mana.GameComponent.Resource;
 using Mana.GameComponent.Common;
 
 using UI = UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 using Mana.Model.Tutorial;
-using Mana.Model.Log;
-using Mana.Model.Replay;
-using Mana.Service.Replay;
-using Mana.GameComponent.Service;
-using Mana.Library.Log;
-using Mana.GameComponent.Service.WebApi;
-using RLog = Mana.Model.Replay.Log;
-using Mana.Service.Log;
 using M = Mana.Model;
 
 namespace Mana.GameComponent.Battle.Command.Effect {

@@ -41,7 +41,7 @@ namespace Mana.GameComponent.Battle.Command.Effect
 
             TweenCallback onMoveBackComplete = delegate {
                 // Damage to the attacker is shown only when the defender is of the Player type.
-                if (LifeGameComponentType.Player == defender.LifeGameComponentType)
+                if (LifeGameComponentType.Unit == defender.LifeGameComponentType)
                 {
                     LifeViewHelper.ShowDamageValue(this._battleUI, this._attackCommandResult.DamageToAttacker, this._attackCommandResult.IsReduceDamageToAttacker, this._attackCommandResult.IsBarrierDamageToAttacker, attacker.CachedTransform.position, attacker, true, false, false);
                 }
@@ -66,7 +66,7 @@ namespace Mana.GameComponent.Battle.Command.Effect
 
             TweenCallback onAttackHit = delegate {
                 attacker.PlayDirectAttackHitSound(this._attackCommandResult.DamageToDefender);
-                if (LifeGameComponentType.Player == defender.LifeGameComponentType)
+                if (LifeGameComponentType.Unit == defender.LifeGameComponentType)
                 {
                     attacker.PlayDamageSwingAnimation(this._attackCommandResult.DamageToAttacker);
                 }

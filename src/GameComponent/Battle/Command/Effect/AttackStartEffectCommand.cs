@@ -1,5 +1,4 @@
 using System.Collections;
-using Mana.GameComponent.Battle.UI.Card;
 using Mana.Model.Battle;
 using Mana.Model.Battle.Command;
 using Mana.Model.Tutorial;

@@ -1,5 +1,4 @@
 using System.Collections;
-using Mana.GameComponent.Battle.UI.Battle;
 using Mana.Model.Battle;
 using Mana.Model.Battle.Command;
 using Mana.Repository.MasterData;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Mana.DataStore.CustomPlayerPrefsAccessor;
 using Mana.GameComponent.Battle.Command.EffectLogic;
 using Mana.GameComponent.Battle.UI.Field;
 using Mana.GameComponent.Battle.UI.Menu;
@@ -8,12 +7,9 @@ using Mana.GameComponent.Battle.UI.Terrain;
 using Mana.GameComponent.Common;
 using Mana.Model.Battle;
 using Mana.Model.Battle.Command;
-using Mana.Model.Battle.Field;
 using Mana.Model.Battle.Skill;
 using Mana.Model.Card;
 using Mana.Model.MasterData;
-using Mana.Model.Preference;
-using Mana.PreferenceAccessor;
 using Mana.Repository.MasterData;
 
 namespace Mana.GameComponent.Battle.Command.Effect
@@ -75,7 +71,7 @@ namespace Mana.GameComponent.Battle.Command.Effect
                 yield return null;
             }
             
-            TerrainCardController terrainController = _battleUI.GetTerrainCardController();
+            Controller.TerrainCardController terrainController = _battleUI.GetTerrainCardController();
             Library.Animation.AnimationResult result = terrainController.Create(_cardInfo, _targetUserId, _targetFieldIndex);
 
             // The null check permits Create to return no animation, in which case the command

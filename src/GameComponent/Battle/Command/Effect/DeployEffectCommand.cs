@@ -92,7 +92,7 @@ namespace Mana.GameComponent.Battle.Command.Effect
         
             MANA_ASSERT.IsNotNull(skillAnimationModel, $"SummonAnimationID: {animationId}に対応するSkillAnimationMasterのデータがありません");
         
-            var skillAnimationView = new SkillAnimationView(skillAnimationModel, _battleUI, _resultData.battleInfo, _resultData.commandSource, new Mana.Model.Battle.TargetValueSet(_resultData.battleTargetInfo, SkillType.Undef, 0, 0, 0));
+            var skillAnimationView = new SkillAnimationView(skillAnimationModel, _battleUI, _resultData.battleInfo, _resultData.commandSource, new Mana.Model.Battle.TargetValueSet(_resultData.battleTargetInfo, SkillType.Undef, 0, 0, 0), null);
             var result = new AnimationResult();
             // The guard keeps the result from being completed twice if onNextAction fires again or
             // the timeout has already ended it.

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Mana.DataStore.CustomPlayerPrefsAccessor;
 using Mana.GameComponent.Battle.Command.EffectLogic;
 using Mana.GameComponent.Battle.Controller;
 using Mana.GameComponent.Battle.UI.Field;
@@ -13,10 +12,6 @@ using Mana.Model.Battle.Command;
 using Mana.Model.Battle.Skill;
 using Mana.Model.Card;
 using Mana.Model.MasterData;
-using Mana.Model.Preference;
-using Mana.Model.Renewal.Engine;
-using Mana.Model.Sound;
-using Mana.PreferenceAccessor;
 using Mana.Repository.MasterData;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using Mana.GameComponent.Battle.Helper;
 using Mana.GameComponent.Battle.UI;
 using Mana.GameComponent.Battle.UI.Field;
 using Mana.Model.Battle;
-using Mana.Model.Battle.Actor;
 using Mana.Model.Battle.Command;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using Mana.GameComponent.Battle.Controller;
 using Mana.GameComponent.Battle.UI;
-using Mana.GameComponent.Battle.UI.Actor;
 using Mana.GameComponent.Common;
 using Mana.Library.Animation;
 using Mana.Model.Battle;

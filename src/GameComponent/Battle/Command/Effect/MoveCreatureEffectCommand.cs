@@ -1,6 +1,5 @@
 using Mana.GameComponent.Battle.Controller;
 using Mana.GameComponent.Battle.Helper;
-using Mana.GameComponent.Battle.Logic.Helper;
 using Mana.GameComponent.Battle.UI;
 using Mana.GameComponent.Battle.UI.Field;
 using Mana.Library.Animation;

@@ -2,7 +2,6 @@ using DG.Tweening;
 using System.Collections;
 using UnityEngine;
 using Mana.GameComponent.Battle.Controller;
-using Mana.GameComponent.Battle.Logic.Helper;
 using Mana.Model.Battle.Command;
 using Mana.GameComponent.Battle.UI.Field;
 

@@ -3,7 +3,6 @@ using Mana.Model.Battle.Command;
 using Mana.GameComponent.Common;
 using Mana.GameComponent.Battle.Helper;
 using Mana.GameComponent.Battle.Controller;
-using Mana.Service.Cache;
 
 namespace Mana.GameComponent.Battle.Command.Effect
 {

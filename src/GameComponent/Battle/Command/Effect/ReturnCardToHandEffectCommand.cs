@@ -7,7 +7,6 @@ using Mana.Model.Battle.Command;
 using Mana.GameComponent.Battle.Controller;
 using UnityEngine;
 using Mana.GameComponent.Common;
-using Mana.Service.Cache;
 
 namespace Mana.GameComponent.Battle.Command.Effect
 {

@@ -1,13 +1,11 @@
 using Mana.GameComponent.Battle.Helper;
 using Mana.GameComponent.Battle.UI.Guardian;
-using Mana.GameComponent.Battle.UI.Button;
 using Mana.Library.Animation;
 using Mana.Model.Battle.Command;
 using Mana.Service.Deck;
 using System;
 using System.Collections;
 using Mana.GameComponent.Battle.Controller;
-using Mana.Service.Cache;
 
 namespace Mana.GameComponent.Battle.Command.Effect
 {

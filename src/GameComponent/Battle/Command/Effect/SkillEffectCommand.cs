@@ -21,7 +21,7 @@ namespace Mana.GameComponent.Battle.Command.Effect
 
         public override IEnumerator ViewExecute()
         {
-            if (this._resultData.skill.timingType != Skill.TimingType.AuraCheck)
+            if (this._resultData.skill.timingType != Mana.Model.Battle.Skill.TimingType.AuraCheck)
             {
                 if (this._ShouldShowAutoGuide())
                 {

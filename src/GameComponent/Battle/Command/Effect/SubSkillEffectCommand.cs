@@ -59,7 +59,7 @@ namespace Mana.GameComponent.Battle.Command.Effect
             // The aura animation is used only for an aura check that has not yet triggered
             // (triggeredNum 0). Later checks fall back to the skill animation.
             if(this._resultData.subSkill.HasValidAuraAnimationID()
-               && this._resultData.subSkill.timingType == Skill.TimingType.AuraCheck
+               && this._resultData.subSkill.timingType == Mana.Model.Battle.Skill.TimingType.AuraCheck
                && this._resultData.commandSource.triggeredNum == 0)
             {
                 return auraAnimationID;

@@ -2,12 +2,10 @@ using System.Collections;
 using UnityEngine;
 
 using Mana.GameComponent.Battle.UI;
-using Mana.GameComponent.Battle.UI.Card;
 using Mana.GameComponent.Common;
 using Mana.Model.Battle;
 using Mana.Model.Battle.Command;
 using Mana.GameComponent.Battle.Command.EffectLogic;
-using Mana.GameComponent.Battle.Logic.Helper;
 using Mana.GameComponent.Battle.UI.Field;
 using Mana.Library.Animation;
 

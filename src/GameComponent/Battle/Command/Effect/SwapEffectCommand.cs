@@ -1,4 +1,3 @@
-using Mana.GameComponent.Battle.Logic.Helper;
 using Mana.GameComponent.Battle.UI;
 using Mana.GameComponent.Common;
 using Mana.Library.Animation;

@@ -1,13 +1,10 @@
 using Mana.GameComponent.Battle.Command.EffectLogic;
-using Mana.GameComponent.Common.BattleEffect;
 using Mana.GameComponent.Battle.UI;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.Sound;
 using Mana.Library.Animation;
 using Mana.Model.Battle;
-using Mana.Model.Battle.Card;
 using Mana.Model.Battle.Command;
-using Mana.Model.Battle.FieldArea;
 using Mana.Model.Battle.Skill;
 using Mana.Model.MasterData;
 using Mana.Model.SkillAnimation;
@@ -213,7 +210,7 @@ namespace Mana.GameComponent.Battle.Command.Effect
 		}
 
 		// 変化量を返す
-		private int _GetDiff (UniRx.Tuple<uint, uint> beforeAfter)
+		private int _GetDiff (Tuple<uint, uint> beforeAfter)
 		{
 			uint before = beforeAfter.Item1;
 			uint after = beforeAfter.Item2;

@@ -1,11 +1,9 @@
 using System.Collections;
 
 using Mana.Model.Battle.Command;
-using Mana.Model.Battle.Trigger;
 
 using Mana.GameComponent.Battle.Command.EffectLogic;
 using Mana.GameComponent.Battle.UI;
-using Mana.Model.Battle.FieldArea;
 using Mana.Model.Battle.Skill;
 using Mana.Model.Battle;
 using Mana.Library.Animation;

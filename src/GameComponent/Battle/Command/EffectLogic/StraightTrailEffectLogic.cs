@@ -1,7 +1,5 @@
 using DG.Tweening;
 using Mana.GameComponent.Battle.BattleAnimation;
-using Mana.Resource.Battle;
-using Mana.Storage.Cache.Binary;
 using UnityEngine;
 
 namespace Mana.GameComponent.Battle.Command.EffectLogic

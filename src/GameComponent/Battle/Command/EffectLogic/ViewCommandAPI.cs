@@ -48,7 +48,7 @@ namespace Mana.GameComponent.Battle.Command.EffectLogic
             {
                 // Terrain cards get the UnitCard guide type; every other card type falls back to
                 // Default.
-                guideType = cardInfo.CardType == CardType.Terrain ? NotificationController.GuideType.UnitCard : NotificationController.GuideType.Default;
+                guideType = cardInfo.CardType == CardType.Terrain ? NotificationController.GuideType.Terrain : NotificationController.GuideType.Default;
                 cardImageId = cardInfo.ImageId;
             }
             else

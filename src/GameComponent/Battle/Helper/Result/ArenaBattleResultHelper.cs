@@ -1,18 +1,12 @@
 using System;
 using System.Linq;
-using Mana.Common.Transaction;
-using Mana.Component.Network;
-using Mana.Entity.Result;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Battle.UI.Result;
 using Mana.GameComponent.Common;
-using Mana.GameComponent.Common.UI.ModalWindow;
 using Mana.Model.Arena;
 using Mana.Model.Battle;
 using static Mana.Model.Config;
-using Mana.Model.Entity.Result;
 using Mana.Model.MasterData;
-using Mana.Register;
 using Mana.Repository.MasterData;
 using Mana.Service.Battle.ArenaBattle;
 using Mana.Service.Battle.Manager;
@@ -55,7 +49,7 @@ namespace Mana.GameComponent.Battle.Helper.Result
             _afterLoseCount = userArenaChallengeRepository.CreateSingleOrDefault().LoseCount;
         }
 
-        public override UniRx.IObservable<UniRx.Unit> ShowNextBattleResultModal(GameObject prefab, Transform baseTransform)
+        public override IObservable<UniRx.Unit> ShowNextBattleResultModal(GameObject prefab, Transform baseTransform)
         {
             _modalWindow = ModalWindow.CreateModal<ArenaBattleResultModal>(prefab, baseTransform);
             var modal = (_modalWindow as ArenaBattleResultModal);

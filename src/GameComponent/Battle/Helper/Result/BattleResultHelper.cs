@@ -80,7 +80,7 @@ namespace Mana.GameComponent.Battle.Helper.Result
         /// Records whether the player won for the later dialog, and stamps the battle time in the
         /// same transaction as the result.
         /// </summary>
-        public virtual void StoreBattleResult(bool isWin, Repository.StorableClaimAchievementTransaction tx)
+        public virtual void StoreBattleResult(bool isWin, MIDEFEN.Repository.StorableClaimAchievementTransaction tx)
         {
             _isWin = isWin;
             var currentTime = GameSingleton<TimeManager>.Instance.GetCurrentJSTTime();
@@ -95,7 +95,7 @@ namespace Mana.GameComponent.Battle.Helper.Result
             return Observable.ReturnUnit();
         }
 
-        public virtual void PostUpdateUserModel(bool isWin, Repository.StorableClaimAchievementTransaction tx)
+        public virtual void PostUpdateUserModel(bool isWin, MIDEFEN.Repository.StorableClaimAchievementTransaction tx)
         {
         }
 

@@ -17,7 +17,6 @@ using Mana.Service.Battle.Manager;
 using Mana.Service.Mission.MissionChecker;
 using Mana.Service.Colosseum;
 using Mana.TransactionObject;
-using Mana.TransactionObject.SakashoUpdateRankingScore;
 using System;
 using UniRx;
 using UnityEngine;
@@ -73,7 +72,7 @@ namespace Mana.GameComponent.Battle.Helper.Result
             }
         }
 
-        public override void StoreBattleResult(bool isWin, Repository.StorableClaimAchievementTransaction tx)
+        public override void StoreBattleResult(bool isWin, MIDEFEN.Repository.StorableClaimAchievementTransaction tx)
         {
             base.StoreBattleResult(isWin, tx);
         }
@@ -127,7 +126,7 @@ namespace Mana.GameComponent.Battle.Helper.Result
                 });
         }
 
-        public override void PostUpdateUserModel(bool isWin, Repository.StorableClaimAchievementTransaction tx)
+        public override void PostUpdateUserModel(bool isWin, MIDEFEN.Repository.StorableClaimAchievementTransaction tx)
         {
             // The final rank is updated only when the leaderboard accepted the score.
             if (_scoreResult != null) {
@@ -139,7 +138,7 @@ namespace Mana.GameComponent.Battle.Helper.Result
         }
 
 
-        private void _ProcessAchievement(Repository.StorableClaimAchievementTransaction tx)
+        private void _ProcessAchievement(MIDEFEN.Repository.StorableClaimAchievementTransaction tx)
         {
             GameSingleton<MissionManager>.Instance.CheckAndProgress(
                 MissionConditionType.ContinuousWinNum,

@@ -20,7 +20,7 @@ namespace Mana.GameComponent.Battle.Helper.Result
         {
         }
 
-        public override void StoreBattleResult(bool isWin, Repository.StorableClaimAchievementTransaction tx)
+        public override void StoreBattleResult(bool isWin, MIDEFEN.Repository.StorableClaimAchievementTransaction tx)
         {
             base.StoreBattleResult(isWin, tx);
         }

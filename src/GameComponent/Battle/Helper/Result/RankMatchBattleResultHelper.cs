@@ -17,7 +17,6 @@ using Mana.Service.Battle.Manager;
 using Mana.Service.Mission.MissionChecker;
 using Mana.Service.Colosseum;
 using Mana.TransactionObject;
-using Mana.TransactionObject.SakashoUpdateRankingScore;
 using System;
 using UniRx;
 using UnityEngine;
@@ -55,14 +54,14 @@ namespace Mana.GameComponent.Battle.Helper.Result
             rankMatchService.UpdateResult(_battleInfo, _userRankMatchModel, isWin, currentRankModel, previousRankModel);
         }
 
-        public override void StoreBattleResult(bool isWin, Repository.StorableClaimAchievementTransaction tx)
+        public override void StoreBattleResult(bool isWin, MIDEFEN.Repository.StorableClaimAchievementTransaction tx)
         {
             base.StoreBattleResult(isWin, tx);
             // Depends on UpdateUserModel having set _userRankMatchModel.
             _serviceManager.InductionService.CheckAndSaveRankMatchResultInductionTrigger(isWin, _userRankMatchModel, tx);
         }
 
-        private void _CheckAndProgressMission(Repository.StorableClaimAchievementTransaction tx)
+        private void _CheckAndProgressMission(MIDEFEN.Repository.StorableClaimAchievementTransaction tx)
         {
             GameSingleton<MissionManager>.Instance.CheckAndProgress(
                 MissionConditionType.ContinuousWinNum,
@@ -127,7 +126,7 @@ namespace Mana.GameComponent.Battle.Helper.Result
         /// Missions are checked only after the rank order and the model are stored, so they see
         /// this battle's totals.
         /// </summary>
-        public override void PostUpdateUserModel(bool isWin, Repository.StorableClaimAchievementTransaction tx)
+        public override void PostUpdateUserModel(bool isWin, MIDEFEN.Repository.StorableClaimAchievementTransaction tx)
         {
             if (_scoreResult != null) {
                 _userRankMatchModel.UpdateFinalRankOrder((uint)_scoreResult.Rank);

@@ -1,23 +1,14 @@
 using System;
 using UniRx;
 using UnityEngine;
-using Mana.Framework.Database;
-using Mana.Framework.Service;
-using Mana.Framework.Service.Remote;
-using Mana.Framework.Service.Local;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Battle.UI;
 using Mana.GameComponent.Common.UI;
-using Mana.Model.Extension;
 using Mana.GameComponent.Achivement.UI;
-using Mana.Model.Achievement;
 using Mana.Model.Battle;
 using Mana.Model;
 using Mana.Model.Battle.Skill;
-using Mana.Service.Webview;
-using Mana.Service.Tutorial;
 using MIDEFEN.Repository;
-using Mana.GameComponent.Tutorial;
 using Mana.Service.Battle.Manager;
 
 namespace Mana.GameComponent.Battle.Helper.Result

@@ -30,6 +30,19 @@ namespace Mana.GameComponent.Battle.UI.Chat
         }
 
         /// <summary>
+        /// The chat ids the six select-chat buttons send, in button order (the SelectChatType values).
+        /// </summary>
+        public static class ChatType
+        {
+            public const int GUARDIAN_CHAT_1 = (int)SelectChatType.Greeting;
+            public const int GUARDIAN_CHAT_2 = (int)SelectChatType.WellPlayed;
+            public const int GUARDIAN_CHAT_3 = (int)SelectChatType.Provoke;
+            public const int GUARDIAN_CHAT_4 = (int)SelectChatType.Thanks;
+            public const int GUARDIAN_CHAT_5 = (int)SelectChatType.Oops;
+            public const int GUARDIAN_CHAT_6 = (int)SelectChatType.Surprise;
+        }
+
+        /// <summary>
         /// 選択チャットのタイプ
         /// </summary>
         public enum SelectChatType
@@ -57,7 +70,7 @@ namespace Mana.GameComponent.Battle.UI.Chat
 		/// </summary>
 		bool _isOpeningChatShowed = false;
 
-		Guardian _guardian;
+		Mana.Model.Battle.Guardian _guardian;
         GuardianRepository _guardianRepository;
 
         PreferenceAccessor.IPreferenceAccessor _pref;
@@ -73,7 +86,7 @@ namespace Mana.GameComponent.Battle.UI.Chat
 			_animatorHandler = GetComponent<AnimatorHandler>();
 		}
 
-	    public void Initialize(Guardian guardian)
+	    public void Initialize(Mana.Model.Battle.Guardian guardian)
 	    {
 	        _pref = PreferenceAccessor.PreferenceAccessor.Instance;
 
@@ -84,7 +97,7 @@ namespace Mana.GameComponent.Battle.UI.Chat
 	        _isOpponentMessageOn = _pref.GetBool(PlayerPreferenceKey.BattleChatEnabled.ToString(), true);
 	    }
 
-        public void ChangeGuardian(Guardian guardian)
+        public void ChangeGuardian(Mana.Model.Battle.Guardian guardian)
         {
             _guardian = guardian;
         }

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using Event = Mana.GameComponent.Common.Event;
 using UI = Mana.GameComponent.Common.UI;
 using Sound = Mana.GameComponent.Common.Sound;
-using Data = Mana.Framework.GameComponent.Data;
-using Serializable = Mana.GameComponent.Common.Model.Serializable;
 using Mana.Library.Animation;
 using Mana.GameComponent.Common.UI.UGUICustom.Hyphenation;
 using Mana.Framework.GameComponent;
@@ -50,7 +48,7 @@ namespace Mana.GameComponent.Battle.UI.Chat
         /// ボタンを格納してるつもり
         /// </summary>
         [SerializeField]
-        List<UI.PatternButton> _buttonList = new List<UI.PatternButton>();
+        List<Mana.GameComponent.Common.UI.PatternButton> _buttonList = new List<Mana.GameComponent.Common.UI.PatternButton>();
 
         /// <summary>
         /// 解説文のルート

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using UI = Mana.GameComponent.Common.UI;
 using Sound = Mana.GameComponent.Common.Sound;
-using Data = Mana.Framework.GameComponent.Data;
-using Serializable = Mana.GameComponent.Common.Model.Serializable;
 
 using Mana.Library;
 

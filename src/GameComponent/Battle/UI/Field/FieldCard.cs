@@ -1,14 +1,12 @@
+using Mana.GameComponent.Common.UI.Card;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using Mana.Framework.GameComponent;
-using Mana.GameComponent.Battle.UI.Card;
-using Mana.GameComponent.Common.Extension;
 using Mana.GameComponent.Common.Sound;
 using Mana.GameComponent.Common.UI;
-using Mana.GameComponent.Common.UI.Card;
 using Mana.Library.Animation;
 using Mana.Model.Card;
 using static Mana.Model.Config;

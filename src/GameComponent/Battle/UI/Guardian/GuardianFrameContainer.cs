@@ -60,7 +60,7 @@ namespace Mana.GameComponent.Battle.UI.Guardian {
 		/// the frame hidden.
 		/// </summary>
 		public void SetSpecialFrame(BattleUser battleUser,uint rankMatchId){
-			uint rankinNum = battleUser.Ranking == null ? 0 : (uint)battleUser.Ranking;
+			uint rankinNum = battleUser.Ranking == null ? 0 : (uint)battleUser.Ranking.Value;
 			var RankMatchReward = _rankMatchRewardRepository.CreateByRankMatchIdAndRankAndRankingNum(rankMatchId,(uint)battleUser.RankId,(uint)rankinNum);
 			if(RankMatchReward == null){
 				return;
@@ -69,21 +69,21 @@ namespace Mana.GameComponent.Battle.UI.Guardian {
 			if(rankMatchRewardIdDesign == null){
 				return;
 			}
-			if(rankMatchRewardIdDesign.BattleSceneGardianFrameType == RankMatchRewardIdDesign.BattleSceneGardianFrameType.None){
+			if(rankMatchRewardIdDesign.BattleSceneGardianFrameType == Mana.Model.RankMatchRewardIdDesign.BattleSceneGardianFrameType.Undef){
 				return;
 			}
 
 			// The stones add up by tier: one for GrandMaster, two for RoyaleMaster and three for
 			// LegendMaster.
 			switch(rankMatchRewardIdDesign.BattleSceneGardianFrameType){
-				case RankMatchRewardIdDesign.BattleSceneGardianFrameType.GrandMaster:
+				case Mana.Model.RankMatchRewardIdDesign.BattleSceneGardianFrameType.GrandMaster:
 					_SpecialGuardianFrameFirstStone.SetActive(true);
 					break;
-				case RankMatchRewardIdDesign.BattleSceneGardianFrameType.RoyaleMaster:
+				case Mana.Model.RankMatchRewardIdDesign.BattleSceneGardianFrameType.RoyaleMaster:
 					_SpecialGuardianFrameSecondStone.SetActive(true);
 					_SpecialGuardianFrameFirstStone.SetActive(true);
 					break;
-				case RankMatchRewardIdDesign.BattleSceneGardianFrameType.LegendMaster:
+				case Mana.Model.RankMatchRewardIdDesign.BattleSceneGardianFrameType.LegendMaster:
 					_SpecialGuardianFrameSecondStone.SetActive(true);
 					_SpecialGuardianFrameFirstStone.SetActive(true);
 					_SpecialGuardianFrameThirdStone.SetActive(true);

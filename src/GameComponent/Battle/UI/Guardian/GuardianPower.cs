@@ -7,21 +7,16 @@ using System.Collections.Generic;
 using System;
 using DG.Tweening;
 using Mana.GameComponent.Battle.Helper;
-using Mana.GameComponent.Battle.UI.Target;
 using Mana.GameComponent.Common.Sound;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.BackKey;
-using Mana.GameComponent.Common.UI.TextString;
 using Mana.Library.Animation;
 using Mana.Model.Battle;
 using Mana.Model.Battle.Skill;
 using Mana.Model.Card;
 using Mana.Model.MasterData;
 using Mana.Resource;
-using Mana.Library.Common;
-using MathEx = Mana.Library.Common.Math;
 using Mana.GameComponent.Common.Event;
-using Mana.DataBaseAccess.Gateway;
 
 namespace Mana.GameComponent.Battle.UI.Guardian
 {

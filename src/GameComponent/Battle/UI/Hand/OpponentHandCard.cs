@@ -4,13 +4,9 @@ using DG.Tweening;
 using UnityEngine;
 
 using Mana.GameComponent.Common.UI;
-using Mana.GameComponent.Battle.UI.Card;
-using Mana.GameModel.Battle;
-using Mana.GameModel.User.Player.Deck.Master;
 using Mana.Library;
 using Mana.Library.Animation;
 using Mana.Model.Battle;
-using Mana.Model.Battle.Unit;
 using Mana.Model.Card;
 using static Mana.Model.Config;
 

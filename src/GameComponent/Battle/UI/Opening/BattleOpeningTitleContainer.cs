@@ -5,7 +5,6 @@ using Mana.Framework.GameComponent;
 using Mana.Library.Animation;
 using Mana.Model.Battle;
 using Mana.Model.MasterData;
-using Mana.Library.Extension;
 
 namespace Mana.GameComponent.Battle.UI.Opening
 {

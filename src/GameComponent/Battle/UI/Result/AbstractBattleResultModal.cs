@@ -26,7 +26,7 @@ namespace Mana.GameComponent.Battle.UI.Result
         /// </summary>
         protected Subject<Unit> _onReadyToResultEndSubject = new Subject<Unit>();
 
-        public UniRx.IObservable<Unit> OnReadyToResultEndObservable
+        public IObservable<Unit> OnReadyToResultEndObservable
         {
             get
             {

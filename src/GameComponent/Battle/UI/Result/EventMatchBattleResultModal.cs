@@ -14,8 +14,6 @@ using Mana.Model.EventMatch;
 using Mana.GameComponent.Common.UI;
 using Mana.Framework.GameComponent;
 using Mana.Model;
-using Mana.Framework.NetworkAPI.Event.Router;
-using Mana.Muryhm.Core.Model.Survive;
 using DG.Tweening;
 using UniRx;
 

@@ -1,20 +1,13 @@
 using System;
 using System.Collections.Generic;
 using Mana.Framework.GameComponent;
-using Mana.Framework.GameComponent.ModalWindow;
 using Mana.GameComponent.Common;
-using Mana.GameComponent.Common.Networking.ApiHelper;
-using Mana.GameComponent.Common.Scene;
-using Mana.GameComponent.Common.Singleton.Root.Modal;
 using Mana.GameComponent.Common.Sound;
 using Mana.GameComponent.Common.UI.BackKey;
 using Mana.GameComponent.Common.UI.TouchGuard;
-using Mana.Model.Answer;
-using Mana.Service.Exceptions;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
-using CommonSoundHelper = Mana.GameComponent.Common.Sound.GameAudioManager.BankType;
 
 namespace Mana.GameComponent.Battle.UI.Result
 {
@@ -400,7 +393,7 @@ namespace Mana.GameComponent.Battle.UI.Result
 		{
 			_backKeySeq = BackKeyManager.Instance.SetBaseBackKey(ClickNoButton, true);
 			TouchGuardManager.Instance.Clear(string.Empty);
-			GameAudioManager.Instance.PlaySE(CommonSoundHelper.SE_Common, "af_btl_result_tapnext", false, null);
+			GameAudioManager.Instance.PlaySE(GameAudioManager.BankType.SE_Common, "af_btl_result_tapnext", false, null);
 			_confirmArea.SetActive(true);
 		}
 

@@ -12,10 +12,8 @@ using Mana.GameComponent.Achivement.UI;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.BackKey;
 using Mana.GameComponent.Common.Sound;
-using Mana.GameComponent.Player;
 using Mana.Library;
 using Mana.Library.Animation;
-using Mana.Model.Board;
 using Mana.Model.Card;
 using Mana.Model.Story;
 using Mana.Model.Reward;
@@ -23,7 +21,6 @@ using Mana.Resource;
 
 
 namespace Mana.GameComponent.Battle.UI.Result {
-	using AchiveType = AchievedWindow.AchiveType;
 
 	public class StoryBattleResultModal : AbstractBattleResultModal {
 		[SerializeField]

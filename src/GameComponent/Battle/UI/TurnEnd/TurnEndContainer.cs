@@ -3,7 +3,6 @@ using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.GameComponent.Common.Sound;
 using Mana.Library.Animation;
-using Mana.Localization;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

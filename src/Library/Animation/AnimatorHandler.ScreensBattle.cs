@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Mana.Library.Animation
+{
+    /// <summary>
+    /// The members the battle screens call: animation events forwarded to the caller by name, the
+    /// static play on a bare Animator, and the "Key:Value,Key:Value" parameter parser of the event
+    /// handlers.
+    /// </summary>
+    public partial class AnimatorHandler
+    {
+        private Action<string> _eventCallback;
+
+        /// <summary>
+        /// Plays a state on an Animator that has no handler.
+        /// </summary>
+        public static void Play(Animator animator, string animationName)
+        {
+            if (animator != null)
+            {
+                animator.Play(animationName, 0, 0f);
+            }
+        }
+
+        public void PlayWithNext(string animationName, Action nextCallback, Action endCallback, bool isCheckAnimationFinished)
+        {
+            Play(animationName, nextCallback, endCallback, isCheckAnimationFinished);
+        }
+
+        /// <summary>
+        /// Plays the state and hands every animation event it fires to eventCallback (the event's
+        /// string parameter is its name), then calls endCallback as Play does.
+        /// </summary>
+        public void PlayWithEvents(string animationName, Action<string> eventCallback, Action endCallback, bool isCheckAnimationFinished)
+        {
+            Play(animationName, null, endCallback, isCheckAnimationFinished);
+            // Play replaces the running state, so the callback is set after it.
+            _eventCallback = eventCallback;
+        }
+
+        /// <summary>
+        /// Receiver of the clips' animation events: forwards the event name to the callback of the
+        /// state now playing.
+        /// </summary>
+        public void OnAnimationEvent(string eventName)
+        {
+            if (_eventCallback != null)
+            {
+                _eventCallback(eventName);
+            }
+        }
+
+        /// <summary>
+        /// Splits an animation event's string parameter "Key:Value,Key:Value" into its pairs; a
+        /// part without exactly one ':' is skipped.
+        /// </summary>
+        protected Dictionary<string, string> _ParseStringParameter(string str)
+        {
+            var parameters = new Dictionary<string, string>();
+            if (string.IsNullOrEmpty(str))
+            {
+                return parameters;
+            }
+            foreach (var part in str.Split(','))
+            {
+                var keyAndValue = part.Split(':');
+                if (keyAndValue.Length != 2)
+                {
+                    continue;
+                }
+                parameters[keyAndValue[0].Trim()] = keyAndValue[1].Trim();
+            }
+            return parameters;
+        }
+    }
+}
