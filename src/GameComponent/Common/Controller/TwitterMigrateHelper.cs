@@ -8,7 +8,7 @@ using Mana.Framework.Exception;
 using Mana.Framework.UI;
 using Mana.Service;
 using Mana.Framework.Login;
-using MIDEFEN.Domain.TransactionObject.SakashoGetPlayerData;
+using static MIDEFEN.Domain.TransactionObject.SakashoGetPlayerData;
 using MIDEFEN.Domain.TransactionObject.SakashoUnlinkTwitter;
 
 namespace Mana.GameComponent.Common.Controller
