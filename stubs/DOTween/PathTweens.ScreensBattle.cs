@@ -14,6 +14,20 @@ namespace DG.Tweening
 
     public static class PathShortcutExtensions
     {
+        internal sealed class PathOptions
+        {
+            public bool closePath;
+            public Vector3? lookAt;
+        }
+
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Tween, PathOptions> s_options =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<Tween, PathOptions>();
+
+        internal static PathOptions Options(Tween tween)
+        {
+            return s_options.GetOrCreateValue(tween);
+        }
+
         /// <summary>Moves through the waypoints from the current position to the last one.</summary>
         public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear,
             PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
@@ -58,8 +72,16 @@ namespace DG.Tweening
             tw.firstStart = () =>
             {
                 points.Clear();
-                points.Add(getter());
-                points.AddRange(path);
+                Vector3 start = getter();
+                points.Add(start);
+                foreach (Vector3 waypoint in path)
+                {
+                    points.Add(tw.relative ? start + waypoint : waypoint);
+                }
+                if (Options(tw).closePath)
+                {
+                    points.Add(points[0]);
+                }
             };
             return tw;
         }
@@ -118,5 +140,41 @@ namespace DG.Tweening
             tween.Step(to);
             tween.playing = andPlay;
         }
+    }
+}
+
+namespace DG.Tweening
+{
+    public static class PathTweenOptionsExtensions
+    {
+        /// <summary>Where the moving target faces; the host draws nothing, so the facing is held, not applied.</summary>
+        public static T SetLookAt<T>(this T t, Vector3 lookAtPosition, Vector3? forwardDirection = null, Vector3? up = null) where T : Tween
+        {
+            PathShortcutExtensions.Options(t).lookAt = lookAtPosition;
+            return t;
+        }
+
+        /// <summary>Whether the end values are taken relative to the start values.</summary>
+        public static T SetRelative<T>(this T t, bool isRelative) where T : Tween
+        {
+            t.relative = isRelative;
+            return t;
+        }
+
+        /// <summary>Path options: a closed path goes back to its first point at the end.</summary>
+        public static T SetOptions<T>(this T t, bool closePath, AxisConstraint lockPosition = AxisConstraint.None, AxisConstraint lockRotation = AxisConstraint.None) where T : Tween
+        {
+            PathShortcutExtensions.Options(t).closePath = closePath;
+            return t;
+        }
+    }
+
+    public enum AxisConstraint
+    {
+        None = 0,
+        X = 2,
+        Y = 4,
+        Z = 8,
+        W = 16
     }
 }

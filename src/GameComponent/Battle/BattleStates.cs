@@ -1,3 +1,4 @@
+using Mana.Service.PvP;
 using System;
 using System.Linq;
 using System.Collections;

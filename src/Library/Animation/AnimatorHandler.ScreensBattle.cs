@@ -13,17 +13,6 @@ namespace Mana.Library.Animation
     {
         private Action<string> _eventCallback;
 
-        /// <summary>
-        /// Plays a state on an Animator that has no handler.
-        /// </summary>
-        public static void Play(Animator animator, string animationName)
-        {
-            if (animator != null)
-            {
-                animator.Play(animationName, 0, 0f);
-            }
-        }
-
         public void PlayWithNext(string animationName, Action nextCallback, Action endCallback, bool isCheckAnimationFinished)
         {
             Play(animationName, nextCallback, endCallback, isCheckAnimationFinished);

@@ -9,7 +9,7 @@ namespace Mana.Model.Battle
 	/// the turn count, the battle's random generator and the counters that number cards and
 	/// command groups. Built empty and filled from a BattleInitParam.
 	/// </summary>
-	public partial class BattleInfo : IDeepCloneable<BattleInfo>
+	public class BattleInfo : IDeepCloneable<BattleInfo>
 	{
 		private uint _sequentialCommandGroupId;
 		private Dictionary<uint, uint> _userIdToSequentialCardId = new Dictionary<uint, uint>();

@@ -1,3 +1,4 @@
+using Mana.GameComponent.Tutorial;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -106,7 +106,7 @@ namespace Mana.GameComponent.Battle.DebugState
          var battleSceneParam = new BattleSceneParam(BattleType.StoryBattle, userId, opponentUserId, battleCards.ToArray(), enemyCardIdList.ToArray(), playerGuardianModel, enemyGuaridanModel, 999, 999, userProfileModel.UserProfileModel.UserName,
             String.Empty, userProfileModel.CurrentTitleModel.Name,
             String.Empty, Config.DEFAULT_RANK_ID, Config.DEFAULT_RANK_ID, 0,
-            0, 0, 0, 0, 0, firstAttackerUserId);
+            0, 0, 0, 0, 0, firstAttackerUserId, new Rate(0), new Rate(0));
 
          var backgroundModel = new BattleBackgroundRepository().CreateById(cpuBattleModel.BackgroundId);
          battleSceneParam.SetBackground(backgroundModel.BackgroundId, backgroundModel.BgmName);

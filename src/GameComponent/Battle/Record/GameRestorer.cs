@@ -182,7 +182,7 @@ namespace Mana.GameComponent.Battle.Record
 			var battleInitParam = BattleInitParam.CreateBattleInitParam(
 				userList[0], userList[1], userList[0].Side, 
 				BattleType.RankBattle, 0, "battleName", "battleSubName", 0, "bgmName", 
-				AILogicType.Manual);
+				AILogicType.Manual, 0, null, null, null, false, 0, 0);
 			var battleInfo = new BattleInfo();
 			battleInfo.InitializeBattleDataByBattleInitParam(battleInitParam);
 			return battleInfo;

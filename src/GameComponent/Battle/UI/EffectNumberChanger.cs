@@ -71,7 +71,7 @@ namespace Mana.GameComponent.Battle.UI
         /// </summary>
         public void Show()
         {
-            var animationEventHandler = GetComponent<UI.AnimationEventHandler>();
+            var animationEventHandler = GetComponent<Mana.GameComponent.Common.UI.AnimationEventHandler>();
             // The object destroys itself when its animation finishes, so each instance can be
             // shown only once. Any later access to it will find a destroyed object.
             animationEventHandler.onAnimationEnd += () =>

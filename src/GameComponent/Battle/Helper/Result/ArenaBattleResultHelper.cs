@@ -51,7 +51,7 @@ namespace Mana.GameComponent.Battle.Helper.Result
 
         public override IObservable<UniRx.Unit> ShowNextBattleResultModal(GameObject prefab, Transform baseTransform)
         {
-            _modalWindow = ModalWindow.CreateModal<ArenaBattleResultModal>(prefab, baseTransform);
+            _modalWindow = Mana.GameComponent.Common.UI.ModalWindow.CreateModal<ArenaBattleResultModal>(prefab, baseTransform);
             var modal = (_modalWindow as ArenaBattleResultModal);
             modal.onBackClicked += _BackToArena;
 

@@ -105,14 +105,15 @@ namespace Mana.GameComponent.Battle.Helper.Result
 
                     var modal = _battleUI.GetModalWindowManager().Get<CommonModalWindow>();
                     modal.Show(
-                        title: GameSingleton<LocalizationManager>.Instance.GetText("RANKING_SAVE_CLOSED_ERROR_TITLE"),
-                        body: GameSingleton<LocalizationManager>.Instance.GetText("RANKING_SAVE_CLOSED_ERROR_MESSAGE"),
+                        titleText: GameSingleton<LocalizationManager>.Instance.GetText("RANKING_SAVE_CLOSED_ERROR_TITLE"),
+                        bodyText: GameSingleton<LocalizationManager>.Instance.GetText("RANKING_SAVE_CLOSED_ERROR_MESSAGE"),
+                        modalType: CommonModalWindow.ModalType.Alert,
                         bodyTextAreaSize: CommonModalWindow.BodyTextAreaSize.Small,
-                        yesAction: () =>
+                        onOK: () =>
                         {
                             SceneSwitcher.SwitchScene(Scenes.MainMenu);
                         },
-                        noAction: null);
+                        onCancel: null);
                     modal.onOpened += () => {
                         GameSingleton<BackKeyManager>.Instance.PushBackKey(() =>
                         {

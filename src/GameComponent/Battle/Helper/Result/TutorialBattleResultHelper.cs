@@ -1,3 +1,5 @@
+using Mana.Service.Tutorial;
+using Mana.GameComponent.Tutorial;
 using System;
 using UniRx;
 using UnityEngine;

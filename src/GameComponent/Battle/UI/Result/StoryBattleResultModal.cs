@@ -83,7 +83,7 @@ namespace Mana.GameComponent.Battle.UI.Result {
 			// Release-world and first-clear entries are appended to the caller's list, so the
 			// caller sees them added after this returns.
 			if(storyResult.HasReleaseWorld()) {
-					givenRewardList.Add(RewardModel.CreateWorldReward(storyResult.GetFirstReleaseWorldId()));
+					givenRewardList.Add(RewardModel.CreateWorldReward(storyResult.GetFirstReleaseWorldId(), 0));
 				}
 
 				if(storyResult.IsStageFirstCleared) {
@@ -109,7 +109,7 @@ namespace Mana.GameComponent.Battle.UI.Result {
 					});
 
 					_achievementWindow.Show(
-						AchiveType.StageClear,
+						AchievedWindow.AchiveType.StageClear,
 						GameSingleton<LocalizationManager>.Instance.GetText("COMMON_ACHIVE_COMMENT", _stage.StageModel.Name),
 						givenRewardList,
 						newCardIdList: newCardIdList
