@@ -271,6 +271,8 @@ namespace UnityEngine
 
         // ---- components ----
 
+        private static readonly HashSet<(GameObject, System.Type)> s_adding = new HashSet<(GameObject, System.Type)>();
+
         internal static Component AddComponent(GameObject go, System.Type type, bool sendMessages)
         {
             if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
@@ -299,9 +301,18 @@ namespace UnityEngine
             {
                 foreach (System.Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                 {
-                    if (needed != null && !needed.IsAbstract && go.GetComponent(needed) == null)
+                    // A requirement already being added further up (two components requiring each other) is not added again.
+                    if (needed != null && !needed.IsAbstract && go.GetComponent(needed) == null && !s_adding.Contains((go, needed)))
                     {
-                        AddComponent(go, needed, sendMessages);
+                        s_adding.Add((go, type));
+                        try
+                        {
+                            AddComponent(go, needed, sendMessages);
+                        }
+                        finally
+                        {
+                            s_adding.Remove((go, type));
+                        }
                     }
                 }
             }

@@ -13,6 +13,15 @@ namespace Mana.Library.Animation
     {
         private Action<string> _eventCallback;
 
+        /// <summary>
+        /// The state last played with an event callback, and how many such plays there have been.
+        /// Where no clip runs (the engine stand-in plays none), the host reads these to fire the
+        /// state's events through OnAnimationEvent.
+        /// </summary>
+        public string EventStateName { get; private set; }
+
+        public int EventPlayCount { get; private set; }
+
         public void PlayWithNext(string animationName, Action nextCallback, Action endCallback, bool isCheckAnimationFinished)
         {
             Play(animationName, nextCallback, endCallback, isCheckAnimationFinished);
@@ -27,6 +36,8 @@ namespace Mana.Library.Animation
             Play(animationName, null, endCallback, isCheckAnimationFinished);
             // Play replaces the running state, so the callback is set after it.
             _eventCallback = eventCallback;
+            EventStateName = animationName;
+            EventPlayCount++;
         }
 
         /// <summary>

@@ -185,17 +185,24 @@ namespace Mana.Model.Battle
 		}
 
 		/// <summary>
-		/// Begins the next turn: the turn count goes up and, from the second turn on, the other
-		/// side attacks.
+		/// Begins the next turn, of the side now attacking: the turn count goes up and its main
+		/// phase starts.
 		/// </summary>
 		public void StartNextTurn()
 		{
-			if (Turn > 0)
-			{
-				AttackingSide = GetDefenderSideUser().Side;
-			}
 			Turn++;
 			AttackingSide.BattleStateMainStart();
+		}
+
+		/// <summary>
+		/// Passes the turn to the other side (at a turn end): that side attacks from now on, and its
+		/// main phase counts as ended until its turn starts, so the battle screen's main phase of
+		/// the side that ended its turn is over.
+		/// </summary>
+		public void PassTurn()
+		{
+			AttackingSide = GetDefenderSideUser().Side;
+			AttackingSide.BattleStateMainEnd();
 		}
 
 		/// <summary>

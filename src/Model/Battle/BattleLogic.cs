@@ -42,17 +42,18 @@ namespace Mana.Model.Battle {
         }
 
         /// <summary>
-        /// Starts the turn of targetUserId: the turn count goes up (and the turn passes to that
-        /// user), every card on the field counts a turn, the user's units may attack again and its
+        /// Starts the turn of targetUserId: the turn count goes up (the turn passed to that user at
+        /// the last turn end), every card on the field counts a turn, the user's units may attack again and its
         /// guardian power is ready; the user gains a max mana and its mana fills, the turn start
         /// abilities trigger and the user draws a card.
         /// </summary>
         public Queue<LogicResultDataBase> TurnStart(uint callerUserId, uint targetUserId) {
-            if (_battleInfo.Turn == 0 || _battleInfo.AttackingSide.UserId != targetUserId) {
-                _battleInfo.StartNextTurn();
-            } else {
-                _battleInfo.AttackingSide.BattleStateMainStart();
+            // The turn normally passed to targetUserId at the last turn end (the battle screen starts
+            // the turn of the side attacking then); a start for the other side passes it here.
+            if (_battleInfo.AttackingSide.UserId != targetUserId) {
+                _battleInfo.PassTurn();
             }
+            _battleInfo.StartNextTurn();
             _currentPhase = Phase.TURN_START;
             foreach (var battleUser in new[] { _battleInfo.SelfUser, _battleInfo.OpponentUser }) {
                 battleUser.GetCreatureUserCards().ForEach(card => card.IncrementElapsedTurnNum());
@@ -204,7 +205,7 @@ namespace Mana.Model.Battle {
         /// <summary>
         /// Ends the turn of the attacking user: its turn end abilities trigger, its awakening counts
         /// down, the states that last until the end of the turn expire and its main phase closes.
-        /// The next TurnStart hands the turn to the other user.
+        /// The turn then passes to the other user, whose TurnStart begins it.
         /// </summary>
         public Queue<LogicResultDataBase> TurnEnd(uint callerUserId, bool isTimeUp, BattleInfo battleInfo = null) {
             _Bind(battleInfo);
@@ -224,6 +225,7 @@ namespace Mana.Model.Battle {
             user.CheckAndExpirePassiveAbility(_battleInfo);
             user.OnTurnEnd(isTimeUp);
             _battleInfo.AttackingSide.BattleStateMainEnd();
+            _battleInfo.PassTurn();
             return results;
         }
 

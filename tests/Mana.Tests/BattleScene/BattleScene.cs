@@ -1,0 +1,211 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Mana.Dao.MasterData;
+using Mana.GameComponent.Battle;
+using Mana.GameComponent.Battle.Controller;
+using Mana.GameComponent.Battle.UI.Field;
+using Mana.GameComponent.Common;
+using Mana.Model.Battle;
+using Mana.Model.Card;
+using Mana.Model.SceneParameter;
+using Mana.Repository;
+using Mana.Repository.MasterData;
+using Mana.Scene;
+using Mana.Tests.Battle;
+using TeldaRel.Transaction;
+using UniRx;
+using UnityEngine;
+
+namespace Mana.Tests.BattleScene
+{
+    /// <summary>
+    /// The battle scene as the scene file holds it, on the engine stand-in: the root with BattleRoot, the battle state
+    /// machine with the battle states, the battle game info, the scene controller and the battle UI with its
+    /// controllers and views (BattleSceneFiller), the board's cells; a story (CPU) battle's scene parameter handed
+    /// over as the scene switch does; the card master data of the battle tests; blank card art and empty texts where
+    /// the game loads them; the server clock running with the frame loop, so that the battle's timers run out.
+    /// </summary>
+    public sealed class BattleScene
+    {
+        public const uint BonusCardId = 1711040;
+
+        private BattleScene()
+        {
+        }
+
+        public GameObject Root { get; private set; }
+
+        public ManaBattleStateMachine StateMachine { get; private set; }
+
+        public BattleSceneController SceneController { get; private set; }
+
+        public BattleUI UI { get; private set; }
+
+        public BattleInfo BattleInfo
+        {
+            get { return BattleGameInfo.Instance != null ? BattleGameInfo.Instance.GetBattleInfo() : null; }
+        }
+
+        public string StateName
+        {
+            get { return StateMachine.CurrentState != null ? StateMachine.CurrentState.StateName : null; }
+        }
+
+        /// <summary>
+        /// Builds the scene for a story battle of these decks and lives, the player attacking first, and starts it (the
+        /// root object becomes active, as when the scene loads).
+        /// </summary>
+        public static BattleScene Start(uint[] selfDeck, uint[] cpuDeck, int selfLife, int cpuLife)
+        {
+            EngineLoop.Reset();
+            BattleSceneFiller.Reset();
+            _LoginPlayer();
+            _LoadMasterData();
+            _WriteResources();
+
+            var keywords = SkillKeywordRepository.GetKeyToSkillKeywordModelMap();
+            var guardianModel = GuardianRepository.GetRepository().CreateById(BattleMasterData.GuardianId);
+            Func<Guardian> guardian = () => new Guardian(guardianModel, new Mana.Model.Battle.Skill.BattleSkill(guardianModel.SkillId, keywords), null);
+            var param = new BattleSceneParam(BattleType.StoryBattle, BattleMasterData.SelfUserId, BattleMasterData.OpponentUserId, selfDeck, cpuDeck,
+                guardian(), guardian(), selfLife, cpuLife, "Self", "CPU", "", "", 1, 1, 7, 11, 0, 0, 0, 0, BattleMasterData.SelfUserId, new Rate(0), new Rate(0));
+            TeldaRel.Scene.SceneSwitchManager.SwitchToScene("Battle", "", param);
+
+            var scene = new BattleScene();
+            scene.Root = new GameObject("BattleRoot");
+            scene.Root.SetActive(false);
+            var machineObject = new GameObject("StateMachine");
+            machineObject.transform.SetParent(scene.Root.transform);
+            scene.StateMachine = machineObject.AddComponent<ManaBattleStateMachine>();
+            foreach (var stateType in typeof(BattleUI).Assembly.GetTypes()
+                .Where(t => typeof(ManaState).IsAssignableFrom(t) && !t.IsAbstract && t.Namespace == "Mana.GameComponent.Battle").OrderBy(t => t.Name))
+            {
+                machineObject.AddComponent(stateType);
+            }
+            new GameObject("BattleGameInfo").AddComponent<BattleGameInfo>().transform.SetParent(scene.Root.transform);
+            scene.SceneController = new GameObject("BattleSceneController").AddComponent<BattleSceneController>();
+            scene.SceneController.transform.SetParent(scene.Root.transform);
+            BattleSceneFiller.Fill(scene.SceneController, 0);
+            var uiObject = new GameObject("BattleUI");
+            uiObject.AddComponent<RectTransform>();
+            scene.UI = uiObject.AddComponent<BattleUI>();
+            scene.UI.transform.SetParent(scene.Root.transform);
+            BattleSceneFiller.Fill(scene.UI, 0);
+            scene._AddFieldCells();
+            scene.Root.AddComponent<BattleRoot>();
+
+            BattleClipEvents.Install();
+            var clockStart = new DateTime(2026, 1, 1, 3, 0, 0, DateTimeKind.Utc);
+            SakashoServer.Now = clockStart;
+            EngineLoop.BeforeUpdate += () => SakashoServer.Now = clockStart.AddSeconds(Time.time);
+            scene.Root.SetActive(true);
+            return scene;
+        }
+
+        /// <summary>
+        /// The board: the cells of both fields under their containers, numbered as the scene numbers them.
+        /// </summary>
+        private void _AddFieldCells()
+        {
+            var fieldCardController = UI.GetFieldCardController();
+            foreach (var isSelf in new[] { true, false })
+            {
+                var container = (GameObject)typeof(FieldCardController)
+                    .GetField(isSelf ? "_selfFieldCellContainer" : "_opponentFieldCellContainer", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .GetValue(fieldCardController);
+                for (uint index = 0; index < Mana.Model.Config.FIELD_CARD_NUM; index++)
+                {
+                    var cellObject = new GameObject("Cell" + index);
+                    cellObject.AddComponent<RectTransform>();
+                    cellObject.transform.SetParent(container.transform);
+                    var cell = cellObject.AddComponent<FieldCell>();
+                    typeof(FieldCell).GetField("_fieldIndex", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(cell, index);
+                    typeof(FieldCell).GetField("_isSelfField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(cell, isSelf);
+                    BattleSceneFiller.Fill(cell, 1);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A new player logged in on the server stand-in, the player tables read into the heap.
+        /// </summary>
+        private static void _LoginPlayer()
+        {
+            SakashoServer.Reset();
+            SakashoServer.Login();
+            var keys = TransactionSetting.PlayerClassFullNames
+                .Select(name => name.Substring(name.LastIndexOf('.') + 1) + TransactionSetting.PlayerClassPrefix).ToArray();
+            bool loaded = false;
+            HeapManager.CreateLoadPlayerDataJob(keys, "LoadPlayerData").Subscribe(_ => { }, e => loaded = true, () => loaded = true);
+            EngineLoop.RunUntil(() => loaded, 100);
+        }
+
+        /// <summary>
+        /// The battle tests' cards, and the bonus card that the side attacking second gets (a spell of the guardian
+        /// power's one damage here).
+        /// </summary>
+        private static void _LoadMasterData()
+        {
+            BattleMasterData.Load();
+            var statuses = new ArrayList
+            {
+                _Status(101, CardType.Creature, 1, 2, 2, 0),
+                _Status(102, CardType.Creature, 3, 3, 4, 0),
+                _Status(201, CardType.Sorcery, 1, 0, 0, 5001),
+                _Status(171104, CardType.Sorcery, 0, 0, 0, 5002),
+            };
+            HeapManager.Put(new CardStatusMaster(statuses).CloneRaw());
+            HeapManager.Put(new CardMaster(new ArrayList
+            {
+                _Card(BattleMasterData.Soldier, 101), _Card(BattleMasterData.Giant, 102), _Card(BattleMasterData.Bolt, 201), _Card(BonusCardId, 171104),
+            }).CloneRaw());
+            CardInfoRepository.CacheClear();
+            CardInfo.SetCardInfoRepository(new CardInfoRepository());
+        }
+
+        private static IDictionary _Status(uint id, CardType cardType, long cost, long power, long toughness, uint skillId)
+        {
+            return new Dictionary<string, object>
+            {
+                { "ID", (long)id }, { "AllianceId", 1L }, { "Rarity", 1L }, { "MaxNumInDeck", 3L }, { "Power", power }, { "Toughness", toughness },
+                { "Cost", cost }, { "Element", 0L }, { "CardType", (long)cardType }, { "TribeId", 1L }, { "SkillId1", (long)skillId },
+            };
+        }
+
+        private static IDictionary _Card(uint id, uint statusId)
+        {
+            return new Dictionary<string, object>
+            {
+                { "ID", (long)id }, { "CardStatusId", (long)statusId }, { "IsGolden", false }, { "ReleaseDate", "2017/01/01 00:00:00" },
+            };
+        }
+
+        /// <summary>
+        /// Where the game loads assets: the texts (empty) and the field card art as blank pictures of the sizes that the
+        /// field card atlas packs (the stand-in reads a picture's size from its header).
+        /// </summary>
+        private static void _WriteResources()
+        {
+            string resources = Path.Combine(Path.GetTempPath(), "mana-battle-scene-resources");
+            Directory.CreateDirectory(Path.Combine(resources, "Texts"));
+            foreach (var language in new[] { "Japanese", "English" })
+            {
+                File.WriteAllText(Path.Combine(resources, "Texts", language + ".json"), "{}");
+            }
+            _BlankPng(Path.Combine(resources, "FieldCard", "0.png.png"), 128);
+            _BlankPng(Path.Combine(resources, "FieldCard", "_alpha", "0.png.png"), 64);
+            Resources.RootPath = resources;
+        }
+
+        private static void _BlankPng(string path, int size)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            var bytes = new List<byte> { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' };
+            bytes.AddRange(new byte[] { 0, 0, (byte)(size >> 8), (byte)size, 0, 0, (byte)(size >> 8), (byte)size, 8, 6, 0, 0, 0, 0, 0, 0, 0 });
+            File.WriteAllBytes(path, bytes.ToArray());
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using System.Linq;
+using Mana.Model.Battle;
+using UnityEngine;
+using Xunit;
+using static Mana.Tests.Battle.BattleMasterData;
+
+namespace Mana.Tests.BattleScene
+{
+    /// <summary>
+    /// A CPU battle played from its scene: BattleRoot starts the battle states, the CPU mode plays the opponent and the
+    /// player acts through the scene controller as the buttons do, until the rules engine ends the battle.
+    /// </summary>
+    [Collection("Battle")]
+    public class BattleSceneTests
+    {
+        [Fact]
+        public void CpuBattle_FromBattleRoot_RunsTheTurnsToTheResultTheEngineComputed()
+        {
+            var scene = BattleScene.Start(
+                Enumerable.Repeat(new[] { Soldier, Giant, Bolt }, 6).SelectMany(cards => cards).ToArray(),
+                Enumerable.Repeat(new[] { Soldier, Soldier, Giant }, 6).SelectMany(cards => cards).ToArray(),
+                selfLife: 8, cpuLife: 3);
+            var states = new List<string>();
+            int actedTurn = -1;
+            EngineLoop.AfterUpdate += () =>
+            {
+                var info = scene.BattleInfo;
+                if (scene.StateName == null || info == null || info.SelfUser == null)
+                {
+                    return;
+                }
+                if (states.Count == 0 || states[states.Count - 1] != scene.StateName)
+                {
+                    states.Add(scene.StateName);
+                }
+                // The player's turn: the guardian power on the CPU's guardian when it can be paid, then turn end.
+                if (scene.StateName == "main" && info.IsSelfTurn() && actedTurn != info.Turn && scene.SceneController.ViewCommandCount() == 0)
+                {
+                    actedTurn = info.Turn;
+                    scene.SceneController.UseGuardianPower(info.SelfUser.UserId, new BattleTargetInfo(info.SelfUser.UserId, info.OpponentUser.UserId));
+                    scene.SceneController.TurnEnd(info.SelfUser.UserId, false);
+                }
+            };
+
+            EngineLoop.RunUntil(() => scene.StateName == "result", 6000);
+
+            var battleInfo = scene.BattleInfo;
+            Assert.Equal("result", scene.StateName);
+            Assert.Equal(new[] { "init", "waiting", "opening", "waiting", "deployingGuardians", "waiting", "giveOpeningHand", "waiting", "dueling", "waiting", "beginning" },
+                states.Take(11).ToArray());
+            Assert.Contains("ending", states);
+            // The rules engine decided it: the CPU's guardian is dead after the player's guardian power turns, the
+            // player's is not, and the turns alternated between the two (the CPU played its turns in between).
+            Assert.True(battleInfo.IsGameOver);
+            Assert.True(battleInfo.OpponentUser.IsDead());
+            Assert.False(battleInfo.SelfUser.IsDead());
+            Assert.True(battleInfo.Turn >= 5);
+            Assert.True(battleInfo.OpponentUser.GetCreatureUserCards().Count + battleInfo.OpponentUser.CardInfoListInHand.Count > 0);
+        }
+    }
+}
