@@ -27,5 +27,37 @@ namespace Mana.Library
         {
             return start <= subject && subject <= end;
         }
+
+        /// <summary>
+        /// Whether subject lies between the two dates the texts give in the format.
+        /// </summary>
+        public static bool IsInPeriod(System.DateTime subject, string start, string end, string format)
+        {
+            return IsInPeriod(subject, ParseDate(start, format), ParseDate(end, format));
+        }
+
+        /// <summary>
+        /// The current UTC time from the fetcher, or from the clock when none is given.
+        /// </summary>
+        public static System.DateTime UtcDateTime(IDateTimeFetcher fetcher = null)
+        {
+            return fetcher != null ? fetcher.UtcDateTime() : System.DateTime.UtcNow;
+        }
+
+        /// <summary>
+        /// Japan time (UTC+9, the server's time) of a UTC time.
+        /// </summary>
+        public static System.DateTime ConvertFromUTCtoJST(System.DateTime utcDateTime)
+        {
+            return utcDateTime.AddHours(9);
+        }
+
+        /// <summary>
+        /// The Japan time of a Unix time (seconds since 1970-01-01 UTC).
+        /// </summary>
+        public static System.DateTime UnixTimeToDateTime(long unixTime)
+        {
+            return ConvertFromUTCtoJST(System.DateTime.UnixEpoch.AddSeconds(unixTime));
+        }
     }
 }

@@ -22,11 +22,6 @@ namespace Mana.Library.Animation
 
         public int EventPlayCount { get; private set; }
 
-        public void PlayWithNext(string animationName, Action nextCallback, Action endCallback, bool isCheckAnimationFinished)
-        {
-            Play(animationName, nextCallback, endCallback, isCheckAnimationFinished);
-        }
-
         /// <summary>
         /// Plays the state and hands every animation event it fires to eventCallback (the event's
         /// string parameter is its name), then calls endCallback as Play does.

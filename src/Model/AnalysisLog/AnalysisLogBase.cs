@@ -34,6 +34,14 @@ namespace Mana.Model.AnalysisLog
 			set { SetField(key, value); }
 		}
 
+		/// <summary>
+		/// The fields set so far, by name.
+		/// </summary>
+		public IDictionary<string, object> LogEntry
+		{
+			get { return _fields; }
+		}
+
 		public bool IsValid()
 		{
 			return LogFields.All(field => _fields.ContainsKey(field));
