@@ -5,7 +5,6 @@ namespace Mana.GameComponent.ManaDebug.DebugMenu {
     using System.Linq;
     using System.Text;
     using MIDEFEN.DomainEvents;
-    using MIDEFEN.Domain.TransactionObject.SakashoGetTwitterLinkageStatus;
     using MIDEFEN.Domain.TransactionObject.SakashoLinkWithTwitter;
     using MIDEFEN.Domain.TransactionObject.SakashoUnlinkTwitter;
     using TeldaRel;

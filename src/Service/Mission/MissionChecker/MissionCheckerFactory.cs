@@ -1,5 +1,6 @@
 using System.Linq;
 using Mana.Model;
+using Mana.Model.Card;
 using Mana.Model.Mission;
 using Mana.Model.PlayerData;
 
@@ -8,8 +9,9 @@ namespace Mana.Service.Mission.MissionChecker
 	/// <summary>
 	/// The checker of a condition over the challengeable missions of that condition. A mission's ConditionArg1,
 	/// when set, narrows what counts: the stage ID for StageClear, the battle type for ContinuousWinNum, the card
-	/// rarity for CardGet, and "free" or "paid" for GachaExecute. Conditions counted in battle (BattlePlay,
-	/// TotalDamage, ...) move nothing here.
+	/// rarity for CardGet, "free" or "paid" for GachaExecute, the battle type for BattlePlay, and the card ID for
+	/// CardUse, UnitDestroy, TerrainGenerate and TerrainDestroy. The conditions counted in battle read the battle's
+	/// mission log (BattleMissionCheckService).
 	/// </summary>
 	public static class MissionCheckerFactory
 	{
@@ -17,6 +19,11 @@ namespace Mana.Service.Mission.MissionChecker
 		{
 			var arg = model.MissionModel.ConditionArg1;
 			return string.IsNullOrEmpty(arg) || arg == "0" || arg == value;
+		}
+
+		private static Mana.Model.Battle.MissionLog.BattleMissionLogModel Log(IMissionCheckerParameter parameter)
+		{
+			return ((BattleMissionLogMissionParameter)parameter).MissionLog;
 		}
 
 		public static IMissionChecker Create(MissionConditionType conditionType, UserMissionCollection collection, IMissionCheckerParameter parameter)
@@ -55,6 +62,36 @@ namespace Mana.Service.Mission.MissionChecker
 						var wins = (ContinuousWinNumMissionParameter)p;
 						return ArgIs(m, ((int)wins.BattleType).ToString()) ? wins.ContinuousWinNum : 0;
 					});
+					break;
+				case MissionConditionType.BattlePlay:
+					checker = new CountMissionChecker((p, m) => ArgIs(m, ((int)((BattlePlayMissionParameter)p).BattleType).ToString()) ? 1 : 0);
+					break;
+				case MissionConditionType.TutorialBattlePlay:
+					checker = new CountMissionChecker((p, m) => 1);
+					break;
+				case MissionConditionType.TotalDamage:
+					checker = new CountMissionChecker((p, m) => Log(p).DamageToUnit + Log(p).DamageToGuardian);
+					break;
+				case MissionConditionType.TotalHeal:
+					checker = new CountMissionChecker((p, m) => Log(p).HealToUnit + Log(p).HealToGuardian);
+					break;
+				case MissionConditionType.CardDraw:
+					checker = new CountMissionChecker((p, m) => Log(p).CardDrawNum);
+					break;
+				case MissionConditionType.CardUse:
+					checker = new CountMissionChecker((p, m) => Log(p).UsedCardIdList.Count(id => ArgIs(m, id.ToString())));
+					break;
+				case MissionConditionType.UnitDestroy:
+					checker = new CountMissionChecker((p, m) => Log(p).DestroyedCardIdList.Count(id => ArgIs(m, id.ToString())));
+					break;
+				case MissionConditionType.TerrainGenerate:
+					checker = new CountMissionChecker((p, m) => Log(p).UsedCardIdList.Count(id => ArgIs(m, id.ToString()) && CardInfo.Create(id).IsTerrain()));
+					break;
+				case MissionConditionType.TerrainDestroy:
+					checker = new CountMissionChecker((p, m) => Log(p).DestroyedTerrainIdList.Count(id => ArgIs(m, id.ToString())));
+					break;
+				case MissionConditionType.DamageAtOneBlow:
+					checker = new ReachMissionChecker((p, m) => Log(p).CardStatusIdToDamageToUnit.Values.DefaultIfEmpty(0).Max());
 					break;
 				default:
 					checker = new CountMissionChecker((p, m) => 0);

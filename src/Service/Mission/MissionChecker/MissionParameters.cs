@@ -1,4 +1,5 @@
 using Mana.Model.Battle;
+using Mana.Model.Battle.MissionLog;
 using Mana.Model.Card;
 using Mana.Model.Deck;
 
@@ -75,5 +76,20 @@ namespace Mana.Service.Mission.MissionChecker
 	/// <summary>アリーナに参加した</summary>
 	public class EnterArenaMissionParameter : IMissionCheckerParameter
 	{
+	}
+
+	/// <summary>バトルをプレイした (チュートリアルバトルも)</summary>
+	public class BattlePlayMissionParameter : IMissionCheckerParameter
+	{
+		public BattlePlayMissionParameter(BattleType battleType, bool isWon) { BattleType = battleType; IsWon = isWon; }
+		public BattleType BattleType { get; private set; }
+		public bool IsWon { get; private set; }
+	}
+
+	/// <summary>バトル中にしたこと (与ダメージ、回復、ドロー、使用・破壊したカード)</summary>
+	public class BattleMissionLogMissionParameter : IMissionCheckerParameter
+	{
+		public BattleMissionLogMissionParameter(BattleMissionLogModel missionLog) { MissionLog = missionLog; }
+		public BattleMissionLogModel MissionLog { get; private set; }
 	}
 }

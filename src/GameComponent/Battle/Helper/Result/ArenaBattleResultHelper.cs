@@ -62,7 +62,7 @@ namespace Mana.GameComponent.Battle.Helper.Result
             string arenaVariousValue2;
 
             // ゲームセット
-            if (userArenaChallengeModel.WinCount == Config.Arena.WIN_COUNT_CAP || userArenaChallengeModel.LoseCount == Config.Arena.LOSE_COUNT_CAP)
+            if (userArenaChallengeModel.WinCount == Mana.Model.Config.Arena.WIN_COUNT_CAP || userArenaChallengeModel.LoseCount == Mana.Model.Config.Arena.LOSE_COUNT_CAP)
             {
                 var arenaVariousList = new ArenaVariousRepository().CreateByType(ArenaVariousType.GuideCharaSettingFinished);
                 // SingleOrDefault throws if two master rows share a count; Value1 must parse as an
