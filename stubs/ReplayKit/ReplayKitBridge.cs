@@ -1,4 +1,5 @@
-// Stand-in for the ReplayKit bridge plugin (iOS screen broadcasting): this host has no broadcasting API, so a start fails.
+// Stand-in for the ReplayKit broadcasting plugin (iOS live broadcast of the screen, native, not rebuilt): this host has no
+// broadcasting, so the API answers unavailable and a start fails through the failure callback.
 using System;
 
 public class ReplayKitBridge
@@ -10,11 +11,10 @@ public class ReplayKitBridge
         get { return s_instance; }
     }
 
-    public event Action onStartBroadcastingSuccessCallback = () => { };
-    public event Action onStartBroadcastingFailureCallback = () => { };
-    public event Action onStopBroadcastingCallback = () => { };
+    public Action onStartBroadcastingSuccessCallback = () => { };
+    public Action onStartBroadcastingFailureCallback = () => { };
+    public Action onStopBroadcastingCallback = () => { };
 
-    /// <summary>Whether the device offers broadcasting (never on this host).</summary>
     public static bool IsBroadcastingAPIAvailable
     {
         get { return false; }
@@ -32,7 +32,6 @@ public class ReplayKitBridge
         RestartBroadcastingAlertText = new[] { title, message, stopButton, restartButton };
     }
 
-    /// <summary>Without the API the start fails at once.</summary>
     public static void StartBroadcasting()
     {
         if (!IsBroadcastingAPIAvailable)
