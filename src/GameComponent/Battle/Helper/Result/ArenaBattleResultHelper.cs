@@ -1,18 +1,12 @@
 using System;
 using System.Linq;
-using Mana.Common.Transaction;
-using Mana.Component.Network;
-using Mana.Entity.Result;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Battle.UI.Result;
 using Mana.GameComponent.Common;
-using Mana.GameComponent.Common.UI.ModalWindow;
 using Mana.Model.Arena;
 using Mana.Model.Battle;
 using static Mana.Model.Config;
-using Mana.Model.Entity.Result;
 using Mana.Model.MasterData;
-using Mana.Register;
 using Mana.Repository.MasterData;
 using Mana.Service.Battle.ArenaBattle;
 using Mana.Service.Battle.Manager;
@@ -55,9 +49,9 @@ namespace Mana.GameComponent.Battle.Helper.Result
             _afterLoseCount = userArenaChallengeRepository.CreateSingleOrDefault().LoseCount;
         }
 
-        public override UniRx.IObservable<UniRx.Unit> ShowNextBattleResultModal(GameObject prefab, Transform baseTransform)
+        public override IObservable<UniRx.Unit> ShowNextBattleResultModal(GameObject prefab, Transform baseTransform)
         {
-            _modalWindow = ModalWindow.CreateModal<ArenaBattleResultModal>(prefab, baseTransform);
+            _modalWindow = Mana.GameComponent.Common.UI.ModalWindow.CreateModal<ArenaBattleResultModal>(prefab, baseTransform);
             var modal = (_modalWindow as ArenaBattleResultModal);
             modal.onBackClicked += _BackToArena;
 
@@ -68,7 +62,7 @@ namespace Mana.GameComponent.Battle.Helper.Result
             string arenaVariousValue2;
 
             // ゲームセット
-            if (userArenaChallengeModel.WinCount == Arena.WIN_COUNT_CAP || userArenaChallengeModel.LoseCount == Arena.LOSE_COUNT_CAP)
+            if (userArenaChallengeModel.WinCount == Mana.Model.Config.Arena.WIN_COUNT_CAP || userArenaChallengeModel.LoseCount == Mana.Model.Config.Arena.LOSE_COUNT_CAP)
             {
                 var arenaVariousList = new ArenaVariousRepository().CreateByType(ArenaVariousType.GuideCharaSettingFinished);
                 // SingleOrDefault throws if two master rows share a count; Value1 must parse as an
