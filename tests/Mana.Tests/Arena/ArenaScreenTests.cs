@@ -319,5 +319,60 @@ namespace Mana.Tests.Arena
                 .Select(c => Text(c, "_rewardNameText") + " " + Text(c, "_probabilityText")).ToArray();
             Assert.Equal(new[] { "COMMON_ITEM_COINx100 30%", " ", "COMMON_ITEM_DUSTx20 70%" }, draws);
         }
+    
+        /// <summary>A run as the arena plays it: entered, a hero picked, the results registered, then finished or retired and finished.</summary>
+        private static void PlayRun(uint hero, int wins, int losses, bool retire, int day)
+        {
+            var tx = new StorableDaoTransaction();
+            var challenges = new UserArenaChallengeRepository();
+            new EnterArenaService(challenges, new System.DateTime(2026, 12, day, 10, 0, 0)).Execute(tx);
+            new PickGuardianService(challenges, new UserArenaTotalStatisticsRepository(), hero).Execute(tx);
+            for (int i = 0; i < wins; i++)
+            {
+                challenges.UpdateWinOrLoseCount(true, tx);
+            }
+            for (int i = 0; i < losses; i++)
+            {
+                challenges.UpdateWinOrLoseCount(false, tx);
+            }
+            if (retire)
+            {
+                new RetireArenaService(challenges).Execute(tx);
+            }
+            new FinishArenaService(challenges, new UserArenaChallengeHistoryRepository(), new UserArenaTotalStatisticsRepository()).Execute(tx);
+            ServerSession.Wait(tx.Commit());
+            ServerSession.LoadPlayerData();
+        }
+
+        [Fact]
+        public void Records_AfterTwoFinishedRuns_ShowBestAverageEntriesAndLastResult()
+        {
+            ServerSession.NewPlayer();
+            ArenaMasterData.Load();
+            // Three wins with the first hero, then a retired run of two wins with the second.
+            PlayRun(ArenaMasterData.Heroes[0], 3, 3, false, 13);
+            PlayRun(ArenaMasterData.Heroes[1], 2, 1, true, 14);
+
+            var folder = System.IO.Directory.CreateTempSubdirectory("arena-scene").FullName;
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Texts"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Texts", "Japanese.json"),
+                "{\"COMMON_RECORD_DUEL_WIN_LOSS\": \"{0} wins\", \"ARENA_MODAL_BATTLE_RECORD_ENTRY_NUM_BODY_TEXT\": \"{0} entries\"}");
+            Resources.RootPath = folder;
+            var window = Wiring().Build<ArenaRecordsModalWindow>("ArenaRecordsModalWindow");
+            window.Initialize();
+            // What the lobby does: the window knows the heroes players may pick; its record button shows the statistics.
+            window.Initialize(new GuardianRepository(MasterContextMap.Default).CreateAll().Where(a => a.IsPlayerAvailable).ToList());
+            window.Show(new UserArenaTotalStatisticsRepository().CreateSingle(), new UserArenaChallengeHistoryRepository().CreateAll());
+
+            string Text(string field)
+            {
+                return ((UnityEngine.UI.Text)typeof(ArenaRecordsModalWindow).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(window)).text;
+            }
+            Assert.Equal("3 wins", Text("_totalBestWinNum"));
+            Assert.Equal("2.5 wins", Text("_totalAverageWinNum"));
+            Assert.Equal("2 entries", Text("_totalTryNum"));
+            Assert.Equal("2 wins", Text("_recentLastRecordNum"));
+            Assert.Equal(1, new UserArenaTotalStatisticsRepository().CreateSingle().GetChoiceCount(ArenaMasterData.Heroes[0]));
+        }
     }
 }
