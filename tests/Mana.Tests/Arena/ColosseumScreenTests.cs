@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Mana.Dao.MasterData;
 using Mana.GameComponent.Colosseum.UI;
+using Mana.GameComponent.Colosseum.Helper;
 using Mana.GameComponent.Colosseum.UI.Main;
 using Mana.GameComponent.Colosseum.UI.PastRanking;
 using Mana.GameComponent.Colosseum.UI.Ranking;
@@ -273,6 +274,83 @@ namespace Mana.Tests.Arena
                 return (GameObject)typeof(RankMatchRankingList).GetField("_selfBadgeImageObject", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(row);
             }
             Assert.Equal(new[] { false, true, false }, rows.Select(r => Badge(r).activeSelf).ToArray());
+        }
+    
+        /// <summary>The star row as the colosseum's rank match panel shows a rank below S: "on", "off" or "-" (hidden) per slot.</summary>
+        private static string[] Stars(RankStarsContainer row, UserRankMatchModelView view)
+        {
+            row.SetData(view.Stars, view.StarBase);
+            var list = (List<RankStar>)typeof(RankStarsContainer).GetField("_rankStarsList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(row);
+            return list.Select(star =>
+            {
+                var on = (GameObject)typeof(RankStar).GetField("_onImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(star);
+                var off = (GameObject)typeof(RankStar).GetField("_offImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(star);
+                return on.activeSelf ? "on" : off.activeSelf ? "off" : "-";
+            }).ToArray();
+        }
+
+        private sealed class UserRankMatchModelView
+        {
+            public uint Rank;
+            public uint Stars;
+            public uint StarBase;
+        }
+
+        /// <summary>What the rank match panel reads: the player's rank and stars, and the star slots of that rank.</summary>
+        private static UserRankMatchModelView CurrentRank()
+        {
+            var service = new RankMatchService();
+            var model = service.CurrentUserRankMatch(s_now);
+            return new UserRankMatchModelView { Rank = model.Rank, Stars = model.StartNum, StarBase = (uint)service.FindRank(model.Rank).StarBaseNum };
+        }
+
+        [Fact]
+        public void RankMatch_TwoWinsThenALoss_StarRowShowsTheRankUpAndTheKeptStar()
+        {
+            PlayerServiceTests.NewInitializedPlayer();
+            LoadColosseumMasters();
+            // Rank G (115) needs 2 stars to go up to F (114), which has 3.
+            HeapManager.Put(new RankMaster(new ArrayList
+            {
+                Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
+                Row(("ID", 114L), ("NextRankId", 113L), ("PreviousRankId", 115L), ("StarBaseNum", 3L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
+            }).CloneRaw());
+            var row = new SceneWiring()
+                .Override("RankStarsContainer._rankStarsList", go => Enumerable.Range(1, 5).Select(i =>
+                {
+                    var slot = SceneWiring.NewObject("Star" + i);
+                    slot.transform.SetParent(go.transform, false);
+                    return (RankStar)new SceneWiring().Wire(slot, typeof(RankStar));
+                }).ToList())
+                .Build<RankStarsContainer>("RankStarsContainer");
+
+            var before = CurrentRank();
+            Assert.Equal(115u, before.Rank);
+            Assert.Equal(new[] { "off", "off", "-", "-", "-" }, Stars(row, before));
+
+            // Two wins (the second with the run's bonus star) and the results saved, as the battle result does.
+            var battle = Mana.Tests.Battle.BattleMasterData.CreateBattle(new[] { Mana.Tests.Battle.BattleMasterData.Soldier }, new[] { Mana.Tests.Battle.BattleMasterData.Soldier }, 20);
+            var service = new RankMatchService();
+            var model = service.CurrentUserRankMatch(s_now);
+            service.UpdateResult(battle, model, true, service.FindRank(model.Rank));
+            service.UpdateResult(battle, model, true, service.FindRank(model.Rank));
+            var tx = new StorableDaoTransaction();
+            service.Store(model, tx);
+            ServerSession.Wait(tx.Commit());
+            ServerSession.LoadPlayerData();
+            var afterWins = CurrentRank();
+            Assert.Equal(114u, afterWins.Rank);
+            Assert.Equal(new[] { "on", "off", "off", "-", "-" }, Stars(row, afterWins));
+
+            // A loss at a low rank keeps the star.
+            service = new RankMatchService();
+            model = service.CurrentUserRankMatch(s_now);
+            service.UpdateResult(battle, model, false, service.FindRank(model.Rank), service.FindRank(115));
+            tx = new StorableDaoTransaction();
+            service.Store(model, tx);
+            ServerSession.Wait(tx.Commit());
+            ServerSession.LoadPlayerData();
+            Assert.Equal(new[] { "on", "off", "off", "-", "-" }, Stars(row, CurrentRank()));
         }
     }
 }
