@@ -7,6 +7,7 @@ using Mana.GameComponent.Colosseum.Helper;
 using Mana.GameComponent.Colosseum.UI.Main;
 using Mana.GameComponent.Colosseum.UI.PastRanking;
 using Mana.GameComponent.Colosseum.UI.Ranking;
+using Mana.GameComponent.Colosseum.UI.Result;
 using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.Modal;
@@ -351,6 +352,59 @@ namespace Mana.Tests.Arena
             ServerSession.Wait(tx.Commit());
             ServerSession.LoadPlayerData();
             Assert.Equal(new[] { "on", "off", "off", "-", "-" }, Stars(row, CurrentRank()));
+        }
+    
+        [Fact]
+        public void EventMatchResult_ClosedLeague_ShowsPlaceRecordAndTheRewardOfThatPlace()
+        {
+            PlayerServiceTests.NewInitializedPlayer();
+            LoadColosseumMasters();
+            // November's league rewards places 1 to 20 with 10 dust.
+            HeapManager.Put(new EventRewardMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("EventId", 2L), ("MinOrder", 1L), ("MaxOrder", 20L), ("CardIdList", ""), ("ItemType1", 2L), ("Num1", 10L), ("Id1", 0L)),
+            }).CloneRaw());
+            // Two wins and a loss in November, 12th at the close.
+            PlayEventMatch(1, 2, new System.DateTime(2026, 11, 5, 10, 0, 0), 12);
+
+            var folder = System.IO.Directory.CreateTempSubdirectory("colosseum-scene").FullName;
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Texts"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Texts", "Japanese.json"),
+                "{\"ER_RANK\": \"No.{0}\", \"ER_RECORD\": \"{0}W {1}L\", \"ER_NUM\": \"{0}\"}");
+            Resources.RootPath = folder;
+            var wiring = new SceneWiring()
+                .Override("EventMatchResultModal._rankNumText", go => LocalizedText(go, "RankNum", "ER_RANK"))
+                .Override("EventMatchResultModal._recordText", go => LocalizedText(go, "Record", "ER_RECORD"))
+                .Override("EventMatchResultModal._pointNumText", go => LocalizedText(go, "PointNum", "ER_POINT"))
+                .Override("EventMatchResultModal._leagueNameText", go => LocalizedText(go, "LeagueName", "ER_LEAGUE"))
+                .Override("EventMatchResultModal._termText", go => LocalizedText(go, "Term", "ER_TERM"))
+                .Override("EventMatchResultModal._eventTitleText", go => LocalizedText(go, "EventTitle", "ER_TITLE"))
+                .Override("EventMatchResultModal._rankName", go => LocalizedText(go, "RankName", "ER_RANK_NAME"))
+                .Override("RewardsItemContainer._itemNameText", go => LocalizedText(go, "ItemName", "ER_ITEM"))
+                .Override("RewardsItemContainer._numText", go => LocalizedText(go, "Num", "ER_NUM"))
+                .Prefab("EventMatchResultModal._rewardSDustPrefab", typeof(RewardsItemContainer))
+                .Sibling("TextLocalization", typeof(UnityEngine.UI.Text));
+            var modal = wiring.Build<EventMatchResultModal>("EventMatchResultModal");
+
+            // What the main menu's result check passes for a closed league: the record, its final place and the place's reward.
+            var service = new EventMatchService();
+            var record = new Mana.Repository.PlayerData.UserEventMatchRepository().CreateAll().Single(m => m.EventLeagueId == 2);
+            modal.Show(service.GetEventMatchModel(_EventId), service.GetEventLeagueModel(2), service.GetReward(record), record, record.FinalRankOrder,
+                new RankMatchService().FindRank(record.RankId));
+            string Shown(Component owner, string field)
+            {
+                var text = (TextLocalization)owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
+                return text.GetComponent<UnityEngine.UI.Text>().text;
+            }
+            Assert.Equal("No.12", Shown(modal, "_rankNumText"));
+            Assert.Equal("2W 1L", Shown(modal, "_recordText"));
+
+            // The opening animation ends (its animation event): the place's reward comes up.
+            modal.GetComponentInChildren<AnimationEventHandler>(true).OnAnimationEnd();
+            EngineLoop.RunFrames(10);
+            var reward = Assert.Single(modal.GetComponentsInChildren<RewardsItemContainer>(true));
+            Assert.Equal("COMMON_ITEM_DUST", Shown(reward, "_itemNameText"));
+            Assert.Equal("x10", Shown(reward, "_numText"));
         }
     }
 }
