@@ -1,3 +1,4 @@
+using Mana.Service.PvP;
 using System;
 using System.Linq;
 using System.Collections;
@@ -27,7 +28,6 @@ using Mana.GameComponent.MainMenu.Controller;
 using Mana.GameComponent.Common.UI.TouchGuard;
 
 using Mana.Service;
-using Mana.Service.PvP;
 
 
 namespace Mana.GameComponent.Battle
@@ -252,8 +252,7 @@ namespace Mana.GameComponent.Battle
         _opponentUser.UserId,
         _opponentUser.UserId,
         opponentUserDrawNum,
-        skipDrawMotion: false,
-          skipMoveMotion: false
+        isAnimation: true
       );
     }
 

@@ -5,11 +5,8 @@ namespace Mana.GameComponent.ManaDebug.DebugMenu {
     using System.Linq;
     using System.Text;
     using MIDEFEN.DomainEvents;
-    using MIDEFEN.Domain.TransactionObject.SakashoGetTwitterLinkageStatus;
     using MIDEFEN.Domain.TransactionObject.SakashoLinkWithTwitter;
     using MIDEFEN.Domain.TransactionObject.SakashoUnlinkTwitter;
-    using MIDEFEN.Domain.Exception;
-    using DnGameConfig.Version;
     using TeldaRel;
     using TeldaRel.PlatformGame;
     using TeldaRel.Transaction;

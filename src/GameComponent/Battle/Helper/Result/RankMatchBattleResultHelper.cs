@@ -17,7 +17,6 @@ using Mana.Service.Battle.Manager;
 using Mana.Service.Mission.MissionChecker;
 using Mana.Service.Colosseum;
 using Mana.TransactionObject;
-using Mana.TransactionObject.SakashoUpdateRankingScore;
 using System;
 using UniRx;
 using UnityEngine;
@@ -55,14 +54,14 @@ namespace Mana.GameComponent.Battle.Helper.Result
             rankMatchService.UpdateResult(_battleInfo, _userRankMatchModel, isWin, currentRankModel, previousRankModel);
         }
 
-        public override void StoreBattleResult(bool isWin, Repository.StorableClaimAchievementTransaction tx)
+        public override void StoreBattleResult(bool isWin, MIDEFEN.Repository.StorableClaimAchievementTransaction tx)
         {
             base.StoreBattleResult(isWin, tx);
             // Depends on UpdateUserModel having set _userRankMatchModel.
             _serviceManager.InductionService.CheckAndSaveRankMatchResultInductionTrigger(isWin, _userRankMatchModel, tx);
         }
 
-        private void _CheckAndProgressMission(Repository.StorableClaimAchievementTransaction tx)
+        private void _CheckAndProgressMission(MIDEFEN.Repository.StorableClaimAchievementTransaction tx)
         {
             GameSingleton<MissionManager>.Instance.CheckAndProgress(
                 MissionConditionType.ContinuousWinNum,
@@ -102,14 +101,15 @@ namespace Mana.GameComponent.Battle.Helper.Result
 
                     var modal = _battleUI.GetModalWindowManager().Get<CommonModalWindow>();
                     modal.Show(
-                        title: GameSingleton<LocalizationManager>.Instance.GetText("RANKING_SAVE_CLOSED_ERROR_TITLE"),
-                        body: GameSingleton<LocalizationManager>.Instance.GetText("RANKING_SAVE_CLOSED_ERROR_MESSAGE"),
+                        titleText: GameSingleton<LocalizationManager>.Instance.GetText("RANKING_SAVE_CLOSED_ERROR_TITLE"),
+                        bodyText: GameSingleton<LocalizationManager>.Instance.GetText("RANKING_SAVE_CLOSED_ERROR_MESSAGE"),
+                        modalType: CommonModalWindow.ModalType.Alert,
                         bodyTextAreaSize: CommonModalWindow.BodyTextAreaSize.Small,
-                        yesAction: () =>
+                        onOK: () =>
                         {
                             SceneSwitcher.SwitchScene(Scenes.MainMenu);
                         },
-                        noAction: null);
+                        onCancel: null);
                     modal.onOpened += () => {
                         GameSingleton<BackKeyManager>.Instance.PushBackKey(() =>
                         {
@@ -127,7 +127,7 @@ namespace Mana.GameComponent.Battle.Helper.Result
         /// Missions are checked only after the rank order and the model are stored, so they see
         /// this battle's totals.
         /// </summary>
-        public override void PostUpdateUserModel(bool isWin, Repository.StorableClaimAchievementTransaction tx)
+        public override void PostUpdateUserModel(bool isWin, MIDEFEN.Repository.StorableClaimAchievementTransaction tx)
         {
             if (_scoreResult != null) {
                 _userRankMatchModel.UpdateFinalRankOrder((uint)_scoreResult.Rank);

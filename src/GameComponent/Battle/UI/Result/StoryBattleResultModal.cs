@@ -12,10 +12,8 @@ using Mana.GameComponent.Achivement.UI;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.BackKey;
 using Mana.GameComponent.Common.Sound;
-using Mana.GameComponent.Player;
 using Mana.Library;
 using Mana.Library.Animation;
-using Mana.Model.Board;
 using Mana.Model.Card;
 using Mana.Model.Story;
 using Mana.Model.Reward;
@@ -23,7 +21,6 @@ using Mana.Resource;
 
 
 namespace Mana.GameComponent.Battle.UI.Result {
-	using AchiveType = AchievedWindow.AchiveType;
 
 	public class StoryBattleResultModal : AbstractBattleResultModal {
 		[SerializeField]
@@ -86,7 +83,7 @@ namespace Mana.GameComponent.Battle.UI.Result {
 			// Release-world and first-clear entries are appended to the caller's list, so the
 			// caller sees them added after this returns.
 			if(storyResult.HasReleaseWorld()) {
-					givenRewardList.Add(RewardModel.CreateWorldReward(storyResult.GetFirstReleaseWorldId()));
+					givenRewardList.Add(RewardModel.CreateWorldReward(storyResult.GetFirstReleaseWorldId(), 0));
 				}
 
 				if(storyResult.IsStageFirstCleared) {
@@ -112,7 +109,7 @@ namespace Mana.GameComponent.Battle.UI.Result {
 					});
 
 					_achievementWindow.Show(
-						AchiveType.StageClear,
+						AchievedWindow.AchiveType.StageClear,
 						GameSingleton<LocalizationManager>.Instance.GetText("COMMON_ACHIVE_COMMENT", _stage.StageModel.Name),
 						givenRewardList,
 						newCardIdList: newCardIdList
