@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using Mana.Dao.MasterData;
 using Mana.GameComponent.Colosseum.UI;
+using Mana.GameComponent.Colosseum.Helper;
 using Mana.GameComponent.Colosseum.UI.Main;
 using Mana.GameComponent.Colosseum.UI.PastRanking;
 using Mana.GameComponent.Colosseum.UI.Ranking;
+using Mana.GameComponent.Colosseum.UI.Result;
 using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.Modal;
@@ -273,6 +275,136 @@ namespace Mana.Tests.Arena
                 return (GameObject)typeof(RankMatchRankingList).GetField("_selfBadgeImageObject", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(row);
             }
             Assert.Equal(new[] { false, true, false }, rows.Select(r => Badge(r).activeSelf).ToArray());
+        }
+    
+        /// <summary>The star row as the colosseum's rank match panel shows a rank below S: "on", "off" or "-" (hidden) per slot.</summary>
+        private static string[] Stars(RankStarsContainer row, UserRankMatchModelView view)
+        {
+            row.SetData(view.Stars, view.StarBase);
+            var list = (List<RankStar>)typeof(RankStarsContainer).GetField("_rankStarsList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(row);
+            return list.Select(star =>
+            {
+                var on = (GameObject)typeof(RankStar).GetField("_onImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(star);
+                var off = (GameObject)typeof(RankStar).GetField("_offImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(star);
+                return on.activeSelf ? "on" : off.activeSelf ? "off" : "-";
+            }).ToArray();
+        }
+
+        private sealed class UserRankMatchModelView
+        {
+            public uint Rank;
+            public uint Stars;
+            public uint StarBase;
+        }
+
+        /// <summary>What the rank match panel reads: the player's rank and stars, and the star slots of that rank.</summary>
+        private static UserRankMatchModelView CurrentRank()
+        {
+            var service = new RankMatchService();
+            var model = service.CurrentUserRankMatch(s_now);
+            return new UserRankMatchModelView { Rank = model.Rank, Stars = model.StartNum, StarBase = (uint)service.FindRank(model.Rank).StarBaseNum };
+        }
+
+        [Fact]
+        public void RankMatch_TwoWinsThenALoss_StarRowShowsTheRankUpAndTheKeptStar()
+        {
+            PlayerServiceTests.NewInitializedPlayer();
+            LoadColosseumMasters();
+            // Rank G (115) needs 2 stars to go up to F (114), which has 3.
+            HeapManager.Put(new RankMaster(new ArrayList
+            {
+                Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
+                Row(("ID", 114L), ("NextRankId", 113L), ("PreviousRankId", 115L), ("StarBaseNum", 3L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
+            }).CloneRaw());
+            var row = new SceneWiring()
+                .Override("RankStarsContainer._rankStarsList", go => Enumerable.Range(1, 5).Select(i =>
+                {
+                    var slot = SceneWiring.NewObject("Star" + i);
+                    slot.transform.SetParent(go.transform, false);
+                    return (RankStar)new SceneWiring().Wire(slot, typeof(RankStar));
+                }).ToList())
+                .Build<RankStarsContainer>("RankStarsContainer");
+
+            var before = CurrentRank();
+            Assert.Equal(115u, before.Rank);
+            Assert.Equal(new[] { "off", "off", "-", "-", "-" }, Stars(row, before));
+
+            // Two wins (the second with the run's bonus star) and the results saved, as the battle result does.
+            var battle = Mana.Tests.Battle.BattleMasterData.CreateBattle(new[] { Mana.Tests.Battle.BattleMasterData.Soldier }, new[] { Mana.Tests.Battle.BattleMasterData.Soldier }, 20);
+            var service = new RankMatchService();
+            var model = service.CurrentUserRankMatch(s_now);
+            service.UpdateResult(battle, model, true, service.FindRank(model.Rank));
+            service.UpdateResult(battle, model, true, service.FindRank(model.Rank));
+            var tx = new StorableDaoTransaction();
+            service.Store(model, tx);
+            ServerSession.Wait(tx.Commit());
+            ServerSession.LoadPlayerData();
+            var afterWins = CurrentRank();
+            Assert.Equal(114u, afterWins.Rank);
+            Assert.Equal(new[] { "on", "off", "off", "-", "-" }, Stars(row, afterWins));
+
+            // A loss at a low rank keeps the star.
+            service = new RankMatchService();
+            model = service.CurrentUserRankMatch(s_now);
+            service.UpdateResult(battle, model, false, service.FindRank(model.Rank), service.FindRank(115));
+            tx = new StorableDaoTransaction();
+            service.Store(model, tx);
+            ServerSession.Wait(tx.Commit());
+            ServerSession.LoadPlayerData();
+            Assert.Equal(new[] { "on", "off", "off", "-", "-" }, Stars(row, CurrentRank()));
+        }
+    
+        [Fact]
+        public void EventMatchResult_ClosedLeague_ShowsPlaceRecordAndTheRewardOfThatPlace()
+        {
+            PlayerServiceTests.NewInitializedPlayer();
+            LoadColosseumMasters();
+            // November's league rewards places 1 to 20 with 10 dust.
+            HeapManager.Put(new EventRewardMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("EventId", 2L), ("MinOrder", 1L), ("MaxOrder", 20L), ("CardIdList", ""), ("ItemType1", 2L), ("Num1", 10L), ("Id1", 0L)),
+            }).CloneRaw());
+            // Two wins and a loss in November, 12th at the close.
+            PlayEventMatch(1, 2, new System.DateTime(2026, 11, 5, 10, 0, 0), 12);
+
+            var folder = System.IO.Directory.CreateTempSubdirectory("colosseum-scene").FullName;
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Texts"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Texts", "Japanese.json"),
+                "{\"ER_RANK\": \"No.{0}\", \"ER_RECORD\": \"{0}W {1}L\", \"ER_NUM\": \"{0}\"}");
+            Resources.RootPath = folder;
+            var wiring = new SceneWiring()
+                .Override("EventMatchResultModal._rankNumText", go => LocalizedText(go, "RankNum", "ER_RANK"))
+                .Override("EventMatchResultModal._recordText", go => LocalizedText(go, "Record", "ER_RECORD"))
+                .Override("EventMatchResultModal._pointNumText", go => LocalizedText(go, "PointNum", "ER_POINT"))
+                .Override("EventMatchResultModal._leagueNameText", go => LocalizedText(go, "LeagueName", "ER_LEAGUE"))
+                .Override("EventMatchResultModal._termText", go => LocalizedText(go, "Term", "ER_TERM"))
+                .Override("EventMatchResultModal._eventTitleText", go => LocalizedText(go, "EventTitle", "ER_TITLE"))
+                .Override("EventMatchResultModal._rankName", go => LocalizedText(go, "RankName", "ER_RANK_NAME"))
+                .Override("RewardsItemContainer._itemNameText", go => LocalizedText(go, "ItemName", "ER_ITEM"))
+                .Override("RewardsItemContainer._numText", go => LocalizedText(go, "Num", "ER_NUM"))
+                .Prefab("EventMatchResultModal._rewardSDustPrefab", typeof(RewardsItemContainer))
+                .Sibling("TextLocalization", typeof(UnityEngine.UI.Text));
+            var modal = wiring.Build<EventMatchResultModal>("EventMatchResultModal");
+
+            // What the main menu's result check passes for a closed league: the record, its final place and the place's reward.
+            var service = new EventMatchService();
+            var record = new Mana.Repository.PlayerData.UserEventMatchRepository().CreateAll().Single(m => m.EventLeagueId == 2);
+            modal.Show(service.GetEventMatchModel(_EventId), service.GetEventLeagueModel(2), service.GetReward(record), record, record.FinalRankOrder,
+                new RankMatchService().FindRank(record.RankId));
+            string Shown(Component owner, string field)
+            {
+                var text = (TextLocalization)owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
+                return text.GetComponent<UnityEngine.UI.Text>().text;
+            }
+            Assert.Equal("No.12", Shown(modal, "_rankNumText"));
+            Assert.Equal("2W 1L", Shown(modal, "_recordText"));
+
+            // The opening animation ends (its animation event): the place's reward comes up.
+            modal.GetComponentInChildren<AnimationEventHandler>(true).OnAnimationEnd();
+            EngineLoop.RunFrames(10);
+            var reward = Assert.Single(modal.GetComponentsInChildren<RewardsItemContainer>(true));
+            Assert.Equal("COMMON_ITEM_DUST", Shown(reward, "_itemNameText"));
+            Assert.Equal("x10", Shown(reward, "_numText"));
         }
     }
 }
