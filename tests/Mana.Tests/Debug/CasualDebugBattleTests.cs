@@ -98,6 +98,11 @@ namespace Mana.Tests.Debug
             finally
             {
                 SceneManager.SceneLoader = null;
+                // The tables put for this test leave the heap: a later scene would find a rank match running.
+                foreach (var table in new[] { typeof(PvpCpuMaster), typeof(RankMaster), typeof(RankMatchMaster), typeof(VariousMaster) })
+                {
+                    HeapManager.Remove(table.FullName);
+                }
             }
         }
     }
