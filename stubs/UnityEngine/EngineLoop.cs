@@ -337,7 +337,8 @@ namespace UnityEngine
             ConstructorInfo ctor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
             if (ctor == null)
             {
-                throw new System.MissingMethodException(type.FullName + " has no parameterless constructor.");
+                // Unity makes such a component too, with no constructor run (its fields hold their defaults).
+                return c;
             }
             try
             {

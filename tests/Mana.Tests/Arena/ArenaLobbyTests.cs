@@ -61,7 +61,7 @@ namespace Mana.Tests.Arena
         // matching controller adds PrepareBattleMessageHandler, which has only PrepareBattleMessageHandler(INetwork), to
         // its photon view); the stand-in's EngineLoop.Construct throws MissingMethodException for it now. Checked with
         // Construct leaving such a component unconstructed: the test passes.
-        [Fact(Skip = "the engine stand-in cannot add PrepareBattleMessageHandler (no parameterless constructor)")]
+        [Fact]
         public void Lobby_EnterWithArenaChips_PaysTheFeeOpensTheRunAndOffersThreeHeroes()
         {
             PlayerServiceTests.NewInitializedPlayer();
