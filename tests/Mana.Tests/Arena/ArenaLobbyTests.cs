@@ -11,6 +11,7 @@ using Mana.Repository.PlayerData;
 using Mana.Tests.Services;
 using MIDEFEN.Repository;
 using UnityEngine;
+using Mana.Tests.Deck;
 using Xunit;
 
 namespace Mana.Tests.Arena

@@ -17,6 +17,7 @@ using Mana.Tests.Services;
 using MIDEFEN.Repository;
 using TeldaRel.Transaction;
 using UnityEngine;
+using Mana.Tests.Deck;
 using Xunit;
 
 namespace Mana.Tests.Arena
