@@ -27,6 +27,7 @@ using Mana.Scene.Mission.Manager;
 using Mana.Service.Colosseum;
 using Mana.Service.Mission.MissionChecker;
 using Mana.Service.Gacha;
+using Mana.Service.Profile;
 using PreferenceAccessor;
 using UniRx;
 using UnityEngine;
@@ -148,7 +149,7 @@ namespace Mana.GameComponent.MainMenu.Controller
 		    _optionMenuModalWindow.onBroadcastChanged           += isOn => GameSingleton<BroadcastManager>.Instance.ChangeBroadcastMenuSettings(isOn);
 		    _optionMenuModalWindow.onGemPurchaseClicked         += _ShowPurchaseModal;
 			_optionMenuModalWindow.onGemRecoverClicked          += () => _rootController.PurchaseController.ShowProductRecoverConfirmWindow(_screenModalCanvasTransform);
-			_optionMenuModalWindow.onDeviceMigrateClicked       += () => _rootController.DeviceMigrateController.ShowModalWindow();
+			_optionMenuModalWindow.onDeviceMigrateClicked       += () => _rootController.DeviceMigrateController.ShowModalWindow(null);
 		    _optionMenuModalWindow.onReviewClicked              += () => _rootController.ReviewController.OpenStorePage();
 			_optionMenuModalWindow.onClosed                     += () =>
 			{

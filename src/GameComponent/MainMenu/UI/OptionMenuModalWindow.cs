@@ -13,6 +13,7 @@ using static Mana.Model.Config;
 using Mana.Repository.MasterData;
 using Mana.Service;
 using Mana.Service.MainMenu.Manager;
+using Mana.Service.Profile;
 using System;
 using UniRx;
 using UnityEngine;
@@ -195,7 +196,7 @@ namespace Mana.GameComponent.MainMenu.UI
 			{
 				// Only one currency id is requested, so the first entry is taken; an empty list
 				// would throw here.
-				MIDEFEN.Domain.TransactionObject.Response.Balance balance = a.EntryList[0];
+				TeldaRel.Transaction.Balance balance = a.EntryList[0];
 				int paid = balance.Paid;
 				int free = balance.Free;
 				int total = balance.Total;

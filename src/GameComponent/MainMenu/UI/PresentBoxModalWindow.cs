@@ -14,6 +14,22 @@ namespace Mana.GameComponent.MainMenu.UI
             base.Show();
         }
 
+        /// <summary>
+        /// Without animation the box is shown at once: the In animation is not played and the back
+        /// key is left to the caller, which pushes its own.
+        /// </summary>
+        public new void Show(bool isAnimated)
+        {
+            if (isAnimated)
+            {
+                Show();
+                return;
+            }
+            CachedGameObject.SetActive(true);
+            IsOpen = true;
+            SetTouchGuardClearAfterOpen();
+        }
+
         public override void Hide()
         {
             base.Hide();

@@ -1,6 +1,5 @@
 namespace Mana.GameComponent.Common.UI.Broadcast
 {
-	using TeldaRel;
 	using Mana.GameComponent.Common.Sound;
 	using Mana.Library.Animation;
 	using PreferenceAccessor;
