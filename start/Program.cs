@@ -84,10 +84,15 @@ namespace Mana.Start
             return s_game.GetTypes().Where(t => typeof(SceneRoot).IsAssignableFrom(t) && !t.IsAbstract && t.Namespace == "Mana.Scene").ToArray();
         }
 
-        /// <summary>"Title" for TitleRoot, "Deck" for DeckSceneRoot.</summary>
+        /// <summary>"Title" for TitleRoot, "Deck" for DeckSceneRoot, "MainMenu" for MenuRoot.</summary>
         private static string SceneNameOf(Type rootType)
         {
             string n = rootType.Name;
+            if (n == "MenuRoot")
+            {
+                // The game switches to "MainMenuScene" (Scenes.MainMenu), whose root is MenuRoot.
+                return "MainMenu";
+            }
             return n.EndsWith("SceneRoot") ? n.Substring(0, n.Length - "SceneRoot".Length) : n.Substring(0, n.Length - "Root".Length);
         }
 

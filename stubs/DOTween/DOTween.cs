@@ -12,13 +12,15 @@ namespace DG.Tweening
 
         internal static void Add(Tween tween)
         {
-            s_running.Add(tween);
             if (s_host == null)
             {
+                // No host yet, or the engine's reset destroyed it: tweens left from that world are dropped.
+                s_running.Clear();
                 GameObject go = new GameObject("[DOTween]");
                 Object.DontDestroyOnLoad(go);
                 s_host = go.AddComponent<DOTweenHost>();
             }
+            s_running.Add(tween);
         }
 
         internal static void Remove(Tween tween)

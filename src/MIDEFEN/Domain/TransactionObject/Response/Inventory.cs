@@ -22,7 +22,7 @@ namespace MIDEFEN.Domain.TransactionObject.Response
 		public UnixTime CreatedAt { get; private set; }
 		/// <summary>Until when it can be received; null when for ever.</summary>
 		public UnixTime? ClosedAt { get; private set; }
-		/// <summary>When it was received; null when not yet.</summary>
+		/// <summary>When it was received; the epoch (before CreatedAt) when not yet, as the present box compares them.</summary>
 		public UnixTime? ReceivedAt { get; private set; }
 
 		private static long Number(IDictionary parameters, string key)
@@ -43,7 +43,7 @@ namespace MIDEFEN.Domain.TransactionObject.Response
 			var closedAt = Number(parameters, "closed_at");
 			ClosedAt = closedAt > 0 ? new UnixTime(closedAt) : (UnixTime?)null;
 			var receivedAt = Number(parameters, "received_at");
-			ReceivedAt = receivedAt > 0 ? new UnixTime(receivedAt) : (UnixTime?)null;
+			ReceivedAt = new UnixTime(receivedAt);
 		}
 	}
 }
