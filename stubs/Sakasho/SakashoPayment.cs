@@ -104,13 +104,20 @@ public static class SakashoPayment
                         }
                         point -= Number(item, "weight", 1);
                     }
-                    inventories.Add(new Dictionary<string, object>
+                    var bought = new Dictionary<string, object>
                     {
                         ["id"] = (long)SakashoServer.NextInventoryId(),
                         ["item_type"] = Number(drawn, "item_type"),
                         ["item_value"] = Number(drawn, "item_value"),
                         ["item_count"] = Number(drawn, "item_count", 1),
-                    });
+                    };
+                    inventories.Add(bought);
+                    // What was bought lands in the player's inventory, where the game receives it.
+                    var kept = new Dictionary<string, object>(bought);
+                    kept["player_id"] = (long)SakashoLoginSetting.PlayerId;
+                    kept["type"] = "purchased_vc";
+                    kept["created_at"] = (long)(SakashoServer.Now - new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalSeconds;
+                    SakashoServer.Inventories.Add(kept);
                 }
             }
             return new Dictionary<string, object>
