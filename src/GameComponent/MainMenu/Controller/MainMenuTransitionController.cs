@@ -27,6 +27,7 @@ using Mana.Scene.Mission.Manager;
 using Mana.Service.Colosseum;
 using Mana.Service.Mission.MissionChecker;
 using Mana.Service.Gacha;
+using Mana.Service.Profile;
 using PreferenceAccessor;
 using UniRx;
 using UnityEngine;
