@@ -90,11 +90,19 @@ namespace UnityEngine
         public Rect pixelRect
         {
             get { return new Rect(m_rect.x * Screen.width, m_rect.y * Screen.height, m_rect.width * Screen.width, m_rect.height * Screen.height); }
+            set { m_rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
         }
 
         public int pixelWidth { get { return (int)pixelRect.width; } }
         public int pixelHeight { get { return (int)pixelRect.height; } }
-        public float aspect { get { return pixelRect.height > 0f ? pixelRect.width / pixelRect.height : 1f; } }
+        private float? m_aspect;
+
+        // The width over the height of the view, unless set.
+        public float aspect
+        {
+            get { return m_aspect ?? (pixelRect.height > 0f ? pixelRect.width / pixelRect.height : 1f); }
+            set { m_aspect = value; }
+        }
 
         // The first enabled camera tagged MainCamera.
         public static Camera main
