@@ -42,6 +42,11 @@ namespace Mana.Scene
 			get { return _previousState; }
 		}
 
+		public GachaSceneController GachaSceneController
+		{
+			get { return SceneSingleton<GachaSceneController>.Instance; }
+		}
+
 		protected override void _Initialize()
 		{
 			base._Initialize();
