@@ -12,7 +12,7 @@ namespace Mana.Library
         /// <summary>
         /// One element picked at random (with the given generator, or a new one); the list must not be empty.
         /// </summary>
-        public static T RandomElementAt<T>(IList<T> list, System.Random random = null)
+        public static T RandomElementAt<T>(this IList<T> list, System.Random random = null)
         {
             System.Random r = random ?? new System.Random();
             return list[r.Next(list.Count)];

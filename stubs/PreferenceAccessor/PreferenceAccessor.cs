@@ -13,6 +13,7 @@ namespace PreferenceAccessor
         string GetString(string key, string defaultValue = "");
         void SetString(string key, string value);
         void DeleteKey(string key);
+        void Delete(string key);
         void DeleteAll();
         void Save();
     }
@@ -72,6 +73,11 @@ namespace PreferenceAccessor
         }
 
         public void DeleteKey(string key)
+        {
+            UnityEngine.PlayerPrefs.DeleteKey(key);
+        }
+
+        public void Delete(string key)
         {
             UnityEngine.PlayerPrefs.DeleteKey(key);
         }

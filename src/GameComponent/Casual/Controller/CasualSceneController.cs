@@ -11,6 +11,7 @@ using Mana.Model.SceneParameter;
 using Mana.Service.Casual.Manager;
 using Mana.Service.Colosseum;
 using Mana.Service.Colosseum.Manager;
+using Mana.Service.PvP;
 using UnityEngine;
 
 namespace Mana.GameComponent.Casual.Controller
