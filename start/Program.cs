@@ -132,7 +132,7 @@ namespace Mana.Start
             machineObject.transform.SetParent(root.transform);
             machineObject.AddComponent<ManaStateMachine>();
             string statesNamespace = "Mana.GameComponent." + scene;
-            foreach (Type stateType in s_game.GetTypes().Where(t => typeof(ManaState).IsAssignableFrom(t) && !t.IsAbstract && t.Namespace == statesNamespace).OrderBy(t => t.Name))
+            foreach (Type stateType in s_game.GetTypes().Where(t => typeof(ManaState).IsAssignableFrom(t) && !t.IsAbstract && _IsStateOf(t, scene)).OrderBy(t => t.Name))
             {
                 machineObject.AddComponent(stateType);
                 Console.WriteLine("start:   state " + stateType.Name);
@@ -155,6 +155,23 @@ namespace Mana.Start
                 Console.WriteLine("start:   debug menu " + menuType.Name);
             }
             return root;
+        }
+
+        /// <summary>
+        /// A scene's states are named "&lt;Scene&gt;State..." (CasualStateInit stands in the Colosseum folder and
+        /// CasualStateMain in the Story folder), or stand in its namespace without another scene's name.
+        /// </summary>
+        private static bool _IsStateOf(Type stateType, string scene)
+        {
+            if (stateType.Name.StartsWith(scene + "State", StringComparison.Ordinal))
+            {
+                return true;
+            }
+            if (stateType.Namespace != "Mana.GameComponent." + scene)
+            {
+                return false;
+            }
+            return !SceneRootTypes().Select(SceneNameOf).Any(other => other != scene && stateType.Name.StartsWith(other + "State", StringComparison.Ordinal));
         }
 
         private static bool s_debugMenu;

@@ -26,11 +26,25 @@ namespace DG.Tweening
             s_running.Remove(tween);
         }
 
+        /// <summary>
+        /// Steps every running tween. As in DOTween's safe mode, a tween that fails (its target was destroyed) is
+        /// killed with a warning, and the others go on.
+        /// </summary>
         internal static void StepAll(float dt)
         {
             foreach (Tween t in s_running.ToArray())
             {
-                if (!t.Step(dt))
+                bool running;
+                try
+                {
+                    running = t.Step(dt);
+                }
+                catch (System.Exception e)
+                {
+                    Debug.LogWarning("DOTween safe mode: a tween failed and was killed (" + e.GetType().Name + ": " + e.Message + ")");
+                    running = false;
+                }
+                if (!running)
                 {
                     s_running.Remove(t);
                 }

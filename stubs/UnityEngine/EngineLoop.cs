@@ -329,7 +329,8 @@ namespace UnityEngine
             return c;
         }
 
-        // Creates the component as Unity does: bound to its game object before its constructor and field initializers run.
+        // Creates the component as Unity does: bound to its game object before its constructor and field initializers run;
+        // a script with no parameterless constructor is left as allocated (no constructor runs), as the engine leaves it.
         internal static Component Construct(System.Type type, GameObject go)
         {
             Component c = (Component)RuntimeHelpers.GetUninitializedObject(type);
@@ -337,7 +338,7 @@ namespace UnityEngine
             ConstructorInfo ctor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
             if (ctor == null)
             {
-                throw new System.MissingMethodException(type.FullName + " has no parameterless constructor.");
+                return c;
             }
             try
             {

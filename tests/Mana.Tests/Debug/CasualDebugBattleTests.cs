@@ -98,6 +98,9 @@ namespace Mana.Tests.Debug
             finally
             {
                 SceneManager.SceneLoader = null;
+                // The rank match season (open at any time) would give the battle scenes of later tests a rank match
+                // whose reward tables they do not load.
+                HeapManager.Remove(typeof(RankMatchMaster).FullName);
             }
         }
     }

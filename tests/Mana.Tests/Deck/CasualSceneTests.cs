@@ -1,0 +1,336 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Mana.Dao.MasterData;
+using Mana.GameComponent.Casual.Controller;
+using Mana.GameComponent.Casual.UI.DeckSelect;
+using Mana.GameComponent.Casual.UI.PrivateMatch;
+using Mana.GameComponent.Colosseum;
+using Mana.GameComponent.Common;
+using Mana.GameComponent.Common.UI.DeckSelect;
+using Mana.GameComponent.Common.UI.Modal;
+using Mana.GameComponent.Story;
+using Mana.Model.Battle;
+using Mana.Model.Deck;
+using Mana.Model.PlayerData;
+using Mana.Model.SceneParameter;
+using Mana.Repository.PlayerData;
+using Mana.Scene;
+using Mana.Tests.Services;
+using MIDEFEN.Repository;
+using TeldaRel.Transaction;
+using UnityEngine;
+using Xunit;
+using static Mana.GameComponent.Casual.UI.ViewState;
+
+namespace Mana.Tests.Deck
+{
+    /// <summary>
+    /// The casual scene as the program starts it (CasualRoot, its "init" and "main" states, the scene controller
+    /// with the free and private matching controllers), on two devices: two connections (PhotonClient) to the
+    /// realtime stand-in in one process, each with its own casual screen.
+    /// </summary>
+    public class CasualSceneTests : System.IDisposable
+    {
+        /// <summary>
+        /// The devices leave: no connection or room stays for the next test, nor a parameter for its first scene.
+        /// </summary>
+        public void Dispose()
+        {
+            PhotonServer.Reset();
+            TeldaRel.Scene.SceneSwitchManager.GetParameterAndDelete();
+            foreach (var key in _tables)
+            {
+                HeapManager.Remove(key);
+            }
+            _tables.Clear();
+        }
+
+        /// <summary>
+        /// The master tables this test put on the heap (the rank match season open now would reach other scenes).
+        /// </summary>
+        private static readonly List<string> _tables = new List<string>();
+
+        private static void _Put(TeldaRel.Transaction.Dao dao)
+        {
+            HeapManager.Put(dao);
+            _tables.Add(dao.GetType().FullName);
+        }
+
+        /// <summary>
+        /// The modal windows of the casual scene file.
+        /// </summary>
+        private static readonly System.Type[] _ModalWindows =
+        {
+            typeof(ConfirmDeckModalWindow), typeof(Mana.GameComponent.Deck.UI.Modal.DeckBanCardListModalWindow),
+            typeof(Mana.GameComponent.Deck.UI.Modal.CardDetailModalWindow), typeof(GuardianDetailModalWindow), typeof(SkillDetailModalWindow),
+            typeof(Mana.GameComponent.Common.UI.CommonModalWindow), typeof(Mana.GameComponent.Common.UI.Matching.CommonMatchingModalWindow),
+            typeof(Mana.GameComponent.Common.UI.Matching.PrivateMatchingModalWindow),
+        };
+
+        private const uint _HostUserId = 1001;
+        private const uint _GuestUserId = 1002;
+
+        private static IDictionary Row(params (string Key, object Value)[] fields)
+        {
+            var row = new Dictionary<string, object>();
+            foreach (var field in fields)
+            {
+                row[field.Key] = field.Value;
+            }
+            return row;
+        }
+
+        /// <summary>
+        /// What the casual scene reads beside the deck tables: the realtime server's application, PvP open, a
+        /// battle background, a rank match season.
+        /// </summary>
+        private static void _LoadCasualMasters()
+        {
+            _Put(new MultiplayServerMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("SakashoGameId", SakashoLoginSetting.SakashoGameId.ToString()), ("MultiplayServerAppId", "casual-app")),
+            }).CloneRaw());
+            _Put(new VariousMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("Key", "DENIED_ACCESS_PVP"), ("Value", "NO")),
+                Row(("ID", 2L), ("Key", "STOP_BONUS_STAR_RANK_ID"), ("Value", "100")),
+                Row(("ID", 3L), ("Key", "RANK_MATCH_EXCLUDED_MATCHED_USER_NUM"), ("Value", "10")),
+                Row(("ID", 4L), ("Key", "STOP_CPU_MATCHING_RANK_ID"), ("Value", "100")),
+                Row(("ID", 5L), ("Key", "BEGINNER_MATCHING_THRESHOLD_RANK_ID"), ("Value", "0")),
+                Row(("ID", 6L), ("Key", "PVP_NUM_DIVIDE_RATE"), ("Value", "10")),
+            }).CloneRaw());
+            _Put(new RankMaster(new ArrayList
+            {
+                Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
+            }).CloneRaw());
+            _Put(new RankMatchMaster(new ArrayList
+            {
+                Row(("ID", 20001L), ("UniqueKey", "rank_match_20001"), ("StartTime", "2020/01/01 00:00:00"), ("EndTime", "2099/12/31 23:59:59")),
+            }).CloneRaw());
+            _Put(new PvpCpuMaster(new ArrayList()).CloneRaw());
+            _Put(new BattleBackgroundMaster(new ArrayList { Row(("ID", 1L), ("BackgroundId", 1L), ("BgmName", "bgm_battle"), ("IsRandomAvailable", true)) }).CloneRaw());
+        }
+
+        /// <summary>
+        /// The player's profile as the server keeps it, with the game server's user id the realtime messages carry.
+        /// </summary>
+        private static void _SetProfile(uint sakashoUserId, string name)
+        {
+            var tx = new StorableDaoTransaction();
+            new UserProfileRepository().Store(new UserProfileModel(1, name, 1, sakashoUserId, 0, 0, 0, false, false, false, 0, 0,
+                "2026/12/13 00:00:00", "", "2026/12/13 00:00:00", true), tx);
+            ServerSession.Wait(tx.Commit());
+        }
+
+        /// <summary>
+        /// One device's casual scene: the root with its state machine and states, the scene controller wired as the
+        /// scene file holds it. The first device's scene starts as the root starts it ("init", then "main"); on the
+        /// second device, whose objects share this process, the scene controller is initialized by its own init
+        /// state, with its realtime connection current and the first device's network object out of sight (each
+        /// device finds only its own).
+        /// </summary>
+        private static CasualSceneController _BuildScene(PhotonClient connection, GameObject otherDevice)
+        {
+            PhotonNetwork.Client = connection;
+            if (otherDevice != null)
+            {
+                otherDevice.SetActive(false);
+            }
+            var wiring = DeckScene.NewWiring();
+            wiring.Override("ModalWindowManager._modalWindowPrefabList", _ => _ModalWindows.Select(type => wiring.BuildPrefab(type)).ToList());
+            var rootObject = SceneWiring.NewObject("CasualRoot");
+            rootObject.SetActive(false);
+            var stateObject = SceneWiring.NewObject("StateMachine");
+            stateObject.transform.SetParent(rootObject.transform, false);
+            var stateMachine = stateObject.AddComponent<ManaStateMachine>();
+            var init = stateObject.AddComponent<CasualStateInit>();
+            stateObject.AddComponent<CasualStateMain>();
+            var controller = wiring.Build<CasualSceneController>("CasualSceneController", rootObject.transform);
+            if (otherDevice == null)
+            {
+                rootObject.AddComponent<CasualRoot>();
+                rootObject.SetActive(true);
+                EngineLoop.RunUntil(() => stateMachine.CurrentState != null && stateMachine.CurrentState.StateName == "main", 30);
+                Assert.True(stateMachine.CurrentState != null && stateMachine.CurrentState.StateName == "main", "the scene stopped in "
+                    + (stateMachine.CurrentState != null ? stateMachine.CurrentState.StateName : "none") + ": " + string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
+            }
+            else
+            {
+                rootObject.SetActive(true);
+                controller.Initialize();
+                otherDevice.SetActive(true);
+            }
+            // The engine of this process has one scene for both devices: each device keeps its objects (its screen and
+            // its network object) when the other one loads the next scene.
+            UnityEngine.Object.DontDestroyOnLoad(rootObject);
+            foreach (var view in UnityEngine.Object.FindObjectsOfType<PhotonView>())
+            {
+                UnityEngine.Object.DontDestroyOnLoad(view.gameObject);
+            }
+            return controller;
+        }
+
+        /// <summary>
+        /// The player with one deck on the server stand-in; the realtime stand-in with no rooms.
+        /// </summary>
+        private static UserDeck _NewPlayer()
+        {
+            ServerSession.NewPlayer();
+            PhotonServer.Reset();
+            // The game starts here: no parameter left from an earlier switch.
+            TeldaRel.Scene.SceneSwitchManager.GetParameterAndDelete();
+            DeckScene.UseResources();
+            DeckMasterData.Load();
+            _LoadCasualMasters();
+            var deck = new UserDeck(1, "mine", DeckMasterData.Alliance, DeckMasterData.Guardian,
+                new List<uint> { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Soldier }, "2026/12/01 00:00:00");
+            DeckMasterData.GivePlayer(new Dictionary<uint, int> { { DeckMasterData.Soldier, 3 } }, 0, deck);
+            _SetProfile(_HostUserId, "host");
+            return deck;
+        }
+
+        /// <summary>
+        /// The scenes loaded from now on, by name.
+        /// </summary>
+        private static List<string> _SceneLoads()
+        {
+            var loads = new List<string>();
+            UnityEngine.SceneManagement.SceneManager.activeSceneChanged += (old, loaded) => loads.Add(loaded.name);
+            return loads;
+        }
+
+        [Fact]
+        public void FreeMatch_DeckSelected_TheFirstOpensARoomTheSecondFindsIt()
+        {
+            var deck = _NewPlayer();
+            var loads = _SceneLoads();
+            var firstConnection = new PhotonClient();
+            var first = _BuildScene(firstConnection, null);
+
+            // The first player: free match, the deck, yes: no open room yet, so the matching opens one in the free
+            // match lobby and waits.
+            _ChooseDeck(first, firstConnection, isPrivate: false);
+            EngineLoop.RunFrames(10);
+            var room = PhotonServer.Rooms.Single();
+            Assert.True(room.visible);
+            Assert.Equal(1, room.playerCount);
+            Assert.True(first.GetComponentInChildren<Mana.GameComponent.Common.UI.Matching.CommonMatchingModalWindow>(true).IsOpen);
+
+            // The second player, on another device: the same taps find that room.
+            _SetProfile(_GuestUserId, "guest");
+            var secondConnection = new PhotonClient();
+            var second = _BuildScene(secondConnection, UnityEngine.Object.FindObjectsOfType<PhotonView>().Single().gameObject);
+            _ChooseDeck(second, secondConnection, isPrivate: false);
+            // Each device goes on to the battle scene.
+            EngineLoop.RunUntil(() => loads.Count == 2, 60);
+            Assert.True(loads.Count == 2 && loads.All(name => name == "BattleScene"), "no battle: " + string.Join(", ", loads) + _Errors());
+
+            Assert.Equal(2, room.playerCount);
+            var battle = (BattleSceneParam)TeldaRel.Scene.SceneSwitchManager.GetParameterAndDelete();
+            Assert.Equal(BattleType.FreeBattle, battle.Type);
+            Assert.Equal(new[] { _HostUserId, _GuestUserId }, new[] { battle.SelfUserId, battle.OpponentUserId }.OrderBy(id => id).ToArray());
+            Assert.Equal(deck.CardIdList.ToArray(), battle.SelfCardIds);
+        }
+
+        [Fact]
+        public void PrivateMatch_DeckSelected_RoomCreatedAndJoinedOverTheRealtimeStandIn()
+        {
+            var deck = _NewPlayer();
+            var loads = _SceneLoads();
+            var hostConnection = new PhotonClient();
+            var host = _BuildScene(hostConnection, null);
+            Assert.Equal(DisplayState.Main, _DisplayState(host));
+
+            // The host: private match, the deck, yes on the confirm window (the deck's last battle time is saved), then
+            // "create room" in the room window.
+            _ChooseDeck(host, hostConnection, isPrivate: true);
+            var hostRoomWindow = host.GetComponentInChildren<RoomCreateModalWindow>(true);
+            Assert.True(hostRoomWindow.IsOpen, "no room window: " + _Errors());
+            Assert.NotEqual("2026/12/01 00:00:00", new UserDeckRepository().CreateById(1).LastBattleDateTime);
+            PhotonNetwork.Client = hostConnection;
+            hostRoomWindow.ClickRoomCreateButton();
+            EngineLoop.RunFrames(10);
+            var room = PhotonServer.Rooms.Single();
+            Assert.Equal(6, room.name.Length);
+            Assert.False(room.visible);
+            Assert.Equal(1, room.playerCount);
+            // The room is made: the room window closes and the matching window shows its number.
+            Assert.False(hostRoomWindow.IsOpen);
+            Assert.True(host.GetComponentInChildren<Mana.GameComponent.Common.UI.Matching.PrivateMatchingModalWindow>(true).IsOpen);
+
+            // The guest, on another device with its own connection: a wrong number first (refused as the code checks
+            // it, no room looked up), then the host's number.
+            _SetProfile(_GuestUserId, "guest");
+            var guestConnection = new PhotonClient();
+            var hostNetwork = UnityEngine.Object.FindObjectsOfType<PhotonView>().Single().gameObject;
+            var guest = _BuildScene(guestConnection, hostNetwork);
+            Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<PhotonView>().Length);
+            _ChooseDeck(guest, guestConnection, isPrivate: true);
+            var guestRoomWindow = guest.GetComponentInChildren<RoomCreateModalWindow>(true);
+            Assert.True(guestRoomWindow.IsOpen, "no room window: " + _Errors());
+            PhotonNetwork.Client = guestConnection;
+            guestRoomWindow.ClickRoomJoinButton();
+            var numberField = guestRoomWindow.GetComponentsInChildren<UnityEngine.UI.InputField>(true).First();
+            numberField.text = "12";
+            guestRoomWindow.ClickRoomNumberEnd();
+            var errorWindow = guest.GetComponentInChildren<RoomErrorModalWindow>(true);
+            Assert.True(errorWindow.IsOpen);
+            Assert.Contains("CASUAL_SCENE_ROOM_NUMBER_INVALID_DIGIT", errorWindow.GetComponentsInChildren<UnityEngine.UI.Text>(true).Select(text => text.text));
+            Assert.Equal(1, room.playerCount);
+            // The error window closed, the room window takes a number again.
+            errorWindow.Hide();
+            EngineLoop.RunFrames(30);
+
+            numberField.text = room.name;
+            guestRoomWindow.ClickRoomNumberEnd();
+            // Each device goes on to the battle scene.
+            EngineLoop.RunUntil(() => loads.Count == 2, 60);
+            Assert.True(loads.Count == 2 && loads.All(name => name == "BattleScene"), "no battle: " + string.Join(", ", loads) + _Errors());
+
+            // Both devices met in the room, traded their players over it and go to a private battle between the two.
+            Assert.Equal(2, room.playerCount);
+            var battle = (BattleSceneParam)TeldaRel.Scene.SceneSwitchManager.GetParameterAndDelete();
+            Assert.Equal(BattleType.PrivateBattle, battle.Type);
+            Assert.Equal(new[] { _HostUserId, _GuestUserId }, new[] { battle.SelfUserId, battle.OpponentUserId }.OrderBy(id => id).ToArray());
+            Assert.Equal(deck.CardIdList.ToArray(), battle.SelfCardIds);
+        }
+
+        /// <summary>
+        /// The player's taps on one device: free or private match on the main screen, the deck's frame in the deck
+        /// list, yes on the confirm window.
+        /// </summary>
+        private static void _ChooseDeck(CasualSceneController scene, PhotonClient connection, bool isPrivate)
+        {
+            PhotonNetwork.Client = connection;
+            var main = scene.GetComponentInChildren<Mana.GameComponent.Casual.UI.Main.CasualMainContainer>(true);
+            if (isPrivate)
+            {
+                main.OnPrivateMatchClicked();
+            }
+            else
+            {
+                main.OnFreeMatchClicked();
+            }
+            EngineLoop.RunFrames(30);
+            Assert.True(_DisplayState(scene) == DisplayState.DeckSelect, "no deck select: " + _Errors());
+            var deckList = scene.GetComponentInChildren<CasualDeckSelectContainer>(true);
+            var frame = deckList.GetComponentsInChildren<DeckBaseContainer>(true).First(container => container.GetDeck() != null);
+            frame.OnFrameClicked();
+            var confirm = scene.GetComponentInChildren<ConfirmDeckModalWindow>(true);
+            Assert.True(confirm != null && confirm.IsOpen, "no confirm window: " + _Errors());
+            confirm.ClickYesButton();
+            EngineLoop.RunFrames(10);
+        }
+
+        private static string _Errors()
+        {
+            return string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString()));
+        }
+
+        private static DisplayState _DisplayState(CasualSceneController controller)
+        {
+            return (DisplayState)typeof(CasualTransitionController).GetField("_displayState", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(controller.TransitionController);
+        }
+    }
+}
