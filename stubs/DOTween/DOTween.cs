@@ -42,9 +42,9 @@ namespace DG.Tweening
                 {
                     alive = !targetDestroyed && t.Step(dt);
                 }
-                catch (System.NullReferenceException)
+                catch (System.Exception e)
                 {
-                    Debug.LogWarning("DOTween: a tween's target is missing; the tween is killed.");
+                    Debug.LogWarning("DOTween safe mode: a tween failed and was killed (" + e.GetType().Name + ": " + e.Message + ")");
                     alive = false;
                 }
                 if (!alive)
