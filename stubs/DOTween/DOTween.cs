@@ -12,13 +12,15 @@ namespace DG.Tweening
 
         internal static void Add(Tween tween)
         {
-            s_running.Add(tween);
             if (s_host == null)
             {
+                // No host: the first tween, or the engine was reset and the tweens of the old objects went with it.
+                s_running.Clear();
                 GameObject go = new GameObject("[DOTween]");
                 Object.DontDestroyOnLoad(go);
                 s_host = go.AddComponent<DOTweenHost>();
             }
+            s_running.Add(tween);
         }
 
         internal static void Remove(Tween tween)
@@ -30,7 +32,20 @@ namespace DG.Tweening
         {
             foreach (Tween t in s_running.ToArray())
             {
-                if (!t.Step(dt))
+                // As DOTween's safe mode does, a tween whose target was destroyed or whose step throws is dropped,
+                // so that it does not stop the other tweens.
+                Object unityTarget = t.target as Object;
+                bool running;
+                try
+                {
+                    running = (ReferenceEquals(unityTarget, null) || unityTarget != null) && t.Step(dt);
+                }
+                catch (System.Exception e)
+                {
+                    EngineLoop.ReportException(e);
+                    running = false;
+                }
+                if (!running)
                 {
                     s_running.Remove(t);
                 }
