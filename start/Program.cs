@@ -1,7 +1,7 @@
 // The start: does the host's part of a Unity player for one scene. It creates the scene's root
 // GameObject with its SceneRoot, a child holding the scene's state machine and the states found in
 // the scene's GameComponent namespace, runs frames on the engine stand-in and prints what the game
-// logs and each state it enters. No scene files, prefabs or art.
+// logs and each state it enters. No scene files, prefabs or art. `Battle` is a CPU battle built by BattleStart.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -37,15 +37,18 @@ namespace Mana.Start
                 }
             }
             string sceneName = positional.Count > 0 ? positional[0] : "Title";
-            int frames = positional.Count > 1 ? int.Parse(positional[1]) : 600;
+            // The battle: a CPU battle from its scene parameter (BattleStart), run to its result.
+            bool battle = FindRootType(sceneName) == typeof(BattleRoot);
+            int frames = positional.Count > 1 ? int.Parse(positional[1]) : battle ? 6000 : 600;
 
             Resources.RootPath = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
-            SceneManager.SceneLoader = name => BuildScene(name);
-            if (BuildScene(sceneName) == null)
+            // The loader is set once the first scene stands (the battle's parameter is handed over by a scene switch).
+            if ((battle ? BattleStart.Build() : BuildScene(sceneName)) == null)
             {
                 Console.WriteLine("start: no scene root for '" + sceneName + "'. Known: " + string.Join(", ", SceneRootTypes().Select(SceneNameOf)));
                 return 2;
             }
+            SceneManager.SceneLoader = name => BuildScene(name);
             SceneManager.SetActiveSceneName(SceneNameOf(FindRootType(sceneName)));
 
             ManaStateMachine watched = null;
@@ -66,7 +69,7 @@ namespace Mana.Start
 
             EngineLoop.EndOfFrame += TapDebugMenu;
 
-            int run = EngineLoop.RunFrames(frames);
+            int run = battle ? _RunBattle(frames) : EngineLoop.RunFrames(frames);
             Console.WriteLine("start: ran " + run + " frame(s)" + (Application.QuitRequested ? "; the game called Application.Quit" : string.Empty) + ".");
             if (TeldaRel.DeAL.AudioControlManager.Played.Count > 0)
             {
@@ -77,6 +80,20 @@ namespace Mana.Start
                 Console.WriteLine("start: " + EngineLoop.Exceptions.Count + " exception(s) in scripts.");
             }
             return 0;
+        }
+
+        /// <summary>Frames until the battle reaches its result state (and a second more there), at most maxFrames.</summary>
+        private static int _RunBattle(int maxFrames)
+        {
+            int start = Time.frameCount;
+            EngineLoop.RunUntil(() =>
+            {
+                var machine = UnityEngine.Object.FindObjectOfType<ManaBattleStateMachine>();
+                return machine != null && machine.CurrentState != null && machine.CurrentState.StateName == "result";
+            }, maxFrames);
+            EngineLoop.RunFrames(System.Math.Min(60, System.Math.Max(0, maxFrames - (Time.frameCount - start))));
+            Console.WriteLine("start: battle: " + BattleStart.Outcome());
+            return Time.frameCount - start;
         }
 
         private static Type[] SceneRootTypes()

@@ -137,18 +137,23 @@ namespace Mana.Start
             return _Add(go, type, 0);
         }
 
+        private readonly HashSet<KeyValuePair<GameObject, Type>> _adding = new HashSet<KeyValuePair<GameObject, Type>>();
+
         private Component _Add(GameObject go, Type type, int depth)
         {
+            // Two components that require each other: the one being added is not required again.
+            _adding.Add(new KeyValuePair<GameObject, Type>(go, type));
             foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
                 foreach (var required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
                 {
-                    if (required != null && !required.IsAbstract && go.GetComponent(required) == null)
+                    if (required != null && !required.IsAbstract && go.GetComponent(required) == null && !_adding.Contains(new KeyValuePair<GameObject, Type>(go, required)))
                     {
                         _Add(go, required, depth + 1);
                     }
                 }
             }
+            _adding.Remove(new KeyValuePair<GameObject, Type>(go, type));
             var component = go.GetComponent(type) ?? go.AddComponent(type);
             if (typeof(MonoBehaviour).IsAssignableFrom(type))
             {
