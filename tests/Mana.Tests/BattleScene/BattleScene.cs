@@ -162,6 +162,9 @@ namespace Mana.Tests.BattleScene
             {
                 _Card(BattleMasterData.Soldier, 101), _Card(BattleMasterData.Giant, 102), _Card(BattleMasterData.Bolt, 201), _Card(BonusCardId, 171104),
             }).CloneRaw());
+            // The rank match rewards table, which the game always has (empty here: no special guardian frames), so
+            // that a ranked match open at the clock's time (one another test left in the master data) finds no frame.
+            HeapManager.Put(new RankMatchRewardMaster(new ArrayList()).CloneRaw());
             CardInfoRepository.CacheClear();
             CardInfo.SetCardInfoRepository(new CardInfoRepository());
         }
