@@ -1,5 +1,5 @@
-// The scene file's part of the host, as tests/Mana.Tests/Deck/SceneWiring.cs (screens-deck) does it for the tests:
-// a scene's controllers are built with their serialized references filled, since there are no scene files.
+// The scene file's part of the host: a scene's controllers are built with their serialized references filled, since
+// there are no scene files (the start and the tests stand their scenes up with it).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -14,7 +14,7 @@ namespace Mana.Start
     /// outside the scene holding the component the test names for them. Everything is built inactive and
     /// switched on at the end, so Awake runs once the references are in place, as when a scene loads.
     /// </summary>
-    internal sealed class SceneWiring
+    public sealed class SceneWiring
     {
         private readonly Dictionary<string, Type> _prefabComponents = new Dictionary<string, Type>();
         private readonly Dictionary<string, Func<GameObject, object>> _overrides = new Dictionary<string, Func<GameObject, object>>();
@@ -22,6 +22,21 @@ namespace Mana.Start
         private readonly Dictionary<Type, Component> _shared = new Dictionary<Type, Component>();
 
         public int MaxDepth { get; set; } = 8;
+
+        private readonly HashSet<Type> _ownReferenceTypes = new HashSet<Type>();
+
+        /// <summary>
+        /// A reference of one of these types points at the component the object itself holds, when it holds one (as a
+        /// card tile's flick, event trigger and button are on the tile).
+        /// </summary>
+        public SceneWiring OwnReference(params Type[] types)
+        {
+            foreach (var type in types)
+            {
+                _ownReferenceTypes.Add(type);
+            }
+            return this;
+        }
 
         /// <summary>
         /// What a screen object of the game has beside its script (the scripts look them up with GetComponent).
@@ -285,7 +300,12 @@ namespace Mana.Start
             }
             name = char.ToUpperInvariant(name[0]) + name.Substring(1);
             Type found;
-            return _componentTypesByName.TryGetValue(name, out found) ? found : null;
+            if (_componentTypesByName.TryGetValue(name, out found))
+            {
+                return found;
+            }
+            // "_worldElements3Prefab": one of several layouts of WorldElements.
+            return _componentTypesByName.TryGetValue(name.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9'), out found) ? found : null;
         }
 
         private object _Create(Component owner, FieldInfo field, string key, int depth)
@@ -335,6 +355,13 @@ namespace Mana.Start
                 if (_shared.TryGetValue(type, out shared))
                 {
                     return shared;
+                }
+                // A reference to a component the object itself holds (its flick, its button) points at that one, for the
+                // types the caller names so.
+                var own = _ownReferenceTypes.Contains(type) ? owner.GetComponent(type) : null;
+                if (own != null && own != owner)
+                {
+                    return own;
                 }
                 var child = NewObject(field.Name);
                 child.transform.SetParent(owner.transform, false);

@@ -18,6 +18,7 @@ using Mana.Tests.Services;
 using MIDEFEN.Repository;
 using UnityEngine;
 using Mana.Tests.Deck;
+using Mana.Start;
 using Xunit;
 
 namespace Mana.Tests.Arena

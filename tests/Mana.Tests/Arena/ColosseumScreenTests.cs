@@ -18,6 +18,7 @@ using MIDEFEN.Repository;
 using TeldaRel.Transaction;
 using UnityEngine;
 using Mana.Tests.Deck;
+using Mana.Start;
 using Xunit;
 
 namespace Mana.Tests.Arena

@@ -20,6 +20,7 @@ using Mana.Tests.Services;
 using MIDEFEN.Repository;
 using TeldaRel.Transaction;
 using UnityEngine;
+using Mana.Start;
 using Xunit;
 using static Mana.GameComponent.Casual.UI.ViewState;
 

@@ -18,6 +18,7 @@ using Mana.GameComponent.Deck.UI.Modal;
 using Mana.GameComponent.Deck.UI.Recipe;
 using Mana.Scene;
 using UnityEngine;
+using Mana.Start;
 using Xunit;
 
 namespace Mana.Tests.Deck

@@ -16,6 +16,7 @@ using Mana.Repository.PlayerData;
 using Mana.Tests.Services;
 using TeldaRel.Transaction;
 using UnityEngine;
+using Mana.Start;
 using Xunit;
 
 namespace Mana.Tests.Deck

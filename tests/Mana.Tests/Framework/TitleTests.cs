@@ -19,6 +19,7 @@ using TeldaRel.AssetBundle;
 using TeldaRel.RawAsset;
 using UniRx;
 using UnityEngine;
+using Mana.Start;
 using Xunit;
 
 namespace Mana.Tests.Framework

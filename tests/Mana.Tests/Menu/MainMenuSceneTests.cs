@@ -14,6 +14,7 @@ using Mana.Tests.Services;
 using MIDEFEN.Repository;
 using TeldaRel.Transaction;
 using UnityEngine;
+using Mana.Start;
 using Xunit;
 
 namespace Mana.Tests.Menu

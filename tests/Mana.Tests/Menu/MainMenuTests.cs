@@ -8,6 +8,7 @@ using Mana.Tests.Deck;
 using Mana.Tests.Services;
 using UniRx;
 using UnityEngine;
+using Mana.Start;
 using Xunit;
 
 namespace Mana.Tests.Menu

@@ -16,6 +16,7 @@ using Mana.Tests.Services;
 using MIDEFEN.Repository;
 using UniRx;
 using UnityEngine;
+using Mana.Start;
 using Xunit;
 
 namespace Mana.Tests.Menu
