@@ -376,5 +376,67 @@ namespace Mana.Tests.Arena
             Assert.Equal("2 wins", Text("_recentLastRecordNum"));
             Assert.Equal(1, new UserArenaTotalStatisticsRepository().CreateSingle().GetChoiceCount(ArenaMasterData.Heroes[0]));
         }
+
+        [Fact]
+        public void Run_AfterThePicks_CpuDeckFromTheValidMasterRowResultsRegisteredAndFinishingGivesTheReward()
+        {
+            PlayerServiceTests.NewInitializedPlayer();
+            ArenaMasterData.Load();
+            EnterAsTheLobbyDoes();
+            var hero = new UserArenaPickGuardianRepository().CreateSingleOrDefault().GuardianId1;
+            var tx = new StorableDaoTransaction();
+            var challenges = new UserArenaChallengeRepository();
+            new PickGuardianService(challenges, new UserArenaTotalStatisticsRepository(), hero).Execute(tx);
+            var deck = Enumerable.Repeat(ArenaMasterData.CardsOfAlliance(1), 10).SelectMany(ids => ids.Take(3)).ToArray();
+            foreach (var id in deck)
+            {
+                new PickCardService(challenges, id).Execute(tx);
+            }
+            ServerSession.Wait(tx.Commit());
+            // The CPU decks: one valid, one switched off. No win: 10 chips; three wins: 50 chips.
+            TeldaRel.Transaction.HeapManager.Put(new Mana.Dao.MasterData.ArenaCpuDeckMaster(new System.Collections.ArrayList
+            {
+                ArenaMasterData.Row(("ID", 1L), ("GuardianId", (long)ArenaMasterData.Heroes[1]), ("CardIds", new System.Collections.ArrayList(ArenaMasterData.CardsOfAlliance(2).Select(id => (object)(long)id).ToList())), ("IsValid", true)),
+                ArenaMasterData.Row(("ID", 2L), ("GuardianId", (long)ArenaMasterData.Heroes[2]), ("CardIds", new System.Collections.ArrayList(ArenaMasterData.CardsOfAlliance(3).Select(id => (object)(long)id).ToList())), ("IsValid", false)),
+            }).CloneRaw());
+            TeldaRel.Transaction.HeapManager.Put(new Mana.Dao.MasterData.ArenaRewardMaster(new System.Collections.ArrayList
+            {
+                Reward(1, 3, 1, (RewardType.ArenaChip, 50)), Reward(2, 0, 1, (RewardType.ArenaChip, 10)),
+            }).CloneRaw());
+
+            // The matching controller's CPU opponent: always the valid deck, played by user 0.
+            for (int i = 0; i < 10; i++)
+            {
+                var cpu = new ArenaCpuDeckService().SearchRandomCpuDeck().ArenaCpuDeckModel;
+                Assert.Equal(ArenaMasterData.Heroes[1], cpu.GuardianId);
+                Assert.Equal(ArenaMasterData.CardsOfAlliance(2), cpu.CardIds);
+            }
+            // The battle result as the arena's result helper stores it: three wins, then three losses end the run.
+            foreach (var isWin in new[] { true, true, true, false, false, false })
+            {
+                tx = new StorableDaoTransaction();
+                new Mana.Service.Battle.ArenaBattle.RegisterArenaBattleResultService(new UserArenaChallengeRepository(), new UserArenaTotalStatisticsRepository(), isWin, 0u).Execute(tx);
+                ServerSession.Wait(tx.Commit());
+            }
+            ServerSession.LoadPlayerData();
+            var run = new UserArenaChallengeRepository().CreateSingleOrDefault();
+            Assert.Equal((3, 3), (run.WinCount, run.LoseCount));
+            Assert.Equal(new uint[6], run.OpponentUserIds);
+            Assert.Equal(deck, run.CardIds);
+            Assert.True(run.CanGetReward);
+
+            // What the lobby's egg opening does: the reward of three wins drawn and given, the run finished, in one commit.
+            int chips = ArenaChips();
+            var rewards = new RewardListLottery(new Mana.Model.Arena.ArenaRewardLottery(new ArenaRewardRepository().CreateAll().Where(m => m.WinCount == run.WinCount).ToList()).Lot(true).RewardArgList,
+                new Mana.Repository.CardInfoRepository().CreateForArenaReward()).Lot();
+            var claim = new StorableClaimAchievementTransaction();
+            new Mana.Service.Reward.RewardService().GiveRewardList(rewards, claim);
+            new FinishArenaService(new UserArenaChallengeRepository(), new UserArenaChallengeHistoryRepository(), new UserArenaTotalStatisticsRepository()).Execute(claim);
+            ServerSession.Wait(claim.Commit());
+            ServerSession.LoadPlayerData();
+            Assert.Equal(chips + 50, ArenaChips());
+            Assert.False(new UserArenaChallengeRepository().CreateSingleOrDefault().IsEntered);
+            Assert.Equal(3, new UserArenaChallengeHistoryRepository().CreateAll().Single().WinCount);
+        }
     }
 }
