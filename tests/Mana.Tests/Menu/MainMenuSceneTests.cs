@@ -48,7 +48,7 @@ namespace Mana.Tests.Menu
         }
 
         /// <summary>The master tables the landing reads beyond the menu helper's: the rank match on now, its rank, the various keys.</summary>
-        private static void LoadMenuMasters()
+        internal static void LoadMenuMasters()
         {
             var now = System.DateTime.Now;
             HeapManager.Put(new RankMaster(new ArrayList
