@@ -21,11 +21,13 @@ namespace Mana.Service.Review
 				var cardInfo = CardInfo.Create((uint)inventory.ItemId);
 				return cardInfo != null && (uint)cardInfo.Rarity == Mana.Model.Config.Card.Rarity.LEGENDARY;
 			});
-			if (!hasLegendary)
+			if (!hasLegendary || !_variousRepository.IsReviewInductionActive() || userProfile.ReviewCardConditionFlg)
 			{
 				return;
 			}
-			_SaveFlag(profile => profile.ReviewCardConditionFlg, profile => profile.SetReviewCardConditionFlg(true), tx);
+			// On the draw's own profile: the draw stores it again in the same transaction (coin and free draws).
+			userProfile.SetReviewCardConditionFlg(true);
+			_userProfileRepository.Store(userProfile, tx);
 		}
 	}
 }
