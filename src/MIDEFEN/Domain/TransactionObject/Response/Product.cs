@@ -19,6 +19,7 @@ namespace MIDEFEN.Domain.TransactionObject.Response
 		public UnixTime ClosedAt { get; private set; }
 		/// <summary>How many a player may buy; 0 is no limit.</summary>
 		public long BuyLimit { get; private set; }
+		/// <summary>How many the player bought; -1 when the server sends none (a product with no limit).</summary>
 		public long BoughtQuantity { get; private set; }
 
 		private static long Number(IDictionary parameters, string key)
@@ -37,7 +38,7 @@ namespace MIDEFEN.Domain.TransactionObject.Response
 			OpenedAt = new UnixTime(Number(parameters, "opened_at"));
 			ClosedAt = new UnixTime(Number(parameters, "closed_at"));
 			BuyLimit = Number(parameters, "buy_limit");
-			BoughtQuantity = Number(parameters, "bought_quantity");
+			BoughtQuantity = parameters.Contains("bought_quantity") && parameters["bought_quantity"] != null ? Number(parameters, "bought_quantity") : -1L;
 		}
 	}
 }
