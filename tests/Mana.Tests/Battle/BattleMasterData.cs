@@ -20,6 +20,7 @@ namespace Mana.Tests.Battle
         public const uint Giant = 1020;     // unit, cost 3, 3/4
         public const uint Bolt = 2010;      // spell, cost 1: 2 damage to one enemy unit
         public const uint Rally = 2020;     // spell, cost 1: one own unit gets +1/+1
+        public const uint Archer = 1030;    // unit, cost 3, 3/4: before it attacks, 2 damage to every enemy unit
         public const uint GuardianId = 1;   // guardian power: 1 damage to the enemy guardian
         public const uint SelfUserId = 100;
         public const uint OpponentUserId = 200;
@@ -27,6 +28,7 @@ namespace Mana.Tests.Battle
         private const uint _BoltSkillId = 5001;
         private const uint _PowerSkillId = 5002;
         private const uint _RallySkillId = 5003;
+        private const uint _ArcherSkillId = 5004;
 
         private static readonly object _lock = new object();
 
@@ -43,16 +45,18 @@ namespace Mana.Tests.Battle
                     Status(102, CardType.Creature, cost: 3, power: 3, toughness: 4, skillId: 0),
                     Status(201, CardType.Sorcery, cost: 1, power: 0, toughness: 0, skillId: _BoltSkillId),
                     Status(202, CardType.Sorcery, cost: 1, power: 0, toughness: 0, skillId: _RallySkillId),
+                    Status(103, CardType.Creature, cost: 3, power: 3, toughness: 4, skillId: _ArcherSkillId),
                 }).CloneRaw());
                 HeapManager.Put(new CardMaster(new ArrayList
                 {
-                    Card(Soldier, 101), Card(Giant, 102), Card(Bolt, 201), Card(Rally, 202),
+                    Card(Soldier, 101), Card(Giant, 102), Card(Bolt, 201), Card(Rally, 202), Card(Archer, 103),
                 }).CloneRaw());
                 HeapManager.Put(new SkillMaster(new ArrayList
                 {
                     Skill(_BoltSkillId, TimingType.Instant, SkillType.DamageSkill, 2, SkillTargetType.EnemyUnit),
                     Skill(_PowerSkillId, TimingType.Instant, SkillType.DamageSkill, 1, SkillTargetType.EnemyGuardian),
                     Skill(_RallySkillId, TimingType.Instant, SkillType.ChangeParameter, 1, SkillTargetType.OwnerUnit, continuous: ContinuousType.Eternal),
+                    Skill(_ArcherSkillId, TimingType.OwnPreAttack, SkillType.DamageSkill, 2, SkillTargetType.AllEnemyUnit),
                 }).CloneRaw());
                 HeapManager.Put(new SkillTargetMaster(new ArrayList
                 {
@@ -60,6 +64,7 @@ namespace Mana.Tests.Battle
                     Target(2, SkillTargetType.EnemyGuardian, SkillTargetSideType.Enemy, isUnit: false, isPlayer: true, num: SkillTargetNumType.All),
                     Target(4, SkillTargetType.OwnerUnit, SkillTargetSideType.Owner, isUnit: true, isPlayer: false, num: SkillTargetNumType.One),
                     Target(3, SkillTargetType.OwnerFieldNoUnit, SkillTargetSideType.Owner, isUnit: false, isPlayer: false, num: SkillTargetNumType.One, isCell: true),
+                    Target(5, SkillTargetType.AllEnemyUnit, SkillTargetSideType.Enemy, isUnit: true, isPlayer: false, num: SkillTargetNumType.All),
                 }).CloneRaw());
                 HeapManager.Put(new GuardianMaster(new ArrayList { Guardian(GuardianId, _PowerSkillId) }).CloneRaw());
                 HeapManager.Put(new CpuFeatureMaster(new ArrayList

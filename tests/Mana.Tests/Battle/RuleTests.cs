@@ -50,6 +50,26 @@ namespace Mana.Tests.Battle
         }
 
         [Fact]
+        public void Attack_DefenderKilledByAPreAttackAbility_TheAttackIsCancelled()
+        {
+            var (battleInfo, logic) = FacingUnits();
+            var archer = UserCard.CreateByCardInfo(SelfUserId, 1901, CardInfo.Create(Archer), SelfUserId, 1, battleInfo);
+            battleInfo.SelfUser.DeployCreature(archer, battleInfo);
+            archer.IncrementElapsedTurnNum();
+            var soldier = UserCard.CreateByCardInfo(OpponentUserId, 2901, CardInfo.Create(Soldier), OpponentUserId, 1, battleInfo);
+            battleInfo.OpponentUser.DeployCreature(soldier, battleInfo);
+
+            // The Archer's ability kills the Soldier in its line before the blows: no attack, no damage back.
+            var names = logic.Attack(SelfUserId, 1, null).Select(result => result.name).ToList();
+
+            Assert.Contains("AttackCancel", names);
+            Assert.DoesNotContain("Attack", names);
+            Assert.Equal(4u, archer.GetCurrentLife());
+            Assert.Null(battleInfo.OpponentUser.GetCreatureUserCardByFieldIndex(1));
+            Assert.Equal(10u, battleInfo.OpponentUser.GetCurrentLife());
+        }
+
+        [Fact]
         public void SkillTarget_OneEnemyUnit_AcceptsOnlyAnEnemyUnit()
         {
             var (battleInfo, _) = FacingUnits();

@@ -23,6 +23,16 @@ namespace Mana.Model.Battle.Command
 
         protected override LogicCommandResultInfo _Execute()
         {
+            // A pre-attack ability may have killed either side: a dead attacker does not attack, and
+            // an attack on a dead defender is cancelled.
+            if (_attacker.IsDead())
+            {
+                return new LogicCommandResultInfo(false);
+            }
+            if (_defender.IsDead())
+            {
+                return new LogicCommandResultInfo(new AttackCancelCommandResult(CommandType.AttackCancel.ToString(), _commandSource, _battleInfo, _battleTargetInfo, _attacker));
+            }
             var originalDefender = AttackTargetFinder.GetDefenderLifeModelUnaffectedByTaunt(_attacker, _battleInfo);
             var defenderUnit = _defender as UserCard;
             uint defenderLifeBefore = _defender.GetCurrentLife();

@@ -2,6 +2,7 @@ using System.Collections;
 
 using Mana.Model;
 using Mana.Model.Battle;
+using Mana.Model.Battle.Command;
 
 using Mana.Library.Animation;
 
