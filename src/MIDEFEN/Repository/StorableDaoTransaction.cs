@@ -17,8 +17,6 @@ namespace MIDEFEN.Repository
 		{
 		}
 
-		public int RegisteredCount { get { return _entries.Count; } }
-
 		/// <summary>
 		/// Forgets the registered entries.
 		/// </summary>

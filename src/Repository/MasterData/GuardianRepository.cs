@@ -15,14 +15,6 @@ namespace Mana.Repository.MasterData
     {
         private IDefaultMasterContext _masterContext;
 
-        /// <summary>
-        /// Leaves the master context null, so CreateById and CreateAll throw on this instance; use
-        /// GetRepository or pass a context.
-        /// </summary>
-        public GuardianRepository()
-        {
-        }
-
         public GuardianRepository(IDefaultMasterContext masterContext)
         {
             this._masterContext = masterContext;

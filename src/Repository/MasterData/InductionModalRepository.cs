@@ -16,22 +16,9 @@ namespace Mana.Repository.MasterData
     {
         private IDefaultMasterContext _masterContext;
 
-        /// <summary>
-        /// Leaves the master context null, so the lookups throw on this instance; use
-        /// GetRepository or pass a context.
-        /// </summary>
-        public InductionModalRepository()
-        {
-        }
-
         public InductionModalRepository(IDefaultMasterContext masterContext)
         {
             this._masterContext = masterContext;
-        }
-
-        public static InductionModalRepository GetRepository()
-        {
-            return new InductionModalRepository(MasterContextMap.Default);
         }
 
         /// <summary>

@@ -15,22 +15,9 @@ namespace Mana.Repository.MasterData
     {
         private IDefaultMasterContext _masterContext;
 
-        /// <summary>
-        /// Leaves the master context null, so CreateById and CreateAll throw on this instance; use
-        /// GetRepository or pass a context.
-        /// </summary>
-        public InitDeckRepository()
-        {
-        }
-
         public InitDeckRepository(IDefaultMasterContext masterContext)
         {
             this._masterContext = masterContext;
-        }
-
-        public static InitDeckRepository GetRepository()
-        {
-            return new InitDeckRepository(MasterContextMap.Default);
         }
 
         /// <summary>

@@ -16,14 +16,6 @@ namespace Mana.Repository.MasterData
         private IDefaultMasterContext _masterContext;
         private ScheduleRepository _scheduleRepository;
 
-        /// <summary>
-        /// Leaves the master context null, so the lookups throw on this instance; use
-        /// GetRepository or pass a context.
-        /// </summary>
-        public MissionRepository()
-        {
-        }
-
         public MissionRepository(IDefaultMasterContext masterContext)
         {
             this._masterContext = masterContext;

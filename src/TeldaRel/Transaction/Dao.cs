@@ -11,8 +11,6 @@ namespace TeldaRel.Transaction
 	{
 		protected Dictionary<string, DaoEntry> entryDict = new Dictionary<string, DaoEntry>();
 
-		public int Count { get { return entryDict.Count; } }
-
 		/// <summary>
 		/// The loaded table of type T, or null before it is loaded.
 		/// </summary>

@@ -36,24 +36,9 @@ namespace TeldaRel.Transaction
 			entryDict[entry.DictionaryKey] = entry;
 		}
 
-		public TEntry GetEntry(uint id)
-		{
-			return GetEntry(id.ToString()) as TEntry;
-		}
-
 		public List<TEntry> GetAllEntries()
 		{
 			return Entries<TEntry>();
-		}
-
-		public TEntry GetFirstMatchedEntry(System.Predicate<TEntry> predicate)
-		{
-			return GetFirstMatchedEntry<TEntry>(predicate);
-		}
-
-		public List<TEntry> GetAllMatchedEntry(System.Predicate<TEntry> predicate)
-		{
-			return GetAllMatchedEntry<TEntry>(predicate);
 		}
 	}
 }

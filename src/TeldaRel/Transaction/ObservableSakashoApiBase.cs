@@ -15,7 +15,6 @@ namespace TeldaRel.Transaction
 		private bool _hasValue;
 		private T _value;
 		private System.Exception _error;
-		private ICancelable _call;
 
 		protected abstract ICancelable SendSakashoRequest(ISakashoHandler sakashoHandler);
 
@@ -53,7 +52,7 @@ namespace TeldaRel.Transaction
 				},
 				e => { _error = e; Finish(completed); },
 				() => Finish(completed));
-			_call = SendSakashoRequest(sakashoSubject);
+			SendSakashoRequest(sakashoSubject);
 		}
 
 		private void Finish(System.Action completed)

@@ -23,14 +23,6 @@ namespace TeldaRel.Transaction
 		}
 
 		/// <summary>
-		/// A copy of the table through its dictionary form (a table class may build its copy itself).
-		/// </summary>
-		public override Dao CloneRaw()
-		{
-			return (Dao)System.Activator.CreateInstance(GetType(), new object[] { ToDict() });
-		}
-
-		/// <summary>
 		/// Adds the entry (a new one when null). With isAutoIncrement the entry gets the next free ID (one above
 		/// the largest); otherwise it keeps its own.
 		/// </summary>
@@ -61,15 +53,6 @@ namespace TeldaRel.Transaction
 			entryDict.Remove(entry.DictionaryKey);
 			PlayerDaoRemovals.Mark(entry);
 			return entry;
-		}
-
-		/// <summary>
-		/// Whether the table holds this very entry.
-		/// </summary>
-		public bool Holds(DaoEntry entry)
-		{
-			DaoEntry held;
-			return entryDict.TryGetValue(entry.DictionaryKey, out held) && ReferenceEquals(held, entry);
 		}
 	}
 }

@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Collections.Generic;
 using UniRx;
 
 namespace TeldaRel.Transaction
@@ -11,12 +10,6 @@ namespace TeldaRel.Transaction
 	{
 		public class Result : SakashoSavePlayerData.Result
 		{
-			public Result()
-			{
-				ClaimedKeys = new List<string>();
-			}
-
-			public List<string> ClaimedKeys { get; private set; }
 		}
 
 		private readonly string[] _keys;
@@ -35,12 +28,7 @@ namespace TeldaRel.Transaction
 
 		protected override Result Parse(IDictionary dict)
 		{
-			var result = new Result { PlayerId = uint.Parse(dict["player_id"].ToString()) };
-			foreach (var key in (IList)dict["claimed"])
-			{
-				result.ClaimedKeys.Add(key.ToString());
-			}
-			return result;
+			return new Result { PlayerId = uint.Parse(dict["player_id"].ToString()) };
 		}
 	}
 }

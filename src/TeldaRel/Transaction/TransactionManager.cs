@@ -13,8 +13,6 @@ namespace TeldaRel.Transaction
 
 		public static bool IsInstanceExist { get; private set; }
 
-		public static bool IsRunning { get { return running != null; } }
-
 		/// <summary>
 		/// Starts the request now if none is running, else after those queued before it.
 		/// </summary>
