@@ -12,15 +12,11 @@ namespace TeldaRel.RawAsset
     {
         private readonly RawAssetIndex _index;
         private readonly RawAssetStorage _storage;
-        private readonly ICrypter _crypter;
-        private readonly Uri _baseUrl;
 
         public RawAssetDownloader(RawAssetIndex index, IRawAssetStorage storage, ICrypter crypter, Uri baseUrl)
         {
             _index = index;
             _storage = storage as RawAssetStorage;
-            _crypter = crypter;
-            _baseUrl = baseUrl;
         }
 
         public IObservable<Unit> DownloadAll()

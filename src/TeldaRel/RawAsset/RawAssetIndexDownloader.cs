@@ -8,7 +8,7 @@ namespace TeldaRel.RawAsset
 {
     /// <summary>
     /// Fetches the raw asset index (a scrambled JSON object of key, RawAssetIndex.Key, to file name) from
-    /// the server folder, with the base URL the version file names, if any.
+    /// the server folder.
     /// </summary>
     public class RawAssetIndexDownloader
     {
@@ -19,13 +19,11 @@ namespace TeldaRel.RawAsset
         }
 
         private readonly string _indexName;
-        private readonly string _versionJsonName;
         private readonly ICrypter _crypter;
 
         public RawAssetIndexDownloader(string indexName, string versionJsonName, ICrypter crypter)
         {
             _indexName = indexName;
-            _versionJsonName = versionJsonName;
             _crypter = crypter;
         }
 
@@ -49,17 +47,7 @@ namespace TeldaRel.RawAsset
                 {
                     fileNames[e.Key.ToString()] = e.Value.ToString();
                 }
-                string baseUrl = null;
-                string versionPath = Path.Combine(RawAssetSettings.ServerFolder, _versionJsonName);
-                if (File.Exists(versionPath))
-                {
-                    IDictionary version = MiniJSON.Json.Deserialize(File.ReadAllText(versionPath)) as IDictionary;
-                    if (version != null && version.Contains("base_url"))
-                    {
-                        baseUrl = version["base_url"] as string;
-                    }
-                }
-                return Observable.Return(new Result { RawAssetIndex = new RawAssetIndex(fileNames), BaseUrl = baseUrl });
+                return Observable.Return(new Result { RawAssetIndex = new RawAssetIndex(fileNames) });
             });
         }
     }

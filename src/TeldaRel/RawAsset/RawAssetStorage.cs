@@ -7,11 +7,8 @@ namespace TeldaRel.RawAsset
     /// </summary>
     public class RawAssetStorage : IRawAssetStorage
     {
-        private readonly ICrypter _crypter;
-
         public RawAssetStorage(ICrypter crypter)
         {
-            _crypter = crypter;
         }
 
         public bool Exists(string fileName)
