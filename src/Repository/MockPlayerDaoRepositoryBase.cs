@@ -10,7 +10,7 @@ using MiniJSON;
 
 namespace Mana.Repository
 {
-	public abstract class MockPlayerDaoRepositoryBase<TDao, TDaoEntry, TModel>
+	public abstract class MockPlayerDaoRepositoryBase<TDao, TDaoEntry, TModel> : IPlayerDataRepository<TModel>
 	where TDao : MutableDaoBase<TDaoEntry> 
 	where TDaoEntry : DaoEntry, new() 
 	where TModel : new()

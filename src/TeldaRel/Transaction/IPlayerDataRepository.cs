@@ -1,17 +1,9 @@
-using System.Collections.Generic;
-using MIDEFEN.Repository;
-
 namespace TeldaRel.Transaction
 {
 	/// <summary>
-	/// A repository of one player data table: models read by ID or all, stored through a transaction.
+	/// A repository of one player data table (its models are TModel).
 	/// </summary>
 	public interface IPlayerDataRepository<TModel>
 	{
-		TModel CreateById(uint id);
-
-		List<TModel> CreateAll();
-
-		void Store(TModel model, IStorableDaoTransaction tx);
 	}
 }
