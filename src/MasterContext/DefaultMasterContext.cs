@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using MIDEFEN.Repository;
 using Mana.Dao.MasterData;
 using TeldaRel.RawAsset;
@@ -12,78 +11,7 @@ namespace Mana.MasterContext
 	/// </summary>
 	public class DefaultMasterContext : IDefaultMasterContext
 	{
-		public string Version { get; set; }
-
 		public bool IsLoaded { get; private set; }
-
-		/// <summary>
-		/// The full type names of the dictionary tables, under which the heap keeps them.
-		/// </summary>
-		public IEnumerable<string> Keys
-		{
-			get
-			{
-				return new string[]
-				{
-					"Mana.Dao.MasterData.AllianceMaster",
-					"Mana.Dao.MasterData.ArenaCpuDeckMaster",
-					"Mana.Dao.MasterData.ArenaPickCardRarityWeightMaster",
-					"Mana.Dao.MasterData.ArenaPickCardWeightMaster",
-					"Mana.Dao.MasterData.ArenaPickGuardianWeightMaster",
-					"Mana.Dao.MasterData.ArenaRewardMaster",
-					"Mana.Dao.MasterData.ArenaVariousMaster",
-					"Mana.Dao.MasterData.BannerMaster",
-					"Mana.Dao.MasterData.BattleBackgroundMaster",
-					"Mana.Dao.MasterData.CardMaster",
-					"Mana.Dao.MasterData.CardStatusMaster",
-					"Mana.Dao.MasterData.CardTribeMaster",
-					"Mana.Dao.MasterData.CpuBattleMaster",
-					"Mana.Dao.MasterData.CpuFeatureMaster",
-					"Mana.Dao.MasterData.CpuManualAIMaster",
-					"Mana.Dao.MasterData.CurrencyMaster",
-					"Mana.Dao.MasterData.DeckRecipeLabelMaster",
-					"Mana.Dao.MasterData.DeckRecipeMaster",
-					"Mana.Dao.MasterData.EventLeagueMaster",
-					"Mana.Dao.MasterData.EventMatchMaster",
-					"Mana.Dao.MasterData.EventRewardMaster",
-					"Mana.Dao.MasterData.ExpansionMaster",
-					"Mana.Dao.MasterData.GachaAnimationLotMaster",
-					"Mana.Dao.MasterData.GachaFeatureCardMaster",
-					"Mana.Dao.MasterData.GachaHallMaster",
-					"Mana.Dao.MasterData.GuardianMaster",
-					"Mana.Dao.MasterData.InductionModalMaster",
-					"Mana.Dao.MasterData.InitCardPossessionMaster",
-					"Mana.Dao.MasterData.InitDeckMaster",
-					"Mana.Dao.MasterData.InitMissionMaster",
-					"Mana.Dao.MasterData.InitPlacementMaster",
-					"Mana.Dao.MasterData.InitTitleMaster",
-					"Mana.Dao.MasterData.MissionMaster",
-					"Mana.Dao.MasterData.MultiplayServerMaster",
-					"Mana.Dao.MasterData.ProductItemSetMaster",
-					"Mana.Dao.MasterData.PvpCpuMaster",
-					"Mana.Dao.MasterData.RankMaster",
-					"Mana.Dao.MasterData.RankMatchMaster",
-					"Mana.Dao.MasterData.RankMatchRewardIdDesignMaster",
-					"Mana.Dao.MasterData.RankMatchRewardMaster",
-					"Mana.Dao.MasterData.ScenarioAnimationMaster",
-					"Mana.Dao.MasterData.ScheduleMaster",
-					"Mana.Dao.MasterData.SkillAnimationMaster",
-					"Mana.Dao.MasterData.SkillKeywordMaster",
-					"Mana.Dao.MasterData.SkillMaster",
-					"Mana.Dao.MasterData.SkillTargetMaster",
-					"Mana.Dao.MasterData.StatusAnimationMaster",
-					"Mana.Dao.MasterData.StoryEpisodeMaster",
-					"Mana.Dao.MasterData.StoryStageMaster",
-					"Mana.Dao.MasterData.StoryWorldMaster",
-					"Mana.Dao.MasterData.TipsMaster",
-					"Mana.Dao.MasterData.TitleMaster",
-					"Mana.Dao.MasterData.TutorialBattleAnimationMaster",
-					"Mana.Dao.MasterData.TutorialTransitionMaster",
-					"Mana.Dao.MasterData.UILocalizationMaster",
-					"Mana.Dao.MasterData.VariousMaster"
-				};
-			}
-		}
 
 		public IImmutableDaoAccessor<AllianceMaster, AllianceMasterEntry, uint> AllianceMaster { get; } = new ImmutableDaoAccessor<AllianceMaster, AllianceMasterEntry, uint>();
 
