@@ -1,4 +1,3 @@
-using Mana.Service.PvP;
 using System;
 using System.Linq;
 using System.Collections;
@@ -28,6 +27,7 @@ using Mana.GameComponent.MainMenu.Controller;
 using Mana.GameComponent.Common.UI.TouchGuard;
 
 using Mana.Service;
+using Mana.Service.PvP;
 
 
 namespace Mana.GameComponent.Battle

@@ -1,6 +1,6 @@
-using Mana.Model.Battle.Helper;
 using System.Collections.Generic;
 using System.Linq;
+using Mana.Model.Battle.Helper;
 using Mana.Model.Battle.Skill;
 using Mana.Model.Card;
 using UnityEngine;

@@ -1,7 +1,7 @@
-using Mana.GameComponent.Common.UI.Card;
 using System;
 using System.Collections.Generic;
 using Mana.GameComponent.Common.UI;
+using Mana.GameComponent.Common.UI.Card;
 using Mana.Model.Card;
 using Mana.Model.Battle.BattleLog;
 using Mana.Model.Battle.BattleLog.Source;

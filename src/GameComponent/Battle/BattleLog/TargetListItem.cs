@@ -1,6 +1,6 @@
-using Mana.GameComponent.Common.UI.Card;
 using System;
 using Mana.GameComponent.Common.UI;
+using Mana.GameComponent.Common.UI.Card;
 using Mana.Model.Card;
 using Mana.Model.Battle.BattleLog;
 using Mana.Model.Battle.BattleLog.Target;

@@ -1,10 +1,10 @@
-using Mana.GameComponent.Tutorial;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.Controller;
+using Mana.GameComponent.Tutorial;
 using Mana.Library;
 using Mana.Model.Battle;
 using static Mana.Model.Config;

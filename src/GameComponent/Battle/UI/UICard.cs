@@ -1,5 +1,5 @@
-using Mana.GameComponent.Common.UI.Card;
 using Mana.GameComponent.Common.UI;
+using Mana.GameComponent.Common.UI.Card;
 using Mana.Library.Animation;
 using Mana.Model.Card;
 using Mana.Resource;

@@ -1,6 +1,6 @@
-using static Mana.Model.Config;
 using System.Linq;
 using System.Collections.Generic;
+using static Mana.Model.Config;
 using Mana.Model.Card;
 using Mana.Model.Battle.Command.FollowingSkillAdditionalInfo;
 using Mana.Model.MasterData;

@@ -1,7 +1,7 @@
-using static Mana.Model.Config;
 using System;
 using System.Linq;
 using System.Collections.Generic;
+using static Mana.Model.Config;
 using Mana.Model.Card;
 using Mana.Model.Battle.Command;
 using Mana.Model.Battle;

@@ -1,6 +1,6 @@
-using static Mana.Model.Config;
 using System;
 using System.Collections.Generic;
+using static Mana.Model.Config;
 using Mana.Model.Card;
 using Mana.Repository;
 using Mana.Repository.MasterData;

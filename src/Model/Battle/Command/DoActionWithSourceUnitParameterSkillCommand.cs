@@ -1,5 +1,5 @@
-using static Mana.Model.Config;
 using System;
+using static Mana.Model.Config;
 using Mana.Model.Card;
 using Mana.Model.Battle.BattleLog;
 using Mana.Model.Battle.Command.Util;

@@ -1,6 +1,6 @@
-using static Mana.Model.Config;
 using System;
 using System.Collections.Generic;
+using static Mana.Model.Config;
 using Mana.Model.Battle.BattleLog;
 using Mana.Model.Card;
 using Mana.Model.Battle.Command.Util;

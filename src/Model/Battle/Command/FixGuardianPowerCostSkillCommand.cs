@@ -1,7 +1,7 @@
-using Mana.Model.Battle.Helper;
 using Mana.Library;
 using Mana.Model.Battle;
 using Mana.Model.Battle.BattleLog;
+using Mana.Model.Battle.Helper;
 using Mana.Model.Card;
 using Mana.Model.Card.Ability;
 using Mana.Model.Battle.Skill;

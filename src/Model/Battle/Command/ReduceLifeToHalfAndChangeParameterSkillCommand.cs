@@ -1,7 +1,7 @@
-using static Mana.Model.Config;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using static Mana.Model.Config;
 using Mana.Model.Battle.BattleLog;
 using Mana.Model.Battle.Skill;
 using Mana.Model.Card;

@@ -1,7 +1,7 @@
-using Mana.Model.Battle.Helper;
 using System;
 using System.Collections.Generic;
 using Mana.Model.Battle.BattleLog;
+using Mana.Model.Battle.Helper;
 using Mana.Model.Card;
 namespace Mana.Model.Battle.Command
 {

@@ -1,8 +1,8 @@
-using Mana.Model.Battle.Helper;
 using System.Collections.Generic;
 using System.Linq;
 using Mana.Model.Battle.ActionableConditionChecker;
 using Mana.Model.Battle.Command;
+using Mana.Model.Battle.Helper;
 using Mana.Model.Battle.Skill.TargetCondition;
 using Mana.Model.Battle.Skill.TargetNum;
 using Mana.Model.Battle.Validator;

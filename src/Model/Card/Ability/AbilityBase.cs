@@ -1,10 +1,10 @@
-using Mana.Model.Battle.Helper;
 using Mana.Model.Battle;
 using Mana.Framework.Lozalization;
 using Mana.Model.Battle.Command;
 using Mana.Model.Battle.Skill;
 using Mana.Model.Battle.Skill.ActiveCondition;
 using Mana.Model.Battle.Skill.AdditionalSkillParameter;
+using Mana.Model.Battle.Helper;
 using Mana.Library;
 
 namespace Mana.Model.Card.Ability

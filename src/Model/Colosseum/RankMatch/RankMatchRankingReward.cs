@@ -3,7 +3,7 @@ using Mana.Model.Reward;
 namespace Mana.Model.Colosseum.RankMatch
 {
     using System.Collections.Generic;
-	using Framework.GameComponent;
+    using Framework.GameComponent;
     using Mana.Model.Card;
     using Mana.Model.MasterData;
 

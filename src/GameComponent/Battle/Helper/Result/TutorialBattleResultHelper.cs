@@ -1,5 +1,3 @@
-using Mana.Service.Tutorial;
-using Mana.GameComponent.Tutorial;
 using System;
 using UniRx;
 using UnityEngine;
@@ -10,7 +8,9 @@ using Mana.GameComponent.Achivement.UI;
 using Mana.Model.Battle;
 using Mana.Model;
 using Mana.Model.Battle.Skill;
+using Mana.Service.Tutorial;
 using MIDEFEN.Repository;
+using Mana.GameComponent.Tutorial;
 using Mana.Service.Battle.Manager;
 
 namespace Mana.GameComponent.Battle.Helper.Result

@@ -1,8 +1,8 @@
-using Mana.GameComponent.Common.UI.Card;
 using System.Collections.Generic;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Battle.UI.Hand;
 using Mana.GameComponent.Common.UI;
+using Mana.GameComponent.Common.UI.Card;
 using Mana.GameComponent.Common.UI.Modal;
 using Mana.GameComponent.Common.UI.TouchGuard;
 using Mana.Library;

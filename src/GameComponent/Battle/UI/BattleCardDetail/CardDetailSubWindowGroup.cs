@@ -1,6 +1,6 @@
-using Mana.GameComponent.Common.UI.Card;
 using System.Collections.Generic;
 using Mana.Framework.GameComponent;
+using Mana.GameComponent.Common.UI.Card;
 using Mana.GameComponent.Common.UI.Modal;
 using Mana.Library.Animation;
 using Mana.Model.Battle.Skill;

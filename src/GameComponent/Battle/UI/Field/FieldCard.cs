@@ -1,4 +1,3 @@
-using Mana.GameComponent.Common.UI.Card;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,6 +6,7 @@ using DG.Tweening;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.Sound;
 using Mana.GameComponent.Common.UI;
+using Mana.GameComponent.Common.UI.Card;
 using Mana.Library.Animation;
 using Mana.Model.Card;
 using static Mana.Model.Config;

@@ -1,5 +1,5 @@
-using static Mana.Model.Config;
 using System.Collections.Generic;
+using static Mana.Model.Config;
 
 namespace Mana.Model.Battle.Skill.ActiveCondition
 {

@@ -1,5 +1,5 @@
-using Mana.Model.Battle.Helper;
 using System.Collections.Generic;
+using Mana.Model.Battle.Helper;
 using Mana.Model.Card;
 
 namespace Mana.Model.Battle.Skill.ActiveCondition

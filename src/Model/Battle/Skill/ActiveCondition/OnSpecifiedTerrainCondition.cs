@@ -1,6 +1,6 @@
-using static Mana.Model.Config;
 using System.Collections.Generic;
 using System.Linq;
+using static Mana.Model.Config;
 using Mana.Model.Card;
 
 namespace Mana.Model.Battle.Skill.ActiveCondition

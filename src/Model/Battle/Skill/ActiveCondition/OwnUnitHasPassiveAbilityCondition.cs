@@ -1,6 +1,6 @@
-using Mana.Model.Battle.Helper;
 using System.Collections.Generic;
 using System.Linq;
+using Mana.Model.Battle.Helper;
 using Mana.Model.Card;
 
 namespace Mana.Model.Battle.Skill.ActiveCondition

@@ -1,10 +1,10 @@
-using Mana.Model.Battle.Helper;
 using UnityEngine;
 using Mana.Model.Battle;
 using System.Collections.Generic;
 using Mana.Model.Card;
 using System.Linq;
 using Mana.Model.Battle.Command;
+using Mana.Model.Battle.Helper;
 using Mana.Model.Battle.Skill;
 using Mana.Model.MasterData;
 using Mana.Model.Battle.Validator;

@@ -1,6 +1,6 @@
-using Mana.Model.Battle.Helper;
 using Mana.Model.Battle.Command;
 using Mana.Model.MasterData;
+using Mana.Model.Battle.Helper;
 using Mana.Model.Battle.Validator;
 using Mana.Model.Battle.ActionableConditionChecker;
 
