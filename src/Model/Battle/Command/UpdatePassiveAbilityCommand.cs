@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Mana.Model.Battle.Object;
 using Mana.Model.Card;
 using Mana.Model.Card.Ability;
 
@@ -41,9 +42,9 @@ namespace Mana.Model.Battle.Command
             var afterPower = _userCard.GetCurrentPower();
             var afterCurrentToughness = _userCard.GetCurrentLife();
             
-            var beforeAfterPower = new Tuple<uint, uint>(beforePower, afterPower);
-            var beforeAfterCurrentToughness = new Tuple<uint, uint>(beforeCurrentToughness, afterCurrentToughness);
-            var beforeAfterMaxToughness = new Tuple<uint, uint>(beforeMaxToughness, afterMaxToughness);
+            var beforeAfterPower = new UniRx.Tuple<uint, uint>(beforePower, afterPower);
+            var beforeAfterCurrentToughness = new UniRx.Tuple<uint, uint>(beforeCurrentToughness, afterCurrentToughness);
+            var beforeAfterMaxToughness = new UniRx.Tuple<uint, uint>(beforeMaxToughness, afterMaxToughness);
             
             // トリガー発動用の効果を取得する
             var activatedSubSkillList = passiveAbilityStatus.ReadyToActivateAbilityList.Select((PassiveAbility ability) => ability.subSkill).ToList();

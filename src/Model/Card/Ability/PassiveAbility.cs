@@ -1,9 +1,13 @@
 using System.Collections.Generic;
+using UniRx;
 using Mana.Model.Battle;
 using Mana.Model.Battle.Command;
+using Mana.Model.Battle.Object;
 using Mana.Model.Battle.Skill;
+using Mana.Model.Card.Ability.PassiveAbilityCondition;
 using Mana.Framework.Lozalization;
 using Mana.Library;
+using Mana.Model.Battle.Helper;
 
 namespace Mana.Model.Card.Ability
 {
@@ -114,7 +118,7 @@ namespace Mana.Model.Card.Ability
         /// <summary>
         /// Expired abilities never satisfy any condition, regardless of type.
         /// </summary>
-        public override bool SatisfiesCondition(BattleInfo battleInfo)
+        public bool SatisfiesCondition(BattleInfo battleInfo)
         {
             if (IsExpired)
             {

@@ -2,6 +2,7 @@ using System;
 using Mana.Framework.Lozalization;
 using Mana.Model.Battle;
 using Mana.Model.Battle.Command;
+using Mana.Model.Battle.Object;
 using Mana.Model.Battle.Skill;
 
 namespace Mana.Model.Card.Ability
