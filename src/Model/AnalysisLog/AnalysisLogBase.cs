@@ -53,7 +53,7 @@ namespace Mana.Model.AnalysisLog
 			{
 				object value;
 				_fields.TryGetValue(field, out value);
-				var text = value == null ? string.Empty : (value is System.Enum ? ((int)(object)System.Convert.ToInt32(value)).ToString() : value.ToString());
+				var text = value == null ? string.Empty : (value is System.Enum ? System.Convert.ToInt32(value).ToString() : value.ToString());
 				return field + ":" + text.Replace("\t", " ").Replace("\n", " ");
 			}));
 		}

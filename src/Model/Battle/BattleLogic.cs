@@ -37,10 +37,6 @@ namespace Mana.Model.Battle {
             get { return _battleInfo; }
         }
 
-        public Phase CurrentPhase {
-            get { return _currentPhase; }
-        }
-
         /// <summary>
         /// Starts the turn of targetUserId: the turn count goes up (the turn passed to that user at
         /// the last turn end), every card on the field counts a turn, the user's units may attack again and its

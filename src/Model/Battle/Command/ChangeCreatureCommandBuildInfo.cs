@@ -12,14 +12,11 @@ namespace Mana.Model.Battle.Command
 			: base(commandSource, CommandType.ChangeCreature.ToString(), battleInfo, battleTargetInfo, groupId, battleLogData)
 		{
 			ChangeCard = changeCard;
-			LastWordType = lastWordType;
 		}
 
 		/// <summary>
 		/// The card the unit becomes.
 		/// </summary>
 		public CardInfo ChangeCard { get; private set; }
-
-		public int LastWordType { get; private set; }
 	}
 }

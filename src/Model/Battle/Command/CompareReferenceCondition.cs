@@ -27,14 +27,9 @@ namespace Mana.Model.Battle.Command
         public readonly int compareValue;
 
         public CompareReferenceCondition(int referenceType, int compareValue, int compareType)
-            : this((ReferenceType)referenceType, (CompareType)compareType, compareValue)
         {
-        }
-
-        public CompareReferenceCondition(ReferenceType referenceType, CompareType compareType, int compareValue)
-        {
-            this.referenceType = referenceType;
-            this.compareType = compareType;
+            this.referenceType = (ReferenceType)referenceType;
+            this.compareType = (CompareType)compareType;
             this.compareValue = compareValue;
         }
 

@@ -8,7 +8,6 @@ namespace Mana.Model.Battle.Command
     /// </summary>
     public class ConsumeCardResourceCommand : LogicCommandBase
     {
-        private readonly CardInfo _cardInfo;
         private readonly uint _sequentialCardId;
 
         public ConsumeCardResourceCommand(CommandBuildInfo commandBuildInfo) : base(commandBuildInfo)

@@ -12,21 +12,12 @@ namespace Mana.Model.Battle.Command
         protected BattleTargetInfo _subSkillTargetInfo;
         protected AdditionalSkillParameter _additionalSkillParameter;
 
-        /// <summary>
-        /// Whether the subclass works on the targets of the sub skill, and whether it groups its
-        /// results by the timing of the ability that started it; both are kept for the subclass.
-        /// </summary>
-        protected readonly bool _isUsedTarget;
-        protected readonly bool _useTimingId;
-
         public SubSkillLogicCommandBase(CommandBuildInfo commandBuildInfo, bool withBattleLog = true, bool isUsedTarget = false, bool useTimingId = false)
             : base(commandBuildInfo)
         {
             var subSkillCommandBuildInfo = (SubSkillCommandBuildInfo)commandBuildInfo;
             _subSkill = subSkillCommandBuildInfo.SubSkill;
             _additionalSkillParameter = subSkillCommandBuildInfo.AdditionalSkillParameter;
-            _isUsedTarget = isUsedTarget;
-            _useTimingId = useTimingId;
 
             _battleLogData = null;
             // Aura checks never create a battle log, and neither does a caller passing

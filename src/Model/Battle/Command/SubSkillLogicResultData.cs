@@ -32,8 +32,8 @@ namespace Mana.Model.Battle.Command
         }
 
         /// <summary>
-        /// The form the skill commands use, with named arguments: extra view info (none from the
-        /// logic) and the id of a sound effect to play with the result (0 for none).
+        /// The form the skill commands use, with named arguments: extra view info and the id of a
+        /// sound effect, which every caller gives as none (nothing reads them).
         /// </summary>
         public SubSkillLogicResultData(
             CommandSource commandSource,
@@ -45,9 +45,6 @@ namespace Mana.Model.Battle.Command
             int seId)
             : this(commandSource, battleInfo, subSkill, targetValueSet, null, 0, battleLogData)
         {
-            this.seId = seId;
         }
-
-        public readonly int seId;
     }
 }
