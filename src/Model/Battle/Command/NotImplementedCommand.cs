@@ -1,4 +1,3 @@
-using static Mana.Model.Battle.Command.CommandBuildInfo;
 
 namespace Mana.Model.Battle.Command
 {

@@ -1,4 +1,3 @@
-using static Mana.Model.Battle.Command.CommandBuildInfo;
 using Mana.Model.Battle.Skill;
 using System.Collections.Generic;
 

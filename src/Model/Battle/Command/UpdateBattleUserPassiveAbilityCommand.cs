@@ -1,4 +1,3 @@
-using static Mana.Model.Battle.Command.CommandBuildInfo;
 using Mana.Model.Card.Ability;
 using System.Linq;
 using System.Collections.Generic;

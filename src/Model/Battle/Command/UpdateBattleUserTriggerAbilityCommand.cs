@@ -1,4 +1,3 @@
-using static Mana.Model.Battle.Command.CommandBuildInfo;
 using System.Linq;
 
 namespace Mana.Model.Battle.Command
