@@ -1,7 +1,6 @@
 using Mana.Library.Animation;
 using Mana.Model.Battle;
 using Mana.Model.Card;
-using static Mana.Model.Config;
 using Mana.Render.PostEffect;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Battle.UI;

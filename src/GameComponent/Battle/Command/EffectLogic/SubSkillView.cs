@@ -2,7 +2,6 @@ using Mana.Framework;
 using Mana.GameComponent.Battle.BattleAnimation;
 using Mana.GameComponent.Common.UI;
 using Mana.Model.Battle.Command;
-using static Mana.Model.Config;
 using Mana.Repository.MasterData;
 using System.Collections;
 using UnityEngine;

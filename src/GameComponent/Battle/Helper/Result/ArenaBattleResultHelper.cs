@@ -5,7 +5,6 @@ using Mana.GameComponent.Battle.UI.Result;
 using Mana.GameComponent.Common;
 using Mana.Model.Arena;
 using Mana.Model.Battle;
-using static Mana.Model.Config;
 using Mana.Model.MasterData;
 using Mana.Repository.MasterData;
 using Mana.Service.Battle.ArenaBattle;
