@@ -107,7 +107,7 @@ namespace Mana.GameComponent.ManaDebug.DebugMenu
 			var userRankMatchRepo = new UserRankMatchRepository();
 			var tran = new StorableDaoTransaction();
 			userRankMatchRepo.RemoveAllEntry(tran);
-			tran.Commit().RethrowIfSakashoException().ShowDialogIfGameException(ExceptionDialogType.Retry);
+			tran.Commit().RethrowIfSakashoException().ShowDialogIfGameException();
 		}
 
 		private void _RemoveAllUserEventMatch()
@@ -115,7 +115,7 @@ namespace Mana.GameComponent.ManaDebug.DebugMenu
 			var userEventMatchRepo = new UserEventMatchRepository();
 			var tran = new StorableDaoTransaction();
 			userEventMatchRepo.RemoveAllEntry(tran);
-			tran.Commit().RethrowIfSakashoException().ShowDialogIfGameException(ExceptionDialogType.Retry);
+			tran.Commit().RethrowIfSakashoException().ShowDialogIfGameException();
 		}
 
 		private void _MakeRankButton(RankModel obj)
@@ -134,7 +134,7 @@ namespace Mana.GameComponent.ManaDebug.DebugMenu
 
 					transaction.Commit()
 					.RethrowIfSakashoException()
-					.ShowDialogIfGameException(ExceptionDialogType.Retry)
+					.ShowDialogIfGameException()
 					.Subscribe(_ =>
 						{
 							SceneSwitcher.SwitchScene (Scenes.Colosseum);
@@ -165,7 +165,7 @@ namespace Mana.GameComponent.ManaDebug.DebugMenu
 
 					transaction.Commit()
 					.RethrowIfSakashoException()
-					.ShowDialogIfGameException(ExceptionDialogType.Retry)
+					.ShowDialogIfGameException()
 					.Subscribe(_ =>
 						{
 							SceneSwitcher.SwitchScene (Scenes.Colosseum);
@@ -192,7 +192,7 @@ namespace Mana.GameComponent.ManaDebug.DebugMenu
 
 					transaction.Commit()
 					.RethrowIfSakashoException()
-					.ShowDialogIfGameException(ExceptionDialogType.Retry)
+					.ShowDialogIfGameException()
 					.Subscribe(_ =>
 						{
 							SceneSwitcher.SwitchScene (Scenes.Colosseum);
@@ -220,7 +220,7 @@ namespace Mana.GameComponent.ManaDebug.DebugMenu
 
 					transaction.Commit()
 					.RethrowIfSakashoException()
-					.ShowDialogIfGameException(ExceptionDialogType.Retry)
+					.ShowDialogIfGameException()
 					.Subscribe(_ =>
 						{
 							SceneSwitcher.SwitchScene (Scenes.Colosseum);
@@ -254,7 +254,7 @@ namespace Mana.GameComponent.ManaDebug.DebugMenu
 
 					transaction.Commit()
 					.RethrowIfSakashoException()
-					.ShowDialogIfGameException(ExceptionDialogType.Retry)
+					.ShowDialogIfGameException()
 					.Subscribe(_ =>
 						{
 							this.SwitchDebugWindow(false);
@@ -281,7 +281,7 @@ namespace Mana.GameComponent.ManaDebug.DebugMenu
 
 					transaction.Commit()
 					.RethrowIfSakashoException()
-					.ShowDialogIfGameException(ExceptionDialogType.Retry)
+					.ShowDialogIfGameException()
 					.Subscribe(_ =>
 						{
 							this.SwitchDebugWindow(false);
@@ -314,7 +314,7 @@ namespace Mana.GameComponent.ManaDebug.DebugMenu
 			List<BattleBackgroundModel> backList = (List<BattleBackgroundModel>)matchingParam[MatchingParamKey.BackgroundCandidateList.ToString()];
 			// The background pick is seeded from the player's own battle seed, so a given seed
 			// always picks the same background.
-			BattleBackgroundModel backModel = ListUtil.RandomElementAt(backList, new System.Random(param.SelfInternalRandom));
+			BattleBackgroundModel backModel = backList.RandomElementAt(new System.Random(param.SelfInternalRandom));
 			param.SetBackground(backModel.BackgroundId, backModel.BgmName);
 
 			SceneSwitcher.SwitchScene(Scenes.Battle, param);
