@@ -6,6 +6,7 @@ using Mana.Model.Card;
 using Mana.Repository;
 using Mana.Tests.Battle;
 using TeldaRel.Transaction;
+using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.Arena
 {
@@ -31,16 +32,6 @@ namespace Mana.Tests.Arena
         }
 
         private const uint _PowerSkillId = 5002;
-
-        public static IDictionary Row(params (string Key, object Value)[] fields)
-        {
-            var row = new Dictionary<string, object>();
-            foreach (var field in fields)
-            {
-                row[field.Key] = field.Value;
-            }
-            return row;
-        }
 
         private static IDictionary Status(uint id, long allianceId, CardType cardType, long cost, long power, long toughness, long skillId)
         {

@@ -20,6 +20,7 @@ using UnityEngine;
 using Mana.Tests.Deck;
 using Mana.Start;
 using Xunit;
+using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.Arena
 {
@@ -267,7 +268,7 @@ namespace Mana.Tests.Arena
     
         private static System.Collections.IDictionary Reward(uint id, int winCount, int weight, params (RewardType Type, int Num)[] items)
         {
-            var row = ArenaMasterData.Row(("ID", (long)id), ("WinCount", (long)winCount), ("Weight", (long)weight));
+            var row = Row(("ID", (long)id), ("WinCount", (long)winCount), ("Weight", (long)weight));
             for (int i = 0; i < items.Length; i++)
             {
                 row["RewardType" + (i + 1)] = (long)items[i].Type;
@@ -396,8 +397,8 @@ namespace Mana.Tests.Arena
             // The CPU decks: one valid, one switched off. No win: 10 chips; three wins: 50 chips.
             TeldaRel.Transaction.HeapManager.Put(new Mana.Dao.MasterData.ArenaCpuDeckMaster(new System.Collections.ArrayList
             {
-                ArenaMasterData.Row(("ID", 1L), ("GuardianId", (long)ArenaMasterData.Heroes[1]), ("CardIds", new System.Collections.ArrayList(ArenaMasterData.CardsOfAlliance(2).Select(id => (object)(long)id).ToList())), ("IsValid", true)),
-                ArenaMasterData.Row(("ID", 2L), ("GuardianId", (long)ArenaMasterData.Heroes[2]), ("CardIds", new System.Collections.ArrayList(ArenaMasterData.CardsOfAlliance(3).Select(id => (object)(long)id).ToList())), ("IsValid", false)),
+                Row(("ID", 1L), ("GuardianId", (long)ArenaMasterData.Heroes[1]), ("CardIds", new System.Collections.ArrayList(ArenaMasterData.CardsOfAlliance(2).Select(id => (object)(long)id).ToList())), ("IsValid", true)),
+                Row(("ID", 2L), ("GuardianId", (long)ArenaMasterData.Heroes[2]), ("CardIds", new System.Collections.ArrayList(ArenaMasterData.CardsOfAlliance(3).Select(id => (object)(long)id).ToList())), ("IsValid", false)),
             }).CloneRaw());
             TeldaRel.Transaction.HeapManager.Put(new Mana.Dao.MasterData.ArenaRewardMaster(new System.Collections.ArrayList
             {

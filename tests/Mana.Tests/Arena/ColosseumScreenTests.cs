@@ -20,6 +20,7 @@ using UnityEngine;
 using Mana.Tests.Deck;
 using Mana.Start;
 using Xunit;
+using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.Arena
 {
@@ -30,11 +31,6 @@ namespace Mana.Tests.Arena
     {
         private static readonly System.DateTime s_now = new System.DateTime(2026, 12, 13, 10, 0, 0);
         private const uint _EventId = 30001;
-
-        private static IDictionary Row(params (string Key, object Value)[] fields)
-        {
-            return ArenaMasterData.Row(fields);
-        }
 
         /// <summary>
         /// A rank match season with its first rank (G, 115) and the S rank (101), and a three-losses-end event open now

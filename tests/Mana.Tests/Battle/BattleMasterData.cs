@@ -7,6 +7,7 @@ using Mana.Model.Card;
 using Mana.Repository;
 using Mana.Repository.MasterData;
 using TeldaRel.Transaction;
+using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.Battle
 {
@@ -98,16 +99,6 @@ namespace Mana.Tests.Battle
             user.SetGuardian(new Guardian(guardianModel, new BattleSkill(guardianModel.SkillId, keywords), null));
             user.InitializeLibrary(deck);
             return user;
-        }
-
-        private static IDictionary Row(params (string Key, object Value)[] fields)
-        {
-            var row = new Dictionary<string, object>();
-            foreach (var field in fields)
-            {
-                row[field.Key] = field.Value;
-            }
-            return row;
         }
 
         private static IDictionary Status(uint id, CardType cardType, long cost, long power, long toughness, uint skillId)

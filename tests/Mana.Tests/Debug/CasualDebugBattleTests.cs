@@ -15,6 +15,7 @@ using TeldaRel.Transaction;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.Debug
 {
@@ -25,16 +26,6 @@ namespace Mana.Tests.Debug
     public class CasualDebugBattleTests
     {
         private const uint NpcId = 7;
-
-        private static IDictionary Row(params (string Key, object Value)[] fields)
-        {
-            var row = new Dictionary<string, object>();
-            foreach (var field in fields)
-            {
-                row[field.Key] = field.Value;
-            }
-            return row;
-        }
 
         /// <summary>The CPU player, and the ranks and rank match the player's own rank is read from.</summary>
         private static void LoadCpuAndRankMasters()

@@ -23,6 +23,7 @@ using UnityEngine;
 using Mana.Start;
 using Xunit;
 using static Mana.GameComponent.Casual.UI.ViewState;
+using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.Deck
 {
@@ -71,16 +72,6 @@ namespace Mana.Tests.Deck
 
         private const uint _HostUserId = 1001;
         private const uint _GuestUserId = 1002;
-
-        private static IDictionary Row(params (string Key, object Value)[] fields)
-        {
-            var row = new Dictionary<string, object>();
-            foreach (var field in fields)
-            {
-                row[field.Key] = field.Value;
-            }
-            return row;
-        }
 
         /// <summary>
         /// What the casual scene reads beside the deck tables: the realtime server's application, PvP open, a

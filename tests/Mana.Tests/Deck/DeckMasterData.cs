@@ -13,6 +13,7 @@ using TeldaRel.Transaction;
 using Mana.Tests.Services;
 using Mana.Framework.GameComponent;
 using Mana.Scene.Mission.Manager;
+using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.Deck
 {
@@ -116,16 +117,6 @@ namespace Mana.Tests.Deck
             // The login reads the player's gems (the purchase server's balance) and missions before any scene runs.
             new UserVirtualCurrencyRepository().Store(100u, 0);
             ServerSession.Wait(GameSingleton<MissionManager>.Instance.Initialize());
-        }
-
-        private static IDictionary Row(params (string Key, object Value)[] fields)
-        {
-            var row = new Dictionary<string, object>();
-            foreach (var field in fields)
-            {
-                row[field.Key] = field.Value;
-            }
-            return row;
         }
 
         private static IDictionary Status(uint id, long cost, long maxNum, uint validGuardian)

@@ -18,6 +18,7 @@ using TeldaRel.Transaction;
 using UnityEngine;
 using Mana.Start;
 using Xunit;
+using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.Deck
 {
@@ -38,16 +39,6 @@ namespace Mana.Tests.Deck
         private const uint _EventWorld = 31;
         private const uint _LockedEventWorld = 32;
         private const uint _EventStage = 311;
-
-        private static IDictionary Row(params (string Key, object Value)[] fields)
-        {
-            var row = new Dictionary<string, object>();
-            foreach (var field in fields)
-            {
-                row[field.Key] = field.Value;
-            }
-            return row;
-        }
 
         private static IDictionary Stage(uint id, StageType type, uint cpuBattleId, int order, params uint[] lockStages)
         {

@@ -16,6 +16,7 @@ using MIDEFEN.Repository;
 using TeldaRel.Transaction;
 using UnityEngine;
 using Xunit;
+using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.Menu
 {
@@ -28,16 +29,6 @@ namespace Mana.Tests.Menu
         public void Dispose()
         {
             Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
-        }
-
-        private static IDictionary Row(params (string Key, object Value)[] fields)
-        {
-            var row = new Dictionary<string, object>();
-            foreach (var field in fields)
-            {
-                row[field.Key] = field.Value;
-            }
-            return row;
         }
 
         [Fact]

@@ -15,6 +15,7 @@ using TeldaRel.Transaction;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.Menu
 {
@@ -33,16 +34,6 @@ namespace Mana.Tests.Menu
         public void Dispose()
         {
             Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
-        }
-
-        private static Dictionary<string, object> Row(params (string Key, object Value)[] fields)
-        {
-            var row = new Dictionary<string, object>();
-            foreach (var field in fields)
-            {
-                row[field.Key] = field.Value;
-            }
-            return row;
         }
 
         /// <summary>The card master with a card of each rarity from common to legendary added.</summary>

@@ -13,6 +13,7 @@ using TeldaRel.Transaction;
 using UnityEngine;
 using Mana.Start;
 using Xunit;
+using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.Menu
 {
@@ -25,16 +26,6 @@ namespace Mana.Tests.Menu
         public void Dispose()
         {
             Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
-        }
-
-        private static IDictionary Row(params (string Key, object Value)[] fields)
-        {
-            var row = new Dictionary<string, object>();
-            foreach (var field in fields)
-            {
-                row[field.Key] = field.Value;
-            }
-            return row;
         }
 
         internal static ManaStateMachine StartGachaScene()

@@ -16,6 +16,7 @@ using TeldaRel.Transaction;
 using UnityEngine;
 using Mana.Start;
 using Xunit;
+using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.Menu
 {
@@ -35,16 +36,6 @@ namespace Mana.Tests.Menu
         {
             Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
             PresentBoxController.ResetFetchedResultCache();
-        }
-
-        private static IDictionary Row(params (string Key, object Value)[] fields)
-        {
-            var row = new Dictionary<string, object>();
-            foreach (var field in fields)
-            {
-                row[field.Key] = field.Value;
-            }
-            return row;
         }
 
         /// <summary>The master tables the landing reads beyond the menu helper's: the rank match on now, its rank, the various keys.</summary>

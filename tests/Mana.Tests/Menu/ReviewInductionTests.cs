@@ -16,6 +16,7 @@ using MIDEFEN.Repository;
 using TeldaRel.Transaction;
 using UnityEngine;
 using Xunit;
+using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.Menu
 {
@@ -45,16 +46,6 @@ namespace Mana.Tests.Menu
             Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
             PresentBoxController.ResetFetchedResultCache();
             Application.persistentDataPath = _persistentDataPath;
-        }
-
-        private static IDictionary Row(params (string Key, object Value)[] fields)
-        {
-            var row = new Dictionary<string, object>();
-            foreach (var field in fields)
-            {
-                row[field.Key] = field.Value;
-            }
-            return row;
         }
 
         /// <summary>The landing's master tables, review induction on with its store URL, and one story world of one scenario stage.</summary>

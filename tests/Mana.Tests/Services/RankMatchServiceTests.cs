@@ -6,21 +6,12 @@ using Mana.Tests.Battle;
 using MIDEFEN.Repository;
 using TeldaRel.Transaction;
 using Xunit;
+using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.Services
 {
     public class RankMatchServiceTests
     {
-        private static IDictionary Row(params (string Key, object Value)[] fields)
-        {
-            var row = new Dictionary<string, object>();
-            foreach (var field in fields)
-            {
-                row[field.Key] = field.Value;
-            }
-            return row;
-        }
-
         private static IDictionary Rank(uint id, uint next, uint previous, int starBase)
         {
             return Row(("ID", (long)id), ("NextRankId", (long)next), ("PreviousRankId", (long)previous), ("StarBaseNum", (long)starBase),

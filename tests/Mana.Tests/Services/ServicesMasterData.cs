@@ -7,6 +7,7 @@ using Mana.Repository;
 using Mana.Scene.Mission.Manager;
 using Mana.Tests.Battle;
 using TeldaRel.Transaction;
+using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.Services
 {
@@ -19,16 +20,6 @@ namespace Mana.Tests.Services
         public const int SoldierBuyDust = 40;
         public const int SoldierSellDust = 10;
         public const uint DeckSaveMissionId = 10;
-
-        private static IDictionary Row(params (string Key, object Value)[] fields)
-        {
-            var row = new Dictionary<string, object>();
-            foreach (var field in fields)
-            {
-                row[field.Key] = field.Value;
-            }
-            return row;
-        }
 
         private static IDictionary Card(uint id, uint statusId, long buy, long sell)
         {

@@ -9,6 +9,7 @@ using Mana.Service.Story.Battle;
 using MIDEFEN.Repository;
 using TeldaRel.Transaction;
 using Xunit;
+using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.Services
 {
@@ -16,16 +17,6 @@ namespace Mana.Tests.Services
     {
         private const string Start = "2017/01/01 00:00:00";
         private const string End = "2099/12/31 23:59:59";
-
-        private static IDictionary Row(params (string Key, object Value)[] fields)
-        {
-            var row = new Dictionary<string, object>();
-            foreach (var field in fields)
-            {
-                row[field.Key] = field.Value;
-            }
-            return row;
-        }
 
         private static IDictionary Stage(uint id, uint worldId, int order)
         {
