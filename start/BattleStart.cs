@@ -1,4 +1,4 @@
-// The battle scene for the start, the way tests/Mana.Tests/BattleScene stands it up: a CPU (story) battle from a
+// The battle scene for the start, the way tests/Mana.Tests/BattleScene stands it up (with the same BattleSceneFiller and BattleClipEvents): a CPU (story) battle from a
 // scene parameter over a small card pool in the master data, the scene's objects made up where the scene file and
 // its prefabs would hold them, the clips' animation events fired as the clips would, and the server clock running
 // with the frames. The player's taps: the guardian power on the CPU's guardian, then turn end.
@@ -11,7 +11,6 @@ using System.Reflection;
 using Mana.Dao.MasterData;
 using Mana.GameComponent.Battle;
 using Mana.GameComponent.Battle.Controller;
-using Mana.GameComponent.Battle.UI.Field;
 using Mana.GameComponent.Common;
 using Mana.Model.Battle;
 using Mana.Model.Battle.Skill;
@@ -37,25 +36,6 @@ namespace Mana.Start
         private const uint CpuId = 200;
 
         private static readonly Assembly s_game = typeof(BattleUI).Assembly;
-
-        /// <summary>The animation events of the states the battle plays with an event callback, in order.</summary>
-        private static readonly Dictionary<string, string[]> s_clipEvents = new Dictionary<string, string[]>
-        {
-            { "Show", new[] { "FIRST_ATTACKER", "START_BACKGROUND_EFFECT", "SHOW_BATTLE_UI", "SHOW_GUARDIAN", "speakEnd" } },
-            { "Start", new[] { "StartCreatingCard", "TurnEnd" } },
-            { "UnitSummonGlow", new[] { "NEXT" } },
-            { "UnitDestruction", new[] { "OnNext" } },
-            { "GuardianDead", new[] { "ZoomBlur" } },
-            { "EffectExplosion", new[] { "SHAKE_CAMERA" } },
-            { "TerrainBreakStart", new[] { "TerrainDestroy" } },
-            { "PutInCard", new[] { "PutInCard" } },
-            { "DrawPenalty", new[] { "PENALTY_CARD_CLASH_STARTED", "DAMAGE_STARTED" } },
-            { "In", new[] { "In" } },
-            { "SummonUnit", new[] { "SummonUnit" } },
-            { "SummonSpell", new[] { "SummonSpell" } },
-            { "DestructionCard", new[] { "DestructionCard" } },
-            { "MulliganReplace", new[] { "MulliganReplace" } },
-        };
 
         /// <summary>
         /// Logs the player in, puts the card pool in the master data, hands the battle's parameter over and builds the
@@ -92,17 +72,17 @@ namespace Mana.Start
             new GameObject("BattleGameInfo").AddComponent<BattleGameInfo>().transform.SetParent(root.transform);
             var controller = new GameObject("BattleSceneController").AddComponent<BattleSceneController>();
             controller.transform.SetParent(root.transform);
-            var filler = new Filler();
+            var filler = new BattleSceneFiller();
             filler.Fill(controller, 0);
             var uiObject = new GameObject("BattleUI");
             uiObject.AddComponent<RectTransform>();
             var ui = uiObject.AddComponent<BattleUI>();
             ui.transform.SetParent(root.transform);
             filler.Fill(ui, 0);
-            _AddFieldCells(ui, filler);
+            filler.AddFieldCells(ui);
             root.AddComponent<BattleRoot>();
 
-            EngineLoop.EndOfFrame += _FireClipEvents;
+            BattleClipEvents.Install();
             var clockStart = SakashoServer.Now;
             EngineLoop.BeforeUpdate += () => SakashoServer.Now = clockStart.AddSeconds(Time.time);
             EngineLoop.AfterUpdate += () => _PlayerTaps(controller);
@@ -141,49 +121,6 @@ namespace Mana.Start
             }
             return "turn " + info.Turn + ", game over: " + info.IsGameOver + "; life: player " + info.SelfUser.GetCurrentLife() + ", CPU " + info.OpponentUser.GetCurrentLife()
                 + "; " + (!info.IsGameOver ? "no winner yet" : info.OpponentUser.IsDead() && !info.SelfUser.IsDead() ? "the player won" : info.SelfUser.IsDead() && !info.OpponentUser.IsDead() ? "the CPU won" : "a draw");
-        }
-
-        private static readonly Dictionary<Mana.Library.Animation.AnimatorHandler, int> s_played = new Dictionary<Mana.Library.Animation.AnimatorHandler, int>();
-
-        private static void _FireClipEvents()
-        {
-            foreach (var handler in UnityEngine.Object.FindObjectsOfType<Mana.Library.Animation.AnimatorHandler>())
-            {
-                int played;
-                s_played.TryGetValue(handler, out played);
-                if (handler.EventPlayCount == played)
-                {
-                    continue;
-                }
-                s_played[handler] = handler.EventPlayCount;
-                string[] events;
-                if (handler.EventStateName != null && s_clipEvents.TryGetValue(handler.EventStateName, out events))
-                {
-                    foreach (var e in events)
-                    {
-                        handler.OnAnimationEvent(e);
-                    }
-                }
-            }
-        }
-
-        private static void _AddFieldCells(BattleUI ui, Filler filler)
-        {
-            var fieldCardController = ui.GetFieldCardController();
-            foreach (var field in new[] { "_selfFieldCellContainer", "_opponentFieldCellContainer" })
-            {
-                var container = (GameObject)typeof(FieldCardController).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(fieldCardController);
-                for (uint index = 0; index < Mana.Model.Config.FIELD_CARD_NUM; index++)
-                {
-                    var cellObject = new GameObject("Cell" + index);
-                    cellObject.AddComponent<RectTransform>();
-                    cellObject.transform.SetParent(container.transform);
-                    var cell = cellObject.AddComponent<FieldCell>();
-                    typeof(FieldCell).GetField("_fieldIndex", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(cell, index);
-                    typeof(FieldCell).GetField("_isSelfField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(cell, field == "_selfFieldCellContainer");
-                    filler.Fill(cell, 1);
-                }
-            }
         }
 
         private static IDictionary _Row(params object[] keysAndValues)
@@ -269,242 +206,6 @@ namespace Mana.Start
                 var bytes = new List<byte> { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' };
                 bytes.AddRange(new byte[] { 0, 0, (byte)(picture.Size >> 8), (byte)picture.Size, 0, 0, (byte)(picture.Size >> 8), (byte)picture.Size, 8, 6, 0, 0, 0, 0, 0, 0, 0 });
                 File.WriteAllBytes(path, bytes.ToArray());
-            }
-        }
-
-        /// <summary>
-        /// What the battle scene file and its prefabs hold: each serialized reference gets an object of its kind (a
-        /// prefab the component its name tells), the engine components a script fetches from its own object are added,
-        /// and references the scene links to one object (the controllers, a view two controllers name alike) share it.
-        /// </summary>
-        private sealed class Filler
-        {
-            private readonly Dictionary<string, UnityEngine.Object> _shared = new Dictionary<string, UnityEngine.Object>();
-            private readonly Dictionary<string, Type> _componentsByName = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
-            private GameObject _prefabs;
-
-            private static readonly Dictionary<Type, Type[]> s_companions = new Dictionary<Type, Type[]>
-            {
-                { typeof(Mana.GameComponent.Common.UI.UGUICustom.UIGameButton), new[] { typeof(Mana.GameComponent.Common.UI.PatternButton) } },
-                { typeof(UnityEngine.UI.Text), new[] { typeof(Mana.GameComponent.Common.UI.UGUICustom.Hyphenation.Hyphenation), typeof(Mana.Library.Animation.AnimatorHandler) } },
-                { typeof(Mana.GameComponent.Battle.UI.Menu.MenuButton), new[] { typeof(Collider) } },
-                { typeof(Mana.GameComponent.Battle.UI.EffectNumberChanger), new[] { typeof(Mana.GameComponent.Common.UI.AnimationEventHandler) } },
-                { typeof(UnityEngine.UI.RawImage), new[] { typeof(Mana.GameComponent.Common.UI.UGUICustom.UIRawImageSplitAlpha) } },
-                { typeof(UnityEngine.UI.Image), new[] { typeof(Mana.GameComponent.Common.UI.UGUICustom.UIImageSplitAlpha) } },
-            };
-
-            public Filler()
-            {
-                foreach (var t in s_game.GetTypes().Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType))
-                {
-                    if (!_componentsByName.ContainsKey(t.Name))
-                    {
-                        _componentsByName[t.Name] = t;
-                    }
-                }
-            }
-
-            /// <summary>The component a prefab field holds, by the project's naming (_fooBarPrefab holds a FooBar).</summary>
-            private Type _PrefabComponent(string fieldName)
-            {
-                if (fieldName == "_effectDamageNumberPrefab")
-                {
-                    return typeof(Mana.GameComponent.Battle.UI.EffectNumberChanger);
-                }
-                string n = fieldName.TrimStart('_');
-                int i = n.IndexOf("Prefab", StringComparison.OrdinalIgnoreCase);
-                if (i > 0)
-                {
-                    n = n.Substring(0, i);
-                }
-                string noDigits = System.Text.RegularExpressions.Regex.Replace(n, "[0-9]", "");
-                Type found;
-                foreach (var candidate in new[] { n, n.StartsWith("ui", StringComparison.OrdinalIgnoreCase) ? n.Substring(2) : null, "UI" + n, noDigits })
-                {
-                    if (candidate != null && _componentsByName.TryGetValue(candidate, out found))
-                    {
-                        return found;
-                    }
-                }
-                return _componentsByName.Where(kv => kv.Key.Length >= 6 && noDigits.EndsWith(kv.Key, StringComparison.OrdinalIgnoreCase)).OrderByDescending(kv => kv.Key.Length).Select(kv => kv.Value).FirstOrDefault()
-                    ?? _componentsByName.Where(kv => noDigits.Length >= 6 && kv.Key.EndsWith(noDigits, StringComparison.OrdinalIgnoreCase)).OrderBy(kv => kv.Key.Length).Select(kv => kv.Value).FirstOrDefault();
-            }
-
-            public void Fill(Component c, int depth)
-            {
-                Type[] companions;
-                if (s_companions.TryGetValue(c.GetType(), out companions))
-                {
-                    foreach (var companionType in companions.Where(t => c.gameObject.GetComponent(t) == null))
-                    {
-                        c.gameObject.AddComponent(companionType);
-                    }
-                }
-                Type touchHandler;
-                if (_componentsByName.TryGetValue(c.GetType().Name + "TouchHandler", out touchHandler) && c.gameObject.GetComponent(touchHandler) == null)
-                {
-                    c.gameObject.AddComponent(touchHandler);
-                }
-                if (depth > 7)
-                {
-                    return;
-                }
-                var own = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-                for (Type t = c.GetType(); t != null && t.Assembly == s_game; t = t.BaseType)
-                {
-                    // Engine components kept in unserialized fields (_canvasGroup = GetComponent<CanvasGroup>()).
-                    foreach (var f in t.GetFields(own).Where(f => f.GetCustomAttribute<SerializeField>() == null))
-                    {
-                        var ft = f.FieldType;
-                        if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft.Namespace != null && ft != typeof(Transform) && ft != typeof(RectTransform)
-                            && (ft.Namespace.StartsWith("UnityEngine") || ft.Namespace == "Mana.Library.Animation" || ft.Name.StartsWith(c.GetType().Name)) && c.gameObject.GetComponent(ft) == null)
-                        {
-                            var added = c.gameObject.AddComponent(ft);
-                            if (added != null && ft.Assembly == s_game)
-                            {
-                                Fill(added, depth + 1);
-                            }
-                        }
-                    }
-                }
-                for (Type t = c.GetType(); t != null && t.Assembly == s_game; t = t.BaseType)
-                {
-                    foreach (var f in t.GetFields(own | BindingFlags.Public).Where(f => f.IsPublic || f.GetCustomAttribute<SerializeField>() != null))
-                    {
-                        var ft = f.FieldType;
-                        if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(UnityEngine.Object).IsAssignableFrom(ft.GetGenericArguments()[0]))
-                        {
-                            var list = (IList)(f.GetValue(c) ?? Activator.CreateInstance(ft));
-                            for (int i = 0, count = list.Count == 0 ? 10 : 0; i < count; i++)
-                            {
-                                var item = _Make(ft.GetGenericArguments()[0], f.Name + i, c, depth);
-                                if (item != null)
-                                {
-                                    list.Add(item);
-                                }
-                            }
-                            f.SetValue(c, list);
-                        }
-                        else if (ft.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(ft.GetElementType()))
-                        {
-                            var array = f.GetValue(c) as Array;
-                            if (array == null || array.Length == 0)
-                            {
-                                array = Array.CreateInstance(ft.GetElementType(), 10);
-                                for (int i = 0; i < 10; i++)
-                                {
-                                    array.SetValue(_Make(ft.GetElementType(), f.Name + i, c, depth), i);
-                                }
-                                f.SetValue(c, array);
-                            }
-                        }
-                        else if (!typeof(UnityEngine.Object).IsAssignableFrom(ft))
-                        {
-                            // Serialized engine values (Gradient, AnimationCurve) hold their defaults.
-                            if (ft.IsClass && ft.Namespace == "UnityEngine" && f.GetValue(c) == null && ft.GetConstructor(Type.EmptyTypes) != null)
-                            {
-                                f.SetValue(c, Activator.CreateInstance(ft));
-                            }
-                        }
-                        else if (f.GetValue(c) as UnityEngine.Object == null)
-                        {
-                            var value = _Make(ft, f.Name, c, depth);
-                            if (value != null)
-                            {
-                                f.SetValue(c, value);
-                            }
-                        }
-                    }
-                }
-            }
-
-            private static GameObject _UIObject(string name, Transform parent)
-            {
-                var go = new GameObject(name);
-                go.AddComponent<RectTransform>();
-                go.transform.SetParent(parent);
-                return go;
-            }
-
-            /// <summary>A holder under the owner, so an object's parent is its own container (code walks up to it).</summary>
-            private static Transform _Holder(Component owner, string name)
-            {
-                return _UIObject("[" + name + "]", owner.transform).transform;
-            }
-
-            private UnityEngine.Object _Make(Type type, string name, Component owner, int depth)
-            {
-                if (type == typeof(GameObject))
-                {
-                    if (!name.ToLowerInvariant().Contains("prefab"))
-                    {
-                        return _UIObject(name, _Holder(owner, name));
-                    }
-                    if (_prefabs == null)
-                    {
-                        _prefabs = new GameObject("[prefabs]");
-                        _prefabs.SetActive(false);
-                    }
-                    var prefab = _UIObject(name, _prefabs.transform);
-                    var main = _PrefabComponent(name) ?? typeof(Mana.Library.Animation.AnimatorHandler);
-                    if (main == typeof(Mana.Library.Animation.AnimatorHandler))
-                    {
-                        // An effect prefab: its animator and its particle player.
-                        prefab.AddComponent<Xft.XffectComponent>();
-                    }
-                    var mainComponent = prefab.AddComponent(main);
-                    if (mainComponent != null)
-                    {
-                        Fill(mainComponent, depth + 1);
-                    }
-                    return prefab;
-                }
-                if (type == typeof(Transform) || type == typeof(RectTransform))
-                {
-                    var go = _UIObject(name, _Holder(owner, name));
-                    return type == typeof(RectTransform) ? (UnityEngine.Object)go.GetComponent<RectTransform>() : go.transform;
-                }
-                string shareKey = type.Namespace == "Mana.GameComponent.Battle.Controller" ? type.FullName : type.FullName + "/" + name;
-                bool shareable = type.Namespace != null && type.Namespace.StartsWith("Mana.GameComponent.Battle") && !typeof(Mana.Library.Animation.AnimatorHandler).IsAssignableFrom(type);
-                UnityEngine.Object shared;
-                if (shareable && _shared.TryGetValue(shareKey, out shared) && shared != null)
-                {
-                    return shared;
-                }
-                if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
-                {
-                    var comp = _UIObject(name, _Holder(owner, name)).AddComponent(type);
-                    if (comp == null)
-                    {
-                        return null;
-                    }
-                    if (s_companions.ContainsKey(type) && type.Assembly != s_game)
-                    {
-                        Fill(comp, depth + 1);
-                    }
-                    var graphic = comp as UnityEngine.UI.Graphic;
-                    if (graphic != null && graphic.material == null)
-                    {
-                        graphic.material = new Material(Shader.Find("UI/Default"));
-                    }
-                    // Number labels hold a number as authored (the code parses them back).
-                    var label = comp as UnityEngine.UI.Text;
-                    if (label != null && System.Text.RegularExpressions.Regex.IsMatch(name, "Cost|Num|Life|Power|Mana|Count", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
-                    {
-                        label.text = "0";
-                    }
-                    if (shareable)
-                    {
-                        _shared[shareKey] = comp;
-                    }
-                    Fill(comp, depth + 1);
-                    return comp;
-                }
-                if (!type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
-                {
-                    return (UnityEngine.Object)Activator.CreateInstance(type);
-                }
-                return null;
             }
         }
     }

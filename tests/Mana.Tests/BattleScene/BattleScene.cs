@@ -3,11 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Mana.Dao.MasterData;
 using Mana.GameComponent.Battle;
 using Mana.GameComponent.Battle.Controller;
-using Mana.GameComponent.Battle.UI.Field;
 using Mana.GameComponent.Common;
 using Mana.Model.Battle;
 using Mana.Model.Card;
@@ -15,6 +13,7 @@ using Mana.Model.SceneParameter;
 using Mana.Repository;
 using Mana.Repository.MasterData;
 using Mana.Scene;
+using Mana.Start;
 using Mana.Tests.Battle;
 using TeldaRel.Transaction;
 using UniRx;
@@ -62,7 +61,6 @@ namespace Mana.Tests.BattleScene
         public static BattleScene Start(uint[] selfDeck, uint[] cpuDeck, int selfLife, int cpuLife)
         {
             EngineLoop.Reset();
-            BattleSceneFiller.Reset();
             _LoginPlayer();
             _LoadMasterData();
             _WriteResources();
@@ -88,13 +86,14 @@ namespace Mana.Tests.BattleScene
             new GameObject("BattleGameInfo").AddComponent<BattleGameInfo>().transform.SetParent(scene.Root.transform);
             scene.SceneController = new GameObject("BattleSceneController").AddComponent<BattleSceneController>();
             scene.SceneController.transform.SetParent(scene.Root.transform);
-            BattleSceneFiller.Fill(scene.SceneController, 0);
+            var filler = new BattleSceneFiller();
+            filler.Fill(scene.SceneController, 0);
             var uiObject = new GameObject("BattleUI");
             uiObject.AddComponent<RectTransform>();
             scene.UI = uiObject.AddComponent<BattleUI>();
             scene.UI.transform.SetParent(scene.Root.transform);
-            BattleSceneFiller.Fill(scene.UI, 0);
-            scene._AddFieldCells();
+            filler.Fill(scene.UI, 0);
+            filler.AddFieldCells(scene.UI);
             scene.Root.AddComponent<BattleRoot>();
 
             BattleClipEvents.Install();
@@ -103,30 +102,6 @@ namespace Mana.Tests.BattleScene
             EngineLoop.BeforeUpdate += () => SakashoServer.Now = clockStart.AddSeconds(Time.time);
             scene.Root.SetActive(true);
             return scene;
-        }
-
-        /// <summary>
-        /// The board: the cells of both fields under their containers, numbered as the scene numbers them.
-        /// </summary>
-        private void _AddFieldCells()
-        {
-            var fieldCardController = UI.GetFieldCardController();
-            foreach (var isSelf in new[] { true, false })
-            {
-                var container = (GameObject)typeof(FieldCardController)
-                    .GetField(isSelf ? "_selfFieldCellContainer" : "_opponentFieldCellContainer", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .GetValue(fieldCardController);
-                for (uint index = 0; index < Mana.Model.Config.FIELD_CARD_NUM; index++)
-                {
-                    var cellObject = new GameObject("Cell" + index);
-                    cellObject.AddComponent<RectTransform>();
-                    cellObject.transform.SetParent(container.transform);
-                    var cell = cellObject.AddComponent<FieldCell>();
-                    typeof(FieldCell).GetField("_fieldIndex", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(cell, index);
-                    typeof(FieldCell).GetField("_isSelfField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(cell, isSelf);
-                    BattleSceneFiller.Fill(cell, 1);
-                }
-            }
         }
 
         /// <summary>

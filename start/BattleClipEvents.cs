@@ -1,15 +1,16 @@
+// The clips' animation events, as the battle's animations fire them (the engine stand-in plays no clips).
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace Mana.Tests.BattleScene
+namespace Mana.Start
 {
     /// <summary>
-    /// The clips' animation events, as the battle's animations fire them (the engine stand-in plays no clips): when
-    /// a handler plays one of these states with an event callback, its events are fired in order on that frame.
+    /// When a handler plays one of these states with an event callback, its events are fired in order on that frame.
     /// </summary>
     public static class BattleClipEvents
     {
-        public static readonly Dictionary<string, string[]> ByState = new Dictionary<string, string[]>
+        /// <summary>The animation events of the states the battle plays with an event callback, in order.</summary>
+        private static readonly Dictionary<string, string[]> s_clipEvents = new Dictionary<string, string[]>
         {
             { "Show", new[] { "FIRST_ATTACKER", "START_BACKGROUND_EFFECT", "SHOW_BATTLE_UI", "SHOW_GUARDIAN", "speakEnd" } },
             { "Start", new[] { "StartCreatingCard", "TurnEnd" } },
@@ -27,27 +28,33 @@ namespace Mana.Tests.BattleScene
             { "MulliganReplace", new[] { "MulliganReplace" } },
         };
 
-        private static readonly Dictionary<Mana.Library.Animation.AnimatorHandler, int> s_seen = new Dictionary<Mana.Library.Animation.AnimatorHandler, int>();
+        private static readonly Dictionary<Mana.Library.Animation.AnimatorHandler, int> s_played = new Dictionary<Mana.Library.Animation.AnimatorHandler, int>();
 
         public static void Install()
         {
-            s_seen.Clear();
-            EngineLoop.EndOfFrame -= Fire;
-            EngineLoop.EndOfFrame += Fire;
+            s_played.Clear();
+            EngineLoop.EndOfFrame -= _FireClipEvents;
+            EngineLoop.EndOfFrame += _FireClipEvents;
         }
 
-        private static void Fire()
+        private static void _FireClipEvents()
         {
             foreach (var handler in UnityEngine.Object.FindObjectsOfType<Mana.Library.Animation.AnimatorHandler>())
             {
-                int seen;
-                s_seen.TryGetValue(handler, out seen);
-                if (handler.EventPlayCount == seen) continue;
-                s_seen[handler] = handler.EventPlayCount;
-                string[] events;
-                if (handler.EventStateName != null && ByState.TryGetValue(handler.EventStateName, out events))
+                int played;
+                s_played.TryGetValue(handler, out played);
+                if (handler.EventPlayCount == played)
                 {
-                    foreach (var e in events) handler.OnAnimationEvent(e);
+                    continue;
+                }
+                s_played[handler] = handler.EventPlayCount;
+                string[] events;
+                if (handler.EventStateName != null && s_clipEvents.TryGetValue(handler.EventStateName, out events))
+                {
+                    foreach (var e in events)
+                    {
+                        handler.OnAnimationEvent(e);
+                    }
                 }
             }
         }
