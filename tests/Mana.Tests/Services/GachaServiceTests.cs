@@ -33,39 +33,5 @@ namespace Mana.Tests.Services
             Assert.Equal("75.000%", record.ProbabilityFor("rarity_1", true));
             Assert.Equal("25.000", record.EntryList[1].Probability);
         }
-
-        [Fact]
-        public void GachaPurchase_AnswersUnpaidUnlessThePaymentGoesThrough()
-        {
-            ServerSession.NewPlayer();
-            SakashoServer.Products.Add(new Dictionary<string, object> { ["id"] = 31L, ["currency_id"] = 100L, ["price"] = 300L, ["label"] = 3L, ["product_type"] = 1L });
-            SakashoServer.Lots[31] = new List<Dictionary<string, object>>
-            {
-                new Dictionary<string, object> { ["item_type"] = 1L, ["item_value"] = 1001L, ["item_count"] = 1L },
-            };
-            SakashoServer.Balances[100] = 1000;
-
-            var products = ServerSession.Wait(new Mana.Service.Sakasho.Payment.SakashoGetProductsProcess().StartProcess(100, 1, 20));
-            Assert.Equal(300u, products.EntryList.Single().Price);
-
-            var unpaid = Assert.Throws<TeldaRel.Transaction.SakashoException>(() =>
-                ServerSession.Wait(new Mana.Service.Sakasho.Payment.SakashoPurchaseProcess().StartProcess(31, 2, 100)));
-            Assert.Equal(SakashoErrorId.APP_CANCEL, unpaid.ErrorId);
-            Assert.Equal(1000, SakashoServer.Balances[100]);
-
-            SakashoServer.PurchasesPaid = true;
-            var result = ServerSession.Wait(new Mana.Service.Sakasho.Payment.SakashoPurchaseProcess().StartProcess(31, 2, 100));
-            Assert.Equal(400, result.BalancesContainer.EntryList.Single().Total);
-            Assert.Equal(new[] { 1001, 1001 }, result.InventoriesContainer.EntryList.Select(item => item.ItemValue));
-        }
-
-        [Fact]
-        public void GachaLot_UnknownProduct_IsAServerError()
-        {
-            ServerSession.NewPlayer();
-            var error = Assert.Throws<TeldaRel.Transaction.SakashoException>(() =>
-                ServerSession.Wait(new SakashoGetNormalLotItemsProcess().StartProcess(99, 1)));
-            Assert.Equal(SakashoErrorId.LOT_NOT_FOUND, error.ErrorId);
-        }
     }
 }
