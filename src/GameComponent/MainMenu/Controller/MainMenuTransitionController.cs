@@ -493,7 +493,7 @@ namespace Mana.GameComponent.MainMenu.Controller
 						_mainMenuHeader.ShowPresentBoxHeader();
 						_mainMenuFooterButton.ChangeFooterIcon(isPresentBox: true);
 
-						_presentBoxModalWindow.Show(false);
+						_presentBoxModalWindow.Show(isAnimated: false);
 
 						_frontButtonContainerCanvasGroup.alpha = 0f;
 						_frontButtonContainerCanvasGroup.interactable = false;
