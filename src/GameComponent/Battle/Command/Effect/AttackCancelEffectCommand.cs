@@ -14,21 +14,14 @@ using Mana.GameComponent.Common;
 using Mana.GameComponent.Battle.UI;
 using Mana.GameComponent.Battle.UI.Field;
 
-using Mana.GameComponent.Battle.UI.Sense.AttackTarget;
-using Mana.GameComponent.Battle.UI.Sense.Attack;
 
-using Mana.GameComponent.Battle.UI.Sense.ObstructAttack;
-using Mana.GameComponent.Battle.UI.Sense.AttackingDefender;
 using ModalWindow = Mana.GameComponent.Common.UI.Modal;
 
 using M = Mana.Model;
 
-using BattleCalculateModel = Mana.Model.Battle.BattleCalculate;
-using Mana.GameComponent.Employee;
 using Mana.Model.Card;
 using UnityEngine;
 using DG.Tweening;
-using Mana.GameComponent.Battle.UI.Field.Card;
 using Mana.GameComponent.Common.Controller;
 
 namespace Mana.GameComponent.Battle.Command.Effect {
