@@ -73,7 +73,7 @@ namespace Mana.Model.PlayerData
 			if (entry == null && createIfNotExists)
 			{
 				entry = new UserRankingScoreDataEntry();
-				dao.InsertNewEntry(entry, true);
+				dao.InsertEntry(entry, true);
 			}
 
 			return entry;

@@ -12,7 +12,7 @@ namespace Mana.Repository
 		/// </summary>
 		protected TDaoEntry InsertNewEntry(TDaoEntry entry, bool isAutoIncrement)
 		{
-			return ((PlayerDaoBase<TDaoEntry>)(object)Dao).InsertNewEntry(entry, isAutoIncrement);
+			return ((PlayerDaoBase<TDaoEntry>)(object)Dao).InsertEntry(entry, isAutoIncrement);
 		}
 
 		/// <summary>

@@ -26,7 +26,7 @@ namespace TeldaRel.Transaction
 		/// Adds the entry (a new one when null). With isAutoIncrement the entry gets the next free ID (one above
 		/// the largest); otherwise it keeps its own.
 		/// </summary>
-		public TEntry InsertNewEntry(TEntry entry, bool isAutoIncrement)
+		public TEntry InsertEntry(TEntry entry, bool isAutoIncrement)
 		{
 			if (entry == null)
 			{
