@@ -90,7 +90,7 @@ namespace Mana.Start
             return root;
         }
 
-        private static int s_actedTurn = -1;
+        private static uint s_actedTurn;
 
         /// <summary>On the player's turn, once the board is still: the guardian power on the CPU's guardian, then turn end.</summary>
         private static void _PlayerTaps(BattleSceneController controller)

@@ -21,7 +21,7 @@ namespace Mana.GameComponent.Battle
 		{
 			get
 			{
-				return (uint)_battleInfo.Turn;
+				return _battleInfo.Turn;
 			}
 		}
 

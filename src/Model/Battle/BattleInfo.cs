@@ -42,7 +42,7 @@ namespace Mana.Model.Battle
 		/// <summary>
 		/// Turns begun so far, counting both users' turns (the first turn is 1).
 		/// </summary>
-		public int Turn { get; private set; }
+		public uint Turn { get; private set; }
 
 		public BattleType Type
 		{

@@ -36,7 +36,7 @@ namespace Mana.Tests.Battle
 
             // Turn 2 (opponent): its Soldier goes to its front left cell, which faces self's right column.
             logic.TurnStart(OpponentUserId, OpponentUserId);
-            Assert.Equal(2, battleInfo.Turn);
+            Assert.Equal(2u, battleInfo.Turn);
             logic.UseCard(2001, OpponentUserId, CardInfo.Create(Soldier), Cell(OpponentUserId, 0));
             logic.TurnEnd(OpponentUserId, false);
 

@@ -22,7 +22,7 @@ namespace Mana.Tests.BattleScene
                 Enumerable.Repeat(new[] { Soldier, Soldier, Giant }, 6).SelectMany(cards => cards).ToArray(),
                 selfLife: 8, cpuLife: 3);
             var states = new List<string>();
-            int actedTurn = -1;
+            uint actedTurn = 0;
             EngineLoop.AfterUpdate += () =>
             {
                 var info = scene.BattleInfo;

@@ -77,7 +77,7 @@ namespace Mana.Tests.BattleScene
             Assert.Contains("joinedRoom", receiverEvents.Events);
 
             var sent = new List<string>();
-            int actedTurn = -1;
+            uint actedTurn = 0;
             EngineLoop.AfterUpdate += () =>
             {
                 var info = scene.BattleInfo;

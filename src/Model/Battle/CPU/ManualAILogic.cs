@@ -17,7 +17,7 @@ namespace Mana.Model.Battle.CPU {
         }
 
         public override CPUActionInfo Think(BattleInfo battleInfo) {
-            int round = (battleInfo.Turn + 1) / 2;
+            uint round = (battleInfo.Turn + 1) / 2;
             List<CpuManualAIModel> entries = (battleInfo.InitParam.CpuManualAIList ?? new List<CpuManualAIModel>())
                 .Where(model => model.TurnNum == round && model.ManualAIType != ManualAIType.Delay)
                 .OrderBy(model => model.ID)
