@@ -14,11 +14,11 @@ namespace Mana.Library
         }
 
         /// <summary>
-        /// The enum member the text names (its name, or its number).
+        /// The enum member the text names; throws ArgumentException when it names none.
         /// </summary>
         public static T ConvertToEnum<T>(string text) where T : struct
         {
-            return (T)System.Enum.Parse(typeof(T), text.Trim(), true);
+            return (T)System.Enum.Parse(typeof(T), text);
         }
     }
 }
