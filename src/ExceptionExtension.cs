@@ -94,7 +94,7 @@ namespace Mana
         /// </summary>
         public static IObservable<T> RethrowIf<T>(this IObservable<T> source, Func<System.Exception, bool> predicate, Func<System.Exception, System.Exception> converter)
         {
-            return source.Catch<T, System.Exception>(e => Observable.Throw<T>(predicate(e) ? converter(e) : e));
+            return source.RethrowIf<T, System.Exception, System.Exception>(predicate, converter);
         }
 
         /// <summary>

@@ -4,11 +4,6 @@ namespace Mana.Library
 {
     public static partial class ListUtil
     {
-        public static bool IsNullOrEmpty<T>(ICollection<T> list)
-        {
-            return list == null || list.Count == 0;
-        }
-
         /// <summary>
         /// One element picked at random (with the given generator, or a new one); the list must not be empty.
         /// </summary>

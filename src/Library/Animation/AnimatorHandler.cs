@@ -98,8 +98,8 @@ namespace Mana.Library.Animation
             if (!isActiveAndEnabled)
             {
                 // Nothing plays on an inactive object; the callers still wait for their callbacks.
-                _Invoke(nextCallback);
-                _Invoke(endCallback);
+                CallbackUtil.Run(nextCallback);
+                CallbackUtil.Run(endCallback);
                 return;
             }
             _playing = StartCoroutine(_Run(animationName, nextCallback, endCallback, isCheckAnimationFinished));
@@ -109,7 +109,7 @@ namespace Mana.Library.Animation
         {
             // The state starts on the next frame.
             yield return null;
-            _Invoke(nextCallback);
+            CallbackUtil.Run(nextCallback);
             if (isCheckAnimationFinished)
             {
                 while (Animator != null && Animator.enabled && _IsPlaying(animationName))
@@ -118,21 +118,13 @@ namespace Mana.Library.Animation
                 }
             }
             _playing = null;
-            _Invoke(endCallback);
+            CallbackUtil.Run(endCallback);
         }
 
         private bool _IsPlaying(string animationName)
         {
             AnimatorStateInfo info = Animator.GetCurrentAnimatorStateInfo(0);
             return info.IsName(animationName) && info.normalizedTime < 1f;
-        }
-
-        private static void _Invoke(Action callback)
-        {
-            if (callback != null)
-            {
-                callback();
-            }
         }
 
         public bool IsCurrentAnimation(string animationName)
