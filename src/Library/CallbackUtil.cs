@@ -22,13 +22,5 @@ namespace Mana.Library
                 callback(arg);
             }
         }
-
-        public static void Run<T1, T2>(Action<T1, T2> callback, T1 arg1, T2 arg2)
-        {
-            if (callback != null)
-            {
-                callback(arg1, arg2);
-            }
-        }
     }
 }

@@ -14,11 +14,6 @@ namespace Mana.Service
 		/// </summary>
 		public class UserBattleStatisticsInfo
 		{
-			public UserBattleStatisticsInfo(int rankMatchTotalBattleNum, int rankMatchTotalWinNum)
-				: this(rankMatchTotalBattleNum, rankMatchTotalWinNum, new List<UserBattleGuardianStatisticsInfo>())
-			{
-			}
-
 			public UserBattleStatisticsInfo(int rankMatchTotalBattleNum, int rankMatchTotalWinNum, List<UserBattleGuardianStatisticsInfo> guardianStatisticsInfoList)
 			{
 				RankMatchTotalBattleNum = rankMatchTotalBattleNum;
@@ -32,8 +27,6 @@ namespace Mana.Service
 			public int RankMatchTotalBattleNum { get; private set; }
 
 			public int RankMatchTotalWinNum { get; private set; }
-
-			public int RankMatchTotalLoseNum { get { return RankMatchTotalBattleNum - RankMatchTotalWinNum; } }
 		}
 
 		/// <summary>

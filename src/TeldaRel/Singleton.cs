@@ -28,11 +28,6 @@ namespace TeldaRel
             }
         }
 
-        public static bool HasInstance
-        {
-            get { return _instance != null; }
-        }
-
         public static bool IsInstanceExist
         {
             get { return _instance != null; }

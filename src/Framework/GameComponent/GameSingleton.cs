@@ -23,11 +23,6 @@ namespace Mana.Framework.GameComponent
             }
         }
 
-        public static bool HasInstance
-        {
-            get { return _instance != null; }
-        }
-
         /// <summary>
         /// Creates the instance when there is none; returns the instance (to dispose of it).
         /// </summary>

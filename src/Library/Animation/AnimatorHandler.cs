@@ -28,11 +28,6 @@ namespace Mana.Library.Animation
             }
         }
 
-        public void Initialize()
-        {
-            _animator = GetComponent<Animator>();
-        }
-
         public static void EnableAnimator(Animator animator, bool isEnabled)
         {
             if (animator != null)

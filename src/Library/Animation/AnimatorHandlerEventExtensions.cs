@@ -10,11 +10,6 @@ namespace Mana
     /// </summary>
     public static class AnimatorHandlerEventExtensions
     {
-        public static void Play(this Mana.Library.Animation.AnimatorHandler handler, string animationName, Action<string> onUpdate, bool isCheckAnimationFinished)
-        {
-            handler.PlayWithEvents(animationName, onUpdate, null, isCheckAnimationFinished);
-        }
-
         public static void Play(this Mana.Library.Animation.AnimatorHandler handler, string animationName, Action<string> onUpdate = null, Action onFinish = null, bool isCheckAnimationFinished = true)
         {
             handler.PlayWithEvents(animationName, onUpdate, onFinish, isCheckAnimationFinished);

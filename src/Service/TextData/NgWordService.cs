@@ -15,11 +15,6 @@ namespace Mana.Service.TextData
 
 		private List<string> _ngWordList;
 
-		public bool IsLoaded
-		{
-			get { return _ngWordList != null; }
-		}
-
 		/// <summary>
 		/// Reads the list (once) and then calls onLoaded.
 		/// </summary>

@@ -26,13 +26,5 @@ namespace Mana.Service.Tutorial
 			model.SetIntValue(tutorialStep);
 			_repository.Store(model, tx);
 		}
-
-		/// <summary>
-		/// The stored step, 0 before any tutorial battle has been recorded.
-		/// </summary>
-		public int GetTutorialStep()
-		{
-			return _repository.CreateByProgressKey(TUTORIAL_STEP_KEY).ProgressValue;
-		}
 	}
 }

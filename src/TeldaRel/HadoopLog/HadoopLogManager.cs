@@ -16,8 +16,6 @@ namespace TeldaRel.HadoopLog
 			get { return _default ?? (_default = new HadoopLogManager()); }
 		}
 
-		public int QueuedCount { get { return _queue.Count; } }
-
 		public void EnqueueList(List<IHadoopLog> logs)
 		{
 			_queue.AddRange(logs);

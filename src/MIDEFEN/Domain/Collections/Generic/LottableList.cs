@@ -11,8 +11,6 @@ namespace MIDEFEN.Domain.Collections.Generic
 		private readonly List<float> _weights = new List<float>();
 		private readonly TLot _lot = new TLot();
 
-		public int Count { get { return _items.Count; } }
-
 		public void Add(T item, float weight)
 		{
 			_items.Add(item);
