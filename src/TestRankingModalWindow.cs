@@ -47,7 +47,7 @@ public class TestRankingModalWindow : global::Mana.Scene.SceneRoot {
 			.ReturnUnit()
 			.UsingConnectingOverlayWith(_ => PreLoad ())
 			.RethrowIfSakashoException()
-			.ShowDialogIfGameException(Mana.Framework.Exception.ExceptionDialogType.Retry)
+			.ShowDialogIfGameException()
 			.Subscribe(_ => {
 				_ShowRankingModal ();
 				});
