@@ -54,7 +54,7 @@ namespace Mana.Framework.AssetDownload
         /// </summary>
         public IObservable<float> GetDownloadSize(string[] assetGroupStrings)
         {
-            return new CheckDownloadSizeService(assetGroupStrings).Execute().Take(1)
+            return new CheckDownloadSizeService(assetGroupStrings).Execute()
                 .Select(bytes => bytes * _REQUIRED_SPACE_RATE / _BYTES_PER_MB);
         }
 
