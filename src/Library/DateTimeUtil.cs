@@ -29,11 +29,13 @@ namespace Mana.Library
         }
 
         /// <summary>
-        /// Whether subject lies between the two dates the texts give in the format.
+        /// Whether subject lies between the two dates the texts give in the format; an empty end is no upper bound,
+        /// as in the three-argument form.
         /// </summary>
         public static bool IsInPeriod(System.DateTime subject, string start, string end, string format)
         {
-            return IsInPeriod(subject, ParseDate(start, format), ParseDate(end, format));
+            var endDate = ParseDate(end, format);
+            return IsInPeriod(subject, ParseDate(start, format), endDate == System.DateTime.MinValue ? System.DateTime.MaxValue : endDate);
         }
 
         /// <summary>
