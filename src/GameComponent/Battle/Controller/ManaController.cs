@@ -432,7 +432,7 @@ namespace Mana.GameComponent.Battle.Controller
         }
         public void _AddManaBox(GridLayoutGroup grid)
         {
-            CommonUITools.SpawnPrefab(_manaBoxPrefab, grid.transform);
+            _manaBoxPrefab.SpawnPrefab(grid.transform);
         }
         ManaCrystal _AddManaCrystal(GridLayoutGroup grid)
         {
