@@ -8,6 +8,7 @@ using Mana.GameComponent.Common.UI.TouchGuard;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
+using CommonSoundHelper = Mana.GameComponent.Common.Sound.GameAudioManager.BankType;
 
 namespace Mana.GameComponent.Battle.UI.Result
 {
@@ -393,7 +394,7 @@ namespace Mana.GameComponent.Battle.UI.Result
 		{
 			_backKeySeq = BackKeyManager.Instance.SetBaseBackKey(ClickNoButton, true);
 			TouchGuardManager.Instance.Clear(string.Empty);
-			GameAudioManager.Instance.PlaySE(GameAudioManager.BankType.SE_Common, "af_btl_result_tapnext", false, null);
+			GameAudioManager.Instance.PlaySE(CommonSoundHelper.SE_Common, "af_btl_result_tapnext", false, null);
 			_confirmArea.SetActive(true);
 		}
 

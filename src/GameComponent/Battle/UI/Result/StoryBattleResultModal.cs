@@ -21,6 +21,7 @@ using Mana.Resource;
 
 
 namespace Mana.GameComponent.Battle.UI.Result {
+	using AchiveType = AchievedWindow.AchiveType;
 
 	public class StoryBattleResultModal : AbstractBattleResultModal {
 		[SerializeField]
@@ -109,7 +110,7 @@ namespace Mana.GameComponent.Battle.UI.Result {
 					});
 
 					_achievementWindow.Show(
-						AchievedWindow.AchiveType.StageClear,
+						AchiveType.StageClear,
 						GameSingleton<LocalizationManager>.Instance.GetText("COMMON_ACHIVE_COMMENT", _stage.StageModel.Name),
 						givenRewardList,
 						newCardIdList: newCardIdList
