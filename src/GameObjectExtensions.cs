@@ -17,4 +17,12 @@ public static class GameObjectExtensions
     {
         return Mana.GameComponent.Common.UI.CommonUITools.SpawnPrefab(prefab, spawnParent);
     }
+
+    /// <summary>
+    /// A copy of the prefab under the parent, as its component T (see CommonUITools.SpawnPrefab).
+    /// </summary>
+    public static T SpawnPrefab<T>(this GameObject prefab, Transform spawnParent, bool worldPositionStays = true) where T : Component
+    {
+        return Mana.GameComponent.Common.UI.CommonUITools.SpawnPrefab<T>(prefab, spawnParent, worldPositionStays);
+    }
 }

@@ -436,7 +436,7 @@ namespace Mana.GameComponent.Battle.Controller
         }
         ManaCrystal _AddManaCrystal(GridLayoutGroup grid)
         {
-            var manaCrystal = CommonUITools.SpawnPrefab<ManaCrystal>(_manaCrystalPrefab, grid.transform, true);
+            var manaCrystal = _manaCrystalPrefab.SpawnPrefab<ManaCrystal>(grid.transform, true);
             return manaCrystal;
         }
 

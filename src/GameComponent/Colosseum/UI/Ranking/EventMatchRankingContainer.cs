@@ -255,7 +255,7 @@ namespace Mana.GameComponent.Colosseum.UI.Ranking
                 }
                 else
                 {
-                    listBase = CommonUITools.SpawnPrefab<RankingListBase>(_rankingListBasePrefab, _rankingScrollContent);
+                    listBase = _rankingListBasePrefab.SpawnPrefab<RankingListBase>(_rankingScrollContent);
                     listBase.SetData(rankData, _eventMatchType);
                     _rankingListBase.Add(listBase);
                 }

@@ -56,7 +56,7 @@ namespace Mana.GameComponent.Colosseum.UI.Ranking
             {
                 PastRankingView pastRanking = pastRankingViewList[i];
                 RankMatchPastRankingListBase listItem =
-                    CommonUITools.SpawnPrefab<RankMatchPastRankingListBase>(_pastRankingListBasePrefab, _pastRankingListBaseTransform);
+                    _pastRankingListBasePrefab.SpawnPrefab<RankMatchPastRankingListBase>(_pastRankingListBaseTransform);
                 listItem.SetData(pastRanking);
                 _pastRankingBaseList.Add(listItem);
             }

@@ -55,7 +55,7 @@ namespace Mana.GameComponent.Colosseum.UI.Ranking
             
             foreach (UserPastRanking pastRanking in pastRankingList)
             {
-                PastRankingListBase listItem = CommonUITools.SpawnPrefab<PastRankingListBase>(_pastRankingListBasePrefab, _pastRankingListBaseTransform);
+                PastRankingListBase listItem = _pastRankingListBasePrefab.SpawnPrefab<PastRankingListBase>(_pastRankingListBaseTransform);
                 // Each record passes its own match type, so WinLose and other records can sit in
                 // one list and each shows or hides its points correctly.
                 listItem.SetData(pastRanking, pastRanking.EventMatchType);

@@ -225,7 +225,7 @@ namespace Mana.GameComponent.Colosseum.UI.Ranking
                 }
                 else
                 {
-                    listBase = CommonUITools.SpawnPrefab<RankMatchRankingList>(_rankingListBasePrefab, _rankingScrollContent);
+                    listBase = _rankingListBasePrefab.SpawnPrefab<RankMatchRankingList>(_rankingScrollContent);
 
                     RankMatchRankingReward rankingReward = _rankMatchService.GetReward(rankData);
                     RankMatchRewardIdDesignModel rankMatchRewardIdDesignModel = _rankMatchRewardIdDesignRepository.CreateById(rankingReward.Id);
