@@ -24,7 +24,12 @@ namespace Mana.GameComponent.Common.UI.UGUICustom
         private bool _isAutoSwipe;
         private float _autoSwipeElapsed;
 
-        public int CurrentPage { get; private set; }
+        private int _currentPage;
+
+        public int CurrentPage()
+        {
+            return _currentPage;
+        }
 
         public int TotalPage
         {
@@ -58,7 +63,7 @@ namespace Mana.GameComponent.Common.UI.UGUICustom
                     }
                 }
             }
-            CurrentPage = 0;
+            _currentPage = 0;
             _autoSwipeElapsed = 0f;
             _SetScrollPosition();
         }
@@ -68,7 +73,11 @@ namespace Mana.GameComponent.Common.UI.UGUICustom
             return index >= 0 && index < _pages.Count ? _pages[index] : null;
         }
 
-        public void GotoPageByIndex(int index)
+        /// <summary>
+        /// Moves to the page at once; immediate (TriadicScrollSnap passes true when it sets up its
+        /// pages) changes nothing here, as this snap has no scroll animation to skip.
+        /// </summary>
+        public void GotoPageByIndex(int index, bool immediate = false)
         {
             if (_pages.Count == 0)
             {
@@ -77,7 +86,7 @@ namespace Mana.GameComponent.Common.UI.UGUICustom
             int page = Mathf.Clamp(index, 0, LastPageIndex);
             GameObject pageObject = _pages[page].gameObject;
             onPageMoveStartCallback(pageObject, page);
-            CurrentPage = page;
+            _currentPage = page;
             _SetScrollPosition();
             onPageMoveEndCallback(pageObject, page);
         }
@@ -92,7 +101,7 @@ namespace Mana.GameComponent.Common.UI.UGUICustom
         {
             if (_scrollRect != null)
             {
-                _scrollRect.horizontalNormalizedPosition = LastPageIndex == 0 ? 0f : (float)CurrentPage / LastPageIndex;
+                _scrollRect.horizontalNormalizedPosition = LastPageIndex == 0 ? 0f : (float)_currentPage / LastPageIndex;
             }
         }
 
@@ -106,7 +115,7 @@ namespace Mana.GameComponent.Common.UI.UGUICustom
             if (_autoSwipeElapsed >= _autoSwipeInterval)
             {
                 _autoSwipeElapsed = 0f;
-                GotoPageByIndex((CurrentPage + 1) % _pages.Count);
+                GotoPageByIndex((_currentPage + 1) % _pages.Count);
             }
         }
     }

@@ -41,7 +41,7 @@ namespace Mana.GameComponent.Deck.UI.Common
 
         public int CurrentPageIndex
         {
-            get { return _scrollSnap.CurrentPage; }
+            get { return _scrollSnap.CurrentPage(); }
         }
         #endregion
 
@@ -69,7 +69,7 @@ namespace Mana.GameComponent.Deck.UI.Common
             // Forces the move-start handler to fill pages even when the target index equals
             // _lastViewdPageIndex, which is always the case here.
             _forceUpdatePage = true;
-            _scrollSnap.GotoPageByIndex(pageIndex);
+            _scrollSnap.GotoPageByIndex(pageIndex, true);
         }
 
         public void ReleaseAll<T>()
