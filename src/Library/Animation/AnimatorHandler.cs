@@ -28,11 +28,11 @@ namespace Mana.Library.Animation
             }
         }
 
-        public static void EnableAnimator(Animator animator, bool isEnabled)
+        public static void EnableAnimator(Animator animator, bool setActive = true)
         {
             if (animator != null)
             {
-                animator.enabled = isEnabled;
+                animator.enabled = setActive;
             }
         }
 
@@ -47,9 +47,9 @@ namespace Mana.Library.Animation
             }
         }
 
-        public void EnableAnimator(bool isEnabled)
+        public void EnableAnimator(bool setActive)
         {
-            EnableAnimator(Animator, isEnabled);
+            EnableAnimator(Animator, setActive);
         }
 
         public void Play(string animationName, bool isCheckAnimationFinished = true)

@@ -207,7 +207,7 @@ namespace Mana.GameComponent.MainMenu.Controller
 			// leaves input blocked.
 			GameSingleton<TouchGuardManager>.Instance.Guard("InAnimation");
 
-			_inAnimationAnimatorHandler.EnableAnimator(true);
+			_inAnimationAnimatorHandler.EnableAnimator(setActive:true);
 			_inAnimationAnimatorHandler.Play("InAnimeFull", () => {
 				_inAnimationPlayed = true;
 

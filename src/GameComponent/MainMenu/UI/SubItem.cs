@@ -15,12 +15,12 @@ namespace Mana.GameComponent.MainMenu.UI
 			{
 				// The animator is enabled before each trigger in both branches, as the trigger has
 				// no effect on a disabled animator.
-				AnimatorHandler.EnableAnimator(_animator, true);
+				AnimatorHandler.EnableAnimator(_animator);
 				_animator.SetTrigger("Enable");
 			}
 			else
 			{
-				AnimatorHandler.EnableAnimator(_animator, true);
+				AnimatorHandler.EnableAnimator(_animator);
 				_animator.SetTrigger("Disable");
 			}
 		}
