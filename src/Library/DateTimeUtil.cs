@@ -23,7 +23,7 @@ namespace Mana.Library
         /// <summary>
         /// Whether subject lies in [start, end].
         /// </summary>
-        public static bool IsInPeriod(System.DateTime subject, System.DateTime start, System.DateTime end)
+        public static bool IsInPeriod(this System.DateTime subject, System.DateTime start, System.DateTime end)
         {
             return start <= subject && subject <= end;
         }

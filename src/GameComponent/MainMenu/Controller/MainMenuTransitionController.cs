@@ -351,7 +351,7 @@ namespace Mana.GameComponent.MainMenu.Controller
 						}
 
 						// 時間的に表示しないものは次のガシャへ
-					    if (!DateTimeUtil.IsInPeriod(currentTime, GameSingleton<TimeManager>.Instance.GetJSTTime(gacha.OpenedAt.ToDateTime()), GameSingleton<TimeManager>.Instance.GetJSTTime(gacha.ClosedAt.ToDateTime())))
+					    if (!currentTime.IsInPeriod(GameSingleton<TimeManager>.Instance.GetJSTTime(gacha.OpenedAt.ToDateTime()), GameSingleton<TimeManager>.Instance.GetJSTTime(gacha.ClosedAt.ToDateTime())))
 						{
 							continue;
 						}
