@@ -408,7 +408,7 @@ public class RankMatchResultModal : Mana.GameComponent.Common.UI.ModalWindow
 	private void _ShowReward()
 	{
 		_rankBgImage.SetActive (false);
-		_finalRankText.gameObject.SetActive (false);
+		_finalRankText.CachedGameObject.SetActive (false);
 		_rankPoint.SetActive (false);
 		_rankRankNum.SetActive (false);
 

@@ -66,7 +66,7 @@ namespace Mana.GameComponent.MainMenu.UI
 			
 			// Every pooled cell is hidden first so _GetAvaiableItemCell can hand them out again
 			// for this page.
-			ItemCellList.ForEach(itemCell => itemCell.gameObject.SetActive(false));
+			ItemCellList.ForEach(itemCell => itemCell.CachedGameObject.SetActive(false));
 			
 			// Clamped before the page text is updated, so the indicator never shows a page beyond
 			// the last one; _lastPage must already be current.
@@ -77,12 +77,12 @@ namespace Mana.GameComponent.MainMenu.UI
 			_UpdatePageText();
 			if (itemListInPage.Count == 0)
 			{
-				_backText.gameObject.SetActive(true);
+				_backText.CachedGameObject.SetActive(true);
 				_backText.ReplaceTextByKey(isShowNotReceived ? _TextKey.MAIN_MENU_PRESENT_BOX_NULL_RECEIVED.ToString() : _TextKey.MAIN_MENU_PRESENT_BOX_NULL_NOT_RECEIVED.ToString());
 			}
 			else
 			{
-				_backText.gameObject.SetActive(false);
+				_backText.CachedGameObject.SetActive(false);
 			}
 			
 			var cardRepository = CardInfoRepository.GetRepository();
@@ -101,7 +101,7 @@ namespace Mana.GameComponent.MainMenu.UI
 					itemCell.onTouchPickUpItemButton += _OnTouchPickUpItemButton;
 					_cachedItemCellList.Add(itemCell);
 				}
-				itemCell.gameObject.SetActive(true);
+				itemCell.CachedGameObject.SetActive(true);
 				
 				var itemName = inventory.ItemName;
 				// Card and gacha ticket gifts carry an id in ItemValue; their display name comes
@@ -141,12 +141,12 @@ namespace Mana.GameComponent.MainMenu.UI
 			_receiveAllItemButton.gameObject.SetActive(active);
 			if (!active)
 			{
-				_backText.gameObject.SetActive(true);
+				_backText.CachedGameObject.SetActive(true);
 				_backText.ReplaceTextByKey(_TextKey.MAIN_MENU_PRESENT_BOX_NULL_RECEIVED.ToString());
 			}
 			else
 			{
-				_backText.gameObject.SetActive(false);
+				_backText.CachedGameObject.SetActive(false);
 			}
 		}
 			
@@ -185,7 +185,7 @@ namespace Mana.GameComponent.MainMenu.UI
 		{
 			for (var i = 0; i < _cachedItemCellList.Count; i++)
 			{
-				if (!_cachedItemCellList[i].gameObject.activeSelf)
+				if (!_cachedItemCellList[i].CachedGameObject.activeSelf)
 				{
 					return _cachedItemCellList[i];
 				}

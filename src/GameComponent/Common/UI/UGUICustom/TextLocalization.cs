@@ -9,7 +9,7 @@ namespace Mana.GameComponent.Common.UI.UGUICustom
     /// can be changed later, or the text set directly.
     /// </summary>
     [RequireComponent(typeof(Text))]
-    public class TextLocalization : MonoBehaviour
+    public class TextLocalization : GameBehaviour
     {
         [SerializeField]
         private string _localizationKey;
