@@ -27,7 +27,6 @@ using Mana.Scene.Mission.Manager;
 using Mana.Service.Colosseum;
 using Mana.Service.Mission.MissionChecker;
 using Mana.Service.Gacha;
-using Mana.Service.Profile;
 using PreferenceAccessor;
 using UniRx;
 using UnityEngine;
@@ -35,12 +34,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MIDEFEN.Repository;
+using Mana.Framework.GameApplication;
 using Mana.GameComponent.MainMenu.UI;
 using Mana.GameComponent.Mission;
 using Mana.Model.PlayerData;
-using Object = UnityEngine.Object;
-using Mana.Framework.GameApplication;
 using Mana.Service.Profile;
+using Object = UnityEngine.Object;
 
 namespace Mana.GameComponent.MainMenu.Controller
 {
