@@ -59,21 +59,6 @@ namespace DG.Tweening
             return new Sequence();
         }
 
-        /// <summary>Kills every tween started on target; returns how many.</summary>
-        public static int Kill(object targetOrId, bool complete = false)
-        {
-            int n = 0;
-            foreach (Tween t in s_running.ToArray())
-            {
-                if (t.target == targetOrId && t.IsActive())
-                {
-                    t.Kill(complete);
-                    n++;
-                }
-            }
-            return n;
-        }
-
         /// <summary>Builds a tween that moves a value from its value at start to end through getter and setter.</summary>
         internal static Tweener To<T>(System.Func<T> getter, System.Action<T> setter, T endValue, float duration,
             System.Func<T, T, float, T> lerp, System.Func<T, T, T> add, System.Func<T, T, T> sub, object target)
@@ -155,12 +140,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetRelative<T>(this T t) where T : Tween
-        {
-            t.relative = true;
-            return t;
-        }
-
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
             t.onComplete = action;
@@ -192,12 +171,6 @@ namespace DG.Tweening
             return s;
         }
 
-        public static Sequence Join(this Sequence s, Tween t)
-        {
-            s.Put(s.LastAppendStart, t);
-            return s;
-        }
-
         public static Sequence Insert(this Sequence s, float atPosition, Tween t)
         {
             s.Put(atPosition, t);
@@ -207,18 +180,6 @@ namespace DG.Tweening
         public static Sequence InsertCallback(this Sequence s, float atPosition, TweenCallback callback)
         {
             s.PutCallback(atPosition, callback);
-            return s;
-        }
-
-        public static Sequence AppendCallback(this Sequence s, TweenCallback callback)
-        {
-            s.PutCallback(s.End, callback);
-            return s;
-        }
-
-        public static Sequence AppendInterval(this Sequence s, float interval)
-        {
-            s.End += interval;
             return s;
         }
     }
@@ -253,11 +214,6 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
             return DOTween.ToVector3(() => target.localScale, v => target.localScale = v, endValue, duration, target);
-        }
-
-        public static Tweener DOScale(this Transform target, float endValue, float duration)
-        {
-            return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
         }
 
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)

@@ -6,10 +6,7 @@ namespace DG.Tweening
 {
     public enum PathMode
     {
-        Ignore,
-        Full3D,
-        TopDown2D,
-        Sidescroller2D
+        Full3D
     }
 
     public static class PathShortcutExtensions
@@ -171,10 +168,6 @@ namespace DG.Tweening
 
     public enum AxisConstraint
     {
-        None = 0,
-        X = 2,
-        Y = 4,
-        Z = 8,
-        W = 16
+        None = 0
     }
 }

@@ -8,7 +8,6 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Unset,
         Linear,
         InSine,
         OutSine,
@@ -34,8 +33,6 @@ namespace DG.Tweening
     public enum RotateMode
     {
         Fast,
-        FastBeyond360,
-        WorldAxisAdd,
         LocalAxisAdd
     }
 

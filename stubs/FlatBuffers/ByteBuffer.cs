@@ -9,9 +9,5 @@ namespace FlatBuffers
         public ByteBuffer(byte[] buffer) : base(buffer)
         {
         }
-
-        public ByteBuffer(byte[] buffer, int position) : base(buffer, position)
-        {
-        }
     }
 }

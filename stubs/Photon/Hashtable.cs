@@ -10,10 +10,6 @@ namespace ExitGames.Client.Photon
 
     public class OperationResponse
     {
-        public byte OperationCode;
-        public short ReturnCode;
-        public string DebugMessage;
-        public Dictionary<byte, object> Parameters = new Dictionary<byte, object>();
     }
 }
 

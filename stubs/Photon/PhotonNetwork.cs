@@ -480,16 +480,6 @@ public class PhotonView : MonoBehaviour
         }
     }
 
-    public bool isMine
-    {
-        get { return client == PhotonNetwork.Client; }
-    }
-
-    public void RPC(string methodName, PhotonTargets target, params object[] parameters)
-    {
-        PhotonNetwork.SendRpc(this, methodName, target, parameters);
-    }
-
     public void RpcSecure(string methodName, PhotonTargets target, bool encrypt, params object[] parameters)
     {
         PhotonNetwork.SendRpc(this, methodName, target, parameters);

@@ -15,32 +15,15 @@ public enum PhotonTargets
 
 public enum DisconnectCause
 {
-    DisconnectByServerUserLimit,
-    ExceptionOnConnect,
-    DisconnectByServerTimeout,
-    DisconnectByServerLogic,
-    Exception,
-    InvalidAuthentication,
-    MaxCcuReached,
-    InvalidRegion,
-    SecurityExceptionOnConnect,
-    DisconnectByClientTimeout,
-    InternalReceiveException,
-    AuthenticationTicketExpired
 }
 
 public enum LobbyType : byte
 {
-    Default = 0,
-    SqlLobby = 2,
-    AsyncRandomLobby = 3
 }
 
 public enum MatchmakingMode : byte
 {
-    FillRoom = 0,
-    SerialMatching = 1,
-    RandomMatching = 2
+    FillRoom = 0
 }
 
 [System.AttributeUsage(System.AttributeTargets.Method)]

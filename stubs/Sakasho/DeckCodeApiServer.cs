@@ -20,12 +20,6 @@ public static class DeckCodeApiServer
         UnityEngine.WWW.ServeInProcess(baseUrl, Serve);
     }
 
-    /// <summary>Decks stored so far.</summary>
-    public static int DeckCount
-    {
-        get { return decksByCode.Count; }
-    }
-
     /// <summary>Forgets the decks stored.</summary>
     public static void Reset()
     {

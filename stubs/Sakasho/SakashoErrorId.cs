@@ -1,7 +1,6 @@
 // Stand-in for the Sakasho game server SDK: the error ids the server answers with.
 public enum SakashoErrorId
 {
-    NONE = 0,
     COMMON_ERROR_BAD_REQUEST = 1000,
     COMMON_ERROR_CORRESPONDENCE_GAME_SOFTWARE_VERSION,
     COMMON_ERROR_GROUP_AUTHENTICATION,
@@ -35,5 +34,5 @@ public enum SakashoErrorId
     RankingTermClosed,
     LOT_NOT_FOUND = 7000,
     PRODUCT_NOT_FOUND,
-    NOT_ENOUGH_CURRENCY,
+    NOT_ENOUGH_CURRENCY
 }

@@ -19,7 +19,6 @@ public static class Library_SpriteStudio
         {
             public class Data
             {
-                public int NumberInt;
                 public string Text = string.Empty;
             }
         }

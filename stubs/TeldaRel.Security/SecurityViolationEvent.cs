@@ -5,19 +5,11 @@ namespace TeldaRel.Security
 {
     public enum ViolationType
     {
-        RestorePointCompromised,
-        MemoryTampered,
-        SpeedHack,
-        Jailbreak
+        RestorePointCompromised
     }
 
     public class SecurityViolationEvent
     {
         public IEnumerable<ViolationType> Types { get; private set; }
-
-        public SecurityViolationEvent(IEnumerable<ViolationType> types)
-        {
-            Types = types;
-        }
     }
 }

@@ -69,7 +69,6 @@ namespace UniRx
 
         public CompositeDisposable() { _inner = new Rx.CompositeDisposable(); }
         public CompositeDisposable(params IDisposable[] disposables) { _inner = new Rx.CompositeDisposable(disposables); }
-        public CompositeDisposable(IEnumerable<IDisposable> disposables) { _inner = new Rx.CompositeDisposable(disposables); }
 
         public int Count { get { return _inner.Count; } }
         public bool IsReadOnly { get { return false; } }

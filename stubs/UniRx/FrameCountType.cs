@@ -3,8 +3,6 @@ namespace UniRx
 {
     public enum FrameCountType
     {
-        Update,
-        FixedUpdate,
-        EndOfFrame,
+        Update
     }
 }

@@ -40,17 +40,6 @@ namespace UniRx
             return RxObservable.SelectMany(source, selector);
         }
 
-        /// <summary>After each value of the source, subscribes to a sequence made without that value.</summary>
-        public static IObservable<TR> SelectMany<T, TR>(this IObservable<T> source, Func<IObservable<TR>> selector)
-        {
-            return RxObservable.SelectMany(source, _ => selector());
-        }
-
-        public static IObservable<TR> SelectMany<T, TC, TR>(this IObservable<T> source, Func<T, IObservable<TC>> collectionSelector, Func<T, TC, TR> resultSelector)
-        {
-            return RxObservable.SelectMany(source, collectionSelector, resultSelector);
-        }
-
         public static IObservable<TR> SelectMany<T, TR>(this IObservable<T> source, Func<T, IEnumerable<TR>> selector)
         {
             return RxObservable.SelectMany(source, selector);
@@ -74,11 +63,6 @@ namespace UniRx
         public static IObservable<T> DoOnCompleted<T>(this IObservable<T> source, Action onCompleted)
         {
             return RxObservable.Do(source, _ => { }, onCompleted);
-        }
-
-        public static IObservable<T> Finally<T>(this IObservable<T> source, Action finallyAction)
-        {
-            return RxObservable.Finally(source, finallyAction);
         }
 
         public static IObservable<T> Catch<T, TException>(this IObservable<T> source, Func<TException, IObservable<T>> errorHandler)
@@ -139,16 +123,6 @@ namespace UniRx
         public static IObservable<T> First<T>(this IObservable<T> source)
         {
             return RxObservable.FirstAsync(source);
-        }
-
-        public static IObservable<T> First<T>(this IObservable<T> source, Func<T, bool> predicate)
-        {
-            return RxObservable.FirstAsync(source, predicate);
-        }
-
-        public static IObservable<T> Last<T>(this IObservable<T> source)
-        {
-            return RxObservable.LastAsync(source);
         }
 
         public static IObservable<T> Take<T>(this IObservable<T> source, int count)

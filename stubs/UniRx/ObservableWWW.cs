@@ -11,16 +11,6 @@ namespace UniRx
             return Observable.FromCoroutine<WWW>(observer => _Fetch(url, observer));
         }
 
-        public static System.IObservable<string> Get(string url)
-        {
-            return GetWWW(url).Select(www => www.text);
-        }
-
-        public static System.IObservable<byte[]> GetAndGetBytes(string url)
-        {
-            return GetWWW(url).Select(www => www.bytes);
-        }
-
         private static IEnumerator _Fetch(string url, System.IObserver<WWW> observer)
         {
             var www = new WWW(url);

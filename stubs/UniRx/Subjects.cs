@@ -18,8 +18,6 @@ namespace UniRx
     {
         private readonly Rx.Subject<T> _inner = new Rx.Subject<T>();
 
-        public bool HasObservers { get { return _inner.HasObservers; } }
-
         public void OnNext(T value) { _inner.OnNext(value); }
         public void OnError(Exception error) { _inner.OnError(error); }
         public void OnCompleted() { _inner.OnCompleted(); }
@@ -33,9 +31,6 @@ namespace UniRx
         private readonly Rx.BehaviorSubject<T> _inner;
 
         public BehaviorSubject(T defaultValue) { _inner = new Rx.BehaviorSubject<T>(defaultValue); }
-
-        public T Value { get { return _inner.Value; } }
-        public bool HasObservers { get { return _inner.HasObservers; } }
 
         public void OnNext(T value) { _inner.OnNext(value); }
         public void OnError(Exception error) { _inner.OnError(error); }

@@ -10,8 +10,5 @@ namespace UniRx
         public override bool Equals(object obj) { return obj is Unit; }
         public override int GetHashCode() { return 0; }
         public override string ToString() { return "()"; }
-
-        public static bool operator ==(Unit first, Unit second) { return true; }
-        public static bool operator !=(Unit first, Unit second) { return false; }
     }
 }

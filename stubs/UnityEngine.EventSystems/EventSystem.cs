@@ -25,60 +25,27 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem)
         {
         }
-
-        public bool used { get { return _used; } }
-
-        public void Use()
-        {
-            _used = true;
-        }
-
-        public void Reset()
-        {
-            _used = false;
-        }
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public float distance;
-        public int depth;
-        public Vector3 worldPosition;
-        public Vector2 screenPosition;
-
-        public bool isValid { get { return gameObject != null; } }
     }
 
     public class PointerEventData : BaseEventData
     {
         public enum InputButton
         {
-            Left = 0,
-            Right = 1,
-            Middle = 2
         }
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
-
-        public int pointerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
         public Vector2 scrollDelta { get; set; }
-        public InputButton button { get; set; }
-        public int clickCount { get; set; }
-        public float clickTime { get; set; }
-        public bool dragging { get; set; }
-        public bool eligibleForClick { get; set; }
-        public GameObject pointerEnter { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject rawPointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
-        public RaycastResult pointerCurrentRaycast { get; set; }
-        public RaycastResult pointerPressRaycast { get; set; }
         public Camera enterEventCamera { get; set; }
         public Camera pressEventCamera { get; set; }
 
@@ -112,16 +79,6 @@ namespace UnityEngine.EventSystems
             {
                 _current = null;
             }
-        }
-
-        public void SetSelectedGameObject(GameObject selected)
-        {
-            _selected = selected;
-        }
-
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
-        {
-            _selected = selected;
         }
 
         public void RaycastAll(PointerEventData eventDataCurrentPosition, List<RaycastResult> raycastResults)

@@ -24,11 +24,6 @@ namespace UnityEngine.Events
             _listeners.Remove(call);
         }
 
-        public void RemoveAllListeners()
-        {
-            _listeners.Clear();
-        }
-
         public void Invoke()
         {
             foreach (UnityAction call in _listeners.ToArray())
@@ -50,11 +45,6 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction<T0> call)
         {
             _listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            _listeners.Clear();
         }
 
         public void Invoke(T0 arg0)

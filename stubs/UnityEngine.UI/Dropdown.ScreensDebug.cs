@@ -20,11 +20,6 @@ namespace UnityEngine.UI
         /// <summary>The text that shows the selected option.</summary>
         public Text captionText;
 
-        public List<OptionData> options
-        {
-            get { return _options; }
-        }
-
         /// <summary>The index of the selected option.</summary>
         public int value { get; set; }
 

@@ -28,13 +28,6 @@ namespace UnityEngine.UI
 
         private UnityEngine.Events.UnityAction _onDirtyMaterial;
 
-        public virtual void SetAllDirty()
-        {
-            SetMaterialDirty();
-        }
-
-        public virtual void SetVerticesDirty() { }
-
         /// <summary>Tells the material listeners (there is no render pass to do it later).</summary>
         public virtual void SetMaterialDirty()
         {
@@ -53,7 +46,6 @@ namespace UnityEngine.UI
         {
             _onDirtyMaterial -= action;
         }
-        public virtual void SetNativeSize() { }
 
         protected virtual void OnPopulateMesh(VertexHelper vh)
         {
@@ -66,16 +58,10 @@ namespace UnityEngine.UI
             c.a = alpha;
             _color = c;
         }
-
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
-        {
-            _color = targetColor;
-        }
     }
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 
     public class Text : MaskableGraphic
@@ -90,13 +76,8 @@ namespace UnityEngine.UI
 
         public Font font { get; set; }
         public int fontSize { get; set; } = 14;
-        public FontStyle fontStyle { get; set; }
         public TextAnchor alignment { get; set; }
-        public bool supportRichText { get; set; } = true;
-        public bool resizeTextForBestFit { get; set; }
         public float lineSpacing { get; set; } = 1f;
-        public HorizontalWrapMode horizontalOverflow { get; set; }
-        public VerticalWrapMode verticalOverflow { get; set; }
 
         /// <summary>No font metrics here: one unit a character of the longest line.</summary>
         public virtual float preferredWidth
@@ -111,41 +92,21 @@ namespace UnityEngine.UI
                 return longest * fontSize;
             }
         }
-
-        public virtual float preferredHeight
-        {
-            get { return _text.Split('\n').Length * fontSize * lineSpacing; }
-        }
     }
 
     public class Image : MaskableGraphic
     {
         public enum Type
         {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
         }
 
         public enum FillMethod
         {
-            Horizontal,
-            Vertical,
-            Radial90,
-            Radial180,
-            Radial360
         }
 
         private float _fillAmount = 1f;
 
         public Sprite sprite { get; set; }
-        public Sprite overrideSprite { get; set; }
-        public Type type { get; set; }
-        public FillMethod fillMethod { get; set; }
-        public int fillOrigin { get; set; }
-        public bool fillClockwise { get; set; } = true;
-        public bool preserveAspect { get; set; }
 
         public float fillAmount
         {

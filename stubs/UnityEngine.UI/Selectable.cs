@@ -11,7 +11,6 @@ namespace UnityEngine.UI
         protected enum SelectionState
         {
             Normal,
-            Highlighted,
             Pressed,
             Disabled
         }
@@ -197,41 +196,14 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool AnyTogglesOn()
-        {
-            return _toggles.Any(t => t.isOn);
-        }
-
         public IEnumerable<Toggle> ActiveToggles()
         {
             return _toggles.Where(t => t.isOn).ToArray();
-        }
-
-        public void SetAllTogglesOff()
-        {
-            bool old = allowSwitchOff;
-            allowSwitchOff = true;
-            foreach (Toggle t in _toggles.ToArray())
-            {
-                t.isOn = false;
-            }
-            allowSwitchOff = old;
         }
     }
 
     public class InputField : Selectable
     {
-        public enum KeyboardType
-        {
-            Default,
-            ASCIICapable,
-            NumbersAndPunctuation,
-            URL,
-            NumberPad,
-            PhonePad,
-            NamePhonePad,
-            EmailAddress
-        }
 
         public class OnChangeEvent : UnityEvent<string>
         {
@@ -254,7 +226,6 @@ namespace UnityEngine.UI
         /// <summary>Whether the field has the focus (ActivateInputField gives it, DeactivateInputField takes it).</summary>
         public bool isFocused { get; private set; }
         public Text textComponent { get; set; }
-        public Graphic placeholder { get; set; }
 
         /// <summary>Setting the text cuts it to the character limit, shows it and fires onValueChanged when it changed.</summary>
         public string text
@@ -300,8 +271,6 @@ namespace UnityEngine.UI
         private float _value;
 
         public ScrollEvent onValueChanged = new ScrollEvent();
-        public float size { get; set; }
-        public int numberOfSteps { get; set; }
 
         public float value
         {
@@ -350,12 +319,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-
-        public float normalizedValue
-        {
-            get { return maxValue == minValue ? 0f : (_value - minValue) / (maxValue - minValue); }
-            set { this.value = minValue + (maxValue - minValue) * value; }
-        }
     }
 
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
@@ -363,15 +326,12 @@ namespace UnityEngine.UI
         public enum ScrollbarVisibility
         {
             Permanent,
-            AutoHide,
-            AutoHideAndExpandViewport
+            AutoHide
         }
 
         public enum MovementType
         {
-            Unrestricted,
-            Elastic,
-            Clamped
+            Elastic
         }
 
         public class ScrollRectEvent : UnityEvent<Vector2>
@@ -382,16 +342,9 @@ namespace UnityEngine.UI
 
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         public RectTransform content;
-        public RectTransform viewport;
         public bool horizontal = true;
         public bool vertical = true;
-        public MovementType movementType = MovementType.Elastic;
-        public bool inertia = true;
-        public float decelerationRate = 0.135f;
         public float scrollSensitivity = 1f;
-        public Scrollbar horizontalScrollbar;
-        public Scrollbar verticalScrollbar;
-        public ScrollbarVisibility horizontalScrollbarVisibility;
         public ScrollbarVisibility verticalScrollbarVisibility;
 
         public Vector2 velocity { get; set; }
@@ -420,11 +373,6 @@ namespace UnityEngine.UI
         {
             get { return _normalizedPosition.y; }
             set { normalizedPosition = new Vector2(_normalizedPosition.x, value); }
-        }
-
-        public void StopMovement()
-        {
-            velocity = Vector2.zero;
         }
 
         public virtual void OnBeginDrag(PointerEventData eventData)

@@ -28,25 +28,9 @@ namespace UniRx
             });
         }
 
-        /// <summary>The current value first, then each change (as UniRx does).</summary>
-        public static IObservable<bool> OnValueChangedAsObservable(this Toggle toggle)
-        {
-            return FromEvent(toggle.onValueChanged, () => toggle.isOn);
-        }
-
         public static IObservable<float> OnValueChangedAsObservable(this Slider slider)
         {
             return FromEvent(slider.onValueChanged, () => slider.value);
-        }
-
-        public static IObservable<float> OnValueChangedAsObservable(this Scrollbar scrollbar)
-        {
-            return FromEvent(scrollbar.onValueChanged, () => scrollbar.value);
-        }
-
-        public static IObservable<string> OnValueChangedAsObservable(this InputField inputField)
-        {
-            return FromEvent(inputField.onValueChanged, () => inputField.text);
         }
     }
 }

@@ -13,25 +13,17 @@ namespace UnityEngine
         WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
-        WebGLPlayer = 17
+        LinuxPlayer = 13
     }
 
     public enum SystemLanguage
     {
-        Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7,
-        Danish = 8, Dutch = 9, English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15,
-        Greek = 16, Hebrew = 17, Icelandic = 19, Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23,
-        Latvian = 24, Lithuanian = 25, Norwegian = 26, Polish = 27, Portuguese = 28, Romanian = 29, Russian = 30,
-        SerboCroatian = 31, Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35, Thai = 36, Turkish = 37,
-        Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42, Hungarian = 18
+        English = 10,
+        Japanese = 22
     }
 
     public enum NetworkReachability
     {
-        NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2
     }
 
@@ -51,19 +43,10 @@ namespace UnityEngine
         public static readonly System.Collections.Generic.List<string> OpenedUrls = new System.Collections.Generic.List<string>();
 
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return false; } }
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Japanese;
         public static string version { get; set; } = "1.0.0";
-        public static string unityVersion { get { return "5.6.0f3"; } }
-        public static string productName { get; set; } = "Mana";
-        public static string companyName { get; set; } = "";
         public static string identifier { get; set; } = "com.example.mana";
-        public static string bundleIdentifier { get { return identifier; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static string loadedLevelName { get; internal set; } = "";
         public static int loadedLevel { get; internal set; }
 
@@ -107,11 +90,6 @@ namespace UnityEngine
         public static string dataPath
         {
             get { return Path.GetFullPath(Path.Combine(persistentDataPath, "..", "data")); }
-        }
-
-        public static string streamingAssetsPath
-        {
-            get { return Path.Combine(dataPath, "StreamingAssets"); }
         }
 
         public static void Quit()

@@ -6,24 +6,23 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
-        Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, R16 = 9, DXT1 = 10, DXT5 = 12,
-        RGBA4444 = 13, BGRA32 = 14, PVRTC_RGB2 = 30, PVRTC_RGBA2 = 31, PVRTC_RGB4 = 32, PVRTC_RGBA4 = 33,
-        ETC_RGB4 = 34, ETC2_RGB = 45, ETC2_RGBA8 = 47, ASTC_RGB_4x4 = 48, ASTC_RGBA_4x4 = 54
+        RGBA32 = 4,
+        ETC_RGB4 = 34
     }
 
     public enum RenderTextureFormat
     {
-        ARGB32 = 0, Depth = 1, ARGBHalf = 2, Shadowmap = 3, RGB565 = 4, ARGB4444 = 5, Default = 7
+        ARGB32 = 0, Default = 7
     }
 
     public enum FilterMode
     {
-        Point = 0, Bilinear = 1, Trilinear = 2
+        Bilinear = 1
     }
 
     public enum TextureWrapMode
     {
-        Repeat = 0, Clamp = 1
+        Repeat = 0
     }
 
     public class Texture : Object
@@ -35,9 +34,6 @@ namespace UnityEngine
 
         public virtual int width { get { return m_width; } set { m_width = value; } }
         public virtual int height { get { return m_height; } set { m_height = value; } }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
-        public int anisoLevel { get; set; } = 1;
     }
 
     public class Texture2D : Texture
@@ -46,10 +42,6 @@ namespace UnityEngine
         private byte[] m_raw;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true, false)
-        {
-        }
-
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height, format, mipmap, false)
         {
         }
 
@@ -66,27 +58,6 @@ namespace UnityEngine
         }
 
         public TextureFormat format { get; private set; }
-        public int mipmapCount { get { return 1; } }
-
-        public static Texture2D whiteTexture
-        {
-            get
-            {
-                Texture2D t = new Texture2D(4, 4);
-                t.SetPixels32(Filled(16, new Color32(255, 255, 255, 255)));
-                return t;
-            }
-        }
-
-        public static Texture2D blackTexture
-        {
-            get
-            {
-                Texture2D t = new Texture2D(4, 4);
-                t.SetPixels32(Filled(16, new Color32(0, 0, 0, 255)));
-                return t;
-            }
-        }
 
         private static Color32[] Filled(int count, Color32 c)
         {
@@ -98,42 +69,12 @@ namespace UnityEngine
             return a;
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            x = Mathf.Clamp(x, 0, m_width - 1);
-            y = Mathf.Clamp(y, 0, m_height - 1);
-            return m_pixels[y * m_width + x];
-        }
-
         public void SetPixel(int x, int y, Color color)
         {
             if (x >= 0 && y >= 0 && x < m_width && y < m_height)
             {
                 m_pixels[y * m_width + x] = color;
             }
-        }
-
-        public Color[] GetPixels()
-        {
-            Color[] result = new Color[m_pixels.Length];
-            for (int i = 0; i < result.Length; i++)
-            {
-                result[i] = m_pixels[i];
-            }
-            return result;
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            for (int i = 0; i < colors.Length && i < m_pixels.Length; i++)
-            {
-                m_pixels[i] = colors[i];
-            }
-        }
-
-        public Color32[] GetPixels32()
-        {
-            return (Color32[])m_pixels.Clone();
         }
 
         public void SetPixels32(Color32[] colors)
@@ -143,22 +84,6 @@ namespace UnityEngine
 
         public void Apply()
         {
-        }
-
-        public void Apply(bool updateMipmaps)
-        {
-        }
-
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
-        {
-        }
-
-        public bool Resize(int width, int height)
-        {
-            m_width = width;
-            m_height = height;
-            m_pixels = new Color32[width * height];
-            return true;
         }
 
         public void LoadRawTextureData(byte[] data)
@@ -197,11 +122,6 @@ namespace UnityEngine
             m_pixels = new Color32[w * h];
             m_raw = null;
             return true;
-        }
-
-        public bool LoadImage(byte[] data, bool markNonReadable)
-        {
-            return LoadImage(data);
         }
     }
 
@@ -261,22 +181,11 @@ namespace UnityEngine
 
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
-        public bool IsCreated() { return created; }
         private bool created;
         public bool Create() { created = true; return true; }
         public void Release() { created = false; }
         public void DiscardContents() { }
         public void MarkRestoreExpected() { }
-        public static RenderTexture active { get; set; }
-
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0)
-        {
-            return new RenderTexture(width, height, depthBuffer);
-        }
-
-        public static void ReleaseTemporary(RenderTexture temp)
-        {
-        }
     }
 
     public sealed class Sprite : Object
@@ -311,12 +220,7 @@ namespace UnityEngine
         }
 
         public Texture2D texture { get { return m_texture; } }
-        public Rect rect { get { return m_rect; } }
-        public Rect textureRect { get { return m_rect; } }
-        public Vector2 pivot { get { return m_pivot; } }
-        public float pixelsPerUnit { get { return m_pixelsPerUnit; } }
         public bool packed { get { return false; } }
-        public Vector4 border { get { return Vector4.zero; } }
     }
 
     public sealed class Shader : Object
@@ -349,8 +253,6 @@ namespace UnityEngine
         {
             return id > 0 && id <= s_properties.Count ? s_properties[id - 1] : "#" + id;
         }
-
-        public bool isSupported { get { return true; } }
     }
 
     public class Material : Object
@@ -375,13 +277,6 @@ namespace UnityEngine
         }
 
         public Shader shader { get; set; }
-        public int renderQueue { get; set; } = 2000;
-
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
 
         public Texture mainTexture
         {
@@ -409,21 +304,10 @@ namespace UnityEngine
         public Texture GetTexture(string name) { return Get<Texture>(name, null); }
         public Texture GetTexture(int id) { return GetTexture(Shader.PropertyName(id)); }
         public void SetFloat(string name, float value) { m_values[name] = value; }
-        public void SetFloat(int id, float value) { SetFloat(Shader.PropertyName(id), value); }
         public float GetFloat(string name) { return Get(name, 0f); }
-        public float GetFloat(int id) { return GetFloat(Shader.PropertyName(id)); }
-        public void SetInt(string name, int value) { m_values[name] = (float)value; }
-        public int GetInt(string name) { return (int)Get(name, 0f); }
         public void SetColor(string name, Color value) { m_values[name] = value; }
-        public void SetColor(int id, Color value) { SetColor(Shader.PropertyName(id), value); }
         public Color GetColor(string name) { return Get(name, Color.white); }
-        public Color GetColor(int id) { return GetColor(Shader.PropertyName(id)); }
         public void SetVector(string name, Vector4 value) { m_values[name] = value; }
-        public void SetVector(int id, Vector4 value) { SetVector(Shader.PropertyName(id), value); }
-        public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
-        public void EnableKeyword(string keyword) { m_values["keyword:" + keyword] = true; }
-        public void DisableKeyword(string keyword) { m_values.Remove("keyword:" + keyword); }
-        public bool IsKeywordEnabled(string keyword) { return m_values.ContainsKey("keyword:" + keyword); }
     }
 
     public sealed class AudioClip : Object
@@ -436,11 +320,6 @@ namespace UnityEngine
         }
 
         public float length { get { return m_length; } }
-        public int samples { get; internal set; }
-        public int channels { get; internal set; } = 2;
-        public int frequency { get; internal set; } = 44100;
-        public bool LoadAudioData() { return true; }
-        public bool UnloadAudioData() { return true; }
     }
 
     public class TextAsset : Object
@@ -450,11 +329,6 @@ namespace UnityEngine
 
         public TextAsset()
         {
-        }
-
-        public TextAsset(string text)
-        {
-            m_bytes = System.Text.Encoding.UTF8.GetBytes(text ?? "");
         }
 
         public string text
@@ -478,15 +352,6 @@ namespace UnityEngine
         public Font()
         {
         }
-
-        public Font(string name)
-        {
-            this.name = name;
-        }
-
-        public int fontSize { get; set; } = 14;
-        public bool dynamic { get { return true; } }
-        public bool HasCharacter(char c) { return true; }
     }
 
     public sealed class Mesh : Object
@@ -495,8 +360,5 @@ namespace UnityEngine
         public int[] triangles { get; set; } = new int[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
         public Color[] colors { get; set; } = new Color[0];
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; }
-        public void RecalculateBounds() { }
-        public void RecalculateNormals() { }
     }
 }

@@ -5,15 +5,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
-
-        public event System.Action<AsyncOperation> completed
-        {
-            add { value(this); }
-            remove { }
-        }
     }
 
     public class ResourceRequest : AsyncOperation

@@ -7,15 +7,9 @@ namespace UnityEngine
     {
     }
 
-    [System.AttributeUsage(System.AttributeTargets.Field)]
-    public sealed class HideInInspector : System.Attribute
-    {
-    }
-
     [System.AttributeUsage(System.AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public abstract class PropertyAttribute : System.Attribute
     {
-        public int order { get; set; }
     }
 
     public sealed class TooltipAttribute : PropertyAttribute
@@ -77,12 +71,6 @@ namespace UnityEngine
             minLines = 3;
             maxLines = 3;
         }
-
-        public TextAreaAttribute(int minLines, int maxLines)
-        {
-            this.minLines = minLines;
-            this.maxLines = maxLines;
-        }
     }
 
     public sealed class MultilineAttribute : PropertyAttribute
@@ -92,11 +80,6 @@ namespace UnityEngine
         public MultilineAttribute()
         {
             lines = 3;
-        }
-
-        public MultilineAttribute(int lines)
-        {
-            this.lines = lines;
         }
     }
 
@@ -117,13 +100,6 @@ namespace UnityEngine
             m_Type0 = requiredComponent;
             m_Type1 = requiredComponent2;
         }
-
-        public RequireComponent(System.Type requiredComponent, System.Type requiredComponent2, System.Type requiredComponent3)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-            m_Type2 = requiredComponent3;
-        }
     }
 
     [System.AttributeUsage(System.AttributeTargets.Class, Inherited = false)]
@@ -139,12 +115,6 @@ namespace UnityEngine
             componentMenu = menuName;
         }
 
-        public AddComponentMenu(string menuName, int order)
-        {
-            componentMenu = menuName;
-            componentOrder = order;
-        }
-
         public string componentMenu { get; private set; }
         public int componentOrder { get; private set; }
     }
@@ -152,24 +122,6 @@ namespace UnityEngine
     [System.AttributeUsage(System.AttributeTargets.Class)]
     public sealed class ExecuteInEditMode : System.Attribute
     {
-    }
-
-    [System.AttributeUsage(System.AttributeTargets.Class)]
-    public sealed class ExecuteAlways : System.Attribute
-    {
-    }
-
-    [System.AttributeUsage(System.AttributeTargets.Class)]
-    public sealed class SelectionBaseAttribute : System.Attribute
-    {
-    }
-
-    [System.AttributeUsage(System.AttributeTargets.Class)]
-    public sealed class CreateAssetMenuAttribute : System.Attribute
-    {
-        public string menuName { get; set; }
-        public string fileName { get; set; }
-        public int order { get; set; }
     }
 
     [System.AttributeUsage(System.AttributeTargets.Method, AllowMultiple = true)]
@@ -185,8 +137,7 @@ namespace UnityEngine
 
     public enum RuntimeInitializeLoadType
     {
-        AfterSceneLoad = 0,
-        BeforeSceneLoad = 1
+        AfterSceneLoad = 0
     }
 
     [System.AttributeUsage(System.AttributeTargets.Method)]
@@ -195,11 +146,6 @@ namespace UnityEngine
         public RuntimeInitializeOnLoadMethodAttribute()
         {
             loadType = RuntimeInitializeLoadType.AfterSceneLoad;
-        }
-
-        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType)
-        {
-            this.loadType = loadType;
         }
 
         public RuntimeInitializeLoadType loadType { get; private set; }

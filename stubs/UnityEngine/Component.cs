@@ -18,12 +18,6 @@ namespace UnityEngine
             get { return m_gameObject.m_transform; }
         }
 
-        public string tag
-        {
-            get { return m_gameObject.tag; }
-            set { m_gameObject.tag = value; }
-        }
-
         public override string name
         {
             get { return m_gameObject != null ? m_gameObject.name : base.name; }
@@ -55,24 +49,9 @@ namespace UnityEngine
             return m_gameObject.GetComponent(type);
         }
 
-        public Component GetComponent(string type)
-        {
-            return m_gameObject.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return m_gameObject.GetComponents<T>();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            m_gameObject.GetComponents(results);
-        }
-
-        public Component[] GetComponents(System.Type type)
-        {
-            return m_gameObject.GetComponents(type);
         }
 
         public T GetComponentInChildren<T>()
@@ -85,11 +64,6 @@ namespace UnityEngine
             return m_gameObject.GetComponentInChildren<T>(includeInactive);
         }
 
-        public Component GetComponentInChildren(System.Type type, bool includeInactive = false)
-        {
-            return m_gameObject.GetComponentInChildren(type, includeInactive);
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return m_gameObject.GetComponentsInChildren<T>(false);
@@ -100,64 +74,14 @@ namespace UnityEngine
             return m_gameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public void GetComponentsInChildren<T>(List<T> results)
-        {
-            m_gameObject.GetComponentsInChildren(false, results);
-        }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            m_gameObject.GetComponentsInChildren(includeInactive, results);
-        }
-
-        public Component[] GetComponentsInChildren(System.Type type, bool includeInactive = false)
-        {
-            return m_gameObject.GetComponentsInChildren(type, includeInactive);
-        }
-
         public T GetComponentInParent<T>()
         {
             return m_gameObject.GetComponentInParent<T>(false);
         }
 
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            return m_gameObject.GetComponentInParent<T>(includeInactive);
-        }
-
-        public Component GetComponentInParent(System.Type type, bool includeInactive = false)
-        {
-            return m_gameObject.GetComponentInParent(type, includeInactive);
-        }
-
         public T[] GetComponentsInParent<T>(bool includeInactive = false)
         {
             return m_gameObject.GetComponentsInParent<T>(includeInactive);
-        }
-
-        public void SendMessage(string methodName)
-        {
-            m_gameObject.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            m_gameObject.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            m_gameObject.SendMessage(methodName, value, options);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            m_gameObject.SendMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_gameObject.BroadcastMessage(methodName, value, options);
         }
 
         internal override void DestroyNow()

@@ -50,11 +50,6 @@ namespace UnityEngine
     {
         private readonly System.Func<bool> m_predicate;
 
-        public WaitUntil(System.Func<bool> predicate)
-        {
-            m_predicate = predicate;
-        }
-
         public override bool keepWaiting
         {
             get { return !m_predicate(); }
@@ -65,11 +60,6 @@ namespace UnityEngine
     {
         private readonly System.Func<bool> m_predicate;
 
-        public WaitWhile(System.Func<bool> predicate)
-        {
-            m_predicate = predicate;
-        }
-
         public override bool keepWaiting
         {
             get { return m_predicate(); }
@@ -79,11 +69,6 @@ namespace UnityEngine
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {
         private float m_until = -1f;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-        }
 
         public float waitTime { get; set; }
 

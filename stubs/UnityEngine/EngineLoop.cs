@@ -131,18 +131,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Sends OnApplicationPause(paused) to every active script, as Unity does when the app is paused.</summary>
-        public static void SendApplicationPause(bool paused)
-        {
-            Broadcast("OnApplicationPause", paused);
-        }
-
-        /// <summary>Sends OnApplicationFocus(focused) to every active script.</summary>
-        public static void SendApplicationFocus(bool focused)
-        {
-            Broadcast("OnApplicationFocus", focused);
-        }
-
         internal static void Broadcast(string message, object value)
         {
             foreach (MonoBehaviour mb in s_behaviours.ToArray())

@@ -25,14 +25,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params System.Type[] components) : this(name, false)
-        {
-            foreach (System.Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         internal bool m_isAsset;
 
         internal GameObject(string name, bool rectTransform) : this(name, rectTransform, false)
@@ -72,8 +64,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public bool isStatic { get; set; }
-
         public bool activeSelf
         {
             get { return m_activeSelf; }
@@ -98,13 +88,6 @@ namespace UnityEngine
             }
         }
 
-        [System.Obsolete("use activeSelf / SetActive")]
-        public bool active
-        {
-            get { return activeInHierarchy; }
-            set { SetActive(value); }
-        }
-
         public void SetActive(bool value)
         {
             if (m_activeSelf == value || m_destroyed)
@@ -122,11 +105,6 @@ namespace UnityEngine
             {
                 EngineLoop.DeactivateHierarchy(this);
             }
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
         }
 
         public T AddComponent<T>() where T : Component
@@ -210,11 +188,6 @@ namespace UnityEngine
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         }
 
-        public Component GetComponentInChildren(System.Type type)
-        {
-            return GetComponentInChildren(type, false);
-        }
-
         public Component GetComponentInChildren(System.Type type, bool includeInactive)
         {
             List<Component> list = new List<Component>();
@@ -232,11 +205,6 @@ namespace UnityEngine
             List<T> list = new List<T>();
             GetComponentsInChildren(includeInactive, list);
             return list.ToArray();
-        }
-
-        public void GetComponentsInChildren<T>(List<T> results)
-        {
-            GetComponentsInChildren(false, results);
         }
 
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
@@ -282,11 +250,6 @@ namespace UnityEngine
                 }
             }
             return false;
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return GetComponentInParent<T>(false);
         }
 
         public T GetComponentInParent<T>(bool includeInactive)
@@ -340,11 +303,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value)
         {
             SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
         }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -416,24 +374,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindWithTag(tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in EngineLoop.AllGameObjects())
-            {
-                if (go.activeInHierarchy && go.tag == tag)
-                {
-                    list.Add(go);
-                }
-            }
-            return list.ToArray();
         }
 
         internal override void DestroyNow()

@@ -36,15 +36,6 @@ namespace UnityEngine
         [SerializeField] private GradientColorKey[] m_colorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
         [SerializeField] private GradientAlphaKey[] m_alphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
 
-        public GradientColorKey[] colorKeys { get { return m_colorKeys; } set { m_colorKeys = value; } }
-        public GradientAlphaKey[] alphaKeys { get { return m_alphaKeys; } set { m_alphaKeys = value; } }
-
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-        {
-            m_colorKeys = colorKeys;
-            m_alphaKeys = alphaKeys;
-        }
-
         // Linear blend between the keys around time.
         public Color Evaluate(float time)
         {
@@ -112,25 +103,6 @@ namespace UnityEngine
             return System.Array.IndexOf(s_names, layerName);
         }
 
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < s_names.Length ? s_names[layer] : "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer >= 0)
-                {
-                    mask |= 1 << layer;
-                }
-            }
-            return mask;
-        }
-
         public static implicit operator int(LayerMask mask) { return mask.value; }
         public static implicit operator LayerMask(int intVal) { return new LayerMask { value = intVal }; }
     }
@@ -139,8 +111,6 @@ namespace UnityEngine
     {
         public static void Blit(Texture source, RenderTexture dest) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
-        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
-        public static void Blit(Texture source, Material mat) { }
     }
 
     public static class Gizmos
@@ -150,14 +120,12 @@ namespace UnityEngine
         public static void DrawSphere(Vector3 center, float radius) { }
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
         public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
         public Vector2 point { get; internal set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
 
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
@@ -182,12 +150,6 @@ namespace UnityEngine
         {
             RaycastHit2D[] hits = RaycastAll(origin, direction);
             return hits.Length > 0 ? hits[0] : new RaycastHit2D();
-        }
-
-        public static Collider2D OverlapPoint(Vector2 point)
-        {
-            RaycastHit2D hit = Raycast(point, Vector2.zero);
-            return hit.collider;
         }
     }
 }

@@ -10,8 +10,6 @@ namespace UnityEngine
         internal bool m_started;
         internal bool m_enabledSent;
 
-        public bool useGUILayout { get; set; } = true;
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Coroutines.Start(this, routine, null);
@@ -58,34 +56,9 @@ namespace UnityEngine
             EngineLoop.AddInvoke(this, methodName, time, -1f);
         }
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            EngineLoop.AddInvoke(this, methodName, time, repeatRate);
-        }
-
         public void CancelInvoke()
         {
             EngineLoop.CancelInvoke(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            EngineLoop.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return EngineLoop.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return EngineLoop.IsInvoking(this, methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

@@ -18,8 +18,6 @@ namespace UnityEngine
             set { m_name = value; }
         }
 
-        public HideFlags hideFlags { get; set; }
-
         public int GetInstanceID()
         {
             return m_instanceId;
@@ -172,24 +170,9 @@ namespace UnityEngine
             return (T)Instantiate((Object)original);
         }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, worldPositionStays);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Instantiate((Object)original, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation, parent);
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -243,14 +226,5 @@ namespace UnityEngine
     [System.Flags]
     public enum HideFlags
     {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
     }
 }

@@ -84,11 +84,6 @@ namespace UnityEngine
             Set(key, "float", value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
         }
 
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
         public static float GetFloat(string key, float defaultValue)
         {
             string v = Get(key, "float");

@@ -94,12 +94,6 @@ namespace UnityEngine
             return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
         }
 
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float dot = System.Math.Min(System.Math.Abs(Dot(a, b)), 1f);
-            return dot > 0.999999f ? 0f : (float)System.Math.Acos(dot) * 2f * Mathf.Rad2Deg;
-        }
-
         public Quaternion normalized
         {
             get
@@ -107,11 +101,6 @@ namespace UnityEngine
                 float m = (float)System.Math.Sqrt(Dot(this, this));
                 return m < 1e-6f ? identity : new Quaternion(x / m, y / m, z / m, w / m);
             }
-        }
-
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            return SlerpUnclamped(a, b, Mathf.Clamp01(t));
         }
 
         public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)

@@ -10,12 +10,6 @@ namespace UnityEngine
             s_random = new System.Random(seed);
         }
 
-        [System.Obsolete("use InitState")]
-        public static int seed
-        {
-            set { InitState(value); }
-        }
-
         // A float in [0, 1], both ends included.
         public static float value
         {
@@ -36,16 +30,6 @@ namespace UnityEngine
                 return min;
             }
             return s_random.Next(min, max);
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = Range(0f, 2f * Mathf.PI);
-                float r = Mathf.Sqrt(value);
-                return new Vector2(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r);
-            }
         }
     }
 }

@@ -21,33 +21,16 @@ namespace UnityEngine
         {
         }
 
-        public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
-
         public float x { get { return m_XMin; } set { m_XMin = value; } }
         public float y { get { return m_YMin; } set { m_YMin = value; } }
         public float width { get { return m_Width; } set { m_Width = value; } }
         public float height { get { return m_Height; } set { m_Height = value; } }
-
-        public Vector2 position
-        {
-            get { return new Vector2(m_XMin, m_YMin); }
-            set { m_XMin = value.x; m_YMin = value.y; }
-        }
 
         public Vector2 size
         {
             get { return new Vector2(m_Width, m_Height); }
             set { m_Width = value.x; m_Height = value.y; }
         }
-
-        public Vector2 center
-        {
-            get { return new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f); }
-            set { m_XMin = value.x - m_Width / 2f; m_YMin = value.y - m_Height / 2f; }
-        }
-
-        public Vector2 min { get { return new Vector2(xMin, yMin); } }
-        public Vector2 max { get { return new Vector2(xMax, yMax); } }
 
         public float xMin
         {
@@ -73,24 +56,9 @@ namespace UnityEngine
             set { m_Height = value - m_YMin; }
         }
 
-        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax)
-        {
-            return new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
-        }
-
         public bool Contains(Vector2 point)
         {
             return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            return Contains(new Vector2(point.x, point.y));
-        }
-
-        public bool Overlaps(Rect other)
-        {
-            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
         }
 
         public static bool operator ==(Rect a, Rect b)

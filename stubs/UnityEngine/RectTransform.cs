@@ -6,16 +6,6 @@ namespace UnityEngine
     {
         public enum Axis
         {
-            Horizontal = 0,
-            Vertical = 1
-        }
-
-        public enum Edge
-        {
-            Left = 0,
-            Right = 1,
-            Top = 2,
-            Bottom = 3
         }
 
         [SerializeField]
@@ -39,16 +29,6 @@ namespace UnityEngine
             set { m_anchoredPosition = value; }
         }
 
-        public Vector3 anchoredPosition3D
-        {
-            get { return new Vector3(m_anchoredPosition.x, m_anchoredPosition.y, m_localPosition.z); }
-            set
-            {
-                m_anchoredPosition = new Vector2(value.x, value.y);
-                m_localPosition.z = value.z;
-            }
-        }
-
         public Vector2 sizeDelta
         {
             get { return m_sizeDelta; }
@@ -65,12 +45,6 @@ namespace UnityEngine
         {
             get { return m_anchorMax; }
             set { m_anchorMax = value; }
-        }
-
-        public Vector2 pivot
-        {
-            get { return m_pivot; }
-            set { m_pivot = value; }
         }
 
         private Rect ParentRect
@@ -139,16 +113,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            Rect pr = ParentRect;
-            int i = (int)axis;
-            Vector2 sd = m_sizeDelta;
-            float parentSize = i == 0 ? pr.width : pr.height;
-            sd[i] = size - parentSize * (m_anchorMax[i] - m_anchorMin[i]);
-            m_sizeDelta = sd;
-        }
-
         public void GetLocalCorners(Vector3[] fourCornersArray)
         {
             Rect r = rect;
@@ -156,19 +120,6 @@ namespace UnityEngine
             fourCornersArray[1] = new Vector3(r.xMin, r.yMax, 0f);
             fourCornersArray[2] = new Vector3(r.xMax, r.yMax, 0f);
             fourCornersArray[3] = new Vector3(r.xMax, r.yMin, 0f);
-        }
-
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            GetLocalCorners(fourCornersArray);
-            for (int i = 0; i < 4; i++)
-            {
-                fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
-            }
-        }
-
-        public void ForceUpdateRectTransforms()
-        {
         }
     }
 }

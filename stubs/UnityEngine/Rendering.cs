@@ -4,19 +4,16 @@ namespace UnityEngine
 {
     public enum RenderMode
     {
-        ScreenSpaceOverlay = 0,
-        ScreenSpaceCamera = 1,
-        WorldSpace = 2
     }
 
     public enum CameraClearFlags
     {
-        Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4
+        Skybox = 1, Color = 2, SolidColor = 2
     }
 
     public enum CameraType
     {
-        Game = 1, SceneView = 2, Preview = 4
+        Game = 1
     }
 
     public sealed class Canvas : Behaviour
@@ -27,27 +24,6 @@ namespace UnityEngine
         [SerializeField] private string m_sortingLayerName = "Default";
         [SerializeField] private float m_planeDistance = 100f;
         [SerializeField] private Camera m_worldCamera;
-
-        public RenderMode renderMode { get { return m_renderMode; } set { m_renderMode = value; } }
-        public int sortingOrder { get { return m_sortingOrder; } set { m_sortingOrder = value; } }
-        public bool overrideSorting { get { return m_overrideSorting; } set { m_overrideSorting = value; } }
-        public string sortingLayerName { get { return m_sortingLayerName; } set { m_sortingLayerName = value; } }
-        public float planeDistance { get { return m_planeDistance; } set { m_planeDistance = value; } }
-        public Camera worldCamera { get { return m_worldCamera; } set { m_worldCamera = value; } }
-        public float scaleFactor { get; set; } = 1f;
-        public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
-        public Canvas rootCanvas
-        {
-            get
-            {
-                Canvas[] all = GetComponentsInParent<Canvas>(true);
-                return all.Length > 0 ? all[all.Length - 1] : this;
-            }
-        }
-
-        public static void ForceUpdateCanvases()
-        {
-        }
     }
 
     public sealed class CanvasGroup : Behaviour
@@ -60,7 +36,6 @@ namespace UnityEngine
         public float alpha { get { return m_alpha; } set { m_alpha = Mathf.Clamp01(value); } }
         public bool interactable { get { return m_interactable; } set { m_interactable = value; } }
         public bool blocksRaycasts { get { return m_blocksRaycasts; } set { m_blocksRaycasts = value; } }
-        public bool ignoreParentGroups { get { return m_ignoreParentGroups; } set { m_ignoreParentGroups = value; } }
     }
 
     public sealed class Camera : Behaviour
@@ -92,9 +67,6 @@ namespace UnityEngine
             get { return new Rect(m_rect.x * Screen.width, m_rect.y * Screen.height, m_rect.width * Screen.width, m_rect.height * Screen.height); }
             set { m_rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
         }
-
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
         private float? m_aspect;
 
         // The width over the height of the view, unless set.
@@ -121,11 +93,6 @@ namespace UnityEngine
             }
         }
 
-        public static Camera[] allCameras
-        {
-            get { return FindObjectsOfType<Camera>(); }
-        }
-
         // Orthographic projection of the camera looking down +z from its position (rotation ignored).
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
@@ -148,23 +115,6 @@ namespace UnityEngine
             float y = ((position.y - p.y) / halfH + 1f) / 2f * pr.height + pr.y;
             return new Vector3(x, y, position.z - p.z);
         }
-
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            Rect pr = pixelRect;
-            return ScreenToWorldPoint(new Vector3(pr.x + position.x * pr.width, pr.y + position.y * pr.height, position.z));
-        }
-
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            Vector3 s = WorldToScreenPoint(position);
-            Rect pr = pixelRect;
-            return new Vector3((s.x - pr.x) / pr.width, (s.y - pr.y) / pr.height, s.z);
-        }
-
-        public void Render()
-        {
-        }
     }
 
     public class Renderer : Component
@@ -175,10 +125,8 @@ namespace UnityEngine
         [SerializeField] private string m_sortingLayerName = "Default";
 
         public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
-        public bool isVisible { get { return m_enabled && gameObject.activeInHierarchy; } }
         public int sortingOrder { get { return m_sortingOrder; } set { m_sortingOrder = value; } }
         public string sortingLayerName { get { return m_sortingLayerName; } set { m_sortingLayerName = value; } }
-        public int sortingLayerID { get; set; }
 
         public Material sharedMaterial
         {
@@ -213,12 +161,6 @@ namespace UnityEngine
             set { m_sharedMaterial = value != null && value.Length > 0 ? value[0] : null; }
         }
 
-        public Material[] materials
-        {
-            get { return m_sharedMaterial != null ? new[] { material } : new Material[0]; }
-            set { sharedMaterials = value; }
-        }
-
         public Rendering.ShadowCastingMode shadowCastingMode { get; set; }
         public bool receiveShadows { get; set; }
         public Rendering.ReflectionProbeUsage reflectionProbeUsage { get; set; }
@@ -231,7 +173,6 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
-        public Mesh sharedMesh { get; set; }
     }
 
     public sealed class SpriteRenderer : Renderer
@@ -241,8 +182,6 @@ namespace UnityEngine
 
         public Sprite sprite { get { return m_sprite; } set { m_sprite = value; } }
         public Color color { get { return m_color; } set { m_color = value; } }
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public sealed class AudioSource : Behaviour
@@ -252,56 +191,17 @@ namespace UnityEngine
         [SerializeField] private bool m_loop;
         [SerializeField] private bool m_playOnAwake = true;
         private float m_startTime = -1f;
-
-        public AudioClip clip { get { return m_clip; } set { m_clip = value; } }
-        public float volume { get { return m_volume; } set { m_volume = Mathf.Clamp01(value); } }
-        public bool loop { get { return m_loop; } set { m_loop = value; } }
-        public bool playOnAwake { get { return m_playOnAwake; } set { m_playOnAwake = value; } }
-        public bool mute { get; set; }
-        public float pitch { get; set; } = 1f;
-
-        // Playing lasts the clip's length in game time (looping: until stopped); no sound is made.
-        public bool isPlaying
-        {
-            get
-            {
-                if (m_startTime < 0f)
-                {
-                    return false;
-                }
-                return m_loop || (m_clip != null && Time.time - m_startTime < m_clip.length);
-            }
-        }
-
-        public float time { get { return m_startTime < 0f ? 0f : Time.time - m_startTime; } set { } }
         public void Play() { m_startTime = Time.time; }
-        public void Play(ulong delay) { Play(); }
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
-        public void Stop() { m_startTime = -1f; }
-        public void Pause() { m_startTime = -1f; }
-        public void UnPause() { }
     }
 
     public sealed class ParticleSystem : Component
     {
         private bool m_playing;
-
-        public bool isPlaying { get { return m_playing; } }
         public bool isStopped { get { return !m_playing; } }
-        public void Play() { m_playing = true; }
-        public void Play(bool withChildren) { m_playing = true; }
-        public void Stop() { m_playing = false; }
-        public void Stop(bool withChildren) { m_playing = false; }
-        public void Pause() { m_playing = false; }
-        public void Clear() { }
-        public void Clear(bool withChildren) { }
-        public void Simulate(float t) { }
     }
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
 
         public bool OverlapPoint(Vector2 point)

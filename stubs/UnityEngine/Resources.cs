@@ -79,11 +79,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public static Object[] LoadAll(string path)
-        {
-            return LoadAll(path, typeof(Object));
-        }
-
         public static Object[] LoadAll(string path, System.Type systemTypeInstance)
         {
             List<Object> result = new List<Object>();
@@ -112,11 +107,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public static ResourceRequest LoadAsync(string path)
-        {
-            return LoadAsync(path, typeof(Object));
-        }
-
         public static ResourceRequest LoadAsync<T>(string path) where T : Object
         {
             return LoadAsync(path, typeof(T));
@@ -127,15 +117,6 @@ namespace UnityEngine
             ResourceRequest request = new ResourceRequest();
             request.m_asset = Load(path, type);
             return request;
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            return new AsyncOperation();
         }
 
         private static string FindFile(string path, string[] extensions)

@@ -21,21 +21,6 @@ namespace UnityEngine
             return so;
         }
 
-        public static ScriptableObject CreateInstance(string className)
-        {
-            foreach (System.Reflection.Assembly a in System.AppDomain.CurrentDomain.GetAssemblies())
-            {
-                foreach (System.Type t in a.GetTypes())
-                {
-                    if (t.Name == className && typeof(ScriptableObject).IsAssignableFrom(t))
-                    {
-                        return CreateInstance(t);
-                    }
-                }
-            }
-            return null;
-        }
-
         internal void SendAwake()
         {
             Messages.Send(this, "Awake");

@@ -14,9 +14,6 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get; private set; }
         public static float timeSinceLevelLoad { get; private set; }
         public static int frameCount { get; private set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.33333334f;
-        public static float smoothDeltaTime { get { return deltaTime; } }
 
         public static float timeScale
         {

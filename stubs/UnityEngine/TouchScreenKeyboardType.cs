@@ -3,15 +3,6 @@ namespace UnityEngine
 {
     public enum TouchScreenKeyboardType
     {
-        Default,
-        ASCIICapable,
-        NumbersAndPunctuation,
-        URL,
-        NumberPad,
-        PhonePad,
-        NamePhonePad,
-        EmailAddress,
-        Social,
-        Search
+        Default
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum Space
     {
-        World = 0,
         Self = 1
     }
 
@@ -49,8 +48,6 @@ namespace UnityEngine
         {
             get { return m_children.Count; }
         }
-
-        public bool hasChanged { get; set; }
 
         public void SetParent(Transform p)
         {
@@ -144,35 +141,9 @@ namespace UnityEngine
             return Find(n);
         }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.m_parent)
-            {
-                if (ReferenceEquals(t, p))
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_children.ToArray())
-            {
-                child.SetParent(null, true);
-            }
-        }
-
         private List<Transform> Siblings()
         {
             return m_parent != null ? m_parent.m_children : null;
-        }
-
-        public int GetSiblingIndex()
-        {
-            List<Transform> s = Siblings();
-            return s != null ? EngineLoop.IndexOfRef(s, this) : 0;
         }
 
         public void SetSiblingIndex(int index)
@@ -260,21 +231,6 @@ namespace UnityEngine
             get { return m_parent != null ? Vector3.Scale(m_parent.lossyScale, m_localScale) : m_localScale; }
         }
 
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
-        }
-
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 world = localRotation * Vector3.Scale(m_localScale, p) + localPosition;
@@ -291,29 +247,6 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 d)
         {
             return rotation * d;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Quaternion.Inverse(rotation) * d;
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-        {
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-        }
-
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self)
-            {
-                m_localRotation = m_localRotation * q;
-            }
-            else
-            {
-                rotation = q * rotation;
-            }
         }
     }
 }

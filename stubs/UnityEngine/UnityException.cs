@@ -10,9 +10,5 @@ namespace UnityEngine
         public UnityException(string message) : base(message)
         {
         }
-
-        public UnityException(string message, System.Exception inner) : base(message, inner)
-        {
-        }
     }
 }

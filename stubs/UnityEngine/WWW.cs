@@ -44,11 +44,6 @@ namespace UnityEngine
             get { return System.Text.Encoding.UTF8.GetString(_bytes); }
         }
 
-        public static string EscapeURL(string s)
-        {
-            return System.Uri.EscapeDataString(s);
-        }
-
         public static string UnEscapeURL(string s)
         {
             return System.Uri.UnescapeDataString(s);

@@ -13,35 +13,6 @@ namespace DeNA.WebViewPlus.Ui
         {
             _schemes[scheme] = handler;
         }
-
-        /// <summary>What the page does when it opens a bridge URL; false when no handler has the scheme.</summary>
-        public bool Call(string url)
-        {
-            int sep = url.IndexOf("://", StringComparison.Ordinal);
-            if (sep < 0)
-            {
-                return false;
-            }
-            Action<string, Dictionary<string, string>> handler;
-            if (!_schemes.TryGetValue(url.Substring(0, sep), out handler))
-            {
-                return false;
-            }
-            string rest = url.Substring(sep + 2);
-            Dictionary<string, string> param = new Dictionary<string, string>();
-            int q = rest.IndexOf('?');
-            if (q >= 0)
-            {
-                foreach (string pair in rest.Substring(q + 1).Split('&'))
-                {
-                    string[] kv = pair.Split(new[] { '=' }, 2);
-                    param[kv[0]] = kv.Length > 1 ? kv[1] : string.Empty;
-                }
-                rest = rest.Substring(0, q);
-            }
-            handler(rest, param);
-            return true;
-        }
     }
 
     public class WebViewDialog

@@ -13,11 +13,6 @@ namespace UnityEngine.Assertions
     {
         public static bool raiseExceptions = false;
 
-        public static void IsNotNull(Object value)
-        {
-            IsNotNull(value, null);
-        }
-
         /// <summary>Fails when the object is null or destroyed.</summary>
         public static void IsNotNull(Object value, string message)
         {

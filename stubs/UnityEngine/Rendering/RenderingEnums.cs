@@ -3,17 +3,11 @@ namespace UnityEngine.Rendering
 {
     public enum ShadowCastingMode
     {
-        Off = 0,
-        On = 1,
-        TwoSided = 2,
-        ShadowsOnly = 3
+        Off = 0
     }
 
     public enum ReflectionProbeUsage
     {
-        Off = 0,
-        BlendProbes = 1,
-        BlendProbesAndSkybox = 2,
-        Simple = 3
+        Off = 0
     }
 }

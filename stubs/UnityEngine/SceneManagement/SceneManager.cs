@@ -6,8 +6,7 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single = 0,
-        Additive = 1
+        Single = 0
     }
 
     public struct Scene
@@ -16,23 +15,7 @@ namespace UnityEngine.SceneManagement
         internal int m_buildIndex;
 
         public string name { get { return m_name ?? ""; } }
-        public int buildIndex { get { return m_buildIndex; } }
-        public bool isLoaded { get { return m_name != null; } }
         public bool IsValid() { return m_name != null; }
-        public string path { get { return "Assets/Scenes/" + name + ".unity"; } }
-
-        public GameObject[] GetRootGameObjects()
-        {
-            List<GameObject> roots = new List<GameObject>();
-            foreach (GameObject go in EngineLoop.AllGameObjects())
-            {
-                if (go.transform.parent == null)
-                {
-                    roots.Add(go);
-                }
-            }
-            return roots.ToArray();
-        }
 
         public static bool operator ==(Scene a, Scene b) { return a.m_name == b.m_name; }
         public static bool operator !=(Scene a, Scene b) { return a.m_name != b.m_name; }
@@ -52,16 +35,9 @@ namespace UnityEngine.SceneManagement
         public static event System.Action<Scene> sceneUnloaded;
         public static event System.Action<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount { get { return s_active.IsValid() ? 1 : 0; } }
-
         public static Scene GetActiveScene()
         {
             return s_active;
-        }
-
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            LoadScene(sceneBuildIndex < s_buildScenes.Count ? s_buildScenes[sceneBuildIndex] : sceneBuildIndex.ToString(), LoadSceneMode.Single);
         }
 
         public static void LoadScene(string sceneName)
@@ -80,11 +56,6 @@ namespace UnityEngine.SceneManagement
             {
                 Load(sceneName, mode);
             }
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            return LoadSceneAsync(sceneName, LoadSceneMode.Single);
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
