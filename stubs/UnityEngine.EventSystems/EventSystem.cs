@@ -20,7 +20,6 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        private bool _used;
 
         public BaseEventData(EventSystem eventSystem)
         {
@@ -34,9 +33,6 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton
-        {
-        }
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
@@ -57,7 +53,6 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         private static EventSystem _current;
-        private GameObject _selected;
 
         public static EventSystem current
         {

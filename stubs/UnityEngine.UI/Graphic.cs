@@ -77,7 +77,6 @@ namespace UnityEngine.UI
         public Font font { get; set; }
         public int fontSize { get; set; } = 14;
         public TextAnchor alignment { get; set; }
-        public float lineSpacing { get; set; } = 1f;
 
         /// <summary>No font metrics here: one unit a character of the longest line.</summary>
         public virtual float preferredWidth
@@ -96,13 +95,6 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type
-        {
-        }
-
-        public enum FillMethod
-        {
-        }
 
         private float _fillAmount = 1f;
 

@@ -329,11 +329,6 @@ namespace UnityEngine.UI
             AutoHide
         }
 
-        public enum MovementType
-        {
-            Elastic
-        }
-
         public class ScrollRectEvent : UnityEvent<Vector2>
         {
         }

@@ -13,13 +13,8 @@ namespace UnityEngine
         public float normalizedTime { get { return m_normalizedTime; } }
     }
 
-    public class RuntimeAnimatorController : Object
-    {
-    }
-
     public class Animator : Behaviour
     {
-        private readonly Dictionary<int, object> m_parameters = new Dictionary<int, object>();
         private readonly HashSet<int> m_triggers = new HashSet<int>();
         private int m_stateHash;
 
@@ -58,12 +53,6 @@ namespace UnityEngine
         }
 
         public void SetTrigger(string name) { m_triggers.Add(StringToHash(name)); }
-
-        private T Get<T>(int id)
-        {
-            object v;
-            return m_parameters.TryGetValue(id, out v) && v is T ? (T)v : default(T);
-        }
 
         public void Update(float deltaTime)
         {

@@ -22,11 +22,6 @@ namespace UnityEngine
         Japanese = 22
     }
 
-    public enum NetworkReachability
-    {
-        ReachableViaLocalAreaNetwork = 2
-    }
-
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -45,7 +40,6 @@ namespace UnityEngine
         public static bool isPlaying { get { return true; } }
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static string version { get; set; } = "1.0.0";
-        public static string identifier { get; set; } = "com.example.mana";
         public static int targetFrameRate { get; set; } = -1;
         public static string loadedLevelName { get; internal set; } = "";
         public static int loadedLevel { get; internal set; }

@@ -15,16 +15,6 @@ namespace UnityEngine
         ARGB32 = 0, Default = 7
     }
 
-    public enum FilterMode
-    {
-        Bilinear = 1
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat = 0
-    }
-
     public class Texture : Object
     {
         [SerializeField]
@@ -59,27 +49,12 @@ namespace UnityEngine
 
         public TextureFormat format { get; private set; }
 
-        private static Color32[] Filled(int count, Color32 c)
-        {
-            Color32[] a = new Color32[count];
-            for (int i = 0; i < count; i++)
-            {
-                a[i] = c;
-            }
-            return a;
-        }
-
         public void SetPixel(int x, int y, Color color)
         {
             if (x >= 0 && y >= 0 && x < m_width && y < m_height)
             {
                 m_pixels[y * m_width + x] = color;
             }
-        }
-
-        public void SetPixels32(Color32[] colors)
-        {
-            System.Array.Copy(colors, m_pixels, System.Math.Min(colors.Length, m_pixels.Length));
         }
 
         public void Apply()
@@ -304,22 +279,15 @@ namespace UnityEngine
         public Texture GetTexture(string name) { return Get<Texture>(name, null); }
         public Texture GetTexture(int id) { return GetTexture(Shader.PropertyName(id)); }
         public void SetFloat(string name, float value) { m_values[name] = value; }
-        public float GetFloat(string name) { return Get(name, 0f); }
-        public void SetColor(string name, Color value) { m_values[name] = value; }
-        public Color GetColor(string name) { return Get(name, Color.white); }
         public void SetVector(string name, Vector4 value) { m_values[name] = value; }
     }
 
     public sealed class AudioClip : Object
     {
-        [SerializeField]
-        internal float m_length;
 
         internal AudioClip()
         {
         }
-
-        public float length { get { return m_length; } }
     }
 
     public class TextAsset : Object
@@ -359,6 +327,5 @@ namespace UnityEngine
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public int[] triangles { get; set; } = new int[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
-        public Color[] colors { get; set; } = new Color[0];
     }
 }

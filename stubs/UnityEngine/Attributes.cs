@@ -116,7 +116,6 @@ namespace UnityEngine
         }
 
         public string componentMenu { get; private set; }
-        public int componentOrder { get; private set; }
     }
 
     [System.AttributeUsage(System.AttributeTargets.Class)]

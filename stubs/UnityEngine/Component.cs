@@ -74,16 +74,6 @@ namespace UnityEngine
             return m_gameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            return m_gameObject.GetComponentInParent<T>(false);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            return m_gameObject.GetComponentsInParent<T>(includeInactive);
-        }
-
         internal override void DestroyNow()
         {
             EngineLoop.DestroyComponent(this);

@@ -25,7 +25,6 @@ namespace UnityEngine
         public static void Log(object message) { Write(LogType.Log, "", message, null); }
         public static void LogWarning(object message) { Write(LogType.Warning, "Warning: ", message, null); }
         public static void LogError(object message) { Write(LogType.Error, "Error: ", message, null); }
-        public static void LogAssertion(object message) { Write(LogType.Assert, "Assertion: ", message, null); }
 
         public static void LogException(System.Exception exception)
         {

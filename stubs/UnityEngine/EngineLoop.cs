@@ -609,11 +609,6 @@ namespace UnityEngine
             s_invokes.RemoveAll(e => ReferenceEquals(e.owner, owner) && (methodName == null || e.methodName == methodName));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            return s_invokes.Exists(e => ReferenceEquals(e.owner, owner) && (methodName == null || e.methodName == methodName));
-        }
-
         private static void RunInvokes()
         {
             foreach (InvokeEntry e in s_invokes.ToArray())

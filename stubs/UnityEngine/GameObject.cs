@@ -134,18 +134,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_components)
-            {
-                if (!c.m_destroyed && c.GetType().Name == type)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -163,19 +151,6 @@ namespace UnityEngine
                     results.Add((T)(object)c);
                 }
             }
-        }
-
-        public Component[] GetComponents(System.Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in m_components)
-            {
-                if (!c.m_destroyed && type.IsInstanceOfType(c))
-                {
-                    list.Add(c);
-                }
-            }
-            return list.ToArray();
         }
 
         public T GetComponentInChildren<T>()
@@ -218,13 +193,6 @@ namespace UnityEngine
             }
         }
 
-        public Component[] GetComponentsInChildren(System.Type type, bool includeInactive = false)
-        {
-            List<Component> list = new List<Component>();
-            CollectInChildren(this, type, includeInactive, list, false);
-            return list.ToArray();
-        }
-
         private static bool CollectInChildren(GameObject go, System.Type type, bool includeInactive, List<Component> list, bool firstOnly)
         {
             if (!includeInactive && !go.activeInHierarchy)
@@ -252,28 +220,6 @@ namespace UnityEngine
             return false;
         }
 
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            return (T)(object)GetComponentInParent(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInParent(System.Type type, bool includeInactive = false)
-        {
-            Component[] all = GetComponentsInParent(type, includeInactive);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            Component[] all = GetComponentsInParent(typeof(T), includeInactive);
-            T[] result = new T[all.Length];
-            for (int i = 0; i < all.Length; i++)
-            {
-                result[i] = (T)(object)all[i];
-            }
-            return result;
-        }
-
         public Component[] GetComponentsInParent(System.Type type, bool includeInactive = false)
         {
             List<Component> list = new List<Component>();
@@ -293,11 +239,6 @@ namespace UnityEngine
                 }
             }
             return list.ToArray();
-        }
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         }
 
         public void SendMessage(string methodName, object value)
@@ -359,18 +300,6 @@ namespace UnityEngine
                             return found.gameObject;
                         }
                     }
-                }
-            }
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in EngineLoop.AllGameObjects())
-            {
-                if (go.activeInHierarchy && go.tag == tag)
-                {
-                    return go;
                 }
             }
             return null;

@@ -29,12 +29,6 @@ namespace UnityEngine
         /// <summary>Keys released this frame, set by a test.</summary>
         public static readonly HashSet<KeyCode> KeysUp = new HashSet<KeyCode>();
 
-        /// <summary>Keys pressed this frame, set by a test.</summary>
-        public static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
-
-        /// <summary>Keys held, set by a test.</summary>
-        public static readonly HashSet<KeyCode> KeysHeld = new HashSet<KeyCode>();
-
         public static bool multiTouchEnabled { get; set; } = true;
         public static int touchCount { get { return Touches.Count; } }
 

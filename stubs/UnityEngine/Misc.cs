@@ -145,11 +145,5 @@ namespace UnityEngine
             }
             return hits.ToArray();
         }
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
-        {
-            RaycastHit2D[] hits = RaycastAll(origin, direction);
-            return hits.Length > 0 ? hits[0] : new RaycastHit2D();
-        }
     }
 }

@@ -145,24 +145,9 @@ namespace UnityEngine
             return Instantiation.Clone(original, null, false, null, null);
         }
 
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Instantiation.Clone(original, parent, false, null, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Instantiation.Clone(original, parent, instantiateInWorldSpace, null, null);
-        }
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             return Instantiation.Clone(original, null, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Instantiation.Clone(original, parent, true, position, rotation);
         }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -221,10 +206,5 @@ namespace UnityEngine
             }
             return result.ToArray();
         }
-    }
-
-    [System.Flags]
-    public enum HideFlags
-    {
     }
 }

@@ -5,11 +5,6 @@ namespace UnityEngine
     {
         private static System.Random s_random = new System.Random();
 
-        public static void InitState(int seed)
-        {
-            s_random = new System.Random(seed);
-        }
-
         // A float in [0, 1], both ends included.
         public static float value
         {

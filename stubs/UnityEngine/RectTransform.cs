@@ -4,9 +4,6 @@ namespace UnityEngine
 {
     public sealed class RectTransform : Transform
     {
-        public enum Axis
-        {
-        }
 
         [SerializeField]
         internal Vector2 m_anchoredPosition = Vector2.zero;
@@ -111,15 +108,6 @@ namespace UnityEngine
                 m_anchoredPosition = new Vector2(value.x - r.x, value.y - r.y);
                 m_localPosition.z = value.z;
             }
-        }
-
-        public void GetLocalCorners(Vector3[] fourCornersArray)
-        {
-            Rect r = rect;
-            fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0f);
-            fourCornersArray[1] = new Vector3(r.xMin, r.yMax, 0f);
-            fourCornersArray[2] = new Vector3(r.xMax, r.yMax, 0f);
-            fourCornersArray[3] = new Vector3(r.xMax, r.yMin, 0f);
         }
     }
 }

@@ -2,9 +2,6 @@
 // Canvas, CanvasGroup, Camera, Renderer kinds, AudioSource, ParticleSystem, 2D colliders hold their values.
 namespace UnityEngine
 {
-    public enum RenderMode
-    {
-    }
 
     public enum CameraClearFlags
     {
@@ -18,12 +15,6 @@ namespace UnityEngine
 
     public sealed class Canvas : Behaviour
     {
-        [SerializeField] private RenderMode m_renderMode;
-        [SerializeField] private int m_sortingOrder;
-        [SerializeField] private bool m_overrideSorting;
-        [SerializeField] private string m_sortingLayerName = "Default";
-        [SerializeField] private float m_planeDistance = 100f;
-        [SerializeField] private Camera m_worldCamera;
     }
 
     public sealed class CanvasGroup : Behaviour
@@ -31,7 +22,6 @@ namespace UnityEngine
         [SerializeField] private float m_alpha = 1f;
         [SerializeField] private bool m_interactable = true;
         [SerializeField] private bool m_blocksRaycasts = true;
-        [SerializeField] private bool m_ignoreParentGroups;
 
         public float alpha { get { return m_alpha; } set { m_alpha = Mathf.Clamp01(value); } }
         public bool interactable { get { return m_interactable; } set { m_interactable = value; } }
@@ -104,17 +94,6 @@ namespace UnityEngine
             Vector3 p = transform.position;
             return new Vector3(p.x + x, p.y + y, p.z + position.z);
         }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Rect pr = pixelRect;
-            float halfH = m_orthographicSize;
-            float halfW = halfH * aspect;
-            Vector3 p = transform.position;
-            float x = ((position.x - p.x) / halfW + 1f) / 2f * pr.width + pr.x;
-            float y = ((position.y - p.y) / halfH + 1f) / 2f * pr.height + pr.y;
-            return new Vector3(x, y, position.z - p.z);
-        }
     }
 
     public class Renderer : Component
@@ -155,12 +134,6 @@ namespace UnityEngine
             }
         }
 
-        public Material[] sharedMaterials
-        {
-            get { return m_sharedMaterial != null ? new[] { m_sharedMaterial } : new Material[0]; }
-            set { m_sharedMaterial = value != null && value.Length > 0 ? value[0] : null; }
-        }
-
         public Rendering.ShadowCastingMode shadowCastingMode { get; set; }
         public bool receiveShadows { get; set; }
         public Rendering.ReflectionProbeUsage reflectionProbeUsage { get; set; }
@@ -186,12 +159,6 @@ namespace UnityEngine
 
     public sealed class AudioSource : Behaviour
     {
-        [SerializeField] private AudioClip m_clip;
-        [SerializeField] private float m_volume = 1f;
-        [SerializeField] private bool m_loop;
-        [SerializeField] private bool m_playOnAwake = true;
-        private float m_startTime = -1f;
-        public void Play() { m_startTime = Time.time; }
     }
 
     public sealed class ParticleSystem : Component

@@ -5,10 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        Self = 1
-    }
 
     public class Transform : Component, IEnumerable
     {
@@ -242,11 +238,6 @@ namespace UnityEngine
             Vector3 local = m_parent != null ? m_parent.InverseTransformPoint(p) : p;
             local = Quaternion.Inverse(localRotation) * (local - localPosition);
             return new Vector3(Div(local.x, m_localScale.x), Div(local.y, m_localScale.y), Div(local.z, m_localScale.z));
-        }
-
-        public Vector3 TransformDirection(Vector3 d)
-        {
-            return rotation * d;
         }
     }
 }

@@ -13,15 +13,6 @@ namespace UnityEngine.Assertions
     {
         public static bool raiseExceptions = false;
 
-        /// <summary>Fails when the object is null or destroyed.</summary>
-        public static void IsNotNull(Object value, string message)
-        {
-            if (value == null)
-            {
-                Fail("Assertion failure. Value was Null", message);
-            }
-        }
-
         public static void IsNotNull<T>(T value) where T : class
         {
             IsNotNull(value, null);

@@ -58,12 +58,6 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
-        {
-            LoadScene(sceneName, mode);
-            return new AsyncOperation();
-        }
-
         /// <summary>Makes the named scene the active one without building anything (for a host starting a scene itself).</summary>
         public static void SetActiveSceneName(string sceneName)
         {
