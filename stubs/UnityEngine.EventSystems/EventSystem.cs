@@ -20,7 +20,6 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-
         public BaseEventData(EventSystem eventSystem)
         {
         }
@@ -33,10 +32,10 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
+
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }

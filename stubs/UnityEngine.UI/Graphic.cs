@@ -95,7 +95,6 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-
         private float _fillAmount = 1f;
 
         public Sprite sprite { get; set; }

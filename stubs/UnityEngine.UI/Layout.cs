@@ -62,7 +62,6 @@ namespace UnityEngine.UI
 
     public abstract class BaseMeshEffect : UIBehaviour
     {
-
         public abstract void ModifyMesh(VertexHelper vh);
     }
 

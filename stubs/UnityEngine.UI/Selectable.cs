@@ -204,7 +204,6 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-
         public class OnChangeEvent : UnityEvent<string>
         {
         }

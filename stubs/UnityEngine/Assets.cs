@@ -284,7 +284,6 @@ namespace UnityEngine
 
     public sealed class AudioClip : Object
     {
-
         internal AudioClip()
         {
         }

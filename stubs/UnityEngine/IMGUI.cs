@@ -85,6 +85,7 @@ namespace UnityEngine
             }
             set { s_skin = value; }
         }
+
         public static Color backgroundColor { get; set; } = Color.white;
         public static void Label(Rect position, string text, GUIStyle style) { }
         public static void Box(Rect position, string text) { }

@@ -4,7 +4,6 @@ namespace UnityEngine
 {
     public sealed class RectTransform : Transform
     {
-
         [SerializeField]
         internal Vector2 m_anchoredPosition = Vector2.zero;
         [SerializeField]

@@ -2,7 +2,6 @@
 // Canvas, CanvasGroup, Camera, Renderer kinds, AudioSource, ParticleSystem, 2D colliders hold their values.
 namespace UnityEngine
 {
-
     public enum CameraClearFlags
     {
         Skybox = 1, Color = 2, SolidColor = 2
@@ -57,6 +56,7 @@ namespace UnityEngine
             get { return new Rect(m_rect.x * Screen.width, m_rect.y * Screen.height, m_rect.width * Screen.width, m_rect.height * Screen.height); }
             set { m_rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
         }
+
         private float? m_aspect;
 
         // The width over the height of the view, unless set.

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-
     public class Transform : Component, IEnumerable
     {
         internal Transform m_parent;

@@ -4,6 +4,10 @@ namespace UnityEngine.Serialization
     [System.AttributeUsage(System.AttributeTargets.Field, AllowMultiple = true, Inherited = false)]
     public class FormerlySerializedAsAttribute : System.Attribute
     {
+        public FormerlySerializedAsAttribute(string oldName)
+        {
+            this.oldName = oldName;
+        }
 
         public string oldName { get; private set; }
     }
