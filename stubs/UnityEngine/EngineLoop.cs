@@ -131,18 +131,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Sends OnApplicationPause(paused) to every active script, as Unity does when the app is paused.</summary>
-        public static void SendApplicationPause(bool paused)
-        {
-            Broadcast("OnApplicationPause", paused);
-        }
-
-        /// <summary>Sends OnApplicationFocus(focused) to every active script.</summary>
-        public static void SendApplicationFocus(bool focused)
-        {
-            Broadcast("OnApplicationFocus", focused);
-        }
-
         internal static void Broadcast(string message, object value)
         {
             foreach (MonoBehaviour mb in s_behaviours.ToArray())
@@ -619,11 +607,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour owner, string methodName)
         {
             s_invokes.RemoveAll(e => ReferenceEquals(e.owner, owner) && (methodName == null || e.methodName == methodName));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            return s_invokes.Exists(e => ReferenceEquals(e.owner, owner) && (methodName == null || e.methodName == methodName));
         }
 
         private static void RunInvokes()

@@ -25,14 +25,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params System.Type[] components) : this(name, false)
-        {
-            foreach (System.Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         internal bool m_isAsset;
 
         internal GameObject(string name, bool rectTransform) : this(name, rectTransform, false)
@@ -72,8 +64,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public bool isStatic { get; set; }
-
         public bool activeSelf
         {
             get { return m_activeSelf; }
@@ -98,13 +88,6 @@ namespace UnityEngine
             }
         }
 
-        [System.Obsolete("use activeSelf / SetActive")]
-        public bool active
-        {
-            get { return activeInHierarchy; }
-            set { SetActive(value); }
-        }
-
         public void SetActive(bool value)
         {
             if (m_activeSelf == value || m_destroyed)
@@ -122,11 +105,6 @@ namespace UnityEngine
             {
                 EngineLoop.DeactivateHierarchy(this);
             }
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
         }
 
         public T AddComponent<T>() where T : Component
@@ -156,18 +134,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_components)
-            {
-                if (!c.m_destroyed && c.GetType().Name == type)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -187,19 +153,6 @@ namespace UnityEngine
             }
         }
 
-        public Component[] GetComponents(System.Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in m_components)
-            {
-                if (!c.m_destroyed && type.IsInstanceOfType(c))
-                {
-                    list.Add(c);
-                }
-            }
-            return list.ToArray();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return GetComponentInChildren<T>(false);
@@ -208,11 +161,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInChildren(System.Type type)
-        {
-            return GetComponentInChildren(type, false);
         }
 
         public Component GetComponentInChildren(System.Type type, bool includeInactive)
@@ -234,11 +182,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public void GetComponentsInChildren<T>(List<T> results)
-        {
-            GetComponentsInChildren(false, results);
-        }
-
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
         {
             List<Component> list = new List<Component>();
@@ -248,13 +191,6 @@ namespace UnityEngine
             {
                 results.Add((T)(object)c);
             }
-        }
-
-        public Component[] GetComponentsInChildren(System.Type type, bool includeInactive = false)
-        {
-            List<Component> list = new List<Component>();
-            CollectInChildren(this, type, includeInactive, list, false);
-            return list.ToArray();
         }
 
         private static bool CollectInChildren(GameObject go, System.Type type, bool includeInactive, List<Component> list, bool firstOnly)
@@ -284,33 +220,6 @@ namespace UnityEngine
             return false;
         }
 
-        public T GetComponentInParent<T>()
-        {
-            return GetComponentInParent<T>(false);
-        }
-
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            return (T)(object)GetComponentInParent(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInParent(System.Type type, bool includeInactive = false)
-        {
-            Component[] all = GetComponentsInParent(type, includeInactive);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            Component[] all = GetComponentsInParent(typeof(T), includeInactive);
-            T[] result = new T[all.Length];
-            for (int i = 0; i < all.Length; i++)
-            {
-                result[i] = (T)(object)all[i];
-            }
-            return result;
-        }
-
         public Component[] GetComponentsInParent(System.Type type, bool includeInactive = false)
         {
             List<Component> list = new List<Component>();
@@ -332,19 +241,9 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
         public void SendMessage(string methodName, object value)
         {
             SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
         }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -404,36 +303,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in EngineLoop.AllGameObjects())
-            {
-                if (go.activeInHierarchy && go.tag == tag)
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindWithTag(tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in EngineLoop.AllGameObjects())
-            {
-                if (go.activeInHierarchy && go.tag == tag)
-                {
-                    list.Add(go);
-                }
-            }
-            return list.ToArray();
         }
 
         internal override void DestroyNow()

@@ -18,8 +18,6 @@ namespace UnityEngine
             set { m_name = value; }
         }
 
-        public HideFlags hideFlags { get; set; }
-
         public int GetInstanceID()
         {
             return m_instanceId;
@@ -147,24 +145,9 @@ namespace UnityEngine
             return Instantiation.Clone(original, null, false, null, null);
         }
 
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Instantiation.Clone(original, parent, false, null, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Instantiation.Clone(original, parent, instantiateInWorldSpace, null, null);
-        }
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             return Instantiation.Clone(original, null, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Instantiation.Clone(original, parent, true, position, rotation);
         }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -172,24 +155,9 @@ namespace UnityEngine
             return (T)Instantiate((Object)original);
         }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, worldPositionStays);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Instantiate((Object)original, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation, parent);
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -238,19 +206,5 @@ namespace UnityEngine
             }
             return result.ToArray();
         }
-    }
-
-    [System.Flags]
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
     }
 }

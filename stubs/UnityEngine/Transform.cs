@@ -5,12 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World = 0,
-        Self = 1
-    }
-
     public class Transform : Component, IEnumerable
     {
         internal Transform m_parent;
@@ -49,8 +43,6 @@ namespace UnityEngine
         {
             get { return m_children.Count; }
         }
-
-        public bool hasChanged { get; set; }
 
         public void SetParent(Transform p)
         {
@@ -144,35 +136,9 @@ namespace UnityEngine
             return Find(n);
         }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.m_parent)
-            {
-                if (ReferenceEquals(t, p))
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_children.ToArray())
-            {
-                child.SetParent(null, true);
-            }
-        }
-
         private List<Transform> Siblings()
         {
             return m_parent != null ? m_parent.m_children : null;
-        }
-
-        public int GetSiblingIndex()
-        {
-            List<Transform> s = Siblings();
-            return s != null ? EngineLoop.IndexOfRef(s, this) : 0;
         }
 
         public void SetSiblingIndex(int index)
@@ -260,21 +226,6 @@ namespace UnityEngine
             get { return m_parent != null ? Vector3.Scale(m_parent.lossyScale, m_localScale) : m_localScale; }
         }
 
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
-        }
-
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 world = localRotation * Vector3.Scale(m_localScale, p) + localPosition;
@@ -286,34 +237,6 @@ namespace UnityEngine
             Vector3 local = m_parent != null ? m_parent.InverseTransformPoint(p) : p;
             local = Quaternion.Inverse(localRotation) * (local - localPosition);
             return new Vector3(Div(local.x, m_localScale.x), Div(local.y, m_localScale.y), Div(local.z, m_localScale.z));
-        }
-
-        public Vector3 TransformDirection(Vector3 d)
-        {
-            return rotation * d;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Quaternion.Inverse(rotation) * d;
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-        {
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-        }
-
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self)
-            {
-                m_localRotation = m_localRotation * q;
-            }
-            else
-            {
-                rotation = q * rotation;
-            }
         }
     }
 }
