@@ -31,7 +31,7 @@ namespace Mana
 		
 		public static string GameId
 		{
-			get	{ return SakashoLoginSetting.SakashoGameId.ToString(); }
+			get	{ return SakashoLoginSetting.SakashoGameId; }
 		}
 
 		public static string Organized

@@ -7,8 +7,8 @@ public static class SakashoLoginSetting
         set { SakashoServer.PlayerId = value; }
     }
 
-    public static int SakashoGameId
+    public static string SakashoGameId
     {
-        get { return SakashoServer.GameId; }
+        get { return SakashoServer.GameId.ToString(); }
     }
 }

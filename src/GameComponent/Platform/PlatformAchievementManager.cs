@@ -47,7 +47,7 @@ namespace Mana.GameComponent.Platform
                 // Every PlatformGameException is swallowed and turned into a single unit value, so
                 // the stream completes after the error callback instead of failing.
                 IDisposable disposable = _platformGameAccessor.SignIn()
-                    .CatchIf<Unit, PlatformGameException>((Func<PlatformGameException, bool>) (e => true),
+                    .CatchIf<Unit, PlatformGameException>((Predicate<PlatformGameException>) (e => true),
                         (Func<PlatformGameException, IObservable<Unit>>) (e =>
                         {
                             CallbackUtil.Run(errorCallback);
@@ -126,7 +126,7 @@ namespace Mana.GameComponent.Platform
         public IObservable<IAchievement[]> LoadAchievedItems()
         {
             return _platformGameAccessor.LoadAchievements()
-                .CatchIf<IAchievement[], PlatformGameException>((Func<PlatformGameException, bool>) (e => true),
+                .CatchIf<IAchievement[], PlatformGameException>((Predicate<PlatformGameException>) (e => true),
                     (Func<PlatformGameException, IObservable<IAchievement[]>>) (e => Observable.Return<IAchievement[]>(new IAchievement[0])))
                 .Select(achievements => achievements.Where(achievement => achievement.completed).ToArray());
         }
@@ -137,7 +137,7 @@ namespace Mana.GameComponent.Platform
 
             // A failed unlock is swallowed so one bad key does not stop the rest of the sync.
             return _platformGameAccessor.Achieve(achievementKey)
-                .CatchIf((Func<PlatformGameException, bool>)(e => true),
+                .CatchIf((Predicate<PlatformGameException>)(e => true),
                     (Func<PlatformGameException, IObservable<Unit>>)(e => Observable.Return<Unit>(Unit.Default)));
         }
     }

@@ -21,10 +21,9 @@ namespace Mana.Service.PvP
 		/// The application id of the row whose SakashoGameId is the given game id, or an empty
 		/// string when the table has no such row.
 		/// </summary>
-		public string GetMultiplayServerAppId(int sakashoGameId)
+		public string GetMultiplayServerAppId(string sakashoGameId)
 		{
-			var gameId = sakashoGameId.ToString();
-			MultiplayServerModel model = _multiplayServerRepository.CreateAll().FirstOrDefault(x => x.SakashoGameId == gameId);
+			MultiplayServerModel model = _multiplayServerRepository.CreateAll().FirstOrDefault(x => x.SakashoGameId == sakashoGameId);
 			return model == null ? string.Empty : model.MultiplayServerAppId;
 		}
 	}

@@ -41,7 +41,7 @@ namespace Mana.Tests.Arena
             // The realtime server of this game, which the lobby's matching controller is set up with.
             TeldaRel.Transaction.HeapManager.Put(new Mana.Dao.MasterData.MultiplayServerMaster(new System.Collections.ArrayList
             {
-                Row(("ID", 1L), ("SakashoGameId", SakashoLoginSetting.SakashoGameId.ToString()), ("MultiplayServerAppId", "arena-app")),
+                Row(("ID", 1L), ("SakashoGameId", SakashoLoginSetting.SakashoGameId), ("MultiplayServerAppId", "arena-app")),
             }).CloneRaw());
             // The gem entry fee the lobby asks the store for (product label 40001, paid in gems).
             SakashoServer.Products.Add(new Dictionary<string, object> { ["id"] = 401L, ["currency_id"] = 100L, ["price"] = 150L, ["label"] = 40001L, ["product_type"] = 1L });

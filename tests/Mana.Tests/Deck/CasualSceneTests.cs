@@ -81,7 +81,7 @@ namespace Mana.Tests.Deck
         {
             _Put(new MultiplayServerMaster(new ArrayList
             {
-                Row(("ID", 1L), ("SakashoGameId", SakashoLoginSetting.SakashoGameId.ToString()), ("MultiplayServerAppId", "casual-app")),
+                Row(("ID", 1L), ("SakashoGameId", SakashoLoginSetting.SakashoGameId), ("MultiplayServerAppId", "casual-app")),
             }).CloneRaw());
             _Put(new VariousMaster(new ArrayList
             {
