@@ -1,6 +1,6 @@
+using TeldaRel.HadoopLog;
 using System.Collections.Generic;
 using Mana.Framework.GameComponent;
-using TeldaRel.HadoopLog;
 using Mana.Model.AnalysisLog;
 
 namespace Mana

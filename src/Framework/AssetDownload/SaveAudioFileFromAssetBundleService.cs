@@ -1,9 +1,9 @@
 using UnityEngine;
 using UniRx;
-using Mana.GameComponent.Tutorial;
 using TeldaRel.AssetBundle;
 using Mana.Framework.GameComponent;
 using AssetBundleType = TeldaRel.AssetBundle.AssetBundleType;
+using Mana.GameComponent.Tutorial;
 using Mana.Framework.AssetDownload;
 using Mana.Model;
 

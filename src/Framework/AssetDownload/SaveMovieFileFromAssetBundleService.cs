@@ -2,9 +2,9 @@ using System;
 using TeldaRel.MoviePlayer;
 using UnityEngine;
 using UniRx;
-using Mana.GameComponent.Tutorial;
 using Mana.Framework.AssetDownload;
 using Mana.Framework.GameComponent;
+using Mana.GameComponent.Tutorial;
 using Mana.Model;
 using Mana.Framework;
 

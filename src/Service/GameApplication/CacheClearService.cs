@@ -1,7 +1,7 @@
 using System;
 using System.IO;
-using Mana.Model;
 using ApplicationVersion;
+using Mana.Model;
 using PreferenceAccessor;
 using UniRx;
 using UnityEngine;

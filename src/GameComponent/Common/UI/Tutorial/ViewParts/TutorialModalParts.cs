@@ -1,6 +1,6 @@
 using Mana.Framework.GameComponent;
-using Mana.GameComponent.Tutorial;
 using Mana.GameComponent.Common.UI.UGUICustom.Hyphenation;
+using Mana.GameComponent.Tutorial;
 using Mana.Library.Animation;
 using Mana.Resource;
 using UnityEngine;
