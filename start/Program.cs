@@ -1,7 +1,9 @@
 // The start: does the host's part of a Unity player for one scene. It creates the scene's root
-// GameObject with its SceneRoot, a child holding the scene's state machine and the states found in
-// the scene's GameComponent namespace, runs frames on the engine stand-in and prints what the game
-// logs and each state it enters. No scene files, prefabs or art. `Battle` is a CPU battle built by BattleStart.
+// GameObject with its root class (a SceneRoot, PreProcessManager or a test scene's root), a child holding the
+// scene's state machine and the states found in the scene's GameComponent namespace, the scene's controllers with
+// the layout its scene file holds (start/Scenes, one file a scene), runs frames on the engine stand-in and prints
+// what the game logs and each state it enters. Prefabs loaded by path come from start/Resources (.prefab files).
+// No art. `Battle` is a CPU battle built by BattleStart.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -36,12 +38,13 @@ namespace Mana.Start
                     positional.Add(args[i]);
                 }
             }
-            string sceneName = positional.Count > 0 ? positional[0] : "Title";
+            // With no scene named, the game's first scene.
+            string sceneName = positional.Count > 0 ? positional[0] : "PreProcess";
             // The battle: a CPU battle from its scene parameter (BattleStart), run to its result.
             bool battle = FindRootType(sceneName) == typeof(BattleRoot);
             int frames = positional.Count > 1 ? int.Parse(positional[1]) : battle ? 6000 : 600;
 
-            Resources.RootPath = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
+            UseResources();
             // The loader is set once the first scene stands (the battle's parameter is handed over by a scene switch).
             if ((battle ? BattleStart.Build() : BuildScene(sceneName)) == null)
             {
@@ -96,18 +99,34 @@ namespace Mana.Start
             return Time.frameCount - start;
         }
 
-        private static Type[] SceneRootTypes()
+        /// <summary>
+        /// The start's resources (start/Resources, copied beside the program): the text tables, and the prefabs
+        /// the game loads by path, built by SceneWiring from their .prefab files.
+        /// </summary>
+        public static void UseResources()
         {
-            return s_game.GetTypes().Where(t => typeof(SceneRoot).IsAssignableFrom(t) && !t.IsAbstract && t.Namespace == "Mana.Scene").ToArray();
+            Resources.RootPath = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
+            Resources.PrefabLoader = Prefabs.Load;
         }
 
-        /// <summary>"Title" for TitleRoot, "Deck" for DeckSceneRoot, "MainMenu" for MenuRoot (its scene is MainMenuScene).</summary>
+        /// <summary>The roots of src/Scene: the SceneRoots, PreProcessManager and the test scenes' roots.</summary>
+        private static Type[] SceneRootTypes()
+        {
+            return s_game.GetTypes().Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t.Namespace == "Mana.Scene"
+                && (t.Name.EndsWith("Root", StringComparison.Ordinal) || t == typeof(PreProcessManager))).ToArray();
+        }
+
+        /// <summary>"Title" for TitleRoot, "Deck" for DeckSceneRoot, "MainMenu" for MenuRoot (its scene is MainMenuScene), "PreProcess" for PreProcessManager.</summary>
         private static string SceneNameOf(Type rootType)
         {
             string n = rootType.Name;
             if (n == "MenuRoot")
             {
                 return "MainMenu";
+            }
+            if (rootType == typeof(PreProcessManager))
+            {
+                return "PreProcess";
             }
             return n.EndsWith("SceneRoot") ? n.Substring(0, n.Length - "SceneRoot".Length) : n.Substring(0, n.Length - "Root".Length);
         }
@@ -135,10 +154,13 @@ namespace Mana.Start
         }
 
         /// <summary>
-        /// The root object with its SceneRoot, and under it the state machine with the scene's states
-        /// (the ManaState types of Mana.GameComponent.&lt;Scene&gt;), as the scene file would hold them.
+        /// The root object with its root class, and under it the state machine with the scene's states
+        /// (the ManaState types of Mana.GameComponent.&lt;Scene&gt;) and the scene's controllers laid out as the
+        /// scene file holds them (SceneLayouts). All is switched on together at the end, as when a scene loads.
+        /// withRoot false leaves the root class out, for a caller that plays the root's part itself (behind the
+        /// title's genuine check).
         /// </summary>
-        private static GameObject BuildScene(string sceneName)
+        public static GameObject BuildScene(string sceneName, bool withRoot = true)
         {
             Type rootType = FindRootType(sceneName);
             if (rootType == null)
@@ -149,6 +171,7 @@ namespace Mana.Start
             string scene = SceneNameOf(rootType);
             Console.WriteLine("start: building scene " + scene + " (" + rootType.FullName + ")");
             GameObject root = new GameObject(rootType.Name);
+            root.SetActive(false);
             GameObject machineObject = new GameObject("StateMachine");
             machineObject.transform.SetParent(root.transform);
             machineObject.AddComponent<ManaStateMachine>();
@@ -160,12 +183,16 @@ namespace Mana.Start
             }
             // The scene's controllers (its SceneSingletons), with their references filled as the scene file would.
             SceneWiring wiring = new SceneWiring();
+            SceneLayouts.Apply(scene, wiring, root);
             foreach (Type controllerType in s_game.GetTypes().Where(t => _IsSceneSingleton(t) && t.Namespace != null && (t.Namespace == statesNamespace || t.Namespace.StartsWith(statesNamespace + ".", StringComparison.Ordinal))).OrderBy(t => t.Name))
             {
                 wiring.Build<Component>(controllerType.Name, root.transform, controllerType);
                 Console.WriteLine("start:   controller " + controllerType.Name);
             }
-            root.AddComponent(rootType);
+            if (withRoot)
+            {
+                wiring.Wire(root, rootType);
+            }
             Type menuType = s_debugMenu ? FindDebugMenuType(scene) : null;
             if (menuType != null)
             {
@@ -175,6 +202,7 @@ namespace Mana.Start
                 root.AddComponent(menuType);
                 Console.WriteLine("start:   debug menu " + menuType.Name);
             }
+            root.SetActive(true);
             return root;
         }
 

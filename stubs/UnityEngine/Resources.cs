@@ -31,6 +31,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// The host's prefabs by path (the start builds them from its resources): asked for a GameObject before a
+        /// blank placeholder is handed out; null where the host has none.
+        /// </summary>
+        public static System.Func<string, GameObject> PrefabLoader { get; set; }
+
         /// <summary>Paths for which a blank placeholder was handed out, in order of first request.</summary>
         public static readonly List<string> MissingAssets = new List<string>();
 
@@ -53,6 +59,11 @@ namespace UnityEngine
                 return cached;
             }
             Object asset = LoadFile(path, systemTypeInstance);
+            if (asset == null && PrefabLoader != null && (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject) || typeof(Component).IsAssignableFrom(systemTypeInstance)))
+            {
+                GameObject prefab = PrefabLoader(path);
+                asset = prefab == null || systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject) ? prefab : prefab.GetComponent(systemTypeInstance);
+            }
             if (asset == null)
             {
                 if (!MissingAssets.Contains(path))

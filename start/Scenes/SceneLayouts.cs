@@ -1,0 +1,21 @@
+// The scene files' part: what each scene's file holds beyond what SceneWiring makes of the code's fields (prefab
+// fields and their components, siblings, modal window lists, asset lists). One file a scene in this folder, each a
+// part of this class with a method named like the scene: static void Title(SceneWiring wiring, GameObject root).
+using System.Reflection;
+using UnityEngine;
+
+namespace Mana.Start
+{
+    public static partial class SceneLayouts
+    {
+        /// <summary>Lays the scene out on the wiring before its controllers are built; a scene with no file has none.</summary>
+        public static void Apply(string scene, SceneWiring wiring, GameObject root)
+        {
+            MethodInfo layout = typeof(SceneLayouts).GetMethod(scene, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+            if (layout != null)
+            {
+                layout.Invoke(null, new object[] { wiring, root });
+            }
+        }
+    }
+}
