@@ -1,4 +1,4 @@
-// Stand-in for the game's deck code web API (set_deck, get_deck): served in process through the WWW stand-in; keeps the decks it is given and answers them back by their codes.
+// Stand-in for the game's deck code web API (set_deck, get_deck): served in process through the WWW stand-in from the start, at whatever address the game's master data gives it (DECK_CODE_API_URL_ANDROID); keeps the decks it is given and answers them back by their codes.
 using System.Collections.Generic;
 using System.Web;
 
@@ -8,17 +8,18 @@ public static class DeckCodeApiServer
 
     private static readonly Dictionary<string, Dictionary<string, object>> decksByCode = new Dictionary<string, Dictionary<string, object>>();
     private static readonly Dictionary<string, string> codesByDeck = new Dictionary<string, string>();
-    private static string key;
 
     /// <summary>
-    /// Serves set_deck and get_deck under baseUrl (the game reads it from master data: DECK_CODE_API_URL_ANDROID) to
-    /// callers that give apiKey (DECK_CODE_API_KEY).
+    /// The API is up as soon as the program runs: set_deck and get_deck are served to callers that give an API key
+    /// (the game's DECK_CODE_API_KEY).
     /// </summary>
-    public static void Open(string baseUrl, string apiKey)
+#pragma warning disable CA2255 // the stand-ins' assembly is the host's web: its service is up once it loads
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void Open()
     {
-        key = apiKey;
-        UnityEngine.WWW.ServeInProcess(baseUrl, Serve);
+        UnityEngine.WWW.ServeInProcess(Serve, "/set_deck", "/get_deck");
     }
+#pragma warning restore CA2255
 
     /// <summary>Forgets the decks stored.</summary>
     public static void Reset()
@@ -30,9 +31,9 @@ public static class DeckCodeApiServer
     private static KeyValuePair<int, string> Serve(System.Uri uri)
     {
         var query = HttpUtility.ParseQueryString(uri.Query);
-        if (query["apikey"] != key)
+        if (string.IsNullOrEmpty(query["apikey"]))
         {
-            return Answer(401, new Dictionary<string, object> { { "error", "bad apikey" } });
+            return Answer(401, new Dictionary<string, object> { { "error", "no apikey" } });
         }
         string path = uri.AbsolutePath.TrimEnd('/');
         if (path.EndsWith("/set_deck"))

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.WWW (Unity engine, not rebuilt): URLs under a base that a stand-in web service in stubs serves are answered in this process, on the next frame, with no network.
+// Stand-in for UnityEngine.WWW (Unity engine, not rebuilt): the calls of a web API that a stand-in web service in stubs serves are answered in this process, on the next frame, with no network, at whatever address the game's data gives the API.
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
@@ -10,24 +10,32 @@ namespace UnityEngine
             new Dictionary<string, System.Func<System.Uri, KeyValuePair<int, string>>>();
 
         /// <summary>
-        /// Serves the URLs under baseUrl in this process: the server gets the request's URL and answers (status, body).
-        /// The same base again replaces its server.
+        /// Serves in this process the URLs whose path ends with one of these calls ("/set_deck"): the server gets the
+        /// request's URL and answers (status, body). The same call again replaces its server.
         /// </summary>
-        internal static void ServeInProcess(string baseUrl, System.Func<System.Uri, KeyValuePair<int, string>> server)
+        internal static void ServeInProcess(System.Func<System.Uri, KeyValuePair<int, string>> server, params string[] calls)
         {
-            s_inProcessServers[baseUrl.TrimEnd('/') + "/"] = server;
+            foreach (string call in calls)
+            {
+                s_inProcessServers[call] = server;
+            }
         }
 
         /// <summary>Null when no server in this process has the URL; otherwise the request, done on the next frame.</summary>
         private Task _AnswerInProcess(string requestUrl)
         {
+            System.Uri uri;
+            if (!System.Uri.TryCreate(requestUrl, System.UriKind.Absolute, out uri) || uri.IsFile)
+            {
+                return null;
+            }
             foreach (KeyValuePair<string, System.Func<System.Uri, KeyValuePair<int, string>>> entry in s_inProcessServers)
             {
-                if (!requestUrl.StartsWith(entry.Key, System.StringComparison.Ordinal))
+                if (!uri.AbsolutePath.TrimEnd('/').EndsWith(entry.Key, System.StringComparison.Ordinal))
                 {
                     continue;
                 }
-                KeyValuePair<int, string> answer = entry.Value(new System.Uri(requestUrl));
+                KeyValuePair<int, string> answer = entry.Value(uri);
                 TaskCompletionSource<bool> done = new TaskCompletionSource<bool>();
                 System.Action deliver = null;
                 deliver = () =>

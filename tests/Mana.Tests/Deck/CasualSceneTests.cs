@@ -62,14 +62,6 @@ namespace Mana.Tests.Deck
         /// <summary>
         /// The modal windows of the casual scene file.
         /// </summary>
-        private static readonly System.Type[] _ModalWindows =
-        {
-            typeof(ConfirmDeckModalWindow), typeof(Mana.GameComponent.Deck.UI.Modal.DeckBanCardListModalWindow),
-            typeof(Mana.GameComponent.Deck.UI.Modal.CardDetailModalWindow), typeof(GuardianDetailModalWindow), typeof(SkillDetailModalWindow),
-            typeof(Mana.GameComponent.Common.UI.CommonModalWindow), typeof(Mana.GameComponent.Common.UI.Matching.CommonMatchingModalWindow),
-            typeof(Mana.GameComponent.Common.UI.Matching.PrivateMatchingModalWindow),
-        };
-
         private const uint _HostUserId = 1001;
         private const uint _GuestUserId = 1002;
 
@@ -116,11 +108,11 @@ namespace Mana.Tests.Deck
         }
 
         /// <summary>
-        /// One device's casual scene: the root with its state machine and states, the scene controller wired as the
-        /// scene file holds it. The first device's scene starts as the root starts it ("init", then "main"); on the
-        /// second device, whose objects share this process, the scene controller is initialized by its own init
-        /// state, with its realtime connection current and the first device's network object out of sight (each
-        /// device finds only its own).
+        /// One device's casual scene as the program builds it (Program.BuildScene). The first device's scene starts as
+        /// its root starts it ("init", then "main"); on the second device, whose objects share this process, the scene
+        /// is built without its root and its controller is initialized as its init state does (the scene singleton
+        /// would find the first device's), with its realtime connection current and the first device's network object
+        /// out of sight (each device finds only its own).
         /// </summary>
         private static CasualSceneController _BuildScene(PhotonClient connection, GameObject otherDevice)
         {
@@ -129,27 +121,17 @@ namespace Mana.Tests.Deck
             {
                 otherDevice.SetActive(false);
             }
-            var wiring = DeckScene.NewWiring();
-            wiring.Override("ModalWindowManager._modalWindowPrefabList", _ => _ModalWindows.Select(type => wiring.BuildPrefab(type)).ToList());
-            var rootObject = SceneWiring.NewObject("CasualRoot");
-            rootObject.SetActive(false);
-            var stateObject = SceneWiring.NewObject("StateMachine");
-            stateObject.transform.SetParent(rootObject.transform, false);
-            var stateMachine = stateObject.AddComponent<ManaStateMachine>();
-            var init = stateObject.AddComponent<CasualStateInit>();
-            stateObject.AddComponent<CasualStateMain>();
-            var controller = wiring.Build<CasualSceneController>("CasualSceneController", rootObject.transform);
+            var rootObject = Program.BuildScene("Casual", withRoot: otherDevice == null);
+            var stateMachine = rootObject.GetComponentInChildren<ManaStateMachine>();
+            var controller = rootObject.GetComponentInChildren<CasualSceneController>();
             if (otherDevice == null)
             {
-                rootObject.AddComponent<CasualRoot>();
-                rootObject.SetActive(true);
                 EngineLoop.RunUntil(() => stateMachine.CurrentState != null && stateMachine.CurrentState.StateName == "main", 30);
                 Assert.True(stateMachine.CurrentState != null && stateMachine.CurrentState.StateName == "main", "the scene stopped in "
                     + (stateMachine.CurrentState != null ? stateMachine.CurrentState.StateName : "none") + ": " + string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
             }
             else
             {
-                rootObject.SetActive(true);
                 controller.Initialize();
                 otherDevice.SetActive(true);
             }
@@ -164,7 +146,7 @@ namespace Mana.Tests.Deck
         }
 
         /// <summary>
-        /// The player with one deck on the server stand-in; the realtime stand-in with no rooms.
+        /// The player with two decks on the server stand-in (deck 2 holds a card only another guardian's deck may); the realtime stand-in with no rooms.
         /// </summary>
         private static UserDeck _NewPlayer()
         {
@@ -172,12 +154,15 @@ namespace Mana.Tests.Deck
             PhotonServer.Reset();
             // The game starts here: no parameter left from an earlier switch.
             TeldaRel.Scene.SceneSwitchManager.GetParameterAndDelete();
-            DeckScene.UseResources();
+            Program.UseResources();
+            DeckScene.BuildSwitchedScenes();
             DeckMasterData.Load();
             _LoadCasualMasters();
             var deck = new UserDeck(1, "mine", DeckMasterData.Alliance, DeckMasterData.Guardian,
                 new List<uint> { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Soldier }, "2026/12/01 00:00:00");
-            DeckMasterData.GivePlayer(new Dictionary<uint, int> { { DeckMasterData.Soldier, 3 } }, 0, deck);
+            var illegal = new UserDeck(2, "other guardian's card", DeckMasterData.Alliance, DeckMasterData.Guardian,
+                new List<uint> { DeckMasterData.Soldier, DeckMasterData.GuardianOnly }, "2026/12/02 00:00:00");
+            DeckMasterData.GivePlayer(new Dictionary<uint, int> { { DeckMasterData.Soldier, 3 }, { DeckMasterData.GuardianOnly, 1 } }, 0, deck, illegal);
             _SetProfile(_HostUserId, "host");
             return deck;
         }
@@ -200,9 +185,10 @@ namespace Mana.Tests.Deck
             var firstConnection = new PhotonClient();
             var first = _BuildScene(firstConnection, null);
 
-            // The first player: free match, the deck, yes: no open room yet, so the matching opens one in the free
-            // match lobby and waits.
-            _ChooseDeck(first, firstConnection, isPrivate: false);
+            // The first player: free match, the deck with another guardian's card first (refused: its cards are only
+            // named), then the other deck, yes: no open room yet, so the matching opens one in the free match lobby
+            // and waits.
+            _ChooseDeck(first, firstConnection, isPrivate: false, illegalFirst: true);
             EngineLoop.RunFrames(10);
             var room = PhotonServer.Rooms.Single();
             Assert.True(room.visible);
@@ -219,7 +205,7 @@ namespace Mana.Tests.Deck
             Assert.True(loads.Count == 2 && loads.All(name => name == "BattleScene"), "no battle: " + string.Join(", ", loads) + _Errors());
 
             Assert.Equal(2, room.playerCount);
-            var battle = (BattleSceneParam)TeldaRel.Scene.SceneSwitchManager.GetParameterAndDelete();
+            var battle = DeckScene.BattleParam;
             Assert.Equal(BattleType.FreeBattle, battle.Type);
             Assert.Equal(new[] { _HostUserId, _GuestUserId }, new[] { battle.SelfUserId, battle.OpponentUserId }.OrderBy(id => id).ToArray());
             Assert.Equal(deck.CardIdList.ToArray(), battle.SelfCardIds);
@@ -282,7 +268,7 @@ namespace Mana.Tests.Deck
 
             // Both devices met in the room, traded their players over it and go to a private battle between the two.
             Assert.Equal(2, room.playerCount);
-            var battle = (BattleSceneParam)TeldaRel.Scene.SceneSwitchManager.GetParameterAndDelete();
+            var battle = DeckScene.BattleParam;
             Assert.Equal(BattleType.PrivateBattle, battle.Type);
             Assert.Equal(new[] { _HostUserId, _GuestUserId }, new[] { battle.SelfUserId, battle.OpponentUserId }.OrderBy(id => id).ToArray());
             Assert.Equal(deck.CardIdList.ToArray(), battle.SelfCardIds);
@@ -292,7 +278,7 @@ namespace Mana.Tests.Deck
         /// The player's taps on one device: free or private match on the main screen, the deck's frame in the deck
         /// list, yes on the confirm window.
         /// </summary>
-        private static void _ChooseDeck(CasualSceneController scene, PhotonClient connection, bool isPrivate)
+        private static void _ChooseDeck(CasualSceneController scene, PhotonClient connection, bool isPrivate, bool illegalFirst = false)
         {
             PhotonNetwork.Client = connection;
             var main = scene.GetComponentInChildren<Mana.GameComponent.Casual.UI.Main.CasualMainContainer>(true);
@@ -307,9 +293,16 @@ namespace Mana.Tests.Deck
             EngineLoop.RunFrames(30);
             Assert.True(_DisplayState(scene) == DisplayState.DeckSelect, "no deck select: " + _Errors());
             var deckList = scene.GetComponentInChildren<CasualDeckSelectContainer>(true);
-            var frame = deckList.GetComponentsInChildren<DeckBaseContainer>(true).First(container => container.GetDeck() != null);
-            frame.OnFrameClicked();
+            var frames = deckList.GetComponentsInChildren<DeckBaseContainer>(true).Where(container => container.GetDeck() != null).ToList();
             var confirm = scene.GetComponentInChildren<ConfirmDeckModalWindow>(true);
+            if (illegalFirst)
+            {
+                frames.First(container => container.GetDeck().ID == 2).OnFrameClicked();
+                Assert.True(scene.GetComponentInChildren<Mana.GameComponent.Deck.UI.Modal.DeckBanCardListModalWindow>(true).IsOpen);
+                Assert.True(confirm == null || !confirm.IsOpen);
+            }
+            frames.First(container => container.GetDeck().ID == 1).OnFrameClicked();
+            confirm = scene.GetComponentInChildren<ConfirmDeckModalWindow>(true);
             Assert.True(confirm != null && confirm.IsOpen, "no confirm window: " + _Errors());
             confirm.ClickYesButton();
             EngineLoop.RunFrames(10);

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Mana.Dao.MasterData;
 using Mana.Model.Battle.Skill;
 using Mana.Model.Card;
@@ -31,6 +32,8 @@ namespace Mana.Tests.Deck
         public const uint Legend = 1030;        // unit, cost 5, at most 1 in a deck
         public const uint GuardianOnly = 1040;  // unit only a deck of OtherGuardian may hold
         public const uint Recipe = 9001;        // Soldier x2, Giant x1
+        /// <summary>Nine more units (cost 1, at most 3 in a deck): with three Soldiers, three of each make a full deck.</summary>
+        public static readonly uint[] Fillers = { 1100, 1110, 1120, 1130, 1140, 1150, 1160, 1170, 1180 };
 
         private const uint _PowerSkillId = 5002;
 
@@ -49,11 +52,11 @@ namespace Mana.Tests.Deck
                 Status(102, cost: 3, maxNum: 3, validGuardian: 0),
                 Status(103, cost: 5, maxNum: 1, validGuardian: 0),
                 Status(104, cost: 2, maxNum: 3, validGuardian: OtherGuardian),
-            }).CloneRaw());
+            }.Cast<object>().Concat(Fillers.Select(id => Status(id / 10, cost: 1, maxNum: 3, validGuardian: 0))).ToList()).CloneRaw());
             HeapManager.Put(new CardMaster(new ArrayList
             {
                 Card(Soldier, 101, SoldierBuy, SoldierSell), Card(Giant, 102, 100, 20), Card(Legend, 103, 400, 100), Card(GuardianOnly, 104, 40, 10),
-            }).CloneRaw());
+            }.Cast<object>().Concat(Fillers.Select(id => Card(id, id / 10, 40, 10))).ToList()).CloneRaw());
             HeapManager.Put(new SkillMaster(new ArrayList
             {
                 Row(("ID", (long)_PowerSkillId), ("TimingType", (long)TimingType.Instant), ("SkillType1", (long)SkillType.DamageSkill), ("SkillArg1A", 1L),
@@ -77,6 +80,12 @@ namespace Mana.Tests.Deck
             HeapManager.Put(new TitleMaster(new ArrayList { Row(("ID", 1L), ("IsInitialUnlocked", true)) }).CloneRaw());
             CardInfoRepository.CacheClear();
             CardInfo.SetCardInfoRepository(new CardInfoRepository());
+        }
+
+        /// <summary>A full deck (thirty cards): three Soldiers and three of each filler.</summary>
+        public static List<uint> FullDeckCards()
+        {
+            return new[] { Soldier }.Concat(Fillers).SelectMany(id => Enumerable.Repeat(id, 3)).ToList();
         }
 
         /// <summary>

@@ -1,49 +1,19 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Mana.GameComponent.Common;
-using Mana.GameComponent.Common.UI;
-using Mana.GameComponent.Common.UI.Card;
-using Mana.GameComponent.Common.UI.DeckSelect;
-using Mana.GameComponent.Common.UI.UGUICustom;
-using Mana.GameComponent.Common.UI.Modal;
-using Mana.GameComponent.Deck;
 using Mana.GameComponent.Deck.Controller;
-using Mana.GameComponent.Deck.UI.Common;
-using Mana.GameComponent.Deck.UI.CardList;
-using Mana.GameComponent.Deck.UI.DeckEdit;
 using Mana.GameComponent.Deck.UI.DeckSelect;
-using Mana.GameComponent.Deck.UI.Modal;
-using Mana.GameComponent.Deck.UI.Recipe;
-using Mana.Scene;
-using UnityEngine;
 using Mana.Start;
+using UnityEngine;
 using Xunit;
 
 namespace Mana.Tests.Deck
 {
     /// <summary>
-    /// The deck scene as its scene file lays it out: the root (DeckSceneRoot), the state machine with the init and
-    /// main states, and the scene controller with its controllers, containers and windows wired; started on the
-    /// engine loop until the main state runs.
+    /// The deck scene as the program builds it (Program.BuildScene: the root, the init and main states, the scene
+    /// controller laid out by start/Scenes/Deck.cs), started on the engine loop until the main state runs.
     /// </summary>
     internal sealed class DeckScene
     {
-        private static readonly Type[] _ModalWindows =
-        {
-            typeof(DeckIllegalModalWindow), typeof(CardDetailEditModalWindow), typeof(DeckEditCancelConfirmModalWindow), typeof(DeckResetConfirmModalWindow),
-            typeof(DeckResetToastWindow), typeof(DeckHelpModalWindow), typeof(CardDetailModalWindow),
-            typeof(CardListCreateConfirmModalWindow), typeof(CardListCreateToastWindow), typeof(CardListBreakAlertModalWindow),
-            typeof(CardListBreakConfirmModalWindow), typeof(CardListBreakToastWindow), typeof(RecipeSetDeckModalWindow),
-            typeof(RecipeCardShortModalWindow), typeof(CardSearchModalWindow), typeof(CardListSearchModalWindow),
-            typeof(DeckBanCardListModalWindow), typeof(ConfirmDeckModalWindow), typeof(GuardianDetailModalWindow),
-            typeof(SkillDetailModalWindow), typeof(CommonModalWindow), typeof(Mana.GameComponent.Story.UI.Modal.StageDetailModalWindow),
-            typeof(Mana.GameComponent.Story.UI.Modal.LockedWorldDetailModalWindow),
-        };
-
-        public DeckSceneRoot Root { get; private set; }
-
         public ManaStateMachine StateMachine { get; private set; }
 
         public DeckSceneController Controller { get; private set; }
@@ -53,103 +23,39 @@ namespace Mana.Tests.Deck
             get { return Controller.TransitionController; }
         }
 
-        /// <summary>
-        /// The Resources folder of the build: the text table the localization reads (empty: keys stand for texts).
-        /// </summary>
-        public static void UseResources()
-        {
-            var folder = System.IO.Directory.CreateTempSubdirectory("deck-scene").FullName;
-            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Texts"));
-            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Texts", "Japanese.json"), "{}");
-            Resources.RootPath = folder;
-        }
-
-        /// <summary>
-        /// The wiring of the deck-related screens (the deck scene; the story and casual scenes' deck select and windows).
-        /// </summary>
-        public static SceneWiring NewWiring()
-        {
-            var wiring = new SceneWiring()
-                .Prefab("DeckEditController._deckCardPrefab", typeof(DeckCard))
-                .Prefab("DeckCard._cardCommonPrefab", typeof(CardCommon))
-                .Prefab("DeckCardContainerBase._deckCardPrefab", typeof(DeckCard))
-                .Prefab("DeckSelectContainer._deckBaseContainerPrefab", typeof(DeckBaseContainer))
-                .Prefab("EditableDeckSelectContainer._deckNewContainerPrefab", typeof(DeckNewContainer))
-                .Prefab("DeckAllianceContainer._allianceTogglePrefab", typeof(AllianceToggle))
-                .Prefab("CardListContainer._allianceTogglePrefab", typeof(AllianceToggle))
-                .Prefab("CardListContainer._allianceAllTogglePrefab", typeof(AllianceAllToggle))
-                .Prefab("DeckEditContainer._allianceTogglePrefab", typeof(AllianceToggle))
-                .Prefab("DeckEditContainer._allianceAllTogglePrefab", typeof(AllianceAllToggle))
-                .Prefab("CardListDeckCardContainerList._cardContainerPrefab", typeof(CardListDeckCardContainer))
-                .Prefab("DeckGuardianContainer._guardianItemPrefab", typeof(GuardianItem))
-                .Prefab("CardThumbnailScrollViewContainer._cardThumbnailPrefab", typeof(CardThumbnail))
-                .Prefab("DeckCardContainerList._cardContainerPrefab", typeof(DeckEditDeckCardContainer))
-                .Prefab("DeckDetailCardContainerList._cardContainerPrefab", typeof(DeckDetailDeckCardContainer))
-                .Prefab("CardDetailModalWindow._craftToolUIPrefab", typeof(CraftToolUI))
-                .Prefab("CardDetailModalWindow._cardDetailCommonPrefab", typeof(CardDetailCommon))
-                .Prefab("CardListBreakAlertModalWindow._cardBreakAlertItemPrefab", typeof(CardBreakAlertItem))
-                .Prefab("DeckRecipeContainer._deckRecipeBaseContainerPrefab", typeof(DeckRecipeBaseContainer))
-                .Prefab("DeckRecipeContainer._deckRecipeDeckCardContainerPrefab", typeof(DeckRecipeDeckCardContainer))
-                .Prefab("RecipeLabelContainer._recipeLabelPrefab", typeof(RecipeLabel))
-                .Prefab("RecipeSetDeckModalWindow._recipeSetDeckToggleItemPrefab", typeof(RecipeSetDeckToggleItem));
-            foreach (var name in new[] { "DeckBaseContainer", "DeckAllianceContainer", "DeckGuardianContainer", "DeckLandingContainer", "DeckRecipeBaseContainer" })
-            {
-                wiring.Sibling(name, typeof(Mana.Library.Animation.AnimatorHandler));
-            }
-            wiring.Sibling("CardListContainer", typeof(Mana.Library.Animation.ScreenAnimatorHandler))
-                .Sibling("AllianceToggle", typeof(UnityEngine.UI.Toggle))
-                .Sibling("AllianceAllToggle", typeof(UnityEngine.UI.Toggle))
-                .Sibling("RecipeSetDeckToggleItem", typeof(UnityEngine.UI.Toggle))
-                .Sibling("CardThumbnail", typeof(UIEventTrigger), typeof(UIGameButton), typeof(UIFlick))
-                .Sibling("DeckEditDeckCardContainer", typeof(UIEventTrigger), typeof(UIGameButton), typeof(UIFlick))
-                .OwnReference(typeof(UIEventTrigger), typeof(UIGameButton), typeof(UIFlick))
-                .Sibling("DeckDetailDeckCardContainer", typeof(UIEventTrigger), typeof(UIGameButton), typeof(UIFlick))
-                .Sibling("TextLocalization", typeof(UnityEngine.UI.Text))
-                .Sibling("Ticker", typeof(UnityEngine.UI.Text), typeof(TextLocalization))
-                .Sibling("Hyphenation", typeof(UnityEngine.UI.Text))
-                .Sibling("UIImageSplitAlpha", typeof(UnityEngine.UI.Image))
-                .Sibling("UIRawImageSplitAlpha", typeof(UnityEngine.UI.RawImage))
-                .Sibling("UIScrollSnap", typeof(UnityEngine.UI.ScrollRect))
-                .Sibling("Image", typeof(UIImageSplitAlpha))
-                .Sibling("RawImage", typeof(UIRawImageSplitAlpha))
-                .Sibling("Text", typeof(Mana.GameComponent.Common.UI.UGUICustom.Hyphenation.Hyphenation))
-                .Sibling("ScrollRect", typeof(UnityEngine.UI.RectMask2D))
-                .Sibling("Transform", typeof(UnityEngine.UI.VerticalLayoutGroup));
-            // The icon stores of the scene file hold one picture per alliance, guardian and rarity id.
-            wiring.Configure("ResourceStore", store =>
-            {
-                var list = (System.Collections.IList)typeof(ResourceStore).GetField("_resourceList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(store);
-                for (int key = 0; key <= 1100; key++)
-                {
-                    var resource = new Mana.GameComponent.Common.Resource();
-                    typeof(Mana.GameComponent.Common.Resource).GetField("_key", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(resource, key.ToString());
-                    list.Add(resource);
-                }
-            });
-            wiring.Override("ModalWindowManager._modalWindowPrefabList", _ => _ModalWindows.Select(type => wiring.BuildPrefab(type)).ToList());
-
-            return wiring;
-        }
-
         public static DeckScene Start()
         {
-            UseResources();
-            var wiring = NewWiring();
-            var rootObject = SceneWiring.NewObject("DeckSceneRoot");
-            rootObject.SetActive(false);
-            var scene = new DeckScene();
-            scene.Root = rootObject.AddComponent<DeckSceneRoot>();
-            var stateObject = SceneWiring.NewObject("StateMachine");
-            stateObject.transform.SetParent(rootObject.transform, false);
-            scene.StateMachine = stateObject.AddComponent<ManaStateMachine>();
-            stateObject.AddComponent<DeckStateInit>();
-            stateObject.AddComponent<DeckStateMain>();
-            scene.Controller = wiring.Build<DeckSceneController>("DeckSceneController", rootObject.transform);
-            rootObject.SetActive(true);
-
+            Program.UseResources();
+            var root = Program.BuildScene("Deck");
+            var scene = new DeckScene
+            {
+                StateMachine = root.GetComponentInChildren<ManaStateMachine>(),
+                Controller = root.GetComponentInChildren<DeckSceneController>(),
+            };
             EngineLoop.RunUntil(() => scene.StateMachine.CurrentState != null && scene.StateMachine.CurrentState.StateName == "main", 30);
             return scene;
         }
+
+        /// <summary>
+        /// The scenes a switch loads from now on are built as the program builds them; the battle scene (the battle's
+        /// own part) is not: the parameter the switch hands it is kept in <see cref="BattleParam"/>.
+        /// </summary>
+        public static void BuildSwitchedScenes()
+        {
+            BattleParam = null;
+            UnityEngine.SceneManagement.SceneManager.SceneLoader = name =>
+            {
+                if (name == "BattleScene")
+                {
+                    BattleParam = (Mana.Model.SceneParameter.BattleSceneParam)TeldaRel.Scene.SceneSwitchManager.GetParameterAndDelete();
+                    return;
+                }
+                Program.BuildScene(name);
+            };
+        }
+
+        /// <summary>What the last switch to the battle scene handed over.</summary>
+        public static Mana.Model.SceneParameter.BattleSceneParam BattleParam { get; private set; }
 
         /// <summary>
         /// Nothing went wrong on the frames the scene ran, but for fades of a canvas group the card thumbnail list never

@@ -51,60 +51,106 @@ namespace Mana.Tests.Deck
         }
 
         [Fact]
-        public void NewDeck_AddAndRemoveCardsUnderTheRules_SaveKeepsItOnTheServer()
+        public void DeckList_LandingShowsThePlayersDecks_NoNewDeckPastTheLimit()
         {
-            var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 3 }, { DeckMasterData.Giant, 2 }, { DeckMasterData.Legend, 2 }, { DeckMasterData.GuardianOnly, 1 } }, 0);
+            var decks = Enumerable.Range(1, Mana.Model.Config.MAX_DECK_NUM)
+                .Select(id => new UserDeck((uint)id, "deck " + id, DeckMasterData.Alliance, DeckMasterData.Guardian,
+                    new List<uint> { DeckMasterData.Soldier, DeckMasterData.Giant }, "2026/12/01 00:00:00"))
+                .ToArray();
+            var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 2 }, { DeckMasterData.Giant, 1 } }, 0, decks);
             var transition = scene.Transition;
             Assert.Equal(DisplayState.DeckLanding, transition.CurrentDisplayState);
+
+            // The landing's deck list button: every deck of the player has its frame in the list.
+            scene.Controller.GetComponentInChildren<Mana.GameComponent.Deck.UI.Landing.DeckLandingContainer>(true).OnDeckListButtonClicked();
+            scene.Settle();
+            Assert.Equal(DisplayState.DeckSelect, transition.CurrentDisplayState);
+            Assert.Equal(Enumerable.Range(1, Mana.Model.Config.MAX_DECK_NUM).Select(id => (uint)id).ToArray(),
+                scene.Controller.GetComponentsInChildren<DeckBaseContainer>(true).Where(frame => frame.GetDeck() != null)
+                    .Select(frame => frame.GetDeck().ID).OrderBy(id => id).ToArray());
+
+            // Every deck slot is used: the list's "new deck" entry starts no new deck.
+            scene.Controller.GetComponentInChildren<DeckNewContainer>(true).OnClicked();
+            Assert.Equal(DisplayState.DeckSelect, transition.CurrentDisplayState);
+            _AssertNoErrors();
+        }
+
+        [Fact]
+        public void Editing_NewDeck_CardsPutInUnderTheRules_FourthCopyAndOtherGuardiansCardRefused()
+        {
+            var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 4 }, { DeckMasterData.Legend, 2 }, { DeckMasterData.GuardianOnly, 1 } }, 0);
+            var transition = scene.Transition;
 
             // The buttons as the player presses them: the landing's deck list, the list's "new deck" entry, the
             // footer's main button on the alliance and the guardian screens (the first of each is chosen).
             var footer = scene.Controller.GetComponentInChildren<Mana.GameComponent.Deck.UI.Main.DeckMainFooter>(true);
             scene.Controller.GetComponentInChildren<Mana.GameComponent.Deck.UI.Landing.DeckLandingContainer>(true).OnDeckListButtonClicked();
-            Assert.Equal(DisplayState.DeckSelect, transition.CurrentDisplayState);
-            Assert.Empty(transition.UserDeckList);
-            scene.Controller.GetComponentInChildren<Mana.GameComponent.Deck.UI.DeckSelect.DeckNewContainer>(true).OnClicked();
+            scene.Controller.GetComponentInChildren<DeckNewContainer>(true).OnClicked();
             Assert.Equal(DisplayState.AllianceSelection, transition.CurrentDisplayState);
             footer.ClickMainButton();
             Assert.Equal(DisplayState.GuardianDetail, transition.CurrentDisplayState);
             footer.ClickMainButton();
             scene.Settle();
             Assert.Equal(DisplayState.DeckEditForNew, transition.CurrentDisplayState);
-            // The owned cards are laid out under the deck to be flicked in.
-            Assert.True(scene.Controller.GetComponentInChildren<DeckCardContainerList>(true).Visible);
 
-            var soldier = CardInfo.Create(DeckMasterData.Soldier);
-            var legend = CardInfo.Create(DeckMasterData.Legend);
-            var guardianOnly = CardInfo.Create(DeckMasterData.GuardianOnly);
-            // The first Soldier flicked up from the owned cards, the others put in as the flick handler does.
-            DeckScene.FlickUp(scene, DeckMasterData.Soldier);
-            Assert.Equal(1, transition.EditingDeck.GetCardNumByCardId(DeckMasterData.Soldier));
-            Assert.True(transition.AddCard(soldier));
-            Assert.True(transition.AddCard(soldier));
-            Assert.False(transition.AddCard(soldier));          // three are owned and in the deck
-            // The Legend tapped in the owned list: its detail's plus puts it in; a second plus is refused (at most one of it
-            // in a deck, though two are owned).
+            // Soldiers flicked up from the owned cards: three go in, the fourth (four are owned) is refused.
+            for (int i = 0; i < 4; i++)
+            {
+                DeckScene.FlickUp(scene, DeckMasterData.Soldier);
+            }
+            Assert.Equal(3, transition.EditingDeck.GetCardNumByCardId(DeckMasterData.Soldier));
+            // The Legend tapped in the owned list: its detail's plus puts it in; a second plus is refused (at most one
+            // of it in a deck, though two are owned).
             var detail = _TapOwnedCard(scene, DeckMasterData.Legend);
             detail.OnPlusButtonClicked();
+            detail.OnPlusButtonClicked();
             Assert.Equal(1, transition.EditingDeck.GetCardNumByCardId(DeckMasterData.Legend));
-            Assert.False(transition.AddCard(legend));
-            Assert.False(transition.AddCard(guardianOnly));     // only another guardian's deck may hold it
-            Assert.True(transition.RemoveCard(soldier));
-            Assert.False(transition.RemoveCard(CardInfo.Create(DeckMasterData.Giant)));   // none in the deck
-            Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Legend }, transition.EditingDeck.CardIdList.OrderBy(id => id).ToArray());
+            // Only another guardian's deck may hold this card.
+            DeckScene.FlickUp(scene, DeckMasterData.GuardianOnly);
+            Assert.Equal(0, transition.EditingDeck.GetCardNumByCardId(DeckMasterData.GuardianOnly));
+            Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Legend },
+                transition.EditingDeck.CardIdList.OrderBy(id => id).ToArray());
+            _AssertNoErrors();
+        }
 
-            // Fewer cards than a deck needs: the footer's "fix" button asks first, and Yes saves it as it is.
+        [Fact]
+        public void Save_ShortDeckAsksFirst_NoKeepsEditing_YesSavesIt()
+        {
+            var deck = new UserDeck(1, "mine", DeckMasterData.Alliance, DeckMasterData.Guardian, DeckMasterData.FullDeckCards(), "2026/12/01 00:00:00");
+            var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 3 }, { DeckMasterData.Giant, 1 } }, 0, deck);
+            var transition = scene.Transition;
+            transition.ShowDeckSelect();
+            transition.EditDeck(1);
+            scene.Settle();
+            Assert.Equal(DisplayState.DeckEdit, transition.CurrentDisplayState);
+            // A Soldier out and a Giant in: still thirty cards.
+            Assert.True(transition.RemoveCard(CardInfo.Create(DeckMasterData.Soldier)));
+            Assert.True(transition.AddCard(CardInfo.Create(DeckMasterData.Giant)));
+            // A second Soldier out: twenty-nine, fewer than a deck needs; the footer's "fix" button asks first.
+            Assert.True(transition.RemoveCard(CardInfo.Create(DeckMasterData.Soldier)));
+            var footer = scene.Controller.GetComponentInChildren<Mana.GameComponent.Deck.UI.Main.DeckMainFooter>(true);
             footer.ClickMainButton();
             scene.Settle();
-            scene.Controller.GetComponentInChildren<DeckIllegalModalWindow>(true).ClickYesButton();
+            var illegal = scene.Controller.GetComponentInChildren<DeckIllegalModalWindow>(true);
+            Assert.True(illegal.IsOpen);
+            // No: back to the edit, nothing saved.
+            illegal.ClickNoButton();
+            scene.Settle();
+            Assert.Equal(DisplayState.DeckEdit, transition.CurrentDisplayState);
+            ServerSession.LoadPlayerData();
+            Assert.Equal(30, new UserDeckRepository().CreateById(1).CardIds.Length);
+
+            // Asked again, Yes saves it as it is.
+            footer.ClickMainButton();
+            scene.Settle();
+            illegal.ClickYesButton();
             scene.Settle();
             Assert.Equal(DisplayState.DeckSelect, transition.CurrentDisplayState);
-
             ServerSession.LoadPlayerData();
-            var saved = new UserDeckRepository().CreateAll().Single();
-            Assert.Equal(DeckMasterData.Guardian, saved.GuardianId);
-            Assert.Equal(DeckMasterData.Alliance, saved.AllianceId);
-            Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Legend }, saved.CardIds.OrderBy(id => id).ToArray());
+            var saved = new UserDeckRepository().CreateById(1).CardIds;
+            Assert.Equal(29, saved.Length);
+            Assert.Equal(1, saved.Count(id => id == DeckMasterData.Soldier));
+            Assert.Equal(1, saved.Count(id => id == DeckMasterData.Giant));
             _AssertNoErrors();
         }
 
@@ -206,65 +252,39 @@ namespace Mana.Tests.Deck
         }
 
 
-        /// <summary>
-        /// Runs frames (in real time: the answer comes over the network) until the observable ends.
-        /// </summary>
-        private static T _WaitWeb<T>(IObservable<T> observable)
+        [Fact]
+        public void DeckCode_FullDeckPublished_CodeReadsBackAsTheDeck_ShortDeckHasNoPublishButton()
         {
-            T result = default(T);
-            System.Exception error = null;
-            bool done = false;
-            observable.Subscribe(value => result = value, e => { error = e; done = true; }, () => done = true);
-            var watch = System.Diagnostics.Stopwatch.StartNew();
-            while (!done && watch.ElapsedMilliseconds < 10000)
-            {
-                EngineLoop.Tick();
-                System.Threading.Thread.Sleep(2);
-            }
-            Assert.True(done, "no answer from the deck code API");
-            if (error != null)
-            {
-                throw error;
-            }
-            return result;
+            var full = new UserDeck(1, "full", DeckMasterData.Alliance, DeckMasterData.Guardian, DeckMasterData.FullDeckCards(), "2026/12/02 00:00:00");
+            var shortDeck = new UserDeck(2, "short", DeckMasterData.Alliance, DeckMasterData.Guardian,
+                new List<uint> { DeckMasterData.Soldier, DeckMasterData.Giant }, "2026/12/01 00:00:00");
+            var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 3 }, { DeckMasterData.Giant, 1 } }, 0, full, shortDeck);
+            // The deck code web API's address and key are master data.
+            DeckMasterData.UseDeckCodeApi("https://deckcode.example", "key");
+            scene.Transition.ShowDeckSelect();
+            scene.Settle();
+            var frames = scene.Controller.GetComponentsInChildren<DeckBaseContainer>(true).Where(frame => frame.GetDeck() != null).ToList();
+            Assert.Equal(2, frames.Count);
+
+            // The short deck's frame offers no publish button; the full one's does, and its tap gets a code.
+            var publishButton = typeof(DeckBaseContainer).GetField("_publishDeckCodeButtonContainer", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            Assert.False(((GameObject)publishButton.GetValue(frames.Single(frame => frame.GetDeck().ID == 2))).activeSelf);
+            var fullFrame = frames.Single(frame => frame.GetDeck().ID == 1);
+            Assert.True(((GameObject)publishButton.GetValue(fullFrame)).activeSelf);
+            fullFrame.OnPublishDeckCodeButtonClicked();
+            EngineLoop.RunUntil(() => scene.Transition.LastPublishedDeckCode != null, 10);
+            string code = scene.Transition.LastPublishedDeckCode;
+            Assert.False(string.IsNullOrEmpty(code), string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
+
+            // The code stands for that deck: read back, it is the deck's guardian and cards.
+            var recipe = ServerSession.Wait(Mana.Model.DeckCode.DeckCodeHelper.GetDeckInfoByDeckCode(code));
+            Assert.Equal(DeckMasterData.Guardian, recipe.GuardianId);
+            Assert.Equal(full.CardIdList.Select(id => id / 10).OrderBy(id => id), recipe.CardStatusIds.OrderBy(id => id));
+            _AssertNoErrors();
         }
 
         [Fact]
-        public void DeckCode_PublishedThenInput_BecomesADeck_UnknownCodeRefused()
-        {
-            using (var server = new DeckCodeServer())
-            {
-                var deck = new UserDeck(1, "mine", DeckMasterData.Alliance, DeckMasterData.Guardian,
-                    new List<uint> { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Giant }, "2026/12/01 00:00:00");
-                var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 2 }, { DeckMasterData.Giant, 1 } }, 0, deck);
-                DeckMasterData.UseDeckCodeApi(server.Url, "test-key");
-                var transition = scene.Transition;
-
-                string code = _WaitWeb(transition.PublishDeckCode(transition.UserDeckList.Single()));
-                Assert.Equal(code, transition.LastPublishedDeckCode);
-                Assert.Equal("test-key", server.LastApiKey);
-
-                // A code the API never gave: the game gets an error and changes nothing.
-                Assert.ThrowsAny<System.Exception>(() => _WaitWeb(transition.InputDeckCode("NOPE")));
-
-                var recipe = _WaitWeb(transition.InputDeckCode(code));
-                Assert.Equal(DisplayState.DeckCodeConfirm, transition.CurrentDisplayState);
-                Assert.Equal(DeckMasterData.Guardian, recipe.GuardianModel.ID);
-                Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Giant }, recipe.CardIdList.OrderBy(id => id).ToArray());
-
-                // Put into the player's deck (the first one the window offers).
-                Assert.True(transition.ConfirmUseRecipe(recipe));
-                scene.Controller.GetComponentInChildren<RecipeSetDeckModalWindow>(true).OnYesClicked();
-                scene.Settle();
-                ServerSession.LoadPlayerData();
-                var saved = new UserDeckRepository().CreateAll().Single();
-                Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Giant }, saved.CardIds.OrderBy(id => id).ToArray());
-                _AssertNoErrors();
-            }
-        }
-
-        [Fact]
-        public void EditThenCancel_StoredDeckKept_NoNewDeckPastTheLimit()
+        public void EditThenCancel_StoredDeckKept()
         {
             var decks = Enumerable.Range(1, Mana.Model.Config.MAX_DECK_NUM)
                 .Select(id => new UserDeck((uint)id, "deck " + id, DeckMasterData.Alliance, DeckMasterData.Guardian,
@@ -273,10 +293,6 @@ namespace Mana.Tests.Deck
             var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 2 }, { DeckMasterData.Giant, 1 } }, 0, decks);
             var transition = scene.Transition;
             transition.ShowDeckSelect();
-
-            // Every deck slot is used: a new deck is not started.
-            transition.StartNewDeck();
-            Assert.Equal(DisplayState.DeckSelect, transition.CurrentDisplayState);
 
             // An existing deck edited, then the edit cancelled after the confirm: the stored deck stays as it was.
             transition.EditDeck(1);

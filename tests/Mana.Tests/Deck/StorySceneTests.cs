@@ -114,52 +114,36 @@ namespace Mana.Tests.Deck
             ServerSession.NewPlayer();
             DeckMasterData.Load();
             _LoadStory();
-            DeckMasterData.GivePlayer(new Dictionary<uint, int> { { DeckMasterData.Soldier, 3 } }, 0, decks);
-            return _BuildScene();
+            DeckMasterData.GivePlayer(new Dictionary<uint, int> { { DeckMasterData.Soldier, 3 }, { DeckMasterData.GuardianOnly, 1 } }, 0, decks);
+            Program.UseResources();
+            DeckScene.BuildSwitchedScenes();
+            Program.BuildScene("Story");
+            return _WaitForStory();
         }
 
-        /// <summary>
-        /// The story scene loaded (again): what the switch to "StoryScene" brings up.
-        /// </summary>
-        private static StorySceneController _BuildScene()
+        /// <summary>The story scene (as built last) once its root has taken it through "init" to "main".</summary>
+        private static StorySceneController _WaitForStory()
         {
-            DeckScene.UseResources();
+            EngineLoop.RunUntil(() => _StoryState() == "main", 300);
+            Assert.True(_StoryState() == "main", "the story scene stopped in " + _StoryState() + ": " + string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
+            return UnityEngine.Object.FindObjectOfType<StorySceneController>();
+        }
 
-            var wiring = DeckScene.NewWiring()
-                .Prefab("NormalWorldSelectContainer._eventBannerPrefab", typeof(Mana.GameComponent.Story.UI.WorldSelect.EventBannerButton));
-            // The stage lists' eyecatch is the normal one on the normal list and the event one on the event list.
-            wiring.Override("StageSelectContainer._eyecatch", owner =>
-            {
-                var child = SceneWiring.NewObject("Eyecatch");
-                child.transform.SetParent(owner.transform, false);
-                var type = owner.GetComponent<Mana.GameComponent.Story.UI.StageSelect.NormalStageSelectContainer>() != null
-                    ? typeof(Mana.GameComponent.Story.UI.Common.NormalStageEyecatch) : typeof(Mana.GameComponent.Story.UI.Common.EventStageEyecatch);
-                return wiring.Wire(child, type);
-            });
-            var rootObject = SceneWiring.NewObject("StoryScene");
-            rootObject.SetActive(false);
-            var stateObject = SceneWiring.NewObject("StateMachine");
-            stateObject.transform.SetParent(rootObject.transform, false);
-            var stateMachine = stateObject.AddComponent<ManaStateMachine>();
-            stateObject.AddComponent<StoryStateInit>();
-            stateObject.AddComponent<StoryStateMain>();
-            var controller = wiring.Build<StorySceneController>("StorySceneController", rootObject.transform);
-            rootObject.SetActive(true);
-            // What the scene's root does on start.
-            stateMachine.Initialize();
-            stateMachine.Goto("init");
-            EngineLoop.RunUntil(() => stateMachine.CurrentState != null && stateMachine.CurrentState.StateName == "main", 30);
-            Assert.True(stateMachine.CurrentState.StateName == "main", "the scene stopped in " + stateMachine.CurrentState.StateName + ": "
-                + string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
-            return controller;
+        private static string _StoryState()
+        {
+            var controller = UnityEngine.Object.FindObjectOfType<StorySceneController>();
+            var machine = controller != null ? controller.transform.parent.GetComponentInChildren<ManaStateMachine>() : null;
+            return machine != null && machine.CurrentState != null ? machine.CurrentState.StateName : "none";
         }
 
         [Fact]
-        public void WorldsAndStages_LockedOnesLeftOut_ScenarioAndBattleStagesGoToTheirScenes()
+        public void WorldEpisodeAndStageSelect_BattleStageHandedToTheBattleScene_LockedOnesAndAnIllegalDeckRefused()
         {
-            var deck = new UserDeck(1, "mine", DeckMasterData.Alliance, DeckMasterData.Guardian,
+            var illegal = new UserDeck(1, "other guardian's card", DeckMasterData.Alliance, DeckMasterData.Guardian,
+                new List<uint> { DeckMasterData.Soldier, DeckMasterData.GuardianOnly }, "2026/12/02 00:00:00");
+            var deck = new UserDeck(2, "mine", DeckMasterData.Alliance, DeckMasterData.Guardian,
                 new List<uint> { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Soldier }, "2026/12/01 00:00:00");
-            var controller = _StartScene(deck);
+            var controller = _StartScene(illegal, deck);
             var transition = controller.TransitionController;
 
             // The world map: the second episode waits for the first to be complete.
@@ -173,67 +157,52 @@ namespace Mana.Tests.Deck
             EngineLoop.RunFrames(60);
             var stages = controller.ProgressController.CreateStageList(world.WorldModel, episode.EpisodeModel);
             Assert.Equal(new uint[] { _BattleStage, _ScenarioStage }, stages.Select(s => s.StageModel.ID).OrderByDescending(id => id).ToArray());
-
             transition.ShowStageDetail(stages.Single(s => s.StageModel.ID == _BattleStage));
             Assert.True(controller.GetComponentInChildren<StageDetailModalWindow>(true).IsOpen);
 
-            // The scenario stage: its start is saved, then the scenario scene gets the stage.
-            transition.SelectStage(stages.Single(s => s.StageModel.ID == _ScenarioStage), world, episode);
-            EngineLoop.RunFrames(10);
-            Assert.Equal("ScenarioScene", TeldaRel.Scene.SceneSwitchManager.CurrentSceneName);
-            var scenarioParam = (ScenarioSceneParam)TeldaRel.Scene.SceneSwitchManager.GetParameterAndDelete();
-            Assert.Equal(_ScenarioStage, scenarioParam.StoryStage.StageModel.ID);
-            ServerSession.LoadPlayerData();
-            Assert.NotEqual(StoryProgress.New, new UserStoryProgressRepository().CreateByTarget(_ScenarioStage, StoryTargetType.Stage).Progress);
-
-            // Back from the scenario (the story scene loads again); the battle stage: the player's deck is picked and
-            // confirmed, then the battle scene starts.
-            controller = _BuildScene();
-            transition = controller.TransitionController;
-            stages = controller.ProgressController.CreateStageList(world.WorldModel, episode.EpisodeModel);
+            // The battle stage: the deck list. The deck with another guardian's card only gets its cards named; the
+            // player's other deck is confirmed, and the battle scene gets the stage's battle.
             transition.SelectStage(stages.Single(s => s.StageModel.ID == _BattleStage), world, episode);
-            transition.ShowDeckConfirm(new UserDeckRepository().CreateAll().Select(model => new UserDeck(model)).Single());
-            transition.StartBattle();
-            EngineLoop.RunUntil(() => TeldaRel.Scene.SceneSwitchManager.CurrentSceneName == "BattleScene", 100);
-            Assert.True(TeldaRel.Scene.SceneSwitchManager.CurrentSceneName == "BattleScene", string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
-            var battleParam = TeldaRel.Scene.SceneSwitchManager.GetParameterAndDelete() as BattleSceneParam;
-            Assert.NotNull(battleParam);
+            EngineLoop.RunFrames(30);
+            var frames = controller.GetComponentsInChildren<Mana.GameComponent.Common.UI.DeckSelect.DeckBaseContainer>(true).Where(frame => frame.GetDeck() != null).ToList();
+            frames.First(frame => frame.GetDeck().ID == 1).OnFrameClicked();
+            Assert.True(controller.GetComponentInChildren<Mana.GameComponent.Deck.UI.Modal.DeckBanCardListModalWindow>(true).IsOpen);
+            var confirm = controller.GetComponentInChildren<ConfirmDeckModalWindow>(true);
+            Assert.True(confirm == null || !confirm.IsOpen);
+            frames.First(frame => frame.GetDeck().ID == 2).OnFrameClicked();
+            confirm = controller.GetComponentInChildren<ConfirmDeckModalWindow>(true);
+            Assert.True(confirm.IsOpen);
+            confirm.ClickYesButton();
+            EngineLoop.RunUntil(() => DeckScene.BattleParam != null, 100);
+            Assert.True(DeckScene.BattleParam != null, "no battle: " + string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
+            Assert.Equal(Mana.Model.Battle.BattleType.StoryBattle, DeckScene.BattleParam.Type);
+            Assert.Equal(deck.CardIdList.ToArray(), DeckScene.BattleParam.SelfCardIds);
+            ServerSession.LoadPlayerData();
+            Assert.NotEqual(StoryProgress.New, new UserStoryProgressRepository().CreateByTarget(_BattleStage, StoryTargetType.Stage).Progress);
         }
 
         [Fact]
         public void ScenarioStage_PlayedToTheEnd_ClearedWithItsRewardAndBackToTheStory()
         {
-            _StartScene();
-            var now = GameSingleton<TimeManager>.Instance.GetCurrentJSTTime();
-            var list = new Mana.Service.Story.StoryListService();
-            var episode = list.CreatePlayableEpisodeList(now).Single();
+            var controller = _StartScene();
+            var episode = controller.ProgressController.CreateEpisodeList(false).Single();
             var world = episode.GetWorldById(_World);
-            var stage = list.CreatePlayableStageList(_World, now).Single(s => s.StageModel.ID == _ScenarioStage);
-            stage.SetWorldEpisode(world.WorldModel, episode.EpisodeModel);
-            SceneSwitcher.SwitchScene(Scenes.Scenario, new ScenarioSceneParam(_ScenarioStage, stage));
+            controller.TransitionController.SelectNormalWorld(world, episode, Vector3.zero);
+            EngineLoop.RunFrames(60);
+            var stage = controller.ProgressController.CreateStageList(world.WorldModel, episode.EpisodeModel).Single(s => s.StageModel.ID == _ScenarioStage);
 
-            // The scenario scene as its root starts it: the controller first, then the "main" state.
-            DeckScene.UseResources();
-            var rootObject = SceneWiring.NewObject("ScenarioScene");
-            rootObject.SetActive(false);
-            var stateObject = SceneWiring.NewObject("StateMachine");
-            stateObject.transform.SetParent(rootObject.transform, false);
-            var stateMachine = stateObject.AddComponent<ManaStateMachine>();
-            stateObject.AddComponent<ScenarioStateMain>();
-            stateObject.AddComponent<ScenarioStateResult>();
-            var controller = DeckScene.NewWiring()
-                .Prefab("StoryScenarioResultModal._achievementWindowPrefab", typeof(Mana.GameComponent.Achivement.UI.AchievedWindow))
-                .Prefab("DescriptionModalWindow._descriptionModalPrefab", typeof(Mana.GameComponent.Common.UI.Modal.AchievedDescriptionWindow))
-                .Build<ScenarioSceneController>("ScenarioSceneController", rootObject.transform);
-            rootObject.SetActive(true);
-            stateMachine.Initialize();
-            controller.Initialize(stateMachine);
-            stateMachine.Goto("main");
+            // The scenario stage: its start is saved, then the scenario scene (built by the switch) plays it.
+            controller.TransitionController.SelectStage(stage, world, episode);
+            EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<ScenarioSceneController>() != null, 100);
+            var scenario = UnityEngine.Object.FindObjectOfType<ScenarioSceneController>();
+            Assert.True(scenario != null, "no scenario scene: " + string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
             EngineLoop.RunFrames(5);
+            var stateMachine = scenario.ManaStateMachine;
             Assert.Equal("main", stateMachine.CurrentState.StateName);
+            Assert.Equal(_ScenarioStage, scenario.ScenarioSceneParam.StoryStage.StageModel.ID);
 
             // The player taps through the groups; after the last one the result is saved.
-            var hud = controller.GetComponentInChildren<Mana.GameComponent.Scenario.UI.Main.HudContainer>(true);
+            var hud = scenario.GetComponentInChildren<Mana.GameComponent.Scenario.UI.Main.HudContainer>(true);
             for (int i = 0; i < 5 && stateMachine.CurrentState.StateName == "main"; i++)
             {
                 hud.ClickScreen();
@@ -259,10 +228,10 @@ namespace Mana.Tests.Deck
                 EngineLoop.RunFrames(30);
             }
             Assert.True(achieved.IsFinished, "the stage-clear window did not finish");
+            // Back to the story scene (built by the switch), on the stage list of the cleared stage's world.
             EngineLoop.RunUntil(() => TeldaRel.Scene.SceneSwitchManager.CurrentSceneName == "StoryScene", 300);
-            Assert.True(TeldaRel.Scene.SceneSwitchManager.CurrentSceneName == "StoryScene", string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
-            var back = (StorySceneParam)TeldaRel.Scene.SceneSwitchManager.GetParameterAndDelete();
-            Assert.Equal(_ScenarioStage, back.StoryStage.StageModel.ID);
+            controller = _WaitForStory();
+            Assert.Equal(_ScenarioStage, controller.SceneParam.StoryStage.StageModel.ID);
 
             ServerSession.LoadPlayerData();
             Assert.Equal(StoryProgress.Cleared, new UserStoryProgressRepository().CreateByTarget(_ScenarioStage, StoryTargetType.Stage).Progress);

@@ -17,7 +17,6 @@ namespace Mana.Tests.Services
         {
             ServerSession.NewPlayer();
             DeckMasterData.Load();
-            DeckCodeApiServer.Open("https://deckcode.test", "key");
             DeckMasterData.UseDeckCodeApi("https://deckcode.test", "key");
 
             var cards = new uint[] { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Giant };

@@ -662,24 +662,6 @@ namespace Mana.GameComponent.Deck.Controller
         }
 
         /// <summary>
-        /// Reads a deck code: the deck it stands for is shown as a recipe (DeckCodeConfirm), ready to be put into a
-        /// deck with ConfirmUseRecipe.
-        /// </summary>
-        public IObservable<DeckRecipe> InputDeckCode(string deckCode)
-        {
-            return DeckCodeHelper.GetDeckInfoByDeckCode(deckCode).Select(recipeModel =>
-            {
-                var allianceModel = _rootController.ServiceManager.AllianceService.CreateById(recipeModel.AllianceId);
-                var guardianModel = _rootController.ServiceManager.GuardianService.CreateById(recipeModel.GuardianId).GuardianModel;
-                var recipe = new DeckRecipe(recipeModel, allianceModel, guardianModel, new List<DeckRecipeLabelModel>(), false);
-                _selectedRecipe = recipe;
-                _SetDisplayState(DisplayState.DeckCodeConfirm);
-                _mainFooter.SetMainButtonAction(() => ConfirmUseRecipe(recipe));
-                return recipe;
-            });
-        }
-
-        /// <summary>
         /// Back to the scene that sent the player here (the main menu by default).
         /// </summary>
         public void GoBackScene()

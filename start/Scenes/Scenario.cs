@@ -1,0 +1,19 @@
+// The scenario scene's file (ScenarioScene): the stage-clear window's reward window and its description, the texts
+// and pictures with their helpers beside them. Art stays blank.
+using Mana.GameComponent.Achivement.UI;
+using Mana.GameComponent.Common.UI.Modal;
+using UnityEngine;
+
+namespace Mana.Start
+{
+    public static partial class SceneLayouts
+    {
+        private static void Scenario(SceneWiring wiring, GameObject root)
+        {
+            _DeckScreens(wiring);
+            wiring
+                .Prefab("StoryScenarioResultModal._achievementWindowPrefab", typeof(AchievedWindow))
+                .Prefab("DescriptionModalWindow._descriptionModalPrefab", typeof(AchievedDescriptionWindow));
+        }
+    }
+}

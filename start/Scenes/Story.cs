@@ -1,0 +1,40 @@
+// The story scene's file (StoryScene): the deck screens it picks a deck on (as the deck scene holds them), the event
+// banner of the world map, each stage list's eyecatch and its modal window list. Art stays blank.
+using System;
+using System.Linq;
+using Mana.GameComponent.Common.UI;
+using Mana.GameComponent.Common.UI.Modal;
+using Mana.GameComponent.Deck.UI.Modal;
+using Mana.GameComponent.Story.UI.Common;
+using Mana.GameComponent.Story.UI.Modal;
+using Mana.GameComponent.Story.UI.StageSelect;
+using Mana.GameComponent.Story.UI.WorldSelect;
+using UnityEngine;
+
+namespace Mana.Start
+{
+    public static partial class SceneLayouts
+    {
+        /// <summary>The windows the story scene's modal window manager holds, each prefab named as its class.</summary>
+        private static readonly Type[] s_storyWindows =
+        {
+            typeof(StageDetailModalWindow), typeof(LockedWorldDetailModalWindow), typeof(ConfirmDeckModalWindow), typeof(DeckBanCardListModalWindow),
+            typeof(CardDetailModalWindow), typeof(GuardianDetailModalWindow), typeof(SkillDetailModalWindow), typeof(CommonModalWindow),
+        };
+
+        private static void Story(SceneWiring wiring, GameObject root)
+        {
+            _DeckScreens(wiring);
+            wiring
+                .Prefab("NormalWorldSelectContainer._eventBannerPrefab", typeof(EventBannerButton))
+                // The normal stage list's eyecatch is the normal one, the event list's the event one.
+                .Override("StageSelectContainer._eyecatch", owner =>
+                {
+                    var child = SceneWiring.NewObject("Eyecatch");
+                    child.transform.SetParent(owner.transform, false);
+                    return wiring.Wire(child, owner.GetComponent<NormalStageSelectContainer>() != null ? typeof(NormalStageEyecatch) : typeof(EventStageEyecatch));
+                })
+                .Override("ModalWindowManager._modalWindowPrefabList", _ => s_storyWindows.Select(type => wiring.BuildPrefab(type)).ToList());
+        }
+    }
+}
