@@ -1,5 +1,5 @@
-// The scenario scene's file (ScenarioScene): the stage-clear window's reward window and its description, the texts
-// and pictures with their helpers beside them. Art stays blank.
+// The scenario scene's file (ScenarioScene): the stage-clear window's reward window and its description. Art stays
+// blank.
 using Mana.GameComponent.Achivement.UI;
 using Mana.GameComponent.Common.UI.Modal;
 using UnityEngine;
@@ -10,7 +10,6 @@ namespace Mana.Start
     {
         private static void Scenario(SceneWiring wiring, GameObject root)
         {
-            _DeckScreens(wiring);
             wiring
                 .Prefab("StoryScenarioResultModal._achievementWindowPrefab", typeof(AchievedWindow))
                 .Prefab("DescriptionModalWindow._descriptionModalPrefab", typeof(AchievedDescriptionWindow));
