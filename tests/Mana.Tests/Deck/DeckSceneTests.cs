@@ -198,7 +198,7 @@ namespace Mana.Tests.Deck
         }
 
         [Fact]
-        public void DeleteDeck_AfterTheConfirm_GoneFromTheServerAndTheList()
+        public void DeleteDeck_NoKeepsIt_YesAfterTheConfirm_GoneFromTheServerAndTheList()
         {
             var first = new UserDeck(1, "first", DeckMasterData.Alliance, DeckMasterData.Guardian, new List<uint> { DeckMasterData.Soldier }, "2026/12/01 00:00:00");
             var second = new UserDeck(2, "second", DeckMasterData.Alliance, DeckMasterData.Guardian, new List<uint> { DeckMasterData.Giant }, "2026/12/02 00:00:00");
@@ -207,9 +207,15 @@ namespace Mana.Tests.Deck
             transition.ShowDeckSelect();
             Assert.Equal(2, transition.UserDeckList.Count);
 
-            transition.ConfirmDeleteDeck(transition.UserDeckList.Single(deck => deck.ID == 1));
+            // The first deck's delete button: No on the confirm keeps it; asked again, Yes deletes it.
+            var firstFrame = scene.Controller.GetComponentsInChildren<DeckBaseContainer>(true).First(frame => frame.GetDeck() != null && frame.GetDeck().ID == 1);
+            firstFrame.OnResetClicked();
             var confirm = scene.Controller.GetComponentInChildren<DeckResetConfirmModalWindow>(true);
             Assert.True(confirm.IsOpen);
+            confirm.ClickNoButton();
+            scene.Settle();
+            Assert.Equal(2, transition.UserDeckList.Count);
+            firstFrame.OnResetClicked();
             confirm.ClickYesButton();
             scene.Settle();
 

@@ -182,7 +182,7 @@ namespace Mana.Tests.Deck
         }
 
         [Fact]
-        public void ScenarioStage_PlayedToTheEnd_ClearedWithItsRewardAndBackToTheStory()
+        public void ScenarioStage_PlayedToTheEnd_ClearedWithItsRewardAndBackToTheStory_NoRewardOnAReplay()
         {
             var controller = _StartScene();
             var episode = controller.ProgressController.CreateEpisodeList(false).Single();
@@ -235,6 +235,25 @@ namespace Mana.Tests.Deck
 
             ServerSession.LoadPlayerData();
             Assert.Equal(StoryProgress.Cleared, new UserStoryProgressRepository().CreateByTarget(_ScenarioStage, StoryTargetType.Stage).Progress);
+            Assert.Equal(100, new UserProfileRepository().CreateSingleOrDefault().DustNum);
+
+            // Played again: the reward is for the first clear only.
+            stage = controller.ProgressController.CreateStageList(world.WorldModel, episode.EpisodeModel).Single(s => s.StageModel.ID == _ScenarioStage);
+            controller.TransitionController.SelectStage(stage, world, episode);
+            EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<ScenarioSceneController>() != null, 100);
+            scenario = UnityEngine.Object.FindObjectOfType<ScenarioSceneController>();
+            EngineLoop.RunFrames(5);
+            hud = scenario.GetComponentInChildren<Mana.GameComponent.Scenario.UI.Main.HudContainer>(true);
+            for (int i = 0; i < 5 && scenario.ManaStateMachine.CurrentState.StateName == "main"; i++)
+            {
+                hud.ClickScreen();
+                EngineLoop.RunFrames(30);
+            }
+            Assert.Equal("result", scenario.ManaStateMachine.CurrentState.StateName);
+            // No reward window this time: straight back to the story, the dust as it was.
+            controller = _WaitForStory();
+            Assert.Null(UnityEngine.Object.FindObjectOfType<Mana.GameComponent.Achivement.UI.AchievedWindow>());
+            ServerSession.LoadPlayerData();
             Assert.Equal(100, new UserProfileRepository().CreateSingleOrDefault().DustNum);
         }
 
