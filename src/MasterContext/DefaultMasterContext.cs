@@ -1,6 +1,9 @@
+using System.Collections.Generic;
+using System.Linq;
 using MIDEFEN.Repository;
 using Mana.Dao.MasterData;
 using TeldaRel.RawAsset;
+using TeldaRel.Transaction;
 using UniRx;
 
 namespace Mana.MasterContext
@@ -12,6 +15,21 @@ namespace Mana.MasterContext
 	public class DefaultMasterContext : IDefaultMasterContext
 	{
 		public bool IsLoaded { get; private set; }
+
+		public string Version { get; set; }
+
+		/// <summary>
+		/// The dictionary tables: the table of each IImmutableDaoAccessor property.
+		/// </summary>
+		public IEnumerable<string> Keys
+		{
+			get
+			{
+				return typeof(DefaultMasterContext).GetProperties()
+					.Where(property => property.PropertyType.IsGenericType && property.PropertyType.GetGenericTypeDefinition() == typeof(IImmutableDaoAccessor<,,>))
+					.Select(property => property.PropertyType.GetGenericArguments()[0].FullName);
+			}
+		}
 
 		public IImmutableDaoAccessor<AllianceMaster, AllianceMasterEntry, uint> AllianceMaster { get; } = new ImmutableDaoAccessor<AllianceMaster, AllianceMasterEntry, uint>();
 
@@ -183,8 +201,11 @@ namespace Mana.MasterContext
 
 		public IObservable<Unit> LoadAll(RawAssetLoader loader, string variant)
 		{
+			// The dictionary tables come from the server, unless the heap holds this version's already.
+			IObservable<Unit> loadMasters = HeapManager.IsSameVersion(this) ? Observable.ReturnUnit() : HeapManager.CreateGetMastersJob(this, "DefaultMasterContext Load");
 			return Observable
 				.WhenAll(
+					loadMasters,
 					((AllianceTextMasterAccessor)AllianceTextMaster).LoadAsync(loader, variant).AsUnitObservable(),
 					((BannerTextMasterAccessor)BannerTextMaster).LoadAsync(loader, variant).AsUnitObservable(),
 					((CardStatusTextMasterAccessor)CardStatusTextMaster).LoadAsync(loader, variant).AsUnitObservable(),
@@ -248,6 +269,7 @@ namespace Mana.MasterContext
 			((TutorialBattleAnimationTextMasterAccessor)TutorialBattleAnimationTextMaster).Unload();
 			((UILocalizationTextMasterAccessor)UILocalizationTextMaster).Unload();
 			IsLoaded = false;
+			Version = null;
 		}
 	}
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Mana.MasterContext
 {
 	/// <summary>
@@ -5,5 +7,14 @@ namespace Mana.MasterContext
 	/// </summary>
 	public interface IMasterContext
 	{
+		/// <summary>
+		/// The version of the master data the tables were read in (null before they are read).
+		/// </summary>
+		string Version { get; set; }
+
+		/// <summary>
+		/// The dictionary tables of the set, by full class name.
+		/// </summary>
+		IEnumerable<string> Keys { get; }
 	}
 }

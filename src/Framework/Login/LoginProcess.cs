@@ -5,8 +5,8 @@ using UniRx;
 namespace Mana.Framework.Login
 {
     /// <summary>
-    /// The login at the title: sign in to the game server (a new player on first start) and read the
-    /// player's data into the heap. Emits the context once, when all is done. (A player's first data
+    /// The login at the title: sign in to the game server (a new player on first start), read the
+    /// player's data into the heap and the gem balance into the currency repository. Emits the context once, when all is done. (A player's first data
     /// is made afterwards, by InitializePlayerDataProcess.)
     /// </summary>
     public class LoginProcess
@@ -19,7 +19,8 @@ namespace Mana.Framework.Login
                 List<System.Func<ILoginProcess>> steps = new List<System.Func<ILoginProcess>>
                 {
                     () => new GetOrCreatePlayerDataProcess(context),
-                    () => new LoadPlayerDataProcess()
+                    () => new LoadPlayerDataProcess(),
+                    () => new LoadVirtualCurrencyProcess()
                 };
                 return LoginProcessRunner.Run(context, steps).Select(_ => context);
             });

@@ -350,17 +350,17 @@ namespace Mana.Tests.Arena
         [Fact]
         public void Records_AfterTwoFinishedRuns_ShowBestAverageEntriesAndLastResult()
         {
+            var folder = System.IO.Directory.CreateTempSubdirectory("arena-scene").FullName;
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Texts"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Texts", "Japanese.json"),
+                "{\"COMMON_RECORD_DUEL_WIN_LOSS\": \"{0} wins\", \"ARENA_MODAL_BATTLE_RECORD_ENTRY_NUM_BODY_TEXT\": \"{0} entries\"}");
+            Resources.RootPath = folder;
             ServerSession.NewPlayer();
             ArenaMasterData.Load();
             // Three wins with the first hero, then a retired run of two wins with the second.
             PlayRun(ArenaMasterData.Heroes[0], 3, 3, false, 13);
             PlayRun(ArenaMasterData.Heroes[1], 2, 1, true, 14);
 
-            var folder = System.IO.Directory.CreateTempSubdirectory("arena-scene").FullName;
-            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Texts"));
-            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Texts", "Japanese.json"),
-                "{\"COMMON_RECORD_DUEL_WIN_LOSS\": \"{0} wins\", \"ARENA_MODAL_BATTLE_RECORD_ENTRY_NUM_BODY_TEXT\": \"{0} entries\"}");
-            Resources.RootPath = folder;
             var window = Wiring().Build<ArenaRecordsModalWindow>("ArenaRecordsModalWindow");
             window.Initialize();
             // What the lobby does: the window knows the heroes players may pick; its record button shows the statistics.

@@ -167,17 +167,17 @@ namespace Mana.Tests.Arena
         [Fact]
         public void PastRanking_ClosedLeagueWithAFinalPlace_ListedWithItsPlaceTermAndPoints()
         {
+            var folder = System.IO.Directory.CreateTempSubdirectory("colosseum-scene").FullName;
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Texts"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Texts", "Japanese.json"),
+                "{\"PR_COUNT\": \"No.{0}\", \"PR_TERM\": \"{0} - {1}\", \"PR_POINT\": \"{0} pt\"}");
+            Resources.RootPath = folder;
             PlayerServiceTests.NewInitializedPlayer();
             LoadColosseumMasters();
             // November's league: two wins and a loss, 12th at the close. December's league (open now): no final place yet.
             PlayEventMatch(1, 2, new System.DateTime(2026, 11, 5, 10, 0, 0), 12);
             PlayEventMatch(1);
 
-            var folder = System.IO.Directory.CreateTempSubdirectory("colosseum-scene").FullName;
-            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Texts"));
-            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Texts", "Japanese.json"),
-                "{\"PR_COUNT\": \"No.{0}\", \"PR_TERM\": \"{0} - {1}\", \"PR_POINT\": \"{0} pt\"}");
-            Resources.RootPath = folder;
             var wiring = new SceneWiring()
                 .Override("PastRankingListBase._rankingCountText", go => LocalizedText(go, "RankingCount", "PR_COUNT"))
                 .Override("PastRankingListBase._termText", go => LocalizedText(go, "Term", "PR_TERM"))
@@ -218,6 +218,10 @@ namespace Mana.Tests.Arena
         [Fact]
         public void RankMatchRanking_ScoresOfThePlayers_ListedInOrderWithTheSelfBadge()
         {
+            var folder = System.IO.Directory.CreateTempSubdirectory("colosseum-scene").FullName;
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Texts"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Texts", "Japanese.json"), "{\"RK_NAME\": \"{0}\", \"RK_POINT\": \"{0}\"}");
+            Resources.RootPath = folder;
             PlayerServiceTests.NewInitializedPlayer();
             LoadColosseumMasters();
             // The S rank's ranking rewards (places 1 to 100) and their look.
@@ -240,10 +244,6 @@ namespace Mana.Tests.Arena
             ServerSession.Wait(service.SakashoGetRanksAroundSelf("rank_match_20001"));
             ServerSession.Wait(service.SakashoGetTopRanksProcess("rank_match_20001", Mana.Model.Battle.BattleType.RankBattle));
 
-            var folder = System.IO.Directory.CreateTempSubdirectory("colosseum-scene").FullName;
-            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Texts"));
-            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Texts", "Japanese.json"), "{\"RK_NAME\": \"{0}\", \"RK_POINT\": \"{0}\"}");
-            Resources.RootPath = folder;
             var wiring = new SceneWiring()
                 .Prefab("RankMatchRankingContainer._rankingListBasePrefab", typeof(RankMatchRankingList))
                 .Override("RankMatchRankingList._userNameText", go => LocalizedText(go, "UserName", "RK_NAME"))
@@ -355,6 +355,11 @@ namespace Mana.Tests.Arena
         [Fact]
         public void EventMatchResult_ClosedLeague_ShowsPlaceRecordAndTheRewardOfThatPlace()
         {
+            var folder = System.IO.Directory.CreateTempSubdirectory("colosseum-scene").FullName;
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Texts"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Texts", "Japanese.json"),
+                "{\"ER_RANK\": \"No.{0}\", \"ER_RECORD\": \"{0}W {1}L\", \"ER_NUM\": \"{0}\"}");
+            Resources.RootPath = folder;
             PlayerServiceTests.NewInitializedPlayer();
             LoadColosseumMasters();
             // November's league rewards places 1 to 20 with 10 dust.
@@ -365,11 +370,6 @@ namespace Mana.Tests.Arena
             // Two wins and a loss in November, 12th at the close.
             PlayEventMatch(1, 2, new System.DateTime(2026, 11, 5, 10, 0, 0), 12);
 
-            var folder = System.IO.Directory.CreateTempSubdirectory("colosseum-scene").FullName;
-            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Texts"));
-            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Texts", "Japanese.json"),
-                "{\"ER_RANK\": \"No.{0}\", \"ER_RECORD\": \"{0}W {1}L\", \"ER_NUM\": \"{0}\"}");
-            Resources.RootPath = folder;
             var wiring = new SceneWiring()
                 .Override("EventMatchResultModal._rankNumText", go => LocalizedText(go, "RankNum", "ER_RANK"))
                 .Override("EventMatchResultModal._recordText", go => LocalizedText(go, "Record", "ER_RECORD"))

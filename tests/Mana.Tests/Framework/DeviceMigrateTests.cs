@@ -6,6 +6,7 @@ using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.Controller;
 using Mana.GameComponent.Common.UI.DeviceMigrate;
 using Mana.GameComponent.Title.Controller;
+using Mana.Tests.Services;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -27,16 +28,19 @@ namespace Mana.Tests.Framework
         [Fact]
         public void CodeMigration_PublishedCodeMovesThePlayer_WrongPassphraseRefused()
         {
-            TitleTests.NewStart();
+            Mana.Start.Program.UseResources();
+            ServerSession.NewStart();
             List<string> loadedScenes = new List<string>();
             UnityEngine.SceneManagement.SceneManager.SceneLoader = name => loadedScenes.Add(name);
             try
             {
                 // The old device: its player publishes the migration code.
-                TitleTests.Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
+                ServerSession.Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
                 int oldPlayerId = GameSingleton<LoginManager>.Instance.LoginPlayerId;
-                ManaStateMachine stateMachine = TitleTests.BuildTitleScene(false);
-                TitleSceneController sceneController = TitleTests.BuildTitleSceneController(stateMachine.transform.parent);
+                // The title scene as the start builds it, the test in its root's part behind the genuine check.
+                GameObject root = Mana.Start.Program.BuildScene("Title", withRoot: false);
+                ManaStateMachine stateMachine = root.GetComponentInChildren<ManaStateMachine>();
+                TitleSceneController sceneController = root.GetComponentInChildren<TitleSceneController>(true);
                 stateMachine.Initialize();
                 stateMachine.Goto("init");
                 EngineLoop.RunUntil(() => stateMachine.IsInState("main"), 30);
@@ -52,7 +56,7 @@ namespace Mana.Tests.Framework
 
                 // The new device signs in as a new player.
                 PlayerPrefs.DeleteKey(GetOrCreatePlayerDataProcess.PLAYER_ID_KEY);
-                TitleTests.Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
+                ServerSession.Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
                 Assert.NotEqual(oldPlayerId, GameSingleton<LoginManager>.Instance.LoginPlayerId);
 
                 // An id that is no number is not sent; a wrong passphrase is refused by the server.
@@ -78,7 +82,7 @@ namespace Mana.Tests.Framework
                 finish.OnClickOk();
                 EngineLoop.RunUntil(() => loadedScenes.Count > 0, 30);
                 Assert.Equal(new[] { "TitleScene" }, loadedScenes);
-                TitleTests.Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
+                ServerSession.Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
                 Assert.Equal(oldPlayerId, GameSingleton<LoginManager>.Instance.LoginPlayerId);
                 Assert.Empty(EngineLoop.Exceptions);
             }

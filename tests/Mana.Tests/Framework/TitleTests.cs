@@ -1,110 +1,106 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using Mana.Dao.MasterData;
 using Mana.Framework.AssetDownload;
+using Mana.Framework.Exception;
 using Mana.Framework.GameComponent;
 using Mana.Framework.Login;
-using Mana.Framework.Login.Process;
 using Mana.Framework.UI;
 using Mana.GameComponent.Common;
-using Mana.GameComponent.Common.Controller;
-using Mana.GameComponent.Common.UI.DeviceMigrate;
-using Mana.GameComponent.Common.UI.Modal;
-using Mana.GameComponent.Title;
+using Mana.GameComponent.MainMenu.Controller;
 using Mana.GameComponent.Title.Container;
 using Mana.GameComponent.Title.Controller;
 using Mana.GameComponent.Title.Modal;
-using Mana.Tests.Deck;
-using Mana.Scene;
+using Mana.GameComponent.Tutorial;
+using Mana.Repository.PlayerData;
+using Mana.Scene.Mission.Manager;
+using Mana.Service.Deck;
+using Mana.Start;
+using Mana.Tests.Battle;
+using Mana.Tests.Services;
 using TeldaRel.AssetBundle;
 using TeldaRel.RawAsset;
 using UniRx;
 using UnityEngine;
-using Mana.Start;
 using Xunit;
+using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.Framework
 {
     /// <summary>
-    /// The title scene: its root quits at the genuine check; behind the check, the steps its root and
-    /// states take (login over the server stand-in, the title states and transition: terms, asset download,
-    /// master data, into the main menu).
+    /// The title scene as the start builds it: its root quits at the genuine check; behind the check, the test plays
+    /// the root's part (the login over the server stand-in, then the state machine) and the title's states and
+    /// transition lead through terms, asset download, master data, first data and missions into the main menu.
     /// </summary>
-    public class TitleTests
+    public class TitleTests : System.IDisposable
     {
-        private static readonly string s_resources = _MakeResources();
+        private readonly string _assetServer = Path.Combine(Path.GetTempPath(), "mana-title-test-assets-" + System.Guid.NewGuid().ToString("N"));
 
-        /// <summary>The game's text table (Resources/Texts/&lt;language&gt;.json), which LocalizationManager needs to start.</summary>
-        private static string _MakeResources()
+        public TitleTests()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "mana-title-test-resources", "Texts");
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "Japanese.json"), "{\"LOADING_STATUS_LOGIN\": \"ログイン中\"}");
-            File.WriteAllText(Path.Combine(dir, "English.json"), "{\"LOADING_STATUS_LOGIN\": \"Logging in\"}");
-            return Path.GetDirectoryName(dir);
+            Program.UseResources();
+            ServerSession.NewStart();
+            PlayerPrefs.DeleteKey("TermsOfAgree_" + GameSingleton<LocalizationManager>.Instance.Language);
+            // The asset bundle server: empty unless a test puts bundles there.
+            AssetBundleSetting.ServerFolder = _assetServer;
+            AssetBundleIndexInfo.CacheBasePath = _assetServer + "-cache";
+            Directory.CreateDirectory(Path.Combine(_assetServer, "Common"));
         }
 
-        internal static void NewStart()
+        public void Dispose()
         {
-            Resources.RootPath = s_resources;
-            EngineLoop.Reset();
-            SakashoServer.Reset();
-            PlayerPrefs.DeleteKey(GetOrCreatePlayerDataProcess.PLAYER_ID_KEY);
-            PlayerPrefs.DeleteKey("TermsOfAgree_" + GameSingleton<LocalizationManager>.Instance.Language);
+            UnityEngine.SceneManagement.SceneManager.SceneLoader = null;
+            Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
+            PresentBoxController.ResetFetchedResultCache();
+            foreach (string folder in new[] { _assetServer, _assetServer + "-cache" }.Where(Directory.Exists))
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        private static T Wait<T>(IObservable<T> observable)
+        {
+            return ServerSession.Wait(observable);
         }
 
         /// <summary>
-        /// The title scene as its scene file holds it: the root (with TitleRoot unless the test plays the
-        /// root's part itself), and the state machine with the title's states.
+        /// The title scene as the start builds it, with the test in its root's part behind the genuine check: log
+        /// in, the language for downloads, and the state machine into "init", which sets the scene up and goes on to "main".
         /// </summary>
-        internal static ManaStateMachine BuildTitleScene(bool withTitleRoot)
+        private static TitleTransitionController StartTitleBehindTheCheck(out TitleContainer title)
         {
-            GameObject root = new GameObject("TitleRoot");
-            GameObject machine = new GameObject("StateMachine");
-            machine.transform.SetParent(root.transform);
-            ManaStateMachine stateMachine = machine.AddComponent<ManaStateMachine>();
-            machine.AddComponent<TitleStateInit>();
-            machine.AddComponent<TitleStateMain>();
-            if (withTitleRoot)
-            {
-                root.AddComponent<TitleRoot>();
-            }
-            return stateMachine;
-        }
-
-        internal static T Wait<T>(IObservable<T> observable, int maxFrames = 100)
-        {
-            T result = default(T);
-            System.Exception error = null;
-            bool done = false;
-            observable.Subscribe(value => result = value, e => { error = e; done = true; }, () => done = true);
-            EngineLoop.RunUntil(() => done, maxFrames);
-            Assert.True(done, "the observable did not end" + (EngineLoop.Exceptions.Count > 0 ? ": " + EngineLoop.Exceptions[0] : string.Empty));
-            if (error != null)
-            {
-                throw error;
-            }
-            return result;
+            GameObject root = Program.BuildScene("Title", withRoot: false);
+            ManaStateMachine stateMachine = root.GetComponentInChildren<ManaStateMachine>();
+            Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
+            GameSingleton<AssetDownloadManager>.Instance.SetLanguage(GameSingleton<LocalizationManager>.Instance.Language);
+            stateMachine.Initialize();
+            Assert.True(stateMachine.Goto("init"));
+            EngineLoop.RunUntil(() => stateMachine.IsInState("main"), 30);
+            Assert.True(stateMachine.IsInState("main"), EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : "the title did not reach main");
+            title = root.GetComponentInChildren<TitleContainer>(true);
+            return root.GetComponentInChildren<TitleTransitionController>(true);
         }
 
         [Fact]
         public void TitleRoot_GenuineCheck_QuitsInTheFirstFrameAndEntersNoState()
         {
-            NewStart();
-            ManaStateMachine stateMachine = BuildTitleScene(true);
+            GameObject root = Program.BuildScene("Title");
 
             int frames = EngineLoop.RunFrames(30);
 
             Assert.True(Application.QuitRequested);
             Assert.Equal(1, frames);
-            Assert.Null(stateMachine.CurrentState);
+            Assert.Null(root.GetComponentInChildren<ManaStateMachine>().CurrentState);
         }
 
         [Fact]
-        public void LoginChain_SignsInLoadsPlayerDataAndKeepsThePlayerForTheNextStart()
+        public void LoginChain_SignsInLoadsPlayerDataAndTheGemBalance_KeepsThePlayerForTheNextStart()
         {
-            NewStart();
             List<string> statuses = new List<string>();
             GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressAsObservable.Subscribe(s => statuses.Add(s.TextKey));
+            SakashoServer.Balances[100] = 30;
 
             Wait(Observable.ReturnUnit().UsingConnectingOverlayWith(_ =>
                 GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter)));
@@ -113,7 +109,8 @@ namespace Mana.Tests.Framework
             Assert.True(playerId > 0);
             Assert.Equal((uint)playerId, SakashoLoginSetting.PlayerId);
             Assert.True(GameSingleton<LoginManager>.Instance.IsLoggedIn);
-            Assert.Equal(new[] { "LOADING_STATUS_LOGIN", "LOADING_STATUS_GET_DATA" }, statuses);
+            Assert.Equal(new[] { "LOADING_STATUS_LOGIN", "LOADING_STATUS_GET_DATA", "LOADING_STATUS_GET_DATA" }, statuses);
+            Assert.Equal(30, new UserVirtualCurrencyRepository().Get(100u).Balance);
 
             // The next start of the game on this device signs in as the same player.
             EngineLoop.Reset();
@@ -122,142 +119,145 @@ namespace Mana.Tests.Framework
         }
 
         /// <summary>
-        /// The raw asset server the master data is read from: each text table of the master context (empty
-        /// here, as a table with no rows) in the language's variant, and the index naming them, scrambled with
-        /// the game's key as the server keeps them.
+        /// The master tables of a new player's start: the services' card pool with the initial profile title, deck,
+        /// cards and missions, and what the main menu's landing reads (a rank match on now, its rank, the various keys).
         /// </summary>
-        private static void _MakeRawAssetServer(string folder, string variant)
+        private static List<TeldaRel.Transaction.Dao> NewPlayerMasters()
         {
-            Crypter crypter = new Crypter(RawAssetSettings.Key);
-            Directory.CreateDirectory(folder);
-            Dictionary<string, object> index = new Dictionary<string, object>();
-            Mana.MasterContext.DefaultMasterContext context = new Mana.MasterContext.DefaultMasterContext();
-            foreach (System.Reflection.PropertyInfo property in typeof(Mana.MasterContext.DefaultMasterContext).GetProperties())
+            var now = System.DateTime.Now;
+            List<TeldaRel.Transaction.Dao> masters = ServicesMasterData.Tables();
+            masters.Add(new RankMaster(new ArrayList
             {
-                object accessor = property.GetIndexParameters().Length == 0 ? property.GetValue(context) : null;
-                for (System.Type t = accessor == null ? null : accessor.GetType(); t != null; t = t.BaseType)
-                {
-                    if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(MIDEFEN.Repository.FlatBuffersAccessorBase<,,>))
-                    {
-                        string table = t.GetGenericArguments()[0].Name;
-                        FlatBuffers.FlatBufferBuilder builder = new FlatBuffers.FlatBufferBuilder(64);
-                        builder.StartObject(1);
-                        builder.Finish(builder.EndObject());
-                        string fileName = table.ToLowerInvariant() + "_" + variant;
-                        File.WriteAllBytes(Path.Combine(folder, fileName), crypter.Encrypt(builder.SizedByteArray()));
-                        index[RawAssetIndex.Key(table, variant)] = fileName;
-                    }
-                }
-            }
-            File.WriteAllBytes(Path.Combine(folder, RawAssetSettings.IndexName), crypter.Encrypt(System.Text.Encoding.UTF8.GetBytes(MiniJSON.Json.Serialize(index))));
-        }
-
-        /// <summary>
-        /// The title scene's controllers as the scene file holds them: the scene controller with its
-        /// purchase, transition and device migration controllers, the title and download screens, and the
-        /// modal windows the transition asks its window manager for.
-        /// </summary>
-        internal static TitleSceneController BuildTitleSceneController(Transform root)
-        {
-            SceneWiring wiring = new SceneWiring()
-                .Prefab("SNSMigrateController._deviceMigrateSNSListModalWindowPrefab", typeof(DeviceMigrateSNSModalWindow))
-                .Prefab("SNSMigrateController._deviceMigrateSNSCooperationReleaseModalWindowPrefab", typeof(SNSUnLinkConfirmWindow))
-                .Prefab("SNSMigrateController._deviceMigrateSNSCooperationConfirmModalWindowPrefab", typeof(DeviceMigrateSNSConfirmWindow));
-            wiring.Override("ModalWindowManager._modalWindowPrefabList", owner => new List<GameObject>
+                Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
+            }));
+            masters.Add(new RankMatchMaster(new ArrayList
             {
-                wiring.BuildPrefab(typeof(TitleSupportModalWindow)),
-                wiring.BuildPrefab(typeof(TermsOfServiceConfirmModalWindow)),
-                wiring.BuildPrefab(typeof(AssetDownloadConfirmModalWindow)),
-                wiring.BuildPrefab(typeof(AssetDownloadOutOfDiskModalWindow)),
-                wiring.BuildPrefab(typeof(DeleteCacheConfirmModalWindow)),
-                wiring.BuildPrefab(typeof(DeleteCacheCompleteModalWindow))
-            });
-            return wiring.Build<TitleSceneController>("TitleSceneController", root);
+                Row(("ID", 20001L), ("UniqueKey", "rank_match_20001"), ("StartTime", now.AddDays(-1).ToString("yyyy/MM/dd HH:mm:ss")), ("EndTime", now.AddDays(30).ToString("yyyy/MM/dd HH:mm:ss"))),
+            }));
+            masters.Add(new VariousMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("Key", "STOP_BONUS_STAR_RANK_ID"), ("Value", "100")),
+                Row(("ID", 2L), ("Key", "RANK_MATCH_EXCLUDED_MATCHED_USER_NUM"), ("Value", "10")),
+                Row(("ID", 3L), ("Key", "EVENT_MATCH_REWARD_EXTENSION_TIME"), ("Value", "0")),
+                Row(("ID", 4L), ("Key", "MAIN_MENU_BANNER_BEGINNER_CHECK_WORLD_IDS_CSV"), ("Value", "")),
+            }));
+            return masters;
         }
 
         [Fact]
-        public void BehindTheCheck_TitleStatesLeadThroughTermsAndAssetDownloadIntoTheMainMenu()
+        public void BehindTheCheck_TermsDownloadAndMasterData_NewPlayerLandsInTheMainMenuWithTheInitialData()
         {
-            NewStart();
-            string server = Path.Combine(Path.GetTempPath(), "mana-title-test-server-" + System.Guid.NewGuid().ToString("N"));
-            string cache = server + "-cache";
-            AssetBundleSetting.ServerFolder = server;
-            AssetBundleIndexInfo.CacheBasePath = cache;
-            Directory.CreateDirectory(Path.Combine(server, "Common"));
-            File.WriteAllBytes(Path.Combine(server, "Common", "title.bundle"), new byte[300]);
-            File.WriteAllBytes(Path.Combine(server, "Common", "font.bundle"), new byte[200]);
-            string rawServer = server + "-raw";
-            RawAssetSettings.ServerFolder = rawServer;
-            RawAssetSettings.StorageFolder = server + "-raw-storage";
-            _MakeRawAssetServer(rawServer, LocalizationManager.GetLanguageString(GameSingleton<LocalizationManager>.Instance.Language));
+            File.WriteAllBytes(Path.Combine(_assetServer, "Common", "title.bundle"), new byte[300]);
+            File.WriteAllBytes(Path.Combine(_assetServer, "Common", "font.bundle"), new byte[200]);
+            ServerSession.GiveMasters(NewPlayerMasters());
+            SakashoServer.Balances[100] = 30;
             List<string> loadedScenes = new List<string>();
-            UnityEngine.SceneManagement.SceneManager.SceneLoader = name => loadedScenes.Add(name);
+            UnityEngine.SceneManagement.SceneManager.SceneLoader = name =>
+            {
+                loadedScenes.Add(name);
+                Program.BuildScene(name);
+            };
+            // A player who has seen the heads-up notice.
+            GameSingleton<TutorialManager>.Instance.CompleteTutorial(TutorialManager.TutorialKey.HeadsUp, string.Empty, true);
+
+            TitleContainer title;
+            TitleTransitionController transition = StartTitleBehindTheCheck(out title);
+            List<string> steps = new List<string>();
+            transition.onStepChanged += steps.Add;
+
+            // Start: the terms are not agreed to yet, so they are asked first; no sends the player back.
+            title.OnStartButtonClicked();
+            TermsOfServiceConfirmModalWindow terms = transition.GetComponentInChildren<TermsOfServiceConfirmModalWindow>(true);
+            terms.OnNoClicked();
+            Assert.Equal("title", transition.CurrentStep);
+            Assert.False(GameSingleton<LocalizationManager>.Instance.IsAgreedTermsOfService());
+
+            // Start again, agree: the asset download check finds the title bundle missing and asks; yes downloads,
+            // then the master data, the new player's first data and missions, and the main menu.
+            title.OnStartButtonClicked();
+            terms.OnYesClicked();
+            EngineLoop.RunUntil(() => transition.CurrentStep == "asset download confirm", 30);
+            transition.GetComponentInChildren<AssetDownloadConfirmModalWindow>(true).OnYesClicked();
+            EngineLoop.RunUntil(() => loadedScenes.Count > 0, 300);
+            Assert.Equal(new[] { "terms", "title", "terms", "asset download check", "asset download confirm", "asset download", "master data", "main menu" }, steps);
+            Assert.Equal(new[] { "MainMenuScene" }, loadedScenes);
+
+            // The main menu lands (MenuRoot's start and the landing checks) with what the init masters give.
+            MainMenuTransitionController menu = null;
+            EngineLoop.RunUntil(() => (menu = UnityEngine.Object.FindObjectOfType<MainMenuTransitionController>()) != null
+                && Menu.MenuScene.Get<object>(menu, "_currentState").ToString() == "Default", 120);
+            Assert.True(EngineLoop.Exceptions.Count == 0, EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : string.Empty);
+            Assert.Equal("Default", Menu.MenuScene.Get<object>(menu, "_currentState").ToString());
+            var profile = new Mana.Service.UserProfileService().CreateCurrentUserProfile();
+            Assert.Equal((uint)GameSingleton<LoginManager>.Instance.LoginPlayerId, profile.UserProfileModel.SakashoUserId);
+            Assert.Equal(1u, profile.CurrentTitleModel.ID);
+            Assert.Equal(new uint[] { BattleMasterData.Soldier, BattleMasterData.Soldier, BattleMasterData.Giant }, new DeckService().CreateAllUserDeckList().Single().CardIdList);
+            Assert.Equal(2, new UserCardPossessionRepository().CreateByCardId(BattleMasterData.Soldier).Num);
+            Assert.Equal(new[] { ServicesMasterData.DeckSaveMissionId }, GameSingleton<MissionManager>.Instance.UserMissionCollection.Entities.Select(mission => mission.MissionID).ToArray());
+            Assert.Equal(30, new UserVirtualCurrencyRepository().Get(100u).Balance);
+            // Saved on the server: what the next start reads.
+            ServerSession.LoadPlayerData();
+            Assert.Single(new UserProfileRepository().CreateAll());
+        }
+
+        [Fact]
+        public void MasterDataStep_RawAssetIndexMissing_RetryDialogOpens_RetryAfterItIsBackGoesOn()
+        {
+            ServerSession.GiveMasters(ServicesMasterData.Tables());
+            GameSingleton<LocalizationManager>.Instance.SetAgreedTermsOfServiceTime(System.DateTime.UtcNow.ToString("o"));
+            List<string> loadedScenes = new List<string>();
+            UnityEngine.SceneManagement.SceneManager.SceneLoader = loadedScenes.Add;
+            // A new device reads the raw assets first; the server lacks their index for now.
+            string index = Path.Combine(RawAssetSettings.ServerFolder, RawAssetSettings.IndexName);
+            File.Move(index, index + ".away");
             try
             {
-                ManaStateMachine stateMachine = BuildTitleScene(false);
-                TitleSceneController sceneController = BuildTitleSceneController(stateMachine.transform.parent);
-                TitleTransitionController transition = sceneController.GetComponentInChildren<TitleTransitionController>(true);
-                List<string> steps = new List<string>();
-                transition.onStepChanged += steps.Add;
-
-                // What TitleRoot does after the check: log in, then the language for downloads and the state
-                // machine, into "init".
-                Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
-                GameSingleton<AssetDownloadManager>.Instance.SetLanguage(GameSingleton<LocalizationManager>.Instance.Language);
-                stateMachine.Initialize();
-                Assert.True(stateMachine.Goto("init"));
-
-                // The init state sets the scene controller up (the title screen with the player's id) and goes on
-                // to "main".
-                EngineLoop.RunUntil(() => stateMachine.IsInState("main"), 30);
-                Assert.True(stateMachine.IsInState("main"));
-                Assert.Equal("title", transition.CurrentStep);
-                Assert.NotNull(sceneController.PurchaseController);
-
-                // Start: the terms are not agreed to yet, so they are asked first; no sends the player back.
-                TitleContainer title = sceneController.GetComponentInChildren<TitleContainer>(true);
+                TitleContainer title;
+                TitleTransitionController transition = StartTitleBehindTheCheck(out title);
                 title.OnStartButtonClicked();
-                Assert.Equal("terms", transition.CurrentStep);
-                TermsOfServiceConfirmModalWindow terms = sceneController.GetComponentInChildren<TermsOfServiceConfirmModalWindow>(true);
-                terms.OnNoClicked();
-                Assert.Equal("title", transition.CurrentStep);
-                Assert.False(GameSingleton<LocalizationManager>.Instance.IsAgreedTermsOfService());
+                EngineLoop.RunFrames(30);
 
-                // Start again, agree: the asset download check finds the title bundle missing and asks.
-                title.OnStartButtonClicked();
-                terms.OnYesClicked();
-                Assert.True(GameSingleton<LocalizationManager>.Instance.IsAgreedTermsOfService());
-                EngineLoop.RunUntil(() => transition.CurrentStep == "asset download confirm", 30);
-                Assert.Equal("asset download confirm", transition.CurrentStep);
+                Assert.Equal("master data", transition.CurrentStep);
+                DefaultExceptionModalWindow dialog = UnityEngine.Object.FindObjectOfType<DefaultExceptionModalWindow>();
+                Assert.NotNull(dialog);
+                Assert.True(dialog.IsOpen);
+                Assert.Empty(loadedScenes);
 
-                // Download, then the master data, then the main menu.
-                AssetDownloadConfirmModalWindow confirm = sceneController.GetComponentInChildren<AssetDownloadConfirmModalWindow>(true);
-                List<AssetDownloadManager.DownloadCondition> conditions = new List<AssetDownloadManager.DownloadCondition>();
-                GameSingleton<AssetDownloadManager>.Instance.ConditionAsObservable.Subscribe(conditions.Add);
-                confirm.OnYesClicked();
-                EngineLoop.RunUntil(() => loadedScenes.Count > 0, 300);
-                Assert.True(EngineLoop.Exceptions.Count == 0, EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : string.Empty);
-                Assert.Equal(new[] { "title", "terms", "title", "terms", "asset download check", "asset download confirm", "asset download", "master data", "main menu" }, steps);
+                // The index is back; the player taps retry and the title goes on into the main menu.
+                File.Move(index + ".away", index);
+                Menu.MenuScene.Get<UnityEngine.UI.Button>(dialog, "_retryOnlyButton").onClick.Invoke();
+                EngineLoop.RunUntil(() => loadedScenes.Count > 0, 100);
                 Assert.Equal(new[] { "MainMenuScene" }, loadedScenes);
-                Assert.True(conditions[conditions.Count - 1].Completed);
-                Assert.Equal(500ul, conditions[conditions.Count - 1].TotalDownloadedAssetBundleBytes);
-                Assert.False(Wait(GameSingleton<AssetDownloadManager>.Instance.IsRequiredDownload(AssetDownloadGroupDefinition.GetAssetGroupStrings(AssetDownloadGroupDefinition.AssetGroups.All))).IsRequiredDownload);
                 Assert.Empty(EngineLoop.Exceptions);
             }
             finally
             {
-                UnityEngine.SceneManagement.SceneManager.SceneLoader = null;
-                Directory.Delete(server, true);
-                Directory.Delete(rawServer, true);
-                if (Directory.Exists(RawAssetSettings.StorageFolder))
+                if (File.Exists(index + ".away"))
                 {
-                    Directory.Delete(RawAssetSettings.StorageFolder, true);
-                }
-                if (Directory.Exists(cache))
-                {
-                    Directory.Delete(cache, true);
+                    File.Move(index + ".away", index);
                 }
             }
+        }
+
+        [Fact]
+        public void SupportWindow_CacheClearConfirmed_DeletesTheDeviceCacheAndShowsTheClearedWindow()
+        {
+            string cached = Path.Combine(Application.persistentDataPath, "CachedAssets");
+            Directory.CreateDirectory(cached);
+            TitleContainer title;
+            TitleTransitionController transition = StartTitleBehindTheCheck(out title);
+
+            title.OnSupportButtonClicked();
+            TitleSupportModalWindow support = transition.GetComponentInChildren<TitleSupportModalWindow>(true);
+            Menu.MenuScene.Get<UnityEngine.UI.Button>(support, "_deleteCacheButton").onClick.Invoke();
+            DeleteCacheConfirmModalWindow confirm = transition.GetComponentInChildren<DeleteCacheConfirmModalWindow>(true);
+            Assert.True(confirm.IsOpen);
+            confirm.OnYesClicked();
+            EngineLoop.RunFrames(5);
+
+            Assert.False(Directory.Exists(cached));
+            Assert.True(transition.GetComponentInChildren<DeleteCacheCompleteModalWindow>(true).IsOpen);
+            Assert.Empty(EngineLoop.Exceptions);
         }
     }
 }

@@ -17,17 +17,7 @@ namespace Mana.Tests.Services
         /// <summary>A new player's data as the title makes it: profile, decks, cards, titles, guardians, missions.</summary>
         internal static uint NewInitializedPlayer()
         {
-            var playerId = ServerSession.NewPlayer();
-            ServicesMasterData.Load();
-            var init = new UserDataInitService();
-            Assert.False(init.HasInitialized());
-            var tx = new StorableDaoTransaction();
-            init.Execute(tx);
-            new InitUserMissionSaveService().Execute(tx);
-            ServerSession.Wait(tx.Commit());
-            ServerSession.LoadPlayerData();
-            ServicesMasterData.InitializeMissions();
-            return playerId;
+            return ServerSession.NewPlayer(ServicesMasterData.Tables());
         }
 
         [Fact]

@@ -1,4 +1,15 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Mana.Dao.MasterData;
+using Mana.Framework.GameComponent;
+using Mana.Framework.Login;
+using Mana.Framework.Login.Process;
+using Mana.Framework.UI;
+using Mana.Model.Card;
+using Mana.Repository;
+using TeldaRel.RawAsset;
 using TeldaRel.Transaction;
 using UniRx;
 using UnityEngine;
@@ -7,11 +18,15 @@ using Xunit;
 namespace Mana.Tests.Services
 {
     /// <summary>
-    /// A player on the game server stand-in, as the game starts one: logged in, the player data tables read from
-    /// the server into the heap. Answers come on the next frames, so waiting runs the engine loop.
+    /// A player on the game server stand-in, as the game starts one: the title's steps behind its genuine check
+    /// (login, master data from the server, the first data and missions, the gem balance). The master rows are the
+    /// test's input, given to the server stand-in. Answers come on the next frames, so waiting runs the engine loop.
     /// </summary>
     internal static class ServerSession
     {
+        private static readonly string s_servers = Path.Combine(Path.GetTempPath(), "mana-tests-servers-" + System.Guid.NewGuid().ToString("N"));
+        private static int s_masterVersion;
+
         public static string[] PlayerDataKeys()
         {
             return TransactionSetting.PlayerClassFullNames
@@ -19,15 +34,118 @@ namespace Mana.Tests.Services
                 .ToArray();
         }
 
-        /// <summary>A new player, logged in, with the player tables loaded (empty).</summary>
+        /// <summary>
+        /// A new player through the title's steps, the server holding no master data but the title a new player starts
+        /// with (so the player has a profile and nothing else); the test lays its own tables after.
+        /// </summary>
         public static uint NewPlayer()
+        {
+            return NewPlayer(new TeldaRel.Transaction.Dao[] { new TitleMaster(new ArrayList { MasterRows.Row(("ID", 1L), ("IsInitialUnlocked", true)) }) });
+        }
+
+        /// <summary>
+        /// A new player through the title's steps, on a new start of the game: the server holds these master
+        /// tables (and no others); login, master data, first data and missions, as the title runs them.
+        /// </summary>
+        public static uint NewPlayer(IEnumerable<TeldaRel.Transaction.Dao> masters)
+        {
+            NewStart();
+            GiveMasters(masters);
+            var reporter = GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter;
+            Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(reporter));
+            Wait(GameSingleton<LoginManager>.Instance.ExecuteStartup(reporter));
+            Wait(new InitializePlayerDataProcess().Execute());
+            return SakashoServer.PlayerId;
+        }
+
+        /// <summary>
+        /// A new start of the game on a new device, with nothing on the servers: the engine loop, the server stand-in,
+        /// the loaded master data and the device's player id are forgotten. The servers are this test run's own folders:
+        /// the raw assets (the master data's text tables, with no rows) and the master data, which holds none.
+        /// </summary>
+        public static void NewStart()
         {
             EngineLoop.Reset();
             TransactionManager.Reset();
             SakashoServer.Reset();
-            var playerId = SakashoServer.Login();
-            LoadPlayerData();
-            return playerId;
+            MasterContextMap.UnloadAll();
+            CardInfoRepository.CacheClear();
+            CardInfo.SetCardInfoRepository(new CardInfoRepository());
+            PlayerPrefs.DeleteKey(GetOrCreatePlayerDataProcess.PLAYER_ID_KEY);
+            // The game's text tables (the login reports its steps in them): the start's, unless the test uses its own.
+            if (Resources.RootPath.Length == 0)
+            {
+                Mana.Start.Program.UseResources();
+            }
+            _UseRawAssets();
+            SakashoMasterData.Folder = Path.Combine(s_servers, "masters");
+            if (Directory.Exists(SakashoMasterData.Folder))
+            {
+                Directory.Delete(SakashoMasterData.Folder, true);
+            }
+            Directory.CreateDirectory(SakashoMasterData.Folder);
+        }
+
+        /// <summary>
+        /// The server stand-in holds these master tables (each replaces the table of its type), under a new version.
+        /// </summary>
+        public static void GiveMasters(IEnumerable<TeldaRel.Transaction.Dao> masters)
+        {
+            foreach (var master in masters)
+            {
+                var rows = new ArrayList(master.ToDict().Values.Cast<object>().ToList());
+                File.WriteAllText(Path.Combine(SakashoMasterData.Folder, master.GetType().FullName + ".json"), MiniJSON.Json.Serialize(rows));
+            }
+            File.WriteAllText(Path.Combine(SakashoMasterData.Folder, SakashoMasterData.VersionFileName), (++s_masterVersion).ToString());
+        }
+
+        /// <summary>The title's master data step again (a later start of the game), reading what the server holds now.</summary>
+        public static void LoadMasters()
+        {
+            MasterContextMap.UnloadAll();
+            CardInfoRepository.CacheClear();
+            Wait(GameSingleton<LoginManager>.Instance.ExecuteStartup(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
+        }
+
+        /// <summary>
+        /// The raw asset server of this test run: every text table of the master context with no rows, in each
+        /// language's variant, and the index naming them, scrambled with the game's key as the server keeps them.
+        /// </summary>
+        private static void _UseRawAssets()
+        {
+            string folder = Path.Combine(s_servers, "raw");
+            RawAssetSettings.ServerFolder = folder;
+            RawAssetSettings.StorageFolder = Path.Combine(s_servers, "raw-storage");
+            if (Directory.Exists(folder))
+            {
+                return;
+            }
+            Crypter crypter = new Crypter(RawAssetSettings.Key);
+            Directory.CreateDirectory(folder);
+            Dictionary<string, object> index = new Dictionary<string, object>();
+            Mana.MasterContext.DefaultMasterContext context = new Mana.MasterContext.DefaultMasterContext();
+            foreach (System.Reflection.PropertyInfo property in typeof(Mana.MasterContext.DefaultMasterContext).GetProperties())
+            {
+                object accessor = property.GetIndexParameters().Length == 0 ? property.GetValue(context) : null;
+                for (System.Type t = accessor == null ? null : accessor.GetType(); t != null; t = t.BaseType)
+                {
+                    if (!t.IsGenericType || t.GetGenericTypeDefinition() != typeof(MIDEFEN.Repository.FlatBuffersAccessorBase<,,>))
+                    {
+                        continue;
+                    }
+                    string table = t.GetGenericArguments()[0].Name;
+                    FlatBuffers.FlatBufferBuilder builder = new FlatBuffers.FlatBufferBuilder(64);
+                    builder.StartObject(1);
+                    builder.Finish(builder.EndObject());
+                    foreach (string variant in new[] { SystemLanguage.Japanese, SystemLanguage.English }.Select(LocalizationManager.GetLanguageString))
+                    {
+                        string fileName = table.ToLowerInvariant() + "_" + variant;
+                        File.WriteAllBytes(Path.Combine(folder, fileName), crypter.Encrypt(builder.SizedByteArray()));
+                        index[RawAssetIndex.Key(table, variant)] = fileName;
+                    }
+                }
+            }
+            File.WriteAllBytes(Path.Combine(folder, RawAssetSettings.IndexName), crypter.Encrypt(System.Text.Encoding.UTF8.GetBytes(MiniJSON.Json.Serialize(index))));
         }
 
         /// <summary>Reads the player's tables from the server again (what a later start of the game sees).</summary>

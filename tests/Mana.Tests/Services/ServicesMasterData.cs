@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Mana.Dao.MasterData;
 using Mana.Framework.GameComponent;
 using Mana.Model.Card;
-using Mana.Repository;
 using Mana.Scene.Mission.Manager;
 using Mana.Tests.Battle;
 using TeldaRel.Transaction;
@@ -12,8 +11,9 @@ using static Mana.Tests.MasterRows;
 namespace Mana.Tests.Services
 {
     /// <summary>
-    /// The master data the player services read, put on the heap as the game reads it: the battle tests' card
-    /// pool with dust prices, titles, the initial deck, cards, title and missions, and one mission (save a deck).
+    /// The master data the player services read, given to the game server stand-in, from which the title's master
+    /// data step reads it: the battle tests' card pool with dust prices, titles, the initial deck, cards, title and
+    /// missions, and one mission (save a deck).
     /// </summary>
     internal static class ServicesMasterData
     {
@@ -28,41 +28,56 @@ namespace Mana.Tests.Services
                 ("ReleaseDate", "2017/01/01 00:00:00"), ("AttackVoiceName", ""), ("SummonVoiceName", ""), ("DeathVoiceName", ""));
         }
 
-        public static void Load()
+        /// <summary>
+        /// The master tables: the battle tests' card pool (as BattleMasterData lays it out) with the cards' dust
+        /// prices, and the tables above.
+        /// </summary>
+        public static List<TeldaRel.Transaction.Dao> Tables()
         {
             BattleMasterData.Load();
-            HeapManager.Put(new CardMaster(new ArrayList
+            var tables = new List<TeldaRel.Transaction.Dao>();
+            foreach (var type in new[] { typeof(AllianceMaster), typeof(CardTribeMaster), typeof(SkillKeywordMaster), typeof(CardStatusMaster), typeof(SkillMaster),
+                typeof(SkillTargetMaster), typeof(GuardianMaster), typeof(CpuFeatureMaster) })
+            {
+                tables.Add(HeapManager.Get(type.FullName));
+            }
+            tables.Add(new CardMaster(new ArrayList
             {
                 Card(BattleMasterData.Soldier, 101, SoldierBuyDust, SoldierSellDust),
                 Card(BattleMasterData.Giant, 102, 100, 25),
                 Card(BattleMasterData.Bolt, 201, 40, 10),
-            }).CloneRaw());
-            CardInfoRepository.CacheClear();
-            CardInfo.SetCardInfoRepository(new CardInfoRepository());
-
-            HeapManager.Put(new TitleMaster(new ArrayList { Row(("ID", 1L), ("IsInitialUnlocked", true)), Row(("ID", 2L), ("IsInitialUnlocked", false)) }).CloneRaw());
-            HeapManager.Put(new InitTitleMaster(new ArrayList { Row(("ID", 1L), ("TitleId", 1L)) }).CloneRaw());
-            HeapManager.Put(new InitDeckMaster(new ArrayList
+            }));
+            tables.Add(new TitleMaster(new ArrayList { Row(("ID", 1L), ("IsInitialUnlocked", true)), Row(("ID", 2L), ("IsInitialUnlocked", false)) }));
+            tables.Add(new InitTitleMaster(new ArrayList { Row(("ID", 1L), ("TitleId", 1L)) }));
+            tables.Add(new InitDeckMaster(new ArrayList
             {
                 Row(("ID", 1L), ("AllianceId", 1L), ("GuardianId", (long)BattleMasterData.GuardianId),
                     ("CardIds", new List<object> { (long)BattleMasterData.Soldier, (long)BattleMasterData.Soldier, (long)BattleMasterData.Giant })),
-            }).CloneRaw());
-            HeapManager.Put(new InitCardPossessionMaster(new ArrayList
+            }));
+            tables.Add(new InitCardPossessionMaster(new ArrayList
             {
                 Row(("ID", 1L), ("CardId", (long)BattleMasterData.Soldier), ("Num", 2L)),
                 Row(("ID", 2L), ("CardId", (long)BattleMasterData.Giant), ("Num", 1L)),
-            }).CloneRaw());
-            HeapManager.Put(new ScheduleMaster(new ArrayList()).CloneRaw());
-            HeapManager.Put(new MissionMaster(new ArrayList
+            }));
+            tables.Add(new ScheduleMaster(new ArrayList()));
+            tables.Add(new MissionMaster(new ArrayList
             {
                 Row(("ID", (long)DeckSaveMissionId), ("MissionType", 1L), ("MissionConditionType", (long)Mana.Model.Mission.MissionConditionType.DeckSave),
                     ("ConditionNum", 1L), ("RewardItemType", (long)Mana.Model.Reward.RewardType.Dust), ("RewardNum", 50L),
                     ("ChildMissionIds", new List<object>()), ("ScheduleId", 0L)),
-            }).CloneRaw());
-            HeapManager.Put(new InitMissionMaster(new ArrayList
+            }));
+            tables.Add(new InitMissionMaster(new ArrayList
             {
                 Row(("ID", 1L), ("MissionID", (long)DeckSaveMissionId), ("MissionStatus", 0L), ("CurrentNum", 0L), ("ResetsAt", "1970/01/01 00:00:00")),
-            }).CloneRaw());
+            }));
+            return tables;
+        }
+
+        /// <summary>The tables given to the server stand-in and read by the title's master data step.</summary>
+        public static void Load()
+        {
+            ServerSession.GiveMasters(Tables());
+            ServerSession.LoadMasters();
         }
 
         /// <summary>The mission manager reads the player's missions, as the title does after loading.</summary>

@@ -1,3 +1,5 @@
+using Mana.Framework.GameComponent;
+using Mana.Scene.Mission.Manager;
 using MIDEFEN.Repository;
 using Mana.Service;
 using UniRx;
@@ -6,7 +8,8 @@ namespace Mana.Framework.Login.Process
 {
     /// <summary>
     /// Gives a player without data (the first start) the first profile, decks, cards, titles and
-    /// guardians, and saves them to the server; a player with data is left as is.
+    /// guardians, and every player the initial missions they lack, and saves them to the server; a player's
+    /// other data is left as is. Then the mission manager reads the player's missions.
     /// </summary>
     public class InitializePlayerDataProcess : ILoginProcess
     {
@@ -19,15 +22,16 @@ namespace Mana.Framework.Login.Process
         {
             return Observable.Defer(() =>
             {
-                UserDataInitService service = new UserDataInitService();
-                if (service.HasInitialized())
-                {
-                    return Observable.ReturnUnit();
-                }
                 StorableDaoTransaction tx = new StorableDaoTransaction();
-                service.Execute(tx);
+                UserDataInitService service = new UserDataInitService();
+                if (!service.HasInitialized())
+                {
+                    service.Execute(tx);
+                }
+                new InitUserMissionSaveService().Execute(tx);
                 return tx.Commit().AsUnitObservable();
-            });
+            })
+            .SelectMany(_ => GameSingleton<MissionManager>.Instance.Initialize());
         }
     }
 }

@@ -1,14 +1,17 @@
 using System;
 using Mana.Framework.AssetDownload;
+using Mana.Framework.Audio;
 using Mana.Framework.Exception;
 using Mana.Framework.GameComponent;
 using Mana.Framework.Login;
+using Mana.Framework.Login.Process;
 using Mana.Framework.UI;
 using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.UI.Modal;
 using Mana.GameComponent.Title.Container;
 using Mana.GameComponent.Title.Modal;
 using Mana.Model.SceneParameter;
+using Mana.Service.GameApplication;
 using UniRx;
 using UnityEngine;
 
@@ -17,7 +20,8 @@ namespace Mana.GameComponent.Title.Controller
     /// <summary>
     /// Leads the player through the title after the login: the title screen, then on start the terms
     /// of service (until agreed to), the asset download when the assets are not all there (with the
-    /// disk space check), the master data, and into the main menu.
+    /// disk space check), the audio channels, the master data, the player's first data and missions,
+    /// and into the main menu. The support window's cache clear is answered here too.
     /// </summary>
     public class TitleTransitionController : GameBehaviour
     {
@@ -52,6 +56,13 @@ namespace Mana.GameComponent.Title.Controller
             _titleContainer.onStartButtonClicked += _OnStartButtonClicked;
             _titleContainer.onSupportButtonClicked += () => _modalWindowManager.Get<TitleSupportModalWindow>().Show();
             _modalWindowManager.SetInitializer<TitleSupportModalWindow>(window => window.Initialize(_modalWindowManager));
+            _modalWindowManager.SetInitializer<DeleteCacheConfirmModalWindow>(confirm => confirm.OnYesObservable().Subscribe(_ =>
+            {
+                confirm.Hide();
+                new CacheClearService().Execute().Subscribe(__ => _modalWindowManager.Get<DeleteCacheCompleteModalWindow>().Show()).AddTo(_subscriptions);
+            }).AddTo(_subscriptions));
+            // The cache is gone: the game starts again from its first scene.
+            _modalWindowManager.SetInitializer<DeleteCacheCompleteModalWindow>(complete => complete.onConfirmed += () => SceneSwitcher.SwitchScene(Scenes.PreProcess));
         }
 
         /// <summary>
@@ -154,7 +165,10 @@ namespace Mana.GameComponent.Title.Controller
         {
             _SetStep("master data");
             Observable.ReturnUnit()
-                .UsingConnectingOverlayWith(_ => GameSingleton<LoginManager>.Instance.ExecuteStartup(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter))
+                .UsingConnectingOverlayWith(_ => Observable.FromCoroutine(GameSingleton<AudioSystem>.Instance.PrepareChannels)
+                    .SelectMany(__ => GameSingleton<LoginManager>.Instance.ExecuteStartup(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter))
+                    .SelectMany(__ => new InitializePlayerDataProcess().Execute()))
+                .RethrowIfSakashoException()
                 .ShowDialogIfGameException(ExceptionDialogType.Retry)
                 .ShowDialogIfGameFatalException(ExceptionDialogType.Quit)
                 .Subscribe(_ =>
