@@ -184,10 +184,11 @@ namespace Mana.Tests.Framework
 
             // The main menu lands (MenuRoot's start and the landing checks) with what the init masters give.
             MainMenuTransitionController menu = null;
-            EngineLoop.RunUntil(() => (menu = UnityEngine.Object.FindObjectOfType<MainMenuTransitionController>()) != null
-                && Menu.MenuScene.Get<object>(menu, "_currentState").ToString() == "Default", 120);
-            Assert.True(EngineLoop.Exceptions.Count == 0, EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : string.Empty);
-            Assert.Equal("Default", Menu.MenuScene.Get<object>(menu, "_currentState").ToString());
+            System.Func<bool> landed = () => (menu = UnityEngine.Object.FindObjectOfType<MainMenuTransitionController>()) != null
+                && Menu.MenuScene.Get<object>(menu, "_rootController") != null && Menu.MenuScene.Get<object>(menu, "_currentState").ToString() == "Default";
+            EngineLoop.RunUntil(landed, 120);
+            Assert.True(landed(), EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : "the main menu did not land");
+            Assert.Empty(EngineLoop.Exceptions);
             var profile = new Mana.Service.UserProfileService().CreateCurrentUserProfile();
             Assert.Equal((uint)GameSingleton<LoginManager>.Instance.LoginPlayerId, profile.UserProfileModel.SakashoUserId);
             Assert.Equal(1u, profile.CurrentTitleModel.ID);
@@ -195,6 +196,8 @@ namespace Mana.Tests.Framework
             Assert.Equal(2, new UserCardPossessionRepository().CreateByCardId(BattleMasterData.Soldier).Num);
             Assert.Equal(new[] { ServicesMasterData.DeckSaveMissionId }, GameSingleton<MissionManager>.Instance.UserMissionCollection.Entities.Select(mission => mission.MissionID).ToArray());
             Assert.Equal(30, new UserVirtualCurrencyRepository().Get(100u).Balance);
+            // The audio channels the player settings set volumes on.
+            Assert.NotNull(GameSingleton<Mana.Framework.Audio.AudioSystem>.Instance.BgmChannel);
             // Saved on the server: what the next start reads.
             ServerSession.LoadPlayerData();
             Assert.Single(new UserProfileRepository().CreateAll());
