@@ -213,16 +213,11 @@ namespace Mana.Tests.Arena
         public void EntryPanel_ChipsShortOfTheFee_ChipEntryStaysClosedAndThePaymentIsRefused()
         {
             // A new player as the title makes one: the player data initialized (profile with no chips).
-            ServerSession.NewPlayer();
             UseResources();
-            ServicesMasterData.Load();
-            var tx = new StorableDaoTransaction();
-            new Mana.Service.UserDataInitService().Execute(tx);
-            ServerSession.Wait(tx.Commit());
-            ServerSession.LoadPlayerData();
+            PlayerServiceTests.NewInitializedPlayer();
             ArenaMasterData.Load();
             int fee = Config.Arena.ARENA_CHIP_ENTRY_FEE;
-            tx = new StorableDaoTransaction();
+            var tx = new StorableDaoTransaction();
             new Mana.Service.UserProfileService().GiveArenaChip(fee - 1, tx);
             ServerSession.Wait(tx.Commit());
             ServerSession.LoadPlayerData();

@@ -33,8 +33,6 @@ namespace Mana.Tests.Services
         [Fact]
         public void AfterABattle_BattleCountedMissionsMoveByItsLog_OtherBattleTypesDoNot()
         {
-            ServerSession.NewPlayer();
-            ServicesMasterData.Load();
             var battleInfo = BattleMasterData.CreateBattle(new[] { BattleMasterData.Bolt, BattleMasterData.Soldier }, new[] { BattleMasterData.Soldier }, 20);
             string battleType = ((int)battleInfo.Type).ToString();
             string otherBattleType = ((int)Mana.Model.Battle.BattleType.RankBattle).ToString();
@@ -47,16 +45,14 @@ namespace Mana.Tests.Services
                 _Mission(5, MissionConditionType.DamageAtOneBlow, 5, ""),
                 _Mission(6, MissionConditionType.UnitDestroy, 1, ""),
             };
-            HeapManager.Put(new MissionMaster(missions).CloneRaw());
-            HeapManager.Put(new InitMissionMaster(new ArrayList(Enumerable.Range(1, 6).Select(id => (object)new Dictionary<string, object>
+            // A new player whose initial missions are these six (the title saves them and the mission manager reads them).
+            var masters = ServicesMasterData.Tables().Where(table => !(table is MissionMaster) && !(table is InitMissionMaster)).ToList();
+            masters.Add(new MissionMaster(missions));
+            masters.Add(new InitMissionMaster(new ArrayList(Enumerable.Range(1, 6).Select(id => (object)new Dictionary<string, object>
             {
                 { "ID", (long)id }, { "MissionID", (long)id }, { "MissionStatus", 0L }, { "CurrentNum", 0L }, { "ResetsAt", "1970/01/01 00:00:00" },
-            }).ToList())).CloneRaw());
-            var tx = new StorableDaoTransaction();
-            new InitUserMissionSaveService().Execute(tx);
-            ServerSession.Wait(tx.Commit());
-            ServerSession.LoadPlayerData();
-            ServicesMasterData.InitializeMissions();
+            }).ToList())));
+            ServerSession.NewPlayer(masters);
 
             // What the player did, as the battle's commands log it: Bolt twice and a Soldier, 3 and 2 damage to one
             // unit, 1 to the guardian; nothing destroyed.
@@ -68,7 +64,7 @@ namespace Mana.Tests.Services
             log.AddDamageToUnit(101, 2);
             log.AddDamageToGuardian(1);
 
-            tx = new StorableDaoTransaction();
+            var tx = new StorableDaoTransaction();
             new BattleMissionCheckService().Check(battleInfo, true, tx);
             ServerSession.Wait(tx.Commit());
             ServerSession.LoadPlayerData();
