@@ -6,6 +6,7 @@ using System.Linq;
 using Mana.GameComponent.Arena.Controller.ViewController;
 using Mana.GameComponent.Arena.UI.Common;
 using Mana.GameComponent.Arena.UI.Modal;
+using Mana.GameComponent.Arena.UI.GuardianSelect;
 using Mana.GameComponent.Arena.UI.Landing;
 using Mana.GameComponent.Arena.UI.Modal.ArenaRewardModal;
 using Mana.GameComponent.Arena.UI.RewardEffect;
@@ -84,6 +85,7 @@ namespace Mana.Start
                 .Override("GuardianSelectListContainer._guardianSelectButtonContainerOpenAnimationNameList", go => new List<string> { "In1", "In2", "In3" })
                 .Override("GuardianSelectListContainer._guardianSelectListContainerCloseAnimationNameList", go => new List<string> { "Out1", "Out2", "Out3" })
                 .Override("GuardianSelectListContainer._guardianSelectButtonParentTransformList", go => Slots(go, "Slot", 3))
+                .Override("GuardianSelectListContainer._decisionButton", Button("DecisionButton", typeof(GuardianSelectListContainer), "OnDecisionButtonClicked"))
                 .Override("GuardianSelectButtonContainer._backgroundOnGameObject", go =>
                 {
                     var on = SceneWiring.NewObject("BackgroundOn");
@@ -91,6 +93,19 @@ namespace Mana.Start
                     on.AddComponent<AnimatorHandler>();
                     return on;
                 })
+                // The egg of the run's reward: the door, the stamp of the rewards, a layout for one to six rewards.
+                .Prefab("ArenaRewardEffectContainer._arenaDoorClosePrefab", typeof(AnimatorHandler))
+                .Override("ArenaRewardEffectContainer._arenaGetRewardContainer", go =>
+                {
+                    var stamp = SceneWiring.NewObject("ArenaGetRewardContainer");
+                    stamp.transform.SetParent(go.transform, false);
+                    stamp.AddComponent<AnimatorHandler>();
+                    stamp.SetActive(false);
+                    return stamp;
+                })
+                .Override("ArenaRewardEffectContainer._arenaRewardLayoutContainerList", go => Slots(go, "ArenaRewardLayout", 6)
+                    .Select(layout => (ArenaRewardLayoutContainer)wiring.Wire(layout.gameObject, typeof(ArenaRewardLayoutContainer))).ToList())
+                .Override("ArenaRewardLayoutContainer._rewardParentTransformList", go => Slots(go, "Reward", 6))
                 // The card pick: three candidate slots, the candidate card and the deck's completion effect.
                 .Override("ArenaCardAppearanceContainer._pickTargetCardParentTransformList", go => Slots(go, "PickSlot", 3))
                 .Prefab("ArenaCardAppearanceContainer._arenaPickCardTargetCardPrefab", typeof(ArenaPickTargetCard))

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Mana.GameComponent.Arena.Controller.ViewController;
+using Mana.GameComponent.Arena.UI.Common;
 using Mana.GameComponent.Arena.UI.GuardianSelect;
 using Mana.GameComponent.Arena.UI.Landing;
 using Mana.GameComponent.Arena.UI.Modal;
@@ -53,6 +54,66 @@ namespace Mana.Tests.Arena
         {
             button.GetComponent<UIGameButton>().OnPointerClick(new PointerEventData(EventSystem.current));
             EngineLoop.RunFrames(2);
+        }
+
+        /// <summary>The player enters with chips (the lobby's chip entry, Yes on its confirm) and the hero choice stands.</summary>
+        private static GameObject EnterWithChips()
+        {
+            var root = ArenaScene.Enter(Scenes.Arena);
+            root.GetComponentInChildren<ArenaLandingCloseContainer>().OnEnterByArenaChipButtonClicked();
+            root.GetComponentInChildren<ArenaEnterConfirmModalWindow>().OnYesClicked();
+            var heroChoice = root.GetComponentInChildren<GuardianSelectListViewController>(true);
+            EngineLoop.RunUntil(() => heroChoice.GetComponentsInChildren<GuardianSelectButtonContainer>().Length == 3, 300);
+            return root;
+        }
+
+        /// <summary>A flick upwards on the card, as the finger does it: begin, then end 100 points higher.</summary>
+        private static void FlickUp(ArenaPickTargetCard card)
+        {
+            var flick = card.GetComponentInChildren<UIFlick>();
+            flick.OnBeginDrag(new PointerEventData(EventSystem.current) { pressPosition = Vector2.zero, position = Vector2.zero });
+            flick.OnEndDrag(new PointerEventData(EventSystem.current) { pressPosition = Vector2.zero, position = new Vector2(0f, 100f) });
+        }
+
+        [Fact]
+        public void Picks_DecisionBeforeAChoiceIgnored_TheSecondHeroThenThirtyCardsOfItsAlliance_BackInTheLobbyWithTheDeck()
+        {
+            NewPlayer(Mana.Model.Config.Arena.ARENA_CHIP_ENTRY_FEE);
+            var root = EnterWithChips();
+            var heroes = root.GetComponentInChildren<GuardianSelectListContainer>();
+            var buttons = heroes.GetComponentsInChildren<GuardianSelectButtonContainer>();
+            var offered = buttons.Select(b => b.GuardianModel.ID).ToArray();
+
+            // The decision before any hero is chosen: the button is off, nothing is saved.
+            var decision = ArenaScene.Field<PatternButton>(heroes, "_decisionButton");
+            Tap(decision);
+            Assert.Equal(0u, new UserArenaChallengeRepository().CreateSingleOrDefault().GuardianId);
+
+            // The second hero, then the decision: the card pick comes up with three cards of that hero's alliance.
+            buttons[1].OnGuardianSelected();
+            Tap(decision);
+            var pick = root.GetComponentInChildren<CardPickViewController>(true);
+            EngineLoop.RunUntil(() => pick.GetComponentsInChildren<ArenaPickTargetCard>().Length == 3, 300);
+            uint alliance = new Mana.Repository.MasterData.GuardianRepository(MasterContextMap.Default).CreateById(offered[1]).AllianceId;
+            var picked = new List<uint>();
+            for (int i = 0; i < Mana.Model.Config.VALID_DECK_CARD_NUM; i++)
+            {
+                var cards = pick.GetComponentsInChildren<ArenaPickTargetCard>();
+                Assert.Equal(3, cards.Length);
+                Assert.All(cards, c => Assert.Contains(c.CardInfo.ID, ArenaMasterData.CardsOfAlliance(alliance)));
+                FlickUp(cards[0]);
+                picked.Add(cards[0].CardInfo.ID);
+                EngineLoop.RunFrames(5);
+            }
+            var lobby = root.GetComponentInChildren<ArenaLandingOpenContainer>(true);
+            EngineLoop.RunUntil(() => lobby.gameObject.activeInHierarchy, 300);
+
+            Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+            Assert.True(lobby.gameObject.activeInHierarchy);
+            ServerSession.LoadPlayerData();
+            var run = new UserArenaChallengeRepository().CreateSingleOrDefault();
+            Assert.Equal(offered[1], run.GuardianId);
+            Assert.Equal(picked, run.CardIds);
         }
 
         [Fact]
