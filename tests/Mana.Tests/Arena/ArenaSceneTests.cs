@@ -9,7 +9,13 @@ using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.GameComponent.Gacha.UI.Modal;
+using Mana.Dao.MasterData;
+using Mana.GameComponent.Common.UI.Matching;
+using Mana.Model.Arena;
 using Mana.Repository.PlayerData;
+using System.Collections;
+using TeldaRel.Transaction;
+using static Mana.Tests.MasterRows;
 using Mana.Tests.Services;
 using MIDEFEN.Repository;
 using UnityEngine;
@@ -73,6 +79,109 @@ namespace Mana.Tests.Arena
             var flick = card.GetComponentInChildren<UIFlick>();
             flick.OnBeginDrag(new PointerEventData(EventSystem.current) { pressPosition = Vector2.zero, position = Vector2.zero });
             flick.OnEndDrag(new PointerEventData(EventSystem.current) { pressPosition = Vector2.zero, position = new Vector2(0f, 100f) });
+        }
+
+        /// <summary>Entered with chips, the first hero and the first of each three cards picked: back in the lobby with the run's deck.</summary>
+        private static GameObject PlayToTheLobbyWithADeck()
+        {
+            var root = EnterWithChips();
+            root.GetComponentInChildren<GuardianSelectButtonContainer>().OnGuardianSelected();
+            root.GetComponentInChildren<GuardianSelectListContainer>().OnDecisionButtonClicked();
+            var pick = root.GetComponentInChildren<CardPickViewController>(true);
+            for (int i = 0; i < Mana.Model.Config.VALID_DECK_CARD_NUM; i++)
+            {
+                EngineLoop.RunUntil(() => pick.GetComponentsInChildren<ArenaPickTargetCard>().Length == 3, 300);
+                FlickUp(pick.GetComponentsInChildren<ArenaPickTargetCard>()[0]);
+                EngineLoop.RunFrames(5);
+            }
+            var lobby = root.GetComponentInChildren<ArenaLandingOpenContainer>(true);
+            EngineLoop.RunUntil(() => lobby.gameObject.activeInHierarchy, 300);
+            return root;
+        }
+
+        /// <summary>
+        /// The CPU players and decks the matching falls back to (one deck switched off), the backgrounds a battle draws
+        /// from, and a matching that gives up after a second.
+        /// </summary>
+        private static void LoadMatchMasters()
+        {
+            HeapManager.Put(new PvpCpuMaster(new ArrayList
+            {
+                Row(("ID", 7L), ("BattleType", (long)Mana.Model.Battle.BattleType.RankBattle), ("BattleId", 0L), ("CpuName", "Arena CPU"), ("TitleId", 1L), ("RankId", 115L), ("Rate", 1500L), ("AILogicType", (long)Mana.Model.Battle.AILogicType.Evaluation),
+                    ("AILogicId", 3L), ("GuardianId", (long)ArenaMasterData.Heroes[1]), ("CardIds", new List<object>()), ("IsValid", true)),
+            }).CloneRaw());
+            HeapManager.Put(new ArenaCpuDeckMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("GuardianId", (long)ArenaMasterData.Heroes[1]), ("CardIds", new ArrayList(ArenaMasterData.CardsOfAlliance(2).Select(id => (object)(long)id).ToList())), ("IsValid", true)),
+                Row(("ID", 2L), ("GuardianId", (long)ArenaMasterData.Heroes[2]), ("CardIds", new ArrayList(ArenaMasterData.CardsOfAlliance(3).Select(id => (object)(long)id).ToList())), ("IsValid", false)),
+            }).CloneRaw());
+            HeapManager.Put(new BattleBackgroundMaster(new ArrayList { Row(("ID", 1L), ("BackgroundId", 1L), ("BgmName", "bgm_battle"), ("IsRandomAvailable", true)) }).CloneRaw());
+            HeapManager.Put(new TipsMaster(new ArrayList()).CloneRaw());
+            HeapManager.Put(new ArenaVariousMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("Type", (long)ArenaVariousType.PickRatioSpellCard), ("Value1", "1.0")),
+                Row(("ID", 2L), ("Type", (long)ArenaVariousType.MatchingDefaultMsecTimeout), ("Value1", "1000")),
+            }).CloneRaw());
+        }
+
+        /// <summary>
+        /// The battle handed over (its scene parameter) played to this result: stored as the battle's result does it
+        /// (the arena result helper in the result's transaction), then the result modal's back button to the arena.
+        /// </summary>
+        private static GameObject PlayBattle(Mana.Model.SceneParameter.BattleSceneParam param, bool isWin)
+        {
+            var battleInfo = new Mana.Model.Battle.BattleInfo();
+            battleInfo.InitializeBattleDataByBattleInitParam(new Mana.Service.BattleInitParamService().CreateBattleInitParam(param));
+            var services = new Mana.Service.Battle.Manager.BattleServiceManager();
+            services.Initialize();
+            var helper = new Mana.GameComponent.Battle.Helper.Result.ArenaBattleResultHelper(battleInfo, services, null);
+            var tx = new StorableClaimAchievementTransaction();
+            helper.StoreBattleResult(isWin, tx);
+            ServerSession.Wait(tx.Commit());
+            typeof(Mana.GameComponent.Battle.Helper.Result.ArenaBattleResultHelper).GetMethod("_BackToArena", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(helper, new object[] { false });
+            EngineLoop.RunFrames(60);
+            return UnityEngine.Object.FindObjectsOfType<Mana.Scene.SceneRoot>().Single().gameObject;
+        }
+
+        [Fact]
+        public void Matches_CancelledMatchingStartsNoBattle_TheCpuFallbackHandsTheValidDeckToTheBattle_ResultsRegistered()
+        {
+            NewPlayer(Mana.Model.Config.Arena.ARENA_CHIP_ENTRY_FEE);
+            LoadMatchMasters();
+            var root = PlayToTheLobbyWithADeck();
+            var deck = new UserArenaChallengeRepository().CreateSingleOrDefault().CardIds;
+
+            // The battle start, then cancel on the matching window: no battle.
+            root.GetComponentInChildren<ArenaLandingOpenContainer>().OnBattleStartButtonClicked();
+            var matching = root.GetComponentInChildren<CommonMatchingModalWindow>();
+            Assert.True(matching.IsOpen);
+            matching.OnCancelClicked();
+            EngineLoop.RunFrames(120);
+            Assert.Empty(ArenaScene.Battles);
+
+            // Again, and no one else is looking for a match: after the matching's time the CPU with the valid deck.
+            root.GetComponentInChildren<ArenaLandingOpenContainer>().OnBattleStartButtonClicked();
+            EngineLoop.RunUntil(() => ArenaScene.Battles.Count > 0, 600);
+            Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+            var battle = Assert.Single(ArenaScene.Battles);
+            Assert.Equal(Mana.Model.Battle.BattleType.ArenaBattle, battle.Type);
+            Assert.Equal(deck, battle.SelfCardIds);
+            Assert.Equal(ArenaMasterData.CardsOfAlliance(2), battle.OpponentCardIds);
+            Assert.Equal(ArenaMasterData.Heroes[1], battle.OpponentGuardian.GuardianModel.ID);
+
+            // A win, then a loss: each registered on the run, the lobby back with its marks.
+            root = PlayBattle(battle, true);
+            root.GetComponentInChildren<ArenaLandingOpenContainer>().OnBattleStartButtonClicked();
+            EngineLoop.RunUntil(() => ArenaScene.Battles.Count > 1, 600);
+            root = PlayBattle(ArenaScene.Battles[1], false);
+
+            Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+            ServerSession.LoadPlayerData();
+            var run = new UserArenaChallengeRepository().CreateSingleOrDefault();
+            Assert.Equal((1, 1), (run.WinCount, run.LoseCount));
+            Assert.Equal(new uint[] { 0, 0 }, run.OpponentUserIds);
+            Assert.True(root.GetComponentInChildren<ArenaLandingOpenContainer>().gameObject.activeInHierarchy);
         }
 
         [Fact]
