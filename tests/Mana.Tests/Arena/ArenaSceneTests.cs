@@ -12,6 +12,8 @@ using Mana.GameComponent.Gacha.UI.Modal;
 using Mana.Dao.MasterData;
 using Mana.GameComponent.Common.UI.Matching;
 using Mana.Model.Arena;
+using Mana.Model.Reward;
+using Mana.GameComponent.Arena.UI.RewardEffect;
 using Mana.Repository.PlayerData;
 using System.Collections;
 using TeldaRel.Transaction;
@@ -182,6 +184,113 @@ namespace Mana.Tests.Arena
             Assert.Equal((1, 1), (run.WinCount, run.LoseCount));
             Assert.Equal(new uint[] { 0, 0 }, run.OpponentUserIds);
             Assert.True(root.GetComponentInChildren<ArenaLandingOpenContainer>().gameObject.activeInHierarchy);
+        }
+
+        /// <summary>The run's rewards: three wins give 50 chips, no win 10 chips.</summary>
+        private static void LoadRewardMasters()
+        {
+            HeapManager.Put(new ArenaRewardMaster(new ArrayList
+            {
+                Reward(1, 3, (RewardType.ArenaChip, 50)), Reward(2, 0, (RewardType.ArenaChip, 10)), Reward(3, 1, (RewardType.ArenaChip, 20)),
+            }).CloneRaw());
+        }
+
+        private static IDictionary Reward(uint id, int winCount, params (RewardType Type, int Num)[] items)
+        {
+            var row = Row(("ID", (long)id), ("WinCount", (long)winCount), ("Weight", 1L));
+            for (int i = 0; i < items.Length; i++)
+            {
+                row["RewardType" + (i + 1)] = (long)items[i].Type;
+                row["RewardId" + (i + 1)] = 0L;
+                row["RewardNum" + (i + 1)] = (long)items[i].Num;
+            }
+            return row;
+        }
+
+        /// <summary>The first battle of the run handed over, then these results (each back in the arena).</summary>
+        private static GameObject PlayResults(GameObject root, params bool[] results)
+        {
+            root.GetComponentInChildren<ArenaLandingOpenContainer>().OnBattleStartButtonClicked();
+            EngineLoop.RunUntil(() => ArenaScene.Battles.Count > 0, 600);
+            var battle = ArenaScene.Battles.Single();
+            foreach (bool isWin in results)
+            {
+                root = PlayBattle(battle, isWin);
+            }
+            return root;
+        }
+
+        /// <summary>The egg stands waiting for the tap; the player taps it (twice), the rewards come up, then OK.</summary>
+        private static void OpenTheEgg(GameObject root)
+        {
+            var egg = root.GetComponentInChildren<ArenaRewardEffectContainer>(true);
+            EngineLoop.RunUntil(() => ArenaScene.Field<bool>(egg, "_waitForTouchEgg"), 300);
+            egg.OnClickTouchHandler();
+            egg.OnClickTouchHandler();
+            EngineLoop.RunUntil(() => egg.GetComponentsInChildren<ArenaRewardCommonUI>().Length > 0, 300);
+            egg.OnRewardOKClicked();
+            EngineLoop.RunFrames(120);
+        }
+
+        [Fact]
+        public void Reward_ThreeWinsThenThreeLosses_TheEggTappedTwiceGivesTheThreeWinRewardOnce_TheRunFinished()
+        {
+            NewPlayer(Mana.Model.Config.Arena.ARENA_CHIP_ENTRY_FEE);
+            LoadMatchMasters();
+            LoadRewardMasters();
+            var root = PlayToTheLobbyWithADeck();
+            root = PlayResults(root, true, true, true, false, false, false);
+            Assert.True(new UserArenaChallengeRepository().CreateSingleOrDefault().CanGetReward);
+
+            OpenTheEgg(root);
+
+            Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+            ServerSession.LoadPlayerData();
+            Assert.Equal(50, ArenaChips());
+            Assert.False(new UserArenaChallengeRepository().CreateSingleOrDefault().IsEntered);
+            Assert.Equal(3, new UserArenaChallengeHistoryRepository().CreateAll().Single().WinCount);
+            // The lobby stands closed again, its chip entry off (50 chips against a fee of 100).
+            var panel = root.GetComponentInChildren<ArenaLandingCloseContainer>();
+            Assert.NotNull(panel);
+            Assert.False(ArenaScene.Field<PatternButton>(panel, "_enterByArenaChipButton").IsInteractable);
+        }
+
+        [Fact]
+        public void Records_ARetiredRunAndAFinishedOne_TheFooterShowsBestAverageEntriesAndTheLastResult()
+        {
+            NewPlayer(2 * Mana.Model.Config.Arena.ARENA_CHIP_ENTRY_FEE);
+            LoadMatchMasters();
+            LoadRewardMasters();
+            // A first run: one win, then No on the retire question (nothing happens), then retired.
+            var root = PlayResults(PlayToTheLobbyWithADeck(), true);
+            root.GetComponentInChildren<ArenaLandingContainer>().OnRetireButtonClicked();
+            var retire = root.GetComponentInChildren<ArenaRetireSelectModalWindow>();
+            retire.OnNoClicked();
+            EngineLoop.RunFrames(10);
+            Assert.False(new UserArenaChallengeRepository().CreateSingleOrDefault().IsRetired);
+            root.GetComponentInChildren<ArenaLandingContainer>().OnRetireButtonClicked();
+            retire.OnYesClicked();
+            var confirm = root.GetComponentInChildren<ArenaRetireConfirmModalWindow>();
+            confirm.OnYesClicked();
+            EngineLoop.RunFrames(30);
+            OpenTheEgg(root);
+            // A second run: three wins, three losses.
+            root = PlayResults(PlayToTheLobbyWithADeck(), true, true, true, false, false, false);
+            OpenTheEgg(root);
+
+            // The footer's record button.
+            root.GetComponentInChildren<ArenaMainFooter>().OnClickBattleRecordButton();
+            EngineLoop.RunFrames(10);
+            var records = root.GetComponentInChildren<ArenaRecordsModalWindow>();
+
+            Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+            Assert.True(records.IsOpen);
+            Assert.Equal("3勝", ArenaScene.Field<UnityEngine.UI.Text>(records, "_totalBestWinNum").text);
+            Assert.Equal("2勝", ArenaScene.Field<UnityEngine.UI.Text>(records, "_totalAverageWinNum").text);
+            Assert.Equal("2回", ArenaScene.Field<UnityEngine.UI.Text>(records, "_totalTryNum").text);
+            Assert.Equal("3勝", ArenaScene.Field<UnityEngine.UI.Text>(records, "_recentLastRecordNum").text);
+            ServerSession.LoadPlayerData();
+            Assert.Equal(20 + 50, ArenaChips());
         }
 
         [Fact]
