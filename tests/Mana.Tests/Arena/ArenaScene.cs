@@ -21,9 +21,14 @@ namespace Mana.Tests.Arena
         /// <summary>The battle scene parameters handed over by the scene switches to the battle since the scene opened.</summary>
         public static readonly List<BattleSceneParam> Battles = new List<BattleSceneParam>();
 
-        /// <summary>The master tables the scene reads beside the pick and reward tables, and the realtime server of this game.</summary>
-        public static void LoadSceneMasters()
+        /// <summary>
+        /// The master tables the scene reads beside the pick and reward tables, the realtime server of this game, and the
+        /// store's gem entry fee (product label 40001, paid in gems).
+        /// </summary>
+        public static void LoadSceneMasters(int gemFee = 150)
         {
+            Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
+            SakashoServer.Products.Add(new Dictionary<string, object> { ["id"] = 401L, ["currency_id"] = 100L, ["price"] = (long)gemFee, ["label"] = 40001L, ["product_type"] = 1L });
             HeapManager.Put(new MultiplayServerMaster(new ArrayList
             {
                 Row(("ID", 1L), ("SakashoGameId", SakashoLoginSetting.SakashoGameId), ("MultiplayServerAppId", "mana-app")),

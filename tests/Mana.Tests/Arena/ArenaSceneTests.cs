@@ -35,16 +35,14 @@ namespace Mana.Tests.Arena
         public void Dispose()
         {
             ArenaScene.Leave();
-            Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
         }
 
-        /// <summary>A new player with this many arena chips and the arena's master data; the gem entry fee on the store.</summary>
-        private static void NewPlayer(int chips, int gemFee = 150)
+        /// <summary>A new player with this many arena chips and no gems, and the arena's master data.</summary>
+        private static void NewPlayer(int chips)
         {
             PlayerServiceTests.NewInitializedPlayer();
             ArenaMasterData.Load();
             ArenaScene.LoadSceneMasters();
-            SakashoServer.Products.Add(new Dictionary<string, object> { ["id"] = 401L, ["currency_id"] = 100L, ["price"] = (long)gemFee, ["label"] = 40001L, ["product_type"] = 1L });
             var tx = new StorableDaoTransaction();
             new Mana.Service.UserProfileService().GiveArenaChip(chips, tx);
             ServerSession.Wait(tx.Commit());
