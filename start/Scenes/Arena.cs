@@ -32,6 +32,20 @@ namespace Mana.Start
             typeof(Mana.GameComponent.Gacha.UI.Modal.GemErrorModalWindow),
         };
 
+        /// <summary>A resource store of the alliance names (the arena's and the colosseum's decks): a blank sprite under each alliance id.</summary>
+        private static void _AllianceNameSprites(object store)
+        {
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            var list = (System.Collections.IList)typeof(ResourceStore).GetField("_resourceList", flags).GetValue(store);
+            foreach (var alliance in Enum.GetValues(typeof(Mana.Model.Card.AllianceType)))
+            {
+                var resource = new Mana.GameComponent.Common.Resource();
+                typeof(Mana.GameComponent.Common.Resource).GetField("_key", flags).SetValue(resource, ((int)alliance).ToString());
+                typeof(Mana.GameComponent.Common.Resource).GetField("_sprite", flags).SetValue(resource, Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero));
+                list.Add(resource);
+            }
+        }
+
         private static void Arena(SceneWiring wiring, GameObject root)
         {
             // Empty slots under the owner, in order, for the objects a container spawns one by one.
@@ -115,18 +129,7 @@ namespace Mana.Start
                 .Override("ArenaRewardModalWindow._arenaRewardContentsTabList", go => Slots(go, "Tab", 2)
                     .Select(tab => (ArenaRewardContentsTab)wiring.Wire(tab.gameObject, typeof(ArenaRewardContentsTab))).ToList())
                 // The alliance names, a blank sprite each.
-                .Configure("ResourceStore", store =>
-                {
-                    var list = (System.Collections.IList)typeof(ResourceStore).GetField("_resourceList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(store);
-                    foreach (var alliance in Enum.GetValues(typeof(Mana.Model.Card.AllianceType)))
-                    {
-                        var resource = new Mana.GameComponent.Common.Resource();
-                        typeof(Mana.GameComponent.Common.Resource).GetField("_key", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(resource, ((int)alliance).ToString());
-                        typeof(Mana.GameComponent.Common.Resource).GetField("_sprite", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(resource,
-                            Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero));
-                        list.Add(resource);
-                    }
-                });
+                .Configure("ResourceStore", _AllianceNameSprites);
         }
     }
 }

@@ -36,7 +36,7 @@ namespace Mana.Tests.Arena
         /// A rank match season with its first rank (G, 115) and the S rank (101), and a three-losses-end event open now
         /// for rank G (and one closed in November).
         /// </summary>
-        private static void LoadColosseumMasters()
+        internal static void LoadColosseumMasters()
         {
             HeapManager.Put(new RankMaster(new ArrayList
             {

@@ -1,0 +1,87 @@
+// The colosseum scene's file: the scene's modal windows, its windows (shut until shown), the star rows of the rank
+// panel, the ranking rows, the alliance name sprites of the decks and the keys of its texts.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Mana.GameComponent.Colosseum.Helper;
+using Mana.GameComponent.Colosseum.UI.Ranking;
+using Mana.GameComponent.Common.UI.UGUICustom;
+using UnityEngine;
+
+namespace Mana.Start
+{
+    public static partial class SceneLayouts
+    {
+        /// <summary>The windows the colosseum scene's modal window manager holds, each prefab named as its class.</summary>
+        private static readonly Type[] s_colosseumWindows =
+        {
+            typeof(Mana.GameComponent.Common.UI.Matching.CommonMatchingModalWindow), typeof(Mana.GameComponent.Colosseum.UI.EventMatchRetryModalWindow),
+            typeof(Mana.GameComponent.Common.UI.CommonModalWindow), typeof(Mana.GameComponent.Common.UI.Modal.ConfirmDeckModalWindow),
+            typeof(Mana.GameComponent.Deck.UI.Modal.CardDetailModalWindow), typeof(Mana.GameComponent.Deck.UI.Modal.DeckBanCardListModalWindow),
+            typeof(Mana.GameComponent.Achivement.UI.DescriptionModalWindow), typeof(Mana.GameComponent.Common.UI.Modal.SkillDetailModalWindow),
+        };
+
+        private static void Colosseum(SceneWiring wiring, GameObject root)
+        {
+            // A text of the scene: a Text with its TextLocalization carrying the key the scene file sets.
+            Func<GameObject, object> Text(string name, string key)
+            {
+                return go =>
+                {
+                    var child = SceneWiring.NewObject(name);
+                    child.transform.SetParent(go.transform, false);
+                    child.AddComponent<UnityEngine.UI.Text>();
+                    var text = child.AddComponent<TextLocalization>();
+                    typeof(TextLocalization).GetField("_localizationKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(text, key);
+                    return text;
+                };
+            }
+
+            // A window standing in the scene, shut until it is shown.
+            Func<GameObject, object> Window(string name, Type type)
+            {
+                return go =>
+                {
+                    var child = SceneWiring.NewObject(name);
+                    child.SetActive(false);
+                    child.transform.SetParent(go.transform, false);
+                    return wiring.Wire(child, type);
+                };
+            }
+
+            // Every text of the colosseum's screens carries a key of its own: COLOSSEUM_<SCREEN>_<FIELD>
+            // (RankMatchRankingList._userNameText: COLOSSEUM_RANK_MATCH_RANKING_LIST_USER_NAME_TEXT).
+            string Upper(string name)
+            {
+                return System.Text.RegularExpressions.Regex.Replace(name.TrimStart('_'), "(?<=[a-z0-9])([A-Z])", "_$1").ToUpperInvariant();
+            }
+            foreach (var type in typeof(Mana.Scene.SceneRoot).Assembly.GetTypes().Where(t => t.Namespace != null && t.Namespace.StartsWith("Mana.GameComponent.Colosseum", StringComparison.Ordinal)))
+            {
+                foreach (var field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly)
+                    .Where(f => f.FieldType == typeof(TextLocalization)))
+                {
+                    wiring.Override(type.Name + "." + field.Name, Text(field.Name.TrimStart('_'), "COLOSSEUM_" + Upper(type.Name) + "_" + Upper(field.Name)));
+                }
+            }
+
+            wiring
+                .Override("ColosseumTransitionController._rankingWindow", Window("RankingWindow", typeof(RankingWindow)))
+                .Override("ColosseumTransitionController._pastEventMatchRankingWindow", Window("PastRankingWindow", typeof(PastRankingWindow)))
+                .Override("ColosseumTransitionController._pastRankMatchRankingWindow", Window("PastRankMatchRankingWindow", typeof(PastRankMatchRankingWindow)))
+                .Override("ColosseumTransitionController._rewardWindow", Window("RewardWindow", typeof(Mana.GameComponent.Colosseum.UI.Reward.RewardWindow)))
+                // The alliance names of the decks.
+                .Configure("ResourceStore", _AllianceNameSprites)
+                .Override("ModalWindowManager._modalWindowPrefabList", go => s_colosseumWindows.Select(type => wiring.BuildPrefab(type)).ToList())
+                // The rank panel's five stars.
+                .Override("RankStarsContainer._rankStarsList", go => Enumerable.Range(1, 5).Select(i =>
+                {
+                    var slot = SceneWiring.NewObject("Star" + i);
+                    slot.transform.SetParent(go.transform, false);
+                    return (RankStar)wiring.Wire(slot, typeof(RankStar));
+                }).ToList())
+                // The rank match ranking's rows.
+                .Prefab("RankMatchRankingContainer._rankingListBasePrefab", typeof(RankMatchRankingList))
+                .Sibling("TextLocalization", typeof(UnityEngine.UI.Text));
+        }
+    }
+}
