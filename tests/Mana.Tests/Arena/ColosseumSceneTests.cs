@@ -27,8 +27,17 @@ namespace Mana.Tests.Arena
         private static void NewPlayer()
         {
             PlayerServiceTests.NewInitializedPlayer();
-            PhotonServer.Reset();
             ColosseumScreenTests.LoadColosseumMasters();
+            LoadSceneData();
+        }
+
+        /// <summary>
+        /// What the scene reads beside the season and the event: the matching's settings, the rankings on the server,
+        /// the ranking rewards, the CPU of rank G and the backgrounds; the realtime server with no rooms.
+        /// </summary>
+        internal static void LoadSceneData()
+        {
+            PhotonServer.Reset();
             ArenaScene.LoadSceneMasters();
             HeapManager.Put(new VariousMaster(new ArrayList
             {
@@ -43,6 +52,7 @@ namespace Mana.Tests.Arena
             Mana.Service.Colosseum.RankingService.ResetProcessCache();
             SakashoServer.AddRanking(12, "rank_match_20001");
             SakashoServer.AddRanking(13, "event_30001_1");
+            SakashoServer.AddRanking(14, "event_30001_2");
             HeapManager.Put(new RankMatchRewardMaster(new ArrayList
             {
                 Row(("ID", 1L), ("RankMatchId", 20001L), ("MinOrder", 1L), ("MaxOrder", 100L), ("RankId", (long)Mana.Model.Config.SRANK_ID), ("CardIdList", "")),
@@ -62,11 +72,16 @@ namespace Mana.Tests.Arena
         }
 
         [Fact]
-        public void Scratch()
+        public void Entry_TheMainMenusSwitch_TheSceneReachesItsMainStateWithTheSeasonAndTheOpenEvent()
         {
             NewPlayer();
             var root = ArenaScene.Enter(Scenes.Colosseum, new ColosseumSceneParam());
+
             Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+            Assert.Equal("main", root.GetComponentInChildren<Mana.GameComponent.Common.ManaStateMachine>().CurrentState.StateName);
+            var scene = root.GetComponentInChildren<ColosseumSceneController>();
+            Assert.Equal(115u, scene.RankMatchControlller.CurrentUserRankMatchModel.Rank);
+            Assert.Equal(1u, scene.EventMatchController.CurrentEventLeagueModel.ID);
         }
     }
 }

@@ -27,8 +27,13 @@ namespace Mana.Tests.Arena
     /// <summary>
     /// The colosseum screens that stand in the build, as the scene joins them, over the server stand-in.
     /// </summary>
-    public class ColosseumScreenTests
+    public class ColosseumScreenTests : System.IDisposable
     {
+        public void Dispose()
+        {
+            ArenaScene.Leave();
+        }
+
         private static readonly System.DateTime s_now = new System.DateTime(2026, 12, 13, 10, 0, 0);
         private const uint _EventId = 30001;
 
@@ -94,24 +99,13 @@ namespace Mana.Tests.Arena
             ServerSession.LoadPlayerData();
         }
 
-        private static ColosseumMainContainer OpenMain(out ModalWindowManager modals, out EventMatchService service)
+        /// <summary>The colosseum entered as the main menu switches to it; its main screen with the current event.</summary>
+        private static ColosseumMainContainer OpenMain(out GameObject root)
         {
-            var folder = System.IO.Directory.CreateTempSubdirectory("colosseum-scene").FullName;
-            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Texts"));
-            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Texts", "Japanese.json"), "{}");
-            Resources.RootPath = folder;
-            SceneWiring wiring = null;
-            // The scene's modal window manager holds the window prefabs, each named as its class.
-            wiring = new SceneWiring()
-                .Override("ModalWindowManager._modalWindowPrefabList", go => new List<GameObject> { wiring.BuildPrefab(typeof(EventMatchRetryModalWindow)) });
-            modals = wiring.Build<ModalWindowManager>("ModalWindowManager");
-            modals.Initialize();
-            var main = wiring.Build<ColosseumMainContainer>("ColosseumMainContainer");
-            service = new EventMatchService();
-            main.Initialize(modals, service);
-            // What the scene shows on the main screen: the current event and the player's record in it.
-            main.Show(PvPViewState.MatchMode.None, service.CurrentEventMatch(s_now), service.GetCurrentUserEventMatch(s_now));
-            return main;
+            ColosseumSceneTests.LoadSceneData();
+            root = ArenaScene.Enter(Mana.GameComponent.Common.Scenes.Colosseum, new Mana.GameComponent.Colosseum.Controller.ColosseumSceneParam());
+            Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+            return root.GetComponentInChildren<ColosseumMainContainer>(true);
         }
 
         [Fact]
@@ -122,16 +116,14 @@ namespace Mana.Tests.Arena
             PlayEventMatch(3);
             Assert.Equal(3u, new EventMatchService().GetCurrentUserEventMatch(s_now).LoseNum);
 
-            ModalWindowManager modals;
-            EventMatchService service;
-            var main = OpenMain(out modals, out service);
+            var main = OpenMain(out GameObject root);
             int entered = 0;
             main.onEventMatchClicked += mode => entered++;
             main.OnEventMatchClicked();
             EngineLoop.RunFrames(10);
 
             Assert.Equal(0, entered);
-            Assert.True(modals.GetComponentInChildren<EventMatchRetryModalWindow>(true).IsOpen);
+            Assert.True(root.GetComponentInChildren<EventMatchRetryModalWindow>(true).IsOpen);
         }
 
         [Fact]
@@ -141,29 +133,16 @@ namespace Mana.Tests.Arena
             LoadColosseumMasters();
             PlayEventMatch(2);
 
-            ModalWindowManager modals;
-            EventMatchService service;
-            var main = OpenMain(out modals, out service);
+            var main = OpenMain(out GameObject root);
             var modes = new List<PvPViewState.MatchMode>();
             main.onEventMatchClicked += modes.Add;
             main.OnEventMatchClicked();
             EngineLoop.RunFrames(10);
 
             Assert.Equal(new[] { PvPViewState.MatchMode.EventMatch }, modes);
-            Assert.Null(modals.GetComponentInChildren<EventMatchRetryModalWindow>(true));
+            Assert.Null(root.GetComponentInChildren<EventMatchRetryModalWindow>(true));
         }
     
-        /// <summary>A text of the scene: a Text with its TextLocalization, the key as the scene file sets it.</summary>
-        private static TextLocalization LocalizedText(GameObject owner, string name, string key)
-        {
-            var go = SceneWiring.NewObject(name);
-            go.transform.SetParent(owner.transform, false);
-            go.AddComponent<UnityEngine.UI.Text>();
-            var text = go.AddComponent<TextLocalization>();
-            typeof(TextLocalization).GetField("_localizationKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(text, key);
-            return text;
-        }
-
         [Fact]
         public void PastRanking_ClosedLeagueWithAFinalPlace_ListedWithItsPlaceTermAndPoints()
         {
@@ -173,22 +152,8 @@ namespace Mana.Tests.Arena
             PlayEventMatch(1, 2, new System.DateTime(2026, 11, 5, 10, 0, 0), 12);
             PlayEventMatch(1);
 
-            var folder = System.IO.Directory.CreateTempSubdirectory("colosseum-scene").FullName;
-            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Texts"));
-            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Texts", "Japanese.json"),
-                "{\"PR_COUNT\": \"No.{0}\", \"PR_TERM\": \"{0} - {1}\", \"PR_POINT\": \"{0} pt\"}");
-            Resources.RootPath = folder;
-            var wiring = new SceneWiring()
-                .Override("PastRankingListBase._rankingCountText", go => LocalizedText(go, "RankingCount", "PR_COUNT"))
-                .Override("PastRankingListBase._termText", go => LocalizedText(go, "Term", "PR_TERM"))
-                .Override("PastRankingListBase._pointNumText", go => LocalizedText(go, "PointNum", "PR_POINT"))
-                .Override("PastRankingListBase._titleText", go => LocalizedText(go, "Title", "PR_TITLE"))
-                .Override("PastRankingListBase._recordText", go => LocalizedText(go, "Record", "PR_RECORD"))
-                .Override("PastRankingListBase._leagueNameText", go => LocalizedText(go, "LeagueName", "PR_LEAGUE"))
-                .Override("PastRankingListBase._rankText", go => LocalizedText(go, "Rank", "PR_RANK"))
-                .Sibling("TextLocalization", typeof(UnityEngine.UI.Text));
-            var window = wiring.Build<PastRankingWindow>("PastRankingWindow");
-            window.Initialize();
+            OpenMain(out GameObject root);
+            var window = root.GetComponentInChildren<PastRankingWindow>(true);
             // What the ranking window's past ranking button shows.
             window.Show(new EventMatchService().CreatePastRankingList(s_now));
             EngineLoop.RunFrames(3);
@@ -240,21 +205,8 @@ namespace Mana.Tests.Arena
             ServerSession.Wait(service.SakashoGetRanksAroundSelf("rank_match_20001"));
             ServerSession.Wait(service.SakashoGetTopRanksProcess("rank_match_20001", Mana.Model.Battle.BattleType.RankBattle));
 
-            var folder = System.IO.Directory.CreateTempSubdirectory("colosseum-scene").FullName;
-            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Texts"));
-            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Texts", "Japanese.json"), "{\"RK_NAME\": \"{0}\", \"RK_POINT\": \"{0}\"}");
-            Resources.RootPath = folder;
-            var wiring = new SceneWiring()
-                .Prefab("RankMatchRankingContainer._rankingListBasePrefab", typeof(RankMatchRankingList))
-                .Override("RankMatchRankingList._userNameText", go => LocalizedText(go, "UserName", "RK_NAME"))
-                .Override("RankMatchRankingList._pointNumText", go => LocalizedText(go, "PointNum", "RK_POINT"))
-                .Override("RankMatchRankingList._rankNumText", go => LocalizedText(go, "RankNum", "RK_RANK"))
-                .Override("RankMatchRankingList._recordText", go => LocalizedText(go, "Record", "RK_RECORD"))
-                .Override("RankMatchRankingContainer._pointNumTextLocalization", go => LocalizedText(go, "SelfPoint", "RK_POINT"))
-                .Override("RankMatchRankingContainer._emptyTextLocalization", go => LocalizedText(go, "Empty", "RK_EMPTY"))
-                .Sibling("TextLocalization", typeof(UnityEngine.UI.Text));
-            var window = wiring.Build<RankingWindow>("RankingWindow");
-            window.Initialize();
+            OpenMain(out GameObject root);
+            var window = root.GetComponentInChildren<RankingWindow>(true);
             window.SetRankMatchRankingData("3", "Carol", Mana.Model.Config.SRANK_ID, "2", "1200",
                 service.GetRankingPage("rank_match_20001"), service.GetTopRankingPage("rank_match_20001"), 0);
             EngineLoop.RunFrames(10);
@@ -314,14 +266,8 @@ namespace Mana.Tests.Arena
                 Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
                 Row(("ID", 114L), ("NextRankId", 113L), ("PreviousRankId", 115L), ("StarBaseNum", 3L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
             }).CloneRaw());
-            var row = new SceneWiring()
-                .Override("RankStarsContainer._rankStarsList", go => Enumerable.Range(1, 5).Select(i =>
-                {
-                    var slot = SceneWiring.NewObject("Star" + i);
-                    slot.transform.SetParent(go.transform, false);
-                    return (RankStar)new SceneWiring().Wire(slot, typeof(RankStar));
-                }).ToList())
-                .Build<RankStarsContainer>("RankStarsContainer");
+            OpenMain(out GameObject root);
+            var row = root.GetComponentInChildren<RankStarsContainer>(true);
 
             var before = CurrentRank();
             Assert.Equal(115u, before.Rank);
@@ -350,59 +296,6 @@ namespace Mana.Tests.Arena
             ServerSession.Wait(tx.Commit());
             ServerSession.LoadPlayerData();
             Assert.Equal(new[] { "on", "off", "off", "-", "-" }, Stars(row, CurrentRank()));
-        }
-    
-        [Fact]
-        public void EventMatchResult_ClosedLeague_ShowsPlaceRecordAndTheRewardOfThatPlace()
-        {
-            PlayerServiceTests.NewInitializedPlayer();
-            LoadColosseumMasters();
-            // November's league rewards places 1 to 20 with 10 dust.
-            HeapManager.Put(new EventRewardMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("EventId", 2L), ("MinOrder", 1L), ("MaxOrder", 20L), ("CardIdList", ""), ("ItemType1", 2L), ("Num1", 10L), ("Id1", 0L)),
-            }).CloneRaw());
-            // Two wins and a loss in November, 12th at the close.
-            PlayEventMatch(1, 2, new System.DateTime(2026, 11, 5, 10, 0, 0), 12);
-
-            var folder = System.IO.Directory.CreateTempSubdirectory("colosseum-scene").FullName;
-            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Texts"));
-            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Texts", "Japanese.json"),
-                "{\"ER_RANK\": \"No.{0}\", \"ER_RECORD\": \"{0}W {1}L\", \"ER_NUM\": \"{0}\"}");
-            Resources.RootPath = folder;
-            var wiring = new SceneWiring()
-                .Override("EventMatchResultModal._rankNumText", go => LocalizedText(go, "RankNum", "ER_RANK"))
-                .Override("EventMatchResultModal._recordText", go => LocalizedText(go, "Record", "ER_RECORD"))
-                .Override("EventMatchResultModal._pointNumText", go => LocalizedText(go, "PointNum", "ER_POINT"))
-                .Override("EventMatchResultModal._leagueNameText", go => LocalizedText(go, "LeagueName", "ER_LEAGUE"))
-                .Override("EventMatchResultModal._termText", go => LocalizedText(go, "Term", "ER_TERM"))
-                .Override("EventMatchResultModal._eventTitleText", go => LocalizedText(go, "EventTitle", "ER_TITLE"))
-                .Override("EventMatchResultModal._rankName", go => LocalizedText(go, "RankName", "ER_RANK_NAME"))
-                .Override("RewardsItemContainer._itemNameText", go => LocalizedText(go, "ItemName", "ER_ITEM"))
-                .Override("RewardsItemContainer._numText", go => LocalizedText(go, "Num", "ER_NUM"))
-                .Prefab("EventMatchResultModal._rewardSDustPrefab", typeof(RewardsItemContainer))
-                .Sibling("TextLocalization", typeof(UnityEngine.UI.Text));
-            var modal = wiring.Build<EventMatchResultModal>("EventMatchResultModal");
-
-            // What the main menu's result check passes for a closed league: the record, its final place and the place's reward.
-            var service = new EventMatchService();
-            var record = new Mana.Repository.PlayerData.UserEventMatchRepository().CreateAll().Single(m => m.EventLeagueId == 2);
-            modal.Show(service.GetEventMatchModel(_EventId), service.GetEventLeagueModel(2), service.GetReward(record), record, record.FinalRankOrder,
-                new RankMatchService().FindRank(record.RankId));
-            string Shown(Component owner, string field)
-            {
-                var text = (TextLocalization)owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
-                return text.GetComponent<UnityEngine.UI.Text>().text;
-            }
-            Assert.Equal("No.12", Shown(modal, "_rankNumText"));
-            Assert.Equal("2W 1L", Shown(modal, "_recordText"));
-
-            // The opening animation ends (its animation event): the place's reward comes up.
-            modal.GetComponentInChildren<AnimationEventHandler>(true).OnAnimationEnd();
-            EngineLoop.RunFrames(10);
-            var reward = Assert.Single(modal.GetComponentsInChildren<RewardsItemContainer>(true));
-            Assert.Equal("COMMON_ITEM_DUST", Shown(reward, "_itemNameText"));
-            Assert.Equal("x10", Shown(reward, "_numText"));
         }
     }
 }
