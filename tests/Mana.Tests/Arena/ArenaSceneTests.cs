@@ -37,10 +37,11 @@ namespace Mana.Tests.Arena
             ArenaScene.Leave();
         }
 
-        /// <summary>A new player with this many arena chips and no gems, and the arena's master data.</summary>
+        /// <summary>A new player with this many arena chips and no gems, the arena's master data; the realtime server with no rooms.</summary>
         private static void NewPlayer(int chips)
         {
             PlayerServiceTests.NewInitializedPlayer();
+            PhotonServer.Reset();
             ArenaMasterData.Load();
             ArenaScene.LoadSceneMasters();
             var tx = new StorableDaoTransaction();
