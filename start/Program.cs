@@ -172,8 +172,12 @@ namespace Mana.Start
             Console.WriteLine("start: building scene " + scene + " (" + rootType.FullName + ")");
             GameObject root = new GameObject(rootType.Name);
             root.SetActive(false);
-            GameObject machineObject = new GameObject("StateMachine");
-            machineObject.transform.SetParent(root.transform);
+            // A scene whose states read their root from their own object (SceneLayouts.StatesOnRoot) holds them on the root.
+            GameObject machineObject = SceneLayouts.StatesOnRoot(scene) ? root : new GameObject("StateMachine");
+            if (machineObject != root)
+            {
+                machineObject.transform.SetParent(root.transform);
+            }
             machineObject.AddComponent<ManaStateMachine>();
             string statesNamespace = "Mana.GameComponent." + scene;
             foreach (Type stateType in s_game.GetTypes().Where(t => typeof(ManaState).IsAssignableFrom(t) && !t.IsAbstract && _IsStateOf(t, scene)).OrderBy(t => t.Name))

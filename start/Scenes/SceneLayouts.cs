@@ -17,5 +17,15 @@ namespace Mana.Start
                 layout.Invoke(null, new object[] { wiring, root });
             }
         }
+
+        /// <summary>
+        /// True where the scene's file holds its state machine and states on the root object itself (a part of this
+        /// class names it with a field "&lt;Scene&gt;StatesOnRoot = true"); else they sit on a child "StateMachine".
+        /// </summary>
+        public static bool StatesOnRoot(string scene)
+        {
+            FieldInfo flag = typeof(SceneLayouts).GetField(scene + "StatesOnRoot", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+            return flag != null && (bool)flag.GetValue(null);
+        }
     }
 }

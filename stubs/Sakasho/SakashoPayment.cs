@@ -1,5 +1,6 @@
 // Stand-in for the Sakasho game server SDK: products, virtual currency balances and purchases over SakashoServer.
-// A purchase answers unpaid (APP_CANCEL) unless SakashoServer.PurchasesPaid was set by the caller.
+// A purchase pays with the currency the player holds on the server (no money changes hands, so it is not a store
+// purchase): it goes through when the balance covers the price and is refused when it does not.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -60,17 +61,13 @@ public static class SakashoPayment
 
     /// <summary>
     /// Buys quantity of a product with its currency: the price is taken from the balance and the product's lot
-    /// is drawn into inventories. Answers {"balances","inventories"}. Unpaid (the default) is APP_CANCEL; an
-    /// unknown product PRODUCT_NOT_FOUND; a balance short of the price NOT_ENOUGH_CURRENCY.
+    /// is drawn into inventories. Answers {"balances","inventories"}. An unknown product is PRODUCT_NOT_FOUND; a
+    /// balance short of the price NOT_ENOUGH_CURRENCY.
     /// </summary>
     public static SakashoAPICallContext Purchase(int productId, int quantity, int currencyId, OnSuccess onSuccess, OnError onError)
     {
         return SakashoServer.Answer(() =>
         {
-            if (!SakashoServer.PurchasesPaid)
-            {
-                throw new SakashoServerError(SakashoErrorId.APP_CANCEL);
-            }
             var product = SakashoServer.Products.FirstOrDefault(p => Number(p, "id") == productId && Number(p, "currency_id") == currencyId);
             if (product == null)
             {

@@ -41,7 +41,7 @@ public static class SakashoServer
         set { now = value; }
     }
 
-    /// <summary>Whether a purchase goes through; false (unpaid) unless a test's own call sets it.</summary>
+    /// <summary>Whether a store purchase for money (SakashoInAppPurchase) goes through; false (unpaid) unless a test's own call sets it.</summary>
     public static bool PurchasesPaid { get; set; }
 
     /// <summary>Lots by product id: the items a draw picks from, each a dictionary of the item's fields.</summary>

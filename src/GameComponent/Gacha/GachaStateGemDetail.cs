@@ -39,6 +39,7 @@ namespace Mana.GameComponent.Gacha
 		protected override void _OnBeginState(string previousState)
 		{
 			_gachaRoot.SetPreviousState(previousState);
+			_gachaSceneController.GachaConfirmModalWindow.touchHandler = _OnClickConfirmModalWindow;
 
 			// 有料ガシャの種類で、表示内容とコール処理を分岐
 			if (_gachaSceneController.CurrentGachaHallModel.ID == _STANDARD_GACHA_ID)

@@ -34,6 +34,7 @@ namespace Mana.GameComponent.Gacha
             // The page gets the redraw handler and the thumbnail handler, so both taps come back
             // to this state.
             _gachaResultController.BuildPage( OnClickExecute, OnClickThumbnail );
+            _gachaSceneController.GachaConfirmModalWindow.touchHandler = _OnClickConfirmModalWindow;
         }
 
 

@@ -3,23 +3,26 @@ using System.Collections.Generic;
 using System.Linq;
 using Mana.Dao.MasterData;
 using Mana.GameComponent.Common;
-using Mana.GameComponent.Gacha;
 using Mana.GameComponent.Gacha.Controller;
+using Mana.GameComponent.Gacha.UI;
+using Mana.GameComponent.Gacha.UI.Modal;
+using Mana.Repository.PlayerData;
 using Mana.Scene;
-using Mana.Tests.Deck;
+using Mana.Start;
+using Mana.Tests.Battle;
 using Mana.Tests.Services;
 using MIDEFEN.Repository;
 using TeldaRel.Transaction;
 using UnityEngine;
-using Mana.Start;
+using UnityEngine.UI;
 using Xunit;
 using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.Menu
 {
     /// <summary>
-    /// The gacha scene as GachaRoot starts it: the scene controller, the state machine from Init to the showcase,
-    /// a draw over the server stand-in and its result.
+    /// The gacha scene as the program builds it: the showcase, the paid gacha's detail, a draw with gems over the
+    /// server, its movie and result, and the gem shortage window when the gems run out.
     /// </summary>
     public class GachaSceneTests : System.IDisposable
     {
@@ -28,73 +31,117 @@ namespace Mana.Tests.Menu
             Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
         }
 
-        internal static ManaStateMachine StartGachaScene()
+        /// <summary>The master rows every gacha screen reads: the hall, its feature cards and the movie lot.</summary>
+        internal static void GachaMaster(uint hallId, params (uint Id, uint CardId)[] featureCards)
         {
-            var rootObject = SceneWiring.NewObject("GachaRoot");
-            rootObject.SetActive(false);
-            // The root holds the state machine and the states (they read GachaRoot from their own object).
-            rootObject.AddComponent<GachaRoot>();
-            var stateObject = rootObject;
-            var stateMachine = stateObject.AddComponent<ManaStateMachine>();
-            foreach (var type in typeof(GachaStateBase).Assembly.GetTypes().Where(t => typeof(GachaStateBase).IsAssignableFrom(t) && !t.IsAbstract))
-            {
-                stateObject.AddComponent(type);
-            }
-            var wiring = new SceneWiring()
-                .Sibling("Text", typeof(Mana.GameComponent.Common.UI.UGUICustom.TextLocalization));
-            // The backgrounds, in BgType order; the temple's holds the dust image.
-            wiring.Override("GachaBgContainer._bgObjectList", owner => new List<GameObject>
-            {
-                SceneWiring.NewObject("Default"),
-                SceneWiring.NewObject("GachaTemple").AddComponent<UnityEngine.UI.RawImage>().gameObject,
-                SceneWiring.NewObject("Black"),
-            });
-            wiring.Build<GachaSceneController>("GachaSceneController", rootObject.transform);
-            rootObject.SetActive(true);
-            return stateMachine;
-        }
-
-        [Fact]
-        public void Showcase_ListsTheServersGacha_ADrawBuysOverTheServerAndHandsOnTheCardsDrawn()
-        {
-            uint playerId = MenuScene.NewPlayer();
             HeapManager.Put(new TutorialBattleAnimationMaster(new ArrayList()).CloneRaw());
             HeapManager.Put(new GachaHallMaster(new ArrayList
             {
-                Row(("ID", 3L), ("DispOrder", 1L), ("InfoUniqueKey", "gacha_3"), ("PayableResourceType", 0L), ("TimeLimitedSaleRankIdThreshold", 0L), ("TimeLimitedSaleSpan", 0L)),
+                Row(("ID", (long)hallId), ("DispOrder", 1L), ("InfoUniqueKey", "gacha_" + hallId), ("PayableResourceType", 0L), ("TimeLimitedSaleRankIdThreshold", 0L), ("TimeLimitedSaleSpan", 0L)),
             }).CloneRaw());
-            // The server sells gacha 3 (product 31, 300 gems a draw) whose lot holds Bolt; the player has 1000 gems and pays.
-            SakashoServer.Products.Add(new Dictionary<string, object> { ["id"] = 31L, ["currency_id"] = 100L, ["price"] = 300L, ["label"] = 3L, ["product_type"] = 1L });
+            HeapManager.Put(new GachaFeatureCardMaster(new ArrayList(featureCards.Select(card =>
+                Row(("ID", (long)card.Id), ("GachaId", (long)hallId), ("CardId", (long)card.CardId), ("DispOrder", (long)card.Id), ("Comment", "")))
+                .ToList())).CloneRaw());
+            HeapManager.Put(new GachaAnimationLotMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("AnimationId", 1L), ("Rankup", 0L), ("Rarity1", 1L), ("Rarity2", 1L), ("Rarity3", 1L), ("Rarity4", 1L), ("Rarity5", 1L)),
+            }).CloneRaw());
+        }
+
+        /// <summary>A product of the server's gacha hall for the currency, open from an hour ago to a day ahead.</summary>
+        internal static Dictionary<string, object> Product(long id, long currencyId, long price, long hallId)
+        {
+            long now = (long)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalSeconds;
+            return new Dictionary<string, object> { ["id"] = id, ["currency_id"] = currencyId, ["price"] = price, ["label"] = hallId, ["product_type"] = 1L, ["opened_at"] = now - 3600, ["closed_at"] = now + 86400 };
+        }
+
+        /// <summary>The gacha scene built as the program builds it, run to its showcase.</summary>
+        internal static ManaStateMachine StartGachaScene()
+        {
+            Program.UseResources();
+            var stateMachine = Program.BuildScene("Gacha").GetComponent<ManaStateMachine>();
+            EngineLoop.RunUntil(() => stateMachine.CurrentState != null && stateMachine.CurrentState.StateName == "Showcase", 60);
+            return stateMachine;
+        }
+
+        /// <summary>Frames until the state is entered and the screen takes taps again.</summary>
+        internal static void RunTo(ManaStateMachine stateMachine, string state, int frames = 120)
+        {
+            EngineLoop.RunUntil(() => stateMachine.CurrentState.StateName == state && stateMachine.GetComponent<GachaRoot>().IsActive(), frames);
+            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
+            Assert.Equal(state, stateMachine.CurrentState.StateName);
+        }
+
+        /// <summary>The movie plays to its end; then each card shows until the player taps the screen, a second after it opened.</summary>
+        internal static void TapThroughTheCards(ManaStateMachine stateMachine)
+        {
+            var skip = MenuScene.Get<GachaMovieSkip>(SceneSingleton<GachaSceneController>.Instance.GachaAnimationController, "_gachaMovieSkip");
+            for (int taps = 0; stateMachine.CurrentState.StateName == "Animation" && taps < 12; taps++)
+            {
+                EngineLoop.RunFrames(65);
+                skip.OnClick();
+            }
+        }
+
+        [Fact]
+        public void GemDraw_FromTheShowcase_BuysTheTimesChosenCappedByTheGems_ShowsAndSavesTheCards_ThenTheShortageWindow()
+        {
+            MenuScene.NewPlayer();
+            GachaMaster(3, (1, BattleMasterData.Bolt));
+            // The server sells gacha 3 (product 31, 300 gems a draw, open now) whose lot holds Bolt; the player has 1000 gems.
+            SakashoServer.Products.Add(Product(31, 100, 300, 3));
             SakashoServer.Lots[31] = new List<Dictionary<string, object>>
             {
-                new Dictionary<string, object> { ["item_type"] = 1L, ["item_value"] = (long)Mana.Tests.Battle.BattleMasterData.Bolt, ["item_count"] = 1L },
+                new Dictionary<string, object> { ["item_type"] = 1L, ["item_value"] = (long)BattleMasterData.Bolt, ["item_count"] = 1L },
             };
             SakashoServer.Balances[100] = 1000;
-            SakashoServer.PurchasesPaid = true;
+            MenuScene.LoadBalances();
 
-            // GachaRoot's start: Init reads the products from the server and hands over to the showcase.
+            // The showcase lists the server's gacha; its banner opens the paid detail with the player's gems.
             var stateMachine = StartGachaScene();
-            EngineLoop.RunUntil(() => stateMachine.CurrentState != null && stateMachine.CurrentState.StateName == "Showcase", 60);
-            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
-            Assert.Equal("Showcase", stateMachine.CurrentState.StateName);
-            var controller = SceneSingleton<GachaSceneController>.Instance;
-            var product = controller.GachaProductList.Single();
-            Assert.Equal(3u, product.GachaHallId);
-            Assert.Equal(300u, product.Price);
+            RunTo(stateMachine, "Showcase");
+            Assert.Equal(300u, SceneSingleton<GachaSceneController>.Instance.GachaProductList.Single().Price);
+            UnityEngine.Object.FindObjectsOfType<GachaBanner>().Single().OnClick();
+            RunTo(stateMachine, "GemDetail");
+            var page = UnityEngine.Object.FindObjectOfType<GachaDetailContainer>();
+            Assert.Equal("1,000", MenuScene.Get<Text>(page, "_gemResourceNumText").text);
 
-            // One draw, as the lot state runs it: bought over the server, the cards drawn handed on.
-            Mana.Model.Gacha.GachaResult drawn = null;
-            controller.GachaDetailController.SelectedGachaResourceType = Mana.Model.Gacha.GachaProduct.GachaResourceType.Gem;
-            controller.GachaLotController.ExecuteLot(product, 1, result => drawn = result);
-            EngineLoop.RunUntil(() => drawn != null, 60);
-            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
-            Assert.NotNull(drawn);
-            Assert.Equal(new[] { (int)Mana.Tests.Battle.BattleMasterData.Bolt }, drawn.Inventories.Select(i => (int)i.ItemId));
-            Assert.Equal(700, SakashoServer.Balances[100]);
-            // The card drawn is the player's, saved on the server with the bought item received.
+            // The gem button opens the confirm; four taps on plus stop at the three draws 1000 gems buy; OK draws them.
+            page.OnClickPurchaseByGem();
+            EngineLoop.RunFrames(3);
+            var confirm = SceneSingleton<GachaSceneController>.Instance.GachaConfirmModalWindow;
+            Assert.True(confirm.IsOpen);
+            for (int i = 0; i < 4; i++)
+            {
+                confirm.OnClickPlusButton();
+            }
+            Assert.Equal(3, confirm.ExecutionCount);
+            Assert.Equal("900", MenuScene.Get<Text>(confirm, "_consumeResourceText").text);
+            confirm.OnClickOk();
+            Assert.False(confirm.IsOpen);
+
+            // The draw's movie, then the result with the three cards; on the server the gems went and the cards are the player's.
+            EngineLoop.RunUntil(() => stateMachine.CurrentState.StateName == "Animation", 120);
+            Assert.Equal(new[] { (int)BattleMasterData.Bolt, (int)BattleMasterData.Bolt, (int)BattleMasterData.Bolt },
+                SceneSingleton<GachaSceneController>.Instance.ResultCardInfoList.Select(card => (int)card.ID));
+            TapThroughTheCards(stateMachine);
+            RunTo(stateMachine, "Result");
+            Assert.Equal(100, SakashoServer.Balances[100]);
             ServerSession.LoadPlayerData();
-            Assert.Equal(1, new Mana.Repository.PlayerData.UserCardPossessionRepository().CreateByCardId(Mana.Tests.Battle.BattleMasterData.Bolt).Num);
-            Assert.All(SakashoServer.Inventories, item => Assert.NotEqual(0L, System.Convert.ToInt64(item.TryGetValue("received_at", out var at) ? at ?? 0L : 0L)));
+            Assert.Equal(3, new UserCardPossessionRepository().CreateByCardId(BattleMasterData.Bolt).Num);
+
+            // Again from the result: 100 gems are short of 300, so the shortage window shows the 200 missing; Cancel closes it.
+            UnityEngine.Object.FindObjectOfType<GachaResultContainer>().OnClickExecute();
+            EngineLoop.RunFrames(3);
+            var shortage = SceneSingleton<GachaSceneController>.Instance.GemErrorModalWindow;
+            Assert.True(shortage.IsOpen);
+            Assert.False(confirm.IsOpen);
+            Assert.Equal("<color=red>200</color>", MenuScene.Get<Text>(shortage, "_needJemText").text);
+            shortage.OnClickCancel();
+            EngineLoop.RunFrames(3);
+            Assert.False(shortage.IsOpen);
+            Assert.Equal("Result", stateMachine.CurrentState.StateName);
+            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
         }
     }
 }

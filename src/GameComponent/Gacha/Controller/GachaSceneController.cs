@@ -159,6 +159,7 @@ namespace Mana.GameComponent.Gacha.Controller
 			_gachaAnimationController.Initialize(this);
 			_gachaResultController.Initialize(this);
 			_purchaseController.Initialize();
+			_gemErrorModalWindow.touchHandler = _OnClickGemErrorModalWindow;
 			// GetAndDestroyParam consumes the scene parameter, so this is the only read.
 			// SceneParam returns this cached copy afterwards.
 			this._sceneParam = SceneSwitcher.GetAndDestroyParam<GachaSceneParam>();
@@ -387,6 +388,33 @@ namespace Mana.GameComponent.Gacha.Controller
 			uint lackingGemAmount = this.GachaDetailController.SelectedGachaProduct.Price - hasGemCount;
 
 			GemErrorModalWindow.Show(hasGemCount, lackingGemAmount);
+		}
+
+		/// <summary>
+		/// The gem shortage window's buttons: OK opens the gem products (the scene opens again after a purchase),
+		/// Cancel closes it, the legal button opens the legal notice.
+		/// </summary>
+		private void _OnClickGemErrorModalWindow(GachaModalWindow.Button button)
+		{
+			switch (button)
+			{
+			case GachaModalWindow.Button.Ok:
+				GemErrorModalWindow.Hide();
+				if (ShowAccessDeniedModalIfNeeded("DENIED_ACCESS_PURCHASE"))
+				{
+					break;
+				}
+				_purchaseController.ShowProductListWindow(GemErrorModalWindow.CachedTransform.parent, () => SceneSwitcher.SwitchScene(Scenes.Gacha));
+				break;
+
+			case GachaModalWindow.Button.Cancel:
+				GemErrorModalWindow.Hide();
+				break;
+
+			case GachaModalWindow.Button.Leagal:
+				ShowLeagalModalWindow();
+				break;
+			}
 		}
 
 		public void ShowLeagalModalWindow()

@@ -1,0 +1,121 @@
+// The gacha scene's file: its states on the root (GachaStateBase reads GachaRoot from its own object), the
+// backgrounds, the rarity tabs and odds texts of the card lot list, the prefabs of its fields, and the keys of the
+// draw confirm's texts.
+using System.Collections.Generic;
+using Mana.GameComponent.Common.UI;
+using Mana.GameComponent.Common.UI.Card;
+using Mana.GameComponent.Common.UI.UGUICustom;
+using Mana.GameComponent.Gacha.UI;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Mana.Start
+{
+    public static partial class SceneLayouts
+    {
+        /// <summary>The gacha's states sit on the root beside GachaRoot.</summary>
+        private static readonly bool GachaStatesOnRoot = true;
+
+        private static void Gacha(SceneWiring wiring, GameObject root)
+        {
+            wiring.Sibling("Text", typeof(TextLocalization));
+            // The backgrounds, in BgType order; the temple's holds the dust image.
+            wiring.Override("GachaBgContainer._bgObjectList", owner => new List<GameObject>
+            {
+                _GachaChild(owner, "Default"),
+                _GachaChild(owner, "GachaTemple").AddComponent<RawImage>().gameObject,
+                _GachaChild(owner, "Black"),
+            });
+            // The card lot list: four rarity tabs for the normal lot, three for the assured one, one tab group each;
+            // the odds of each rarity above the list.
+            wiring.Override("GachaCardLotListController._normalRarityTabList", owner => _GachaTabs(wiring, owner, "NormalRarityTab", 4));
+            wiring.Override("GachaCardLotListController._assuranceRarityTabList", owner => _GachaTabs(wiring, owner, "AssuranceRarityTab", 3));
+            wiring.Override("GachaCardLotListContainer._normalRarityLotTextList", owner => _GachaTexts(owner, "NormalRarityLot", 4));
+            wiring.Override("GachaCardLotListContainer._assuranceRarityLotTextList", owner => _GachaTexts(owner, "AssuranceRarityLot", 3));
+            wiring.Prefab("GachaCardLotListContainer._cardListPrefab", typeof(CardLotListContainer));
+            // The result's count of each rarity (indexed by rarity) and its prefabs.
+            wiring.Override("GachaResultContainer._executeButton", owner => wiring.Build<GachaPatternButton>("ExecuteButton", owner.transform).GetComponent<UIGameButton>());
+            wiring.Override("GachaResultContainer._rarityConteinerList", owner => _GachaTexts(owner, "Rarity", 6));
+            wiring.Prefab("GachaResultContainer._allianceContainerPrefab", typeof(Mana.GameComponent.Achivement.UI.RewardAllianceContainer));
+            // The card shown after the movie: its alliance, and for each rarity (from common, rank-up legendary last) the
+            // rarity's text and effect, each animated from a child of the name the code looks up.
+            wiring.Prefab("GachaMovieResultCardDetailContainer._allianceContainerPrefab", typeof(Mana.GameComponent.Achivement.UI.RewardAllianceContainer));
+            wiring.Override("GachaMovieResultCardDetailContainer._cardRarityTextPrefabList", owner => _GachaAnimatedPrefabs(wiring, "GachaTextAnimatorRoot"));
+            wiring.Override("GachaMovieResultCardDetailContainer._cardEffectPrefabList", owner => _GachaAnimatedPrefabs(wiring, "GachaCardEffectAnimatorRoot"));
+            // The alliance letters (the icon store of the alliance container), a blank picture for each alliance id.
+            wiring.Configure("ResourceStore", store =>
+            {
+                var list = (System.Collections.IList)typeof(Mana.GameComponent.Common.ResourceStore).GetField("_resourceList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(store);
+                for (int key = 0; key <= 20; key++)
+                {
+                    var resource = new Mana.GameComponent.Common.Resource();
+                    typeof(Mana.GameComponent.Common.Resource).GetField("_key", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(resource, key.ToString());
+                    typeof(Mana.GameComponent.Common.Resource).GetField("_sprite", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(resource, Sprite.Create(new Texture2D(2, 2), new Rect(0f, 0f, 2f, 2f), new Vector2(0.5f, 0.5f)));
+                    list.Add(resource);
+                }
+            });
+            // The feature cards of a detail page.
+            wiring.Prefab("GachaDetailController._cardDetailPrefab", typeof(CardDetailCommon));
+            // The confirm's comment: the price and the count of draws.
+            wiring.Override("GachaConfirmModalWindow._commentText", owner => _GachaLocalized(owner, "CommentText", "GACHA_MODAL_CONFIRM_COMMENT"));
+        }
+
+        private static GameObject _GachaChild(GameObject owner, string name)
+        {
+            GameObject child = SceneWiring.NewObject(name);
+            child.transform.SetParent(owner.transform, false);
+            return child;
+        }
+
+        /// <summary>The tabs of one lot, in one tab group.</summary>
+        private static List<RarityTab> _GachaTabs(SceneWiring wiring, GameObject owner, string name, int count)
+        {
+            TabGroup group = _GachaChild(owner, name).AddComponent<TabGroup>();
+            var tabs = new List<RarityTab>();
+            for (int i = 0; i < count; i++)
+            {
+                GameObject go = _GachaChild(group.gameObject, name + i);
+                go.SetActive(false);
+                RarityTab tab = go.AddComponent<RarityTab>();
+                typeof(Tab).GetField("_group", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(tab, group);
+                wiring.Wire(go, typeof(RarityTab));
+                go.SetActive(true);
+                tabs.Add(tab);
+            }
+            return tabs;
+        }
+
+        /// <summary>Six prefabs (one a rarity animation), each with the animated child named so.</summary>
+        private static List<GameObject> _GachaAnimatedPrefabs(SceneWiring wiring, string childName)
+        {
+            var prefabs = new List<GameObject>();
+            for (int i = 0; i < 6; i++)
+            {
+                GameObject prefab = wiring.BuildPrefab(typeof(Mana.Library.Animation.AnimatorHandler));
+                _GachaChild(prefab, childName).AddComponent<Mana.Library.Animation.AnimatorHandler>();
+                prefabs.Add(prefab);
+            }
+            return prefabs;
+        }
+
+        private static List<Text> _GachaTexts(GameObject owner, string name, int count)
+        {
+            var texts = new List<Text>();
+            for (int i = 0; i < count; i++)
+            {
+                texts.Add(_GachaChild(owner, name + i).AddComponent<Text>());
+            }
+            return texts;
+        }
+
+        /// <summary>A text with its localization key.</summary>
+        private static TextLocalization _GachaLocalized(GameObject owner, string name, string key)
+        {
+            GameObject go = _GachaChild(owner, name);
+            go.AddComponent<Text>();
+            TextLocalization text = go.AddComponent<TextLocalization>();
+            typeof(TextLocalization).GetField("_localizationKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(text, key);
+            return text;
+        }
+    }
+}
