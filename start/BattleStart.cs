@@ -81,6 +81,7 @@ namespace Mana.Start
             filler.Fill(ui, 0);
             filler.AddFieldCells(ui);
             root.AddComponent<BattleRoot>();
+            Program.AddDebugMenu(root, "Battle");
 
             BattleClipEvents.Install();
             var clockStart = SakashoServer.Now;

@@ -197,6 +197,14 @@ namespace Mana.Start
             {
                 wiring.Wire(root, rootType);
             }
+            AddDebugMenu(root, scene);
+            root.SetActive(true);
+            return root;
+        }
+
+        /// <summary>With --debug-menu: the scene's debug menu on its root, with an EventSystem, as a debug build's scene holds them.</summary>
+        internal static void AddDebugMenu(GameObject root, string scene)
+        {
             Type menuType = s_debugMenu ? FindDebugMenuType(scene) : null;
             if (menuType != null)
             {
@@ -206,8 +214,6 @@ namespace Mana.Start
                 root.AddComponent(menuType);
                 Console.WriteLine("start:   debug menu " + menuType.Name);
             }
-            root.SetActive(true);
-            return root;
         }
 
         /// <summary>
@@ -228,6 +234,13 @@ namespace Mana.Start
         }
 
         private static bool s_debugMenu;
+
+        /// <summary>Whether the scenes built hold their debug menu (--debug-menu), as a debug build's scenes do.</summary>
+        public static bool DebugMenu
+        {
+            get { return s_debugMenu; }
+            set { s_debugMenu = value; }
+        }
         private static readonly System.Collections.Generic.List<string> s_taps = new System.Collections.Generic.List<string>();
 
         /// <summary>The scene's debug menu: DeckSceneDebug for Deck, CasualDebug for Casual.</summary>
@@ -258,12 +271,19 @@ namespace Mana.Start
             int eq = tap.IndexOf('=');
             string name = eq < 0 ? tap : tap.Substring(0, eq);
             const BindingFlags own = BindingFlags.Instance | BindingFlags.NonPublic;
+            var items = (System.Collections.IDictionary)typeof(Mana.GameComponent.ManaDebug.DebugMenu.SceneDebug).GetField("_debugDictionary", own).GetValue(menu);
             if (eq >= 0)
             {
+                // An item with two fields ("<name>0", "<name>1") takes "a,b": each field its text.
                 var typed = (System.Collections.Hashtable)typeof(Mana.GameComponent.ManaDebug.DebugMenu.SceneDebug).GetField("_textValues", own).GetValue(menu);
-                typed[name] = tap.Substring(eq + 1);
+                string text = tap.Substring(eq + 1);
+                bool twoFields = items.Values.Cast<object>().Any(item => (string)item.GetType().GetProperty("ItemName").GetValue(item) == name + "1");
+                string[] texts = twoFields ? text.Split(new[] { ',' }, 2) : new[] { text };
+                for (int i = 0; i < texts.Length; i++)
+                {
+                    typed[twoFields ? name + i : name] = texts[i];
+                }
             }
-            var items = (System.Collections.IDictionary)typeof(Mana.GameComponent.ManaDebug.DebugMenu.SceneDebug).GetField("_debugDictionary", own).GetValue(menu);
             object button = items.Values.Cast<object>().LastOrDefault(item =>
                 item.GetType().GetProperty("Type").GetValue(item).ToString() == "Button" && (string)item.GetType().GetProperty("ItemName").GetValue(item) == name);
             Console.WriteLine("[frame " + Time.frameCount + "] debug menu " + menu.GetType().Name + ": tap '" + tap.Replace("\n", " ") + "'" + (button == null ? " (no such button)" : string.Empty));

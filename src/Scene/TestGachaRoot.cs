@@ -25,6 +25,8 @@ namespace Mana.Scene {
 
 		public IEnumerator StartGachaResultAnimation( )
 		{
+			// The card and its alliance are spawned before the first opening plays.
+			_gachaMovieResultCardDetailContainer.Initialize();
 			bool touch = false;
 			// Each skip tap sets the flag the loop below waits on.
 			_gachaMovieSkip.onClick = delegate() {

@@ -37,8 +37,20 @@ namespace Mana.Start
             wiring.Override("GachaResultContainer._executeButton", owner => wiring.Build<GachaPatternButton>("ExecuteButton", owner.transform).GetComponent<UIGameButton>());
             wiring.Override("GachaResultContainer._rarityConteinerList", owner => _GachaTexts(owner, "Rarity", 6));
             wiring.Prefab("GachaResultContainer._allianceContainerPrefab", typeof(Mana.GameComponent.Achivement.UI.RewardAllianceContainer));
-            // The card shown after the movie: its alliance, and for each rarity (from common, rank-up legendary last) the
-            // rarity's text and effect, each animated from a child of the name the code looks up.
+            _GachaCardOpening(wiring);
+            // The feature cards of a detail page.
+            wiring.Prefab("GachaDetailController._cardDetailPrefab", typeof(CardDetailCommon));
+            // The confirm's comment: the price and the count of draws.
+            wiring.Override("GachaConfirmModalWindow._commentText", owner => _GachaLocalized(owner, "CommentText", "GACHA_MODAL_CONFIRM_COMMENT"));
+        }
+
+        /// <summary>
+        /// The card shown after the draw's movie (the gacha scene's and the card opening test scene's): its alliance,
+        /// and for each rarity (from common, rank-up legendary last) the rarity's text and effect, each animated from a
+        /// child of the name the code looks up.
+        /// </summary>
+        private static void _GachaCardOpening(SceneWiring wiring)
+        {
             wiring.Prefab("GachaMovieResultCardDetailContainer._allianceContainerPrefab", typeof(Mana.GameComponent.Achivement.UI.RewardAllianceContainer));
             wiring.Override("GachaMovieResultCardDetailContainer._cardRarityTextPrefabList", owner => _GachaAnimatedPrefabs(wiring, "GachaTextAnimatorRoot"));
             wiring.Override("GachaMovieResultCardDetailContainer._cardEffectPrefabList", owner => _GachaAnimatedPrefabs(wiring, "GachaCardEffectAnimatorRoot"));
@@ -54,10 +66,6 @@ namespace Mana.Start
                     list.Add(resource);
                 }
             });
-            // The feature cards of a detail page.
-            wiring.Prefab("GachaDetailController._cardDetailPrefab", typeof(CardDetailCommon));
-            // The confirm's comment: the price and the count of draws.
-            wiring.Override("GachaConfirmModalWindow._commentText", owner => _GachaLocalized(owner, "CommentText", "GACHA_MODAL_CONFIRM_COMMENT"));
         }
 
         private static GameObject _GachaChild(GameObject owner, string name)

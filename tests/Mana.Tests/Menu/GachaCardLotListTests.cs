@@ -58,26 +58,6 @@ namespace Mana.Tests.Menu
             return new Dictionary<string, object> { ["value"] = (long)cardId, ["weight"] = weight, ["group_key"] = "rarity_" + CardInfo.Create(cardId).Rarity };
         }
 
-        /// <summary>The tabs of one lot, in one tab group, as the scene file holds them.</summary>
-        private static List<RarityTab> Tabs(SceneWiring wiring, GameObject owner, string name, int count)
-        {
-            var group = SceneWiring.NewObject(name).AddComponent<TabGroup>();
-            group.transform.SetParent(owner.transform, false);
-            var tabs = new List<RarityTab>();
-            for (int i = 0; i < count; i++)
-            {
-                var go = SceneWiring.NewObject(name + i);
-                go.SetActive(false);
-                go.transform.SetParent(group.transform, false);
-                var tab = go.AddComponent<RarityTab>();
-                MenuScene.Set(tab, "_group", group);
-                wiring.Wire(go, typeof(RarityTab));
-                go.SetActive(true);
-                tabs.Add(tab);
-            }
-            return tabs;
-        }
-
         private static string Errors()
         {
             return string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString()));
@@ -98,32 +78,14 @@ namespace Mana.Tests.Menu
             return rows;
         }
 
-        /// <summary>The texts of each rarity's odds, as the scene file lists them.</summary>
-        private static List<Text> Texts(Component owner, string name, int count)
-        {
-            var texts = new List<Text>();
-            for (int i = 0; i < count; i++)
-            {
-                var go = SceneWiring.NewObject(name + i);
-                go.transform.SetParent(owner.transform, false);
-                texts.Add(go.AddComponent<Text>());
-            }
-            return texts;
-        }
-
         [Fact]
         public void CardLotList_ShowsTheServersLotsByRarityTab_AssuredFirst()
         {
             MenuScene.NewPlayer();
             AddGachaCards();
-            HeapManager.Put(new TutorialBattleAnimationMaster(new ArrayList()).CloneRaw());
-            HeapManager.Put(new GachaFeatureCardMaster(new ArrayList()).CloneRaw());
-            HeapManager.Put(new GachaHallMaster(new ArrayList
-            {
-                Row(("ID", 3L), ("DispOrder", 1L), ("InfoUniqueKey", "gacha_3"), ("PayableResourceType", 0L), ("TimeLimitedSaleRankIdThreshold", 0L), ("TimeLimitedSaleSpan", 0L)),
-            }).CloneRaw());
+            GachaSceneTests.GachaMaster(3);
             // The server sells gacha 3 for gems; its item sets list what the normal and the assured lots give.
-            SakashoServer.Products.Add(new Dictionary<string, object> { ["id"] = 31L, ["currency_id"] = 100L, ["price"] = 300L, ["label"] = 3L, ["product_type"] = 1L });
+            SakashoServer.Products.Add(GachaSceneTests.Product(31, 100, 300, 3));
             SakashoServer.ItemSetRecords["gacha_3_normal"] = new List<Dictionary<string, object>>
             {
                 Item(_Common, 70), Item(_Rare, 20), Item(_Epic, 6), Item(_Legendary, 3), Item(_Legendary2, 1),
@@ -132,25 +94,13 @@ namespace Mana.Tests.Menu
             {
                 Item(_Rare, 80), Item(_Epic, 15), Item(_Legendary, 5),
             };
-            // The paid detail page, as its prefab holds it (each localized text with its key).
-            var detailWiring = new SceneWiring()
-                .Override("TextLocalization._localizationKey", owner => "GACHA_DETAIL" + owner.name.ToUpperInvariant());
-            detailWiring.Wire(Mana.Resource.ResourceManager.Instance.Load<GameObject>("Gacha/GachaDetailPaid.prefab", true), typeof(GachaDetailContainer));
 
-            // The scene, with what its scene file holds for the card lot list (filled before its first frame, where the
-            // scene starts): the rarity tabs, four for the normal lot and three for the assured one, and the row prefab.
             var stateMachine = GachaSceneTests.StartGachaScene();
-            var controller = SceneSingleton<GachaSceneController>.Instance.GachaCardLotListController;
-            MenuScene.Set(controller, "_normalRarityTabList", Tabs(detailWiring, controller.gameObject, "NormalRarityTab", 4));
-            MenuScene.Set(controller, "_assuranceRarityTabList", Tabs(detailWiring, controller.gameObject, "AssuranceRarityTab", 3));
-            var container = MenuScene.Get<GachaCardLotListContainer>(controller, "_gachaCardLotListContainer");
-            detailWiring.Wire(MenuScene.Get<GameObject>(container, "_cardListPrefab"), typeof(CardLotListContainer));
-            var normalOdds = Texts(container, "NormalRarityLot", 4);
-            var assuranceOdds = Texts(container, "AssuranceRarityLot", 3);
-            MenuScene.Set(container, "_normalRarityLotTextList", normalOdds);
-            MenuScene.Set(container, "_assuranceRarityLotTextList", assuranceOdds);
-            EngineLoop.RunUntil(() => stateMachine.CurrentState != null && stateMachine.CurrentState.StateName == "Showcase", 60);
             Assert.True(EngineLoop.Exceptions.Count == 0, Errors());
+            var controller = SceneSingleton<GachaSceneController>.Instance.GachaCardLotListController;
+            var container = MenuScene.Get<GachaCardLotListContainer>(controller, "_gachaCardLotListContainer");
+            var normalOdds = MenuScene.Get<List<Text>>(container, "_normalRarityLotTextList");
+            var assuranceOdds = MenuScene.Get<List<Text>>(container, "_assuranceRarityLotTextList");
             // The banner's tap opens the gacha's detail; its card list button opens the list.
             stateMachine.GetComponent<GachaStateShowcase>().OnClickBanner(3);
             EngineLoop.RunUntil(() => stateMachine.CurrentState.StateName == "GemDetail" && stateMachine.GetComponent<GachaRoot>().IsActive(), 60);
