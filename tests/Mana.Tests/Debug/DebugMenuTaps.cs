@@ -21,13 +21,21 @@ namespace Mana.Tests.Debug
             return Items(menu).Where(item => ItemType(item) == "Button").Select(Name).ToArray();
         }
 
-        /// <summary>Taps the button with this name; with text, types it in the field of that name first.</summary>
+        /// <summary>
+        /// Taps the button with this name; with text, types it in the field of that name first (an item with two
+        /// fields, "&lt;name&gt;0" and "&lt;name&gt;1", takes "a,b": each field its text).
+        /// </summary>
         public static void Tap(SceneDebug menu, string name, string text = null)
         {
             if (text != null)
             {
                 var typed = (Hashtable)s_typed.GetValue(menu);
-                typed[name] = text;
+                bool twoFields = Items(menu).Any(item => Name(item) == name + "1");
+                string[] texts = twoFields ? text.Split(new[] { ',' }, 2) : new[] { text };
+                for (int i = 0; i < texts.Length; i++)
+                {
+                    typed[twoFields ? name + i : name] = texts[i];
+                }
             }
             object button = Items(menu).Last(item => ItemType(item) == "Button" && Name(item) == name);
             button.GetType().GetMethod("Run").Invoke(button, null);
