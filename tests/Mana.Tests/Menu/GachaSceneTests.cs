@@ -143,5 +143,46 @@ namespace Mana.Tests.Menu
             Assert.Equal("Result", stateMachine.CurrentState.StateName);
             Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
         }
+        [Fact]
+        public void CoinDraw_FromThePaidDetail_DrawsTheTimesTheCoinsCover_AndTakesTheirPrice()
+        {
+            MenuScene.NewPlayer();
+            GachaSceneTests.GachaMaster(3);
+            // Gacha 3 sells for gems and coins (100 coins a draw); the player holds 250 coins on the server.
+            SakashoServer.Products.Add(Product(31, 100, 300, 3));
+            SakashoServer.Lots[31] = new List<Dictionary<string, object>>
+            {
+                new Dictionary<string, object> { ["item_type"] = 1L, ["item_value"] = (long)BattleMasterData.Bolt, ["item_count"] = 1L },
+            };
+            var profile = new UserProfileRepository().CreateSingleOrDefault();
+            profile.SetCoinNum(250);
+            var tx = new StorableDaoTransaction();
+            new UserProfileRepository().Store(profile, tx);
+            ServerSession.Wait(tx.Commit());
+
+            var stateMachine = StartGachaScene();
+            UnityEngine.Object.FindObjectsOfType<GachaBanner>().Single().OnClick();
+            RunTo(stateMachine, "GemDetail");
+
+            // The coin button opens the confirm; three taps on plus stop at the two draws 250 coins cover; OK draws them.
+            UnityEngine.Object.FindObjectOfType<GachaDetailContainer>().OnClickPurchaseByCoin();
+            EngineLoop.RunFrames(3);
+            var confirm = SceneSingleton<GachaSceneController>.Instance.GachaConfirmModalWindow;
+            for (int i = 0; i < 3; i++)
+            {
+                confirm.OnClickPlusButton();
+            }
+            Assert.Equal(2, confirm.ExecutionCount);
+            confirm.OnClickOk();
+            EngineLoop.RunUntil(() => stateMachine.CurrentState.StateName == "Animation", 120);
+            TapThroughTheCards(stateMachine);
+            RunTo(stateMachine, "Result");
+
+            // Two Bolts are the player's and 200 coins went; no gems were spent.
+            ServerSession.LoadPlayerData();
+            Assert.Equal(2, new UserCardPossessionRepository().CreateByCardId(BattleMasterData.Bolt).Num);
+            Assert.Equal(50, new UserProfileRepository().CreateSingleOrDefault().CoinNum);
+            Assert.Empty(SakashoServer.Inventories);
+        }
     }
 }
