@@ -6,6 +6,7 @@ using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.Card;
 using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.GameComponent.Gacha.UI;
+using Mana.GameComponent.Gacha.UI.Modal;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -40,6 +41,9 @@ namespace Mana.Start
             _GachaCardOpening(wiring);
             // The feature cards of a detail page.
             wiring.Prefab("GachaDetailController._cardDetailPrefab", typeof(CardDetailCommon));
+            // The draw's windows wait hidden until shown.
+            wiring.Override("GachaSceneController._gachaConfirmModalWindow", owner => _GachaHidden(wiring.Build<GachaConfirmModalWindow>("GachaConfirmModalWindow", owner.transform)));
+            wiring.Override("GachaSceneController._gemErrorModalWindow", owner => _GachaHidden(wiring.Build<GemErrorModalWindow>("GemErrorModalWindow", owner.transform)));
             // The confirm's comment: the price and the count of draws.
             wiring.Override("GachaConfirmModalWindow._commentText", owner => _GachaLocalized(owner, "CommentText", "GACHA_MODAL_CONFIRM_COMMENT"));
         }
@@ -114,6 +118,12 @@ namespace Mana.Start
                 texts.Add(_GachaChild(owner, name + i).AddComponent<Text>());
             }
             return texts;
+        }
+
+        private static T _GachaHidden<T>(T component) where T : Component
+        {
+            component.gameObject.SetActive(false);
+            return component;
         }
 
         /// <summary>A text with its localization key.</summary>

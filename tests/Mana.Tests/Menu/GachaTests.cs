@@ -7,6 +7,10 @@ using Mana.Service.TextData;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using System.Linq;
+using Mana.GameComponent.Common;
+using Mana.Model.SceneParameter;
+using Mana.Start;
 
 namespace Mana.Tests.Menu
 {
@@ -16,34 +20,26 @@ namespace Mana.Tests.Menu
     /// </summary>
     public class GachaTests
     {
-        private static PlayerNameInputModalWindow NameWindow(out InputField input, out Text alert, out UIGameButton ok)
-        {
-            var window = MenuScene.Window<PlayerNameInputModalWindow>("PlayerNameInputModalWindow");
-            input = new GameObject("InputField").AddComponent<InputField>();
-            alert = new GameObject("Alert").AddComponent<Text>();
-            var okObject = new GameObject("OkButton");
-            ok = okObject.AddComponent<UIGameButton>();
-            okObject.AddComponent<AnimatorHandler>();
-            var pattern = okObject.AddComponent<PatternButton>();
-            MenuScene.Set(window, "_inputField", input);
-            MenuScene.Set(window, "_playerNameText", new GameObject("Name").AddComponent<Text>());
-            MenuScene.Set(window, "_alertText", alert);
-            MenuScene.Set(window, "okButton", pattern);
-            window.Initialize();
-            return window;
-        }
-
         [Fact]
         public void NameInput_EmptyAndNgNamesAreRefused_AValidNameIsHandedOn()
         {
-            EngineLoop.Reset();
-            MenuScene.UseResources();
-            var ngWords = new NgWordService();
-            ngWords.LoadNgWord(null);
-            var window = NameWindow(out var input, out var alert, out var ok);
+            // The tutorial's step that opens the gacha scene to name the player.
+            MenuScene.NewPlayer();
+            GachaSceneTests.GachaMaster(3);
+            UnityEngine.SceneManagement.SceneManager.SceneLoader = name => Program.BuildScene(name);
+            var param = new GachaSceneParam();
+            param.SetTutorialStep(3);
+            Program.UseResources();
+            SceneSwitcher.SwitchScene(Scenes.Gacha, param);
+            UnityEngine.SceneManagement.SceneManager.SceneLoader = null;
+            EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<PlayerNameInputModalWindow>() != null && UnityEngine.Object.FindObjectOfType<PlayerNameInputModalWindow>().IsOpen, 60);
+            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
+            var window = UnityEngine.Object.FindObjectOfType<PlayerNameInputModalWindow>();
+            var input = MenuScene.Get<InputField>(window, "_inputField");
+            var alert = MenuScene.Get<Text>(window, "_alertText");
+            var ok = MenuScene.Get<PatternButton>(window, "okButton").GetComponent<UIGameButton>();
             string handedOn = null;
             window.onOkClicked += name => handedOn = name;
-            window.Show("Player", ngWords);
             EngineLoop.RunFrames(3);
             Assert.True(input.isFocused);
 
