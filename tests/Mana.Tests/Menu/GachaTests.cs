@@ -66,6 +66,15 @@ namespace Mana.Tests.Menu
             Assert.False(input.isFocused);
             window.OnOkClicked();
             Assert.Equal("Mana", handedOn);
+
+            // The name's confirm opens; its OK saves the name with the player's profile on the server.
+            EngineLoop.RunFrames(3);
+            var confirm = UnityEngine.Object.FindObjectOfType<PlayerNameConfirmModalWindow>();
+            Assert.True(confirm.IsOpen);
+            confirm.OnOkClicked();
+            EngineLoop.RunFrames(5);
+            Mana.Tests.Services.ServerSession.LoadPlayerData();
+            Assert.Equal("Mana", new Mana.Repository.PlayerData.UserProfileRepository().CreateSingleOrDefault().UserName);
         }
 
         [Fact]
