@@ -64,7 +64,7 @@ namespace Mana.Tests.Arena
             // Two draws with a separator line (a blank block) between them.
             var draws = tables[1].GetComponentsInChildren<RandomRewardListContainer>()
                 .Select(c => ArenaScene.Field<UnityEngine.UI.Text>(c, "_rewardNameText").text + " " + ArenaScene.Field<UnityEngine.UI.Text>(c, "_probabilityText").text).ToArray();
-            Assert.Equal(new[] { "COMMON_ITEM_COINx100 30%", " ", "COMMON_ITEM_DUSTx20 70%" }, draws);
+            Assert.Equal(new[] { "コインx100 30%", " ", "COMMON_ITEM_DUSTx20 70%" }, draws);
         }
     }
 }
