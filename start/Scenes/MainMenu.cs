@@ -1,0 +1,91 @@
+// The main menu scene's file (MainMenuScene): the prefabs its controllers and windows spawn, the components beside
+// their scripts, its modal window list and the inspector's lists and values, as the scene file holds them. Art stays
+// blank.
+using System.Collections.Generic;
+using System.Linq;
+using Mana.GameComponent.Achivement.UI;
+using Mana.GameComponent.Common.UI;
+using Mana.GameComponent.Common.UI.DeviceMigrate;
+using Mana.GameComponent.Common.UI.Modal;
+using Mana.GameComponent.Common.UI.Purchase;
+using Mana.GameComponent.Common.UI.UGUICustom;
+using Mana.GameComponent.Gacha.UI;
+using Mana.GameComponent.MainMenu.UI;
+using Mana.GameComponent.Mission.UI;
+using Mana.Library.Animation;
+using UnityEngine;
+
+namespace Mana.Start
+{
+    public static partial class SceneLayouts
+    {
+        private static void MainMenu(SceneWiring wiring, GameObject root)
+        {
+            wiring
+                // The texts of the screens carry their localization (key) beside them.
+                .Sibling("Text", typeof(TextLocalization))
+                .Sibling("TextLocalization", typeof(UnityEngine.UI.Text))
+                .Sibling("PatternButton", typeof(UIGameButton))
+                // The device migration windows (option menu, SNS link).
+                .Prefab("SNSMigrateController._deviceMigrateSNSListModalWindowPrefab", typeof(DeviceMigrateSNSModalWindow))
+                .Prefab("SNSMigrateController._deviceMigrateSNSCooperationReleaseModalWindowPrefab", typeof(SNSUnLinkConfirmWindow))
+                .Prefab("SNSMigrateController._deviceMigrateSNSCooperationConfirmModalWindowPrefab", typeof(DeviceMigrateSNSConfirmWindow))
+                // The landing's windows: the common alert (battle result, access denied, quit), the login bonus.
+                .Prefab("MainMenuTransitionController._commonModalWindow", typeof(CommonModalWindow))
+                .Prefab("LoginBonusController._loginBonusWindowPrefab", typeof(LoginBonusWindow))
+                // The present box's list row, with its button's text keys.
+                .Prefab("PresentBoxListView._itemCellPrefab", typeof(PresentBoxListCellView))
+                .Override("PresentBoxListCellView._notReceivedButtonTextKey", _ => "MAIN_MENU_PRESENT_BOX_RECEIVE_BUTTON")
+                .Override("PresentBoxListCellView._receivedButtonTextKey", _ => "MAIN_MENU_PRESENT_BOX_RECEIVED_BUTTON")
+                // The news list's rows.
+                .Prefab("PickupInformationModalWindow._pickupInformationListCommonPrefab", typeof(PickupInformationListCommon))
+                // The mission page: its row, the rows' frames (tappable, not), its three tabs (limited, daily, main).
+                .Prefab("MissionContentContainer._missionListPrefab", typeof(MissionListContainer))
+                .Override("MissionListContainer._thumbnailFrameSprites", _ => new[] { Resources.Load<Sprite>("Mission/FrameTappable"), Resources.Load<Sprite>("Mission/Frame") })
+                .Override("MissionContentContainer._missionTabList", owner => Enumerable.Range(0, 3).Select(i => _MissionTab(wiring, owner, i)).ToList())
+                .Override("MissionContentContainer._missionTabTextList", owner => Enumerable.Range(0, 3)
+                    .Select(i => (TextLocalization)_Child(wiring, owner, "TabText" + i, typeof(TextLocalization))).ToList())
+                // A mission's reward window, its animator on the window.
+                .Prefab("MissionAchievementController._achievementWindowPrefab", typeof(AchievedWindow))
+                .Override("ModalWindow._windowAnimatorHandler", owner => owner.GetComponent<AnimatorHandler>())
+                // The gem shop's windows and its row with its two frames (normal, first time only).
+                .Prefab("PowerGemPurchaseController._productConfirmModalWindowPrefab", typeof(ProductPurchaseConfirmModalWindow))
+                .Prefab("PowerGemPurchaseController._productFinishWindowPrefab", typeof(ProductFinishModalWindow))
+                .Prefab("PowerGemPurchaseController._paymentLimitModalWindowPrefab", typeof(PaymentLimitErrorModalWindow))
+                .Prefab("PowerGemPurchaseController._existingTransactionWindowPrefab", typeof(ExistingTransactionErrorModalWindow))
+                .Prefab("PowerGemPurchaseController._recoverConfirmModalWindowPrefab", typeof(ProductRecoverConfirmModalWindow))
+                .Override("ProductListBase._frameGameObject", owner => new[] { _Child(owner, "Frame"), _Child(owner, "FrameFirstTimeOnly") })
+                // The player's windows: the title and language pickers, the language confirm, the three volumes' mute marks.
+                .Prefab("PlayerInfoModalWindow._changePlayerTitleNameModalPrefab", typeof(ChangeTitlePulldownModalWindow))
+                .Prefab("PlayerSettingModalWindow._changeLanguageModalWindowPrefab", typeof(ChangeLanguagePulldownModalWindow))
+                .Prefab("PlayerSettingModalWindow._changeLanguageConfirmModalWindowPrefab", typeof(YesOrNoModalWindow))
+                .Override("PlayerSettingModalWindow._volumeMuteObject", owner => new List<GameObject> { _Child(owner, "BgmMute"), _Child(owner, "SeMute"), _Child(owner, "VoiceMute") });
+            // The windows the scene's ModalWindowManager opens by type (the prefab named like the class).
+            wiring.Override("ModalWindowManager._modalWindowPrefabList", _ => new List<GameObject>
+            {
+                wiring.BuildPrefab(typeof(CommonModalWindow)),
+                wiring.BuildPrefab(typeof(PickupInformationModalWindow)),
+                wiring.BuildPrefab(typeof(MissionAdviceModalWindow)),
+            });
+        }
+
+        private static GameObject _Child(GameObject owner, string name)
+        {
+            GameObject child = SceneWiring.NewObject(name);
+            child.transform.SetParent(owner.transform, false);
+            return child;
+        }
+
+        private static Component _Child(SceneWiring wiring, GameObject owner, string name, System.Type type)
+        {
+            return wiring.Wire(_Child(owner, name), type);
+        }
+
+        private static MissionTab _MissionTab(SceneWiring wiring, GameObject owner, int index)
+        {
+            var tab = (MissionTab)_Child(wiring, owner, "Tab" + index, typeof(MissionTab));
+            typeof(MissionTab).GetField("_index", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(tab, index);
+            return tab;
+        }
+    }
+}
