@@ -25,9 +25,10 @@ namespace Mana.Tests.Menu
     /// </summary>
     public class BannerTests : System.IDisposable
     {
-        private const uint MissionBannerId = 1;
-        private const uint ExpiredBannerId = 2;
-        private const uint UpcomingBannerId = 3;
+        private const uint MissionBannerId = 7;
+        private const uint GachaBannerId = 8;
+        private const uint EndedBannerId = 9;
+        private const uint UpcomingBannerId = 10;
 
         public BannerTests()
         {
@@ -74,25 +75,6 @@ namespace Mana.Tests.Menu
             System.Reactive.Linq.Observable.Wait(((BannerTextMasterAccessor)MasterContextMap.Default.BannerTextMaster).LoadAsync(loader, "ja"));
         }
 
-        /// <summary>The inspector's part of the mission page: its three tabs (limited, daily, main) and its row prefab.</summary>
-        private static void WireMissionPage(MissionContentContainer content)
-        {
-            var wiring = new SceneWiring()
-                .Override("MissionListContainer._thumbnailFrameSprites", _ => new[] { Resources.Load<Sprite>("Mission/FrameTappable"), Resources.Load<Sprite>("Mission/Frame") })
-                .Sibling("TextLocalization", typeof(UnityEngine.UI.Text))
-                .Sibling("PatternButton", typeof(Mana.GameComponent.Common.UI.UGUICustom.UIGameButton));
-            MenuScene.Set(content, "_missionListPrefab", wiring.BuildPrefab(typeof(MissionListContainer)));
-            MenuScene.Set(content, "_missionTabList", Enumerable.Range(0, 3).Select(i =>
-            {
-                var tab = (MissionTab)wiring.Wire(SceneWiring.NewObject("Tab" + i), typeof(MissionTab));
-                MenuScene.Set(tab, "_index", i);
-                return tab;
-            }).ToList());
-            MenuScene.Set(content, "_missionTabTextList", Enumerable.Range(0, 3)
-                .Select(i => (Mana.GameComponent.Common.UI.UGUICustom.TextLocalization)wiring.Wire(SceneWiring.NewObject("TabText" + i), typeof(Mana.GameComponent.Common.UI.UGUICustom.TextLocalization)))
-                .ToList());
-        }
-
         private static List<uint> ShownMissionIds(MissionContentContainer content)
         {
             return MenuScene.Get<Transform>(content, "_missionScrollParent").GetComponentsInChildren<MissionListContainer>(true)
@@ -101,40 +83,37 @@ namespace Mana.Tests.Menu
         }
 
         [Fact]
-        public void Landing_ListsTheBannerOnNow_ItsTapOpensTheMissionPageOnItsTab()
+        public void Landing_ShowsARowPerBannerOnNow_TheMissionBannersTapOpensTheMissionPageOnItsTab()
         {
             MenuScene.NewPlayer();
             MainMenuSceneTests.LoadMenuMasters();
             GameSingleton<TutorialManager>.Instance.CompleteTutorial(TutorialManager.TutorialKey.HeadsUp, string.Empty, true);
-            // Banner times are JST: one on now (a mission banner for the main missions' tab), one ended an hour ago,
-            // one opening tomorrow. A new player is a beginner, and these are beginners' banners.
+            // Banner times are JST: two on now (a mission banner for the main missions' tab, a gacha banner), one ended
+            // an hour ago, one opening tomorrow. A new player is a beginner, and these are beginners' banners.
             var now = GameSingleton<TimeManager>.Instance.GetCurrentJSTTime();
             HeapManager.Put(new BannerMaster(new ArrayList
             {
                 BannerRow(MissionBannerId, BannerType.Mission, now.AddDays(-1), now.AddDays(7)),
-                BannerRow(ExpiredBannerId, BannerType.Gacha, now.AddDays(-7), now.AddHours(-1)),
+                BannerRow(GachaBannerId, BannerType.Gacha, now.AddDays(-1), now.AddDays(7)),
+                BannerRow(EndedBannerId, BannerType.Gacha, now.AddDays(-7), now.AddHours(-1)),
                 BannerRow(UpcomingBannerId, BannerType.Gacha, now.AddDays(1), now.AddDays(7)),
             }).CloneRaw());
-            LoadBannerTexts((MissionBannerId, MissionController.TAB_RIGHT.ToString()), (ExpiredBannerId, string.Empty), (UpcomingBannerId, string.Empty));
+            LoadBannerTexts((MissionBannerId, MissionController.TAB_RIGHT.ToString()), (GachaBannerId, string.Empty), (EndedBannerId, string.Empty), (UpcomingBannerId, string.Empty));
 
-            var scene = MainMenuSceneTests.BuildMainMenuSceneController();
+            var scene = MainMenuSceneTests.Land();
+            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions));
+
+            // The landing's banner container shows a row for each banner on now, in display order, with its image.
             var transition = MenuScene.Get<MainMenuTransitionController>(scene, "_transitionController");
-            var missions = MenuScene.Get<MissionController>(transition, "_missionController");
-            var content = MenuScene.Get<MissionContentContainer>(missions, "_missionSceneContentContainer");
-            WireMissionPage(content);
-            scene.Initialize();
-            EngineLoop.RunFrames(60);
-            Assert.Empty(EngineLoop.Exceptions);
-
-            // Only the banner on now is in the landing's banner list, showing its image.
             var container = MenuScene.Get<BannerContainer>(transition, "_bannerContainer");
             var banners = MenuScene.Get<Transform>(container, "_scrollParentTransform").GetComponentsInChildren<Banner>(true);
-            var banner = Assert.Single(banners);
-            Assert.StartsWith("banner_" + MissionBannerId + "_", MenuScene.Get<UnityEngine.UI.RawImage>(banner, "_bannerImage").texture.name);
+            Assert.Equal(new[] { "banner_" + MissionBannerId + "_", "banner_" + GachaBannerId + "_" },
+                banners.Select(b => MenuScene.Get<UnityEngine.UI.RawImage>(b, "_bannerImage").texture.name.Substring(0, 9)));
 
-            // The tap opens the mission page on the tab the banner names: the main missions still to play.
+            // The mission banner's tap opens the mission page on the tab it names: the main missions still to play.
+            var content = MenuScene.Get<MissionContentContainer>(MenuScene.Get<MissionController>(transition, "_missionController"), "_missionSceneContentContainer");
             Assert.Empty(ShownMissionIds(content));
-            banner.OnClickBanner();
+            banners[0].OnClickBanner();
             EngineLoop.RunFrames(10);
             Assert.Empty(EngineLoop.Exceptions);
             Assert.True(MenuScene.Get<List<MissionTab>>(content, "_missionTabList")[MissionController.TAB_RIGHT].IsOn);

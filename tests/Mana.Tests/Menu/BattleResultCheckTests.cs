@@ -53,13 +53,8 @@ namespace Mana.Tests.Menu
 
         private static MainMenuTransitionController StartMainMenu(out Transform modalCanvas)
         {
-            var scene = MainMenuSceneTests.BuildMainMenuSceneController();
-            var transition = MenuScene.Get<MainMenuTransitionController>(scene, "_transitionController");
-            // The inspector's part: the common modal window prefab.
-            MenuScene.Set(transition, "_commonModalWindow", new SceneWiring().BuildPrefab(typeof(CommonModalWindow)));
+            var transition = MenuScene.Get<MainMenuTransitionController>(MainMenuSceneTests.Land(), "_transitionController");
             modalCanvas = MenuScene.Get<Transform>(transition, "_screenModalCanvasTransform");
-            scene.Initialize();
-            EngineLoop.RunFrames(60);
             return transition;
         }
 

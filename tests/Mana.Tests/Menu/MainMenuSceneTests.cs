@@ -4,7 +4,8 @@ using System.Linq;
 using Mana.Dao.MasterData;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.UI.Badge;
-using Mana.GameComponent.Common.UI.DeviceMigrate;
+using Mana.GameComponent.Common;
+using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.MainMenu.Controller;
 using Mana.GameComponent.MainMenu.UI;
 using Mana.GameComponent.Tutorial;
@@ -60,61 +61,64 @@ namespace Mana.Tests.Menu
             HeapManager.Put(new TutorialBattleAnimationMaster(new ArrayList()).CloneRaw());
         }
 
-        /// <summary>The scene's controllers as the scene file holds them.</summary>
-        internal static MainMenuSceneController BuildMainMenuSceneController()
+        /// <summary>
+        /// The main menu as the start builds it (MainMenuScene: MenuRoot starts the scene controller), its landing
+        /// run for a second.
+        /// </summary>
+        internal static MainMenuSceneController Land()
         {
-            return new SceneWiring()
-                .Prefab("SNSMigrateController._deviceMigrateSNSListModalWindowPrefab", typeof(DeviceMigrateSNSModalWindow))
-                .Prefab("SNSMigrateController._deviceMigrateSNSCooperationReleaseModalWindowPrefab", typeof(SNSUnLinkConfirmWindow))
-                .Prefab("SNSMigrateController._deviceMigrateSNSCooperationConfirmModalWindowPrefab", typeof(DeviceMigrateSNSConfirmWindow))
-                .Prefab("PresentBoxListView._itemCellPrefab", typeof(PresentBoxListCellView))
-                .Sibling("Text", typeof(Mana.GameComponent.Common.UI.UGUICustom.TextLocalization))
-                .Build<MainMenuSceneController>("MainMenuSceneController");
+            Program.UseResources();
+            Program.BuildScene("MainMenu");
+            EngineLoop.RunFrames(60);
+            return SceneSingleton<MainMenuSceneController>.Instance;
+        }
+
+        internal static string State(MainMenuSceneController scene)
+        {
+            return MenuScene.Get<object>(MenuScene.Get<MainMenuTransitionController>(scene, "_transitionController"), "_currentState").ToString();
         }
 
         [Fact]
-        public void Landing_FetchesThePresents_TheBoxReceivesThemIntoTheProfile()
+        public void PresentBox_ReceiveAll_TakesEveryPresentIntoTheProfile_WithNothingLeftTheCommonWindowSaysSo()
         {
             uint playerId = MenuScene.NewPlayer();
             LoadMenuMasters();
-            // A player who has seen the heads-up notice (its window is a prefab of the scene's resources).
+            // A player who has seen the heads-up notice; two presents waiting in the box.
             GameSingleton<TutorialManager>.Instance.CompleteTutorial(TutorialManager.TutorialKey.HeadsUp, string.Empty, true);
             long closesAt = (long)(SakashoServer.Now.AddDays(30) - new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalSeconds;
             SakashoInventory.Give(playerId, "gm_tool", "COMMON_ITEM_DUST", 0, 70, closesAt);
+            SakashoInventory.Give(playerId, "gm_tool", "COMMON_ITEM_DUST", 0, 30, closesAt);
             int dustBefore = new UserProfileRepository().CreateSingleOrDefault().DustNum;
 
-            // MenuRoot's start: the scene controller runs the in animation and the landing checks one after another.
-            var scene = BuildMainMenuSceneController();
-            // The inspector's part of the list cell prefab: its button's text keys.
-            var listView = MenuScene.Get<PresentBoxListView>(scene.PresentBoxController, "_presentBoxListView");
-            var cellPrefab = MenuScene.Get<GameObject>(listView, "_itemCellPrefab").GetComponent<PresentBoxListCellView>();
-            MenuScene.Set(cellPrefab, "_notReceivedButtonTextKey", "MAIN_MENU_PRESENT_BOX_RECEIVE_BUTTON");
-            MenuScene.Set(cellPrefab, "_receivedButtonTextKey", "MAIN_MENU_PRESENT_BOX_RECEIVED_BUTTON");
-            scene.Initialize();
-            EngineLoop.RunFrames(60);
-            Assert.Empty(EngineLoop.Exceptions);
-            var transition = MenuScene.Get<MainMenuTransitionController>(scene, "_transitionController");
-            Assert.Equal("Default", MenuScene.Get<object>(transition, "_currentState").ToString());
-            // The present fetched on landing shows as the box button's badge.
+            var scene = Land();
+            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions));
+            Assert.Equal("Default", State(scene));
+            // The presents fetched on landing show as the box button's badge.
             var badge = MenuScene.Get<Badge>(MenuScene.Get<PresentBoxButton>(scene.PresentBoxController, "_presentBoxButton"), "_badge");
-            Assert.True(badge.gameObject.activeSelf);
-            Assert.Equal("1", MenuScene.Get<UnityEngine.UI.Text>(badge, "_badgeCount").text);
+            Assert.Equal("2", MenuScene.Get<UnityEngine.UI.Text>(badge, "_badgeCount").text);
 
-            // The player opens the box and receives everything on the page.
-            transition.ShowPresentBox();
+            // The box opens on the box button; "receive all" takes both.
+            MenuScene.Get<MainMenuTransitionController>(scene, "_transitionController").ShowPresentBox();
             EngineLoop.RunFrames(10);
-            Assert.Equal("PresentBox", MenuScene.Get<object>(transition, "_currentState").ToString());
+            Assert.Equal("PresentBox", State(scene));
             scene.PresentBoxController.OnTouchPickUpAllItemButton();
             EngineLoop.RunFrames(60);
-
+            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions));
             Assert.True(MenuScene.Get<GetPresentModalWindow>(scene.PresentBoxController, "_getPresentModalWindow").IsOpen);
             Assert.False(badge.gameObject.activeSelf);
-            Assert.Equal(dustBefore + 70, new UserProfileRepository().CreateSingleOrDefault().DustNum);
-            // Saved on the server: read again, the dust stays and the present is marked received.
-            ServerSession.LoadPlayerData();
-            Assert.Equal(dustBefore + 70, new UserProfileRepository().CreateSingleOrDefault().DustNum);
-            Assert.NotEqual(0L, System.Convert.ToInt64(SakashoServer.Inventories.Single()["received_at"] ?? 0L));
+            Assert.Equal(dustBefore + 100, new UserProfileRepository().CreateSingleOrDefault().DustNum);
+
+            // Again with nothing left: nothing is received, the scene's common window tells so.
+            scene.PresentBoxController.OnTouchPickUpAllItemButton();
+            EngineLoop.RunFrames(60);
             Assert.Empty(EngineLoop.Exceptions);
+            var alert = scene.ModalWindowManager.Get<CommonModalWindow>();
+            Assert.True(alert.IsOpen);
+            Assert.Equal("MAIN_MENU_PRESENT_BOX_RECEIVE_TIME_OUT_TITLE", MenuScene.Get<UnityEngine.UI.Text>(alert, "_titleText").text);
+            // Saved on the server: read again, the dust stays and both presents are marked received.
+            ServerSession.LoadPlayerData();
+            Assert.Equal(dustBefore + 100, new UserProfileRepository().CreateSingleOrDefault().DustNum);
+            Assert.All(SakashoServer.Inventories, present => Assert.NotEqual(0L, System.Convert.ToInt64(present["received_at"] ?? 0L)));
         }
     }
 }

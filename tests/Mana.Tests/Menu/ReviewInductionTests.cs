@@ -78,9 +78,7 @@ namespace Mana.Tests.Menu
         /// <summary>MenuRoot's start of the main menu: the scene controller and its landing checks.</summary>
         private static MainMenuSceneController _Land()
         {
-            var scene = MainMenuSceneTests.BuildMainMenuSceneController();
-            scene.Initialize();
-            EngineLoop.RunFrames(60);
+            var scene = MainMenuSceneTests.Land();
             Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
             var transition = MenuScene.Get<MainMenuTransitionController>(scene, "_transitionController");
             Assert.Equal("Default", MenuScene.Get<object>(transition, "_currentState").ToString());
@@ -115,7 +113,7 @@ namespace Mana.Tests.Menu
             Assert.Equal(new[] { StoreUrl }, Application.OpenedUrls);
 
             // Back on the main menu later (the scene loads again): no review window this time.
-            UnityEngine.Object.Destroy(scene.gameObject);
+            UnityEngine.Object.Destroy(scene.transform.root.gameObject);
             EngineLoop.RunFrames(1);
             scene = _Land();
             Assert.Null(scene.GetComponentInChildren<ReviewInductionModalWindow>(true));
