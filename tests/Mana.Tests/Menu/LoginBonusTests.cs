@@ -4,7 +4,6 @@ using Mana.GameComponent.MainMenu.Controller;
 using Mana.GameComponent.MainMenu.UI;
 using Mana.Model.MainMenu;
 using Mana.Model.Reward;
-using Mana.Start;
 using Mana.Tests.Services;
 using UniRx;
 using UnityEngine;
@@ -44,51 +43,49 @@ namespace Mana.Tests.Menu
         }
 
         [Fact]
-        public void TodaysBonus_IsShownAndReceived_ASecondClaimTheSameDayIsNotOffered()
+        public void Landing_ShowsTodaysBonus_ThenTheHeadsUpNotice_ASecondLandingTheSameDayCountsNothing()
         {
             MenuScene.NewPlayer();
+            MainMenuSceneTests.LoadMenuMasters();
             SakashoServer.Now = new System.DateTime(2026, 12, 13, 1, 0, 0, System.DateTimeKind.Utc);
             SakashoServer.LoginBonuses.Add(new Dictionary<string, object>
             {
                 ["id"] = 7L, ["name"] = "Welcome", ["name_for_apis"] = "normal_login_bonus",
                 ["bonuses"] = new List<object> { Step(1, "COMMON_ITEM_DUST", 0, 100), Step(2, "COMMON_ITEM_DUST", 0, 200), Step(3, "COMMON_ITEM_DUST", 0, 300) },
             });
-            var controller = new SceneWiring()
-                .Prefab("LoginBonusController._loginBonusWindowPrefab", typeof(LoginBonusWindow))
-                .Build<LoginBonusController>("LoginBonusController");
 
-            // The landing's check: the day's bonus is counted on the server and its window shown.
-            bool finished = false;
-            controller.StartProcess().Subscribe(_ => finished = true);
-            EngineLoop.RunFrames(30);
-            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
-            var window = MenuScene.Get<LoginBonusWindow>(controller, "_loginBonusWindow");
-            Assert.NotNull(window);
-            Assert.False(finished);
-            Assert.Equal("Welcome", window.ViewModel.Name);
-            Assert.Equal(LoginBonusViewModel.Type.Normal, window.ViewModel.GetLoginBonusType(window.ViewModel.APIName));
-            // The first login of the calendar: day 1 got, day 2 next.
+            // A new player lands: the day's bonus is counted on the server and its window shown; the landing waits.
+            var scene = MainMenuSceneTests.Land();
+            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions));
+            var window = scene.transform.root.GetComponentsInChildren<LoginBonusWindow>().Single();
+            Assert.Equal(new[] { "Welcome", "1", "Dust x100" }, new[] { "_nameText", "_countText", "_todayRewardText" }.Select(f => MenuScene.Get<UnityEngine.UI.Text>(window, f).text));
             Assert.Equal(new[] { 1, 2, 3 }, window.ViewModel.ItemList.Select(item => item.DayCount));
-            Assert.Equal(1, window.TodayItem.DayCount);
-            Assert.Equal(RewardType.Dust, window.TodayItem.RewardType);
-            Assert.Equal(100, window.TodayItem.Amount);
             Assert.Equal(2, window.ViewModel.GetNextItem().DayCount);
             // Received: the day's dust waits in the player's present box on the server.
-            var present = SakashoServer.Inventories.Single();
-            Assert.Equal("COMMON_ITEM_DUST", present["item_name"]);
+            Assert.Equal("COMMON_ITEM_DUST", SakashoServer.Inventories.Single()["item_name"]);
+            Assert.Equal("CheckLoginBonus", MainMenuSceneTests.State(scene));
 
-            // Closed, the landing goes on.
+            // Closed, the heads-up notice (a prefab loaded by path) opens; closed too, the landing ends.
             window.OnClickClose();
-            EngineLoop.RunFrames(5);
-            Assert.True(finished);
+            EngineLoop.RunFrames(10);
+            var notice = scene.transform.root.GetComponentsInChildren<HeadsUpModalWindow>().Single();
+            Assert.Equal("CheckLoginBonus", MainMenuSceneTests.State(scene));
+            notice.OnCloseClicked();
+            EngineLoop.RunFrames(60);
+            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions));
+            Assert.Equal("Default", MainMenuSceneTests.State(scene));
+            // The present fetched at the end of the landing is the day's dust: the box button's badge counts it.
+            var badge = MenuScene.Get<Mana.GameComponent.Common.UI.Badge.Badge>(MenuScene.Get<PresentBoxButton>(scene.PresentBoxController, "_presentBoxButton"), "_badge");
+            Assert.Equal("1", MenuScene.Get<UnityEngine.UI.Text>(badge, "_badgeCount").text);
 
-            // The same day again (a new session of the menu): nothing is counted, no window.
+            // The same day again (a new session of the game, the menu built anew): nothing is counted, no window, no notice.
             _ResetReceivedDay();
-            finished = false;
-            controller.StartProcess().Subscribe(_ => finished = true);
-            EngineLoop.RunFrames(30);
-            Assert.True(finished);
-            Assert.Null(MenuScene.Get<LoginBonusWindow>(controller, "_loginBonusWindow"));
+            UnityEngine.Object.Destroy(scene.transform.root.gameObject);
+            EngineLoop.RunFrames(1);
+            scene = MainMenuSceneTests.Land();
+            Assert.Equal("Default", MainMenuSceneTests.State(scene));
+            Assert.Empty(scene.transform.root.GetComponentsInChildren<LoginBonusWindow>());
+            Assert.Empty(scene.transform.root.GetComponentsInChildren<HeadsUpModalWindow>());
             Assert.Single(SakashoServer.Inventories);
             Assert.Equal(1, SakashoServer.LoginBonusStates.Single().Value.Count);
             Assert.Empty(EngineLoop.Exceptions);
