@@ -43,6 +43,7 @@ namespace Mana.Start
                 .Prefab("MissionContentContainer._missionListPrefab", typeof(MissionListContainer))
                 .Override("MissionListContainer._thumbnailFrameSprites", _ => new[] { Resources.Load<Sprite>("Mission/FrameTappable"), Resources.Load<Sprite>("Mission/Frame") })
                 .Override("MissionContentContainer._missionTabList", owner => Enumerable.Range(0, 3).Select(i => _MissionTab(wiring, owner, i)).ToList())
+                .Override("Tab._group", tab => tab.transform.parent.GetComponentInChildren<TabGroup>() ?? _Child(wiring, tab.transform.parent.gameObject, "TabGroup", typeof(TabGroup)))
                 .Override("MissionContentContainer._missionTabTextList", owner => Enumerable.Range(0, 3)
                     .Select(i => (TextLocalization)_Child(wiring, owner, "TabText" + i, typeof(TextLocalization))).ToList())
                 // A mission's reward window, its animator on the window.
@@ -83,6 +84,7 @@ namespace Mana.Start
 
         private static MissionTab _MissionTab(SceneWiring wiring, GameObject owner, int index)
         {
+            // The three tabs are one group: one on at a time.
             var tab = (MissionTab)_Child(wiring, owner, "Tab" + index, typeof(MissionTab));
             typeof(MissionTab).GetField("_index", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(tab, index);
             return tab;

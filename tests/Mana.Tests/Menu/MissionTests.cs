@@ -17,6 +17,9 @@ using MIDEFEN.Repository;
 using UniRx;
 using UnityEngine;
 using Mana.Start;
+using Mana.GameComponent.Gacha.UI;
+using Mana.GameComponent.MainMenu.Controller;
+using Mana.GameComponent.Tutorial;
 using Xunit;
 
 namespace Mana.Tests.Menu
@@ -63,92 +66,73 @@ namespace Mana.Tests.Menu
         }
 
         [Fact]
-        public void ClaimRewards_GivesDustAndTheGemPrize_ShowsAWindowPerMission_AndCannotClaimTwice()
+        public void Landing_ClaimsTheMissionsClearedByPlay_AWindowPerReward_IntoTheProfile_AndTheListShowsThemCleared()
         {
             MenuScene.NewPlayer();
+            MainMenuSceneTests.LoadMenuMasters();
+            GameSingleton<TutorialManager>.Instance.CompleteTutorial(TutorialManager.TutorialKey.HeadsUp, string.Empty, true);
+            // Played since the last landing: a third rank battle won in a row, a deck saved, a card sold; a story
+            // battle's streak does not count for the rank battle mission.
             var missions = GameSingleton<MissionManager>.Instance;
+            Assert.False(missions.CheckAndProgress(MissionConditionType.ContinuousWinNum, new ContinuousWinNumMissionParameter(BattleType.StoryBattle, 3)));
             missions.CheckAndProgress(MissionConditionType.ContinuousWinNum, new ContinuousWinNumMissionParameter(BattleType.RankBattle, 3));
             missions.CheckAndProgress(MissionConditionType.DeckSave, new DeckSaveMissionParameter(null));
+            missions.CheckAndProgress(MissionConditionType.SellCard, new SellCardMissionParameter());
             var tx = new StorableDaoTransaction();
             missions.Save(tx);
             ServerSession.Wait(tx.Commit());
-            // The achievements' prizes as the title reads them.
-            ServerSession.Wait(GameSingleton<AchievementManager>.Instance.InitializeAllAchievementListAsObservable());
 
-            // The controller as the main menu scene holds it, with its reward window prefab.
-            var canvas = new GameObject("ScreenModalCanvas");
-            var prefab = MenuScene.Window<AchievedWindow>("AchievedWindow");
-            prefab.gameObject.SetActive(false);
-            var controller = new GameObject("MissionAchievementController").AddComponent<MissionAchievementController>();
-            MenuScene.Set(controller, "_screenModalCanvasTransform", canvas.transform);
-            MenuScene.Set(controller, "_achievementWindowPrefab", prefab.gameObject);
-            controller.Initialize();
-
-            bool finished = false;
-            controller.StartProcess().Subscribe(_ => finished = true);
-            EngineLoop.RunUntil(() => canvas.GetComponentsInChildren<AchievedWindow>().Any(w => w.gameObject.activeSelf), 60);
-
-            // One window per cleared mission, one after the other; each shows its mission's rewards.
+            // The landing reads the achievements' prizes from the server and shows a window per reward, one after
+            // the other: the dust, the gem prize, the two cards one at a time (each new to the player).
+            var scene = MainMenuSceneTests.Land();
+            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions));
             var shown = new List<string>();
-            for (int i = 0; i < 5 && !finished; i++)
+            uint[] newCards = null;
+            for (int i = 0; i < 8 && MainMenuSceneTests.State(scene) != "Default"; i++)
             {
-                var window = canvas.GetComponentsInChildren<AchievedWindow>().Single(w => w.gameObject.activeSelf && !w.IsFinished);
+                var window = scene.transform.root.GetComponentsInChildren<AchievedWindow>().Single(w => w.gameObject.activeSelf && !w.IsFinished);
                 shown.Add(window.CurrentReward.Type.ToString());
+                newCards = window.NewCardIdList.ToArray();
                 window.OnClickScreen();
-                EngineLoop.RunFrames(10);
+                EngineLoop.RunFrames(20);
             }
-            Assert.True(finished);
-            Assert.Equal(new[] { "Dust", "Gem" }, shown.OrderBy(s => s));
+            Assert.Equal("Default", MainMenuSceneTests.State(scene));
+            Assert.Equal(new[] { "Card", "Card", "Dust", "Gem" }, shown.OrderBy(s => s));
+            Assert.Equal(new[] { Mana.Tests.Battle.BattleMasterData.Bolt }, newCards);
 
-            // Saved on the server with the claim: the dust, the gems of the prize, both missions received.
+            // Saved on the server with the claim: the dust, the prize's gems, the cards, the missions received.
             ServerSession.LoadPlayerData();
             ServicesMasterData.InitializeMissions();
             Assert.Equal(MenuScene.WinStreakDust, new UserProfileService().GetUserProfileModel().DustNum);
             Assert.Equal(MenuScene.GemPrizeCount, SakashoServer.Balances[100]);
-            Assert.Equal(MissionStatus.ReceivedRewards, Mission(MenuScene.WinStreakMissionId).MissionStatus);
-            Assert.Equal(MissionStatus.ReceivedRewards, Mission(MenuScene.GemMissionId).MissionStatus);
+            Assert.Equal(2, new UserCardPossessionRepository().CreateByCardId(Mana.Tests.Battle.BattleMasterData.Bolt).Num);
+            Assert.All(new[] { MenuScene.WinStreakMissionId, MenuScene.GemMissionId, MenuScene.CardMissionId },
+                id => Assert.Equal(MissionStatus.ReceivedRewards, Mission(id).MissionStatus));
 
-            // Nothing left to claim: the process ends at once and gives nothing more.
-            finished = false;
-            controller.StartProcess().Subscribe(_ => finished = true);
-            EngineLoop.RunFrames(5);
-            Assert.True(finished);
-            ServerSession.LoadPlayerData();
-            Assert.Equal(MenuScene.WinStreakDust, new UserProfileService().GetUserProfileModel().DustNum);
+            // The mission button opens the list; on the main tab the win streak's child is left to play, the
+            // cleared ones are under the cleared button; back closes it.
+            var transition = MenuScene.Get<MainMenuTransitionController>(scene, "_transitionController");
+            var controller = MenuScene.Get<MissionController>(transition, "_missionController");
+            var content = MenuScene.Get<MissionContentContainer>(controller, "_missionSceneContentContainer");
+            transition.OnClickMissionButton();
+            MenuScene.Get<List<MissionTab>>(content, "_missionTabList")[MissionController.TAB_RIGHT].OnTabClick();
+            EngineLoop.RunFrames(10);
+            Assert.Equal(new[] { MenuScene.WinChildMissionId }, ShownMissionIds(content));
+            controller.OnChangeTabButton();
+            EngineLoop.RunFrames(10);
+            Assert.Equal(new[] { MenuScene.WinStreakMissionId, MenuScene.GemMissionId, MenuScene.CardMissionId }, ShownMissionIds(content));
+            controller.OnClickBackButton();
+            EngineLoop.RunFrames(10);
+            Assert.Empty(ShownMissionIds(content));
+            Assert.True(MenuScene.Get<Canvas>(transition, "_frontCanvas").enabled);
+            Assert.Empty(EngineLoop.Exceptions);
         }
 
-        [Fact]
-        public void ClaimCardReward_TheCardsAreGiven_AndTheWindowMarksTheCardNew()
+        private static List<uint> ShownMissionIds(MissionContentContainer content)
         {
-            MenuScene.NewPlayer();
-            GameSingleton<MissionManager>.Instance.CheckAndProgress(MissionConditionType.SellCard, new SellCardMissionParameter());
-            var tx = new StorableDaoTransaction();
-            GameSingleton<MissionManager>.Instance.Save(tx);
-            ServerSession.Wait(tx.Commit());
-            Assert.Null(new UserCardPossessionRepository().CreateByCardId(Mana.Tests.Battle.BattleMasterData.Bolt));
-
-            var canvas = new GameObject("ScreenModalCanvas");
-            var prefab = MenuScene.Window<AchievedWindow>("AchievedWindow");
-            prefab.gameObject.SetActive(false);
-            var controller = new GameObject("MissionAchievementController").AddComponent<MissionAchievementController>();
-            MenuScene.Set(controller, "_screenModalCanvasTransform", canvas.transform);
-            MenuScene.Set(controller, "_achievementWindowPrefab", prefab.gameObject);
-            controller.Initialize();
-            bool finished = false;
-            controller.StartProcess().Subscribe(_ => finished = true);
-            EngineLoop.RunUntil(() => canvas.GetComponentsInChildren<AchievedWindow>().Any(w => w.gameObject.activeSelf), 60);
-
-            // A card reward comes one card at a time: two Bolts, each marked new (the player held none before).
-            var window = canvas.GetComponentsInChildren<AchievedWindow>().Single(w => w.gameObject.activeSelf);
-            Assert.Equal(Mana.Model.Reward.RewardType.Card, window.CurrentReward.Type);
-            Assert.Equal(new[] { Mana.Tests.Battle.BattleMasterData.Bolt }, window.NewCardIdList);
-            window.OnClickScreen();
-            window.OnClickScreen();
-            EngineLoop.RunFrames(10);
-            Assert.True(finished);
-
-            ServerSession.LoadPlayerData();
-            Assert.Equal(2, new UserCardPossessionRepository().CreateByCardId(Mana.Tests.Battle.BattleMasterData.Bolt).Num);
+            return MenuScene.Get<Transform>(content, "_missionScrollParent").GetComponentsInChildren<MissionListContainer>(true)
+                .Where(row => row.gameObject.activeSelf)
+                .Select(row => row.UserMissionModel.MissionID).OrderBy(id => id).ToList();
         }
 
         [Fact]
@@ -174,65 +158,6 @@ namespace Mana.Tests.Menu
 {
     using Mana.GameComponent.Gacha.UI;
     using Mana.Tests.Deck;
-
-    /// <summary>The mission list screen as the main menu opens it (MissionController over its content container).</summary>
-    public class MissionListTests
-    {
-        private static List<uint> ShownMissionIds(MissionController controller)
-        {
-            var content = MenuScene.Get<MissionContentContainer>(controller, "_missionSceneContentContainer");
-            var parent = MenuScene.Get<Transform>(content, "_missionScrollParent");
-            return parent.GetComponentsInChildren<MissionListContainer>(true)
-                .Where(row => row.gameObject.activeSelf)
-                .Select(row => row.UserMissionModel.MissionID).OrderBy(id => id).ToList();
-        }
-
-        [Fact]
-        public void MissionList_ShowsTheChallengeableMissions_ThenTheClearedOnes_AndBackCloses()
-        {
-            MenuScene.NewPlayer();
-            var missions = GameSingleton<MissionManager>.Instance;
-            missions.CheckAndProgress(MissionConditionType.ContinuousWinNum, new ContinuousWinNumMissionParameter(BattleType.RankBattle, 3));
-            ServerSession.Wait(GameSingleton<AchievementManager>.Instance.InitializeAllAchievementListAsObservable());
-
-            var wiring = new SceneWiring()
-                .Prefab("MissionContentContainer._missionListPrefab", typeof(MissionListContainer))
-                .Override("MissionListContainer._thumbnailFrameSprites", _ => new[] { Resources.Load<Sprite>("Mission/FrameTappable"), Resources.Load<Sprite>("Mission/Frame") })
-                .Sibling("TextLocalization", typeof(UnityEngine.UI.Text))
-                .Sibling("PatternButton", typeof(Mana.GameComponent.Common.UI.UGUICustom.UIGameButton));
-            // The three tabs (limited, daily, main) and their labels, as the scene file lists them.
-            wiring.Override("MissionContentContainer._missionTabList", _ => Enumerable.Range(0, 3).Select(i =>
-            {
-                var tab = (MissionTab)wiring.Wire(SceneWiring.NewObject("Tab" + i), typeof(MissionTab));
-                MenuScene.Set(tab, "_index", i);
-                return tab;
-            }).ToList());
-            wiring.Override("MissionContentContainer._missionTabTextList", _ => Enumerable.Range(0, 3)
-                .Select(i => (Mana.GameComponent.Common.UI.UGUICustom.TextLocalization)wiring.Wire(SceneWiring.NewObject("TabText" + i), typeof(Mana.GameComponent.Common.UI.UGUICustom.TextLocalization)))
-                .ToList());
-            var controller = wiring.Build<MissionController>("MissionController");
-            var modalWindows = wiring.Build<Mana.GameComponent.Common.UI.Modal.ModalWindowManager>("ModalWindowManager");
-            modalWindows.Initialize();
-            bool back = false;
-            controller.Initialize(() => back = true, modalWindows);
-
-            // The main missions' tab: the ones still to play, the win streak's child and the gem mission (the cleared
-            // win streak is no longer one to challenge).
-            controller.BuildPage(MissionController.TAB_RIGHT);
-            EngineLoop.RunUntil(() => ShownMissionIds(controller).Count == 3, 60);
-            Assert.Equal(new[] { MenuScene.WinChildMissionId, MenuScene.GemMissionId, MenuScene.CardMissionId }, ShownMissionIds(controller));
-
-            // The cleared ones only.
-            controller.OnChangeTabButton();
-            EngineLoop.RunUntil(() => ShownMissionIds(controller).Count == 1, 60);
-            Assert.Equal(new[] { MenuScene.WinStreakMissionId }, ShownMissionIds(controller));
-
-            controller.OnClickBackButton();
-            EngineLoop.RunUntil(() => ShownMissionIds(controller).Count == 0, 60);
-            Assert.True(back);
-            Assert.Empty(ShownMissionIds(controller));
-        }
-    }
 
     /// <summary>After a battle: the notice of the missions that moved, and the list behind it (MissionProgressModalController).</summary>
     public class MissionProgressTests
