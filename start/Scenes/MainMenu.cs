@@ -26,6 +26,8 @@ namespace Mana.Start
                 .Sibling("Text", typeof(TextLocalization))
                 .Sibling("TextLocalization", typeof(UnityEngine.UI.Text))
                 .Sibling("PatternButton", typeof(UIGameButton))
+                // The keys of the texts the scripts fill in with values (the others are art's and stay as they are).
+                .Override("TextLocalization._localizationKey", text => s_mainMenuTextKeys.TryGetValue(text.name, out string key) ? key : null)
                 // The device migration windows (option menu, SNS link).
                 .Prefab("SNSMigrateController._deviceMigrateSNSListModalWindowPrefab", typeof(DeviceMigrateSNSModalWindow))
                 .Prefab("SNSMigrateController._deviceMigrateSNSCooperationReleaseModalWindowPrefab", typeof(SNSUnLinkConfirmWindow))
@@ -55,8 +57,10 @@ namespace Mana.Start
                 .Prefab("PowerGemPurchaseController._paymentLimitModalWindowPrefab", typeof(PaymentLimitErrorModalWindow))
                 .Prefab("PowerGemPurchaseController._existingTransactionWindowPrefab", typeof(ExistingTransactionErrorModalWindow))
                 .Prefab("PowerGemPurchaseController._recoverConfirmModalWindowPrefab", typeof(ProductRecoverConfirmModalWindow))
+                .Prefab("AgeConfirmModalWindow._itemListCellPrefab", typeof(RollItemListCell))
                 .Override("ProductListBase._frameGameObject", owner => new[] { _Child(owner, "Frame"), _Child(owner, "FrameFirstTimeOnly") })
                 // The player's windows: the title and language pickers, the language confirm, the three volumes' mute marks.
+                .Prefab("PulldownYesOrNoModalWindow._itemListCellPrefab", typeof(RollItemListCell))
                 .Prefab("PlayerInfoModalWindow._changePlayerTitleNameModalPrefab", typeof(ChangeTitlePulldownModalWindow))
                 .Prefab("PlayerSettingModalWindow._changeLanguageModalWindowPrefab", typeof(ChangeLanguagePulldownModalWindow))
                 .Prefab("PlayerSettingModalWindow._changeLanguageConfirmModalWindowPrefab", typeof(YesOrNoModalWindow))
@@ -69,6 +73,15 @@ namespace Mana.Start
                 wiring.BuildPrefab(typeof(MissionAdviceModalWindow)),
             });
         }
+
+        /// <summary>The localization key of a text the main menu's scripts fill, by the field that names the text.</summary>
+        private static readonly Dictionary<string, string> s_mainMenuTextKeys = new Dictionary<string, string>
+        {
+            { "_titleTextLocalization", "PURCHASE_CONFIRM_TITLE" },
+            { "_userIDText", "MAIN_MENU_PLAYER_INFO_USER_ID" },
+            { "_totalWinLoseNumText", "MAIN_MENU_PLAYER_INFO_WIN_NUM" },
+            { "_limitDate", "MAIN_MENU_PRESENT_BOX_LIMIT_DATE" },
+        };
 
         private static GameObject _Child(GameObject owner, string name)
         {
