@@ -1,0 +1,114 @@
+using System.Collections.Generic;
+using System.Linq;
+using Mana.Framework.GameComponent;
+using Mana.GameComponent.Common.UI;
+using Mana.GameComponent.MainMenu.Controller;
+using Mana.GameComponent.MainMenu.UI;
+using Mana.GameComponent.Tutorial;
+using Mana.GameComponent;
+using Mana.Model;
+using Mana.Model.PlayerData;
+using Mana.Repository.PlayerData;
+using Mana.Start;
+using Mana.Tests.Services;
+using MIDEFEN.Repository;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Mana.Tests.Menu
+{
+    /// <summary>
+    /// The main menu's option menu (the footer button): the player's info with the title change, the player's
+    /// settings (volumes, notifications) and the language change, which starts the game again at PreProcess.
+    /// </summary>
+    public class PlayerSettingsTests : System.IDisposable
+    {
+        public PlayerSettingsTests()
+        {
+            PresentBoxController.ResetFetchedResultCache();
+        }
+
+        public void Dispose()
+        {
+            Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
+            PresentBoxController.ResetFetchedResultCache();
+            SceneManager.SceneLoader = null;
+            GameSingleton<LocalizationManager>.Instance.ChangeLanguage(_startLanguage);
+        }
+
+        private uint _startLanguage;
+
+        [Fact]
+        public void OptionMenu_ChangesTheTitle_TheVolumeAndNotifications_TheLanguageRestartsAtPreProcess()
+        {
+            MenuScene.NewPlayer();
+            MainMenuSceneTests.LoadMenuMasters();
+            GameSingleton<TutorialManager>.Instance.CompleteTutorial(TutorialManager.TutorialKey.HeadsUp, string.Empty, true);
+            // The player has earned a second title.
+            var tx = new StorableDaoTransaction();
+            new UserTitleRepository().Store(new UserTitleModel(2, 2), tx);
+            ServerSession.Wait(tx.Commit());
+            ServerSession.LoadPlayerData();
+            _startLanguage = GameSingleton<LocalizationManager>.Instance.CurrentLanguageId;
+            // The title's start-up prepares the audio channels the volumes are set on (its master data step on the
+            // title's branch); until NewPlayer goes through the title's steps, the test takes that step here.
+            ServerSession.Wait(UniRx.Observable.FromCoroutine(GameSingleton<Mana.Framework.Audio.AudioSystem>.Instance.PrepareChannels));
+
+            var scene = MainMenuSceneTests.Land();
+            Assert.Equal("Default", MainMenuSceneTests.State(scene));
+            var root = scene.transform.root;
+            var transition = MenuScene.Get<MainMenuTransitionController>(scene, "_transitionController");
+            MenuScene.Get<MainMenuFooterButton>(transition, "_mainMenuFooterButton").OnFooterButtonClicked();
+            EngineLoop.RunFrames(10);
+            Assert.Equal("OptionMenu", MainMenuSceneTests.State(scene));
+            var options = MenuScene.Get<OptionMenuModalWindow>(transition, "_optionMenuModalWindow");
+
+            // The player's info: the title picker lists both titles. Yes with the current one still picked sends
+            // nothing; the second title picked and confirmed is saved with the profile.
+            options.OnPlayerInfoButtonClicked();
+            var info = root.GetComponentsInChildren<PlayerInfoModalWindow>().Single();
+            info.OnChangePlayerTileNameButton();
+            EngineLoop.RunFrames(5);
+            var titles = root.GetComponentsInChildren<ChangeTitlePulldownModalWindow>().Single();
+            var cells = titles.GetComponentsInChildren<RollItemListCell>(true);
+            Assert.Equal(new uint[] { 1, 2 }, cells.Select(cell => cell.Id));
+            titles.OnYesClicked();
+            EngineLoop.RunFrames(30);
+            Assert.Equal(0, SakashoServer.PendingAnswers);
+            Assert.Equal(1u, new UserProfileRepository().CreateSingleOrDefault().TitleID);
+            info.OnChangePlayerTileNameButton();
+            titles = root.GetComponentsInChildren<ChangeTitlePulldownModalWindow>().Single(t => t.IsOpen);
+            titles.GetComponentsInChildren<RollItemListCell>(true).Single(cell => cell.Id == 2).OnClick();
+            titles.OnYesClicked();
+            EngineLoop.RunFrames(30);
+            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions));
+            ServerSession.LoadPlayerData();
+            Assert.Equal(2u, new UserProfileRepository().CreateSingleOrDefault().TitleID);
+
+            // The settings: the music turned down to nothing shows its mute mark and is kept on the device; the
+            // notifications turned off are kept too.
+            options.OnPlayerSettingButtonClicked();
+            var settings = root.GetComponentsInChildren<PlayerSettingModalWindow>().Single();
+            MenuScene.Get<UnityEngine.UI.Slider>(settings, "_bgmVolumeSlider").value = 0f;
+            Assert.True(MenuScene.Get<List<GameObject>>(settings, "_volumeMuteObject")[0].activeSelf);
+            Assert.Equal(0f, new SoundVolumeModel().BgmCurrent);
+            MenuScene.Get<ToggleButton>(settings, "_notificationToggleButton").ClickToggleButton();
+            EngineLoop.RunFrames(30);
+            Assert.False(PreferenceAccessor.PreferenceAccessor.Instance.GetBool(PlayerPreferenceKey.PushNotificationSettings.ToString(), true));
+
+            // The language: the other one picked and confirmed, the game starts again at PreProcess.
+            SceneManager.SceneLoader = name => Program.BuildScene(name);
+            settings.OnChangeLanguageButton();
+            var languages = root.GetComponentsInChildren<ChangeLanguagePulldownModalWindow>().Single();
+            languages.GetComponentsInChildren<RollItemListCell>(true).Single(cell => cell.Id != _startLanguage).OnClick();
+            languages.OnYesClicked();
+            EngineLoop.RunFrames(5);
+            root.GetComponentsInChildren<YesOrNoModalWindow>().Single(w => w.IsOpen && !(w is PulldownYesOrNoModalWindow)).OnYesClicked();
+            EngineLoop.RunFrames(5);
+            Assert.NotEqual(_startLanguage, GameSingleton<LocalizationManager>.Instance.CurrentLanguageId);
+            Assert.Equal("PreProcessScene", SceneManager.GetActiveScene().name);
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<Mana.Scene.PreProcessManager>());
+        }
+    }
+}
