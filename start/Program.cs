@@ -224,13 +224,17 @@ namespace Mana.Start
         }
 
         private static bool s_debugMenu;
+
+        /// <summary>--debug-menu: the scenes built from now on hold their debug menu.</summary>
+        public static bool DebugMenu { get { return s_debugMenu; } set { s_debugMenu = value; } }
         private static readonly System.Collections.Generic.List<string> s_taps = new System.Collections.Generic.List<string>();
 
-        /// <summary>The scene's debug menu: DeckSceneDebug for Deck, CasualDebug for Casual.</summary>
+        /// <summary>The scene's debug menu: DeckSceneDebug for Deck, CasualDebug for Casual, MenuSceneDebug for MainMenu (MenuRoot's).</summary>
         private static Type FindDebugMenuType(string scene)
         {
             const string menus = "Mana.GameComponent.ManaDebug.DebugMenu.";
-            return s_game.GetType(menus + scene + "SceneDebug") ?? s_game.GetType(menus + scene + "Debug");
+            return s_game.GetType(menus + scene + "SceneDebug") ?? s_game.GetType(menus + scene + "Debug")
+                ?? (scene == "MainMenu" ? s_game.GetType(menus + "MenuSceneDebug") : null);
         }
 
         /// <summary>
