@@ -32,13 +32,12 @@ namespace Mana.Tests.Menu
 
         public BannerTests()
         {
-            PresentBoxController.ResetFetchedResultCache();
+            MainMenuSceneTests.NewDevice();
         }
 
         public void Dispose()
         {
-            Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
-            PresentBoxController.ResetFetchedResultCache();
+            MainMenuSceneTests.LeaveScene();
             HeapManager.Put(new BannerMaster(new ArrayList()).CloneRaw());
             ((BannerTextMasterAccessor)MasterContextMap.Default.BannerTextMaster).Unload();
         }

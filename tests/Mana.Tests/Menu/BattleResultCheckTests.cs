@@ -29,13 +29,12 @@ namespace Mana.Tests.Menu
 
         public BattleResultCheckTests()
         {
-            PresentBoxController.ResetFetchedResultCache();
+            MainMenuSceneTests.NewDevice();
         }
 
         public void Dispose()
         {
-            Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
-            PresentBoxController.ResetFetchedResultCache();
+            MainMenuSceneTests.LeaveScene();
         }
 
         /// <summary>A rank battle's info as the battle scene builds it from the matching's scene parameter.</summary>

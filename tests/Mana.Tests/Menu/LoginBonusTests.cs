@@ -18,12 +18,14 @@ namespace Mana.Tests.Menu
     {
         public LoginBonusTests()
         {
+            MainMenuSceneTests.NewDevice();
             _ResetReceivedDay();
         }
 
         public void Dispose()
         {
             _ResetReceivedDay();
+            MainMenuSceneTests.LeaveScene();
         }
 
         /// <summary>The controller keeps the day handled for the session; each test starts a new session.</summary>

@@ -29,14 +29,45 @@ namespace Mana.Tests.Menu
     {
         public MainMenuSceneTests()
         {
-            PresentBoxController.ResetFetchedResultCache();
+            NewDevice();
         }
 
         /// <summary>The landing reads the gacha products; the process keeps them for the session, so they go with the test.</summary>
         public void Dispose()
         {
+            LeaveScene();
+        }
+
+        /// <summary>
+        /// A test lands on a device of its own: no tutorial seen (the device keeps which), no news checked today, no
+        /// presents fetched this session.
+        /// </summary>
+        internal static void NewDevice()
+        {
+            GameSingleton<TutorialManager>.Instance.ResetTutorialData();
+            PlayerPrefs.DeleteKey("Mana_TitleInformationCheckedDateKey");
+            PresentBoxController.ResetFetchedResultCache();
+        }
+
+        /// <summary>
+        /// What the session keeps of the main menu goes with the test: the products read, the presents fetched, and
+        /// the header's currency callback, which the transition controller registers and never removes.
+        /// </summary>
+        internal static void LeaveScene()
+        {
             Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
             PresentBoxController.ResetFetchedResultCache();
+            var registrations = (System.Collections.IList)typeof(MIDEFEN.DomainEvents.DomainEvents)
+                .GetField("registrations", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            foreach (var registration in registrations.Cast<object>().ToList())
+            {
+                var callback = (System.Delegate)registration.GetType().GetField("Callback").GetValue(registration);
+                var declaring = callback.Method.DeclaringType;
+                if (declaring == typeof(MainMenuTransitionController) || declaring.DeclaringType == typeof(MainMenuTransitionController))
+                {
+                    registrations.Remove(registration);
+                }
+            }
         }
 
         /// <summary>The master tables the landing reads beyond the menu helper's: the rank match on now, its rank, the various keys.</summary>
@@ -114,7 +145,7 @@ namespace Mana.Tests.Menu
             Assert.Empty(EngineLoop.Exceptions);
             var alert = scene.ModalWindowManager.Get<CommonModalWindow>();
             Assert.True(alert.IsOpen);
-            Assert.Equal("MAIN_MENU_PRESENT_BOX_RECEIVE_TIME_OUT_TITLE", MenuScene.Get<UnityEngine.UI.Text>(alert, "_titleText").text);
+            Assert.Equal(LocalizationManager.Instance.GetText("MAIN_MENU_PRESENT_BOX_RECEIVE_TIME_OUT_TITLE"), MenuScene.Get<UnityEngine.UI.Text>(alert, "_titleText").text);
             // Saved on the server: read again, the dust stays and both presents are marked received.
             ServerSession.LoadPlayerData();
             Assert.Equal(dustBefore + 100, new UserProfileRepository().CreateSingleOrDefault().DustNum);

@@ -18,8 +18,18 @@ namespace Mana.Tests.Menu
     /// The main menu's news (InformationController): once a day on landing, the news window with the server's
     /// announcements; a news item opened is saved as read.
     /// </summary>
-    public class MainMenuTests
+    public class MainMenuTests : System.IDisposable
     {
+        public MainMenuTests()
+        {
+            MainMenuSceneTests.NewDevice();
+        }
+
+        public void Dispose()
+        {
+            MainMenuSceneTests.LeaveScene();
+        }
+
         private static long Unix(System.DateTime utc)
         {
             return (long)(utc - new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalSeconds;
@@ -37,7 +47,6 @@ namespace Mana.Tests.Menu
             MenuScene.NewPlayer();
             MainMenuSceneTests.LoadMenuMasters();
             _NewProcess();
-            PlayerPrefs.DeleteKey("Mana_TitleInformationCheckedDateKey");
             // A player who has finished the main menu tutorial and seen the heads-up notice.
             GameSingleton<TutorialManager>.Instance.CompleteTutorial(TutorialManager.TutorialKey.MainMenu, string.Empty, true);
             GameSingleton<TutorialManager>.Instance.CompleteTutorial(TutorialManager.TutorialKey.HeadsUp, string.Empty, true);

@@ -20,14 +20,13 @@ namespace Mana.Tests.Menu
     {
         public MenuDebugMenuTests()
         {
-            PresentBoxController.ResetFetchedResultCache();
+            MainMenuSceneTests.NewDevice();
         }
 
         public void Dispose()
         {
             Program.DebugMenu = false;
-            Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
-            PresentBoxController.ResetFetchedResultCache();
+            MainMenuSceneTests.LeaveScene();
         }
 
         private static UserMissionModel Mission(uint missionId)

@@ -28,8 +28,18 @@ namespace Mana.Tests.Menu
     /// Missions and achievements: progress after a battle as the battle result records it, and the rewards claimed
     /// through the main menu's MissionAchievementController, with its reward windows.
     /// </summary>
-    public class MissionTests
+    public class MissionTests : System.IDisposable
     {
+        public MissionTests()
+        {
+            MainMenuSceneTests.NewDevice();
+        }
+
+        public void Dispose()
+        {
+            MainMenuSceneTests.LeaveScene();
+        }
+
         private static UserMissionModel Mission(uint missionId)
         {
             return GameSingleton<MissionManager>.Instance.UserMissionCollection.Entities.SingleOrDefault(m => m.MissionID == missionId);

@@ -26,13 +26,12 @@ namespace Mana.Tests.Menu
     {
         public PlayerSettingsTests()
         {
-            PresentBoxController.ResetFetchedResultCache();
+            MainMenuSceneTests.NewDevice();
         }
 
         public void Dispose()
         {
-            Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
-            PresentBoxController.ResetFetchedResultCache();
+            MainMenuSceneTests.LeaveScene();
             SceneManager.SceneLoader = null;
             GameSingleton<LocalizationManager>.Instance.ChangeLanguage(_startLanguage);
         }

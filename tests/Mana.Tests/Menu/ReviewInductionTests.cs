@@ -35,7 +35,7 @@ namespace Mana.Tests.Menu
 
         public ReviewInductionTests()
         {
-            PresentBoxController.ResetFetchedResultCache();
+            MainMenuSceneTests.NewDevice();
             // A fresh device: its preferences hold no review asked or given.
             _persistentDataPath = Application.persistentDataPath;
             Application.persistentDataPath = Path.Combine(Directory.CreateTempSubdirectory().FullName, "persistent");
@@ -43,8 +43,7 @@ namespace Mana.Tests.Menu
 
         public void Dispose()
         {
-            Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
-            PresentBoxController.ResetFetchedResultCache();
+            MainMenuSceneTests.LeaveScene();
             Application.persistentDataPath = _persistentDataPath;
         }
 

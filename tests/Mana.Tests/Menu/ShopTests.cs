@@ -27,14 +27,13 @@ namespace Mana.Tests.Menu
     {
         public ShopTests()
         {
-            PresentBoxController.ResetFetchedResultCache();
+            MainMenuSceneTests.NewDevice();
             AgeZoneService.ResetProcessCache();
         }
 
         public void Dispose()
         {
-            Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
-            PresentBoxController.ResetFetchedResultCache();
+            MainMenuSceneTests.LeaveScene();
             AgeZoneService.ResetProcessCache();
             HeapManager.Put(new ProductItemSetMaster(new ArrayList()).CloneRaw());
         }
