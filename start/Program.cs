@@ -243,11 +243,12 @@ namespace Mana.Start
         }
         private static readonly System.Collections.Generic.List<string> s_taps = new System.Collections.Generic.List<string>();
 
-        /// <summary>The scene's debug menu: DeckSceneDebug for Deck, CasualDebug for Casual.</summary>
+        /// <summary>The scene's debug menu: DeckSceneDebug for Deck, CasualDebug for Casual, MenuSceneDebug for MainMenu (MenuRoot's).</summary>
         private static Type FindDebugMenuType(string scene)
         {
             const string menus = "Mana.GameComponent.ManaDebug.DebugMenu.";
-            return s_game.GetType(menus + scene + "SceneDebug") ?? s_game.GetType(menus + scene + "Debug");
+            return s_game.GetType(menus + scene + "SceneDebug") ?? s_game.GetType(menus + scene + "Debug")
+                ?? (scene == "MainMenu" ? s_game.GetType(menus + "MenuSceneDebug") : null);
         }
 
         /// <summary>

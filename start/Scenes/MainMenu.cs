@@ -1,21 +1,106 @@
-// The main menu scene's file (the part the title's way in needs): the device migration controller's three SNS window
-// prefabs, the present box list's cell prefab, and the texts' localization beside each Text.
+// The main menu scene's file (MainMenuScene): the prefabs its controllers and windows spawn, the components beside
+// their scripts, its modal window list and the inspector's lists and values, as the scene file holds them. Art stays
+// blank.
+using System.Collections.Generic;
+using System.Linq;
+using Mana.GameComponent.Achivement.UI;
+using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.DeviceMigrate;
+using Mana.GameComponent.Common.UI.Modal;
+using Mana.GameComponent.Common.UI.Purchase;
+using Mana.GameComponent.Common.UI.UGUICustom;
+using Mana.GameComponent.Gacha.UI;
 using Mana.GameComponent.MainMenu.UI;
+using Mana.GameComponent.Mission.UI;
+using Mana.Library.Animation;
 using UnityEngine;
 
 namespace Mana.Start
 {
     public static partial class SceneLayouts
     {
-        static void MainMenu(SceneWiring wiring, GameObject root)
+        private static void MainMenu(SceneWiring wiring, GameObject root)
         {
             wiring
+                // The texts of the screens carry their localization (key) beside them.
+                .Sibling("Text", typeof(TextLocalization))
+                .Sibling("TextLocalization", typeof(UnityEngine.UI.Text))
+                .Sibling("PatternButton", typeof(UIGameButton))
+                // The keys of the texts the scripts fill in with values (the others are art's and stay as they are).
+                .Override("TextLocalization._localizationKey", text => s_mainMenuTextKeys.TryGetValue(text.name, out string key) ? key : null)
+                // The device migration windows (option menu, SNS link).
                 .Prefab("SNSMigrateController._deviceMigrateSNSListModalWindowPrefab", typeof(DeviceMigrateSNSModalWindow))
                 .Prefab("SNSMigrateController._deviceMigrateSNSCooperationReleaseModalWindowPrefab", typeof(SNSUnLinkConfirmWindow))
                 .Prefab("SNSMigrateController._deviceMigrateSNSCooperationConfirmModalWindowPrefab", typeof(DeviceMigrateSNSConfirmWindow))
+                // The landing's windows: the common alert (battle result, access denied, quit), the login bonus.
+                .Prefab("MainMenuTransitionController._commonModalWindow", typeof(CommonModalWindow))
+                .Prefab("LoginBonusController._loginBonusWindowPrefab", typeof(LoginBonusWindow))
+                // The present box's list row, with its button's text keys.
                 .Prefab("PresentBoxListView._itemCellPrefab", typeof(PresentBoxListCellView))
-                .Sibling("Text", typeof(Mana.GameComponent.Common.UI.UGUICustom.TextLocalization));
+                .Override("PresentBoxListCellView._notReceivedButtonTextKey", _ => "MAIN_MENU_PRESENT_BOX_RECEIVE_BUTTON")
+                .Override("PresentBoxListCellView._receivedButtonTextKey", _ => "MAIN_MENU_PRESENT_BOX_RECEIVED_BUTTON")
+                // The news list's rows.
+                .Prefab("PickupInformationModalWindow._pickupInformationListCommonPrefab", typeof(PickupInformationListCommon))
+                // The mission page: its row, the rows' frames (tappable, not), its three tabs (limited, daily, main).
+                .Prefab("MissionContentContainer._missionListPrefab", typeof(MissionListContainer))
+                .Override("MissionListContainer._thumbnailFrameSprites", _ => new[] { Resources.Load<Sprite>("Mission/FrameTappable"), Resources.Load<Sprite>("Mission/Frame") })
+                .Override("MissionContentContainer._missionTabList", owner => Enumerable.Range(0, 3).Select(i => _MissionTab(wiring, owner, i)).ToList())
+                .Override("Tab._group", tab => tab.transform.parent.GetComponentInChildren<TabGroup>() ?? _Child(wiring, tab.transform.parent.gameObject, "TabGroup", typeof(TabGroup)))
+                .Override("MissionContentContainer._missionTabTextList", owner => Enumerable.Range(0, 3)
+                    .Select(i => (TextLocalization)_Child(wiring, owner, "TabText" + i, typeof(TextLocalization))).ToList())
+                // A mission's reward window, its animator on the window.
+                .Prefab("MissionAchievementController._achievementWindowPrefab", typeof(AchievedWindow))
+                .Override("ModalWindow._windowAnimatorHandler", owner => owner.GetComponent<AnimatorHandler>())
+                // The gem shop's windows and its row with its two frames (normal, first time only).
+                .Prefab("PowerGemPurchaseController._productConfirmModalWindowPrefab", typeof(ProductPurchaseConfirmModalWindow))
+                .Prefab("PowerGemPurchaseController._productFinishWindowPrefab", typeof(ProductFinishModalWindow))
+                .Prefab("PowerGemPurchaseController._paymentLimitModalWindowPrefab", typeof(PaymentLimitErrorModalWindow))
+                .Prefab("PowerGemPurchaseController._existingTransactionWindowPrefab", typeof(ExistingTransactionErrorModalWindow))
+                .Prefab("PowerGemPurchaseController._recoverConfirmModalWindowPrefab", typeof(ProductRecoverConfirmModalWindow))
+                .Prefab("AgeConfirmModalWindow._itemListCellPrefab", typeof(RollItemListCell))
+                .Override("ProductListBase._frameGameObject", owner => new[] { _Child(owner, "Frame"), _Child(owner, "FrameFirstTimeOnly") })
+                // The player's windows: the title and language pickers, the language confirm, the three volumes' mute marks.
+                .Prefab("PulldownYesOrNoModalWindow._itemListCellPrefab", typeof(RollItemListCell))
+                .Prefab("PlayerInfoModalWindow._changePlayerTitleNameModalPrefab", typeof(ChangeTitlePulldownModalWindow))
+                .Prefab("PlayerSettingModalWindow._changeLanguageModalWindowPrefab", typeof(ChangeLanguagePulldownModalWindow))
+                .Prefab("PlayerSettingModalWindow._changeLanguageConfirmModalWindowPrefab", typeof(YesOrNoModalWindow))
+                .Override("PlayerSettingModalWindow._volumeMuteObject", owner => new List<GameObject> { _Child(owner, "BgmMute"), _Child(owner, "SeMute"), _Child(owner, "VoiceMute") });
+            // The windows the scene's ModalWindowManager opens by type (the prefab named like the class).
+            wiring.Override("ModalWindowManager._modalWindowPrefabList", _ => new List<GameObject>
+            {
+                wiring.BuildPrefab(typeof(CommonModalWindow)),
+                wiring.BuildPrefab(typeof(PickupInformationModalWindow)),
+                wiring.BuildPrefab(typeof(MissionAdviceModalWindow)),
+            });
+        }
+
+        /// <summary>The localization key of a text the main menu's scripts fill, by the field that names the text.</summary>
+        private static readonly Dictionary<string, string> s_mainMenuTextKeys = new Dictionary<string, string>
+        {
+            { "_titleTextLocalization", "PURCHASE_CONFIRM_TITLE" },
+            { "_userIDText", "MAIN_MENU_PLAYER_INFO_USER_ID" },
+            { "_totalWinLoseNumText", "MAIN_MENU_PLAYER_INFO_WIN_NUM" },
+            { "_limitDate", "MAIN_MENU_PRESENT_BOX_LIMIT_DATE" },
+        };
+
+        private static GameObject _Child(GameObject owner, string name)
+        {
+            GameObject child = SceneWiring.NewObject(name);
+            child.transform.SetParent(owner.transform, false);
+            return child;
+        }
+
+        private static Component _Child(SceneWiring wiring, GameObject owner, string name, System.Type type)
+        {
+            return wiring.Wire(_Child(owner, name), type);
+        }
+
+        private static MissionTab _MissionTab(SceneWiring wiring, GameObject owner, int index)
+        {
+            // The three tabs are one group: one on at a time.
+            var tab = (MissionTab)_Child(wiring, owner, "Tab" + index, typeof(MissionTab));
+            typeof(MissionTab).GetField("_index", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(tab, index);
+            return tab;
         }
     }
 }

@@ -2,6 +2,7 @@ using System.Linq;
 using Mana.GameComponent.Arena.UI.Landing;
 using Mana.GameComponent.Arena.UI.Modal;
 using Mana.GameComponent.Arena.UI.Modal.ArenaRewardModal;
+using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common;
 using Mana.Model.Reward;
 using Mana.Tests.Services;
@@ -64,7 +65,7 @@ namespace Mana.Tests.Arena
             // Two draws with a separator line (a blank block) between them.
             var draws = tables[1].GetComponentsInChildren<RandomRewardListContainer>()
                 .Select(c => ArenaScene.Field<UnityEngine.UI.Text>(c, "_rewardNameText").text + " " + ArenaScene.Field<UnityEngine.UI.Text>(c, "_probabilityText").text).ToArray();
-            Assert.Equal(new[] { "コインx100 30%", " ", "COMMON_ITEM_DUSTx20 70%" }, draws);
+            Assert.Equal(new[] { LocalizationManager.Instance.GetText("COMMON_ITEM_COIN") + "x100 30%", " ", "COMMON_ITEM_DUSTx20 70%" }, draws);
         }
     }
 }
