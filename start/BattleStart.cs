@@ -11,6 +11,7 @@ using System.Reflection;
 using Mana.Dao.MasterData;
 using Mana.GameComponent.Battle;
 using Mana.GameComponent.Battle.Controller;
+using Mana.GameComponent.Battle.UI.Hand;
 using Mana.GameComponent.Common;
 using Mana.Model.Battle;
 using Mana.Model.Battle.Skill;
@@ -19,6 +20,7 @@ using Mana.Model.SceneParameter;
 using Mana.Repository;
 using Mana.Repository.MasterData;
 using Mana.Scene;
+using MIDEFEN.Repository;
 using TeldaRel.Transaction;
 using UniRx;
 using UnityEngine;
@@ -35,21 +37,23 @@ namespace Mana.Start
         private const uint PlayerId = 100;
         private const uint CpuId = 200;
 
-        private static readonly Assembly s_game = typeof(BattleUI).Assembly;
-
         /// <summary>
-        /// Logs the player in, puts the card pool in the master data, hands the battle's parameter over and builds the
-        /// scene; returns its root (active).
+        /// Signs a player in with the first data the title gives a new player, puts the card pool in the master data,
+        /// hands the battle's parameter over as the scene switch does and builds the scene as the start builds any
+        /// scene (Program.BuildScene); returns its root (active).
         /// </summary>
         public static GameObject Build()
         {
             SakashoServer.Login();
-            var keys = TransactionSetting.PlayerClassFullNames.Select(name => name.Substring(name.LastIndexOf('.') + 1) + TransactionSetting.PlayerClassPrefix).ToArray();
-            bool loaded = false;
-            HeapManager.CreateLoadPlayerDataJob(keys, "LoadPlayerData").Subscribe(_ => { }, e => loaded = true, () => loaded = true);
-            EngineLoop.RunUntil(() => loaded, 100);
+            _LoadPlayerData();
             _PutCardPool();
-            _WriteFieldCardArt();
+            _PutNewPlayerData();
+            var tx = new StorableDaoTransaction();
+            new Mana.Service.UserDataInitService().Execute(tx);
+            bool committed = false;
+            tx.Commit().Subscribe(_ => { }, e => committed = true, () => committed = true);
+            EngineLoop.RunUntil(() => committed, 100);
+            _LoadPlayerData();
 
             var keywords = SkillKeywordRepository.GetKeyToSkillKeywordModelMap();
             var guardianModel = GuardianRepository.GetRepository().CreateById(GuardianId);
@@ -60,55 +64,87 @@ namespace Mana.Start
                 "Player", "CPU", "", "", 1, 1, 7, 11, 0, 0, 0, 0, PlayerId, new Rate(0), new Rate(0));
             TeldaRel.Scene.SceneSwitchManager.SwitchToScene("Battle", "", param);
 
-            var root = new GameObject("BattleRoot");
-            root.SetActive(false);
-            var machine = new GameObject("StateMachine");
-            machine.transform.SetParent(root.transform);
-            machine.AddComponent<ManaBattleStateMachine>();
-            foreach (var stateType in s_game.GetTypes().Where(t => typeof(ManaState).IsAssignableFrom(t) && !t.IsAbstract && t.Namespace == "Mana.GameComponent.Battle").OrderBy(t => t.Name))
-            {
-                machine.AddComponent(stateType);
-            }
-            new GameObject("BattleGameInfo").AddComponent<BattleGameInfo>().transform.SetParent(root.transform);
-            var controller = new GameObject("BattleSceneController").AddComponent<BattleSceneController>();
-            controller.transform.SetParent(root.transform);
-            var filler = new BattleSceneFiller();
-            filler.Fill(controller, 0);
-            var uiObject = new GameObject("BattleUI");
-            uiObject.AddComponent<RectTransform>();
-            var ui = uiObject.AddComponent<BattleUI>();
-            ui.transform.SetParent(root.transform);
-            filler.Fill(ui, 0);
-            filler.AddFieldCells(ui);
-            root.AddComponent<BattleRoot>();
-
-            BattleClipEvents.Install();
-            var clockStart = SakashoServer.Now;
-            EngineLoop.BeforeUpdate += () => SakashoServer.Now = clockStart.AddSeconds(Time.time);
+            GameObject root = Program.BuildScene("Battle");
+            var controller = root.GetComponentInChildren<BattleSceneController>(true);
             EngineLoop.AfterUpdate += () => _PlayerTaps(controller);
-            root.SetActive(true);
             return root;
         }
 
-        private static uint s_actedTurn;
+        /// <summary>The player's tables read from the server into the heap, as after a login.</summary>
+        private static void _LoadPlayerData()
+        {
+            var keys = TransactionSetting.PlayerClassFullNames.Select(name => name.Substring(name.LastIndexOf('.') + 1) + TransactionSetting.PlayerClassPrefix).ToArray();
+            bool loaded = false;
+            HeapManager.CreateLoadPlayerDataJob(keys, "LoadPlayerData").Subscribe(_ => { }, e => loaded = true, () => loaded = true);
+            EngineLoop.RunUntil(() => loaded, 100);
+        }
 
-        /// <summary>On the player's turn, once the board is still: the guardian power on the CPU's guardian, then turn end.</summary>
+        /// <summary>What a new player's first data is made from (titles, the first deck and cards).</summary>
+        private static void _PutNewPlayerData()
+        {
+            HeapManager.Put(new TitleMaster(new ArrayList { _Row("ID", 1L, "IsInitialUnlocked", true) }).CloneRaw());
+            HeapManager.Put(new InitTitleMaster(new ArrayList { _Row("ID", 1L, "TitleId", 1L) }).CloneRaw());
+            HeapManager.Put(new InitDeckMaster(new ArrayList
+            {
+                _Row("ID", 1L, "AllianceId", 1L, "GuardianId", (long)GuardianId, "CardIds", new List<object> { (long)Footman, (long)Footman, (long)Ogre }),
+            }).CloneRaw());
+            HeapManager.Put(new InitCardPossessionMaster(new ArrayList { _Row("ID", 1L, "CardId", (long)Footman, "Num", 2L), _Row("ID", 2L, "CardId", (long)Ogre, "Num", 1L) }).CloneRaw());
+        }
+
+        private static uint s_actedTurn;
+        private static ManaState s_lastState;
+        private static bool s_ownMain;
+
+        /// <summary>
+        /// In the player's own main state, once the board is still, one tap a frame as the screen's handlers take them: a
+        /// unit's attack, a card from hand dropped on the first cell that takes it, the guardian power on the CPU's
+        /// guardian, then turn end.
+        /// </summary>
         private static void _PlayerTaps(BattleSceneController controller)
         {
             var machine = UnityEngine.Object.FindObjectOfType<ManaBattleStateMachine>();
             var info = BattleGameInfo.Instance != null ? BattleGameInfo.Instance.GetBattleInfo() : null;
-            if (machine == null || machine.CurrentState == null || machine.CurrentState.StateName != "main" || info == null || info.SelfUser == null)
+            if (machine == null || machine.CurrentState == null || info == null || info.SelfUser == null)
             {
                 return;
             }
-            if (info.IsSelfTurn() && s_actedTurn != info.Turn && controller.ViewCommandCount() == 0)
+            if (machine.CurrentState != s_lastState)
             {
-                s_actedTurn = info.Turn;
-                Console.WriteLine("[frame " + Time.frameCount + "] turn " + info.Turn + ": player uses the guardian power on the CPU's guardian and ends the turn (life: player "
-                    + info.SelfUser.GetCurrentLife() + ", CPU " + info.OpponentUser.GetCurrentLife() + ")");
-                controller.UseGuardianPower(info.SelfUser.UserId, new BattleTargetInfo(info.SelfUser.UserId, info.OpponentUser.UserId));
-                controller.TurnEnd(info.SelfUser.UserId, false);
+                s_lastState = machine.CurrentState;
+                // A main state is the player's own when it begins on the player's turn.
+                s_ownMain = s_lastState.StateName == "main" && info.IsSelfTurn();
             }
+            if (!s_ownMain || s_lastState.StateName != "main" || s_actedTurn == info.Turn || controller.ViewCommandCount() != 0)
+            {
+                return;
+            }
+            var ui = UnityEngine.Object.FindObjectOfType<BattleUI>();
+            var fields = ui.GetFieldCardController();
+            var self = info.SelfUser;
+            string life = " (life: player " + self.GetCurrentLife() + ", CPU " + info.OpponentUser.GetCurrentLife() + ")";
+            var attacker = fields.GetFieldCardListByUser(true).FirstOrDefault(card => card.GetUserCard().CanAttack());
+            if (attacker != null)
+            {
+                Console.WriteLine("[frame " + Time.frameCount + "] turn " + info.Turn + ": player's " + attacker.GetUserCard().CardInfo.ID + " attacks" + life);
+                fields.OnAttack(attacker);
+                return;
+            }
+            var hand = ui.GetHandCardController();
+            foreach (var card in hand.GetHandCardListByUserId(self.UserId).OfType<SelfHandCard>().Where(card => card.GetCardInfo().IsCreature() && self.HasEnoughManaForUse(card.GetCardInfo())))
+            {
+                for (uint cell = 0; cell < Mana.Model.Config.FIELD_CARD_NUM; cell++)
+                {
+                    if (hand.OnDropped(card, fields.GetFieldCellByUserAndFieldIndex(true, cell)))
+                    {
+                        Console.WriteLine("[frame " + Time.frameCount + "] turn " + info.Turn + ": player drops " + card.GetCardId() + " on cell " + cell + life);
+                        return;
+                    }
+                }
+            }
+            s_actedTurn = info.Turn;
+            Console.WriteLine("[frame " + Time.frameCount + "] turn " + info.Turn + ": player uses the guardian power on the CPU's guardian and ends the turn" + life);
+            controller.UseGuardianPower(self.UserId, new BattleTargetInfo(self.UserId, info.OpponentUser.UserId));
+            controller.TurnEnd(self.UserId, false);
         }
 
         /// <summary>The battle as the rules engine left it, for the start's last lines.</summary>
@@ -123,7 +159,7 @@ namespace Mana.Start
                 + "; " + (!info.IsGameOver ? "no winner yet" : info.OpponentUser.IsDead() && !info.SelfUser.IsDead() ? "the player won" : info.SelfUser.IsDead() && !info.OpponentUser.IsDead() ? "the CPU won" : "a draw");
         }
 
-        private static IDictionary _Row(params object[] keysAndValues)
+        private static Dictionary<string, object> _Row(params object[] keysAndValues)
         {
             var row = new Dictionary<string, object>();
             for (int i = 0; i < keysAndValues.Length; i += 2)
@@ -150,10 +186,10 @@ namespace Mana.Start
                 "SkillArg1D", value, "TargetType1", (long)target, "ContinuousType1", (long)ContinuousType.None);
         }
 
-        private static IDictionary _Target(long id, SkillTargetType type, SkillTargetSideType side, bool isUnit, bool isPlayer, SkillTargetNumType num, bool isCell = false)
+        private static IDictionary _Target(long id, SkillTargetType type, SkillTargetSideType side, bool isUnit, bool isPlayer, SkillTargetNumType num, bool isCell = false, string condition = "")
         {
             return _Row("ID", id, "Type", (long)type, "Select", 0L, "Side", (long)side, "Place", 0L, "IsUnit", isUnit, "IsTerrain", false, "IsCell", isCell,
-                "IsPlayer", isPlayer, "Num", (long)num, "Condition", "");
+                "IsPlayer", isPlayer, "Num", (long)num, "Condition", condition);
         }
 
         /// <summary>The card pool, as the master data download would leave it on the heap.</summary>
@@ -177,7 +213,7 @@ namespace Mana.Start
                 _Target(1, SkillTargetType.EnemyUnit, SkillTargetSideType.Enemy, true, false, SkillTargetNumType.One),
                 _Target(2, SkillTargetType.EnemyGuardian, SkillTargetSideType.Enemy, false, true, SkillTargetNumType.All),
                 // Where a unit card is put: an empty cell of the owner's field.
-                _Target(3, SkillTargetType.OwnerFieldNoUnit, SkillTargetSideType.Owner, false, false, SkillTargetNumType.One, true),
+                _Target(3, SkillTargetType.OwnerFieldNoUnit, SkillTargetSideType.Owner, false, false, SkillTargetNumType.One, true, "NoUnit"),
             }).CloneRaw());
             var guardian = _Row("ID", (long)GuardianId, "AllianceId", 1L, "CharacterId", 1L, "DisplayOrder", 1L, "IsPlayerAvailable", true, "SkillId", 5002L,
                 "WinMessageVoiceName", "", "LoseMessageVoiceName", "");
@@ -194,19 +230,6 @@ namespace Mana.Start
             }).CloneRaw());
             CardInfoRepository.CacheClear();
             CardInfo.SetCardInfoRepository(new CardInfoRepository());
-        }
-
-        /// <summary>The field card atlas's pictures: blank, of the sizes it packs (the engine stand-in reads the header).</summary>
-        private static void _WriteFieldCardArt()
-        {
-            foreach (var picture in new[] { new { Path = Path.Combine("FieldCard", "0.png.png"), Size = 128 }, new { Path = Path.Combine("FieldCard", "_alpha", "0.png.png"), Size = 64 } })
-            {
-                string path = Path.Combine(Resources.RootPath, picture.Path);
-                Directory.CreateDirectory(Path.GetDirectoryName(path));
-                var bytes = new List<byte> { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' };
-                bytes.AddRange(new byte[] { 0, 0, (byte)(picture.Size >> 8), (byte)picture.Size, 0, 0, (byte)(picture.Size >> 8), (byte)picture.Size, 8, 6, 0, 0, 0, 0, 0, 0, 0 });
-                File.WriteAllBytes(path, bytes.ToArray());
-            }
         }
     }
 }

@@ -174,7 +174,8 @@ namespace Mana.Start
             root.SetActive(false);
             GameObject machineObject = new GameObject("StateMachine");
             machineObject.transform.SetParent(root.transform);
-            machineObject.AddComponent<ManaStateMachine>();
+            // The battle scene's machine is the battle one (BattleRoot looks it up).
+            machineObject.AddComponent(rootType == typeof(BattleRoot) ? typeof(ManaBattleStateMachine) : typeof(ManaStateMachine));
             string statesNamespace = "Mana.GameComponent." + scene;
             foreach (Type stateType in s_game.GetTypes().Where(t => typeof(ManaState).IsAssignableFrom(t) && !t.IsAbstract && _IsStateOf(t, scene)).OrderBy(t => t.Name))
             {
@@ -186,6 +187,11 @@ namespace Mana.Start
             SceneLayouts.Apply(scene, wiring, root);
             foreach (Type controllerType in s_game.GetTypes().Where(t => _IsSceneSingleton(t) && t.Namespace != null && (t.Namespace == statesNamespace || t.Namespace.StartsWith(statesNamespace + ".", StringComparison.Ordinal))).OrderBy(t => t.Name))
             {
+                // One the layout already holds is not built again.
+                if (root.GetComponentInChildren(controllerType, true) != null)
+                {
+                    continue;
+                }
                 wiring.Build<Component>(controllerType.Name, root.transform, controllerType);
                 Console.WriteLine("start:   controller " + controllerType.Name);
             }
@@ -212,6 +218,11 @@ namespace Mana.Start
         /// </summary>
         private static bool _IsStateOf(Type stateType, string scene)
         {
+            // Debug states are added by the root itself when a debug flag asks for them.
+            if (stateType.Namespace != null && stateType.Namespace.EndsWith(".DebugState", StringComparison.Ordinal))
+            {
+                return false;
+            }
             if (stateType.Name.StartsWith(scene + "State", StringComparison.Ordinal))
             {
                 return true;

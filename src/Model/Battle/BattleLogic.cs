@@ -120,6 +120,11 @@ namespace Mana.Model.Battle {
             if (!validation.IsValid) {
                 return _Refuse(validation.ErrorMessageKey, callerUserId);
             }
+            // Where the card is dropped must be a target of the card (a unit: an empty cell of the owner's field).
+            validation = new TargetValidator(cardInfo.TargetType, battleTargetInfo, _battleInfo).Validate();
+            if (!validation.IsValid) {
+                return _Refuse(validation.ErrorMessageKey, callerUserId);
+            }
             return null;
         }
 

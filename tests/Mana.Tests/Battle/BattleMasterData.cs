@@ -22,6 +22,8 @@ namespace Mana.Tests.Battle
         public const uint Bolt = 2010;      // spell, cost 1: 2 damage to one enemy unit
         public const uint Rally = 2020;     // spell, cost 1: one own unit gets +1/+1
         public const uint Archer = 1030;    // unit, cost 3, 3/4: before it attacks, 2 damage to every enemy unit
+        public const uint Drill = 2030;     // spell, cost 1: every own unit of power 2 or lower gets +1/+1
+        public const uint Warcry = 2040;    // spell, cost 1: every own unit of tribe 3 gets +1/+1
         public const uint GuardianId = 1;   // guardian power: 1 damage to the enemy guardian
         public const uint SelfUserId = 100;
         public const uint OpponentUserId = 200;
@@ -30,6 +32,8 @@ namespace Mana.Tests.Battle
         private const uint _PowerSkillId = 5002;
         private const uint _RallySkillId = 5003;
         private const uint _ArcherSkillId = 5004;
+        private const uint _DrillSkillId = 5005;
+        private const uint _WarcrySkillId = 5006;
 
         private static readonly object _lock = new object();
 
@@ -38,7 +42,7 @@ namespace Mana.Tests.Battle
             lock (_lock)
             {
                 HeapManager.Put(new AllianceMaster(new ArrayList { Row(("ID", 1L)) }).CloneRaw());
-                HeapManager.Put(new CardTribeMaster(new ArrayList { Row(("ID", 1L)) }).CloneRaw());
+                HeapManager.Put(new CardTribeMaster(new ArrayList { Row(("ID", 1L)), Row(("ID", 3L)) }).CloneRaw());
                 HeapManager.Put(new SkillKeywordMaster(new ArrayList()).CloneRaw());
                 HeapManager.Put(new CardStatusMaster(new ArrayList
                 {
@@ -46,11 +50,13 @@ namespace Mana.Tests.Battle
                     Status(102, CardType.Creature, cost: 3, power: 3, toughness: 4, skillId: 0),
                     Status(201, CardType.Sorcery, cost: 1, power: 0, toughness: 0, skillId: _BoltSkillId),
                     Status(202, CardType.Sorcery, cost: 1, power: 0, toughness: 0, skillId: _RallySkillId),
-                    Status(103, CardType.Creature, cost: 3, power: 3, toughness: 4, skillId: _ArcherSkillId),
+                    Status(103, CardType.Creature, cost: 3, power: 3, toughness: 4, skillId: _ArcherSkillId, tribeId: 3),
+                    Status(203, CardType.Sorcery, cost: 1, power: 0, toughness: 0, skillId: _DrillSkillId),
+                    Status(204, CardType.Sorcery, cost: 1, power: 0, toughness: 0, skillId: _WarcrySkillId),
                 }).CloneRaw());
                 HeapManager.Put(new CardMaster(new ArrayList
                 {
-                    Card(Soldier, 101), Card(Giant, 102), Card(Bolt, 201), Card(Rally, 202), Card(Archer, 103),
+                    Card(Soldier, 101), Card(Giant, 102), Card(Bolt, 201), Card(Rally, 202), Card(Archer, 103), Card(Drill, 203), Card(Warcry, 204),
                 }).CloneRaw());
                 HeapManager.Put(new SkillMaster(new ArrayList
                 {
@@ -58,14 +64,18 @@ namespace Mana.Tests.Battle
                     Skill(_PowerSkillId, TimingType.Instant, SkillType.DamageSkill, 1, SkillTargetType.EnemyGuardian),
                     Skill(_RallySkillId, TimingType.Instant, SkillType.ChangeParameter, 1, SkillTargetType.OwnerUnit, continuous: ContinuousType.Eternal),
                     Skill(_ArcherSkillId, TimingType.OwnPreAttack, SkillType.DamageSkill, 2, SkillTargetType.AllEnemyUnit),
+                    Skill(_DrillSkillId, TimingType.Instant, SkillType.ChangeParameter, 1, SkillTargetType.AllOwnerUnitAtkLow2, continuous: ContinuousType.Eternal),
+                    Skill(_WarcrySkillId, TimingType.Instant, SkillType.ChangeParameter, 1, SkillTargetType.AllOwnerUnitByTribe3, continuous: ContinuousType.Eternal),
                 }).CloneRaw());
                 HeapManager.Put(new SkillTargetMaster(new ArrayList
                 {
                     Target(1, SkillTargetType.EnemyUnit, SkillTargetSideType.Enemy, isUnit: true, isPlayer: false, num: SkillTargetNumType.One),
                     Target(2, SkillTargetType.EnemyGuardian, SkillTargetSideType.Enemy, isUnit: false, isPlayer: true, num: SkillTargetNumType.All),
                     Target(4, SkillTargetType.OwnerUnit, SkillTargetSideType.Owner, isUnit: true, isPlayer: false, num: SkillTargetNumType.One),
-                    Target(3, SkillTargetType.OwnerFieldNoUnit, SkillTargetSideType.Owner, isUnit: false, isPlayer: false, num: SkillTargetNumType.One, isCell: true),
+                    Target(3, SkillTargetType.OwnerFieldNoUnit, SkillTargetSideType.Owner, isUnit: false, isPlayer: false, num: SkillTargetNumType.One, isCell: true, condition: "NoUnit"),
                     Target(5, SkillTargetType.AllEnemyUnit, SkillTargetSideType.Enemy, isUnit: true, isPlayer: false, num: SkillTargetNumType.All),
+                    Target(6, SkillTargetType.AllOwnerUnitAtkLow2, SkillTargetSideType.Owner, isUnit: true, isPlayer: false, num: SkillTargetNumType.All, condition: "AtkLow", arg1: 2),
+                    Target(7, SkillTargetType.AllOwnerUnitByTribe3, SkillTargetSideType.Owner, isUnit: true, isPlayer: false, num: SkillTargetNumType.All, condition: "ByTribe", arg1: 3),
                 }).CloneRaw());
                 HeapManager.Put(new GuardianMaster(new ArrayList { Guardian(GuardianId, _PowerSkillId) }).CloneRaw());
                 HeapManager.Put(new CpuFeatureMaster(new ArrayList
@@ -106,10 +116,10 @@ namespace Mana.Tests.Battle
             return user;
         }
 
-        private static IDictionary Status(uint id, CardType cardType, long cost, long power, long toughness, uint skillId)
+        private static IDictionary Status(uint id, CardType cardType, long cost, long power, long toughness, uint skillId, long tribeId = 1)
         {
             return Row(("ID", (long)id), ("AllianceId", 1L), ("Rarity", 1L), ("MaxNumInDeck", 3L), ("Power", power), ("Toughness", toughness),
-                ("Cost", cost), ("Element", 0L), ("CardType", (long)cardType), ("TribeId", 1L), ("SkillId1", (long)skillId));
+                ("Cost", cost), ("Element", 0L), ("CardType", (long)cardType), ("TribeId", tribeId), ("SkillId1", (long)skillId));
         }
 
         private static IDictionary Card(uint id, uint statusId)
@@ -123,10 +133,11 @@ namespace Mana.Tests.Battle
                 ("SkillArg1C", value), ("SkillArg1D", value), ("TargetType1", (long)target), ("ContinuousType1", (long)continuous));
         }
 
-        private static IDictionary Target(uint id, SkillTargetType type, SkillTargetSideType side, bool isUnit, bool isPlayer, SkillTargetNumType num, bool isCell = false)
+        private static IDictionary Target(uint id, SkillTargetType type, SkillTargetSideType side, bool isUnit, bool isPlayer, SkillTargetNumType num, bool isCell = false,
+            string condition = "", long arg1 = 0)
         {
             return Row(("ID", (long)id), ("Type", (long)type), ("Select", 0L), ("Side", (long)side), ("Place", 0L), ("IsUnit", isUnit),
-                ("IsTerrain", false), ("IsCell", isCell), ("IsPlayer", isPlayer), ("Num", (long)num), ("Condition", ""));
+                ("IsTerrain", false), ("IsCell", isCell), ("IsPlayer", isPlayer), ("Num", (long)num), ("Condition", condition), ("Arg1", arg1));
         }
 
         private static IDictionary Guardian(uint id, uint skillId)

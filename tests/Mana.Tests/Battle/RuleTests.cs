@@ -136,6 +136,47 @@ namespace Mana.Tests.Battle
             Assert.Equal("BATTLE_SCENE_NOT_YOUR_TURN", logic.ValidateUseCard(1903, SelfUserId, CardInfo.Create(Soldier), Cell(SelfUserId, 2)).Single().name);
         }
 
+        [Fact]
+        public void UseCard_OnAnOccupiedCell_IsRefusedAndChangesNothing()
+        {
+            var (battleInfo, logic) = FacingUnits();
+            var self = battleInfo.SelfUser;
+            int handCount = self.CardInfoListInHand.Count;
+
+            var refused = logic.UseCard(1910, SelfUserId, CardInfo.Create(Soldier), Cell(SelfUserId, 0));
+
+            Assert.Equal("BATTLE_SCENE_INVALID_PLACE_FOR_SORCERY", refused.Single().name);
+            Assert.Equal(1, self.CurrentMana);
+            Assert.Equal(handCount, self.CardInfoListInHand.Count);
+            Assert.Equal(Giant, self.GetCreatureUserCardByFieldIndex(0).CardInfo.ID);
+            // An empty cell takes it.
+            logic.UseCard(1911, SelfUserId, CardInfo.Create(Soldier), Cell(SelfUserId, 4));
+            Assert.Equal(Soldier, self.GetCreatureUserCardByFieldIndex(4).CardInfo.ID);
+        }
+
+        [Fact]
+        public void TargetConditions_AtkLowAndByTribe_PickOnlyTheUnitsTheyName()
+        {
+            var (battleInfo, logic) = FacingUnits();
+            var self = battleInfo.SelfUser;
+            var soldier = UserCard.CreateByCardInfo(SelfUserId, 1920, CardInfo.Create(Soldier), SelfUserId, 1, battleInfo);
+            self.DeployCreature(soldier, battleInfo);
+            var archer = UserCard.CreateByCardInfo(SelfUserId, 1921, CardInfo.Create(Archer), SelfUserId, 2, battleInfo);
+            self.DeployCreature(archer, battleInfo);
+            self.IncreaseMaxMana(1);
+            self.IncreaseMana(1);
+
+            // Power 2 or lower: the Soldier, not the Giant nor the Archer (3).
+            logic.UseCard(1922, SelfUserId, CardInfo.Create(Drill), Cell(SelfUserId, 1));
+            Assert.Equal(3u, soldier.GetCurrentPower());
+            Assert.Equal(3u, self.GetCreatureUserCardByFieldIndex(0).GetCurrentPower());
+            // Tribe 3: the Archer alone.
+            logic.UseCard(1923, SelfUserId, CardInfo.Create(Warcry), Cell(SelfUserId, 2));
+            Assert.Equal(4u, archer.GetCurrentPower());
+            Assert.Equal(3u, soldier.GetCurrentPower());
+            Assert.Equal(0, self.CurrentMana);
+        }
+
         private static BattleTargetInfo Cell(uint sideUserId, uint fieldIndex)
         {
             return new BattleTargetInfo(SelfUserId, new TargetFieldArea(fieldIndex, sideUserId));

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using System.Linq;
+using Mana.Model.Card;
+
+namespace Mana.Model.Battle.Skill.TargetCondition
+{
+    /// <summary>
+    /// The other units (Other) beside the chosen cell (AdjacentUnit).
+    /// </summary>
+    public class OtherAndAdjacentUnit : TargetConditionBase
+    {
+        public override List<uint> UpdateFieldIndex(List<uint> fieldIndexList, BattleInfo battleInfo, Side actionSide, Side targetSide, uint targetFieldIndex)
+        {
+            var condition = new AdjacentUnit();
+            condition.SetArg(_argList[0], _argList[1], _argList[2], _argList[3], _argList[4], _argList[5]);
+            return new Other().UpdateFieldIndex(condition.UpdateFieldIndex(fieldIndexList, battleInfo, actionSide, targetSide, targetFieldIndex), battleInfo, actionSide, targetSide, targetFieldIndex);
+        }
+    }
+}

@@ -1,0 +1,40 @@
+// The battle scene file's part: the battle game info, the scene controller and the battle UI with its controllers,
+// views and prefabs (BattleSceneFiller), the board's cells, and the clips' animation events (BattleClipEvents). The
+// battle itself comes from the scene parameter the scene switch handed over (BattleRoot reads it).
+using System;
+using Mana.GameComponent.Battle;
+using Mana.GameComponent.Battle.Controller;
+using UnityEngine;
+
+namespace Mana.Start
+{
+    public static partial class SceneLayouts
+    {
+        private static DateTime s_battleClockOrigin;
+
+        private static void Battle(SceneWiring wiring, GameObject root)
+        {
+            new GameObject("BattleGameInfo").AddComponent<BattleGameInfo>().transform.SetParent(root.transform);
+            var controller = new GameObject("BattleSceneController").AddComponent<BattleSceneController>();
+            controller.transform.SetParent(root.transform);
+            var filler = new BattleSceneFiller();
+            filler.Fill(controller, 0);
+            var uiObject = new GameObject("BattleUI");
+            uiObject.AddComponent<RectTransform>();
+            var ui = uiObject.AddComponent<BattleUI>();
+            ui.transform.SetParent(root.transform);
+            filler.Fill(ui, 0);
+            filler.AddFieldCells(ui);
+            BattleClipEvents.Install();
+            // The battle's turn timers read the server clock: on the server stand-in it runs with the frames.
+            s_battleClockOrigin = SakashoServer.Now.AddSeconds(-Time.time);
+            EngineLoop.BeforeUpdate -= _RunServerClock;
+            EngineLoop.BeforeUpdate += _RunServerClock;
+        }
+
+        private static void _RunServerClock()
+        {
+            SakashoServer.Now = s_battleClockOrigin.AddSeconds(Time.time);
+        }
+    }
+}
