@@ -53,6 +53,10 @@ namespace Mana.Start
             {
                 return typeof(Mana.GameComponent.Battle.UI.EffectNumberChanger);
             }
+            if (fieldName == "_winModalPrefab" || fieldName == "_loseModalPrefab")
+            {
+                return typeof(Mana.GameComponent.Battle.UI.Result.BattleResultModal);
+            }
             string n = fieldName.TrimStart('_');
             int i = n.IndexOf("Prefab", StringComparison.OrdinalIgnoreCase);
             if (i > 0)

@@ -25,6 +25,12 @@ namespace Mana.Start
             ui.transform.SetParent(root.transform);
             filler.Fill(ui, 0);
             filler.AddFieldCells(ui);
+            // The camera's animated base holds the zoom blur the guardian's death plays.
+            var camera = root.GetComponentInChildren<CameraController>(true);
+            var cameraBase = (Component)typeof(CameraController).GetField("_cameraAnimationBaseAnimatorHandler", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(camera);
+            var blur = new GameObject("RadialBlur");
+            blur.transform.SetParent(cameraBase.transform);
+            blur.AddComponent<Mana.Render.PostEffect.RadialBlur>();
             BattleClipEvents.Install();
             // The battle's turn timers read the server clock: on the server stand-in it runs with the frames.
             s_battleClockOrigin = SakashoServer.Now.AddSeconds(-Time.time);

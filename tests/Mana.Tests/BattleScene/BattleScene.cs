@@ -60,10 +60,9 @@ namespace Mana.Tests.BattleScene
         /// </summary>
         public static BattleScene Start(uint[] selfDeck, uint[] cpuDeck, int selfLife, int cpuLife)
         {
-            EngineLoop.Reset();
-            _LoginPlayer();
+            Mana.Tests.Menu.MenuScene.NewPlayer();
+            Program.UseResources();
             _LoadMasterData();
-            _WriteResources();
 
             var keywords = SkillKeywordRepository.GetKeyToSkillKeywordModelMap();
             var guardianModel = GuardianRepository.GetRepository().CreateById(BattleMasterData.GuardianId);
@@ -71,51 +70,14 @@ namespace Mana.Tests.BattleScene
             var param = new BattleSceneParam(BattleType.StoryBattle, BattleMasterData.SelfUserId, BattleMasterData.OpponentUserId, selfDeck, cpuDeck,
                 guardian(), guardian(), selfLife, cpuLife, "Self", "CPU", "", "", 1, 1, 7, 11, 0, 0, 0, 0, BattleMasterData.SelfUserId, new Rate(0), new Rate(0));
             TeldaRel.Scene.SceneSwitchManager.SwitchToScene("Battle", "", param);
+            SakashoServer.Now = new DateTime(2026, 1, 1, 3, 0, 0, DateTimeKind.Utc);
 
             var scene = new BattleScene();
-            scene.Root = new GameObject("BattleRoot");
-            scene.Root.SetActive(false);
-            var machineObject = new GameObject("StateMachine");
-            machineObject.transform.SetParent(scene.Root.transform);
-            scene.StateMachine = machineObject.AddComponent<ManaBattleStateMachine>();
-            foreach (var stateType in typeof(BattleUI).Assembly.GetTypes()
-                .Where(t => typeof(ManaState).IsAssignableFrom(t) && !t.IsAbstract && t.Namespace == "Mana.GameComponent.Battle").OrderBy(t => t.Name))
-            {
-                machineObject.AddComponent(stateType);
-            }
-            new GameObject("BattleGameInfo").AddComponent<BattleGameInfo>().transform.SetParent(scene.Root.transform);
-            scene.SceneController = new GameObject("BattleSceneController").AddComponent<BattleSceneController>();
-            scene.SceneController.transform.SetParent(scene.Root.transform);
-            var filler = new BattleSceneFiller();
-            filler.Fill(scene.SceneController, 0);
-            var uiObject = new GameObject("BattleUI");
-            uiObject.AddComponent<RectTransform>();
-            scene.UI = uiObject.AddComponent<BattleUI>();
-            scene.UI.transform.SetParent(scene.Root.transform);
-            filler.Fill(scene.UI, 0);
-            filler.AddFieldCells(scene.UI);
-            scene.Root.AddComponent<BattleRoot>();
-
-            BattleClipEvents.Install();
-            var clockStart = new DateTime(2026, 1, 1, 3, 0, 0, DateTimeKind.Utc);
-            SakashoServer.Now = clockStart;
-            EngineLoop.BeforeUpdate += () => SakashoServer.Now = clockStart.AddSeconds(Time.time);
-            scene.Root.SetActive(true);
+            scene.Root = Program.BuildScene("Battle");
+            scene.StateMachine = scene.Root.GetComponentInChildren<ManaBattleStateMachine>(true);
+            scene.SceneController = scene.Root.GetComponentInChildren<BattleSceneController>(true);
+            scene.UI = scene.Root.GetComponentInChildren<BattleUI>(true);
             return scene;
-        }
-
-        /// <summary>
-        /// A new player logged in on the server stand-in, the player tables read into the heap.
-        /// </summary>
-        private static void _LoginPlayer()
-        {
-            SakashoServer.Reset();
-            SakashoServer.Login();
-            var keys = TransactionSetting.PlayerClassFullNames
-                .Select(name => name.Substring(name.LastIndexOf('.') + 1) + TransactionSetting.PlayerClassPrefix).ToArray();
-            bool loaded = false;
-            HeapManager.CreateLoadPlayerDataJob(keys, "LoadPlayerData").Subscribe(_ => { }, e => loaded = true, () => loaded = true);
-            EngineLoop.RunUntil(() => loaded, 100);
         }
 
         /// <summary>
@@ -159,31 +121,6 @@ namespace Mana.Tests.BattleScene
             {
                 { "ID", (long)id }, { "CardStatusId", (long)statusId }, { "IsGolden", false }, { "ReleaseDate", "2017/01/01 00:00:00" },
             };
-        }
-
-        /// <summary>
-        /// Where the game loads assets: the texts (empty) and the field card art as blank pictures of the sizes that the
-        /// field card atlas packs (the stand-in reads a picture's size from its header).
-        /// </summary>
-        private static void _WriteResources()
-        {
-            string resources = Path.Combine(Path.GetTempPath(), "mana-battle-scene-resources");
-            Directory.CreateDirectory(Path.Combine(resources, "Texts"));
-            foreach (var language in new[] { "Japanese", "English" })
-            {
-                File.WriteAllText(Path.Combine(resources, "Texts", language + ".json"), "{}");
-            }
-            _BlankPng(Path.Combine(resources, "FieldCard", "0.png.png"), 128);
-            _BlankPng(Path.Combine(resources, "FieldCard", "_alpha", "0.png.png"), 64);
-            Resources.RootPath = resources;
-        }
-
-        private static void _BlankPng(string path, int size)
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            var bytes = new List<byte> { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' };
-            bytes.AddRange(new byte[] { 0, 0, (byte)(size >> 8), (byte)size, 0, 0, (byte)(size >> 8), (byte)size, 8, 6, 0, 0, 0, 0, 0, 0, 0 });
-            File.WriteAllBytes(path, bytes.ToArray());
         }
     }
 }

@@ -20,7 +20,7 @@ namespace Mana.Tests.BattleScene
             var scene = BattleScene.Start(
                 Enumerable.Repeat(new[] { Soldier, Giant, Bolt }, 6).SelectMany(cards => cards).ToArray(),
                 Enumerable.Repeat(new[] { Soldier, Soldier, Giant }, 6).SelectMany(cards => cards).ToArray(),
-                selfLife: 8, cpuLife: 3);
+                selfLife: 20, cpuLife: 3);
             var states = new List<string>();
             uint actedTurn = 0;
             EngineLoop.AfterUpdate += () =>
@@ -56,7 +56,9 @@ namespace Mana.Tests.BattleScene
             Assert.True(battleInfo.OpponentUser.IsDead());
             Assert.False(battleInfo.SelfUser.IsDead());
             Assert.True(battleInfo.Turn >= 5);
-            Assert.True(battleInfo.OpponentUser.GetCreatureUserCards().Count + battleInfo.OpponentUser.CardInfoListInHand.Count > 0);
+            // The CPU put units on its field and they attacked the player's guardian.
+            Assert.NotEmpty(battleInfo.OpponentUser.GetCreatureUserCards());
+            Assert.True(battleInfo.SelfUser.GetCurrentLife() < 20);
         }
     }
 }

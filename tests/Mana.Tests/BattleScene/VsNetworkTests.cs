@@ -53,7 +53,7 @@ namespace Mana.Tests.BattleScene
             var scene = BattleScene.Start(
                 Enumerable.Repeat(new[] { Soldier, Giant, Bolt }, 6).SelectMany(cards => cards).ToArray(),
                 Enumerable.Repeat(new[] { Soldier, Soldier, Giant }, 6).SelectMany(cards => cards).ToArray(),
-                selfLife: 8, cpuLife: 3);
+                selfLife: 20, cpuLife: 3);
             PhotonServer.Reset();
             var sender = new PhotonClient();
             var receiver = new PhotonClient();
