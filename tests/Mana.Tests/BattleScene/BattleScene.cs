@@ -18,6 +18,9 @@ using Mana.Tests.Battle;
 using TeldaRel.Transaction;
 using UniRx;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using Mana.GameComponent.Battle.UI.Hand;
+using Mana.GameComponent.Battle.UI.TurnEnd;
 
 namespace Mana.Tests.BattleScene
 {
@@ -69,16 +72,85 @@ namespace Mana.Tests.BattleScene
             Func<Guardian> guardian = () => new Guardian(guardianModel, new Mana.Model.Battle.Skill.BattleSkill(guardianModel.SkillId, keywords), null);
             var param = new BattleSceneParam(BattleType.StoryBattle, BattleMasterData.SelfUserId, BattleMasterData.OpponentUserId, selfDeck, cpuDeck,
                 guardian(), guardian(), selfLife, cpuLife, "Self", "CPU", "", "", 1, 1, 7, 11, 0, 0, 0, 0, BattleMasterData.SelfUserId, new Rate(0), new Rate(0));
-            TeldaRel.Scene.SceneSwitchManager.SwitchToScene("Battle", "", param);
             SakashoServer.Now = new DateTime(2026, 1, 1, 3, 0, 0, DateTimeKind.Utc);
+            return Switch(param);
+        }
 
+        /// <summary>
+        /// Switches into the battle as the screens do (SceneSwitcher.SwitchScene with the battle's parameter); the
+        /// start's scene loader builds it.
+        /// </summary>
+        public static BattleScene Switch(BattleSceneParam param)
+        {
+            SceneManager.SceneLoader = name => Program.BuildScene(name);
+            SceneSwitcher.SwitchScene(Scenes.Battle, param);
             var scene = new BattleScene();
-            scene.Root = Program.BuildScene("Battle");
+            scene.Root = UnityEngine.Object.FindObjectOfType<BattleRoot>().gameObject;
             scene.StateMachine = scene.Root.GetComponentInChildren<ManaBattleStateMachine>(true);
             scene.SceneController = scene.Root.GetComponentInChildren<BattleSceneController>(true);
             scene.UI = scene.Root.GetComponentInChildren<BattleUI>(true);
             return scene;
         }
+
+        /// <summary>
+        /// The player's taps in its own main state once the board is still, one a frame (and the opening hand kept), on the handlers the screen's
+        /// buttons and drags call: a unit's attack, the guardian power dropped on the opponent's guardian when it can be paid, a card
+        /// from hand dropped on the first cell that takes it, then the turn end button. Returns what was tapped.
+        /// </summary>
+        public string PlayerTap()
+        {
+            var info = BattleInfo;
+            // The opening hand kept: the mulligan window's button once it shows.
+            var mulligan = Root.GetComponentInChildren<Mana.GameComponent.Battle.UI.Mulligan.MulliganWindow>(true);
+            if (StateName == "giveOpeningHand" && mulligan != null && Mana.Tests.Menu.MenuScene.Get<GameObject>(mulligan, "_buttonAreaObject").activeInHierarchy)
+            {
+                mulligan.OnClickMulliganButton();
+                return "keep";
+            }
+            if (StateName != "main" || info == null || info.SelfUser == null || !info.IsSelfTurn() || SceneController.ViewCommandCount() != 0)
+            {
+                _tappedTurn = StateName == "main" ? _tappedTurn : 0;
+                return null;
+            }
+            if (_tappedTurn == info.Turn)
+            {
+                return null;
+            }
+            var self = info.SelfUser;
+            var fields = UI.GetFieldCardController();
+            var attacker = fields.GetFieldCardListByUser(true).FirstOrDefault(card => card.GetUserCard().CanAttack());
+            if (attacker != null)
+            {
+                fields.OnAttack(attacker);
+                return "attack";
+            }
+            var power = UI.GetGuardianPowerController();
+            if (_powerTurn != info.Turn && self.HasEnoughManaForGuardianPowerUse())
+            {
+                _powerTurn = info.Turn;
+                if (power.OnDropped(power.GetGuardianPowerByUserId(self.UserId), UI.GetGuardianController().GetFieldGuardianByUser(false)))
+                {
+                    return "guardian power";
+                }
+            }
+            var hand = UI.GetHandCardController();
+            foreach (var card in hand.GetHandCardListByUserId(self.UserId).OfType<SelfHandCard>().Where(card => card.GetCardInfo().IsCreature() && self.HasEnoughManaForUse(card.GetCardInfo())))
+            {
+                for (uint cell = 0; cell < Mana.Model.Config.FIELD_CARD_NUM; cell++)
+                {
+                    if (hand.OnDropped(card, fields.GetFieldCellByUserAndFieldIndex(true, cell)))
+                    {
+                        return "drop";
+                    }
+                }
+            }
+            _tappedTurn = info.Turn;
+            Root.GetComponentInChildren<TurnEndContainer>(true).ClickTurnEndButton();
+            return "turn end";
+        }
+
+        private uint _tappedTurn;
+        private uint _powerTurn;
 
         /// <summary>
         /// The battle tests' cards, and the bonus card that the side attacking second gets (a spell of the guardian
