@@ -48,12 +48,12 @@ namespace Mana.Start
             _LoadPlayerData();
             _PutCardPool();
             _PutNewPlayerData();
-            var tx = new StorableDaoTransaction();
-            new Mana.Service.UserDataInitService().Execute(tx);
+            // The login's own step for a player without data, then the player's missions as the login leaves them.
             bool committed = false;
-            tx.Commit().Subscribe(_ => { }, e => committed = true, () => committed = true);
+            new Mana.Framework.Login.Process.InitializePlayerDataProcess().Execute().Subscribe(_ => { }, e => committed = true, () => committed = true);
             EngineLoop.RunUntil(() => committed, 100);
             _LoadPlayerData();
+            Mana.Framework.GameComponent.GameSingleton<Mana.Scene.Mission.Manager.MissionManager>.Instance.Initialize().Subscribe();
 
             var keywords = SkillKeywordRepository.GetKeyToSkillKeywordModelMap();
             var guardianModel = GuardianRepository.GetRepository().CreateById(GuardianId);
@@ -94,6 +94,7 @@ namespace Mana.Start
         private static uint s_actedTurn;
         private static ManaState s_lastState;
         private static bool s_ownMain;
+        private static bool s_resultTapped;
 
         /// <summary>
         /// In the player's own main state, once the board is still, one tap a frame as the screen's handlers take them: a
@@ -106,6 +107,15 @@ namespace Mana.Start
             var info = BattleGameInfo.Instance != null ? BattleGameInfo.Instance.GetBattleInfo() : null;
             if (machine == null || machine.CurrentState == null || info == null || info.SelfUser == null)
             {
+                return;
+            }
+            // The result modal's screen tap once it is open; the result flow then saves the result and shows the mode's modal.
+            var resultModal = UnityEngine.Object.FindObjectOfType<Mana.GameComponent.Battle.UI.Result.BattleResultModal>();
+            if (machine.CurrentState.StateName == "result" && resultModal != null && resultModal.IsOpen && !s_resultTapped)
+            {
+                s_resultTapped = true;
+                Console.WriteLine("[frame " + Time.frameCount + "] player taps the result modal");
+                resultModal.OnScreenClick();
                 return;
             }
             if (machine.CurrentState != s_lastState)
@@ -156,7 +166,17 @@ namespace Mana.Start
                 return "no battle";
             }
             return "turn " + info.Turn + ", game over: " + info.IsGameOver + "; life: player " + info.SelfUser.GetCurrentLife() + ", CPU " + info.OpponentUser.GetCurrentLife()
-                + "; " + (!info.IsGameOver ? "no winner yet" : info.OpponentUser.IsDead() && !info.SelfUser.IsDead() ? "the player won" : info.SelfUser.IsDead() && !info.OpponentUser.IsDead() ? "the CPU won" : "a draw");
+                + "; " + (!info.IsGameOver ? "no winner yet" : info.OpponentUser.IsDead() && !info.SelfUser.IsDead() ? "the player won" : info.SelfUser.IsDead() && !info.OpponentUser.IsDead() ? "the CPU won" : "a draw")
+                + "; story result modal open: " + (UnityEngine.Object.FindObjectOfType<Mana.GameComponent.Battle.UI.Result.StoryBattleResultModal>() != null)
+                + "; " + _SavedResult();
+        }
+
+        /// <summary>The player's last battle time as the server keeps it (read again, as a later start would).</summary>
+        private static string _SavedResult()
+        {
+            _LoadPlayerData();
+            var profile = new Mana.Repository.PlayerData.UserProfileRepository().CreateSingleOrDefault();
+            return "last battle saved on the server: " + (profile == null || string.IsNullOrEmpty(profile.LastBattleDateTime) ? "none" : profile.LastBattleDateTime);
         }
 
         private static Dictionary<string, object> _Row(params object[] keysAndValues)

@@ -85,7 +85,7 @@ namespace Mana.Start
             return 0;
         }
 
-        /// <summary>Frames until the battle reaches its result state (and a second more there), at most maxFrames.</summary>
+        /// <summary>Frames until the battle reaches its result state (and ten seconds more there for the result flow), at most maxFrames.</summary>
         private static int _RunBattle(int maxFrames)
         {
             int start = Time.frameCount;
@@ -94,7 +94,7 @@ namespace Mana.Start
                 var machine = UnityEngine.Object.FindObjectOfType<ManaBattleStateMachine>();
                 return machine != null && machine.CurrentState != null && machine.CurrentState.StateName == "result";
             }, maxFrames);
-            EngineLoop.RunFrames(System.Math.Min(60, System.Math.Max(0, maxFrames - (Time.frameCount - start))));
+            EngineLoop.RunFrames(System.Math.Min(600, System.Math.Max(0, maxFrames - (Time.frameCount - start))));
             Console.WriteLine("start: battle: " + BattleStart.Outcome());
             return Time.frameCount - start;
         }
