@@ -55,7 +55,15 @@ namespace Mana.Model.AnalysisLog
             "target_guardian"
         };
 
-        private AnalysisLog_PVP_END() { }
+        /// <summary>
+        /// The rank match open now (0 when none is) rides along as rank_match_id, which Create reads to pick the
+        /// rating formula; it is no column of the log.
+        /// </summary>
+        private AnalysisLog_PVP_END()
+        {
+            var rankMatch = new Mana.Service.Colosseum.RankMatchService().CurrentRankMatch(Mana.Framework.GameComponent.GameSingleton<TimeManager>.Instance.GetCurrentJSTTime());
+            LogEntry["rank_match_id"] = rankMatch != null ? (int)rankMatch.ID : 0;
+        }
 
         public override string LogId
         {
