@@ -85,7 +85,7 @@ namespace Mana.Start
             return 0;
         }
 
-        /// <summary>Frames until the battle reaches its result state (and a second more there), at most maxFrames.</summary>
+        /// <summary>Frames until the battle reaches its result state (and ten seconds more there for the result flow), at most maxFrames.</summary>
         private static int _RunBattle(int maxFrames)
         {
             int start = Time.frameCount;
@@ -94,7 +94,7 @@ namespace Mana.Start
                 var machine = UnityEngine.Object.FindObjectOfType<ManaBattleStateMachine>();
                 return machine != null && machine.CurrentState != null && machine.CurrentState.StateName == "result";
             }, maxFrames);
-            EngineLoop.RunFrames(System.Math.Min(60, System.Math.Max(0, maxFrames - (Time.frameCount - start))));
+            EngineLoop.RunFrames(System.Math.Min(600, System.Math.Max(0, maxFrames - (Time.frameCount - start))));
             Console.WriteLine("start: battle: " + BattleStart.Outcome());
             return Time.frameCount - start;
         }
@@ -178,7 +178,8 @@ namespace Mana.Start
             {
                 machineObject.transform.SetParent(root.transform);
             }
-            machineObject.AddComponent<ManaStateMachine>();
+            // The battle scene's machine is the battle one (BattleRoot looks it up).
+            machineObject.AddComponent(rootType == typeof(BattleRoot) ? typeof(ManaBattleStateMachine) : typeof(ManaStateMachine));
             string statesNamespace = "Mana.GameComponent." + scene;
             foreach (Type stateType in s_game.GetTypes().Where(t => typeof(ManaState).IsAssignableFrom(t) && !t.IsAbstract && _IsStateOf(t, scene)).OrderBy(t => t.Name))
             {
@@ -190,6 +191,11 @@ namespace Mana.Start
             SceneLayouts.Apply(scene, wiring, root);
             foreach (Type controllerType in s_game.GetTypes().Where(t => _IsSceneSingleton(t) && t.Namespace != null && (t.Namespace == statesNamespace || t.Namespace.StartsWith(statesNamespace + ".", StringComparison.Ordinal))).OrderBy(t => t.Name))
             {
+                // One the layout already holds is not built again.
+                if (root.GetComponentInChildren(controllerType, true) != null)
+                {
+                    continue;
+                }
                 wiring.Build<Component>(controllerType.Name, root.transform, controllerType);
                 Console.WriteLine("start:   controller " + controllerType.Name);
             }
@@ -222,6 +228,11 @@ namespace Mana.Start
         /// </summary>
         private static bool _IsStateOf(Type stateType, string scene)
         {
+            // Debug states are added by the root itself when a debug flag asks for them.
+            if (stateType.Namespace != null && stateType.Namespace.EndsWith(".DebugState", StringComparison.Ordinal))
+            {
+                return false;
+            }
             if (stateType.Name.StartsWith(scene + "State", StringComparison.Ordinal))
             {
                 return true;

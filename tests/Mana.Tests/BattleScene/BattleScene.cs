@@ -18,6 +18,9 @@ using Mana.Tests.Battle;
 using TeldaRel.Transaction;
 using UniRx;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using Mana.GameComponent.Battle.UI.Hand;
+using Mana.GameComponent.Battle.UI.TurnEnd;
 
 namespace Mana.Tests.BattleScene
 {
@@ -60,63 +63,94 @@ namespace Mana.Tests.BattleScene
         /// </summary>
         public static BattleScene Start(uint[] selfDeck, uint[] cpuDeck, int selfLife, int cpuLife)
         {
-            EngineLoop.Reset();
-            _LoginPlayer();
+            Mana.Tests.Menu.MenuScene.NewPlayer();
+            Program.UseResources();
             _LoadMasterData();
-            _WriteResources();
 
             var keywords = SkillKeywordRepository.GetKeyToSkillKeywordModelMap();
             var guardianModel = GuardianRepository.GetRepository().CreateById(BattleMasterData.GuardianId);
             Func<Guardian> guardian = () => new Guardian(guardianModel, new Mana.Model.Battle.Skill.BattleSkill(guardianModel.SkillId, keywords), null);
             var param = new BattleSceneParam(BattleType.StoryBattle, BattleMasterData.SelfUserId, BattleMasterData.OpponentUserId, selfDeck, cpuDeck,
                 guardian(), guardian(), selfLife, cpuLife, "Self", "CPU", "", "", 1, 1, 7, 11, 0, 0, 0, 0, BattleMasterData.SelfUserId, new Rate(0), new Rate(0));
-            TeldaRel.Scene.SceneSwitchManager.SwitchToScene("Battle", "", param);
+            SakashoServer.Now = new DateTime(2026, 1, 1, 3, 0, 0, DateTimeKind.Utc);
+            return Switch(param);
+        }
 
+        /// <summary>
+        /// Switches into the battle as the screens do (SceneSwitcher.SwitchScene with the battle's parameter); the
+        /// start's scene loader builds it.
+        /// </summary>
+        public static BattleScene Switch(BattleSceneParam param)
+        {
+            SceneManager.SceneLoader = name => Program.BuildScene(name);
+            SceneSwitcher.SwitchScene(Scenes.Battle, param);
             var scene = new BattleScene();
-            scene.Root = new GameObject("BattleRoot");
-            scene.Root.SetActive(false);
-            var machineObject = new GameObject("StateMachine");
-            machineObject.transform.SetParent(scene.Root.transform);
-            scene.StateMachine = machineObject.AddComponent<ManaBattleStateMachine>();
-            foreach (var stateType in typeof(BattleUI).Assembly.GetTypes()
-                .Where(t => typeof(ManaState).IsAssignableFrom(t) && !t.IsAbstract && t.Namespace == "Mana.GameComponent.Battle").OrderBy(t => t.Name))
-            {
-                machineObject.AddComponent(stateType);
-            }
-            new GameObject("BattleGameInfo").AddComponent<BattleGameInfo>().transform.SetParent(scene.Root.transform);
-            scene.SceneController = new GameObject("BattleSceneController").AddComponent<BattleSceneController>();
-            scene.SceneController.transform.SetParent(scene.Root.transform);
-            var filler = new BattleSceneFiller();
-            filler.Fill(scene.SceneController, 0);
-            var uiObject = new GameObject("BattleUI");
-            uiObject.AddComponent<RectTransform>();
-            scene.UI = uiObject.AddComponent<BattleUI>();
-            scene.UI.transform.SetParent(scene.Root.transform);
-            filler.Fill(scene.UI, 0);
-            filler.AddFieldCells(scene.UI);
-            scene.Root.AddComponent<BattleRoot>();
-
-            BattleClipEvents.Install();
-            var clockStart = new DateTime(2026, 1, 1, 3, 0, 0, DateTimeKind.Utc);
-            SakashoServer.Now = clockStart;
-            EngineLoop.BeforeUpdate += () => SakashoServer.Now = clockStart.AddSeconds(Time.time);
-            scene.Root.SetActive(true);
+            scene.Root = UnityEngine.Object.FindObjectOfType<BattleRoot>().gameObject;
+            scene.StateMachine = scene.Root.GetComponentInChildren<ManaBattleStateMachine>(true);
+            scene.SceneController = scene.Root.GetComponentInChildren<BattleSceneController>(true);
+            scene.UI = scene.Root.GetComponentInChildren<BattleUI>(true);
             return scene;
         }
 
         /// <summary>
-        /// A new player logged in on the server stand-in, the player tables read into the heap.
+        /// The player's taps in its own main state once the board is still, one a frame (and the opening hand kept), on the handlers the screen's
+        /// buttons and drags call: a unit's attack, the guardian power dropped on the opponent's guardian when it can be paid, a card
+        /// from hand dropped on the first cell that takes it, then the turn end button. Returns what was tapped.
         /// </summary>
-        private static void _LoginPlayer()
+        public string PlayerTap()
         {
-            SakashoServer.Reset();
-            SakashoServer.Login();
-            var keys = TransactionSetting.PlayerClassFullNames
-                .Select(name => name.Substring(name.LastIndexOf('.') + 1) + TransactionSetting.PlayerClassPrefix).ToArray();
-            bool loaded = false;
-            HeapManager.CreateLoadPlayerDataJob(keys, "LoadPlayerData").Subscribe(_ => { }, e => loaded = true, () => loaded = true);
-            EngineLoop.RunUntil(() => loaded, 100);
+            var info = BattleInfo;
+            // The opening hand kept: the mulligan window's button once it shows.
+            var mulligan = Root.GetComponentInChildren<Mana.GameComponent.Battle.UI.Mulligan.MulliganWindow>(true);
+            if (StateName == "giveOpeningHand" && mulligan != null && Mana.Tests.Menu.MenuScene.Get<GameObject>(mulligan, "_buttonAreaObject").activeInHierarchy)
+            {
+                mulligan.OnClickMulliganButton();
+                return "keep";
+            }
+            if (StateName != "main" || info == null || info.SelfUser == null || !info.IsSelfTurn() || SceneController.ViewCommandCount() != 0)
+            {
+                _tappedTurn = StateName == "main" ? _tappedTurn : 0;
+                return null;
+            }
+            if (_tappedTurn == info.Turn)
+            {
+                return null;
+            }
+            var self = info.SelfUser;
+            var fields = UI.GetFieldCardController();
+            var attacker = fields.GetFieldCardListByUser(true).FirstOrDefault(card => card.GetUserCard().CanAttack());
+            if (attacker != null)
+            {
+                fields.OnAttack(attacker);
+                return "attack";
+            }
+            var power = UI.GetGuardianPowerController();
+            if (_powerTurn != info.Turn && self.HasEnoughManaForGuardianPowerUse())
+            {
+                _powerTurn = info.Turn;
+                if (power.OnDropped(power.GetGuardianPowerByUserId(self.UserId), UI.GetGuardianController().GetFieldGuardianByUser(false)))
+                {
+                    return "guardian power";
+                }
+            }
+            var hand = UI.GetHandCardController();
+            foreach (var card in hand.GetHandCardListByUserId(self.UserId).OfType<SelfHandCard>().Where(card => card.GetCardInfo().IsCreature() && self.HasEnoughManaForUse(card.GetCardInfo())))
+            {
+                for (uint cell = 0; cell < Mana.Model.Config.FIELD_CARD_NUM; cell++)
+                {
+                    if (hand.OnDropped(card, fields.GetFieldCellByUserAndFieldIndex(true, cell)))
+                    {
+                        return "drop";
+                    }
+                }
+            }
+            _tappedTurn = info.Turn;
+            Root.GetComponentInChildren<TurnEndContainer>(true).ClickTurnEndButton();
+            return "turn end";
         }
+
+        private uint _tappedTurn;
+        private uint _powerTurn;
 
         /// <summary>
         /// The battle tests' cards, and the bonus card that the side attacking second gets (a spell of the guardian
@@ -159,31 +193,6 @@ namespace Mana.Tests.BattleScene
             {
                 { "ID", (long)id }, { "CardStatusId", (long)statusId }, { "IsGolden", false }, { "ReleaseDate", "2017/01/01 00:00:00" },
             };
-        }
-
-        /// <summary>
-        /// Where the game loads assets: the texts (empty) and the field card art as blank pictures of the sizes that the
-        /// field card atlas packs (the stand-in reads a picture's size from its header).
-        /// </summary>
-        private static void _WriteResources()
-        {
-            string resources = Path.Combine(Path.GetTempPath(), "mana-battle-scene-resources");
-            Directory.CreateDirectory(Path.Combine(resources, "Texts"));
-            foreach (var language in new[] { "Japanese", "English" })
-            {
-                File.WriteAllText(Path.Combine(resources, "Texts", language + ".json"), "{}");
-            }
-            _BlankPng(Path.Combine(resources, "FieldCard", "0.png.png"), 128);
-            _BlankPng(Path.Combine(resources, "FieldCard", "_alpha", "0.png.png"), 64);
-            Resources.RootPath = resources;
-        }
-
-        private static void _BlankPng(string path, int size)
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            var bytes = new List<byte> { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' };
-            bytes.AddRange(new byte[] { 0, 0, (byte)(size >> 8), (byte)size, 0, 0, (byte)(size >> 8), (byte)size, 8, 6, 0, 0, 0, 0, 0, 0, 0 });
-            File.WriteAllBytes(path, bytes.ToArray());
         }
     }
 }
