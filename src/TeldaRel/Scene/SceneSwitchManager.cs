@@ -7,6 +7,9 @@ namespace TeldaRel.Scene
     {
         private static object s_parameter;
 
+        /// <summary>The frame at whose end the scene switched to loads, until it has loaded; -1 when none is loading.</summary>
+        private static int s_loadingFrame = -1;
+
         public static System.Action OnSceneSwitchComplete;
 
         /// <summary>The scene switched to last, or null.</summary>
@@ -26,6 +29,16 @@ namespace TeldaRel.Scene
             {
                 return false;
             }
+            // A switch is in progress until its scene has loaded (at the end of the frame it was asked in): another is refused.
+            if (UnityEngine.EngineLoop.InFrame && s_loadingFrame == UnityEngine.Time.frameCount)
+            {
+                return false;
+            }
+            if (UnityEngine.EngineLoop.InFrame)
+            {
+                s_loadingFrame = UnityEngine.Time.frameCount;
+                SceneManager.sceneLoaded += _OnLoaded;
+            }
             s_parameter = parameter;
             CurrentSceneName = sceneName;
             SceneManager.LoadScene(sceneName);
@@ -34,6 +47,12 @@ namespace TeldaRel.Scene
                 OnSceneSwitchComplete();
             }
             return true;
+        }
+
+        private static void _OnLoaded(UnityEngine.SceneManagement.Scene scene, LoadSceneMode mode)
+        {
+            SceneManager.sceneLoaded -= _OnLoaded;
+            s_loadingFrame = -1;
         }
     }
 }
