@@ -7,6 +7,10 @@ using Mana.GameComponent.Common;
 using Mana.Tests.Services;
 using TeldaRel.Transaction;
 using UnityEngine;
+using Mana.GameComponent.Colosseum.UI.Main;
+using Mana.GameComponent.Common.UI.DeckSelect;
+using Mana.GameComponent.Common.UI.Modal;
+using Mana.Model.SceneParameter;
 using Xunit;
 using static Mana.Tests.MasterRows;
 
@@ -23,23 +27,37 @@ namespace Mana.Tests.Arena
             ArenaScene.Leave();
         }
 
-        /// <summary>A new player and the colosseum's master data: the season, the ranks, the event, the CPU of rank G.</summary>
-        private static void NewPlayer()
-        {
-            PlayerServiceTests.NewInitializedPlayer();
-            ColosseumScreenTests.LoadColosseumMasters();
-            LoadSceneData();
-        }
+        /// <summary>A banned card (its status says so): a deck holding it may not enter a match.</summary>
+        private const uint _Outlaw = 1090;
 
         /// <summary>
-        /// What the scene reads beside the season and the event: the matching's settings, the rankings on the server,
-        /// the ranking rewards, the CPU of rank G and the backgrounds; the realtime server with no rooms.
+        /// The master tables the server holds: the services' (the new player's first deck: Soldier, Soldier, Giant),
+        /// a second first deck with the banned Outlaw, the colosseum's (season, ranks, event) and what the scene reads
+        /// beside them (the matching's settings, the realtime server, the ranking rewards, the CPUs of rank G and of
+        /// the event, the backgrounds); a table given in <paramref name="replacing"/> takes the place of its type's.
         /// </summary>
-        internal static void LoadSceneData()
+        internal static List<TeldaRel.Transaction.Dao> Masters(params TeldaRel.Transaction.Dao[] replacing)
         {
-            PhotonServer.Reset();
-            ArenaScene.LoadSceneMasters();
-            HeapManager.Put(new VariousMaster(new ArrayList
+            var tables = Mana.Tests.Services.ServicesMasterData.Tables();
+            var statuses = tables.OfType<CardStatusMaster>().Single();
+            var statusRows = new ArrayList(statuses.ToDict().Values.Cast<object>().ToList());
+            var banned = new Hashtable((IDictionary)statusRows.Cast<IDictionary>().First(r => System.Convert.ToInt64(r["ID"]) == 101L)) { ["ID"] = 190L, ["IsBanned"] = 1L };
+            statusRows.Add(banned);
+            var cardRows = new ArrayList(tables.OfType<CardMaster>().Single().ToDict().Values.Cast<object>().ToList());
+            var outlaw = new Hashtable((IDictionary)cardRows[0]) { ["ID"] = (long)_Outlaw, ["CardStatusId"] = 190L };
+            cardRows.Add(outlaw);
+            tables.RemoveAll(t => t is CardStatusMaster || t is CardMaster || t is InitDeckMaster);
+            tables.Add(new CardStatusMaster(statusRows));
+            tables.Add(new CardMaster(cardRows));
+            tables.Add(new InitDeckMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("AllianceId", 1L), ("GuardianId", (long)Mana.Tests.Battle.BattleMasterData.GuardianId),
+                    ("CardIds", new List<object> { (long)Mana.Tests.Battle.BattleMasterData.Soldier, (long)Mana.Tests.Battle.BattleMasterData.Soldier, (long)Mana.Tests.Battle.BattleMasterData.Giant })),
+                Row(("ID", 2L), ("AllianceId", 1L), ("GuardianId", (long)Mana.Tests.Battle.BattleMasterData.GuardianId),
+                    ("CardIds", new List<object> { (long)Mana.Tests.Battle.BattleMasterData.Soldier, (long)_Outlaw })),
+            }));
+            tables.AddRange(ColosseumScreenTests.ColosseumMasters());
+            tables.Add(new VariousMaster(new ArrayList
             {
                 Row(("ID", 1L), ("Key", "STOP_BONUS_STAR_RANK_ID"), ("Value", "100")),
                 Row(("ID", 2L), ("Key", "RANK_MATCH_EXCLUDED_MATCHED_USER_NUM"), ("Value", "10")),
@@ -47,28 +65,51 @@ namespace Mana.Tests.Arena
                 Row(("ID", 4L), ("Key", "STOP_CPU_MATCHING_RANK_ID"), ("Value", "100")),
                 Row(("ID", 5L), ("Key", "BEGINNER_MATCHING_THRESHOLD_RANK_ID"), ("Value", "0")),
                 Row(("ID", 6L), ("Key", "PVP_NUM_DIVIDE_RATE"), ("Value", "10")),
-            }).CloneRaw());
-            // The season's and the open league's rankings on the server.
+                Row(("ID", 7L), ("Key", "DENIED_ACCESS_PVP"), ("Value", "NO")),
+            }));
+            tables.Add(new MultiplayServerMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("SakashoGameId", SakashoLoginSetting.SakashoGameId), ("MultiplayServerAppId", "mana-app")),
+            }));
+            tables.Add(new TutorialBattleAnimationMaster(new ArrayList()));
+            tables.Add(new BannerMaster(new ArrayList()));
+            tables.Add(new RankMatchRewardMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("RankMatchId", 20001L), ("MinOrder", 1L), ("MaxOrder", 100L), ("RankId", (long)Mana.Model.Config.SRANK_ID), ("CardIdList", "")),
+            }));
+            tables.Add(new RankMatchRewardIdDesignMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("ColosseumSceneRankMatchButtonType", 0L), ("BattleSceneGardianFrameType", 0L), ("BattleSceneVsFrameType", 0L)),
+            }));
+            tables.Add(new TipsMaster(new ArrayList()));
+            tables.Add(new BattleBackgroundMaster(new ArrayList { Row(("ID", 1L), ("BackgroundId", 1L), ("BgmName", "bgm_battle"), ("IsRandomAvailable", true)) }));
+            var cpuDeck = Enumerable.Repeat((object)(long)Mana.Tests.Battle.BattleMasterData.Giant, 30).ToList();
+            tables.Add(new PvpCpuMaster(new ArrayList
+            {
+                Row(("ID", 7L), ("BattleType", (long)Mana.Model.Battle.BattleType.RankBattle), ("BattleId", 0L), ("CpuName", "Colosseum CPU"), ("TitleId", 1L),
+                    ("RankId", 115L), ("Rate", 1500L), ("AILogicType", (long)Mana.Model.Battle.AILogicType.Evaluation), ("AILogicId", 3L),
+                    ("GuardianId", (long)Mana.Tests.Battle.BattleMasterData.GuardianId), ("CardIds", cpuDeck), ("IsValid", true)),
+                Row(("ID", 8L), ("BattleType", (long)Mana.Model.Battle.BattleType.EventBattle), ("BattleId", (long)ColosseumScreenTests.EventId), ("CpuName", "Event CPU"), ("TitleId", 1L),
+                    ("RankId", 115L), ("Rate", 1500L), ("AILogicType", (long)Mana.Model.Battle.AILogicType.Evaluation), ("AILogicId", 3L),
+                    ("GuardianId", (long)Mana.Tests.Battle.BattleMasterData.GuardianId), ("CardIds", cpuDeck), ("IsValid", true)),
+            }));
+            tables.RemoveAll(t => replacing.Any(r => r.GetType() == t.GetType()));
+            tables.AddRange(replacing);
+            return tables;
+        }
+
+        /// <summary>
+        /// A new player through the title's steps with the master tables above on the server, the season's and the
+        /// open league's rankings on the server; the realtime server with no rooms.
+        /// </summary>
+        internal static void NewPlayer(params TeldaRel.Transaction.Dao[] replacing)
+        {
+            ServerSession.NewPlayer(Masters(replacing));
+            PhotonServer.Reset();
             Mana.Service.Colosseum.RankingService.ResetProcessCache();
             SakashoServer.AddRanking(12, "rank_match_20001");
             SakashoServer.AddRanking(13, "event_30001_1");
             SakashoServer.AddRanking(14, "event_30001_2");
-            HeapManager.Put(new RankMatchRewardMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("RankMatchId", 20001L), ("MinOrder", 1L), ("MaxOrder", 100L), ("RankId", (long)Mana.Model.Config.SRANK_ID), ("CardIdList", "")),
-            }).CloneRaw());
-            HeapManager.Put(new RankMatchRewardIdDesignMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("ColosseumSceneRankMatchButtonType", 0L), ("BattleSceneGardianFrameType", 0L), ("BattleSceneVsFrameType", 0L)),
-            }).CloneRaw());
-            HeapManager.Put(new TipsMaster(new ArrayList()).CloneRaw());
-            HeapManager.Put(new BattleBackgroundMaster(new ArrayList { Row(("ID", 1L), ("BackgroundId", 1L), ("BgmName", "bgm_battle"), ("IsRandomAvailable", true)) }).CloneRaw());
-            HeapManager.Put(new PvpCpuMaster(new ArrayList
-            {
-                Row(("ID", 7L), ("BattleType", (long)Mana.Model.Battle.BattleType.RankBattle), ("BattleId", 0L), ("CpuName", "Colosseum CPU"), ("TitleId", 1L),
-                    ("RankId", 115L), ("Rate", 1500L), ("AILogicType", (long)Mana.Model.Battle.AILogicType.Evaluation), ("AILogicId", 3L),
-                    ("GuardianId", (long)Mana.Tests.Battle.BattleMasterData.GuardianId), ("CardIds", Enumerable.Repeat((object)(long)Mana.Tests.Battle.BattleMasterData.Giant, 30).ToList()), ("IsValid", true)),
-            }).CloneRaw());
         }
 
         [Fact]
@@ -82,6 +123,75 @@ namespace Mana.Tests.Arena
             var scene = root.GetComponentInChildren<ColosseumSceneController>();
             Assert.Equal(115u, scene.RankMatchControlller.CurrentUserRankMatchModel.Rank);
             Assert.Equal(1u, scene.EventMatchController.CurrentEventLeagueModel.ID);
+        }
+
+        /// <summary>
+        /// The player's taps on the deck select screen: the deck of this id (its frame), Yes on the confirm window;
+        /// then no one else looks for a match, and the matching falls back to its CPU: the battle handed over.
+        /// </summary>
+        internal static BattleSceneParam ChooseDeckAndMatch(GameObject root, long deckId)
+        {
+            root.GetComponentsInChildren<DeckBaseContainer>(true).First(c => c.GetDeck() != null && c.GetDeck().ID == deckId).OnFrameClicked();
+            var confirm = root.GetComponentInChildren<ConfirmDeckModalWindow>(true);
+            Assert.True(confirm != null && confirm.IsOpen, "no confirm window: " + ArenaScene.Errors());
+            confirm.ClickYesButton();
+            int battles = ArenaScene.Battles.Count;
+            EngineLoop.RunUntil(() => ArenaScene.Battles.Count > battles, 1500);
+            Assert.True(ArenaScene.Battles.Count > battles, "no battle: " + ArenaScene.Errors());
+            EngineLoop.RunFrames(5);
+            return ArenaScene.Battles.Last();
+        }
+
+        /// <summary>
+        /// The battle handed over played to this result, registered as the battle's result does it (the result helper
+        /// of its type: the user's rank or event match, missions, the ranking score, in one transaction).
+        /// </summary>
+        internal static void RegisterResult(BattleSceneParam battle, bool isWin)
+        {
+            var battleInfo = new Mana.Model.Battle.BattleInfo();
+            battleInfo.InitializeBattleDataByBattleInitParam(new Mana.Service.BattleInitParamService().CreateBattleInitParam(battle));
+            ServerSession.Wait(new BattleResultSender().StartResultSeq(battleInfo, isWin,
+                Mana.Framework.GameComponent.GameSingleton<Mana.TimeManager>.Instance.GetCurrentJSTTime()));
+        }
+
+        [Fact]
+        public void RankMatch_TheBannedDeckRefused_TheCpuFallbackHandsTheDeckToTheBattle_AWinThenALossRegistered()
+        {
+            NewPlayer();
+            var root = ArenaScene.Enter(Scenes.Colosseum, new ColosseumSceneParam());
+            root.GetComponentInChildren<ColosseumMainContainer>(true).OnRankMatchClicked();
+            EngineLoop.RunFrames(30);
+
+            // The deck with the banned card first: refused, its card named, no confirm.
+            root.GetComponentsInChildren<DeckBaseContainer>(true).First(c => c.GetDeck() != null && c.GetDeck().ID == 2).OnFrameClicked();
+            Assert.True(root.GetComponentInChildren<Mana.GameComponent.Deck.UI.Modal.DeckBanCardListModalWindow>(true).IsOpen);
+            var confirm = root.GetComponentInChildren<ConfirmDeckModalWindow>(true);
+            Assert.True(confirm == null || !confirm.IsOpen);
+
+            // The first deck: the new player's rank G lets the matching give up soon, and the CPU of rank G comes.
+            var battle = ChooseDeckAndMatch(root, 1);
+            Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+            Assert.Equal("BattleScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Equal(Mana.Model.Battle.BattleType.RankBattle, battle.Type);
+            Assert.Equal(new[] { Mana.Tests.Battle.BattleMasterData.Soldier, Mana.Tests.Battle.BattleMasterData.Soldier, Mana.Tests.Battle.BattleMasterData.Giant }, battle.SelfCardIds);
+            Assert.Equal(0u, battle.OpponentUserId);
+            Assert.Equal(Enumerable.Repeat(Mana.Tests.Battle.BattleMasterData.Giant, 30), battle.OpponentCardIds);
+
+            // A win: one of rank G's two stars. Again (the result's "again": the deck select), a loss keeps it.
+            RegisterResult(battle, true);
+            root = ArenaScene.Enter(Scenes.Colosseum, new ColosseumSceneParam(ColosseumSceneParam.State.RankDeck));
+            Assert.Equal((1u, 1u), (RankMatch(root).WinNum, RankMatch(root).StartNum));
+            RegisterResult(ChooseDeckAndMatch(root, 1), false);
+            root = ArenaScene.Enter(Scenes.Colosseum, new ColosseumSceneParam());
+
+            Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+            var rankMatch = RankMatch(root);
+            Assert.Equal((115u, 1u, 1u, 1u), (rankMatch.Rank, rankMatch.WinNum, rankMatch.LoseNum, rankMatch.StartNum));
+        }
+
+        private static Mana.Model.PlayerData.UserRankMatchModel RankMatch(GameObject root)
+        {
+            return root.GetComponentInChildren<ColosseumSceneController>().RankMatchControlller.CurrentUserRankMatchModel;
         }
     }
 }

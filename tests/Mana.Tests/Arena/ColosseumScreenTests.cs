@@ -35,42 +35,39 @@ namespace Mana.Tests.Arena
         }
 
         private static readonly System.DateTime s_now = new System.DateTime(2026, 12, 13, 10, 0, 0);
-        private const uint _EventId = 30001;
+        internal const uint EventId = 30001;
 
         /// <summary>
         /// A rank match season with its first rank (G, 115) and the S rank (101), and a three-losses-end event open now
         /// for rank G (and one closed in November).
         /// </summary>
-        internal static void LoadColosseumMasters()
+        internal static List<TeldaRel.Transaction.Dao> ColosseumMasters()
         {
-            HeapManager.Put(new RankMaster(new ArrayList
+            return new List<TeldaRel.Transaction.Dao>
             {
-                Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
-                Row(("ID", 101L), ("NextRankId", 0L), ("PreviousRankId", 102L), ("StarBaseNum", 0L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
-            }).CloneRaw());
-            HeapManager.Put(new RankMatchMaster(new ArrayList
-            {
-                Row(("ID", 20000L), ("UniqueKey", "rank_match_20000"), ("StartTime", "2026/11/01 00:00:00"), ("EndTime", "2026/11/30 23:59:59")),
-                Row(("ID", 20001L), ("UniqueKey", "rank_match_20001"), ("StartTime", "2026/12/01 00:00:00"), ("EndTime", "2026/12/31 23:59:59")),
-            }).CloneRaw());
-            HeapManager.Put(new VariousMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("Key", "STOP_BONUS_STAR_RANK_ID"), ("Value", "100")),
-                Row(("ID", 2L), ("Key", "RANK_MATCH_EXCLUDED_MATCHED_USER_NUM"), ("Value", "10")),
-                Row(("ID", 3L), ("Key", "EVENT_MATCH_REWARD_EXTENSION_TIME"), ("Value", "0")),
-            }).CloneRaw());
-            HeapManager.Put(new EventMatchMaster(new ArrayList
-            {
-                Row(("ID", (long)_EventId), ("EventMatchType", (long)EventMatchType.THREE_TIMES_LOSE_END)),
-            }).CloneRaw());
-            HeapManager.Put(new EventLeagueMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("EventID", (long)_EventId), ("UniqueKey", "event_30001_1"), ("StartTime", "2026/12/10 00:00:00"),
-                    ("EndTime", "2026/12/20 00:00:00"), ("RequireRankIDs", new List<object> { 115L })),
-                Row(("ID", 2L), ("EventID", (long)_EventId), ("UniqueKey", "event_30001_2"), ("StartTime", "2026/11/01 00:00:00"),
-                    ("EndTime", "2026/11/10 00:00:00"), ("RequireRankIDs", new List<object> { 115L })),
-            }).CloneRaw());
-            HeapManager.Put(new EventRewardMaster(new ArrayList()).CloneRaw());
+                new RankMaster(new ArrayList
+                {
+                    Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
+                    Row(("ID", 101L), ("NextRankId", 0L), ("PreviousRankId", 102L), ("StarBaseNum", 0L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
+                }),
+                new RankMatchMaster(new ArrayList
+                {
+                    Row(("ID", 20000L), ("UniqueKey", "rank_match_20000"), ("StartTime", "2026/11/01 00:00:00"), ("EndTime", "2026/11/30 23:59:59")),
+                    Row(("ID", 20001L), ("UniqueKey", "rank_match_20001"), ("StartTime", "2026/12/01 00:00:00"), ("EndTime", "2026/12/31 23:59:59")),
+                }),
+                new EventMatchMaster(new ArrayList
+                {
+                    Row(("ID", (long)EventId), ("EventMatchType", (long)EventMatchType.THREE_TIMES_LOSE_END), ("EventName", "Cup"), ("BattleBGID", 1L)),
+                }),
+                new EventLeagueMaster(new ArrayList
+                {
+                    Row(("ID", 1L), ("EventID", (long)EventId), ("UniqueKey", "event_30001_1"), ("StartTime", "2026/12/10 00:00:00"),
+                        ("EndTime", "2026/12/20 00:00:00"), ("RequireRankIDs", new List<object> { 115L })),
+                    Row(("ID", 2L), ("EventID", (long)EventId), ("UniqueKey", "event_30001_2"), ("StartTime", "2026/11/01 00:00:00"),
+                        ("EndTime", "2026/11/10 00:00:00"), ("RequireRankIDs", new List<object> { 115L })),
+                }),
+                new EventRewardMaster(new ArrayList()),
+            };
         }
 
         /// <summary>The player joins the event and loses this many times, saved as the result screens save them.</summary>
@@ -102,7 +99,6 @@ namespace Mana.Tests.Arena
         /// <summary>The colosseum entered as the main menu switches to it; its main screen with the current event.</summary>
         private static ColosseumMainContainer OpenMain(out GameObject root)
         {
-            ColosseumSceneTests.LoadSceneData();
             root = ArenaScene.Enter(Mana.GameComponent.Common.Scenes.Colosseum, new Mana.GameComponent.Colosseum.Controller.ColosseumSceneParam());
             Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
             return root.GetComponentInChildren<ColosseumMainContainer>(true);
@@ -111,8 +107,7 @@ namespace Mana.Tests.Arena
         [Fact]
         public void EventMatch_ThreeLossesInAThreeLossesEndEvent_OpensTheRetryWindowInsteadOfTheMatch()
         {
-            PlayerServiceTests.NewInitializedPlayer();
-            LoadColosseumMasters();
+            ColosseumSceneTests.NewPlayer();
             PlayEventMatch(3);
             Assert.Equal(3u, new EventMatchService().GetCurrentUserEventMatch(s_now).LoseNum);
 
@@ -129,8 +124,7 @@ namespace Mana.Tests.Arena
         [Fact]
         public void EventMatch_TwoLosses_EntersTheEventMatch()
         {
-            PlayerServiceTests.NewInitializedPlayer();
-            LoadColosseumMasters();
+            ColosseumSceneTests.NewPlayer();
             PlayEventMatch(2);
 
             var main = OpenMain(out GameObject root);
@@ -146,8 +140,7 @@ namespace Mana.Tests.Arena
         [Fact]
         public void PastRanking_ClosedLeagueWithAFinalPlace_ListedWithItsPlaceTermAndPoints()
         {
-            PlayerServiceTests.NewInitializedPlayer();
-            LoadColosseumMasters();
+            ColosseumSceneTests.NewPlayer();
             // November's league: two wins and a loss, 12th at the close. December's league (open now): no final place yet.
             PlayEventMatch(1, 2, new System.DateTime(2026, 11, 5, 10, 0, 0), 12);
             PlayEventMatch(1);
@@ -183,8 +176,7 @@ namespace Mana.Tests.Arena
         [Fact]
         public void RankMatchRanking_ScoresOfThePlayers_ListedInOrderWithTheSelfBadge()
         {
-            PlayerServiceTests.NewInitializedPlayer();
-            LoadColosseumMasters();
+            ColosseumSceneTests.NewPlayer();
             // The S rank's ranking rewards (places 1 to 100) and their look.
             HeapManager.Put(new RankMatchRewardMaster(new ArrayList
             {
@@ -258,8 +250,7 @@ namespace Mana.Tests.Arena
         [Fact]
         public void RankMatch_TwoWinsThenALoss_StarRowShowsTheRankUpAndTheKeptStar()
         {
-            PlayerServiceTests.NewInitializedPlayer();
-            LoadColosseumMasters();
+            ColosseumSceneTests.NewPlayer();
             // Rank G (115) needs 2 stars to go up to F (114), which has 3.
             HeapManager.Put(new RankMaster(new ArrayList
             {
