@@ -102,14 +102,15 @@ namespace Mana.Tests.Arena
         /// A new player through the title's steps with the master tables above on the server, the season's and the
         /// open league's rankings on the server; the realtime server with no rooms.
         /// </summary>
-        internal static void NewPlayer(params TeldaRel.Transaction.Dao[] replacing)
+        internal static uint NewPlayer(params TeldaRel.Transaction.Dao[] replacing)
         {
-            ServerSession.NewPlayer(Masters(replacing));
+            uint playerId = ServerSession.NewPlayer(Masters(replacing));
             PhotonServer.Reset();
             Mana.Service.Colosseum.RankingService.ResetProcessCache();
             SakashoServer.AddRanking(12, "rank_match_20001");
             SakashoServer.AddRanking(13, "event_30001_1");
             SakashoServer.AddRanking(14, "event_30001_2");
+            return playerId;
         }
 
         [Fact]

@@ -19,6 +19,7 @@ using TeldaRel.Transaction;
 using UnityEngine;
 using Mana.Tests.Deck;
 using Mana.Start;
+using Mana.GameComponent.Colosseum.Controller;
 using Xunit;
 using static Mana.Tests.MasterRows;
 
@@ -39,7 +40,7 @@ namespace Mana.Tests.Arena
 
         /// <summary>
         /// A rank match season with its first rank (G, 115) and the S rank (101), and a three-losses-end event open now
-        /// for rank G (and one closed in November).
+        /// for ranks G and F (and one closed in November).
         /// </summary>
         internal static List<TeldaRel.Transaction.Dao> ColosseumMasters()
         {
@@ -62,9 +63,9 @@ namespace Mana.Tests.Arena
                 new EventLeagueMaster(new ArrayList
                 {
                     Row(("ID", 1L), ("EventID", (long)EventId), ("UniqueKey", "event_30001_1"), ("StartTime", "2026/12/10 00:00:00"),
-                        ("EndTime", "2026/12/20 00:00:00"), ("RequireRankIDs", new List<object> { 115L })),
+                        ("EndTime", "2026/12/20 00:00:00"), ("RequireRankIDs", new List<object> { 115L, 114L })),
                     Row(("ID", 2L), ("EventID", (long)EventId), ("UniqueKey", "event_30001_2"), ("StartTime", "2026/11/01 00:00:00"),
-                        ("EndTime", "2026/11/10 00:00:00"), ("RequireRankIDs", new List<object> { 115L })),
+                        ("EndTime", "2026/11/10 00:00:00"), ("RequireRankIDs", new List<object> { 115L, 114L })),
                 }),
                 new EventRewardMaster(new ArrayList()),
             };
@@ -145,11 +146,13 @@ namespace Mana.Tests.Arena
             PlayEventMatch(1, 2, new System.DateTime(2026, 11, 5, 10, 0, 0), 12);
             PlayEventMatch(1);
 
+            // The footer's ranking button, then the ranking window's past ranking button.
             OpenMain(out GameObject root);
-            var window = root.GetComponentInChildren<PastRankingWindow>(true);
-            // What the ranking window's past ranking button shows.
-            window.Show(new EventMatchService().CreatePastRankingList(s_now));
+            root.GetComponentInChildren<ColosseumMainFooter>(true).OnRankingClicked();
+            root.GetComponentInChildren<RankingWindow>(true).OnEventMatchPastRankingClicked();
             EngineLoop.RunFrames(3);
+            var window = root.GetComponentInChildren<PastRankingWindow>(true);
+            Assert.True(window.IsOpen);
 
             var rows = window.GetComponentsInChildren<PastRankingListBase>();
             var row = Assert.Single(rows);
@@ -176,117 +179,63 @@ namespace Mana.Tests.Arena
         [Fact]
         public void RankMatchRanking_ScoresOfThePlayers_ListedInOrderWithTheSelfBadge()
         {
-            ColosseumSceneTests.NewPlayer();
-            // The S rank's ranking rewards (places 1 to 100) and their look.
-            HeapManager.Put(new RankMatchRewardMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("RankMatchId", 20001L), ("MinOrder", 1L), ("MaxOrder", 100L), ("RankId", (long)Mana.Model.Config.SRANK_ID), ("CardIdList", "")),
-            }).CloneRaw());
-            HeapManager.Put(new RankMatchRewardIdDesignMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("ColosseumSceneRankMatchButtonType", 0L), ("BattleSceneGardianFrameType", 0L), ("BattleSceneVsFrameType", 0L)),
-            }).CloneRaw());
-            RankingService.ResetProcessCache();
-            SakashoServer.AddRanking(12, "rank_match_20001");
+            uint self = ColosseumSceneTests.NewPlayer();
+            // The season's ranking on the server: two other players and the player.
             PostScore(200001, 1500, "Alice");
             PostScore(200002, 900, "Bob");
-            PostScore(200003, 1200, "Carol");
+            PostScore(self, 1200, "Carol");
 
-            // What the colosseum loads for its ranking window (as Carol): the places around her and the top.
-            var service = new RankingService();
-            ServerSession.Wait(service.SakashoGetRanksAroundSelf("rank_match_20001"));
-            ServerSession.Wait(service.SakashoGetTopRanksProcess("rank_match_20001", Mana.Model.Battle.BattleType.RankBattle));
-
+            // The scene loads the ranking as it opens; the footer's ranking button shows it.
             OpenMain(out GameObject root);
-            var window = root.GetComponentInChildren<RankingWindow>(true);
-            window.SetRankMatchRankingData("3", "Carol", Mana.Model.Config.SRANK_ID, "2", "1200",
-                service.GetRankingPage("rank_match_20001"), service.GetTopRankingPage("rank_match_20001"), 0);
+            root.GetComponentInChildren<ColosseumMainFooter>(true).OnRankingClicked();
             EngineLoop.RunFrames(10);
 
-            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
+            Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+            var window = root.GetComponentInChildren<RankingWindow>(true);
+            Assert.True(window.IsOpen);
             var rows = window.GetComponentsInChildren<RankMatchRankingList>(true);
             string Shown(RankMatchRankingList row, string field)
             {
-                var text = (TextLocalization)typeof(RankMatchRankingList).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(row);
-                return text.GetComponent<UnityEngine.UI.Text>().text;
+                return ArenaScene.Field<TextLocalization>(row, field).GetComponent<UnityEngine.UI.Text>().text;
             }
             Assert.Equal(new[] { "Alice", "Carol", "Bob" }, rows.Select(r => Shown(r, "_userNameText")).ToArray());
             Assert.Equal(new[] { "1500", "1200", "900" }, rows.Select(r => Shown(r, "_pointNumText")).ToArray());
-            GameObject Badge(RankMatchRankingList row)
-            {
-                return (GameObject)typeof(RankMatchRankingList).GetField("_selfBadgeImageObject", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(row);
-            }
-            Assert.Equal(new[] { false, true, false }, rows.Select(r => Badge(r).activeSelf).ToArray());
-        }
-    
-        /// <summary>The star row as the colosseum's rank match panel shows a rank below S: "on", "off" or "-" (hidden) per slot.</summary>
-        private static string[] Stars(RankStarsContainer row, UserRankMatchModelView view)
-        {
-            row.SetData(view.Stars, view.StarBase);
-            var list = (List<RankStar>)typeof(RankStarsContainer).GetField("_rankStarsList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(row);
-            return list.Select(star =>
-            {
-                var on = (GameObject)typeof(RankStar).GetField("_onImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(star);
-                var off = (GameObject)typeof(RankStar).GetField("_offImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(star);
-                return on.activeSelf ? "on" : off.activeSelf ? "off" : "-";
-            }).ToArray();
+            Assert.Equal(new[] { false, true, false }, rows.Select(r => ArenaScene.Field<GameObject>(r, "_selfBadgeImageObject").activeSelf).ToArray());
         }
 
-        private sealed class UserRankMatchModelView
+        /// <summary>The star row of the colosseum's rank match panel (a rank below S): "on", "off" or "-" (hidden) per slot.</summary>
+        private static string[] Stars(GameObject root)
         {
-            public uint Rank;
-            public uint Stars;
-            public uint StarBase;
-        }
-
-        /// <summary>What the rank match panel reads: the player's rank and stars, and the star slots of that rank.</summary>
-        private static UserRankMatchModelView CurrentRank()
-        {
-            var service = new RankMatchService();
-            var model = service.CurrentUserRankMatch(s_now);
-            return new UserRankMatchModelView { Rank = model.Rank, Stars = model.StartNum, StarBase = (uint)service.FindRank(model.Rank).StarBaseNum };
+            var row = root.GetComponentInChildren<RankStarsContainer>(true);
+            return ArenaScene.Field<List<RankStar>>(row, "_rankStarsList").Select(star =>
+                ArenaScene.Field<GameObject>(star, "_onImage").activeSelf ? "on" : ArenaScene.Field<GameObject>(star, "_offImage").activeSelf ? "off" : "-").ToArray();
         }
 
         [Fact]
         public void RankMatch_TwoWinsThenALoss_StarRowShowsTheRankUpAndTheKeptStar()
         {
-            ColosseumSceneTests.NewPlayer();
             // Rank G (115) needs 2 stars to go up to F (114), which has 3.
-            HeapManager.Put(new RankMaster(new ArrayList
+            ColosseumSceneTests.NewPlayer(new RankMaster(new ArrayList
             {
                 Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
                 Row(("ID", 114L), ("NextRankId", 113L), ("PreviousRankId", 115L), ("StarBaseNum", 3L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
-            }).CloneRaw());
-            OpenMain(out GameObject root);
-            var row = root.GetComponentInChildren<RankStarsContainer>(true);
+            }));
+            var root = ArenaScene.Enter(Mana.GameComponent.Common.Scenes.Colosseum, new ColosseumSceneParam(ColosseumSceneParam.State.RankDeck));
+            Assert.Equal(new[] { "off", "off", "-", "-", "-" }, Stars(root));
+            var battle = ColosseumSceneTests.ChooseDeckAndMatch(root, 1);
 
-            var before = CurrentRank();
-            Assert.Equal(115u, before.Rank);
-            Assert.Equal(new[] { "off", "off", "-", "-", "-" }, Stars(row, before));
-
-            // Two wins (the second with the run's bonus star) and the results saved, as the battle result does.
-            var battle = Mana.Tests.Battle.BattleMasterData.CreateBattle(new[] { Mana.Tests.Battle.BattleMasterData.Soldier }, new[] { Mana.Tests.Battle.BattleMasterData.Soldier }, 20);
-            var service = new RankMatchService();
-            var model = service.CurrentUserRankMatch(s_now);
-            service.UpdateResult(battle, model, true, service.FindRank(model.Rank));
-            service.UpdateResult(battle, model, true, service.FindRank(model.Rank));
-            var tx = new StorableDaoTransaction();
-            service.Store(model, tx);
-            ServerSession.Wait(tx.Commit());
-            ServerSession.LoadPlayerData();
-            var afterWins = CurrentRank();
-            Assert.Equal(114u, afterWins.Rank);
-            Assert.Equal(new[] { "on", "off", "off", "-", "-" }, Stars(row, afterWins));
+            // Two wins (the second with the run's bonus star): rank F, one of its three stars.
+            ColosseumSceneTests.RegisterResult(battle, true);
+            ColosseumSceneTests.RegisterResult(battle, true);
+            root = ArenaScene.Enter(Mana.GameComponent.Common.Scenes.Colosseum, new ColosseumSceneParam());
+            Assert.Equal(114u, root.GetComponentInChildren<ColosseumSceneController>().RankMatchControlller.CurrentUserRankMatchModel.Rank);
+            Assert.Equal(new[] { "on", "off", "off", "-", "-" }, Stars(root));
 
             // A loss at a low rank keeps the star.
-            service = new RankMatchService();
-            model = service.CurrentUserRankMatch(s_now);
-            service.UpdateResult(battle, model, false, service.FindRank(model.Rank), service.FindRank(115));
-            tx = new StorableDaoTransaction();
-            service.Store(model, tx);
-            ServerSession.Wait(tx.Commit());
-            ServerSession.LoadPlayerData();
-            Assert.Equal(new[] { "on", "off", "off", "-", "-" }, Stars(row, CurrentRank()));
+            ColosseumSceneTests.RegisterResult(battle, false);
+            root = ArenaScene.Enter(Mana.GameComponent.Common.Scenes.Colosseum, new ColosseumSceneParam());
+            Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+            Assert.Equal(new[] { "on", "off", "off", "-", "-" }, Stars(root));
         }
     }
 }
