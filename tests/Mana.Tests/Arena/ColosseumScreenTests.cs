@@ -106,20 +106,37 @@ namespace Mana.Tests.Arena
         }
 
         [Fact]
-        public void EventMatch_ThreeLossesInAThreeLossesEndEvent_OpensTheRetryWindowInsteadOfTheMatch()
+        public void EventMatch_ThreeLossesThenTheRetry_TheCpuFallbackHandsTheEventBattle_TheWinRegistered()
         {
             ColosseumSceneTests.NewPlayer();
             PlayEventMatch(3);
-            Assert.Equal(3u, new EventMatchService().GetCurrentUserEventMatch(s_now).LoseNum);
 
+            // The event after three losses: the retry window instead of the deck select; its OK starts the run again.
             var main = OpenMain(out GameObject root);
-            int entered = 0;
-            main.onEventMatchClicked += mode => entered++;
             main.OnEventMatchClicked();
             EngineLoop.RunFrames(10);
+            var retry = root.GetComponentInChildren<EventMatchRetryModalWindow>(true);
+            Assert.True(retry.IsOpen);
+            var transition = root.GetComponentInChildren<ColosseumSceneController>().TransitionController;
+            Assert.Equal("Main", ArenaScene.Field<object>(transition, "_displayState").ToString());
+            retry.OnClickOK();
+            EngineLoop.RunFrames(30);
+            Assert.Equal(0u, new EventMatchService().GetCurrentUserEventMatch(s_now).LoseNum);
+            Assert.Equal("DeckSelect", ArenaScene.Field<object>(transition, "_displayState").ToString());
 
-            Assert.Equal(0, entered);
-            Assert.True(root.GetComponentInChildren<EventMatchRetryModalWindow>(true).IsOpen);
+            // The deck, and no one else looks for a match: the event's CPU, the battle of this event handed over.
+            var battle = ColosseumSceneTests.ChooseDeckAndMatch(root, 1);
+            Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+            Assert.Equal(Mana.Model.Battle.BattleType.EventBattle, battle.Type);
+            Assert.Equal(EventId, battle.EventMatchId);
+            Assert.Equal("Event CPU", battle.OpponentUserName);
+
+            // A win, registered by the battle result's helper: the event panel holds it.
+            ColosseumSceneTests.RegisterResult(battle, true);
+            root = ArenaScene.Enter(Mana.GameComponent.Common.Scenes.Colosseum, new ColosseumSceneParam());
+            Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+            var userEventMatch = root.GetComponentInChildren<ColosseumSceneController>().EventMatchController.CurrentUserEventMatch;
+            Assert.Equal((1u, 0u), (userEventMatch.WinNum, userEventMatch.LoseNum));
         }
 
         [Fact]
