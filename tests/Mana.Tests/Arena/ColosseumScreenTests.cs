@@ -19,6 +19,7 @@ using TeldaRel.Transaction;
 using UnityEngine;
 using Mana.Tests.Deck;
 using Mana.Start;
+using Mana.GameComponent.Colosseum.Controller;
 using Xunit;
 using static Mana.Tests.MasterRows;
 
@@ -35,42 +36,39 @@ namespace Mana.Tests.Arena
         }
 
         private static readonly System.DateTime s_now = new System.DateTime(2026, 12, 13, 10, 0, 0);
-        private const uint _EventId = 30001;
+        internal const uint EventId = 30001;
 
         /// <summary>
         /// A rank match season with its first rank (G, 115) and the S rank (101), and a three-losses-end event open now
-        /// for rank G (and one closed in November).
+        /// for ranks G and F (and one closed in November).
         /// </summary>
-        internal static void LoadColosseumMasters()
+        internal static List<TeldaRel.Transaction.Dao> ColosseumMasters()
         {
-            HeapManager.Put(new RankMaster(new ArrayList
+            return new List<TeldaRel.Transaction.Dao>
             {
-                Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
-                Row(("ID", 101L), ("NextRankId", 0L), ("PreviousRankId", 102L), ("StarBaseNum", 0L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
-            }).CloneRaw());
-            HeapManager.Put(new RankMatchMaster(new ArrayList
-            {
-                Row(("ID", 20000L), ("UniqueKey", "rank_match_20000"), ("StartTime", "2026/11/01 00:00:00"), ("EndTime", "2026/11/30 23:59:59")),
-                Row(("ID", 20001L), ("UniqueKey", "rank_match_20001"), ("StartTime", "2026/12/01 00:00:00"), ("EndTime", "2026/12/31 23:59:59")),
-            }).CloneRaw());
-            HeapManager.Put(new VariousMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("Key", "STOP_BONUS_STAR_RANK_ID"), ("Value", "100")),
-                Row(("ID", 2L), ("Key", "RANK_MATCH_EXCLUDED_MATCHED_USER_NUM"), ("Value", "10")),
-                Row(("ID", 3L), ("Key", "EVENT_MATCH_REWARD_EXTENSION_TIME"), ("Value", "0")),
-            }).CloneRaw());
-            HeapManager.Put(new EventMatchMaster(new ArrayList
-            {
-                Row(("ID", (long)_EventId), ("EventMatchType", (long)EventMatchType.THREE_TIMES_LOSE_END)),
-            }).CloneRaw());
-            HeapManager.Put(new EventLeagueMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("EventID", (long)_EventId), ("UniqueKey", "event_30001_1"), ("StartTime", "2026/12/10 00:00:00"),
-                    ("EndTime", "2026/12/20 00:00:00"), ("RequireRankIDs", new List<object> { 115L })),
-                Row(("ID", 2L), ("EventID", (long)_EventId), ("UniqueKey", "event_30001_2"), ("StartTime", "2026/11/01 00:00:00"),
-                    ("EndTime", "2026/11/10 00:00:00"), ("RequireRankIDs", new List<object> { 115L })),
-            }).CloneRaw());
-            HeapManager.Put(new EventRewardMaster(new ArrayList()).CloneRaw());
+                new RankMaster(new ArrayList
+                {
+                    Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
+                    Row(("ID", 101L), ("NextRankId", 0L), ("PreviousRankId", 102L), ("StarBaseNum", 0L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
+                }),
+                new RankMatchMaster(new ArrayList
+                {
+                    Row(("ID", 20000L), ("UniqueKey", "rank_match_20000"), ("StartTime", "2026/11/01 00:00:00"), ("EndTime", "2026/11/30 23:59:59")),
+                    Row(("ID", 20001L), ("UniqueKey", "rank_match_20001"), ("StartTime", "2026/12/01 00:00:00"), ("EndTime", "2026/12/31 23:59:59")),
+                }),
+                new EventMatchMaster(new ArrayList
+                {
+                    Row(("ID", (long)EventId), ("EventMatchType", (long)EventMatchType.THREE_TIMES_LOSE_END), ("EventName", "Cup"), ("BattleBGID", 1L)),
+                }),
+                new EventLeagueMaster(new ArrayList
+                {
+                    Row(("ID", 1L), ("EventID", (long)EventId), ("UniqueKey", "event_30001_1"), ("StartTime", "2026/12/10 00:00:00"),
+                        ("EndTime", "2026/12/20 00:00:00"), ("RequireRankIDs", new List<object> { 115L, 114L })),
+                    Row(("ID", 2L), ("EventID", (long)EventId), ("UniqueKey", "event_30001_2"), ("StartTime", "2026/11/01 00:00:00"),
+                        ("EndTime", "2026/11/10 00:00:00"), ("RequireRankIDs", new List<object> { 115L, 114L })),
+                }),
+                new EventRewardMaster(new ArrayList()),
+            };
         }
 
         /// <summary>The player joins the event and loses this many times, saved as the result screens save them.</summary>
@@ -102,35 +100,49 @@ namespace Mana.Tests.Arena
         /// <summary>The colosseum entered as the main menu switches to it; its main screen with the current event.</summary>
         private static ColosseumMainContainer OpenMain(out GameObject root)
         {
-            ColosseumSceneTests.LoadSceneData();
             root = ArenaScene.Enter(Mana.GameComponent.Common.Scenes.Colosseum, new Mana.GameComponent.Colosseum.Controller.ColosseumSceneParam());
             Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
             return root.GetComponentInChildren<ColosseumMainContainer>(true);
         }
 
         [Fact]
-        public void EventMatch_ThreeLossesInAThreeLossesEndEvent_OpensTheRetryWindowInsteadOfTheMatch()
+        public void EventMatch_ThreeLossesThenTheRetry_TheCpuFallbackHandsTheEventBattle_TheWinRegistered()
         {
-            PlayerServiceTests.NewInitializedPlayer();
-            LoadColosseumMasters();
+            ColosseumSceneTests.NewPlayer();
             PlayEventMatch(3);
-            Assert.Equal(3u, new EventMatchService().GetCurrentUserEventMatch(s_now).LoseNum);
 
+            // The event after three losses: the retry window instead of the deck select; its OK starts the run again.
             var main = OpenMain(out GameObject root);
-            int entered = 0;
-            main.onEventMatchClicked += mode => entered++;
             main.OnEventMatchClicked();
             EngineLoop.RunFrames(10);
+            var retry = root.GetComponentInChildren<EventMatchRetryModalWindow>(true);
+            Assert.True(retry.IsOpen);
+            var transition = root.GetComponentInChildren<ColosseumSceneController>().TransitionController;
+            Assert.Equal("Main", ArenaScene.Field<object>(transition, "_displayState").ToString());
+            retry.OnClickOK();
+            EngineLoop.RunFrames(30);
+            Assert.Equal(0u, new EventMatchService().GetCurrentUserEventMatch(s_now).LoseNum);
+            Assert.Equal("DeckSelect", ArenaScene.Field<object>(transition, "_displayState").ToString());
 
-            Assert.Equal(0, entered);
-            Assert.True(root.GetComponentInChildren<EventMatchRetryModalWindow>(true).IsOpen);
+            // The deck, and no one else looks for a match: the event's CPU, the battle of this event handed over.
+            var battle = ColosseumSceneTests.ChooseDeckAndMatch(root, 1);
+            Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+            Assert.Equal(Mana.Model.Battle.BattleType.EventBattle, battle.Type);
+            Assert.Equal(EventId, battle.EventMatchId);
+            Assert.Equal("Event CPU", battle.OpponentUserName);
+
+            // A win, registered by the battle result's helper: the event panel holds it.
+            ColosseumSceneTests.RegisterResult(battle, true);
+            root = ArenaScene.Enter(Mana.GameComponent.Common.Scenes.Colosseum, new ColosseumSceneParam());
+            Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+            var userEventMatch = root.GetComponentInChildren<ColosseumSceneController>().EventMatchController.CurrentUserEventMatch;
+            Assert.Equal((1u, 0u), (userEventMatch.WinNum, userEventMatch.LoseNum));
         }
 
         [Fact]
         public void EventMatch_TwoLosses_EntersTheEventMatch()
         {
-            PlayerServiceTests.NewInitializedPlayer();
-            LoadColosseumMasters();
+            ColosseumSceneTests.NewPlayer();
             PlayEventMatch(2);
 
             var main = OpenMain(out GameObject root);
@@ -146,17 +158,18 @@ namespace Mana.Tests.Arena
         [Fact]
         public void PastRanking_ClosedLeagueWithAFinalPlace_ListedWithItsPlaceTermAndPoints()
         {
-            PlayerServiceTests.NewInitializedPlayer();
-            LoadColosseumMasters();
+            ColosseumSceneTests.NewPlayer();
             // November's league: two wins and a loss, 12th at the close. December's league (open now): no final place yet.
             PlayEventMatch(1, 2, new System.DateTime(2026, 11, 5, 10, 0, 0), 12);
             PlayEventMatch(1);
 
+            // The footer's ranking button, then the ranking window's past ranking button.
             OpenMain(out GameObject root);
-            var window = root.GetComponentInChildren<PastRankingWindow>(true);
-            // What the ranking window's past ranking button shows.
-            window.Show(new EventMatchService().CreatePastRankingList(s_now));
+            root.GetComponentInChildren<ColosseumMainFooter>(true).OnRankingClicked();
+            root.GetComponentInChildren<RankingWindow>(true).OnEventMatchPastRankingClicked();
             EngineLoop.RunFrames(3);
+            var window = root.GetComponentInChildren<PastRankingWindow>(true);
+            Assert.True(window.IsOpen);
 
             var rows = window.GetComponentsInChildren<PastRankingListBase>();
             var row = Assert.Single(rows);
@@ -183,119 +196,63 @@ namespace Mana.Tests.Arena
         [Fact]
         public void RankMatchRanking_ScoresOfThePlayers_ListedInOrderWithTheSelfBadge()
         {
-            PlayerServiceTests.NewInitializedPlayer();
-            LoadColosseumMasters();
-            // The S rank's ranking rewards (places 1 to 100) and their look.
-            HeapManager.Put(new RankMatchRewardMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("RankMatchId", 20001L), ("MinOrder", 1L), ("MaxOrder", 100L), ("RankId", (long)Mana.Model.Config.SRANK_ID), ("CardIdList", "")),
-            }).CloneRaw());
-            HeapManager.Put(new RankMatchRewardIdDesignMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("ColosseumSceneRankMatchButtonType", 0L), ("BattleSceneGardianFrameType", 0L), ("BattleSceneVsFrameType", 0L)),
-            }).CloneRaw());
-            RankingService.ResetProcessCache();
-            SakashoServer.AddRanking(12, "rank_match_20001");
+            uint self = ColosseumSceneTests.NewPlayer();
+            // The season's ranking on the server: two other players and the player.
             PostScore(200001, 1500, "Alice");
             PostScore(200002, 900, "Bob");
-            PostScore(200003, 1200, "Carol");
+            PostScore(self, 1200, "Carol");
 
-            // What the colosseum loads for its ranking window (as Carol): the places around her and the top.
-            var service = new RankingService();
-            ServerSession.Wait(service.SakashoGetRanksAroundSelf("rank_match_20001"));
-            ServerSession.Wait(service.SakashoGetTopRanksProcess("rank_match_20001", Mana.Model.Battle.BattleType.RankBattle));
-
+            // The scene loads the ranking as it opens; the footer's ranking button shows it.
             OpenMain(out GameObject root);
-            var window = root.GetComponentInChildren<RankingWindow>(true);
-            window.SetRankMatchRankingData("3", "Carol", Mana.Model.Config.SRANK_ID, "2", "1200",
-                service.GetRankingPage("rank_match_20001"), service.GetTopRankingPage("rank_match_20001"), 0);
+            root.GetComponentInChildren<ColosseumMainFooter>(true).OnRankingClicked();
             EngineLoop.RunFrames(10);
 
-            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
+            Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+            var window = root.GetComponentInChildren<RankingWindow>(true);
+            Assert.True(window.IsOpen);
             var rows = window.GetComponentsInChildren<RankMatchRankingList>(true);
             string Shown(RankMatchRankingList row, string field)
             {
-                var text = (TextLocalization)typeof(RankMatchRankingList).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(row);
-                return text.GetComponent<UnityEngine.UI.Text>().text;
+                return ArenaScene.Field<TextLocalization>(row, field).GetComponent<UnityEngine.UI.Text>().text;
             }
             Assert.Equal(new[] { "Alice", "Carol", "Bob" }, rows.Select(r => Shown(r, "_userNameText")).ToArray());
             Assert.Equal(new[] { "1500", "1200", "900" }, rows.Select(r => Shown(r, "_pointNumText")).ToArray());
-            GameObject Badge(RankMatchRankingList row)
-            {
-                return (GameObject)typeof(RankMatchRankingList).GetField("_selfBadgeImageObject", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(row);
-            }
-            Assert.Equal(new[] { false, true, false }, rows.Select(r => Badge(r).activeSelf).ToArray());
-        }
-    
-        /// <summary>The star row as the colosseum's rank match panel shows a rank below S: "on", "off" or "-" (hidden) per slot.</summary>
-        private static string[] Stars(RankStarsContainer row, UserRankMatchModelView view)
-        {
-            row.SetData(view.Stars, view.StarBase);
-            var list = (List<RankStar>)typeof(RankStarsContainer).GetField("_rankStarsList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(row);
-            return list.Select(star =>
-            {
-                var on = (GameObject)typeof(RankStar).GetField("_onImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(star);
-                var off = (GameObject)typeof(RankStar).GetField("_offImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(star);
-                return on.activeSelf ? "on" : off.activeSelf ? "off" : "-";
-            }).ToArray();
+            Assert.Equal(new[] { false, true, false }, rows.Select(r => ArenaScene.Field<GameObject>(r, "_selfBadgeImageObject").activeSelf).ToArray());
         }
 
-        private sealed class UserRankMatchModelView
+        /// <summary>The star row of the colosseum's rank match panel (a rank below S): "on", "off" or "-" (hidden) per slot.</summary>
+        private static string[] Stars(GameObject root)
         {
-            public uint Rank;
-            public uint Stars;
-            public uint StarBase;
-        }
-
-        /// <summary>What the rank match panel reads: the player's rank and stars, and the star slots of that rank.</summary>
-        private static UserRankMatchModelView CurrentRank()
-        {
-            var service = new RankMatchService();
-            var model = service.CurrentUserRankMatch(s_now);
-            return new UserRankMatchModelView { Rank = model.Rank, Stars = model.StartNum, StarBase = (uint)service.FindRank(model.Rank).StarBaseNum };
+            var row = root.GetComponentInChildren<RankStarsContainer>(true);
+            return ArenaScene.Field<List<RankStar>>(row, "_rankStarsList").Select(star =>
+                ArenaScene.Field<GameObject>(star, "_onImage").activeSelf ? "on" : ArenaScene.Field<GameObject>(star, "_offImage").activeSelf ? "off" : "-").ToArray();
         }
 
         [Fact]
         public void RankMatch_TwoWinsThenALoss_StarRowShowsTheRankUpAndTheKeptStar()
         {
-            PlayerServiceTests.NewInitializedPlayer();
-            LoadColosseumMasters();
             // Rank G (115) needs 2 stars to go up to F (114), which has 3.
-            HeapManager.Put(new RankMaster(new ArrayList
+            ColosseumSceneTests.NewPlayer(new RankMaster(new ArrayList
             {
                 Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
                 Row(("ID", 114L), ("NextRankId", 113L), ("PreviousRankId", 115L), ("StarBaseNum", 3L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
-            }).CloneRaw());
-            OpenMain(out GameObject root);
-            var row = root.GetComponentInChildren<RankStarsContainer>(true);
+            }));
+            var root = ArenaScene.Enter(Mana.GameComponent.Common.Scenes.Colosseum, new ColosseumSceneParam(ColosseumSceneParam.State.RankDeck));
+            Assert.Equal(new[] { "off", "off", "-", "-", "-" }, Stars(root));
+            var battle = ColosseumSceneTests.ChooseDeckAndMatch(root, 1);
 
-            var before = CurrentRank();
-            Assert.Equal(115u, before.Rank);
-            Assert.Equal(new[] { "off", "off", "-", "-", "-" }, Stars(row, before));
-
-            // Two wins (the second with the run's bonus star) and the results saved, as the battle result does.
-            var battle = Mana.Tests.Battle.BattleMasterData.CreateBattle(new[] { Mana.Tests.Battle.BattleMasterData.Soldier }, new[] { Mana.Tests.Battle.BattleMasterData.Soldier }, 20);
-            var service = new RankMatchService();
-            var model = service.CurrentUserRankMatch(s_now);
-            service.UpdateResult(battle, model, true, service.FindRank(model.Rank));
-            service.UpdateResult(battle, model, true, service.FindRank(model.Rank));
-            var tx = new StorableDaoTransaction();
-            service.Store(model, tx);
-            ServerSession.Wait(tx.Commit());
-            ServerSession.LoadPlayerData();
-            var afterWins = CurrentRank();
-            Assert.Equal(114u, afterWins.Rank);
-            Assert.Equal(new[] { "on", "off", "off", "-", "-" }, Stars(row, afterWins));
+            // Two wins (the second with the run's bonus star): rank F, one of its three stars.
+            ColosseumSceneTests.RegisterResult(battle, true);
+            ColosseumSceneTests.RegisterResult(battle, true);
+            root = ArenaScene.Enter(Mana.GameComponent.Common.Scenes.Colosseum, new ColosseumSceneParam());
+            Assert.Equal(114u, root.GetComponentInChildren<ColosseumSceneController>().RankMatchControlller.CurrentUserRankMatchModel.Rank);
+            Assert.Equal(new[] { "on", "off", "off", "-", "-" }, Stars(root));
 
             // A loss at a low rank keeps the star.
-            service = new RankMatchService();
-            model = service.CurrentUserRankMatch(s_now);
-            service.UpdateResult(battle, model, false, service.FindRank(model.Rank), service.FindRank(115));
-            tx = new StorableDaoTransaction();
-            service.Store(model, tx);
-            ServerSession.Wait(tx.Commit());
-            ServerSession.LoadPlayerData();
-            Assert.Equal(new[] { "on", "off", "off", "-", "-" }, Stars(row, CurrentRank()));
+            ColosseumSceneTests.RegisterResult(battle, false);
+            root = ArenaScene.Enter(Mana.GameComponent.Common.Scenes.Colosseum, new ColosseumSceneParam());
+            Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+            Assert.Equal(new[] { "on", "off", "off", "-", "-" }, Stars(root));
         }
     }
 }
