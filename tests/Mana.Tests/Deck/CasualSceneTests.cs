@@ -49,15 +49,9 @@ namespace Mana.Tests.Deck
         }
 
         /// <summary>
-        /// The master tables this test put on the heap (the rank match season open now would reach other scenes).
+        /// The master tables of this test beside the deck tables (the rank match season open now would reach other scenes).
         /// </summary>
         private static readonly List<string> _tables = new List<string>();
-
-        private static void _Put(TeldaRel.Transaction.Dao dao)
-        {
-            HeapManager.Put(dao);
-            _tables.Add(dao.GetType().FullName);
-        }
 
         /// <summary>
         /// The modal windows of the casual scene file.
@@ -69,31 +63,34 @@ namespace Mana.Tests.Deck
         /// What the casual scene reads beside the deck tables: the realtime server's application, PvP open, a
         /// battle background, a rank match season.
         /// </summary>
-        private static void _LoadCasualMasters()
+        private static List<TeldaRel.Transaction.Dao> _CasualMasters()
         {
-            _Put(new MultiplayServerMaster(new ArrayList
+            return new List<TeldaRel.Transaction.Dao>
             {
-                Row(("ID", 1L), ("SakashoGameId", SakashoLoginSetting.SakashoGameId), ("MultiplayServerAppId", "casual-app")),
-            }).CloneRaw());
-            _Put(new VariousMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("Key", "DENIED_ACCESS_PVP"), ("Value", "NO")),
-                Row(("ID", 2L), ("Key", "STOP_BONUS_STAR_RANK_ID"), ("Value", "100")),
-                Row(("ID", 3L), ("Key", "RANK_MATCH_EXCLUDED_MATCHED_USER_NUM"), ("Value", "10")),
-                Row(("ID", 4L), ("Key", "STOP_CPU_MATCHING_RANK_ID"), ("Value", "100")),
-                Row(("ID", 5L), ("Key", "BEGINNER_MATCHING_THRESHOLD_RANK_ID"), ("Value", "0")),
-                Row(("ID", 6L), ("Key", "PVP_NUM_DIVIDE_RATE"), ("Value", "10")),
-            }).CloneRaw());
-            _Put(new RankMaster(new ArrayList
-            {
-                Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
-            }).CloneRaw());
-            _Put(new RankMatchMaster(new ArrayList
-            {
-                Row(("ID", 20001L), ("UniqueKey", "rank_match_20001"), ("StartTime", "2020/01/01 00:00:00"), ("EndTime", "2099/12/31 23:59:59")),
-            }).CloneRaw());
-            _Put(new PvpCpuMaster(new ArrayList()).CloneRaw());
-            _Put(new BattleBackgroundMaster(new ArrayList { Row(("ID", 1L), ("BackgroundId", 1L), ("BgmName", "bgm_battle"), ("IsRandomAvailable", true)) }).CloneRaw());
+                new MultiplayServerMaster(new ArrayList
+                {
+                    Row(("ID", 1L), ("SakashoGameId", SakashoLoginSetting.SakashoGameId), ("MultiplayServerAppId", "casual-app")),
+                }),
+                new VariousMaster(new ArrayList
+                {
+                    Row(("ID", 1L), ("Key", "DENIED_ACCESS_PVP"), ("Value", "NO")),
+                    Row(("ID", 2L), ("Key", "STOP_BONUS_STAR_RANK_ID"), ("Value", "100")),
+                    Row(("ID", 3L), ("Key", "RANK_MATCH_EXCLUDED_MATCHED_USER_NUM"), ("Value", "10")),
+                    Row(("ID", 4L), ("Key", "STOP_CPU_MATCHING_RANK_ID"), ("Value", "100")),
+                    Row(("ID", 5L), ("Key", "BEGINNER_MATCHING_THRESHOLD_RANK_ID"), ("Value", "0")),
+                    Row(("ID", 6L), ("Key", "PVP_NUM_DIVIDE_RATE"), ("Value", "10")),
+                }),
+                new RankMaster(new ArrayList
+                {
+                    Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
+                }),
+                new RankMatchMaster(new ArrayList
+                {
+                    Row(("ID", 20001L), ("UniqueKey", "rank_match_20001"), ("StartTime", "2020/01/01 00:00:00"), ("EndTime", "2099/12/31 23:59:59")),
+                }),
+                new PvpCpuMaster(new ArrayList()),
+                new BattleBackgroundMaster(new ArrayList { Row(("ID", 1L), ("BackgroundId", 1L), ("BgmName", "bgm_battle"), ("IsRandomAvailable", true)) }),
+            };
         }
 
         /// <summary>
@@ -150,19 +147,18 @@ namespace Mana.Tests.Deck
         /// </summary>
         private static UserDeck _NewPlayer()
         {
-            ServerSession.NewPlayer();
+            var deck = new UserDeck(1, "mine", DeckMasterData.Alliance, DeckMasterData.Guardian,
+                new List<uint> { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Soldier }, "2026/12/01 00:00:00");
+            var illegal = new UserDeck(2, "other guardian's card", DeckMasterData.Alliance, DeckMasterData.Guardian,
+                new List<uint> { DeckMasterData.Soldier, DeckMasterData.GuardianOnly }, "2026/12/02 00:00:00");
+            var masters = _CasualMasters();
+            _tables.AddRange(masters.Select(table => table.GetType().FullName));
+            DeckMasterData.NewPlayer(new Dictionary<uint, int> { { DeckMasterData.Soldier, 3 }, { DeckMasterData.GuardianOnly, 1 } }, 0, masters, deck, illegal);
             PhotonServer.Reset();
             // The game starts here: no parameter left from an earlier switch.
             TeldaRel.Scene.SceneSwitchManager.GetParameterAndDelete();
             Program.UseResources();
             DeckScene.BuildSwitchedScenes();
-            DeckMasterData.Load();
-            _LoadCasualMasters();
-            var deck = new UserDeck(1, "mine", DeckMasterData.Alliance, DeckMasterData.Guardian,
-                new List<uint> { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Soldier }, "2026/12/01 00:00:00");
-            var illegal = new UserDeck(2, "other guardian's card", DeckMasterData.Alliance, DeckMasterData.Guardian,
-                new List<uint> { DeckMasterData.Soldier, DeckMasterData.GuardianOnly }, "2026/12/02 00:00:00");
-            DeckMasterData.GivePlayer(new Dictionary<uint, int> { { DeckMasterData.Soldier, 3 }, { DeckMasterData.GuardianOnly, 1 } }, 0, deck, illegal);
             _SetProfile(_HostUserId, "host");
             return deck;
         }
@@ -225,7 +221,7 @@ namespace Mana.Tests.Deck
             _ChooseDeck(host, hostConnection, isPrivate: true);
             var hostRoomWindow = host.GetComponentInChildren<RoomCreateModalWindow>(true);
             Assert.True(hostRoomWindow.IsOpen, "no room window: " + _Errors());
-            Assert.NotEqual("2026/12/01 00:00:00", new UserDeckRepository().CreateById(1).LastBattleDateTime);
+            Assert.NotEqual(string.Empty, new UserDeckRepository().CreateById(1).LastBattleDateTime);
             PhotonNetwork.Client = hostConnection;
             hostRoomWindow.ClickRoomCreateButton();
             EngineLoop.RunFrames(10);

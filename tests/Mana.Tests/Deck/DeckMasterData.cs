@@ -5,28 +5,22 @@ using Mana.Dao.MasterData;
 using Mana.Model.Battle.Skill;
 using Mana.Model.Card;
 using Mana.Model.Deck;
-using Mana.Model.PlayerData;
-using Mana.Repository;
-using Mana.Repository.MasterData;
-using Mana.Repository.PlayerData;
 using MIDEFEN.Repository;
-using TeldaRel.Transaction;
 using Mana.Tests.Services;
-using Mana.Framework.GameComponent;
-using Mana.Scene.Mission.Manager;
+using Mana.Service;
 using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.Deck
 {
     /// <summary>
-    /// A small card pool in the master data as the game reads it (dictionary tables on the heap), and a player on the
-    /// server stand-in who owns some of it.
+    /// A small card pool in the master data, given to the server stand-in, and a new player whose first data (the
+    /// init tables) owns some of it.
     /// </summary>
     public static class DeckMasterData
     {
         public const uint Alliance = 1;
-        public const uint Guardian = 101;
-        public const uint OtherGuardian = 102;
+        public const uint Guardian = 102;       // both among the guardians every new player may use
+        public const uint OtherGuardian = 201;
         public const uint Soldier = 1010;       // unit, cost 1, at most 3 in a deck; 40 dust to make, 10 back
         public const uint Giant = 1020;         // unit, cost 3, at most 3 in a deck
         public const uint Legend = 1030;        // unit, cost 5, at most 1 in a deck
@@ -40,46 +34,67 @@ namespace Mana.Tests.Deck
         public const int SoldierBuy = 40;
         public const int SoldierSell = 10;
 
-        public static void Load()
+        /// <summary>
+        /// The card pool's master tables, and the init tables a new player's first data is made of: these cards and
+        /// decks (and the title every new player has).
+        /// </summary>
+        public static List<TeldaRel.Transaction.Dao> Tables(IDictionary<uint, int> cards, params UserDeck[] decks)
         {
-            HeapManager.Put(new AllianceMaster(new ArrayList { Row(("ID", (long)Alliance)) }).CloneRaw());
-            HeapManager.Put(new CardTribeMaster(new ArrayList { Row(("ID", 1L)) }).CloneRaw());
-            HeapManager.Put(new SkillKeywordMaster(new ArrayList()).CloneRaw());
-            HeapManager.Put(new ExpansionMaster(new ArrayList { Row(("ID", 2L), ("DisplayOrder", 1L), ("ReleaseDate", "2017/01/01 00:00:00")) }).CloneRaw());
-            HeapManager.Put(new CardStatusMaster(new ArrayList
+            return new List<TeldaRel.Transaction.Dao>
             {
-                Status(101, cost: 1, maxNum: 3, validGuardian: 0),
-                Status(102, cost: 3, maxNum: 3, validGuardian: 0),
-                Status(103, cost: 5, maxNum: 1, validGuardian: 0),
-                Status(104, cost: 2, maxNum: 3, validGuardian: OtherGuardian),
-            }.Cast<object>().Concat(Fillers.Select(id => Status(id / 10, cost: 1, maxNum: 3, validGuardian: 0))).ToList()).CloneRaw());
-            HeapManager.Put(new CardMaster(new ArrayList
+                new AllianceMaster(new ArrayList { Row(("ID", (long)Alliance)) }),
+                new CardTribeMaster(new ArrayList { Row(("ID", 1L)) }),
+                new ExpansionMaster(new ArrayList { Row(("ID", 2L), ("DisplayOrder", 1L), ("ReleaseDate", "2017/01/01 00:00:00")) }),
+                new CardStatusMaster(new ArrayList
+                {
+                    Status(101, cost: 1, maxNum: 3, validGuardian: 0),
+                    Status(102, cost: 3, maxNum: 3, validGuardian: 0),
+                    Status(103, cost: 5, maxNum: 1, validGuardian: 0),
+                    Status(104, cost: 2, maxNum: 3, validGuardian: OtherGuardian),
+                }.Cast<object>().Concat(Fillers.Select(id => Status(id / 10, cost: 1, maxNum: 3, validGuardian: 0))).ToList()),
+                new CardMaster(new ArrayList
+                {
+                    Card(Soldier, 101, SoldierBuy, SoldierSell), Card(Giant, 102, 100, 20), Card(Legend, 103, 400, 100), Card(GuardianOnly, 104, 40, 10),
+                }.Cast<object>().Concat(Fillers.Select(id => Card(id, id / 10, 40, 10))).ToList()),
+                new SkillMaster(new ArrayList
+                {
+                    Row(("ID", (long)_PowerSkillId), ("TimingType", (long)TimingType.Instant), ("SkillType1", (long)SkillType.DamageSkill), ("SkillArg1A", 1L),
+                        ("SkillArg1B", 1L), ("TargetType1", (long)SkillTargetType.EnemyGuardian), ("ContinuousType1", 0L)),
+                }),
+                new SkillTargetMaster(new ArrayList
+                {
+                    Row(("ID", 1L), ("Type", (long)SkillTargetType.EnemyGuardian), ("Select", 0L), ("Side", (long)SkillTargetSideType.Enemy), ("Place", 0L),
+                        ("IsUnit", false), ("IsTerrain", false), ("IsCell", false), ("IsPlayer", true), ("Num", (long)SkillTargetNumType.All), ("Condition", "")),
+                }),
+                new GuardianMaster(new ArrayList { GuardianRow(Guardian), GuardianRow(OtherGuardian) }),
+                new DeckRecipeMaster(new ArrayList
+                {
+                    Row(("ID", (long)Recipe), ("CardStatusIds", new ArrayList { 101L, 101L, 102L }), ("AllianceId", (long)Alliance), ("GuardianId", (long)Guardian),
+                        ("FeaturedCardId", (long)Soldier), ("LabelId1", 1L), ("LabelId2", 0L), ("LabelId3", 0L), ("UserType", 1L),
+                        ("OpenedAt", "2017/01/01 00:00:00"), ("ClosedAt", "2099/01/01 00:00:00")),
+                }),
+                new DeckRecipeLabelMaster(new ArrayList { Row(("ID", 1L)) }),
+                new TitleMaster(new ArrayList { Row(("ID", 1L), ("IsInitialUnlocked", true)) }),
+                new InitCardPossessionMaster(new ArrayList(cards.Select((card, i) => (object)Row(("ID", (long)i + 1), ("CardId", (long)card.Key), ("Num", (long)card.Value))).ToList())),
+                new InitDeckMaster(new ArrayList(decks.Select(deck => (object)Row(("ID", (long)deck.ID), ("AllianceId", (long)deck.AllianceId), ("GuardianId", (long)deck.GuardianId),
+                    ("CardIds", deck.CardIdList.Select(id => (object)(long)id).ToList()))).ToList())),
+            };
+        }
+
+        /// <summary>
+        /// A new player through the title's steps, the server holding the card pool and the given tables: the first
+        /// data gives the player these cards and decks (both guardians are among those every new player may use); the
+        /// dust is then given as the game gives dust.
+        /// </summary>
+        public static void NewPlayer(IDictionary<uint, int> cards, int dust, IEnumerable<TeldaRel.Transaction.Dao> masters, params UserDeck[] decks)
+        {
+            ServerSession.NewPlayer(Tables(cards, decks).Concat(masters));
+            if (dust > 0)
             {
-                Card(Soldier, 101, SoldierBuy, SoldierSell), Card(Giant, 102, 100, 20), Card(Legend, 103, 400, 100), Card(GuardianOnly, 104, 40, 10),
-            }.Cast<object>().Concat(Fillers.Select(id => Card(id, id / 10, 40, 10))).ToList()).CloneRaw());
-            HeapManager.Put(new SkillMaster(new ArrayList
-            {
-                Row(("ID", (long)_PowerSkillId), ("TimingType", (long)TimingType.Instant), ("SkillType1", (long)SkillType.DamageSkill), ("SkillArg1A", 1L),
-                    ("SkillArg1B", 1L), ("TargetType1", (long)SkillTargetType.EnemyGuardian), ("ContinuousType1", 0L)),
-            }).CloneRaw());
-            HeapManager.Put(new SkillTargetMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("Type", (long)SkillTargetType.EnemyGuardian), ("Select", 0L), ("Side", (long)SkillTargetSideType.Enemy), ("Place", 0L),
-                    ("IsUnit", false), ("IsTerrain", false), ("IsCell", false), ("IsPlayer", true), ("Num", (long)SkillTargetNumType.All), ("Condition", "")),
-            }).CloneRaw());
-            HeapManager.Put(new GuardianMaster(new ArrayList { GuardianRow(Guardian), GuardianRow(OtherGuardian) }).CloneRaw());
-            HeapManager.Put(new DeckRecipeMaster(new ArrayList
-            {
-                Row(("ID", (long)Recipe), ("CardStatusIds", new ArrayList { 101L, 101L, 102L }), ("AllianceId", (long)Alliance), ("GuardianId", (long)Guardian),
-                    ("FeaturedCardId", (long)Soldier), ("LabelId1", 1L), ("LabelId2", 0L), ("LabelId3", 0L), ("UserType", 1L),
-                    ("OpenedAt", "2017/01/01 00:00:00"), ("ClosedAt", "2099/01/01 00:00:00")),
-            }).CloneRaw());
-            HeapManager.Put(new DeckRecipeLabelMaster(new ArrayList { Row(("ID", 1L)) }).CloneRaw());
-            HeapManager.Put(new TutorialBattleAnimationMaster(new ArrayList()).CloneRaw());
-            HeapManager.Put(new MissionMaster(new ArrayList()).CloneRaw());
-            HeapManager.Put(new TitleMaster(new ArrayList { Row(("ID", 1L), ("IsInitialUnlocked", true)) }).CloneRaw());
-            CardInfoRepository.CacheClear();
-            CardInfo.SetCardInfoRepository(new CardInfoRepository());
+                var tx = new StorableDaoTransaction();
+                new UserProfileService().GiveDust(dust, tx);
+                ServerSession.Wait(tx.Commit());
+            }
         }
 
         /// <summary>A full deck (thirty cards): three Soldiers and three of each filler.</summary>
@@ -91,41 +106,13 @@ namespace Mana.Tests.Deck
         /// <summary>
         /// The deck code web API the game asks (its address and key are master data).
         /// </summary>
-        public static void UseDeckCodeApi(string url, string apiKey)
+        public static TeldaRel.Transaction.Dao DeckCodeApi(string url, string apiKey)
         {
-            HeapManager.Put(new VariousMaster(new ArrayList
+            return new VariousMaster(new ArrayList
             {
                 Row(("ID", 1L), ("Key", "DECK_CODE_API_URL_ANDROID"), ("Value", url)),
                 Row(("ID", 2L), ("Key", "DECK_CODE_API_KEY"), ("Value", apiKey)),
-            }).CloneRaw());
-        }
-
-        /// <summary>
-        /// The player owns these cards and this much dust, and may use both guardians; saved on the server and read
-        /// back, as the next start of the game would.
-        /// </summary>
-        public static void GivePlayer(IDictionary<uint, int> cards, int dust, params UserDeck[] decks)
-        {
-            var tx = new StorableDaoTransaction();
-            var possession = new UserCardPossessionRepository();
-            foreach (var card in cards)
-            {
-                possession.Store(new UserCardPossessionModel(card.Key, card.Value), tx);
-            }
-            var guardians = new UserUsableGuardianRepository();
-            guardians.Store(new UserUsableGuardianModel(1, Guardian, true), tx);
-            guardians.Store(new UserUsableGuardianModel(2, OtherGuardian, true), tx);
-            new UserProfileRepository().Store(new UserProfileModel(1, "player", 1, 0, 0, dust, 0, false, false, false, 0, 0, "2026/12/13 00:00:00", "", "2026/12/13 00:00:00", true), tx);
-            var deckRepository = new UserDeckRepository();
-            foreach (var deck in decks)
-            {
-                deckRepository.Store(deck, tx);
-            }
-            ServerSession.Wait(tx.Commit());
-            ServerSession.LoadPlayerData();
-            // The login reads the player's gems (the purchase server's balance) and missions before any scene runs.
-            new UserVirtualCurrencyRepository().Store(100u, 0);
-            ServerSession.Wait(GameSingleton<MissionManager>.Instance.Initialize());
+            });
         }
 
         private static IDictionary Status(uint id, long cost, long maxNum, uint validGuardian)

@@ -23,9 +23,12 @@ namespace Mana.Tests.Deck
     {
         private static DeckScene _StartScene(IDictionary<uint, int> cards, int dust, params UserDeck[] decks)
         {
-            ServerSession.NewPlayer();
-            DeckMasterData.Load();
-            DeckMasterData.GivePlayer(cards, dust, decks);
+            return _StartScene(cards, dust, new TeldaRel.Transaction.Dao[0], decks);
+        }
+
+        private static DeckScene _StartScene(IDictionary<uint, int> cards, int dust, IEnumerable<TeldaRel.Transaction.Dao> masters, params UserDeck[] decks)
+        {
+            DeckMasterData.NewPlayer(cards, dust, masters, decks);
             var scene = DeckScene.Start();
             Assert.True(scene.StateMachine.CurrentState.StateName == "main", "the scene stopped in " + scene.StateMachine.CurrentState.StateName + ": " + string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
             return scene;
@@ -264,9 +267,9 @@ namespace Mana.Tests.Deck
             var full = new UserDeck(1, "full", DeckMasterData.Alliance, DeckMasterData.Guardian, DeckMasterData.FullDeckCards(), "2026/12/02 00:00:00");
             var shortDeck = new UserDeck(2, "short", DeckMasterData.Alliance, DeckMasterData.Guardian,
                 new List<uint> { DeckMasterData.Soldier, DeckMasterData.Giant }, "2026/12/01 00:00:00");
-            var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 3 }, { DeckMasterData.Giant, 1 } }, 0, full, shortDeck);
             // The deck code web API's address and key are master data.
-            DeckMasterData.UseDeckCodeApi("https://deckcode.example", "key");
+            var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 3 }, { DeckMasterData.Giant, 1 } }, 0,
+                new[] { DeckMasterData.DeckCodeApi("https://deckcode.example", "key") }, full, shortDeck);
             scene.Transition.ShowDeckSelect();
             scene.Settle();
             var frames = scene.Controller.GetComponentsInChildren<DeckBaseContainer>(true).Where(frame => frame.GetDeck() != null).ToList();

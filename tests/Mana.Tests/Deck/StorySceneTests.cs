@@ -62,59 +62,59 @@ namespace Mana.Tests.Deck
         /// Two normal episodes, the second locked behind the first; one world with a scenario stage, a battle stage
         /// and a stage locked behind the battle.
         /// </summary>
-        private static void _LoadStory()
+        private static List<TeldaRel.Transaction.Dao> _StoryTables()
         {
-            HeapManager.Put(new StoryEpisodeMaster(new ArrayList
+            return new List<TeldaRel.Transaction.Dao>
             {
-                Row(("ID", (long)_Episode), ("ImageId", 1L), ("DisplayOrder", 1L), ("IsEvent", false), ("LockConditionEpisodeIds", new ArrayList()),
-                    ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
-                Row(("ID", (long)_LockedEpisode), ("ImageId", 2L), ("DisplayOrder", 2L), ("IsEvent", false), ("LockConditionEpisodeIds", new ArrayList { (long)_Episode }),
-                    ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
-                Row(("ID", (long)_EventEpisode), ("ImageId", 3L), ("DisplayOrder", 1L), ("IsEvent", true), ("LockConditionEpisodeIds", new ArrayList()),
-                    ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
-            }).CloneRaw());
-            HeapManager.Put(new StoryWorldMaster(new ArrayList
-            {
-                Row(("ID", (long)_World), ("EpisodeId", (long)_Episode), ("ImageId", 1L), ("BgmName", ""), ("DisplayOrder", 1L), ("LockConditionWorldIds", new ArrayList()),
-                    ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
-                Row(("ID", (long)_EventWorld), ("EpisodeId", (long)_EventEpisode), ("ImageId", 1L), ("BgmName", ""), ("DisplayOrder", 1L), ("LockConditionWorldIds", new ArrayList()),
-                    ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
-                Row(("ID", (long)_LockedEventWorld), ("EpisodeId", (long)_EventEpisode), ("ImageId", 1L), ("BgmName", ""), ("DisplayOrder", 2L), ("LockConditionWorldIds", new ArrayList { (long)_EventWorld }),
-                    ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
-            }).CloneRaw());
-            HeapManager.Put(new StoryStageMaster(new ArrayList
-            {
-                Stage(_ScenarioStage, StageType.Scenario, 0, 1, dustReward: 100),
-                Stage(_BattleStage, StageType.Battle, _CpuBattle, 2),
-                Stage(_LockedStage, StageType.Battle, _CpuBattle, 3, _BattleStage),
-                StageIn(_EventWorld, _EventStage, StageType.Battle, _CpuBattle, 1, 0),
-            }).CloneRaw());
-            HeapManager.Put(new CpuBattleMaster(new ArrayList
-            {
-                Row(("ID", (long)_CpuBattle), ("PlayerHp", 20L), ("EnemyHp", 20L), ("AILogicType", 0L), ("AILogicId", 0L),
-                    ("EnemyCardIds", new ArrayList { (long)DeckMasterData.Soldier }), ("EnemyGuardianId", (long)DeckMasterData.OtherGuardian),
-                    ("PlayerCardIds", new ArrayList()), ("PlayerGuardianId", 0L), ("OptionalEnemyName", ""), ("OptionalEnemyAllianceId", 0L),
-                    ("IsPlayerDeckShuffle", true), ("IsEnemyDeckShuffle", true), ("IsFirstAttacker", true), ("HasTimeLimit", false), ("HasMulligan", true),
-                    ("HasMenu", true), ("HasGuardianChat", false), ("BackgroundId", 1L)),
-            }).CloneRaw());
-            HeapManager.Put(new InitPlacementMaster(new ArrayList()).CloneRaw());
-            // The scenario of the scenario stage: music, then the camera, then the scenario ends.
-            HeapManager.Put(new ScenarioAnimationMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("AnimationId", (long)_ScenarioStage), ("GroupId", 1L), ("StartFrameNum", 0L), ("EventType", (long)Mana.Model.Scenario.ScenarioEventType.BGM),
-                    ("PrefabName", ""), ("AnimationName", ""), ("CommandType", 0L), ("VoiceFile", ""), ("SoundFile", "bgm_story_1")),
-                Row(("ID", 2L), ("AnimationId", (long)_ScenarioStage), ("GroupId", 2L), ("StartFrameNum", 0L), ("EventType", (long)Mana.Model.Scenario.ScenarioEventType.ScenarioCamera),
-                    ("PrefabName", "ScenarioCamera"), ("AnimationName", "Shake"), ("CommandType", 0L), ("VoiceFile", ""), ("SoundFile", "")),
-            }).CloneRaw());
-            HeapManager.Put(new BattleBackgroundMaster(new ArrayList { Row(("ID", 1L), ("BackgroundId", 1L), ("BgmName", "bgm_battle"), ("IsRandomAvailable", false)) }).CloneRaw());
+                new StoryEpisodeMaster(new ArrayList
+                {
+                    Row(("ID", (long)_Episode), ("ImageId", 1L), ("DisplayOrder", 1L), ("IsEvent", false), ("LockConditionEpisodeIds", new ArrayList()),
+                        ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
+                    Row(("ID", (long)_LockedEpisode), ("ImageId", 2L), ("DisplayOrder", 2L), ("IsEvent", false), ("LockConditionEpisodeIds", new ArrayList { (long)_Episode }),
+                        ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
+                    Row(("ID", (long)_EventEpisode), ("ImageId", 3L), ("DisplayOrder", 1L), ("IsEvent", true), ("LockConditionEpisodeIds", new ArrayList()),
+                        ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
+                }),
+                new StoryWorldMaster(new ArrayList
+                {
+                    Row(("ID", (long)_World), ("EpisodeId", (long)_Episode), ("ImageId", 1L), ("BgmName", ""), ("DisplayOrder", 1L), ("LockConditionWorldIds", new ArrayList()),
+                        ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
+                    Row(("ID", (long)_EventWorld), ("EpisodeId", (long)_EventEpisode), ("ImageId", 1L), ("BgmName", ""), ("DisplayOrder", 1L), ("LockConditionWorldIds", new ArrayList()),
+                        ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
+                    Row(("ID", (long)_LockedEventWorld), ("EpisodeId", (long)_EventEpisode), ("ImageId", 1L), ("BgmName", ""), ("DisplayOrder", 2L), ("LockConditionWorldIds", new ArrayList { (long)_EventWorld }),
+                        ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
+                }),
+                new StoryStageMaster(new ArrayList
+                {
+                    Stage(_ScenarioStage, StageType.Scenario, 0, 1, dustReward: 100),
+                    Stage(_BattleStage, StageType.Battle, _CpuBattle, 2),
+                    Stage(_LockedStage, StageType.Battle, _CpuBattle, 3, _BattleStage),
+                    StageIn(_EventWorld, _EventStage, StageType.Battle, _CpuBattle, 1, 0),
+                }),
+                new CpuBattleMaster(new ArrayList
+                {
+                    Row(("ID", (long)_CpuBattle), ("PlayerHp", 20L), ("EnemyHp", 20L), ("AILogicType", 0L), ("AILogicId", 0L),
+                        ("EnemyCardIds", new ArrayList { (long)DeckMasterData.Soldier }), ("EnemyGuardianId", (long)DeckMasterData.OtherGuardian),
+                        ("PlayerCardIds", new ArrayList()), ("PlayerGuardianId", 0L), ("OptionalEnemyName", ""), ("OptionalEnemyAllianceId", 0L),
+                        ("IsPlayerDeckShuffle", true), ("IsEnemyDeckShuffle", true), ("IsFirstAttacker", true), ("HasTimeLimit", false), ("HasMulligan", true),
+                        ("HasMenu", true), ("HasGuardianChat", false), ("BackgroundId", 1L)),
+                }),
+                new InitPlacementMaster(new ArrayList()),
+                // The scenario of the scenario stage: music, then the camera, then the scenario ends.
+                new ScenarioAnimationMaster(new ArrayList
+                {
+                    Row(("ID", 1L), ("AnimationId", (long)_ScenarioStage), ("GroupId", 1L), ("StartFrameNum", 0L), ("EventType", (long)Mana.Model.Scenario.ScenarioEventType.BGM),
+                        ("PrefabName", ""), ("AnimationName", ""), ("CommandType", 0L), ("VoiceFile", ""), ("SoundFile", "bgm_story_1")),
+                    Row(("ID", 2L), ("AnimationId", (long)_ScenarioStage), ("GroupId", 2L), ("StartFrameNum", 0L), ("EventType", (long)Mana.Model.Scenario.ScenarioEventType.ScenarioCamera),
+                        ("PrefabName", "ScenarioCamera"), ("AnimationName", "Shake"), ("CommandType", 0L), ("VoiceFile", ""), ("SoundFile", "")),
+                }),
+                new BattleBackgroundMaster(new ArrayList { Row(("ID", 1L), ("BackgroundId", 1L), ("BgmName", "bgm_battle"), ("IsRandomAvailable", false)) }),
+            };
         }
 
         private static StorySceneController _StartScene(params UserDeck[] decks)
         {
-            ServerSession.NewPlayer();
-            DeckMasterData.Load();
-            _LoadStory();
-            DeckMasterData.GivePlayer(new Dictionary<uint, int> { { DeckMasterData.Soldier, 3 }, { DeckMasterData.GuardianOnly, 1 } }, 0, decks);
+            DeckMasterData.NewPlayer(new Dictionary<uint, int> { { DeckMasterData.Soldier, 3 }, { DeckMasterData.GuardianOnly, 1 } }, 0, _StoryTables(), decks);
             Program.UseResources();
             DeckScene.BuildSwitchedScenes();
             Program.BuildScene("Story");

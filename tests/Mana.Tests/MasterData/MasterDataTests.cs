@@ -7,7 +7,6 @@ using Mana.MasterContext;
 using Mana.Model.MainMenu;
 using Mana.Repository.MasterData;
 using TeldaRel.RawAsset;
-using TeldaRel.Transaction;
 using UniRx;
 using System.Reactive.Linq;
 using Xunit;
@@ -15,8 +14,8 @@ using Xunit;
 namespace Mana.Tests.MasterData
 {
     /// <summary>
-    /// Master data as the game reads it: a dictionary table put on the heap, a FlatBuffers text table loaded from
-    /// the raw assets, both read back through the repository and the master context.
+    /// Master data as the game reads it: a dictionary table from the game server by the title's master data step, a
+    /// FlatBuffers text table loaded from the raw assets, both read back through the repository and the master context.
     /// </summary>
     public class MasterDataTests
     {
@@ -59,10 +58,12 @@ namespace Mana.Tests.MasterData
             var loader = new RawAssetLoader(new FolderStorage { Folder = folder },
                 new RawAssetIndex(new Dictionary<string, string> { { "BannerTextMaster.ja", "banner_text_ja" } }), new PlainCrypter());
 
-            // The server's rows go through Init, and the heap keeps a clone made through ToDict.
-            var master = new BannerMaster(new ArrayList { BannerRow(7, 3), BannerRow(8, 1) });
-            HeapManager.Put(master.CloneRaw());
-            var context = new DefaultMasterContext();
+            // A player's game started; then the rows given to the game server stand-in, read by the title's master data
+            // step into the game's context; the text table read into that context from the raw assets above.
+            Mana.Tests.Services.ServerSession.NewPlayer();
+            Mana.Tests.Services.ServerSession.GiveMasters(new[] { new BannerMaster(new ArrayList { BannerRow(7, 3), BannerRow(8, 1) }) });
+            Mana.Tests.Services.ServerSession.LoadMasters();
+            var context = MasterContextMap.Default;
             System.Reactive.Linq.Observable.Wait(((BannerTextMasterAccessor)context.BannerTextMaster).LoadAsync(loader, "ja"));
 
             var repository = new BannerRepository(context);

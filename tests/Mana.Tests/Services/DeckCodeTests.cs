@@ -15,9 +15,8 @@ namespace Mana.Tests.Services
         [Fact]
         public void DeckCode_PublishedDeckReadBack_OverCopyLimitRefused()
         {
-            ServerSession.NewPlayer();
-            DeckMasterData.Load();
-            DeckMasterData.UseDeckCodeApi("https://deckcode.test", "key");
+            DeckMasterData.NewPlayer(new System.Collections.Generic.Dictionary<uint, int>(), 0,
+                new[] { DeckMasterData.DeckCodeApi("https://deckcode.test", "key") });
 
             var cards = new uint[] { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Giant };
             string code = ServerSession.Wait(DeckCodeHelper.GetDeckCode(DeckMasterData.Alliance, DeckMasterData.Guardian, cards));

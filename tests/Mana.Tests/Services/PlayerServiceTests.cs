@@ -14,10 +14,13 @@ namespace Mana.Tests.Services
 {
     public class PlayerServiceTests
     {
-        /// <summary>A new player's data as the title makes it: profile, decks, cards, titles, guardians, missions.</summary>
-        internal static uint NewInitializedPlayer()
+        /// <summary>
+        /// A new player's data as the title makes it: profile, decks, cards, titles, guardians, missions; the server
+        /// holds the services' master data and these tables.
+        /// </summary>
+        internal static uint NewInitializedPlayer(params TeldaRel.Transaction.Dao[] masters)
         {
-            return ServerSession.NewPlayer(ServicesMasterData.Tables());
+            return ServerSession.NewPlayer(ServicesMasterData.Tables().Concat(masters));
         }
 
         [Fact]
@@ -25,7 +28,7 @@ namespace Mana.Tests.Services
         {
             var playerId = NewInitializedPlayer();
 
-            Assert.True(new UserDataInitService().HasInitialized());
+            Assert.NotEmpty(new UserProfileRepository().CreateAll());
             var profile = new UserProfileService().CreateCurrentUserProfile();
             Assert.Equal(playerId, profile.UserProfileModel.SakashoUserId);
             Assert.Equal(1u, profile.CurrentTitleModel.ID);

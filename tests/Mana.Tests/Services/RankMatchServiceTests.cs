@@ -4,7 +4,6 @@ using Mana.Dao.MasterData;
 using Mana.Service.Colosseum;
 using Mana.Tests.Battle;
 using MIDEFEN.Repository;
-using TeldaRel.Transaction;
 using Xunit;
 using static Mana.Tests.MasterRows;
 
@@ -21,18 +20,18 @@ namespace Mana.Tests.Services
         [Fact]
         public void RankMatch_WinsRankUpAndALossResetsTheRun_SavedOnTheServer()
         {
-            PlayerServiceTests.NewInitializedPlayer();
             // The starting rank G (115) needs 2 stars to go up to F (114).
-            HeapManager.Put(new RankMaster(new ArrayList { Rank(115, 114, 0, 2), Rank(114, 113, 115, 3) }).CloneRaw());
-            HeapManager.Put(new RankMatchMaster(new ArrayList
-            {
-                Row(("ID", 20001L), ("UniqueKey", "rank_match_20001"), ("StartTime", "2026/12/01 00:00:00"), ("EndTime", "2026/12/31 23:59:59")),
-            }).CloneRaw());
-            HeapManager.Put(new VariousMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("Key", "STOP_BONUS_STAR_RANK_ID"), ("Value", "100")),
-                Row(("ID", 2L), ("Key", "RANK_MATCH_EXCLUDED_MATCHED_USER_NUM"), ("Value", "10")),
-            }).CloneRaw());
+            PlayerServiceTests.NewInitializedPlayer(
+                new RankMaster(new ArrayList { Rank(115, 114, 0, 2), Rank(114, 113, 115, 3) }),
+                new RankMatchMaster(new ArrayList
+                {
+                    Row(("ID", 20001L), ("UniqueKey", "rank_match_20001"), ("StartTime", "2026/12/01 00:00:00"), ("EndTime", "2026/12/31 23:59:59")),
+                }),
+                new VariousMaster(new ArrayList
+                {
+                    Row(("ID", 1L), ("Key", "STOP_BONUS_STAR_RANK_ID"), ("Value", "100")),
+                    Row(("ID", 2L), ("Key", "RANK_MATCH_EXCLUDED_MATCHED_USER_NUM"), ("Value", "10")),
+                }));
             var battle = BattleMasterData.CreateBattle(new[] { BattleMasterData.Soldier }, new[] { BattleMasterData.Soldier }, 20);
 
             var service = new RankMatchService();

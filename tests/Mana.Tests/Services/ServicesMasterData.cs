@@ -1,9 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using Mana.Dao.MasterData;
-using Mana.Framework.GameComponent;
+using Mana.Framework.Login.Process;
 using Mana.Model.Card;
-using Mana.Scene.Mission.Manager;
 using Mana.Tests.Battle;
 using TeldaRel.Transaction;
 using static Mana.Tests.MasterRows;
@@ -80,10 +79,13 @@ namespace Mana.Tests.Services
             ServerSession.LoadMasters();
         }
 
-        /// <summary>The mission manager reads the player's missions, as the title does after loading.</summary>
+        /// <summary>
+        /// The title's first data step again (a later start of the game): the player's data is kept, and the mission
+        /// manager reads the player's missions.
+        /// </summary>
         public static void InitializeMissions()
         {
-            ServerSession.Wait(GameSingleton<MissionManager>.Instance.Initialize());
+            ServerSession.Wait(new InitializePlayerDataProcess().Execute());
         }
     }
 }

@@ -7,7 +7,6 @@ using Mana.Repository.PlayerData;
 using Mana.Service.Battle.StoryBattle;
 using Mana.Service.Story.Battle;
 using MIDEFEN.Repository;
-using TeldaRel.Transaction;
 using Xunit;
 using static Mana.Tests.MasterRows;
 
@@ -41,11 +40,11 @@ namespace Mana.Tests.Services
         [Fact]
         public void Story_StartAndBattleResult_ClearStagesThenTheWorld()
         {
-            PlayerServiceTests.NewInitializedPlayer();
             // Episode 1: world 1 (stages 11 and 12), world 2 opened by world 1. Episode 2 is opened by episode 1.
-            HeapManager.Put(new StoryEpisodeMaster(new ArrayList { Episode(1), Episode(2, 1) }).CloneRaw());
-            HeapManager.Put(new StoryWorldMaster(new ArrayList { World(1, 1), World(2, 1, 1), World(3, 2) }).CloneRaw());
-            HeapManager.Put(new StoryStageMaster(new ArrayList { Stage(11, 1, 1), Stage(12, 1, 2), Stage(21, 2, 1), Stage(31, 3, 1) }).CloneRaw());
+            PlayerServiceTests.NewInitializedPlayer(
+                new StoryEpisodeMaster(new ArrayList { Episode(1), Episode(2, 1) }),
+                new StoryWorldMaster(new ArrayList { World(1, 1), World(2, 1, 1), World(3, 2) }),
+                new StoryStageMaster(new ArrayList { Stage(11, 1, 1), Stage(12, 1, 2), Stage(21, 2, 1), Stage(31, 3, 1) }));
             var now = new DateTime(2026, 12, 13, 12, 0, 0);
 
             var tx = new StorableDaoTransaction();
