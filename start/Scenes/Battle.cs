@@ -1,9 +1,14 @@
 // The battle scene file's part: the battle game info, the scene controller and the battle UI with its controllers,
-// views and prefabs (BattleSceneFiller), the board's cells, and the clips' animation events (BattleClipEvents). The
-// battle itself comes from the scene parameter the scene switch handed over (BattleRoot reads it).
+// views and prefabs (BattleSceneFiller; the mission progress windows as the scene wiring lays them), the board's
+// cells, and the clips' animation events (BattleClipEvents). The battle itself comes from the scene parameter the
+// scene switch handed over (BattleRoot reads it).
 using System;
 using Mana.GameComponent.Battle;
 using Mana.GameComponent.Battle.Controller;
+using Mana.GameComponent.Common.Controller;
+using Mana.GameComponent.Common.UI.MissionProgress;
+using Mana.GameComponent.Common.UI.UGUICustom;
+using Mana.GameComponent.Gacha.UI;
 using UnityEngine;
 
 namespace Mana.Start
@@ -23,6 +28,15 @@ namespace Mana.Start
             uiObject.AddComponent<RectTransform>();
             var ui = uiObject.AddComponent<BattleUI>();
             ui.transform.SetParent(root.transform);
+            // The notice of the missions the battle moved and the list behind it (MissionProgressModalController): the
+            // notice is a mission row with its window, the list's rows are mission rows, the rows' frames (tappable, not).
+            wiring.Prefab("MissionProgressListModalWindow._missionContentContainerPrefab", typeof(MissionListContainer))
+                .Override("MissionListContainer._thumbnailFrameSprites", _ => new[] { Resources.Load<Sprite>("Mission/FrameTappable"), Resources.Load<Sprite>("Mission/Frame") })
+                .Sibling("MissionListContainer", typeof(MissionProgressNoticeModalWindow))
+                .Sibling("TextLocalization", typeof(UnityEngine.UI.Text))
+                .Sibling("PatternButton", typeof(UIGameButton));
+            typeof(BattleUI).GetField("_missionProgressModalController", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(ui, wiring.Build<MissionProgressModalController>("MissionProgressModalController", ui.transform));
             filler.Fill(ui, 0);
             filler.AddFieldCells(ui);
             // The camera's animated base holds the zoom blur the guardian's death plays.

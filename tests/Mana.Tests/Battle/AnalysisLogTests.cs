@@ -5,7 +5,6 @@ using Mana.Dao.MasterData;
 using Mana.GameComponent.Battle.Record;
 using Mana.Model.AnalysisLog;
 using Mana.Model.Battle;
-using TeldaRel.Transaction;
 using Xunit;
 using static Mana.Tests.MasterRows;
 
@@ -21,14 +20,17 @@ namespace Mana.Tests.Battle
         [Fact]
         public void PvpEndLog_InARankMatchOpenNow_IsSentWithTheRatingOfThatRankMatchsFormula()
         {
-            Mana.Tests.Services.ServerSession.NewPlayer();
-            SakashoServer.Now = new DateTime(2026, 12, 10, 3, 0, 0, DateTimeKind.Utc);
-            // A rank match of the Mana rating (from RANK_MATCH_ID_2017_11 on) open at the clock's time.
-            HeapManager.Put(new RankMatchMaster(new ArrayList
+            // The card pool, the title every new player has, and a rank match of the Mana rating (from
+            // RANK_MATCH_ID_2017_11 on) open at the clock's time.
+            var masters = BattleMasterData.Tables();
+            masters.Add(new TitleMaster(new ArrayList { Row(("ID", 1L), ("IsInitialUnlocked", true)) }));
+            masters.Add(new RankMatchMaster(new ArrayList
             {
                 Row(("ID", 20001L), ("UniqueKey", "rank_match_20001"), ("StartTime", "2026/12/01 00:00:00"), ("EndTime", "2026/12/31 23:59:59")),
-            }).CloneRaw());
-            HeapManager.Put(new VariousMaster(new ArrayList { Row(("ID", 1L), ("Key", "EVENT_MATCH_REWARD_EXTENSION_TIME"), ("Value", "30")) }).CloneRaw());
+            }));
+            masters.Add(new VariousMaster(new ArrayList { Row(("ID", 1L), ("Key", "EVENT_MATCH_REWARD_EXTENSION_TIME"), ("Value", "30")) }));
+            Mana.Tests.Services.ServerSession.NewPlayer(masters);
+            SakashoServer.Now = new DateTime(2026, 12, 10, 3, 0, 0, DateTimeKind.Utc);
             var battle = BattleMasterData.CreateBattle(new[] { BattleMasterData.Soldier }, new[] { BattleMasterData.Soldier }, 20);
             int logsBefore = SakashoServer.Logs.Count;
 

@@ -6,14 +6,14 @@ using Mana.Model.Battle.Skill;
 using Mana.Model.Card;
 using Mana.Repository;
 using Mana.Repository.MasterData;
-using TeldaRel.Transaction;
+using Mana.Tests.Services;
 using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.Battle
 {
     /// <summary>
-    /// A small card pool put in the master data as the game reads it (dictionary tables on the heap), and the two
-    /// users of a battle built from it the way the battle service does.
+    /// A small card pool in the master data, given to the server stand-in, from which the title's master data step reads
+    /// it, and the two users of a battle built from the loaded master data the way the battle service does.
     /// </summary>
     public static class BattleMasterData
     {
@@ -35,16 +35,15 @@ namespace Mana.Tests.Battle
         private const uint _DrillSkillId = 5005;
         private const uint _WarcrySkillId = 5006;
 
-        private static readonly object _lock = new object();
-
-        public static void Load()
+        /// <summary>The card pool's master tables, as the server stand-in is given them.</summary>
+        public static List<TeldaRel.Transaction.Dao> Tables()
         {
-            lock (_lock)
+            return new List<TeldaRel.Transaction.Dao>
             {
-                HeapManager.Put(new AllianceMaster(new ArrayList { Row(("ID", 1L)) }).CloneRaw());
-                HeapManager.Put(new CardTribeMaster(new ArrayList { Row(("ID", 1L)), Row(("ID", 3L)) }).CloneRaw());
-                HeapManager.Put(new SkillKeywordMaster(new ArrayList()).CloneRaw());
-                HeapManager.Put(new CardStatusMaster(new ArrayList
+                new AllianceMaster(new ArrayList { Row(("ID", 1L)) }),
+                new CardTribeMaster(new ArrayList { Row(("ID", 1L)), Row(("ID", 3L)) }),
+                new SkillKeywordMaster(new ArrayList()),
+                new CardStatusMaster(new ArrayList
                 {
                     Status(101, CardType.Creature, cost: 1, power: 2, toughness: 2, skillId: 0),
                     Status(102, CardType.Creature, cost: 3, power: 3, toughness: 4, skillId: 0),
@@ -53,12 +52,12 @@ namespace Mana.Tests.Battle
                     Status(103, CardType.Creature, cost: 3, power: 3, toughness: 4, skillId: _ArcherSkillId, tribeId: 3),
                     Status(203, CardType.Sorcery, cost: 1, power: 0, toughness: 0, skillId: _DrillSkillId),
                     Status(204, CardType.Sorcery, cost: 1, power: 0, toughness: 0, skillId: _WarcrySkillId),
-                }).CloneRaw());
-                HeapManager.Put(new CardMaster(new ArrayList
+                }),
+                new CardMaster(new ArrayList
                 {
                     Card(Soldier, 101), Card(Giant, 102), Card(Bolt, 201), Card(Rally, 202), Card(Archer, 103), Card(Drill, 203), Card(Warcry, 204),
-                }).CloneRaw());
-                HeapManager.Put(new SkillMaster(new ArrayList
+                }),
+                new SkillMaster(new ArrayList
                 {
                     Skill(_BoltSkillId, TimingType.Instant, SkillType.DamageSkill, 2, SkillTargetType.EnemyUnit),
                     Skill(_PowerSkillId, TimingType.Instant, SkillType.DamageSkill, 1, SkillTargetType.EnemyGuardian),
@@ -66,8 +65,8 @@ namespace Mana.Tests.Battle
                     Skill(_ArcherSkillId, TimingType.OwnPreAttack, SkillType.DamageSkill, 2, SkillTargetType.AllEnemyUnit),
                     Skill(_DrillSkillId, TimingType.Instant, SkillType.ChangeParameter, 1, SkillTargetType.AllOwnerUnitAtkLow2, continuous: ContinuousType.Eternal),
                     Skill(_WarcrySkillId, TimingType.Instant, SkillType.ChangeParameter, 1, SkillTargetType.AllOwnerUnitByTribe3, continuous: ContinuousType.Eternal),
-                }).CloneRaw());
-                HeapManager.Put(new SkillTargetMaster(new ArrayList
+                }),
+                new SkillTargetMaster(new ArrayList
                 {
                     Target(1, SkillTargetType.EnemyUnit, SkillTargetSideType.Enemy, isUnit: true, isPlayer: false, num: SkillTargetNumType.One),
                     Target(2, SkillTargetType.EnemyGuardian, SkillTargetSideType.Enemy, isUnit: false, isPlayer: true, num: SkillTargetNumType.All),
@@ -76,24 +75,42 @@ namespace Mana.Tests.Battle
                     Target(5, SkillTargetType.AllEnemyUnit, SkillTargetSideType.Enemy, isUnit: true, isPlayer: false, num: SkillTargetNumType.All),
                     Target(6, SkillTargetType.AllOwnerUnitAtkLow2, SkillTargetSideType.Owner, isUnit: true, isPlayer: false, num: SkillTargetNumType.All, condition: "AtkLow", arg1: 2),
                     Target(7, SkillTargetType.AllOwnerUnitByTribe3, SkillTargetSideType.Owner, isUnit: true, isPlayer: false, num: SkillTargetNumType.All, condition: "ByTribe", arg1: 3),
-                }).CloneRaw());
-                HeapManager.Put(new GuardianMaster(new ArrayList { Guardian(GuardianId, _PowerSkillId) }).CloneRaw());
-                HeapManager.Put(new CpuFeatureMaster(new ArrayList
+                }),
+                new GuardianMaster(new ArrayList { Guardian(GuardianId, _PowerSkillId) }),
+                new CpuFeatureMaster(new ArrayList
                 {
                     Row(("ID", 1L), ("PlayerLifeCoefficient", -10L), ("CpuLifeCoefficient", 10L), ("PlayerBoardUnitNumCoefficient", -5L),
                         ("CpuBoardUnitNumCoefficient", 5L), ("PlayerBoardTotalStatsCoefficient", -2L), ("CpuBoardTotalStatsCoefficient", 2L)),
-                }).CloneRaw());
-                CardInfoRepository.CacheClear();
-                CardInfo.SetCardInfoRepository(new CardInfoRepository());
-            }
+                }),
+            };
         }
 
         /// <summary>
-        /// A battle between two users with these decks (drawn in order), self attacking first.
+        /// The card pool given to the server stand-in (beside what it holds already) and read by the title's master data
+        /// step again, as a later start of the game reads it.
+        /// </summary>
+        public static void Load()
+        {
+            ServerSession.GiveMasters(Tables());
+            ServerSession.LoadMasters();
+        }
+
+        /// <summary>
+        /// A new start of the game whose server holds the card pool, read by the title's master data step; no player
+        /// (the rules engine needs none).
+        /// </summary>
+        public static void NewStart()
+        {
+            ServerSession.NewStart();
+            Load();
+        }
+
+        /// <summary>
+        /// A battle between two users with these decks (drawn in order), self attacking first, from the master data the
+        /// title's step loaded.
         /// </summary>
         public static BattleInfo CreateBattle(uint[] selfDeck, uint[] opponentDeck, int life)
         {
-            Load();
             var self = _CreateUser(SelfUserId, 1, selfDeck, life);
             var opponent = _CreateUser(OpponentUserId, 2, opponentDeck, life);
             var initParam = BattleInitParam.CreateSimpleBattleInitParam(self, opponent, self.Side);

@@ -14,6 +14,12 @@ namespace Mana.Tests.Battle
     [Collection("Battle")]
     public class BattleTests
     {
+        /// <summary>A new start of the game: the card pool on the server stand-in, read by the title's master data step.</summary>
+        public BattleTests()
+        {
+            BattleMasterData.NewStart();
+        }
+
         [Fact]
         public void Battle_PlayedThroughTheRules_EndsWithTheOpponentDead()
         {

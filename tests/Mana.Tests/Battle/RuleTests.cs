@@ -15,6 +15,12 @@ namespace Mana.Tests.Battle
     [Collection("Battle")]
     public class RuleTests
     {
+        /// <summary>A new start of the game: the card pool on the server stand-in, read by the title's master data step.</summary>
+        public RuleTests()
+        {
+            BattleMasterData.NewStart();
+        }
+
         /// <summary>
         /// A battle on self's first turn, with a Giant that may attack on self's front left cell and the opponent's
         /// Soldier across from it (the opponent's front right cell).

@@ -1,14 +1,6 @@
-using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
-using Mana.Dao.MasterData;
 using Mana.GameComponent.ManaDebug.DebugMenu;
-using Mana.Model.PlayerData;
-using Mana.Repository.PlayerData;
-using MIDEFEN.Repository;
-using TeldaRel.Transaction;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 using static Mana.Tests.Battle.BattleMasterData;
 
@@ -25,25 +17,22 @@ namespace Mana.Tests.Debug
         public void BattleSceneDebugMenu_DamagingTheOpponentToDeath_EndsTheBattleInTheWin()
         {
             var deck = Enumerable.Repeat(new[] { Soldier, Giant, Bolt }, 6).SelectMany(cards => cards).ToArray();
-            var scene = Mana.Tests.BattleScene.BattleScene.Start(deck, deck, selfLife: 20, cpuLife: 20);
-            // The player's profile, which the common debug menu reads (the title's sign-up makes it).
-            HeapManager.Put(new TitleMaster(new ArrayList { new Dictionary<string, object> { ["ID"] = 1L, ["IsInitialUnlocked"] = true } }).CloneRaw());
-            new UserProfileRepository().Store(new UserProfileModel(1, "Self", 1, SakashoLoginSetting.PlayerId, 0, 0, 0, false, false, false, 0, 0,
-                "2026/01/01 12:00:00", string.Empty, string.Empty, false), new StorableDaoTransaction());
-            // The menu and the EventSystem it turns off while open, on the root as the scene file holds them.
-            var eventSystem = new GameObject("EventSystem");
-            eventSystem.transform.SetParent(scene.Root.transform);
-            eventSystem.AddComponent<EventSystem>();
-            var menu = scene.Root.AddComponent<BattleSceneDebug>();
+            // A debug build's battle scene holds the menu (and the EventSystem it turns off while open) on its root.
+            Mana.Start.Program.DebugMenu = true;
+            Mana.Tests.BattleScene.BattleScene scene;
+            try
+            {
+                scene = Mana.Tests.BattleScene.BattleScene.Start(deck, deck, selfLife: 20, cpuLife: 20);
+            }
+            finally
+            {
+                Mana.Start.Program.DebugMenu = false;
+            }
+            var menu = scene.Root.GetComponent<BattleSceneDebug>();
 
             EngineLoop.RunUntil(() => scene.StateName == "main" && scene.BattleInfo.IsSelfTurn() && scene.SceneController.ViewCommandCount() == 0, 3000);
             Assert.Equal("main", scene.StateName);
             Assert.Contains("Win", DebugMenuTaps.Buttons(menu));
-
-            // The damage effect as its prefab holds it: the animator its one animation plays on.
-            var damageEffect = Resources.Load<GameObject>("Prefabs/BattleScene/Effect/Damage/EffectDamageFieldCard");
-            damageEffect.AddComponent<Animator>();
-            damageEffect.AddComponent<Mana.Library.Animation.AnimatorHandler>();
 
             // The opponent's Add Damage (the menu's second one) takes the CPU guardian's whole life.
             var info = scene.BattleInfo;

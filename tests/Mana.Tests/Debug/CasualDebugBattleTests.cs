@@ -28,34 +28,36 @@ namespace Mana.Tests.Debug
         private const uint NpcId = 7;
 
         /// <summary>The CPU player, and the ranks and rank match the player's own rank is read from.</summary>
-        private static void LoadCpuAndRankMasters()
+        private static TeldaRel.Transaction.Dao[] CpuAndRankMasters()
         {
-            HeapManager.Put(new PvpCpuMaster(new ArrayList
+            return new TeldaRel.Transaction.Dao[]
             {
-                Row(("ID", (long)NpcId), ("CpuName", "Debug CPU"), ("TitleId", 2L), ("RankId", 114L), ("Rate", 1500L),
-                    ("AILogicType", (long)AILogicType.Evaluation), ("AILogicId", 3L), ("GuardianId", (long)BattleMasterData.GuardianId),
-                    ("CardIds", Enumerable.Repeat((object)(long)BattleMasterData.Giant, 30).ToList()), ("IsValid", true)),
-            }).CloneRaw());
-            HeapManager.Put(new RankMaster(new ArrayList
-            {
-                Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
-                Row(("ID", 114L), ("NextRankId", 113L), ("PreviousRankId", 115L), ("StarBaseNum", 3L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
-            }).CloneRaw());
-            HeapManager.Put(new RankMatchMaster(new ArrayList
-            {
-                Row(("ID", 20001L), ("UniqueKey", "rank_match_20001"), ("StartTime", "2000/01/01 00:00:00"), ("EndTime", "2099/12/31 23:59:59")),
-            }).CloneRaw());
-            HeapManager.Put(new VariousMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("Key", "EVENT_MATCH_REWARD_EXTENSION_TIME"), ("Value", "0")),
-            }).CloneRaw());
+                new PvpCpuMaster(new ArrayList
+                {
+                    Row(("ID", (long)NpcId), ("CpuName", "Debug CPU"), ("TitleId", 2L), ("RankId", 114L), ("Rate", 1500L),
+                        ("AILogicType", (long)AILogicType.Evaluation), ("AILogicId", 3L), ("GuardianId", (long)BattleMasterData.GuardianId),
+                        ("CardIds", Enumerable.Repeat((object)(long)BattleMasterData.Giant, 30).ToList()), ("IsValid", true)),
+                }),
+                new RankMaster(new ArrayList
+                {
+                    Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
+                    Row(("ID", 114L), ("NextRankId", 113L), ("PreviousRankId", 115L), ("StarBaseNum", 3L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
+                }),
+                new RankMatchMaster(new ArrayList
+                {
+                    Row(("ID", 20001L), ("UniqueKey", "rank_match_20001"), ("StartTime", "2000/01/01 00:00:00"), ("EndTime", "2099/12/31 23:59:59")),
+                }),
+                new VariousMaster(new ArrayList
+                {
+                    Row(("ID", 1L), ("Key", "EVENT_MATCH_REWARD_EXTENSION_TIME"), ("Value", "0")),
+                }),
+            };
         }
 
         [Fact]
         public void CasualSceneDebugMenu_NpcId_SwitchesToACpuBattleAgainstThatNpc()
         {
-            uint playerId = PlayerServiceTests.NewInitializedPlayer();
-            LoadCpuAndRankMasters();
+            uint playerId = PlayerServiceTests.NewInitializedPlayer(CpuAndRankMasters());
             // A full deck (the initial deck has three cards).
             var tx = new StorableDaoTransaction();
             var soldiers = Enumerable.Repeat(BattleMasterData.Soldier, 30).ToList();
@@ -89,11 +91,6 @@ namespace Mana.Tests.Debug
             finally
             {
                 SceneManager.SceneLoader = null;
-                // The tables put for this test leave the heap: a later scene would find a rank match running.
-                foreach (var table in new[] { typeof(PvpCpuMaster), typeof(RankMaster), typeof(RankMatchMaster), typeof(VariousMaster) })
-                {
-                    HeapManager.Remove(table.FullName);
-                }
             }
         }
     }

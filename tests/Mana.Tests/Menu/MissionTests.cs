@@ -167,7 +167,7 @@ namespace Mana.Tests.Menu
 namespace Mana.Tests.Menu
 {
     using Mana.GameComponent.Gacha.UI;
-    using Mana.Tests.Deck;
+    using Mana.Tests.Battle;
 
     /// <summary>After a battle: the notice of the missions that moved, and the list behind it (MissionProgressModalController).</summary>
     public class MissionProgressTests
@@ -175,16 +175,14 @@ namespace Mana.Tests.Menu
         [Fact]
         public void AfterABattle_TheNoticeShowsTheMissionThatMoved_AndItsListOpensOnTap()
         {
-            MenuScene.NewPlayer();
+            // A battle of the new player (MenuScene.NewPlayer's missions), the scene built by the switch into it; its UI
+            // initializes the controller as the battle's init state begins.
+            var deck = Enumerable.Repeat(new[] { BattleMasterData.Soldier, BattleMasterData.Giant, BattleMasterData.Bolt }, 6).SelectMany(cards => cards).ToArray();
+            var scene = Mana.Tests.BattleScene.BattleScene.Start(deck, deck, selfLife: 20, cpuLife: 20);
+            EngineLoop.RunUntil(() => scene.StateName != null, 100);
+            Assert.Equal("init", scene.StateName);
             var missions = GameSingleton<MissionManager>.Instance;
-            var controllerWiring = new SceneWiring()
-                .Prefab("MissionProgressListModalWindow._missionContentContainerPrefab", typeof(MissionListContainer))
-                .Override("MissionListContainer._thumbnailFrameSprites", _ => new[] { Resources.Load<Sprite>("Mission/FrameTappable"), Resources.Load<Sprite>("Mission/Frame") })
-                .Sibling("MissionListContainer", typeof(Mana.GameComponent.Common.UI.MissionProgress.MissionProgressNoticeModalWindow))
-                .Sibling("TextLocalization", typeof(UnityEngine.UI.Text))
-                .Sibling("PatternButton", typeof(Mana.GameComponent.Common.UI.UGUICustom.UIGameButton));
-            var controller = controllerWiring.Build<Mana.GameComponent.Common.Controller.MissionProgressModalController>("MissionProgressModalController");
-            controller.Initialize();
+            var controller = scene.UI.GetMissionProgressModalController();
 
             // A battle with nothing for the missions: no notice.
             controller.ShowMissionProgressIfNeeded();

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Mana.Dao.MasterData;
 using Mana.Framework.Login.Process;
 using Mana.Model.Card;
@@ -33,13 +34,7 @@ namespace Mana.Tests.Services
         /// </summary>
         public static List<TeldaRel.Transaction.Dao> Tables()
         {
-            BattleMasterData.Load();
-            var tables = new List<TeldaRel.Transaction.Dao>();
-            foreach (var type in new[] { typeof(AllianceMaster), typeof(CardTribeMaster), typeof(SkillKeywordMaster), typeof(CardStatusMaster), typeof(SkillMaster),
-                typeof(SkillTargetMaster), typeof(GuardianMaster), typeof(CpuFeatureMaster) })
-            {
-                tables.Add(HeapManager.Get(type.FullName));
-            }
+            var tables = BattleMasterData.Tables().Where(table => !(table is CardMaster)).ToList();
             tables.Add(new CardMaster(new ArrayList
             {
                 Card(BattleMasterData.Soldier, 101, SoldierBuyDust, SoldierSellDust),
