@@ -33,6 +33,7 @@ namespace Mana.Tests.Services
         [Fact]
         public void AfterABattle_BattleCountedMissionsMoveByItsLog_OtherBattleTypesDoNot()
         {
+            BattleMasterData.NewStart();
             var battleInfo = BattleMasterData.CreateBattle(new[] { BattleMasterData.Bolt, BattleMasterData.Soldier }, new[] { BattleMasterData.Soldier }, 20);
             string battleType = ((int)battleInfo.Type).ToString();
             string otherBattleType = ((int)Mana.Model.Battle.BattleType.RankBattle).ToString();
