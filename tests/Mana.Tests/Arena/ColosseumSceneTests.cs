@@ -57,16 +57,7 @@ namespace Mana.Tests.Arena
                     ("CardIds", new List<object> { (long)Mana.Tests.Battle.BattleMasterData.Soldier, (long)_Outlaw })),
             }));
             tables.AddRange(ColosseumScreenTests.ColosseumMasters());
-            tables.Add(new VariousMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("Key", "STOP_BONUS_STAR_RANK_ID"), ("Value", "100")),
-                Row(("ID", 2L), ("Key", "RANK_MATCH_EXCLUDED_MATCHED_USER_NUM"), ("Value", "10")),
-                Row(("ID", 3L), ("Key", "EVENT_MATCH_REWARD_EXTENSION_TIME"), ("Value", "0")),
-                Row(("ID", 4L), ("Key", "STOP_CPU_MATCHING_RANK_ID"), ("Value", "100")),
-                Row(("ID", 5L), ("Key", "BEGINNER_MATCHING_THRESHOLD_RANK_ID"), ("Value", "0")),
-                Row(("ID", 6L), ("Key", "PVP_NUM_DIVIDE_RATE"), ("Value", "10")),
-                Row(("ID", 7L), ("Key", "DENIED_ACCESS_PVP"), ("Value", "NO")),
-            }));
+            tables.Add(Various("0"));
             tables.Add(new MultiplayServerMaster(new ArrayList
             {
                 Row(("ID", 1L), ("SakashoGameId", SakashoLoginSetting.SakashoGameId), ("MultiplayServerAppId", "mana-app")),
@@ -96,6 +87,24 @@ namespace Mana.Tests.Arena
             tables.RemoveAll(t => replacing.Any(r => r.GetType() == t.GetType()));
             tables.AddRange(replacing);
             return tables;
+        }
+
+        /// <summary>
+        /// The game's settings: the matching's (beginners, the players whose best rank is this one or lower, wait only a
+        /// short time and meet only the CPU; "0": rank G), the stars and the events'.
+        /// </summary>
+        internal static VariousMaster Various(string beginnerThresholdRankId)
+        {
+            return new VariousMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("Key", "STOP_BONUS_STAR_RANK_ID"), ("Value", "100")),
+                Row(("ID", 2L), ("Key", "RANK_MATCH_EXCLUDED_MATCHED_USER_NUM"), ("Value", "10")),
+                Row(("ID", 3L), ("Key", "EVENT_MATCH_REWARD_EXTENSION_TIME"), ("Value", "0")),
+                Row(("ID", 4L), ("Key", "STOP_CPU_MATCHING_RANK_ID"), ("Value", "100")),
+                Row(("ID", 5L), ("Key", "BEGINNER_MATCHING_THRESHOLD_RANK_ID"), ("Value", beginnerThresholdRankId)),
+                Row(("ID", 6L), ("Key", "PVP_NUM_DIVIDE_RATE"), ("Value", "10")),
+                Row(("ID", 7L), ("Key", "DENIED_ACCESS_PVP"), ("Value", "NO")),
+            });
         }
 
         /// <summary>
@@ -132,15 +141,21 @@ namespace Mana.Tests.Arena
         /// </summary>
         internal static BattleSceneParam ChooseDeckAndMatch(GameObject root, long deckId)
         {
-            root.GetComponentsInChildren<DeckBaseContainer>(true).First(c => c.GetDeck() != null && c.GetDeck().ID == deckId).OnFrameClicked();
-            var confirm = root.GetComponentInChildren<ConfirmDeckModalWindow>(true);
-            Assert.True(confirm != null && confirm.IsOpen, "no confirm window: " + ArenaScene.Errors());
-            confirm.ClickYesButton();
             int battles = ArenaScene.Battles.Count;
+            ChooseDeck(root, deckId);
             EngineLoop.RunUntil(() => ArenaScene.Battles.Count > battles, 1500);
             Assert.True(ArenaScene.Battles.Count > battles, "no battle: " + ArenaScene.Errors());
             EngineLoop.RunFrames(5);
             return ArenaScene.Battles.Last();
+        }
+
+        /// <summary>The player's taps on the deck select screen: the deck of this id (its frame), Yes on the confirm window.</summary>
+        private static void ChooseDeck(GameObject root, long deckId)
+        {
+            root.GetComponentsInChildren<DeckBaseContainer>(true).First(c => c.GetDeck() != null && c.GetDeck().ID == deckId).OnFrameClicked();
+            var confirm = root.GetComponentInChildren<ConfirmDeckModalWindow>(true);
+            Assert.True(confirm != null && confirm.IsOpen, "no confirm window: " + ArenaScene.Errors());
+            confirm.ClickYesButton();
         }
 
         /// <summary>
@@ -188,6 +203,63 @@ namespace Mana.Tests.Arena
             Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
             var rankMatch = RankMatch(root);
             Assert.Equal((115u, 1u, 1u, 1u), (rankMatch.Rank, rankMatch.WinNum, rankMatch.LoseNum, rankMatch.StartNum));
+        }
+
+        [Fact]
+        public void RankMatch_TwoDevices_FindEachOtherOverTheRealtimeServer_EachBattleNamesTheOther()
+        {
+            // No beginners (no rank below G): the matching looks for another player.
+            uint self = NewPlayer(Various("116"));
+            var firstConnection = new PhotonClient();
+            PhotonNetwork.Client = firstConnection;
+            var first = ArenaScene.Enter(Scenes.Colosseum, new ColosseumSceneParam(ColosseumSceneParam.State.RankDeck));
+            ChooseDeck(first, 1);
+            EngineLoop.RunFrames(10);
+            // No one looks for a rank match yet: the first device's room waits in the rank match lobby.
+            var room = PhotonServer.Rooms.Single();
+            Assert.Equal(1, room.playerCount);
+
+            // The second device, another player with its own connection: the main screen's rank match, the same deck.
+            var rival = new Mana.Service.UserProfileService().CreateCurrentUserProfile().UserProfileModel;
+            var tx = new MIDEFEN.Repository.StorableDaoTransaction();
+            new Mana.Repository.PlayerData.UserProfileRepository().Store(new Mana.Model.PlayerData.UserProfileModel(rival.ID, "Rival", rival.TitleID, self + 1,
+                0, 0, 0, false, false, false, 0, 0, rival.RegisteredDateTime, "", "", true), tx);
+            ServerSession.Wait(tx.Commit());
+            var second = SecondDevice(new PhotonClient(), first);
+            second.GetComponentInChildren<ColosseumMainContainer>(true).OnRankMatchClicked();
+            EngineLoop.RunFrames(30);
+            ChooseDeck(second, 1);
+
+            // They meet in the first device's room; each goes on to a rank battle against the other player.
+            EngineLoop.RunUntil(() => ArenaScene.Battles.Count == 2, 300);
+            Assert.True(ArenaScene.Battles.Count == 2 && EngineLoop.Exceptions.Count == 0, "no battles: " + ArenaScene.Errors());
+            Assert.Equal(2, room.playerCount);
+            Assert.All(ArenaScene.Battles, battle => Assert.Equal((Mana.Model.Battle.BattleType.RankBattle, false), (battle.Type, battle.ForceCPUMode)));
+            Assert.Equal(new[] { (self, self + 1, "Rival"), (self + 1, self, "") },
+                ArenaScene.Battles.Select(battle => (battle.SelfUserId, battle.OpponentUserId, battle.OpponentUserName)).OrderBy(b => b.Item1).ToArray());
+        }
+
+        /// <summary>
+        /// A second device in this process: the colosseum scene built by the start with its realtime connection current
+        /// (the first device's network object out of sight: each device finds only its own), its controller started
+        /// as its root starts it (the scene singleton would find the first device's); both devices' objects kept when
+        /// one of them loads the battle (this process has one engine scene for both).
+        /// </summary>
+        private static GameObject SecondDevice(PhotonClient connection, GameObject first)
+        {
+            PhotonNetwork.Client = connection;
+            var firstNetwork = UnityEngine.Object.FindObjectsOfType<PhotonView>().Single().gameObject;
+            firstNetwork.SetActive(false);
+            var root = Mana.Start.Program.BuildScene("Colosseum", withRoot: false);
+            var controller = root.GetComponentInChildren<ColosseumSceneController>();
+            controller.Initialize(Mana.Framework.GameComponent.GameSingleton<Mana.TimeManager>.Instance.GetCurrentJSTTime());
+            controller.PostInitialize();
+            firstNetwork.SetActive(true);
+            foreach (var kept in new[] { first, root }.Concat(UnityEngine.Object.FindObjectsOfType<PhotonView>().Select(view => view.gameObject)))
+            {
+                UnityEngine.Object.DontDestroyOnLoad(kept);
+            }
+            return root;
         }
 
         private static Mana.Model.PlayerData.UserRankMatchModel RankMatch(GameObject root)
