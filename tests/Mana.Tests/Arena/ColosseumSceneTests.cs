@@ -5,7 +5,6 @@ using Mana.Dao.MasterData;
 using Mana.GameComponent.Colosseum.Controller;
 using Mana.GameComponent.Common;
 using Mana.Tests.Services;
-using TeldaRel.Transaction;
 using UnityEngine;
 using Mana.GameComponent.Colosseum.UI.Main;
 using Mana.GameComponent.Common.UI.DeckSelect;
