@@ -209,8 +209,7 @@ namespace Mana.Tests.Arena
         {
             // No beginners (no rank below G): the matching looks for another player.
             uint self = NewPlayer(Various("116"));
-            var firstConnection = new PhotonClient();
-            PhotonNetwork.Client = firstConnection;
+            PhotonNetwork.Client = new PhotonClient();
             var first = ArenaScene.Enter(Scenes.Colosseum, new ColosseumSceneParam(ColosseumSceneParam.State.RankDeck));
             ChooseDeck(first, 1);
             EngineLoop.RunFrames(10);
@@ -218,7 +217,8 @@ namespace Mana.Tests.Arena
             var room = PhotonServer.Rooms.Single();
             Assert.Equal(1, room.playerCount);
 
-            // The second device, another player with its own connection: the main screen's rank match, the same deck.
+            // The second device, another player with its own connection (this process holds one player's data: its
+            // profile now names the rival, as the other player's would): the main screen's rank match, the same deck.
             var rival = new Mana.Service.UserProfileService().CreateCurrentUserProfile().UserProfileModel;
             var tx = new MIDEFEN.Repository.StorableDaoTransaction();
             new Mana.Repository.PlayerData.UserProfileRepository().Store(new Mana.Model.PlayerData.UserProfileModel(rival.ID, "Rival", rival.TitleID, self + 1,
