@@ -365,13 +365,42 @@ public static class PhotonNetwork
         PhotonServer.ServerRoom found = PhotonServer.rooms.Values.FirstOrDefault(sr =>
             sr.room.visible && _CanJoin(sr) && sr.lobby.Name == lobbyName
             && (expectedMaxPlayers == 0 || sr.room.maxPlayers == expectedMaxPlayers)
-            && (expectedCustomRoomProperties == null || expectedCustomRoomProperties.Cast<System.Collections.DictionaryEntry>().All(kv => Equals(sr.room.customProperties[kv.Key], kv.Value))));
+            && (expectedCustomRoomProperties == null || expectedCustomRoomProperties.Cast<System.Collections.DictionaryEntry>().All(kv => Equals(sr.room.customProperties[kv.Key], kv.Value)))
+            && _MatchesSqlFilter(sr.room.customProperties, sqlLobbyFilter));
         if (found == null)
         {
             c.Post(() => c.Callback("OnPhotonRandomJoinFailed", new object[] { new object[] { (short)32760, "No match found" } }));
             return true;
         }
         PhotonServer.Join(c, found);
+        return true;
+    }
+
+    /// <summary>
+    /// A SQL lobby's filter over the rooms' lobby properties (C0..C9): clauses joined by AND, each "Cn = v" or
+    /// "Cn NOT IN (a, b)", compared as numbers; an empty filter lets every room through.
+    /// </summary>
+    private static bool _MatchesSqlFilter(Hashtable properties, string filter)
+    {
+        if (string.IsNullOrEmpty(filter))
+        {
+            return true;
+        }
+        foreach (string clause in System.Text.RegularExpressions.Regex.Split(filter, @"\s+AND\s+", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+        {
+            System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(clause.Trim(), @"^(\w+)\s*(=|NOT\s+IN)\s*\(?([^)]*)\)?$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            if (!m.Success)
+            {
+                return false;
+            }
+            object value = properties[m.Groups[1].Value];
+            string[] listed = m.Groups[3].Value.Split(',').Select(v => v.Trim()).ToArray();
+            bool listedHasValue = value != null && listed.Contains(System.Convert.ToInt64(value).ToString());
+            if (m.Groups[2].Value == "=" ? !listedHasValue : listedHasValue)
+            {
+                return false;
+            }
+        }
         return true;
     }
 
