@@ -27,31 +27,17 @@ namespace Mana.Tests.Debug
     {
         private const uint NpcId = 7;
 
-        /// <summary>The CPU player, and the ranks and rank match the player's own rank is read from.</summary>
+        /// <summary>The CPU player beside what the casual scene reads.</summary>
         private static TeldaRel.Transaction.Dao[] CpuAndRankMasters()
         {
-            return new TeldaRel.Transaction.Dao[]
+            var masters = new List<TeldaRel.Transaction.Dao>(CasualDebugMenuTests.CasualMasters(Row(("ID", 4L), ("Key", "EVENT_MATCH_REWARD_EXTENSION_TIME"), ("Value", "0"))));
+            masters.Add(new PvpCpuMaster(new ArrayList
             {
-                new PvpCpuMaster(new ArrayList
-                {
-                    Row(("ID", (long)NpcId), ("CpuName", "Debug CPU"), ("TitleId", 2L), ("RankId", 114L), ("Rate", 1500L),
-                        ("AILogicType", (long)AILogicType.Evaluation), ("AILogicId", 3L), ("GuardianId", (long)BattleMasterData.GuardianId),
-                        ("CardIds", Enumerable.Repeat((object)(long)BattleMasterData.Giant, 30).ToList()), ("IsValid", true)),
-                }),
-                new RankMaster(new ArrayList
-                {
-                    Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
-                    Row(("ID", 114L), ("NextRankId", 113L), ("PreviousRankId", 115L), ("StarBaseNum", 3L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
-                }),
-                new RankMatchMaster(new ArrayList
-                {
-                    Row(("ID", 20001L), ("UniqueKey", "rank_match_20001"), ("StartTime", "2000/01/01 00:00:00"), ("EndTime", "2099/12/31 23:59:59")),
-                }),
-                new VariousMaster(new ArrayList
-                {
-                    Row(("ID", 1L), ("Key", "EVENT_MATCH_REWARD_EXTENSION_TIME"), ("Value", "0")),
-                }),
-            };
+                Row(("ID", (long)NpcId), ("CpuName", "Debug CPU"), ("TitleId", 2L), ("RankId", 114L), ("Rate", 1500L),
+                    ("AILogicType", (long)AILogicType.Evaluation), ("AILogicId", 3L), ("GuardianId", (long)BattleMasterData.GuardianId),
+                    ("CardIds", Enumerable.Repeat((object)(long)BattleMasterData.Giant, 30).ToList()), ("IsValid", true)),
+            }));
+            return masters.ToArray();
         }
 
         [Fact]
