@@ -3,15 +3,14 @@ using System.Collections.Generic;
 using Mana.Dao.MasterData;
 using Mana.Model.Arena;
 using Mana.Model.Card;
-using Mana.Repository;
 using Mana.Tests.Battle;
-using TeldaRel.Transaction;
+using Mana.Tests.Services;
 using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.Arena
 {
     /// <summary>
-    /// The master data the arena screens read, put on the heap as the game reads it: the battle tests' card pool
+    /// The master data the arena screens read, given to the server stand-in beside the services' tables: the battle tests' card pool
     /// (alliance 1, rarity 1) and three cards each of alliances 2 and 3 (a pick offers three different cards); a hero of each alliance that players may pick
     /// (the choice offers three alliances) and one that they may not; the pick weights (every pick draws rarity 1).
     /// </summary>
@@ -56,46 +55,48 @@ namespace Mana.Tests.Arena
             return row;
         }
 
+        /// <summary>The tables above given to the server stand-in and read by the title's master data step.</summary>
         public static void Load()
         {
-            BattleMasterData.Load();
-            HeapManager.Put(new AllianceMaster(new ArrayList { Row(("ID", 1L)), Row(("ID", 2L)), Row(("ID", 3L)) }).CloneRaw());
-            HeapManager.Put(new CardStatusMaster(new ArrayList
-            {
-                Status(101, 1, CardType.Creature, 1, 2, 2, 0),
-                Status(102, 1, CardType.Creature, 3, 3, 4, 0),
-                Status(201, 1, CardType.Sorcery, 1, 0, 0, 5001),
-                Status(202, 1, CardType.Sorcery, 1, 0, 0, 5003),
-                Status(211, 2, CardType.Creature, 2, 2, 3, 0), Status(212, 2, CardType.Creature, 3, 3, 3, 0), Status(213, 2, CardType.Creature, 4, 4, 4, 0),
-                Status(311, 3, CardType.Creature, 2, 3, 2, 0), Status(312, 3, CardType.Creature, 3, 3, 3, 0), Status(313, 3, CardType.Creature, 4, 4, 4, 0),
-            }).CloneRaw());
-            HeapManager.Put(new CardMaster(new ArrayList
-            {
-                Card(BattleMasterData.Soldier, 101), Card(BattleMasterData.Giant, 102), Card(BattleMasterData.Bolt, 201),
-                Card(BattleMasterData.Rally, 202),
-                Card(2110, 211), Card(2120, 212), Card(2130, 213), Card(3110, 311), Card(3120, 312), Card(3130, 313),
-            }).CloneRaw());
-            HeapManager.Put(new GuardianMaster(new ArrayList
-            {
-                Hero(BattleMasterData.GuardianId, 1, false), Hero(Heroes[0], 1, true), Hero(Heroes[1], 2, true), Hero(Heroes[2], 3, true),
-                Hero(NotAvailableHero, 1, false),
-            }).CloneRaw());
-            HeapManager.Put(new ArenaPickGuardianWeightMaster(new ArrayList
-            {
-                Row(("ID", (long)Heroes[0]), ("Weight", 10L)), Row(("ID", (long)Heroes[1]), ("Weight", 10L)), Row(("ID", (long)Heroes[2]), ("Weight", 10L)),
-            }).CloneRaw());
-            HeapManager.Put(new ArenaPickCardRarityWeightMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("PickCount", 0L), ("Rarity1", 100L), ("Rarity2", 0L), ("Rarity3", 0L), ("Rarity4", 0L), ("Rarity5", 0L)),
-            }).CloneRaw());
-            HeapManager.Put(new ArenaPickCardWeightMaster(new ArrayList()).CloneRaw());
-            HeapManager.Put(new ArenaVariousMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("Type", (long)ArenaVariousType.PickRatioSpellCard), ("Value1", "1.0")),
-            }).CloneRaw());
             CardInfo.CachedCurrentDateTime = new System.DateTime(2026, 12, 13, 10, 0, 0);
-            CardInfoRepository.CacheClear();
-            CardInfo.SetCardInfoRepository(new CardInfoRepository());
+            ServerSession.GiveMasters(new TeldaRel.Transaction.Dao[]
+            {
+                new AllianceMaster(new ArrayList { Row(("ID", 1L)), Row(("ID", 2L)), Row(("ID", 3L)) }),
+                new CardStatusMaster(new ArrayList
+                {
+                    Status(101, 1, CardType.Creature, 1, 2, 2, 0),
+                    Status(102, 1, CardType.Creature, 3, 3, 4, 0),
+                    Status(201, 1, CardType.Sorcery, 1, 0, 0, 5001),
+                    Status(202, 1, CardType.Sorcery, 1, 0, 0, 5003),
+                    Status(211, 2, CardType.Creature, 2, 2, 3, 0), Status(212, 2, CardType.Creature, 3, 3, 3, 0), Status(213, 2, CardType.Creature, 4, 4, 4, 0),
+                    Status(311, 3, CardType.Creature, 2, 3, 2, 0), Status(312, 3, CardType.Creature, 3, 3, 3, 0), Status(313, 3, CardType.Creature, 4, 4, 4, 0),
+                }),
+                new CardMaster(new ArrayList
+                {
+                    Card(BattleMasterData.Soldier, 101), Card(BattleMasterData.Giant, 102), Card(BattleMasterData.Bolt, 201),
+                    Card(BattleMasterData.Rally, 202),
+                    Card(2110, 211), Card(2120, 212), Card(2130, 213), Card(3110, 311), Card(3120, 312), Card(3130, 313),
+                }),
+                new GuardianMaster(new ArrayList
+                {
+                    Hero(BattleMasterData.GuardianId, 1, false), Hero(Heroes[0], 1, true), Hero(Heroes[1], 2, true), Hero(Heroes[2], 3, true),
+                    Hero(NotAvailableHero, 1, false),
+                }),
+                new ArenaPickGuardianWeightMaster(new ArrayList
+                {
+                    Row(("ID", (long)Heroes[0]), ("Weight", 10L)), Row(("ID", (long)Heroes[1]), ("Weight", 10L)), Row(("ID", (long)Heroes[2]), ("Weight", 10L)),
+                }),
+                new ArenaPickCardRarityWeightMaster(new ArrayList
+                {
+                    Row(("ID", 1L), ("PickCount", 0L), ("Rarity1", 100L), ("Rarity2", 0L), ("Rarity3", 0L), ("Rarity4", 0L), ("Rarity5", 0L)),
+                }),
+                new ArenaPickCardWeightMaster(new ArrayList()),
+                new ArenaVariousMaster(new ArrayList
+                {
+                    Row(("ID", 1L), ("Type", (long)ArenaVariousType.PickRatioSpellCard), ("Value1", "1.0")),
+                }),
+            });
+            ServerSession.LoadMasters();
         }
     }
 }

@@ -5,7 +5,7 @@ using Mana.Dao.MasterData;
 using Mana.GameComponent.Common;
 using Mana.Model.SceneParameter;
 using Mana.Start;
-using TeldaRel.Transaction;
+using Mana.Tests.Services;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using static Mana.Tests.MasterRows;
@@ -22,19 +22,24 @@ namespace Mana.Tests.Arena
         public static readonly List<BattleSceneParam> Battles = new List<BattleSceneParam>();
 
         /// <summary>
-        /// The master tables the scene reads beside the pick and reward tables, the realtime server of this game, and the
-        /// store's gem entry fee (product label 40001, paid in gems).
+        /// The master tables the scene reads beside the pick and reward tables, the realtime server of this game (given to
+        /// the server stand-in and read by the title's master data step), and the store's gem entry fee (product label
+        /// 40001, paid in gems).
         /// </summary>
         public static void LoadSceneMasters(int gemFee = 150)
         {
             Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
             SakashoServer.Products.Add(new Dictionary<string, object> { ["id"] = 401L, ["currency_id"] = 100L, ["price"] = (long)gemFee, ["label"] = 40001L, ["product_type"] = 1L });
-            HeapManager.Put(new MultiplayServerMaster(new ArrayList
+            ServerSession.GiveMasters(new TeldaRel.Transaction.Dao[]
             {
-                Row(("ID", 1L), ("SakashoGameId", SakashoLoginSetting.SakashoGameId), ("MultiplayServerAppId", "mana-app")),
-            }).CloneRaw());
-            HeapManager.Put(new TutorialBattleAnimationMaster(new ArrayList()).CloneRaw());
-            HeapManager.Put(new BannerMaster(new ArrayList()).CloneRaw());
+                new MultiplayServerMaster(new ArrayList
+                {
+                    Row(("ID", 1L), ("SakashoGameId", SakashoLoginSetting.SakashoGameId), ("MultiplayServerAppId", "mana-app")),
+                }),
+                new TutorialBattleAnimationMaster(new ArrayList()),
+                new BannerMaster(new ArrayList()),
+            });
+            ServerSession.LoadMasters();
         }
 
         /// <summary>

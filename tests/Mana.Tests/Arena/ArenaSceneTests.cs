@@ -16,7 +16,6 @@ using Mana.Model.Reward;
 using Mana.GameComponent.Arena.UI.RewardEffect;
 using Mana.Repository.PlayerData;
 using System.Collections;
-using TeldaRel.Transaction;
 using static Mana.Tests.MasterRows;
 using Mana.Tests.Services;
 using MIDEFEN.Repository;
@@ -48,7 +47,6 @@ namespace Mana.Tests.Arena
             new Mana.Service.UserProfileService().GiveArenaChip(chips, tx);
             ServerSession.Wait(tx.Commit());
             ServerSession.LoadPlayerData();
-            Mana.Tests.Menu.MenuScene.LoadBalances();
         }
 
         private static int ArenaChips()
@@ -102,27 +100,32 @@ namespace Mana.Tests.Arena
 
         /// <summary>
         /// The CPU players and decks the matching falls back to (one deck switched off), the backgrounds a battle draws
-        /// from, and a matching that gives up after a second.
+        /// from, and a matching that gives up after a second, given to the server stand-in and read by the title's
+        /// master data step.
         /// </summary>
         private static void LoadMatchMasters()
         {
-            HeapManager.Put(new PvpCpuMaster(new ArrayList
+            ServerSession.GiveMasters(new TeldaRel.Transaction.Dao[]
             {
-                Row(("ID", 7L), ("BattleType", (long)Mana.Model.Battle.BattleType.RankBattle), ("BattleId", 0L), ("CpuName", "Arena CPU"), ("TitleId", 1L), ("RankId", 115L), ("Rate", 1500L), ("AILogicType", (long)Mana.Model.Battle.AILogicType.Evaluation),
-                    ("AILogicId", 3L), ("GuardianId", (long)ArenaMasterData.Heroes[1]), ("CardIds", new List<object>()), ("IsValid", true)),
-            }).CloneRaw());
-            HeapManager.Put(new ArenaCpuDeckMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("GuardianId", (long)ArenaMasterData.Heroes[1]), ("CardIds", new ArrayList(ArenaMasterData.CardsOfAlliance(2).Select(id => (object)(long)id).ToList())), ("IsValid", true)),
-                Row(("ID", 2L), ("GuardianId", (long)ArenaMasterData.Heroes[2]), ("CardIds", new ArrayList(ArenaMasterData.CardsOfAlliance(3).Select(id => (object)(long)id).ToList())), ("IsValid", false)),
-            }).CloneRaw());
-            HeapManager.Put(new BattleBackgroundMaster(new ArrayList { Row(("ID", 1L), ("BackgroundId", 1L), ("BgmName", "bgm_battle"), ("IsRandomAvailable", true)) }).CloneRaw());
-            HeapManager.Put(new TipsMaster(new ArrayList()).CloneRaw());
-            HeapManager.Put(new ArenaVariousMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("Type", (long)ArenaVariousType.PickRatioSpellCard), ("Value1", "1.0")),
-                Row(("ID", 2L), ("Type", (long)ArenaVariousType.MatchingDefaultMsecTimeout), ("Value1", "1000")),
-            }).CloneRaw());
+                new PvpCpuMaster(new ArrayList
+                {
+                    Row(("ID", 7L), ("BattleType", (long)Mana.Model.Battle.BattleType.RankBattle), ("BattleId", 0L), ("CpuName", "Arena CPU"), ("TitleId", 1L), ("RankId", 115L), ("Rate", 1500L), ("AILogicType", (long)Mana.Model.Battle.AILogicType.Evaluation),
+                        ("AILogicId", 3L), ("GuardianId", (long)ArenaMasterData.Heroes[1]), ("CardIds", new List<object>()), ("IsValid", true)),
+                }),
+                new ArenaCpuDeckMaster(new ArrayList
+                {
+                    Row(("ID", 1L), ("GuardianId", (long)ArenaMasterData.Heroes[1]), ("CardIds", new ArrayList(ArenaMasterData.CardsOfAlliance(2).Select(id => (object)(long)id).ToList())), ("IsValid", true)),
+                    Row(("ID", 2L), ("GuardianId", (long)ArenaMasterData.Heroes[2]), ("CardIds", new ArrayList(ArenaMasterData.CardsOfAlliance(3).Select(id => (object)(long)id).ToList())), ("IsValid", false)),
+                }),
+                new BattleBackgroundMaster(new ArrayList { Row(("ID", 1L), ("BackgroundId", 1L), ("BgmName", "bgm_battle"), ("IsRandomAvailable", true)) }),
+                new TipsMaster(new ArrayList()),
+                new ArenaVariousMaster(new ArrayList
+                {
+                    Row(("ID", 1L), ("Type", (long)ArenaVariousType.PickRatioSpellCard), ("Value1", "1.0")),
+                    Row(("ID", 2L), ("Type", (long)ArenaVariousType.MatchingDefaultMsecTimeout), ("Value1", "1000")),
+                }),
+            });
+            ServerSession.LoadMasters();
         }
 
         /// <summary>
@@ -185,13 +188,17 @@ namespace Mana.Tests.Arena
             Assert.True(root.GetComponentInChildren<ArenaLandingOpenContainer>().gameObject.activeInHierarchy);
         }
 
-        /// <summary>The run's rewards: three wins give 50 chips, no win 10 chips.</summary>
+        /// <summary>The run's rewards (three wins give 50 chips, no win 10 chips), given to the server stand-in and read by the title's master data step.</summary>
         private static void LoadRewardMasters()
         {
-            HeapManager.Put(new ArenaRewardMaster(new ArrayList
+            ServerSession.GiveMasters(new TeldaRel.Transaction.Dao[]
             {
-                Reward(1, 3, (RewardType.ArenaChip, 50)), Reward(2, 0, (RewardType.ArenaChip, 10)), Reward(3, 1, (RewardType.ArenaChip, 20)),
-            }).CloneRaw());
+                new ArenaRewardMaster(new ArrayList
+                {
+                    Reward(1, 3, (RewardType.ArenaChip, 50)), Reward(2, 0, (RewardType.ArenaChip, 10)), Reward(3, 1, (RewardType.ArenaChip, 20)),
+                }),
+            });
+            ServerSession.LoadMasters();
         }
 
         private static IDictionary Reward(uint id, int winCount, params (RewardType Type, int Num)[] items)

@@ -41,12 +41,16 @@ namespace Mana.Tests.Arena
             ArenaMasterData.Load();
             ArenaScene.LoadSceneMasters();
             // Three wins draw one of two rewards, both with 50 chips: 100 coins (weight 30) or 20 dust (weight 70). No win: 10 chips.
-            TeldaRel.Transaction.HeapManager.Put(new Mana.Dao.MasterData.ArenaRewardMaster(new System.Collections.ArrayList
+            ServerSession.GiveMasters(new[]
             {
-                Reward(1, 3, 30, (RewardType.ArenaChip, 50), (RewardType.Coin, 100)),
-                Reward(2, 3, 70, (RewardType.ArenaChip, 50), (RewardType.Dust, 20)),
-                Reward(3, 0, 1, (RewardType.ArenaChip, 10)),
-            }).CloneRaw());
+                new Mana.Dao.MasterData.ArenaRewardMaster(new System.Collections.ArrayList
+                {
+                    Reward(1, 3, 30, (RewardType.ArenaChip, 50), (RewardType.Coin, 100)),
+                    Reward(2, 3, 70, (RewardType.ArenaChip, 50), (RewardType.Dust, 20)),
+                    Reward(3, 0, 1, (RewardType.ArenaChip, 10)),
+                }),
+            });
+            ServerSession.LoadMasters();
 
             // The lobby's explanation button, then the reward list on its window.
             var root = ArenaScene.Enter(Scenes.Arena);

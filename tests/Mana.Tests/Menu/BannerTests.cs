@@ -12,7 +12,7 @@ using Mana.GameComponent.Tutorial;
 using Mana.MasterContext;
 using Mana.Model.MainMenu;
 using TeldaRel.RawAsset;
-using TeldaRel.Transaction;
+using Mana.Tests.Services;
 using UnityEngine;
 using Mana.Start;
 using Xunit;
@@ -38,7 +38,6 @@ namespace Mana.Tests.Menu
         public void Dispose()
         {
             MainMenuSceneTests.LeaveScene();
-            HeapManager.Put(new BannerMaster(new ArrayList()).CloneRaw());
             ((BannerTextMasterAccessor)MasterContextMap.Default.BannerTextMaster).Unload();
         }
 
@@ -90,13 +89,17 @@ namespace Mana.Tests.Menu
             // Banner times are JST: two on now (a mission banner for the main missions' tab, a gacha banner), one ended
             // an hour ago, one opening tomorrow. A new player is a beginner, and these are beginners' banners.
             var now = GameSingleton<TimeManager>.Instance.GetCurrentJSTTime();
-            HeapManager.Put(new BannerMaster(new ArrayList
+            ServerSession.GiveMasters(new[]
             {
-                BannerRow(MissionBannerId, BannerType.Mission, now.AddDays(-1), now.AddDays(7)),
-                BannerRow(GachaBannerId, BannerType.Gacha, now.AddDays(-1), now.AddDays(7)),
-                BannerRow(EndedBannerId, BannerType.Gacha, now.AddDays(-7), now.AddHours(-1)),
-                BannerRow(UpcomingBannerId, BannerType.Gacha, now.AddDays(1), now.AddDays(7)),
-            }).CloneRaw());
+                new BannerMaster(new ArrayList
+                {
+                    BannerRow(MissionBannerId, BannerType.Mission, now.AddDays(-1), now.AddDays(7)),
+                    BannerRow(GachaBannerId, BannerType.Gacha, now.AddDays(-1), now.AddDays(7)),
+                    BannerRow(EndedBannerId, BannerType.Gacha, now.AddDays(-7), now.AddHours(-1)),
+                    BannerRow(UpcomingBannerId, BannerType.Gacha, now.AddDays(1), now.AddDays(7)),
+                }),
+            });
+            ServerSession.LoadMasters();
             LoadBannerTexts((MissionBannerId, MissionController.TAB_RIGHT.ToString()), (GachaBannerId, string.Empty), (EndedBannerId, string.Empty), (UpcomingBannerId, string.Empty));
 
             var scene = MainMenuSceneTests.Land();

@@ -8,10 +8,9 @@ using Mana.GameComponent.Gacha;
 using Mana.GameComponent.Gacha.Controller;
 using Mana.GameComponent.Gacha.UI;
 using Mana.Model.Card;
-using Mana.Repository;
 using Mana.Scene;
 using Mana.Start;
-using TeldaRel.Transaction;
+using Mana.Tests.Services;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -36,7 +35,10 @@ namespace Mana.Tests.Menu
             Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
         }
 
-        /// <summary>The card master with a card of each rarity from common to legendary added.</summary>
+        /// <summary>
+        /// The card master with a card of each rarity from common to legendary added, given to the server stand-in and
+        /// read by the title's master data step.
+        /// </summary>
         private static void AddGachaCards()
         {
             var statuses = TeldaRel.Transaction.Dao.GetInstance<CardStatusMaster>().ToDict();
@@ -47,10 +49,8 @@ namespace Mana.Tests.Menu
                     ("Cost", 2L), ("Element", 0L), ("CardType", (long)CardType.Creature), ("TribeId", 1L), ("SkillId1", 0L));
                 cards[id.ToString()] = Row(("ID", (long)id), ("CardStatusId", (long)id), ("IsGolden", false), ("ReleaseDate", "2017/01/01 00:00:00"));
             }
-            HeapManager.Put(new CardStatusMaster(statuses));
-            HeapManager.Put(new CardMaster(cards));
-            CardInfoRepository.CacheClear();
-            CardInfo.SetCardInfoRepository(new CardInfoRepository());
+            ServerSession.GiveMasters(new TeldaRel.Transaction.Dao[] { new CardStatusMaster(statuses), new CardMaster(cards) });
+            ServerSession.LoadMasters();
         }
 
         private static Dictionary<string, object> Item(uint cardId, long weight)

@@ -2,6 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Mana.Dao.MasterData;
+using Mana.Framework.GameComponent;
+using Mana.Framework.Login;
 using Mana.GameComponent.Common;
 using Mana.GameComponent.Gacha.Controller;
 using Mana.GameComponent.Gacha.UI;
@@ -31,21 +33,28 @@ namespace Mana.Tests.Menu
             Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
         }
 
-        /// <summary>The master rows every gacha screen reads: the hall, its feature cards and the movie lot.</summary>
+        /// <summary>
+        /// The master rows every gacha screen reads (the hall, its feature cards and the movie lot), given to the server
+        /// stand-in and read by the title's master data step.
+        /// </summary>
         internal static void GachaMaster(uint hallId, params (uint Id, uint CardId)[] featureCards)
         {
-            HeapManager.Put(new TutorialBattleAnimationMaster(new ArrayList()).CloneRaw());
-            HeapManager.Put(new GachaHallMaster(new ArrayList
+            ServerSession.GiveMasters(new TeldaRel.Transaction.Dao[]
             {
-                Row(("ID", (long)hallId), ("DispOrder", 1L), ("InfoUniqueKey", "gacha_" + hallId), ("PayableResourceType", 0L), ("TimeLimitedSaleRankIdThreshold", 0L), ("TimeLimitedSaleSpan", 0L)),
-            }).CloneRaw());
-            HeapManager.Put(new GachaFeatureCardMaster(new ArrayList(featureCards.Select(card =>
-                Row(("ID", (long)card.Id), ("GachaId", (long)hallId), ("CardId", (long)card.CardId), ("DispOrder", (long)card.Id), ("Comment", "")))
-                .ToList())).CloneRaw());
-            HeapManager.Put(new GachaAnimationLotMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("AnimationId", 1L), ("Rankup", 0L), ("Rarity1", 1L), ("Rarity2", 1L), ("Rarity3", 1L), ("Rarity4", 1L), ("Rarity5", 1L)),
-            }).CloneRaw());
+                new TutorialBattleAnimationMaster(new ArrayList()),
+                new GachaHallMaster(new ArrayList
+                {
+                    Row(("ID", (long)hallId), ("DispOrder", 1L), ("InfoUniqueKey", "gacha_" + hallId), ("PayableResourceType", 0L), ("TimeLimitedSaleRankIdThreshold", 0L), ("TimeLimitedSaleSpan", 0L)),
+                }),
+                new GachaFeatureCardMaster(new ArrayList(featureCards.Select(card =>
+                    Row(("ID", (long)card.Id), ("GachaId", (long)hallId), ("CardId", (long)card.CardId), ("DispOrder", (long)card.Id), ("Comment", "")))
+                    .ToList())),
+                new GachaAnimationLotMaster(new ArrayList
+                {
+                    Row(("ID", 1L), ("AnimationId", 1L), ("Rankup", 0L), ("Rarity1", 1L), ("Rarity2", 1L), ("Rarity3", 1L), ("Rarity4", 1L), ("Rarity5", 1L)),
+                }),
+            });
+            ServerSession.LoadMasters();
         }
 
         /// <summary>A product of the server's gacha hall for the currency, open from an hour ago to a day ahead.</summary>
@@ -88,14 +97,15 @@ namespace Mana.Tests.Menu
         {
             MenuScene.NewPlayer();
             GachaMaster(3, (1, BattleMasterData.Bolt));
-            // The server sells gacha 3 (product 31, 300 gems a draw, open now) whose lot holds Bolt; the player has 1000 gems.
+            // The server sells gacha 3 (product 31, 300 gems a draw, open now) whose lot holds Bolt; the player has 1000 gems
+            // on the server, which the next login reads.
             SakashoServer.Products.Add(Product(31, 100, 300, 3));
             SakashoServer.Lots[31] = new List<Dictionary<string, object>>
             {
                 new Dictionary<string, object> { ["item_type"] = 1L, ["item_value"] = (long)BattleMasterData.Bolt, ["item_count"] = 1L },
             };
             SakashoServer.Balances[100] = 1000;
-            MenuScene.LoadBalances();
+            ServerSession.Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
 
             // The showcase lists the server's gacha; its banner opens the paid detail with the player's gems.
             var stateMachine = StartGachaScene();

@@ -70,26 +70,33 @@ namespace Mana.Tests.Menu
             }
         }
 
-        /// <summary>The master tables the landing reads beyond the menu helper's: the rank match on now, its rank, the various keys.</summary>
+        /// <summary>
+        /// The master tables the landing reads beyond the menu helper's (the rank match on now, its rank, the various
+        /// keys), given to the server stand-in and read by the title's master data step.
+        /// </summary>
         internal static void LoadMenuMasters()
         {
             var now = System.DateTime.Now;
-            HeapManager.Put(new RankMaster(new ArrayList
+            ServerSession.GiveMasters(new TeldaRel.Transaction.Dao[]
             {
-                Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
-            }).CloneRaw());
-            HeapManager.Put(new RankMatchMaster(new ArrayList
-            {
-                Row(("ID", 20001L), ("UniqueKey", "rank_match_20001"), ("StartTime", now.AddDays(-1).ToString("yyyy/MM/dd HH:mm:ss")), ("EndTime", now.AddDays(30).ToString("yyyy/MM/dd HH:mm:ss"))),
-            }).CloneRaw());
-            HeapManager.Put(new VariousMaster(new ArrayList
-            {
-                Row(("ID", 1L), ("Key", "STOP_BONUS_STAR_RANK_ID"), ("Value", "100")),
-                Row(("ID", 2L), ("Key", "RANK_MATCH_EXCLUDED_MATCHED_USER_NUM"), ("Value", "10")),
-                Row(("ID", 3L), ("Key", "EVENT_MATCH_REWARD_EXTENSION_TIME"), ("Value", "0")),
-                Row(("ID", 4L), ("Key", "MAIN_MENU_BANNER_BEGINNER_CHECK_WORLD_IDS_CSV"), ("Value", "")),
-            }).CloneRaw());
-            HeapManager.Put(new TutorialBattleAnimationMaster(new ArrayList()).CloneRaw());
+                new RankMaster(new ArrayList
+                {
+                    Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
+                }),
+                new RankMatchMaster(new ArrayList
+                {
+                    Row(("ID", 20001L), ("UniqueKey", "rank_match_20001"), ("StartTime", now.AddDays(-1).ToString("yyyy/MM/dd HH:mm:ss")), ("EndTime", now.AddDays(30).ToString("yyyy/MM/dd HH:mm:ss"))),
+                }),
+                new VariousMaster(new ArrayList
+                {
+                    Row(("ID", 1L), ("Key", "STOP_BONUS_STAR_RANK_ID"), ("Value", "100")),
+                    Row(("ID", 2L), ("Key", "RANK_MATCH_EXCLUDED_MATCHED_USER_NUM"), ("Value", "10")),
+                    Row(("ID", 3L), ("Key", "EVENT_MATCH_REWARD_EXTENSION_TIME"), ("Value", "0")),
+                    Row(("ID", 4L), ("Key", "MAIN_MENU_BANNER_BEGINNER_CHECK_WORLD_IDS_CSV"), ("Value", "")),
+                }),
+                new TutorialBattleAnimationMaster(new ArrayList()),
+            });
+            ServerSession.LoadMasters();
         }
 
         /// <summary>

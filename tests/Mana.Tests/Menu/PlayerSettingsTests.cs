@@ -50,9 +50,6 @@ namespace Mana.Tests.Menu
             ServerSession.Wait(tx.Commit());
             ServerSession.LoadPlayerData();
             _startLanguage = GameSingleton<LocalizationManager>.Instance.CurrentLanguageId;
-            // The title's start-up prepares the audio channels the volumes are set on (its master data step on the
-            // title's branch); until NewPlayer goes through the title's steps, the test takes that step here.
-            ServerSession.Wait(UniRx.Observable.FromCoroutine(GameSingleton<Mana.Framework.Audio.AudioSystem>.Instance.PrepareChannels));
 
             var scene = MainMenuSceneTests.Land();
             Assert.Equal("Default", MainMenuSceneTests.State(scene));

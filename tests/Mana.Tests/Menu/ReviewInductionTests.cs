@@ -13,7 +13,6 @@ using Mana.Repository.MasterData;
 using Mana.Service.Scenario;
 using Mana.Tests.Services;
 using MIDEFEN.Repository;
-using TeldaRel.Transaction;
 using UnityEngine;
 using Xunit;
 using static Mana.Tests.MasterRows;
@@ -47,31 +46,38 @@ namespace Mana.Tests.Menu
             Application.persistentDataPath = _persistentDataPath;
         }
 
-        /// <summary>The landing's master tables, review induction on with its store URL, and one story world of one scenario stage.</summary>
+        /// <summary>
+        /// The landing's master tables, review induction on with its store URL, and one story world of one scenario
+        /// stage, given to the server stand-in and read by the title's master data step.
+        /// </summary>
         private static void _LoadMasters()
         {
             MainMenuSceneTests.LoadMenuMasters();
             var various = new ArrayList(new VariousRepository().CreateAll().Select(m => Row(("ID", (long)m.ID), ("Key", m.Key), ("Value", m.Value))).ToList());
             various.Add(Row(("ID", 101L), ("Key", "DENIED_REVIEW_INDUCTION"), ("Value", "NO")));
             various.Add(Row(("ID", 102L), ("Key", "REVIEW_STORE_URL"), ("Value", StoreUrl)));
-            HeapManager.Put(new VariousMaster(various).CloneRaw());
-            HeapManager.Put(new StoryEpisodeMaster(new ArrayList
+            ServerSession.GiveMasters(new TeldaRel.Transaction.Dao[]
             {
-                Row(("ID", (long)Episode), ("ImageId", 1L), ("DisplayOrder", 1L), ("IsEvent", false), ("LockConditionEpisodeIds", new ArrayList()),
-                    ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
-            }).CloneRaw());
-            HeapManager.Put(new StoryWorldMaster(new ArrayList
-            {
-                Row(("ID", (long)World), ("EpisodeId", (long)Episode), ("ImageId", 1L), ("BgmName", ""), ("DisplayOrder", 1L), ("LockConditionWorldIds", new ArrayList()),
-                    ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
-            }).CloneRaw());
-            HeapManager.Put(new StoryStageMaster(new ArrayList
-            {
-                Row(("ID", (long)Stage), ("WorldId", (long)World), ("StageType", (long)StageType.Scenario), ("CpuBattleId", 0L), ("StageTypeDescription", ""),
-                    ("DisplayOrder", 1L), ("LockConditionStageIds", new ArrayList()), ("RewardType1", 0L), ("RewardNum1", 0L), ("RewardItemId1", 0L),
-                    ("RewardType2", 0L), ("RewardNum2", 0L), ("RewardItemId2", 0L), ("WinCharacterId", 0L), ("LoseCharacterId", 0L), ("InfoImageId", 0L),
-                    ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
-            }).CloneRaw());
+                new VariousMaster(various),
+                new StoryEpisodeMaster(new ArrayList
+                {
+                    Row(("ID", (long)Episode), ("ImageId", 1L), ("DisplayOrder", 1L), ("IsEvent", false), ("LockConditionEpisodeIds", new ArrayList()),
+                        ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
+                }),
+                new StoryWorldMaster(new ArrayList
+                {
+                    Row(("ID", (long)World), ("EpisodeId", (long)Episode), ("ImageId", 1L), ("BgmName", ""), ("DisplayOrder", 1L), ("LockConditionWorldIds", new ArrayList()),
+                        ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
+                }),
+                new StoryStageMaster(new ArrayList
+                {
+                    Row(("ID", (long)Stage), ("WorldId", (long)World), ("StageType", (long)StageType.Scenario), ("CpuBattleId", 0L), ("StageTypeDescription", ""),
+                        ("DisplayOrder", 1L), ("LockConditionStageIds", new ArrayList()), ("RewardType1", 0L), ("RewardNum1", 0L), ("RewardItemId1", 0L),
+                        ("RewardType2", 0L), ("RewardNum2", 0L), ("RewardItemId2", 0L), ("WinCharacterId", 0L), ("LoseCharacterId", 0L), ("InfoImageId", 0L),
+                        ("StartDate", "2017/01/01 00:00:00"), ("EndDate", "2099/01/01 00:00:00")),
+                }),
+            });
+            ServerSession.LoadMasters();
         }
 
         /// <summary>MenuRoot's start of the main menu: the scene controller and its landing checks.</summary>

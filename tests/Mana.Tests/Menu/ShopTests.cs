@@ -12,7 +12,7 @@ using Mana.Repository.MasterData;
 using Mana.Repository.PlayerData;
 using Mana.Service.Purchase;
 using MIDEFEN.Repository;
-using TeldaRel.Transaction;
+using Mana.Tests.Services;
 using UnityEngine;
 using Xunit;
 using static Mana.Tests.MasterRows;
@@ -35,7 +35,6 @@ namespace Mana.Tests.Menu
         {
             MainMenuSceneTests.LeaveScene();
             AgeZoneService.ResetProcessCache();
-            HeapManager.Put(new ProductItemSetMaster(new ArrayList()).CloneRaw());
         }
 
         [Fact]
@@ -48,13 +47,17 @@ namespace Mana.Tests.Menu
             // server does not sell.
             var various = new ArrayList(new VariousRepository().CreateAll().Select(m => Row(("ID", (long)m.ID), ("Key", m.Key), ("Value", m.Value))).ToList());
             various.Add(Row(("ID", 101L), ("Key", "DENIED_ACCESS_PURCHASE"), ("Value", "NO")));
-            HeapManager.Put(new VariousMaster(various).CloneRaw());
-            HeapManager.Put(new ProductItemSetMaster(new ArrayList
+            ServerSession.GiveMasters(new TeldaRel.Transaction.Dao[]
             {
-                Row(("ID", 1L), ("LabelId", 11L), ("DispOrder", 1L), ("AmountInSet", 10L), ("ImageId", 1L), ("IsPurchasable", "True")),
-                Row(("ID", 2L), ("LabelId", 12L), ("DispOrder", 2L), ("AmountInSet", 60L), ("ImageId", 2L), ("IsPurchasable", "True"), ("IsFirstTimeOnly", "True")),
-                Row(("ID", 3L), ("LabelId", 13L), ("DispOrder", 3L), ("AmountInSet", 120L), ("ImageId", 3L), ("IsPurchasable", "True")),
-            }).CloneRaw());
+                new VariousMaster(various),
+                new ProductItemSetMaster(new ArrayList
+                {
+                    Row(("ID", 1L), ("LabelId", 11L), ("DispOrder", 1L), ("AmountInSet", 10L), ("ImageId", 1L), ("IsPurchasable", "True")),
+                    Row(("ID", 2L), ("LabelId", 12L), ("DispOrder", 2L), ("AmountInSet", 60L), ("ImageId", 2L), ("IsPurchasable", "True"), ("IsFirstTimeOnly", "True")),
+                    Row(("ID", 3L), ("LabelId", 13L), ("DispOrder", 3L), ("AmountInSet", 120L), ("ImageId", 3L), ("IsPurchasable", "True")),
+                }),
+            });
+            ServerSession.LoadMasters();
             SakashoServer.Products.Add(new Dictionary<string, object> { ["id"] = 5L, ["label"] = 11L, ["currency_id"] = 100L, ["price"] = 120L, ["amount"] = 10L, ["product_type"] = 2L });
             SakashoServer.Products.Add(new Dictionary<string, object> { ["id"] = 6L, ["label"] = 12L, ["currency_id"] = 100L, ["price"] = 480L, ["amount"] = 60L, ["product_type"] = 2L });
             SakashoInAppPurchase.AgeZones.Add(new Dictionary<string, object> { ["name"] = "adult", ["lower_limit"] = 16L });

@@ -45,7 +45,7 @@ namespace Mana.Tests.Services
 
         /// <summary>
         /// A new player through the title's steps, on a new start of the game: the server holds these master
-        /// tables (and no others); login, master data, first data and missions, as the title runs them.
+        /// tables (and no others); login, the audio channels and master data, first data and missions, as the title runs them.
         /// </summary>
         public static uint NewPlayer(IEnumerable<TeldaRel.Transaction.Dao> masters)
         {
@@ -53,6 +53,7 @@ namespace Mana.Tests.Services
             GiveMasters(masters);
             var reporter = GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter;
             Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(reporter));
+            Wait(Observable.FromCoroutine(GameSingleton<Mana.Framework.Audio.AudioSystem>.Instance.PrepareChannels));
             Wait(GameSingleton<LoginManager>.Instance.ExecuteStartup(reporter));
             Wait(new InitializePlayerDataProcess().Execute());
             return SakashoServer.PlayerId;
