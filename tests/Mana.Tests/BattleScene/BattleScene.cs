@@ -84,6 +84,12 @@ namespace Mana.Tests.BattleScene
         {
             SceneManager.SceneLoader = name => Program.BuildScene(name);
             SceneSwitcher.SwitchScene(Scenes.Battle, param);
+            return Find();
+        }
+
+        /// <summary>The battle scene standing now.</summary>
+        public static BattleScene Find()
+        {
             var scene = new BattleScene();
             scene.Root = UnityEngine.Object.FindObjectOfType<BattleRoot>().gameObject;
             scene.StateMachine = scene.Root.GetComponentInChildren<ManaBattleStateMachine>(true);

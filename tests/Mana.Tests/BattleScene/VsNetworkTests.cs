@@ -1,106 +1,402 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Mana.Dao.MasterData;
 using Mana.Framework.RealtimeNetwork;
+using Mana.GameComponent.Battle;
 using Mana.GameComponent.BattleNetwork;
+using Mana.GameComponent.Casual.Controller;
+using Mana.GameComponent.Casual.UI.PrivateMatch;
+using Mana.GameComponent.Common;
+using Mana.GameComponent.Common.UI.DeckSelect;
+using Mana.GameComponent.Common.UI.Modal;
+using Mana.Library;
+using Mana.Model;
 using Mana.Model.Battle;
+using Mana.Model.Card;
+using Mana.Model.Battle.Skill;
+using Mana.Model.Deck;
+using Mana.Model.PlayerData;
+using Mana.Model.SceneParameter;
+using Mana.Repository.PlayerData;
+using Mana.Service;
+using Mana.Start;
+using Mana.Tests.Deck;
+using Mana.Tests.Services;
+using MIDEFEN.Repository;
+using TeldaRel.Transaction;
 using UnityEngine;
+using Object = UnityEngine.Object;
+using Mana.Scene;
 using Xunit;
-using static Mana.Tests.Battle.BattleMasterData;
+using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.BattleScene
 {
     /// <summary>
-    /// A VS battle's commands over the realtime stand-in: two connections in one process, each with the network and
-    /// the BattleMessageHandler that the VS mode sets up (NetworkFactory, SetListener), in one room. The acting player's
-    /// guardian power and turn ends go out through its handler as RPCs; the other connection's handler receives them
-    /// and applies them through the battle scene's controller, whose rules engine ends the battle.
+    /// A VS battle over the realtime stand-in: a private match made on two devices' casual scenes (two connections in
+    /// one process), the battle scene built by the start from the parameter the second device's switch hands over, in
+    /// its network mode. The process holds one battle scene, so the first device plays its side as a second connection
+    /// speaking the battle's protocol: its own rules engine from its own switch's parameter, its commands sent by the
+    /// game's BattleMessageHandler, the battle scene's commands received as RPCs and applied to its rules engine.
     /// </summary>
     [Collection("Battle")]
-    public class VsNetworkTests
+    public class VsNetworkTests : System.IDisposable
     {
-        /// <summary>What the connection tells the VS mode, written down.</summary>
-        private sealed class Recorder : IMessageHandlerDelegate
-        {
-            public readonly List<string> Events = new List<string>();
-            public void OnConnected() { Events.Add("connected"); }
-            public void OnCreatedRoom() { Events.Add("createdRoom"); }
-            public void OnRandomJoinFailed() { Events.Add("randomJoinFailed"); }
-            public void OnFixedJoinFailed(int errorCode) { Events.Add("fixedJoinFailed"); }
-            public void OnMatchingSucceeded(JoinedUser selfJoinedUser, JoinedUser opponentJoinedUser, uint firstAttackerUserId) { }
-            public void OnPlayerConnected() { Events.Add("playerConnected"); }
-            public void OnJoinedRoom() { Events.Add("joinedRoom"); }
-            public void OnWaitingSyncUserCollection() { }
-            public void OnLeftRoom() { Events.Add("leftRoom"); }
-            public void OnJoinedLobby() { Events.Add("joinedLobby"); }
-            public void OnError(ServerError errorType) { Events.Add("error " + errorType); }
-            public Dictionary<string, object> GetMessageParams() { return null; }
-        }
+        private const uint _HostUserId = 1001;
+        private const uint _GuestUserId = 1002;
 
-        private static BattleMessageHandler _Connect(PhotonClient client, Recorder recorder)
+        public void Dispose()
         {
-            PhotonNetwork.Client = client;
-            var network = NetworkFactory.Create(new NetworkFactory.Config { ApplicationId = "vs-test" });
-            network.SetListener<BattleMessageHandler>();
-            var handler = network.GetListener<BattleMessageHandler>();
-            handler.SetDelegate(recorder);
-            network.Connect(string.Empty);
-            return handler;
+            s_views.Clear();
+            // The rank match season open now and the casual tables would reach other scenes.
+            foreach (var table in new[] { typeof(MultiplayServerMaster), typeof(VariousMaster), typeof(RankMaster), typeof(RankMatchMaster), typeof(PvpCpuMaster), typeof(BattleBackgroundMaster) })
+            {
+                HeapManager.Remove(table.FullName);
+            }
+            PhotonServer.Reset();
+            TeldaRel.Scene.SceneSwitchManager.GetParameterAndDelete();
         }
 
         [Fact]
-        public void VsCommands_SentByOnePlayer_AppliedOnTheOthersBoard()
+        public void PrivateMatch_PlayedOverTheRealtimeStandIn_BothSidesAgreeOnTheResult()
         {
-            var scene = BattleScene.Start(
-                Enumerable.Repeat(new[] { Soldier, Giant, Bolt }, 6).SelectMany(cards => cards).ToArray(),
-                Enumerable.Repeat(new[] { Soldier, Soldier, Giant }, 6).SelectMany(cards => cards).ToArray(),
-                selfLife: 20, cpuLife: 3);
-            PhotonServer.Reset();
-            var sender = new PhotonClient();
-            var receiver = new PhotonClient();
-            var senderEvents = new Recorder();
-            var receiverEvents = new Recorder();
-            // Each device finds or makes its own view object; in one process the sender's is set aside meanwhile.
-            var senderHandler = _Connect(sender, senderEvents);
-            senderHandler.gameObject.SetActive(false);
-            var receiverHandler = _Connect(receiver, receiverEvents);
-            senderHandler.gameObject.SetActive(true);
-            EngineLoop.RunFrames(2);
-            PhotonNetwork.Client = sender;
-            PhotonNetwork.CreateRoom("vs");
-            EngineLoop.RunFrames(2);
-            PhotonNetwork.Client = receiver;
-            PhotonNetwork.JoinRoom("vs");
-            EngineLoop.RunFrames(2);
-            Assert.True(senderHandler.InRoom());
-            Assert.Contains("connected", senderEvents.Events);
-            Assert.Contains("playerConnected", senderEvents.Events);
-            Assert.Contains("joinedRoom", receiverEvents.Events);
-
-            var sent = new List<string>();
-            uint actedTurn = 0;
-            EngineLoop.AfterUpdate += () =>
+            _NewPlayer();
+            // The first device's switch to the battle keeps its parameter (its side is played below); the second's
+            // builds the battle scene as the start builds it.
+            BattleSceneParam firstParam = null;
+            List<GameObject> hidden = null;
+            UnityEngine.SceneManagement.SceneManager.SceneLoader = name =>
             {
-                var info = scene.BattleInfo;
-                if (scene.StateName == "main" && info != null && info.IsSelfTurn() && actedTurn != info.Turn && scene.SceneController.ViewCommandCount() == 0)
+                if (name != "BattleScene")
                 {
-                    actedTurn = info.Turn;
-                    PhotonNetwork.Client = sender;
-                    senderHandler.UseHeroPower(info.SelfUser.UserId, new BattleTargetInfo(info.SelfUser.UserId, info.OpponentUser.UserId));
-                    senderHandler.TurnEnd(info.SelfUser.UserId, false);
-                    sent.Add("turn " + info.Turn + ": guardian power, turn end");
+                    Program.BuildScene(name);
+                }
+                else if (firstParam == null)
+                {
+                    firstParam = (BattleSceneParam)TeldaRel.Scene.SceneSwitchManager.GetParameterAndDelete();
+                }
+                else
+                {
+                    // Until its network mode has found its network object, the first device's is out of sight.
+                    hidden = _Hide(s_second = firstParam.SelfUserId == _HostUserId ? s_guest : s_host);
+                    Program.BuildScene("Battle");
                 }
             };
 
-            EngineLoop.RunUntil(() => scene.StateName == "result", 6000);
+            // The host: private match, the deck, create room; the guest: private match, the deck, the room's number.
+            var host = _CasualScene(s_host = new PhotonClient(), _HostUserId);
+            _ChooseDeck(host, s_host).ClickRoomCreateButton();
+            EngineLoop.RunFrames(10);
+            var guest = _CasualScene(s_guest = new PhotonClient(), _GuestUserId);
+            var roomWindow = _ChooseDeck(guest, s_guest);
+            roomWindow.ClickRoomJoinButton();
+            roomWindow.GetComponentsInChildren<UnityEngine.UI.InputField>(true).First().text = PhotonServer.Rooms.Single().name;
+            roomWindow.ClickRoomNumberEnd();
+            EngineLoop.RunUntil(() => Object.FindObjectOfType<BattleRoot>() != null, 120);
+            Assert.True(firstParam != null && Object.FindObjectOfType<BattleRoot>() != null, "no battle: " + _Errors());
+            Assert.Equal(BattleType.PrivateBattle, firstParam.Type);
 
-            var battleInfo = scene.BattleInfo;
-            Assert.Equal("result", scene.StateName);
-            Assert.True(sent.Count >= 3);
-            // Three points of the guardian power, one a turn, each sent over the network: the rules engine ended it.
-            Assert.True(battleInfo.IsGameOver);
-            Assert.True(battleInfo.OpponentUser.IsDead());
-            Assert.False(battleInfo.SelfUser.IsDead());
-            Assert.DoesNotContain(senderEvents.Events.Concat(receiverEvents.Events), e => e.StartsWith("error"));
+            // The battle scene in its network mode; the other device joins in once it has connected.
+            var scene = BattleScene.Find();
+            EngineLoop.RunUntil(() => scene.SceneController.BattleMode != null, 60);
+            hidden.ForEach(view => view.SetActive(true));
+            Assert.IsType<BattleModeVS>(scene.SceneController.BattleMode);
+            var other = _OnDevice(s_second == s_host ? s_guest : s_host, () => OtherDevice.Join(firstParam, scene.StateMachine.PreviousPhaseToNextPhaseMap));
+
+            EngineLoop.AfterUpdate += () => { PhotonNetwork.Client = s_second; scene.PlayerTap(); };
+            EngineLoop.RunUntil(() => scene.StateName == "result", 2000);
+
+            var battle = scene.BattleInfo;
+            Assert.True(scene.StateName == "result", "stopped in " + scene.StateName + " at turn " + battle.Turn + " selfTurn " + battle.IsSelfTurn() + " other: " + other.Debug + " mainEnd " + battle.AttackingSide.IsBattleStateMainEnd + ": " + _Errors());
+            Assert.True(battle.IsGameOver && other.Info.IsGameOver);
+            Assert.Equal(battle.SelfUser.IsDead(), other.Info.OpponentUser.IsDead());
+            Assert.Equal(battle.OpponentUser.IsDead(), other.Info.SelfUser.IsDead());
+            Assert.Equal(battle.SelfUser.GetCurrentLife(), other.Info.OpponentUser.GetCurrentLife());
+            Assert.Equal(battle.OpponentUser.GetCurrentLife(), other.Info.SelfUser.GetCurrentLife());
+            Assert.True(battle.SelfUser.IsDead() != battle.OpponentUser.IsDead());
+            Assert.True(EngineLoop.Exceptions.Count == 0, _Errors());
+        }
+
+        private static PhotonClient s_host;
+        private static PhotonClient s_guest;
+        private static PhotonClient s_second;
+        private static readonly Dictionary<PhotonClient, GameObject> s_views = new Dictionary<PhotonClient, GameObject>();
+
+        /// <summary>
+        /// The other device's side of the battle: its rules engine (the battle info of its own switch's parameter),
+        /// the battle states' rules steps phase by phase, each waiting phase ended by both devices' go-ahead; its own
+        /// turns (the guardian power while it has the mana, then turn end) and its go-aheads sent by the game's
+        /// BattleMessageHandler over its connection; the battle scene's commands received on its network object.
+        /// </summary>
+        private sealed class OtherDevice : MonoBehaviour
+        {
+            private BattleLogic _logic;
+            private BattleMessageHandler _sender;
+            private Dictionary<string, string> _nextPhase;
+            private string _phase = "init";
+            private bool _waiting;
+            private int _mainFrames;
+            private int _sent;
+            private int _received;
+
+            public string Debug { get { return _phase + " waiting " + _waiting + " sent " + _sent + " recv " + _received + " turn " + Info.Turn + " selfTurn " + Info.IsSelfTurn() + " mainEnd " + Info.AttackingSide.IsBattleStateMainEnd; } }
+
+            public BattleInfo Info
+            {
+                get { return _logic.BattleInfo; }
+            }
+
+            public static OtherDevice Join(BattleSceneParam param, Dictionary<string, string> nextPhase)
+            {
+                var network = NetworkFactory.Create(new NetworkFactory.Config { ApplicationId = "casual-app" });
+                var device = Object.FindObjectsOfType<PhotonView>().Single().gameObject.AddComponent<OtherDevice>();
+                device._sender = new GameObject("BattleMessages").AddComponent<BattleMessageHandler>();
+                device._sender.Init(network);
+                var info = new BattleInfo();
+                info.InitializeBattleDataByBattleInitParam(new BattleInitParamService().CreateBattleInitParam(param));
+                device._logic = new BattleLogic(info);
+                device._nextPhase = nextPhase;
+                return device;
+            }
+
+            private void Update()
+            {
+                if (Info.IsGameOver || (_waiting && _received < _sent))
+                {
+                    return;
+                }
+                if (_waiting)
+                {
+                    _waiting = false;
+                    _phase = _nextPhase[_phase];
+                    _Enter();
+                }
+                if (_phase == "ending")
+                {
+                    // The ending state goes on to the next turn's beginning itself, without waiting.
+                    _phase = "beginning";
+                    _Enter();
+                }
+                if (_Step())
+                {
+                    _waiting = true;
+                    _sent++;
+                    _sender.EnableGotoNextPhase();
+                }
+            }
+
+            /// <summary>What the battle states do to the rules engine as a phase begins.</summary>
+            private void _Enter()
+            {
+                var self = Info.SelfUser;
+                var opponent = Info.OpponentUser;
+                if (_phase == "giveOpeningHand")
+                {
+                    bool selfAttacking = Info.IsSelfUser(Info.AttackingSide.UserId);
+                    for (int i = 0; i < (selfAttacking ? Config.INITIAL_CARD_NUM : Config.INITIAL_CARD_NUM + 1); i++)
+                    {
+                        self.AddCardToHand(self.DrawCard());
+                    }
+                    _logic.DrawCard(opponent.UserId, opponent.UserId, selfAttacking ? Config.INITIAL_CARD_NUM + 1 : Config.INITIAL_CARD_NUM);
+                    _logic.DoMulligan(self.UserId, new uint[0]);
+                    _sender.DoMulligan(self.UserId, new uint[0]);
+                }
+                else if (_phase == "beginning")
+                {
+                    _logic.TurnStart(Info.AttackingSide.UserId, Info.AttackingSide.UserId);
+                }
+                else if (_phase == "main")
+                {
+                    Info.AttackingSide.BattleStateMainStart();
+                    _mainFrames = 0;
+                }
+            }
+
+            /// <summary>Whether the phase is over; the device's own turn played in its main phase.</summary>
+            private bool _Step()
+            {
+                if (_phase == "giveOpeningHand")
+                {
+                    if (!Info.OpponentUser.FinishedMulligan)
+                    {
+                        return false;
+                    }
+                    var defender = Info.GetDefenderSideUser();
+                    Info.GetSequentialCardID(defender.UserId);
+                    defender.AddCardToHand(CardInfo.Create(Config.POST_ATTACKER_BONUS_CARD_ID));
+                }
+                else if (_phase == "main" && Info.IsSelfTurn() && _mainFrames++ == 10)
+                {
+                    var self = Info.SelfUser;
+                    var target = new BattleTargetInfo(self.UserId, Info.OpponentUser.UserId);
+                    if (self.HasEnoughManaForGuardianPowerUse())
+                    {
+                        _logic.UseGuardianPower(self.UserId, self.GuardianPowerSkill, target);
+                        _sender.UseHeroPower(self.UserId, target);
+                    }
+                    _logic.TurnEnd(self.UserId, false);
+                    _sender.TurnEnd(self.UserId, false);
+                }
+                return _phase != "main" || Info.AttackingSide.IsBattleStateMainEnd;
+            }
+
+            [PunRPC]
+            private void _EnableGotoNextPhase()
+            {
+                _received++;
+            }
+
+            [PunRPC]
+            private void _DoMulligan(int userId, string cardIds)
+            {
+                _logic.DoMulligan((uint)userId, Serializer.Deserialize<uint[]>(cardIds));
+            }
+
+            [PunRPC]
+            private void _UseCard(int sequentialCardId, int userId, int cardId, string targets)
+            {
+                var targetInfo = Serializer.Deserialize<BattleTargetInfo[]>(targets);
+                _logic.UseCard((uint)sequentialCardId, (uint)userId, CardInfo.Create((uint)cardId), targetInfo[0], targetInfo[1]);
+            }
+
+            [PunRPC]
+            private void _Attack(int userId, int fieldIndex, string target)
+            {
+                _logic.Attack((uint)userId, (uint)fieldIndex, Serializer.Deserialize<BattleTargetInfo>(target));
+            }
+
+            [PunRPC]
+            private void _UseHeroPower(int userId, string target)
+            {
+                _logic.UseGuardianPower((uint)userId, Info.GetUserByUserId((uint)userId).GuardianPowerSkill, Serializer.Deserialize<BattleTargetInfo>(target));
+            }
+
+            [PunRPC]
+            private void _TurnEnd(int userId, bool isTimeUp)
+            {
+                _logic.TurnEnd((uint)userId, isTimeUp);
+            }
+        }
+
+        /// <summary>
+        /// Runs on one device: its connection current and the other device's network object out of sight (each device
+        /// finds only its own).
+        /// </summary>
+        private static T _OnDevice<T>(PhotonClient connection, System.Func<T> action)
+        {
+            var others = _Hide(connection);
+            T result = action();
+            others.ForEach(view => view.SetActive(true));
+            return result;
+        }
+
+        /// <summary>The device's connection made current, the other device's network object put out of sight; returns that object.</summary>
+        private static List<GameObject> _Hide(PhotonClient connection)
+        {
+            var others = Object.FindObjectsOfType<PhotonView>().Select(view => view.gameObject).Where(view => !s_views.ContainsKey(connection) || s_views[connection] != view).ToList();
+            others.ForEach(view => view.SetActive(false));
+            PhotonNetwork.Client = connection;
+            return others;
+        }
+
+        /// <summary>
+        /// The player with a deck on the server stand-in: the deck tables, the realtime server's application, PvP
+        /// open, a battle background, and the bonus card the side attacking second gets.
+        /// </summary>
+        private static void _NewPlayer()
+        {
+            var cards = DeckMasterData.FullDeckCards();
+            var deck = new UserDeck(1, "mine", DeckMasterData.Alliance, DeckMasterData.Guardian, cards, "2026/12/01 00:00:00");
+            var tables = DeckMasterData.Tables(cards.Distinct().ToDictionary(id => id, id => 3), deck);
+            var statuses = tables.OfType<CardStatusMaster>().Single().ToDict().Values.Cast<object>().ToList();
+            statuses.Add(Row(("ID", 171104L), ("AllianceId", 1L), ("Rarity", 1L), ("MaxNumInDeck", 3L), ("Power", 0L), ("Toughness", 0L), ("Cost", 0L),
+                ("Element", 0L), ("CardType", (long)CardType.Sorcery), ("TribeId", 1L), ("SkillId1", 5002L)));
+            var cardRows = tables.OfType<CardMaster>().Single().ToDict().Values.Cast<object>().ToList();
+            cardRows.Add(Row(("ID", (long)Config.POST_ATTACKER_BONUS_CARD_ID), ("CardStatusId", 171104L), ("IsGolden", false), ("ReleaseDate", "2017/01/01 00:00:00")));
+            DeckMasterData.NewPlayer(new Dictionary<uint, int>(), 0, new List<TeldaRel.Transaction.Dao>
+            {
+                new CardStatusMaster(new ArrayList(statuses)),
+                new CardMaster(new ArrayList(cardRows)),
+                // Where a unit card is put, as real card rows have it: an empty cell of the owner's field.
+                new SkillTargetMaster(new ArrayList(tables.OfType<SkillTargetMaster>().Single().ToDict().Values.Cast<object>().Append(Row(("ID", 3L),
+                    ("Type", (long)SkillTargetType.OwnerFieldNoUnit), ("Select", 0L), ("Side", (long)SkillTargetSideType.Owner), ("Place", 0L), ("IsUnit", false),
+                    ("IsTerrain", false), ("IsCell", true), ("IsPlayer", false), ("Num", (long)SkillTargetNumType.One), ("Condition", "NoUnit"))).ToList())),
+                new MultiplayServerMaster(new ArrayList { Row(("ID", 1L), ("SakashoGameId", SakashoLoginSetting.SakashoGameId), ("MultiplayServerAppId", "casual-app")) }),
+                new VariousMaster(new ArrayList
+                {
+                    Row(("ID", 1L), ("Key", "DENIED_ACCESS_PVP"), ("Value", "NO")),
+                    Row(("ID", 2L), ("Key", "STOP_BONUS_STAR_RANK_ID"), ("Value", "100")),
+                    Row(("ID", 3L), ("Key", "RANK_MATCH_EXCLUDED_MATCHED_USER_NUM"), ("Value", "10")),
+                    Row(("ID", 4L), ("Key", "STOP_CPU_MATCHING_RANK_ID"), ("Value", "100")),
+                    Row(("ID", 5L), ("Key", "BEGINNER_MATCHING_THRESHOLD_RANK_ID"), ("Value", "0")),
+                    Row(("ID", 6L), ("Key", "PVP_NUM_DIVIDE_RATE"), ("Value", "10")),
+                }),
+                new RankMaster(new ArrayList
+                {
+                    Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
+                }),
+                new RankMatchMaster(new ArrayList
+                {
+                    Row(("ID", 20001L), ("UniqueKey", "rank_match_20001"), ("StartTime", "2020/01/01 00:00:00"), ("EndTime", "2099/12/31 23:59:59")),
+                }),
+                new PvpCpuMaster(new ArrayList()),
+                new BattleBackgroundMaster(new ArrayList { Row(("ID", 1L), ("BackgroundId", 1L), ("BgmName", "bgm_battle"), ("IsRandomAvailable", true)) }),
+            }, deck);
+            PhotonServer.Reset();
+            TeldaRel.Scene.SceneSwitchManager.GetParameterAndDelete();
+            Program.UseResources();
+            SakashoServer.Now = new System.DateTime(2026, 1, 1, 3, 0, 0, System.DateTimeKind.Utc);
+        }
+
+        /// <summary>
+        /// One device's casual scene as the program builds it, its profile carrying its game server user id. The first
+        /// device's root starts it; the second device's scene is built without its root and its controller initialized
+        /// as its init state does (the scene singleton would find the first device's).
+        /// </summary>
+        private static CasualSceneController _CasualScene(PhotonClient connection, uint sakashoUserId)
+        {
+            var tx = new StorableDaoTransaction();
+            new UserProfileRepository().Store(new UserProfileModel(1, "player " + sakashoUserId, 1, sakashoUserId, 0, 0, 0, false, false, false, 0, 0,
+                "2026/12/13 00:00:00", "", "2026/12/13 00:00:00", true), tx);
+            ServerSession.Wait(tx.Commit());
+            bool first = sakashoUserId == _HostUserId;
+            var root = _OnDevice(connection, () => Program.BuildScene("Casual", withRoot: first));
+            var controller = root.GetComponentInChildren<CasualSceneController>();
+            if (first)
+            {
+                EngineLoop.RunFrames(30);
+            }
+            else
+            {
+                _OnDevice(connection, () => { controller.Initialize(); return 0; });
+            }
+            // The engine of this process has one scene for both devices: each keeps its objects when a scene loads.
+            Object.DontDestroyOnLoad(root);
+            Assert.True(Object.FindObjectsOfType<PhotonView>().Length > s_views.Count, "no network object: " + root.GetComponentInChildren<ManaStateMachine>().CurrentState?.StateName + _Errors());
+            s_views[connection] = Object.FindObjectsOfType<PhotonView>().Select(view => view.gameObject).Single(view => !s_views.ContainsValue(view));
+            Object.DontDestroyOnLoad(s_views[connection]);
+            return controller;
+        }
+
+        /// <summary>The taps on one device: private match, the deck's frame, yes; returns the room window.</summary>
+        private static RoomCreateModalWindow _ChooseDeck(CasualSceneController scene, PhotonClient connection)
+        {
+            PhotonNetwork.Client = connection;
+            scene.GetComponentInChildren<Mana.GameComponent.Casual.UI.Main.CasualMainContainer>(true).OnPrivateMatchClicked();
+            EngineLoop.RunFrames(30);
+            scene.GetComponentsInChildren<DeckBaseContainer>(true).First(container => container.GetDeck() != null && container.GetDeck().ID == 1).OnFrameClicked();
+            scene.GetComponentInChildren<ConfirmDeckModalWindow>(true).ClickYesButton();
+            EngineLoop.RunFrames(10);
+            var window = scene.GetComponentInChildren<RoomCreateModalWindow>(true);
+            Assert.True(window.IsOpen, "no room window: " + _Errors());
+            PhotonNetwork.Client = connection;
+            return window;
+        }
+
+        private static string _Errors()
+        {
+            return string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString()));
         }
     }
 }
