@@ -97,24 +97,39 @@ namespace Mana.Tests.BattleScene
             Assert.True(firstParam != null && Object.FindObjectOfType<BattleRoot>() != null, "no battle: " + _Errors());
             Assert.Equal(BattleType.PrivateBattle, firstParam.Type);
 
-            // The battle scene in its network mode; the other device joins in once it has connected.
+            // The battle scene in its network mode; then the other device's side, whose messages the matching held back
+            // (its queue paused at the match) until its battle message handler takes them.
             var scene = BattleScene.Find();
             EngineLoop.RunUntil(() => scene.SceneController.BattleMode != null, 60);
             hidden.ForEach(view => view.SetActive(true));
             Assert.IsType<BattleModeVS>(scene.SceneController.BattleMode);
             var other = _OnDevice(s_second == s_host ? s_guest : s_host, () => OtherDevice.Join(firstParam, scene.StateMachine.PreviousPhaseToNextPhaseMap));
 
-            EngineLoop.AfterUpdate += () => { PhotonNetwork.Client = s_second; scene.PlayerTap(); };
-            EngineLoop.RunUntil(() => scene.StateName == "result", 2000);
+            EngineLoop.AfterUpdate += () =>
+            {
+                PhotonNetwork.Client = s_second;
+                scene.PlayerTap();
+                // The result modal's screen tap, once it is open.
+                var modal = Object.FindObjectOfType<Mana.GameComponent.Battle.UI.Result.BattleResultModal>();
+                if (modal != null && modal.IsOpen)
+                {
+                    modal.OnScreenClick();
+                }
+            };
+            EngineLoop.RunUntil(() => scene.StateName == "result", 4000);
 
             var battle = scene.BattleInfo;
-            Assert.True(scene.StateName == "result", "stopped in " + scene.StateName + " at turn " + battle.Turn + " selfTurn " + battle.IsSelfTurn() + " other: " + other.Debug + " mainEnd " + battle.AttackingSide.IsBattleStateMainEnd + ": " + _Errors());
+            Assert.True(scene.StateName == "result", "stopped in " + scene.StateName + " at turn " + battle.Turn + ": " + _Errors());
             Assert.True(battle.IsGameOver && other.Info.IsGameOver);
             Assert.Equal(battle.SelfUser.IsDead(), other.Info.OpponentUser.IsDead());
             Assert.Equal(battle.OpponentUser.IsDead(), other.Info.SelfUser.IsDead());
             Assert.Equal(battle.SelfUser.GetCurrentLife(), other.Info.OpponentUser.GetCurrentLife());
             Assert.Equal(battle.OpponentUser.GetCurrentLife(), other.Info.SelfUser.GetCurrentLife());
             Assert.True(battle.SelfUser.IsDead() != battle.OpponentUser.IsDead());
+            // The result flow runs on and the network mode closes: the battle scene's device leaves the room.
+            EngineLoop.RunUntil(() => !s_second.connected, 600);
+            Assert.False(s_second.connected);
+            Assert.Equal(1, PhotonServer.Rooms.Single().playerCount);
             Assert.True(EngineLoop.Exceptions.Count == 0, _Errors());
         }
 
@@ -140,7 +155,6 @@ namespace Mana.Tests.BattleScene
             private int _sent;
             private int _received;
 
-            public string Debug { get { return _phase + " waiting " + _waiting + " sent " + _sent + " recv " + _received + " turn " + Info.Turn + " selfTurn " + Info.IsSelfTurn() + " mainEnd " + Info.AttackingSide.IsBattleStateMainEnd; } }
 
             public BattleInfo Info
             {
