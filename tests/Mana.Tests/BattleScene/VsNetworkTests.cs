@@ -336,27 +336,7 @@ namespace Mana.Tests.BattleScene
                 new SkillTargetMaster(new ArrayList(tables.OfType<SkillTargetMaster>().Single().ToDict().Values.Cast<object>().Append(Row(("ID", 3L),
                     ("Type", (long)SkillTargetType.OwnerFieldNoUnit), ("Select", 0L), ("Side", (long)SkillTargetSideType.Owner), ("Place", 0L), ("IsUnit", false),
                     ("IsTerrain", false), ("IsCell", true), ("IsPlayer", false), ("Num", (long)SkillTargetNumType.One), ("Condition", "NoUnit"))).ToList())),
-                new MultiplayServerMaster(new ArrayList { Row(("ID", 1L), ("SakashoGameId", SakashoLoginSetting.SakashoGameId), ("MultiplayServerAppId", "casual-app")) }),
-                new VariousMaster(new ArrayList
-                {
-                    Row(("ID", 1L), ("Key", "DENIED_ACCESS_PVP"), ("Value", "NO")),
-                    Row(("ID", 2L), ("Key", "STOP_BONUS_STAR_RANK_ID"), ("Value", "100")),
-                    Row(("ID", 3L), ("Key", "RANK_MATCH_EXCLUDED_MATCHED_USER_NUM"), ("Value", "10")),
-                    Row(("ID", 4L), ("Key", "STOP_CPU_MATCHING_RANK_ID"), ("Value", "100")),
-                    Row(("ID", 5L), ("Key", "BEGINNER_MATCHING_THRESHOLD_RANK_ID"), ("Value", "0")),
-                    Row(("ID", 6L), ("Key", "PVP_NUM_DIVIDE_RATE"), ("Value", "10")),
-                }),
-                new RankMaster(new ArrayList
-                {
-                    Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
-                }),
-                new RankMatchMaster(new ArrayList
-                {
-                    Row(("ID", 20001L), ("UniqueKey", "rank_match_20001"), ("StartTime", "2020/01/01 00:00:00"), ("EndTime", "2099/12/31 23:59:59")),
-                }),
-                new PvpCpuMaster(new ArrayList()),
-                new BattleBackgroundMaster(new ArrayList { Row(("ID", 1L), ("BackgroundId", 1L), ("BgmName", "bgm_battle"), ("IsRandomAvailable", true)) }),
-            }, deck);
+            }.Concat(Mana.Tests.Deck.CasualSceneTests.CasualMasters()).ToList(), deck);
             PhotonServer.Reset();
             TeldaRel.Scene.SceneSwitchManager.GetParameterAndDelete();
             Program.UseResources();

@@ -30,7 +30,7 @@ namespace Mana.Tests.Debug
         /// <summary>The CPU player beside what the casual scene reads.</summary>
         private static TeldaRel.Transaction.Dao[] CpuAndRankMasters()
         {
-            var masters = new List<TeldaRel.Transaction.Dao>(CasualDebugMenuTests.CasualMasters(Row(("ID", 4L), ("Key", "EVENT_MATCH_REWARD_EXTENSION_TIME"), ("Value", "0"))));
+            var masters = Mana.Tests.Deck.CasualSceneTests.CasualMasters(Row(("ID", 7L), ("Key", "EVENT_MATCH_REWARD_EXTENSION_TIME"), ("Value", "0"))).Where(table => !(table is PvpCpuMaster)).ToList();
             masters.Add(new PvpCpuMaster(new ArrayList
             {
                 Row(("ID", (long)NpcId), ("CpuName", "Debug CPU"), ("TitleId", 2L), ("RankId", 114L), ("Rate", 1500L),

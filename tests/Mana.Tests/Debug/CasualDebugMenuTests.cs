@@ -1,6 +1,5 @@
-using System.Collections;
 using System.Collections.Generic;
-using Mana.Dao.MasterData;
+using System.Linq;
 using Mana.GameComponent.ManaDebug.DebugMenu;
 using Mana.Repository.PlayerData;
 using Mana.Start;
@@ -8,7 +7,6 @@ using Mana.Tests.Services;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
-using static Mana.Tests.MasterRows;
 
 namespace Mana.Tests.Debug
 {
@@ -18,35 +16,6 @@ namespace Mana.Tests.Debug
     /// </summary>
     public class CasualDebugMenuTests
     {
-        /// <summary>
-        /// What the casual scene reads on its start beside the player's data: the realtime server's application, the
-        /// PvP and matching settings (and these), the player's rank and the rank match open now.
-        /// </summary>
-        internal static TeldaRel.Transaction.Dao[] CasualMasters(params IDictionary[] settings)
-        {
-            var various = new ArrayList
-            {
-                Row(("ID", 1L), ("Key", "DENIED_ACCESS_PVP"), ("Value", "NO")),
-                Row(("ID", 2L), ("Key", "STOP_CPU_MATCHING_RANK_ID"), ("Value", "100")),
-                Row(("ID", 3L), ("Key", "BEGINNER_MATCHING_THRESHOLD_RANK_ID"), ("Value", "0")),
-            };
-            various.AddRange(settings);
-            return new TeldaRel.Transaction.Dao[]
-            {
-                new MultiplayServerMaster(new ArrayList { Row(("ID", 1L), ("SakashoGameId", SakashoLoginSetting.SakashoGameId), ("MultiplayServerAppId", "casual-app")) }),
-                new VariousMaster(various),
-                new RankMaster(new ArrayList
-                {
-                    Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
-                    Row(("ID", 114L), ("NextRankId", 113L), ("PreviousRankId", 115L), ("StarBaseNum", 3L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
-                }),
-                new RankMatchMaster(new ArrayList
-                {
-                    Row(("ID", 20001L), ("UniqueKey", "rank_match_20001"), ("StartTime", "2000/01/01 00:00:00"), ("EndTime", "2099/12/31 23:59:59")),
-                }),
-            };
-        }
-
         /// <summary>The casual scene as the start builds it in a debug build (its debug menu on the root); the root starts the menu.</summary>
         internal static CasualDebug BuildCasualScene()
         {
@@ -65,7 +34,7 @@ namespace Mana.Tests.Debug
         [Fact]
         public void CasualSceneDebugMenu_SetsCoinsOnTheServer_IgnoresAMistypedNumber_AndGoesToTheTitle()
         {
-            uint playerId = PlayerServiceTests.NewInitializedPlayer(CasualMasters());
+            uint playerId = PlayerServiceTests.NewInitializedPlayer(Mana.Tests.Deck.CasualSceneTests.CasualMasters().ToArray());
             var loaded = new List<string>();
             SceneManager.SceneLoader = loaded.Add;
             try

@@ -60,26 +60,28 @@ namespace Mana.Tests.Deck
         private const uint _GuestUserId = 1002;
 
         /// <summary>
-        /// What the casual scene reads beside the deck tables: the realtime server's application, PvP open, a
-        /// battle background, a rank match season.
+        /// What the casual scene reads beside the deck tables: the realtime server's application, PvP open (and these
+        /// settings), a battle background, a rank match season.
         /// </summary>
-        private static List<TeldaRel.Transaction.Dao> _CasualMasters()
+        internal static List<TeldaRel.Transaction.Dao> CasualMasters(params IDictionary[] settings)
         {
-            return new List<TeldaRel.Transaction.Dao>
+            var various = new ArrayList
+            {
+                Row(("ID", 1L), ("Key", "DENIED_ACCESS_PVP"), ("Value", "NO")),
+                Row(("ID", 2L), ("Key", "STOP_BONUS_STAR_RANK_ID"), ("Value", "100")),
+                Row(("ID", 3L), ("Key", "RANK_MATCH_EXCLUDED_MATCHED_USER_NUM"), ("Value", "10")),
+                Row(("ID", 4L), ("Key", "STOP_CPU_MATCHING_RANK_ID"), ("Value", "100")),
+                Row(("ID", 5L), ("Key", "BEGINNER_MATCHING_THRESHOLD_RANK_ID"), ("Value", "0")),
+                Row(("ID", 6L), ("Key", "PVP_NUM_DIVIDE_RATE"), ("Value", "10")),
+            };
+            various.AddRange(settings);
+            var masters = new List<TeldaRel.Transaction.Dao>
             {
                 new MultiplayServerMaster(new ArrayList
                 {
                     Row(("ID", 1L), ("SakashoGameId", SakashoLoginSetting.SakashoGameId), ("MultiplayServerAppId", "casual-app")),
                 }),
-                new VariousMaster(new ArrayList
-                {
-                    Row(("ID", 1L), ("Key", "DENIED_ACCESS_PVP"), ("Value", "NO")),
-                    Row(("ID", 2L), ("Key", "STOP_BONUS_STAR_RANK_ID"), ("Value", "100")),
-                    Row(("ID", 3L), ("Key", "RANK_MATCH_EXCLUDED_MATCHED_USER_NUM"), ("Value", "10")),
-                    Row(("ID", 4L), ("Key", "STOP_CPU_MATCHING_RANK_ID"), ("Value", "100")),
-                    Row(("ID", 5L), ("Key", "BEGINNER_MATCHING_THRESHOLD_RANK_ID"), ("Value", "0")),
-                    Row(("ID", 6L), ("Key", "PVP_NUM_DIVIDE_RATE"), ("Value", "10")),
-                }),
+                new VariousMaster(various),
                 new RankMaster(new ArrayList
                 {
                     Row(("ID", 115L), ("NextRankId", 114L), ("PreviousRankId", 0L), ("StarBaseNum", 2L), ("NextInitRankId", 115L), ("NextInitStarNum", 0L)),
@@ -91,6 +93,7 @@ namespace Mana.Tests.Deck
                 new PvpCpuMaster(new ArrayList()),
                 new BattleBackgroundMaster(new ArrayList { Row(("ID", 1L), ("BackgroundId", 1L), ("BgmName", "bgm_battle"), ("IsRandomAvailable", true)) }),
             };
+            return masters;
         }
 
         /// <summary>
@@ -151,7 +154,7 @@ namespace Mana.Tests.Deck
                 new List<uint> { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Soldier }, "2026/12/01 00:00:00");
             var illegal = new UserDeck(2, "other guardian's card", DeckMasterData.Alliance, DeckMasterData.Guardian,
                 new List<uint> { DeckMasterData.Soldier, DeckMasterData.GuardianOnly }, "2026/12/02 00:00:00");
-            var masters = _CasualMasters();
+            var masters = CasualMasters();
             _tables.AddRange(masters.Select(table => table.GetType().FullName));
             DeckMasterData.NewPlayer(new Dictionary<uint, int> { { DeckMasterData.Soldier, 3 }, { DeckMasterData.GuardianOnly, 1 } }, 0, masters, deck, illegal);
             PhotonServer.Reset();

@@ -66,6 +66,8 @@ namespace Mana.Tests.Services
         /// </summary>
         public static void NewStart()
         {
+            // A new start of the program: what an earlier main menu left registered (its header's currency callback) is gone.
+            Mana.Tests.Menu.MainMenuSceneTests.LeaveScene();
             EngineLoop.Reset();
             TransactionManager.Reset();
             SakashoServer.Reset();
