@@ -15,6 +15,7 @@ using Mana.Repository.MasterData;
 using Mana.Scene;
 using Mana.Start;
 using Mana.Tests.Battle;
+using Mana.Tests.Services;
 using TeldaRel.Transaction;
 using UniRx;
 using UnityEngine;
@@ -164,7 +165,6 @@ namespace Mana.Tests.BattleScene
         /// </summary>
         private static void _LoadMasterData()
         {
-            BattleMasterData.Load();
             var statuses = new ArrayList
             {
                 _Status(101, CardType.Creature, 1, 2, 2, 0),
@@ -172,16 +172,19 @@ namespace Mana.Tests.BattleScene
                 _Status(201, CardType.Sorcery, 1, 0, 0, 5001),
                 _Status(171104, CardType.Sorcery, 0, 0, 0, 5002),
             };
-            HeapManager.Put(new CardStatusMaster(statuses).CloneRaw());
-            HeapManager.Put(new CardMaster(new ArrayList
+            ServerSession.GiveMasters(BattleMasterData.Tables());
+            ServerSession.GiveMasters(new TeldaRel.Transaction.Dao[]
             {
-                _Card(BattleMasterData.Soldier, 101), _Card(BattleMasterData.Giant, 102), _Card(BattleMasterData.Bolt, 201), _Card(BonusCardId, 171104),
-            }).CloneRaw());
-            // The rank match rewards table, which the game always has (empty here: no special guardian frames), so
-            // that a ranked match open at the clock's time (one another test left in the master data) finds no frame.
-            HeapManager.Put(new RankMatchRewardMaster(new ArrayList()).CloneRaw());
-            CardInfoRepository.CacheClear();
-            CardInfo.SetCardInfoRepository(new CardInfoRepository());
+                new CardStatusMaster(statuses),
+                new CardMaster(new ArrayList
+                {
+                    _Card(BattleMasterData.Soldier, 101), _Card(BattleMasterData.Giant, 102), _Card(BattleMasterData.Bolt, 201), _Card(BonusCardId, 171104),
+                }),
+                // The rank match rewards table, which the game always has (empty here: no special guardian frames), so
+                // that a ranked match open at the clock's time finds no frame.
+                new RankMatchRewardMaster(new ArrayList()),
+            });
+            ServerSession.LoadMasters();
         }
 
         private static IDictionary _Status(uint id, CardType cardType, long cost, long power, long toughness, uint skillId)
