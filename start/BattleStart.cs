@@ -1,13 +1,11 @@
-// The battle scene for the start, the way tests/Mana.Tests/BattleScene stands it up (with the same BattleSceneFiller and BattleClipEvents): a CPU (story) battle from a
-// scene parameter over a small card pool in the master data, the scene's objects made up where the scene file and
-// its prefabs would hold them, the clips' animation events fired as the clips would, and the server clock running
-// with the frames. The player's taps: the guardian power on the CPU's guardian, then turn end.
+// The battle for the start: a CPU (story) battle from a scene parameter over a small card pool in the master data,
+// handed over by a scene switch and built by Program.BuildScene (start/Scenes/Battle.cs), for a player signed in with
+// a new player's first data. The player's taps: cards dropped from hand, unit attacks, the guardian power on the CPU's
+// guardian, turn end, then the result modal.
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using Mana.Dao.MasterData;
 using Mana.GameComponent.Battle;
 using Mana.GameComponent.Battle.Controller;
@@ -20,7 +18,6 @@ using Mana.Model.SceneParameter;
 using Mana.Repository;
 using Mana.Repository.MasterData;
 using Mana.Scene;
-using MIDEFEN.Repository;
 using TeldaRel.Transaction;
 using UniRx;
 using UnityEngine;

@@ -209,7 +209,7 @@ namespace Mana.Start
         }
 
         /// <summary>With --debug-menu: the scene's debug menu on its root, with an EventSystem, as a debug build's scene holds them.</summary>
-        internal static void AddDebugMenu(GameObject root, string scene)
+        private static void AddDebugMenu(GameObject root, string scene)
         {
             Type menuType = s_debugMenu ? FindDebugMenuType(scene) : null;
             if (menuType != null)

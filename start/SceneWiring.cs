@@ -111,15 +111,6 @@ namespace Mana.Start
             return this;
         }
 
-        /// <summary>
-        /// Every reference of this type points at the one component given, instead of a new child each.
-        /// </summary>
-        public SceneWiring Share(Component component)
-        {
-            _shared[component.GetType()] = component;
-            return this;
-        }
-
         public T Build<T>(string name, Transform parent = null, Type type = null) where T : Component
         {
             var go = NewObject(name);

@@ -23,9 +23,9 @@ namespace Mana.Start
             // The backgrounds, in BgType order; the temple's holds the dust image.
             wiring.Override("GachaBgContainer._bgObjectList", owner => new List<GameObject>
             {
-                _GachaChild(owner, "Default"),
-                _GachaChild(owner, "GachaTemple").AddComponent<RawImage>().gameObject,
-                _GachaChild(owner, "Black"),
+                _Child(owner, "Default"),
+                _Child(owner, "GachaTemple").AddComponent<RawImage>().gameObject,
+                _Child(owner, "Black"),
             });
             // The card lot list: four rarity tabs for the normal lot, three for the assured one, one tab group each;
             // the odds of each rarity above the list.
@@ -59,34 +59,18 @@ namespace Mana.Start
             wiring.Override("GachaMovieResultCardDetailContainer._cardRarityTextPrefabList", owner => _GachaAnimatedPrefabs(wiring, "GachaTextAnimatorRoot"));
             wiring.Override("GachaMovieResultCardDetailContainer._cardEffectPrefabList", owner => _GachaAnimatedPrefabs(wiring, "GachaCardEffectAnimatorRoot"));
             // The alliance letters (the icon store of the alliance container), a blank picture for each alliance id.
-            wiring.Configure("ResourceStore", store =>
-            {
-                var list = (System.Collections.IList)typeof(Mana.GameComponent.Common.ResourceStore).GetField("_resourceList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(store);
-                for (int key = 0; key <= 20; key++)
-                {
-                    var resource = new Mana.GameComponent.Common.Resource();
-                    typeof(Mana.GameComponent.Common.Resource).GetField("_key", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(resource, key.ToString());
-                    typeof(Mana.GameComponent.Common.Resource).GetField("_sprite", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(resource, Sprite.Create(new Texture2D(2, 2), new Rect(0f, 0f, 2f, 2f), new Vector2(0.5f, 0.5f)));
-                    list.Add(resource);
-                }
-            });
+            wiring.Configure("ResourceStore", _AllianceNameSprites);
         }
 
-        private static GameObject _GachaChild(GameObject owner, string name)
-        {
-            GameObject child = SceneWiring.NewObject(name);
-            child.transform.SetParent(owner.transform, false);
-            return child;
-        }
 
         /// <summary>The tabs of one lot, in one tab group.</summary>
         private static List<RarityTab> _GachaTabs(SceneWiring wiring, GameObject owner, string name, int count)
         {
-            TabGroup group = _GachaChild(owner, name).AddComponent<TabGroup>();
+            TabGroup group = _Child(owner, name).AddComponent<TabGroup>();
             var tabs = new List<RarityTab>();
             for (int i = 0; i < count; i++)
             {
-                GameObject go = _GachaChild(group.gameObject, name + i);
+                GameObject go = _Child(group.gameObject, name + i);
                 go.SetActive(false);
                 RarityTab tab = go.AddComponent<RarityTab>();
                 typeof(Tab).GetField("_group", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(tab, group);
@@ -104,7 +88,7 @@ namespace Mana.Start
             for (int i = 0; i < 6; i++)
             {
                 GameObject prefab = wiring.BuildPrefab(typeof(Mana.Library.Animation.AnimatorHandler));
-                _GachaChild(prefab, childName).AddComponent<Mana.Library.Animation.AnimatorHandler>();
+                _Child(prefab, childName).AddComponent<Mana.Library.Animation.AnimatorHandler>();
                 prefabs.Add(prefab);
             }
             return prefabs;
@@ -115,7 +99,7 @@ namespace Mana.Start
             var texts = new List<Text>();
             for (int i = 0; i < count; i++)
             {
-                texts.Add(_GachaChild(owner, name + i).AddComponent<Text>());
+                texts.Add(_Child(owner, name + i).AddComponent<Text>());
             }
             return texts;
         }
@@ -129,7 +113,7 @@ namespace Mana.Start
         /// <summary>A text with its localization key.</summary>
         private static TextLocalization _GachaLocalized(GameObject owner, string name, string key)
         {
-            GameObject go = _GachaChild(owner, name);
+            GameObject go = _Child(owner, name);
             go.AddComponent<Text>();
             TextLocalization text = go.AddComponent<TextLocalization>();
             typeof(TextLocalization).GetField("_localizationKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(text, key);

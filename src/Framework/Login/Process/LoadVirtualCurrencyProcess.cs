@@ -1,3 +1,4 @@
+using System.Linq;
 using Mana.Model.PlayerData;
 using Mana.Repository.PlayerData;
 using Mana.Service;
@@ -19,14 +20,8 @@ namespace Mana.Framework.Login.Process
         public IObservable<Unit> Execute()
         {
             return new SakashoGetCurrencyRemainingProcess().StartProcess(new[] { (int)WellKnownVirtualCurrencyID.PowerGem })
-                .Do(balances =>
-                {
-                    UserVirtualCurrencyRepository repository = new UserVirtualCurrencyRepository();
-                    foreach (var balance in balances.EntryList)
-                    {
-                        repository.Store((uint)balance.CurrencyId, balance.Total);
-                    }
-                })
+                .Do(balances => new UserVirtualCurrencyRepository().Initialize(
+                    balances.EntryList.Select(balance => new UserVirtualCurrencyModel((uint)balance.CurrencyId, balance.Total))))
                 .AsUnitObservable();
         }
     }

@@ -15,7 +15,7 @@ namespace Mana.Model.Battle.Skill.TargetCondition
             return fieldIndexList.Where(fieldIndex =>
             {
                 UserCard unit = user.GetCreatureUserCardByFieldIndex(fieldIndex);
-                return unit != null && _argList.Where(arg => arg != 0).Any(type => Helper.PassiveAbilityHelper.HasPassiveAbility(unit, (Helper.PassiveAbilityHelper.PassiveAbilityType)type));
+                return unit != null && _Ids().Any(type => Helper.PassiveAbilityHelper.HasPassiveAbility(unit, (Helper.PassiveAbilityHelper.PassiveAbilityType)type));
             }).ToList();
         }
     }

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
-using Mana.Model.Card;
 
 namespace Mana.Model.Battle.Skill.TargetCondition
 {
