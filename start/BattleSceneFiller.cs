@@ -57,6 +57,10 @@ namespace Mana.Start
             {
                 return typeof(Mana.GameComponent.Battle.UI.Result.BattleResultModal);
             }
+            if (fieldName == "_drawPenaltyEffectPrefab")
+            {
+                return typeof(Mana.GameComponent.Battle.UI.Hand.DrawPenalty);
+            }
             string n = fieldName.TrimStart('_');
             int i = n.IndexOf("Prefab", StringComparison.OrdinalIgnoreCase);
             if (i > 0)

@@ -26,12 +26,15 @@ namespace Mana.Tests.Arena
             ArenaScene.Leave();
         }
 
+        /// <summary>The new player's first deck holds these four times.</summary>
+        private static readonly uint[] FirstDeck = { Mana.Tests.Battle.BattleMasterData.Soldier, Mana.Tests.Battle.BattleMasterData.Soldier, Mana.Tests.Battle.BattleMasterData.Giant };
+
         /// <summary>A banned card (its status says so): a deck holding it may not enter a match.</summary>
         private const uint _Outlaw = 1090;
 
         /// <summary>
-        /// The master tables the server holds: the services' (the new player's first deck: Soldier, Soldier, Giant),
-        /// a second first deck with the banned Outlaw, the colosseum's (season, ranks, event) and what the scene reads
+        /// The master tables the server holds: the services' (the new player's first deck: Soldier, Soldier, Giant four times),
+        /// a second first deck with the banned Outlaw, the second attacker's bonus card, the colosseum's (season, ranks, event) and what the scene reads
         /// beside them (the matching's settings, the realtime server, the ranking rewards, the CPUs of rank G and of
         /// the event, the backgrounds); a table given in <paramref name="replacing"/> takes the place of its type's.
         /// </summary>
@@ -45,13 +48,15 @@ namespace Mana.Tests.Arena
             var cardRows = new ArrayList(tables.OfType<CardMaster>().Single().ToDict().Values.Cast<object>().ToList());
             var outlaw = new Hashtable((IDictionary)cardRows[0]) { ["ID"] = (long)_Outlaw, ["CardStatusId"] = 190L };
             cardRows.Add(outlaw);
+            // The bonus card of the side attacking second (a bolt here).
+            cardRows.Add(new Hashtable((IDictionary)cardRows[0]) { ["ID"] = (long)Mana.Tests.BattleScene.BattleScene.BonusCardId, ["CardStatusId"] = 201L });
             tables.RemoveAll(t => t is CardStatusMaster || t is CardMaster || t is InitDeckMaster);
             tables.Add(new CardStatusMaster(statusRows));
             tables.Add(new CardMaster(cardRows));
             tables.Add(new InitDeckMaster(new ArrayList
             {
                 Row(("ID", 1L), ("AllianceId", 1L), ("GuardianId", (long)Mana.Tests.Battle.BattleMasterData.GuardianId),
-                    ("CardIds", new List<object> { (long)Mana.Tests.Battle.BattleMasterData.Soldier, (long)Mana.Tests.Battle.BattleMasterData.Soldier, (long)Mana.Tests.Battle.BattleMasterData.Giant })),
+                    ("CardIds", Enumerable.Repeat(FirstDeck, 4).SelectMany(cards => cards).Select(id => (object)(long)id).ToList())),
                 Row(("ID", 2L), ("AllianceId", 1L), ("GuardianId", (long)Mana.Tests.Battle.BattleMasterData.GuardianId),
                     ("CardIds", new List<object> { (long)Mana.Tests.Battle.BattleMasterData.Soldier, (long)_Outlaw })),
             }));
@@ -76,9 +81,10 @@ namespace Mana.Tests.Arena
             var cpuDeck = Enumerable.Repeat((object)(long)Mana.Tests.Battle.BattleMasterData.Giant, 30).ToList();
             tables.Add(new PvpCpuMaster(new ArrayList
             {
+                // The rank match's CPU of rank G holds four cards, the most an opening hand takes: its empty deck soon hurts it.
                 Row(("ID", 7L), ("BattleType", (long)Mana.Model.Battle.BattleType.RankBattle), ("BattleId", 0L), ("CpuName", "Colosseum CPU"), ("TitleId", 1L),
                     ("RankId", 115L), ("Rate", 1500L), ("AILogicType", (long)Mana.Model.Battle.AILogicType.Evaluation), ("AILogicId", 3L),
-                    ("GuardianId", (long)Mana.Tests.Battle.BattleMasterData.GuardianId), ("CardIds", cpuDeck), ("IsValid", true)),
+                    ("GuardianId", (long)Mana.Tests.Battle.BattleMasterData.GuardianId), ("CardIds", cpuDeck.Take(4).ToList()), ("IsValid", true)),
                 Row(("ID", 8L), ("BattleType", (long)Mana.Model.Battle.BattleType.EventBattle), ("BattleId", (long)ColosseumScreenTests.EventId), ("CpuName", "Event CPU"), ("TitleId", 1L),
                     ("RankId", 115L), ("Rate", 1500L), ("AILogicType", (long)Mana.Model.Battle.AILogicType.Evaluation), ("AILogicId", 3L),
                     ("GuardianId", (long)Mana.Tests.Battle.BattleMasterData.GuardianId), ("CardIds", cpuDeck), ("IsValid", true)),
@@ -188,12 +194,31 @@ namespace Mana.Tests.Arena
             Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
             Assert.Equal("BattleScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.Equal(Mana.Model.Battle.BattleType.RankBattle, battle.Type);
-            Assert.Equal(new[] { Mana.Tests.Battle.BattleMasterData.Soldier, Mana.Tests.Battle.BattleMasterData.Soldier, Mana.Tests.Battle.BattleMasterData.Giant }, battle.SelfCardIds);
+            Assert.Equal(Enumerable.Repeat(FirstDeck, 4).SelectMany(cards => cards), battle.SelfCardIds);
             Assert.Equal(0u, battle.OpponentUserId);
-            Assert.Equal(Enumerable.Repeat(Mana.Tests.Battle.BattleMasterData.Giant, 30), battle.OpponentCardIds);
+            Assert.Equal(Enumerable.Repeat(Mana.Tests.Battle.BattleMasterData.Giant, 4), battle.OpponentCardIds);
 
-            // A win: one of rank G's two stars. Again (the result's "again": the deck select), a loss keeps it.
-            RegisterResult(battle, true);
+            // The battle handed over, built by the start and played on the screen's handlers to a win; its result
+            // modal tapped: the battle's result registers it (one of rank G's two stars) and shows the rank match's result.
+            var scene = Mana.Tests.BattleScene.BattleScene.Switch(battle);
+            Mana.GameComponent.Battle.UI.Result.RankMatchBattleResultModal rankResult = null;
+            System.Action taps = () =>
+            {
+                scene.PlayerTap();
+                var modal = UnityEngine.Object.FindObjectOfType<Mana.GameComponent.Battle.UI.Result.BattleResultModal>();
+                if (modal != null && modal.IsOpen && rankResult == null)
+                {
+                    modal.OnScreenClick();
+                }
+                rankResult = rankResult ?? UnityEngine.Object.FindObjectOfType<Mana.GameComponent.Battle.UI.Result.RankMatchBattleResultModal>();
+            };
+            EngineLoop.AfterUpdate += taps;
+            EngineLoop.RunUntil(() => rankResult != null && rankResult.IsOpen, 8000);
+            EngineLoop.AfterUpdate -= taps;
+            Assert.True(rankResult != null && rankResult.IsOpen && EngineLoop.Exceptions.Count == 0, scene.StateName + " " + ArenaScene.Errors());
+            Assert.True(scene.BattleInfo.OpponentUser.IsDead());
+
+            // Again (the result's "again": the deck select), a loss keeps the star.
             root = ArenaScene.Enter(Scenes.Colosseum, new ColosseumSceneParam(ColosseumSceneParam.State.RankDeck));
             Assert.Equal((1u, 1u), (RankMatch(root).WinNum, RankMatch(root).StartNum));
             RegisterResult(ChooseDeckAndMatch(root, 1), false);
