@@ -57,6 +57,14 @@ namespace Mana.Start
             {
                 return typeof(Mana.GameComponent.Battle.UI.Result.BattleResultModal);
             }
+            if (fieldName == "_achievementWindowPrefab")
+            {
+                return typeof(Mana.GameComponent.Achivement.UI.AchievedWindow);
+            }
+            if (fieldName == "_drawPenaltyEffectPrefab")
+            {
+                return typeof(Mana.GameComponent.Battle.UI.Hand.DrawPenalty);
+            }
             string n = fieldName.TrimStart('_');
             int i = n.IndexOf("Prefab", StringComparison.OrdinalIgnoreCase);
             if (i > 0)

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Mana.GameComponent.Battle.UI.Result;
@@ -5,25 +6,28 @@ using Mana.Repository.PlayerData;
 using Mana.Tests.Services;
 using UnityEngine;
 using Xunit;
-using static Mana.Tests.Battle.BattleMasterData;
+using Mana.Model.Deck;
+using Mana.Model.Story;
+using Mana.Tests.Deck;
 
 namespace Mana.Tests.BattleScene
 {
     /// <summary>
-    /// A story (CPU) battle switched into as the screens switch, played on the screen's handlers to its result, and the
-    /// result state run to its end: the result modals tapped through and the result saved on the server.
+    /// A story (CPU) battle as the story scene hands its battle stage to the switch, the battle scene built from that
+    /// parameter, played on the screen's handlers to its result, the result modal tapped through and the stage clear
+    /// saved on the server.
     /// </summary>
     [Collection("Battle")]
     public class BattleResultTests
     {
         [Fact]
-        public void StoryBattle_PlayedFromHand_ResultRunsToItsEndAndIsSaved()
+        public void StoryBattle_FromTheStoryStage_PlayedToItsResult_StageClearAndRewardSaved()
         {
-            var scene = BattleScene.Start(
-                Enumerable.Repeat(new[] { Soldier, Soldier, Giant }, 6).SelectMany(cards => cards).ToArray(),
-                Enumerable.Repeat(new[] { Soldier, Soldier, Giant }, 6).SelectMany(cards => cards).ToArray(),
-                selfLife: 20, cpuLife: 4);
-            Assert.True(string.IsNullOrEmpty(new UserProfileRepository().CreateSingleOrDefault().LastBattleDateTime));
+            var param = StorySceneTests.SelectBattleStage(new UserDeck(1, "mine", DeckMasterData.Alliance, DeckMasterData.Guardian,
+                Enumerable.Repeat(DeckMasterData.Soldier, 3).ToList(), "2026/12/01 00:00:00"));
+            Assert.True(param != null, string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
+            SakashoServer.Now = new DateTime(2026, 1, 1, 3, 0, 0, DateTimeKind.Utc);
+            var scene = BattleScene.Switch(param);
             var taps = new List<string>();
             StoryBattleResultModal storyModal = null;
             EngineLoop.AfterUpdate += () =>
@@ -51,9 +55,12 @@ namespace Mana.Tests.BattleScene
             Assert.Contains("guardian power", taps);
             Assert.True(scene.BattleInfo.OpponentUser.IsDead());
             Assert.NotNull(storyModal);
-            // Saved on the server: a later start of the game reads the battle's time in the player's profile.
+            // Saved on the server: a later start of the game reads the stage cleared, its first-clear dust and the battle's time.
             ServerSession.LoadPlayerData();
-            Assert.False(string.IsNullOrEmpty(new UserProfileRepository().CreateSingleOrDefault().LastBattleDateTime));
+            Assert.Equal(StoryProgress.Cleared, new UserStoryProgressRepository().CreateByTarget(StorySceneTests.BattleStage, StoryTargetType.Stage).Progress);
+            var profile = new UserProfileRepository().CreateSingleOrDefault();
+            Assert.Equal(StorySceneTests.BattleStageDust, profile.DustNum);
+            Assert.False(string.IsNullOrEmpty(profile.LastBattleDateTime));
         }
     }
 }

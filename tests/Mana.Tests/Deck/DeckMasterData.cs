@@ -51,10 +51,14 @@ namespace Mana.Tests.Deck
                     Status(102, cost: 3, maxNum: 3, validGuardian: 0),
                     Status(103, cost: 5, maxNum: 1, validGuardian: 0),
                     Status(104, cost: 2, maxNum: 3, validGuardian: OtherGuardian),
+                    // The bonus card of the side attacking second in a battle (the guardian power's one damage).
+                    Row(("ID", 171104L), ("AllianceId", (long)Alliance), ("Rarity", 1L), ("MaxNumInDeck", 3L), ("Power", 0L), ("Toughness", 0L),
+                        ("Cost", 0L), ("Element", 0L), ("CardType", (long)CardType.Sorcery), ("TribeId", 1L), ("SkillId1", (long)_PowerSkillId)),
                 }.Cast<object>().Concat(Fillers.Select(id => Status(id / 10, cost: 1, maxNum: 3, validGuardian: 0))).ToList()),
                 new CardMaster(new ArrayList
                 {
                     Card(Soldier, 101, SoldierBuy, SoldierSell), Card(Giant, 102, 100, 20), Card(Legend, 103, 400, 100), Card(GuardianOnly, 104, 40, 10),
+                    Card(Mana.Model.Config.POST_ATTACKER_BONUS_CARD_ID, 171104, 0, 0),
                 }.Cast<object>().Concat(Fillers.Select(id => Card(id, id / 10, 40, 10))).ToList()),
                 new SkillMaster(new ArrayList
                 {
@@ -65,6 +69,9 @@ namespace Mana.Tests.Deck
                 {
                     Row(("ID", 1L), ("Type", (long)SkillTargetType.EnemyGuardian), ("Select", 0L), ("Side", (long)SkillTargetSideType.Enemy), ("Place", 0L),
                         ("IsUnit", false), ("IsTerrain", false), ("IsCell", false), ("IsPlayer", true), ("Num", (long)SkillTargetNumType.All), ("Condition", "")),
+                    // Where a unit is played in a battle: an own cell with no unit.
+                    Row(("ID", 2L), ("Type", (long)SkillTargetType.OwnerFieldNoUnit), ("Select", 0L), ("Side", (long)SkillTargetSideType.Owner), ("Place", 0L),
+                        ("IsUnit", false), ("IsTerrain", false), ("IsCell", true), ("IsPlayer", false), ("Num", (long)SkillTargetNumType.One), ("Condition", "NoUnit")),
                 }),
                 new GuardianMaster(new ArrayList { GuardianRow(Guardian), GuardianRow(OtherGuardian) }),
                 new DeckRecipeMaster(new ArrayList

@@ -32,7 +32,8 @@ namespace Mana.Tests.Deck
         private const uint _LockedEpisode = 2;
         private const uint _World = 11;
         private const uint _ScenarioStage = 111;
-        private const uint _BattleStage = 112;
+        internal const uint BattleStage = 112;
+        internal const int BattleStageDust = 50;
         private const uint _LockedStage = 113;
         private const uint _CpuBattle = 7;
         private const uint _EventEpisode = 3;
@@ -87,14 +88,14 @@ namespace Mana.Tests.Deck
                 new StoryStageMaster(new ArrayList
                 {
                     Stage(_ScenarioStage, StageType.Scenario, 0, 1, dustReward: 100),
-                    Stage(_BattleStage, StageType.Battle, _CpuBattle, 2),
-                    Stage(_LockedStage, StageType.Battle, _CpuBattle, 3, _BattleStage),
+                    Stage(BattleStage, StageType.Battle, _CpuBattle, 2, dustReward: BattleStageDust),
+                    Stage(_LockedStage, StageType.Battle, _CpuBattle, 3, BattleStage),
                     StageIn(_EventWorld, _EventStage, StageType.Battle, _CpuBattle, 1, 0),
                 }),
                 new CpuBattleMaster(new ArrayList
                 {
-                    Row(("ID", (long)_CpuBattle), ("PlayerHp", 20L), ("EnemyHp", 20L), ("AILogicType", 0L), ("AILogicId", 0L),
-                        ("EnemyCardIds", new ArrayList { (long)DeckMasterData.Soldier }), ("EnemyGuardianId", (long)DeckMasterData.OtherGuardian),
+                    Row(("ID", (long)_CpuBattle), ("PlayerHp", 20L), ("EnemyHp", 4L), ("AILogicType", 0L), ("AILogicId", 0L),
+                        ("EnemyCardIds", new ArrayList(Enumerable.Repeat((object)(long)DeckMasterData.Soldier, 10).ToList())), ("EnemyGuardianId", (long)DeckMasterData.OtherGuardian),
                         ("PlayerCardIds", new ArrayList()), ("PlayerGuardianId", 0L), ("OptionalEnemyName", ""), ("OptionalEnemyAllianceId", 0L),
                         ("IsPlayerDeckShuffle", true), ("IsEnemyDeckShuffle", true), ("IsFirstAttacker", true), ("HasTimeLimit", false), ("HasMulligan", true),
                         ("HasMenu", true), ("HasGuardianChat", false), ("BackgroundId", 1L)),
@@ -136,6 +137,26 @@ namespace Mana.Tests.Deck
             return machine != null && machine.CurrentState != null ? machine.CurrentState.StateName : "none";
         }
 
+        /// <summary>
+        /// A new player with this deck in the story scene: the battle stage selected, the deck confirmed; returns what
+        /// the story's battle start handed to the switch.
+        /// </summary>
+        internal static BattleSceneParam SelectBattleStage(UserDeck deck)
+        {
+            var controller = _StartScene(deck);
+            var episode = controller.ProgressController.CreateEpisodeList(false).Single();
+            var world = episode.GetWorldById(_World);
+            controller.TransitionController.SelectNormalWorld(world, episode, Vector3.zero);
+            EngineLoop.RunFrames(60);
+            var stage = controller.ProgressController.CreateStageList(world.WorldModel, episode.EpisodeModel).Single(s => s.StageModel.ID == BattleStage);
+            controller.TransitionController.SelectStage(stage, world, episode);
+            EngineLoop.RunFrames(30);
+            controller.GetComponentsInChildren<Mana.GameComponent.Common.UI.DeckSelect.DeckBaseContainer>(true).First(frame => frame.GetDeck() != null).OnFrameClicked();
+            controller.GetComponentInChildren<ConfirmDeckModalWindow>(true).ClickYesButton();
+            EngineLoop.RunUntil(() => DeckScene.BattleParam != null, 100);
+            return DeckScene.BattleParam;
+        }
+
         [Fact]
         public void WorldEpisodeAndStageSelect_BattleStageHandedToTheBattleScene_LockedOnesAndAnIllegalDeckRefused()
         {
@@ -156,13 +177,13 @@ namespace Mana.Tests.Deck
             transition.SelectNormalWorld(world, episode, Vector3.zero);
             EngineLoop.RunFrames(60);
             var stages = controller.ProgressController.CreateStageList(world.WorldModel, episode.EpisodeModel);
-            Assert.Equal(new uint[] { _BattleStage, _ScenarioStage }, stages.Select(s => s.StageModel.ID).OrderByDescending(id => id).ToArray());
-            transition.ShowStageDetail(stages.Single(s => s.StageModel.ID == _BattleStage));
+            Assert.Equal(new uint[] { BattleStage, _ScenarioStage }, stages.Select(s => s.StageModel.ID).OrderByDescending(id => id).ToArray());
+            transition.ShowStageDetail(stages.Single(s => s.StageModel.ID == BattleStage));
             Assert.True(controller.GetComponentInChildren<StageDetailModalWindow>(true).IsOpen);
 
             // The battle stage: the deck list. The deck with another guardian's card only gets its cards named; the
             // player's other deck is confirmed, and the battle scene gets the stage's battle.
-            transition.SelectStage(stages.Single(s => s.StageModel.ID == _BattleStage), world, episode);
+            transition.SelectStage(stages.Single(s => s.StageModel.ID == BattleStage), world, episode);
             EngineLoop.RunFrames(30);
             var frames = controller.GetComponentsInChildren<Mana.GameComponent.Common.UI.DeckSelect.DeckBaseContainer>(true).Where(frame => frame.GetDeck() != null).ToList();
             frames.First(frame => frame.GetDeck().ID == 1).OnFrameClicked();
@@ -178,7 +199,7 @@ namespace Mana.Tests.Deck
             Assert.Equal(Mana.Model.Battle.BattleType.StoryBattle, DeckScene.BattleParam.Type);
             Assert.Equal(deck.CardIdList.ToArray(), DeckScene.BattleParam.SelfCardIds);
             ServerSession.LoadPlayerData();
-            Assert.NotEqual(StoryProgress.New, new UserStoryProgressRepository().CreateByTarget(_BattleStage, StoryTargetType.Stage).Progress);
+            Assert.NotEqual(StoryProgress.New, new UserStoryProgressRepository().CreateByTarget(BattleStage, StoryTargetType.Stage).Progress);
         }
 
         [Fact]
