@@ -57,6 +57,10 @@ namespace Mana.Start
             {
                 return typeof(Mana.GameComponent.Battle.UI.Result.BattleResultModal);
             }
+            if (fieldName == "_achievementWindowPrefab")
+            {
+                return typeof(Mana.GameComponent.Achivement.UI.AchievedWindow);
+            }
             if (fieldName == "_drawPenaltyEffectPrefab")
             {
                 return typeof(Mana.GameComponent.Battle.UI.Hand.DrawPenalty);
