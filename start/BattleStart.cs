@@ -10,6 +10,10 @@ using Mana.Dao.MasterData;
 using Mana.GameComponent.Battle;
 using Mana.GameComponent.Battle.Controller;
 using Mana.GameComponent.Battle.UI.Hand;
+using Mana.Framework.GameComponent;
+using Mana.Framework.Login;
+using Mana.Framework.Login.Process;
+using Mana.Framework.UI;
 using Mana.GameComponent.Common;
 using Mana.Model.Battle;
 using Mana.Model.Battle.Skill;
@@ -41,16 +45,11 @@ namespace Mana.Start
         /// </summary>
         public static GameObject Build()
         {
-            SakashoServer.Login();
-            _LoadPlayerData();
+            _Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
             _PutCardPool();
             _PutNewPlayerData();
-            // The login's own step for a player without data, then the player's missions as the login leaves them.
-            bool committed = false;
-            new Mana.Framework.Login.Process.InitializePlayerDataProcess().Execute().Subscribe(_ => { }, e => committed = true, () => committed = true);
-            EngineLoop.RunUntil(() => committed, 100);
-            _LoadPlayerData();
-            Mana.Framework.GameComponent.GameSingleton<Mana.Scene.Mission.Manager.MissionManager>.Instance.Initialize().Subscribe();
+            // The login's own step for a player without data: the first data and the missions, read by the mission manager.
+            _Wait(new InitializePlayerDataProcess().Execute());
 
             var keywords = SkillKeywordRepository.GetKeyToSkillKeywordModelMap();
             var guardianModel = GuardianRepository.GetRepository().CreateById(GuardianId);
@@ -67,13 +66,12 @@ namespace Mana.Start
             return root;
         }
 
-        /// <summary>The player's tables read from the server into the heap, as after a login.</summary>
-        private static void _LoadPlayerData()
+        /// <summary>Runs frames until the step ends (a server answer comes on a later frame).</summary>
+        private static void _Wait(IObservable<Unit> step)
         {
-            var keys = TransactionSetting.PlayerClassFullNames.Select(name => name.Substring(name.LastIndexOf('.') + 1) + TransactionSetting.PlayerClassPrefix).ToArray();
-            bool loaded = false;
-            HeapManager.CreateLoadPlayerDataJob(keys, "LoadPlayerData").Subscribe(_ => { }, e => loaded = true, () => loaded = true);
-            EngineLoop.RunUntil(() => loaded, 100);
+            bool done = false;
+            step.Subscribe(_ => { }, e => done = true, () => done = true);
+            EngineLoop.RunUntil(() => done, 100);
         }
 
         /// <summary>What a new player's first data is made from (titles, the first deck and cards).</summary>
@@ -171,7 +169,7 @@ namespace Mana.Start
         /// <summary>The player's last battle time as the server keeps it (read again, as a later start would).</summary>
         private static string _SavedResult()
         {
-            _LoadPlayerData();
+            _Wait(new LoadPlayerDataProcess().Execute());
             var profile = new Mana.Repository.PlayerData.UserProfileRepository().CreateSingleOrDefault();
             return "last battle saved on the server: " + (profile == null || string.IsNullOrEmpty(profile.LastBattleDateTime) ? "none" : profile.LastBattleDateTime);
         }
