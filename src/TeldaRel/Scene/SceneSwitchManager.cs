@@ -30,15 +30,12 @@ namespace TeldaRel.Scene
                 return false;
             }
             // A switch is in progress until its scene has loaded (at the end of the frame it was asked in): another is refused.
-            if (UnityEngine.EngineLoop.InFrame && s_loadingFrame == UnityEngine.Time.frameCount)
+            if (s_loadingFrame == UnityEngine.Time.frameCount)
             {
                 return false;
             }
-            if (UnityEngine.EngineLoop.InFrame)
-            {
-                s_loadingFrame = UnityEngine.Time.frameCount;
-                SceneManager.sceneLoaded += _OnLoaded;
-            }
+            s_loadingFrame = UnityEngine.Time.frameCount;
+            SceneManager.sceneLoaded += _OnLoaded;
             s_parameter = parameter;
             CurrentSceneName = sceneName;
             SceneManager.LoadScene(sceneName);

@@ -60,11 +60,6 @@ namespace Mana.Tests.Framework
             }
         }
 
-        private static T Wait<T>(IObservable<T> observable)
-        {
-            return ServerSession.Wait(observable);
-        }
-
         /// <summary>
         /// The title scene as the start builds it, with the test in its root's part behind the genuine check: log
         /// in, the language for downloads, and the state machine into "init", which sets the scene up and goes on to "main".
@@ -73,7 +68,7 @@ namespace Mana.Tests.Framework
         {
             GameObject root = Program.BuildScene("Title", withRoot: false);
             ManaStateMachine stateMachine = root.GetComponentInChildren<ManaStateMachine>();
-            Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
+            ServerSession.Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
             GameSingleton<AssetDownloadManager>.Instance.SetLanguage(GameSingleton<LocalizationManager>.Instance.Language);
             stateMachine.Initialize();
             Assert.True(stateMachine.Goto("init"));
@@ -102,7 +97,7 @@ namespace Mana.Tests.Framework
             GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressAsObservable.Subscribe(s => statuses.Add(s.TextKey));
             SakashoServer.Balances[100] = 30;
 
-            Wait(Observable.ReturnUnit().UsingConnectingOverlayWith(_ =>
+            ServerSession.Wait(Observable.ReturnUnit().UsingConnectingOverlayWith(_ =>
                 GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter)));
 
             int playerId = GameSingleton<LoginManager>.Instance.LoginPlayerId;
@@ -114,7 +109,7 @@ namespace Mana.Tests.Framework
 
             // The next start of the game on this device signs in as the same player.
             EngineLoop.Reset();
-            Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
+            ServerSession.Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
             Assert.Equal(playerId, GameSingleton<LoginManager>.Instance.LoginPlayerId);
         }
 
