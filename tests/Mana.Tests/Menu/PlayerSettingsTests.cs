@@ -100,7 +100,7 @@ namespace Mana.Tests.Menu
             languages.GetComponentsInChildren<RollItemListCell>(true).Single(cell => cell.Id != _startLanguage).OnClick();
             languages.OnYesClicked();
             EngineLoop.RunFrames(5);
-            root.GetComponentsInChildren<YesOrNoModalWindow>().Single(w => w.IsOpen && !(w is PulldownYesOrNoModalWindow)).OnYesClicked();
+            root.GetComponentsInChildren<YesOrNoModalWindow>().Single(w => w.IsOpen).OnYesClicked();
             EngineLoop.RunFrames(5);
             Assert.NotEqual(_startLanguage, GameSingleton<LocalizationManager>.Instance.CurrentLanguageId);
             Assert.Equal("PreProcessScene", SceneManager.GetActiveScene().name);
