@@ -71,6 +71,12 @@ namespace Mana.Start
             return this;
         }
 
+        /// <summary>
+        /// Buttons that hold their label beneath them (a Text with its TextLocalization): the common window's, whose
+        /// texts CommonModalWindow.Show sets by key.
+        /// </summary>
+        private static readonly HashSet<string> _LabelledButtons = new HashSet<string> { "CommonModalWindow._okButton", "CommonModalWindow._cancelButton" };
+
         private static int _prefabCount;
 
         /// <summary>
@@ -357,6 +363,12 @@ namespace Mana.Start
                 var child = NewObject(field.Name);
                 child.transform.SetParent(owner.transform, false);
                 var created = _Add(child, type, depth + 1);
+                if (_LabelledButtons.Contains(key))
+                {
+                    var label = NewObject("Label");
+                    label.transform.SetParent(child.transform, false);
+                    _Add(label, typeof(Mana.GameComponent.Common.UI.UGUICustom.TextLocalization), depth + 2);
+                }
                 if (_IsOnePerScene(type))
                 {
                     _shared[type] = created;

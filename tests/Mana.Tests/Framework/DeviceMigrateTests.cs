@@ -4,6 +4,7 @@ using Mana.Framework.Login;
 using Mana.Framework.Login.Process;
 using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.Controller;
+using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.DeviceMigrate;
 using Mana.GameComponent.Title.Controller;
 using Mana.Tests.Services;
@@ -44,9 +45,16 @@ namespace Mana.Tests.Framework
                 stateMachine.Initialize();
                 stateMachine.Goto("init");
                 EngineLoop.RunUntil(() => stateMachine.IsInState("main"), 30);
+                // The title's device migration button; "code", then OK on the attention window opens the code window.
                 DeviceMigrateController migrate = sceneController.GetComponentInChildren<DeviceMigrateController>(true);
-                migrate.ShowModalWindow(null);
+                migrate.ShowModalWindowFromButton();
+                migrate.GetComponentInChildren<DeviceMigrateSelectModalWindow>(true).OnClickCode();
+                CommonModalWindow attention = migrate.GetComponentInChildren<CommonModalWindow>(true);
+                Assert.True(attention.IsOpen);
+                Menu.MenuScene.Get<Button>(attention, "_okButton").onClick.Invoke();
                 DeviceMigrateModalWindow codeWindow = migrate.GetComponentInChildren<DeviceMigrateModalWindow>(true);
+                Assert.True(codeWindow.IsOpen);
+                Assert.False(attention.IsOpen);
                 codeWindow.OnClickCodePublish();
                 CodePublishModalWindow publish = migrate.GetComponentInChildren<CodePublishModalWindow>(true);
                 EngineLoop.RunUntil(() => publish.IsOpen, 30);
