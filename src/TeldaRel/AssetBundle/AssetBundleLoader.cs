@@ -26,8 +26,8 @@ namespace TeldaRel.AssetBundle
 
     public static class AssetBundleSetting
     {
-        /// <summary>The folder the "server" serves bundles from: one file per bundle, grouped by folder.</summary>
-        public static string ServerFolder = Path.Combine(Application.persistentDataPath, "AssetServer");
+        /// <summary>The folder the "server" serves bundles from: one file per bundle, grouped by folder; beside the device's data folder, not in it.</summary>
+        public static string ServerFolder = Path.GetFullPath(Path.Combine(Application.persistentDataPath, "..", "AssetServer"));
         public static string OriginalFolder = "Assets/AssetBundles";
         public static bool ShouldUseSakashoAPI = false;
         public static bool ShouldUseLocalBundlePath = true;

@@ -36,17 +36,14 @@ namespace Mana.Tests.Framework
     /// </summary>
     public class TitleTests : System.IDisposable
     {
-        private readonly string _assetServer = Path.Combine(Path.GetTempPath(), "mana-title-test-assets-" + System.Guid.NewGuid().ToString("N"));
-
         public TitleTests()
         {
             Program.UseResources();
             ServerSession.NewStart();
             PlayerPrefs.DeleteKey("TermsOfAgree_" + GameSingleton<LocalizationManager>.Instance.Language);
-            // The asset bundle server: empty unless a test puts bundles there.
-            AssetBundleSetting.ServerFolder = _assetServer;
-            AssetBundleIndexInfo.CacheBasePath = _assetServer + "-cache";
-            Directory.CreateDirectory(Path.Combine(_assetServer, "Common"));
+            // The asset bundle server (its default folder): empty unless a test puts bundles there; the device has none.
+            _DeleteAssetFolders();
+            Directory.CreateDirectory(Path.Combine(AssetBundleSetting.ServerFolder, "Common"));
         }
 
         public void Dispose()
@@ -54,7 +51,12 @@ namespace Mana.Tests.Framework
             UnityEngine.SceneManagement.SceneManager.SceneLoader = null;
             Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
             PresentBoxController.ResetFetchedResultCache();
-            foreach (string folder in new[] { _assetServer, _assetServer + "-cache" }.Where(Directory.Exists))
+            _DeleteAssetFolders();
+        }
+
+        private static void _DeleteAssetFolders()
+        {
+            foreach (string folder in new[] { AssetBundleSetting.ServerFolder, AssetBundleIndexInfo.CacheBasePath }.Where(Directory.Exists))
             {
                 Directory.Delete(folder, true);
             }
@@ -142,8 +144,8 @@ namespace Mana.Tests.Framework
         [Fact]
         public void BehindTheCheck_TermsDownloadAndMasterData_NewPlayerLandsInTheMainMenuWithTheInitialData()
         {
-            File.WriteAllBytes(Path.Combine(_assetServer, "Common", "title.bundle"), new byte[300]);
-            File.WriteAllBytes(Path.Combine(_assetServer, "Common", "font.bundle"), new byte[200]);
+            File.WriteAllBytes(Path.Combine(AssetBundleSetting.ServerFolder, "Common", "title.bundle"), new byte[300]);
+            File.WriteAllBytes(Path.Combine(AssetBundleSetting.ServerFolder, "Common", "font.bundle"), new byte[200]);
             ServerSession.GiveMasters(NewPlayerMasters());
             SakashoServer.Balances[100] = 30;
             List<string> loadedScenes = new List<string>();
@@ -238,10 +240,14 @@ namespace Mana.Tests.Framework
         }
 
         [Fact]
-        public void SupportWindow_CacheClearConfirmed_DeletesTheDeviceCacheAndShowsTheClearedWindow()
+        public void SupportWindow_CacheClearConfirmed_DeletesTheDeviceCacheNotTheServers_TheNextStartAsksForTheDownloadAgain()
         {
-            string cached = Path.Combine(Application.persistentDataPath, "CachedAssets");
-            Directory.CreateDirectory(cached);
+            // A device that has agreed to the terms and downloaded the title's bundle.
+            File.WriteAllBytes(Path.Combine(AssetBundleSetting.ServerFolder, "Common", "title.bundle"), new byte[300]);
+            ServerSession.Wait(GameSingleton<AssetDownloadManager>.Instance.StartDownload(AssetDownloadGroupDefinition.GetAssetGroupStrings(AssetDownloadGroupDefinition.AssetGroups.All)));
+            GameSingleton<LocalizationManager>.Instance.SetAgreedTermsOfServiceTime(System.DateTime.UtcNow.ToString("o"));
+            List<string> loadedScenes = new List<string>();
+            UnityEngine.SceneManagement.SceneManager.SceneLoader = loadedScenes.Add;
             TitleContainer title;
             TitleTransitionController transition = StartTitleBehindTheCheck(out title);
 
@@ -253,9 +259,21 @@ namespace Mana.Tests.Framework
             confirm.OnYesClicked();
             EngineLoop.RunFrames(5);
 
-            Assert.False(Directory.Exists(cached));
-            Assert.True(transition.GetComponentInChildren<DeleteCacheCompleteModalWindow>(true).IsOpen);
+            // The device's downloads are gone, the servers keep theirs; done goes back to the game's first scene.
+            Assert.False(Directory.Exists(AssetBundleIndexInfo.CacheBasePath));
+            Assert.True(File.Exists(Path.Combine(RawAssetSettings.ServerFolder, RawAssetSettings.IndexName)));
+            DeleteCacheCompleteModalWindow complete = transition.GetComponentInChildren<DeleteCacheCompleteModalWindow>(true);
+            Assert.True(complete.IsOpen);
+            complete.Confirm();
+            Assert.Equal(new[] { "PreProcessScene" }, loadedScenes);
             Assert.Empty(EngineLoop.Exceptions);
+
+            // The title's next start asks for the download again.
+            EngineLoop.Reset();
+            transition = StartTitleBehindTheCheck(out title);
+            title.OnStartButtonClicked();
+            EngineLoop.RunUntil(() => transition.CurrentStep == "asset download confirm", 30);
+            Assert.Equal("asset download confirm", transition.CurrentStep);
         }
     }
 }

@@ -111,13 +111,12 @@ namespace Mana.Tests.Services
         }
 
         /// <summary>
-        /// The raw asset server of this test run: every text table of the master context with no rows, in each
-        /// language's variant, and the index naming them, scrambled with the game's key as the server keeps them.
+        /// The raw asset server of this test run (in its default folder): every text table of the master context with no
+        /// rows, in each language's variant, and the index naming them, scrambled with the game's key as the server keeps them.
         /// </summary>
         private static void _UseRawAssets()
         {
-            string folder = Path.Combine(s_servers, "raw");
-            RawAssetSettings.ServerFolder = folder;
+            string folder = RawAssetSettings.ServerFolder;
             RawAssetSettings.StorageFolder = Path.Combine(s_servers, "raw-storage");
             if (Directory.Exists(folder))
             {
