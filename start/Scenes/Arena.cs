@@ -48,6 +48,7 @@ namespace Mana.Start
 
         private static void Arena(SceneWiring wiring, GameObject root)
         {
+            _ScreenTutorial(wiring);
             // Empty slots under the owner, in order, for the objects a container spawns one by one.
             List<Transform> Slots(GameObject owner, string name, int count)
             {

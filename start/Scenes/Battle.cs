@@ -38,6 +38,9 @@ namespace Mana.Start
             typeof(BattleUI).GetField("_missionProgressModalController", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .SetValue(ui, wiring.Build<MissionProgressModalController>("MissionProgressModalController", ui.transform));
             filler.Fill(ui, 0);
+            // The battle's tutorial controller gets the tutorial container every scene's has.
+            typeof(CommonTutorialController).GetField("_tutorialContainerPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(ui.GetTutorialController(), TutorialContainerPrefab(wiring));
             filler.AddFieldCells(ui);
             // The camera's animated base holds the zoom blur the guardian's death plays.
             var camera = root.GetComponentInChildren<CameraController>(true);

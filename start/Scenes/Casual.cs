@@ -21,6 +21,7 @@ namespace Mana.Start
 
         private static void Casual(SceneWiring wiring, GameObject root)
         {
+            _ScreenTutorial(wiring);
             _DeckScreens(wiring);
             wiring.Override("ModalWindowManager._modalWindowPrefabList", _ => s_casualWindows.Select(type => wiring.BuildPrefab(type)).ToList());
         }

@@ -23,6 +23,7 @@ namespace Mana.Start
 
         private static void Colosseum(SceneWiring wiring, GameObject root)
         {
+            _ScreenTutorial(wiring);
             // A text of the scene: a Text with its TextLocalization carrying the key the scene file sets.
             Func<GameObject, object> Text(string name, string key)
             {

@@ -38,6 +38,7 @@ namespace Mana.Start
 
         private static void Deck(SceneWiring wiring, GameObject root)
         {
+            _ScreenTutorial(wiring);
             _DeckScreens(wiring);
             wiring.Override("ModalWindowManager._modalWindowPrefabList", _ => s_deckWindows.Select(type => wiring.BuildPrefab(type)).ToList());
         }

@@ -19,6 +19,7 @@ namespace Mana.Start
 
         private static void Gacha(SceneWiring wiring, GameObject root)
         {
+            _ScreenTutorial(wiring);
             wiring.Sibling("Text", typeof(TextLocalization));
             // The backgrounds, in BgType order; the temple's holds the dust image.
             wiring.Override("GachaBgContainer._bgObjectList", owner => new List<GameObject>

@@ -21,6 +21,7 @@ namespace Mana.Start
     {
         private static void MainMenu(SceneWiring wiring, GameObject root)
         {
+            _ScreenTutorial(wiring);
             wiring
                 // The texts of the screens carry their localization (key) beside them.
                 .Sibling("Text", typeof(TextLocalization))

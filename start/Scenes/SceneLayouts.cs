@@ -2,6 +2,7 @@
 // fields and their components, siblings, modal window lists, asset lists). One file a scene in this folder, each a
 // part of this class with a method named like the scene: static void Title(SceneWiring wiring, GameObject root).
 using System.Reflection;
+using Mana.GameComponent.Common.UI.Tutorial;
 using UnityEngine;
 
 namespace Mana.Start
@@ -16,6 +17,33 @@ namespace Mana.Start
             {
                 layout.Invoke(null, new object[] { wiring, root });
             }
+        }
+
+        /// <summary>
+        /// The scene's tutorial controller (CommonTutorialController, in every scene that shows screen tutorials) gets
+        /// the tutorial container its scene file names.
+        /// </summary>
+        private static void _ScreenTutorial(SceneWiring wiring)
+        {
+            wiring.Override("CommonTutorialController._tutorialContainerPrefab", _ => TutorialContainerPrefab(wiring));
+        }
+
+        /// <summary>
+        /// The tutorial container a tutorial controller spawns (TutorialBase): the background a tap on it goes on from,
+        /// the base its parts go under (prefabs loaded by name, start/Resources/Prefabs/TutorialParts), the navigator's
+        /// picture, the alert with its text (laid out by its Hyphenation), and its own canvas group that shows or hides it.
+        /// </summary>
+        private static GameObject TutorialContainerPrefab(SceneWiring wiring)
+        {
+            wiring.Override("TutorialBase._tutorialBaseCanvasGroup", owner => owner.GetComponent<CanvasGroup>())
+                .Override("TutorialAlertContainer._alertText", owner =>
+                {
+                    var text = SceneWiring.NewObject("AlertText");
+                    text.transform.SetParent(owner.transform, false);
+                    text.AddComponent<Mana.GameComponent.Common.UI.UGUICustom.Hyphenation.Hyphenation>();
+                    return wiring.Wire(text, typeof(UnityEngine.UI.Text));
+                });
+            return wiring.BuildPrefab(typeof(TutorialBase));
         }
 
         /// <summary>

@@ -24,6 +24,7 @@ namespace Mana.Start
 
         private static void Story(SceneWiring wiring, GameObject root)
         {
+            _ScreenTutorial(wiring);
             _DeckScreens(wiring);
             wiring
                 .Prefab("NormalWorldSelectContainer._eventBannerPrefab", typeof(EventBannerButton))
