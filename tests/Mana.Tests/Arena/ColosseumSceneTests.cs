@@ -128,9 +128,12 @@ namespace Mana.Tests.Arena
         }
 
         [Fact]
-        public void Entry_TheMainMenusSwitch_TheSceneReachesItsMainStateWithTheSeasonAndTheOpenEvent()
+        public void Entry_TheMainMenusSwitch_TheSceneReachesItsMainStateWithTheSeasonAndTheOpenEvent_ItsTutorialOnTheFirstEntryOnly()
         {
             NewPlayer();
+            Mana.Tests.Menu.MainMenuSceneTests.NewDevice();
+            // The colosseum's tutorial rows are those of animation id 3.
+            Mana.Tests.Menu.ScreenTutorial.Give(3, Mana.Model.Tutorial.TutorialEventTrigger.ColosseumFirstLanding);
             var root = ArenaScene.Enter(Scenes.Colosseum, new ColosseumSceneParam());
 
             Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
@@ -138,6 +141,14 @@ namespace Mana.Tests.Arena
             var scene = root.GetComponentInChildren<ColosseumSceneController>();
             Assert.Equal(115u, scene.RankMatchControlller.CurrentUserRankMatchModel.Rank);
             Assert.Equal(1u, scene.EventMatchController.CurrentEventLeagueModel.ID);
+            // The tutorial over the main screen; the event's opening cut-in (shown once) follows once it is tapped through.
+            Assert.True(scene.NeedShowBegginingBanner());
+            Mana.Tests.Menu.ScreenTutorial.TapThrough(scene.TutorialController);
+            Assert.False(scene.NeedShowBegginingBanner());
+
+            root = ArenaScene.Enter(Scenes.Colosseum, new ColosseumSceneParam());
+            Mana.Tests.Menu.ScreenTutorial.AssertNotShown(root.GetComponentInChildren<ColosseumSceneController>().TutorialController);
+            Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
         }
 
         /// <summary>

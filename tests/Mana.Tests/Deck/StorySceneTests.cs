@@ -115,7 +115,18 @@ namespace Mana.Tests.Deck
 
         private static StorySceneController _StartScene(params UserDeck[] decks)
         {
+            _NewPlayer(decks);
+            return _EnterStory();
+        }
+
+        private static void _NewPlayer(params UserDeck[] decks)
+        {
             DeckMasterData.NewPlayer(new Dictionary<uint, int> { { DeckMasterData.Soldier, 3 }, { DeckMasterData.GuardianOnly, 1 } }, 0, _StoryTables(), decks);
+        }
+
+        /// <summary>The story scene built by the start, once it stands.</summary>
+        private static StorySceneController _EnterStory()
+        {
             Program.UseResources();
             DeckScene.BuildSwitchedScenes();
             Program.BuildScene("Story");
@@ -155,6 +166,24 @@ namespace Mana.Tests.Deck
             controller.GetComponentInChildren<ConfirmDeckModalWindow>(true).ClickYesButton();
             EngineLoop.RunUntil(() => DeckScene.BattleParam != null, 100);
             return DeckScene.BattleParam;
+        }
+
+        [Fact]
+        public void FirstLanding_ShowsTheWorldMapsTutorial_TappedThrough_NotOnTheNextLanding()
+        {
+            _NewPlayer();
+            Mana.Tests.Menu.MainMenuSceneTests.NewDevice();
+            // The story's tutorial rows are those of animation id 2.
+            Mana.Tests.Menu.ScreenTutorial.Give(2, Mana.Model.Tutorial.TutorialEventTrigger.StoryWorldSelectFirstLanding);
+
+            var controller = _EnterStory();
+            Mana.Tests.Menu.ScreenTutorial.TapThrough(controller.TutorialController);
+
+            UnityEngine.Object.Destroy(controller.transform.root.gameObject);
+            EngineLoop.RunFrames(1);
+            controller = _EnterStory();
+            Mana.Tests.Menu.ScreenTutorial.AssertNotShown(controller.TutorialController);
+            Assert.Empty(EngineLoop.Exceptions);
         }
 
         [Fact]

@@ -9,6 +9,7 @@ using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.MainMenu.Controller;
 using Mana.GameComponent.MainMenu.UI;
 using Mana.GameComponent.Tutorial;
+using Mana.Model.Tutorial;
 using Mana.Repository.PlayerData;
 using Mana.Tests.Deck;
 using Mana.Tests.Services;
@@ -114,6 +115,31 @@ namespace Mana.Tests.Menu
         internal static string State(MainMenuSceneController scene)
         {
             return MenuScene.Get<object>(MenuScene.Get<MainMenuTransitionController>(scene, "_transitionController"), "_currentState").ToString();
+        }
+
+        [Fact]
+        public void FirstLanding_AfterTheHeadsUpNotice_ShowsTheMenusTutorial_TappedThrough_NotOnTheNextLanding()
+        {
+            MenuScene.NewPlayer();
+            LoadMenuMasters();
+            // The main menu's tutorial rows are those of animation id 7.
+            ScreenTutorial.Give(7, TutorialEventTrigger.MainMenuFirstLanding);
+
+            // A new player's first landing: the heads-up notice, then, closed, the menu's tutorial over the landed menu.
+            var scene = Land();
+            scene.transform.root.GetComponentsInChildren<HeadsUpModalWindow>().Single().OnCloseClicked();
+            EngineLoop.RunFrames(60);
+            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions));
+            Assert.Equal("Default", State(scene));
+            ScreenTutorial.TapThrough(scene.TutorialController);
+
+            // The next landing (the menu built anew): no tutorial.
+            UnityEngine.Object.Destroy(scene.transform.root.gameObject);
+            EngineLoop.RunFrames(1);
+            scene = Land();
+            Assert.Equal("Default", State(scene));
+            ScreenTutorial.AssertNotShown(scene.TutorialController);
+            Assert.Empty(EngineLoop.Exceptions);
         }
 
         [Fact]

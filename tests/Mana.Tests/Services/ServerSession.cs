@@ -105,9 +105,37 @@ namespace Mana.Tests.Services
         /// <summary>The title's master data step again (a later start of the game), reading what the server holds now.</summary>
         public static void LoadMasters()
         {
+            // A later start downloads the raw assets again (the text tables the server holds now).
+            UnityEngine.Object.DestroyImmediate(RawAssetHolder.Instance.gameObject);
             MasterContextMap.UnloadAll();
             CardInfoRepository.CacheClear();
             Wait(GameSingleton<LoginManager>.Instance.ExecuteStartup(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
+        }
+
+        /// <summary>
+        /// The raw asset server holds this text table of the master context with the rows of this FlatBuffers table (the
+        /// test's input), in each language's variant; the next start (LoadMasters) reads it. A new start's server holds
+        /// it with no rows again.
+        /// </summary>
+        public static void GiveTexts(string table, byte[] flatBuffer)
+        {
+            foreach (string variant in s_variants)
+            {
+                _WriteRawAsset(table, variant, flatBuffer);
+            }
+            s_givenTexts.Add(table);
+        }
+
+        private static readonly HashSet<string> s_givenTexts = new HashSet<string>();
+
+        private static readonly string[] s_variants = new[] { SystemLanguage.Japanese, SystemLanguage.English }.Select(LocalizationManager.GetLanguageString).ToArray();
+
+        /// <summary>The table's file on the raw asset server (its name returned), scrambled with the game's key.</summary>
+        private static string _WriteRawAsset(string table, string variant, byte[] flatBuffer)
+        {
+            string fileName = table.ToLowerInvariant() + "_" + variant;
+            File.WriteAllBytes(Path.Combine(RawAssetSettings.ServerFolder, fileName), new Crypter(RawAssetSettings.Key).Encrypt(flatBuffer));
+            return fileName;
         }
 
         /// <summary>
@@ -119,8 +147,19 @@ namespace Mana.Tests.Services
             string folder = Path.Combine(s_servers, "raw");
             RawAssetSettings.ServerFolder = folder;
             RawAssetSettings.StorageFolder = Path.Combine(s_servers, "raw-storage");
+            FlatBuffers.FlatBufferBuilder empty = new FlatBuffers.FlatBufferBuilder(64);
+            empty.StartObject(1);
+            empty.Finish(empty.EndObject());
             if (Directory.Exists(folder))
             {
+                foreach (string table in s_givenTexts)
+                {
+                    foreach (string variant in s_variants)
+                    {
+                        _WriteRawAsset(table, variant, empty.SizedByteArray());
+                    }
+                }
+                s_givenTexts.Clear();
                 return;
             }
             Crypter crypter = new Crypter(RawAssetSettings.Key);
@@ -137,14 +176,9 @@ namespace Mana.Tests.Services
                         continue;
                     }
                     string table = t.GetGenericArguments()[0].Name;
-                    FlatBuffers.FlatBufferBuilder builder = new FlatBuffers.FlatBufferBuilder(64);
-                    builder.StartObject(1);
-                    builder.Finish(builder.EndObject());
-                    foreach (string variant in new[] { SystemLanguage.Japanese, SystemLanguage.English }.Select(LocalizationManager.GetLanguageString))
+                    foreach (string variant in s_variants)
                     {
-                        string fileName = table.ToLowerInvariant() + "_" + variant;
-                        File.WriteAllBytes(Path.Combine(folder, fileName), crypter.Encrypt(builder.SizedByteArray()));
-                        index[RawAssetIndex.Key(table, variant)] = fileName;
+                        index[RawAssetIndex.Key(table, variant)] = _WriteRawAsset(table, variant, empty.SizedByteArray());
                     }
                 }
             }
