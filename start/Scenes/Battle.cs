@@ -2,7 +2,6 @@
 // views and prefabs (BattleSceneFiller; the mission progress windows as the scene wiring lays them), the board's
 // cells, and the clips' animation events (BattleClipEvents). The battle itself comes from the scene parameter the
 // scene switch handed over (BattleRoot reads it).
-using System;
 using Mana.GameComponent.Battle;
 using Mana.GameComponent.Battle.Controller;
 using Mana.GameComponent.Common.Controller;
@@ -15,8 +14,6 @@ namespace Mana.Start
 {
     public static partial class SceneLayouts
     {
-        private static DateTime s_battleClockOrigin;
-
         private static void Battle(SceneWiring wiring, GameObject root)
         {
             new GameObject("BattleGameInfo").AddComponent<BattleGameInfo>().transform.SetParent(root.transform);
@@ -46,15 +43,6 @@ namespace Mana.Start
             blur.transform.SetParent(cameraBase.transform);
             blur.AddComponent<Mana.Render.PostEffect.RadialBlur>();
             BattleClipEvents.Install();
-            // The battle's turn timers read the server clock: on the server stand-in it runs with the frames.
-            s_battleClockOrigin = SakashoServer.Now.AddSeconds(-Time.time);
-            EngineLoop.BeforeUpdate -= _RunServerClock;
-            EngineLoop.BeforeUpdate += _RunServerClock;
-        }
-
-        private static void _RunServerClock()
-        {
-            SakashoServer.Now = s_battleClockOrigin.AddSeconds(Time.time);
         }
     }
 }

@@ -33,12 +33,28 @@ public static class SakashoServer
     public static int GameId { get; set; }
 
     private static System.DateTime? now;
+    private static float nowAt;
 
-    /// <summary>The server's clock (UTC): the machine's, unless set.</summary>
+    /// <summary>
+    /// The server's clock (UTC): the time set (else the machine's at the first read) goes on with the engine's frame
+    /// time (unscaled) from that moment; after the engine is reset it goes on from the time set.
+    /// </summary>
     public static System.DateTime Now
     {
-        get { return now ?? System.DateTime.UtcNow; }
-        set { now = value; }
+        get
+        {
+            float engineTime = UnityEngine.Time.realtimeSinceStartup;
+            if (now == null || engineTime < nowAt)
+            {
+                Now = now ?? System.DateTime.UtcNow;
+            }
+            return now.Value.AddSeconds(engineTime - nowAt);
+        }
+        set
+        {
+            now = value;
+            nowAt = UnityEngine.Time.realtimeSinceStartup;
+        }
     }
 
     /// <summary>Whether a store purchase for money (SakashoInAppPurchase) goes through; false (unpaid) unless a test's own call sets it.</summary>

@@ -61,6 +61,11 @@ namespace Mana.Tests.BattleScene
             var profile = new UserProfileRepository().CreateSingleOrDefault();
             Assert.Equal(StorySceneTests.BattleStageDust, profile.DustNum);
             Assert.False(string.IsNullOrEmpty(profile.LastBattleDateTime));
+            // The server's clock after the battle is the server's own: a time set goes on from there.
+            var later = new DateTime(2027, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            SakashoServer.Now = later;
+            EngineLoop.RunFrames(1);
+            Assert.InRange(SakashoServer.Now, later, later.AddSeconds(1));
         }
     }
 }
