@@ -3,7 +3,7 @@
 // scene's state machine and the states found in the scene's GameComponent namespace, the scene's controllers with
 // the layout its scene file holds (start/Scenes, one file a scene), runs frames on the engine stand-in and prints
 // what the game logs and each state it enters. Prefabs loaded by path come from start/Resources (.prefab files).
-// No art. `Battle` is a CPU battle built by BattleStart.
+// No art.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -40,13 +40,10 @@ namespace Mana.Start
             }
             // With no scene named, the game's first scene.
             string sceneName = positional.Count > 0 ? positional[0] : "PreProcess";
-            // The battle: a CPU battle from its scene parameter (BattleStart), run to its result.
-            bool battle = FindRootType(sceneName) == typeof(BattleRoot);
-            int frames = positional.Count > 1 ? int.Parse(positional[1]) : battle ? 6000 : 600;
+            int frames = positional.Count > 1 ? int.Parse(positional[1]) : 600;
 
             UseResources();
-            // The loader is set once the first scene stands (the battle's parameter is handed over by a scene switch).
-            if ((battle ? BattleStart.Build() : BuildScene(sceneName)) == null)
+            if (BuildScene(sceneName) == null)
             {
                 Console.WriteLine("start: no scene root for '" + sceneName + "'. Known: " + string.Join(", ", SceneRootTypes().Select(SceneNameOf)));
                 return 2;
@@ -72,7 +69,7 @@ namespace Mana.Start
 
             EngineLoop.EndOfFrame += TapDebugMenu;
 
-            int run = battle ? _RunBattle(frames) : EngineLoop.RunFrames(frames);
+            int run = EngineLoop.RunFrames(frames);
             Console.WriteLine("start: ran " + run + " frame(s)" + (Application.QuitRequested ? "; the game called Application.Quit" : string.Empty) + ".");
             if (TeldaRel.DeAL.AudioControlManager.Played.Count > 0)
             {
@@ -83,20 +80,6 @@ namespace Mana.Start
                 Console.WriteLine("start: " + EngineLoop.Exceptions.Count + " exception(s) in scripts.");
             }
             return 0;
-        }
-
-        /// <summary>Frames until the battle reaches its result state (and ten seconds more there for the result flow), at most maxFrames.</summary>
-        private static int _RunBattle(int maxFrames)
-        {
-            int start = Time.frameCount;
-            EngineLoop.RunUntil(() =>
-            {
-                var machine = UnityEngine.Object.FindObjectOfType<ManaBattleStateMachine>();
-                return machine != null && machine.CurrentState != null && machine.CurrentState.StateName == "result";
-            }, maxFrames);
-            EngineLoop.RunFrames(System.Math.Min(600, System.Math.Max(0, maxFrames - (Time.frameCount - start))));
-            Console.WriteLine("start: battle: " + BattleStart.Outcome());
-            return Time.frameCount - start;
         }
 
         /// <summary>
