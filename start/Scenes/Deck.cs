@@ -70,6 +70,10 @@ namespace Mana.Start
                 .Prefab("CardListBreakAlertModalWindow._cardBreakAlertItemPrefab", typeof(CardBreakAlertItem))
                 .Prefab("DeckRecipeContainer._deckRecipeBaseContainerPrefab", typeof(DeckRecipeBaseContainer))
                 .Prefab("DeckRecipeContainer._deckRecipeDeckCardContainerPrefab", typeof(DeckRecipeDeckCardContainer))
+                .Prefab("DeckRecipeCardContainerList._cardContainerPrefab", typeof(DeckRecipeDeckCardContainer))
+                // A recipe's panel shows the recipe screen's one card list (its Initialize hands it over): the panel's
+                // prefab holds none of its own.
+                .Override("DeckRecipeBaseContainer._deckRecipeCardContainerList", _ => null)
                 .Prefab("RecipeLabelContainer._recipeLabelPrefab", typeof(RecipeLabel))
                 .Prefab("RecipeSetDeckModalWindow._recipeSetDeckToggleItemPrefab", typeof(RecipeSetDeckToggleItem));
             foreach (var name in new[] { "DeckBaseContainer", "DeckAllianceContainer", "DeckGuardianContainer", "DeckLandingContainer", "DeckRecipeBaseContainer" })

@@ -1,7 +1,9 @@
 // The story scene's file (StoryScene): the deck screens it picks a deck on (as the deck scene holds them), the event
-// banner of the world map, each stage list's eyecatch and its modal window list. Art stays blank.
+// banner of the world map and its world slots, each stage list's eyecatch and its modal window list. Art stays blank.
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.Modal;
 using Mana.GameComponent.Deck.UI.Modal;
@@ -35,6 +37,25 @@ namespace Mana.Start
                     return wiring.Wire(child, owner.GetComponent<NormalStageSelectContainer>() != null ? typeof(NormalStageEyecatch) : typeof(EventStageEyecatch));
                 })
                 .Override("ModalWindowManager._modalWindowPrefabList", _ => s_storyWindows.Select(type => wiring.BuildPrefab(type)).ToList());
+            // The world map's layouts for an episode of one to six worlds: each holds that many world slots, where its
+            // world buttons are placed.
+            for (int worlds = 1; worlds <= 6; worlds++)
+            {
+                int slots = worlds;
+                wiring.Override("NormalWorldSelectContainer._worldElements" + worlds + "Prefab", _ =>
+                {
+                    var prefab = wiring.BuildPrefab(typeof(WorldElements));
+                    var slotList = (List<Transform>)typeof(WorldElements).GetField("_elementTransformList", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .GetValue(prefab.GetComponent<WorldElements>());
+                    for (int slot = 1; slot <= slots; slot++)
+                    {
+                        var child = SceneWiring.NewObject("World" + slot);
+                        child.transform.SetParent(prefab.transform, false);
+                        slotList.Add(child.transform);
+                    }
+                    return prefab;
+                });
+            }
         }
     }
 }

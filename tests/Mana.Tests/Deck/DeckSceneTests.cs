@@ -229,17 +229,33 @@ namespace Mana.Tests.Deck
         }
 
         [Fact]
-        public void Recipe_ShortCardsSaid_OwnedRecipeBecomesANewDeck()
+        public void Recipe_DetailShowsItsCards_ShortCardsSaid_OwnedRecipeBecomesANewDeck()
         {
             var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 1 }, { DeckMasterData.Giant, 1 } }, DeckMasterData.SoldierBuy);
             var transition = scene.Transition;
-            transition.ShowDeckRecipeList();
+            scene.Controller.GetComponentInChildren<Mana.GameComponent.Deck.UI.Landing.DeckLandingContainer>(true).OnDeckRecipeButtonClicked();
             Assert.Equal(DisplayState.DeckRecipeList, transition.CurrentDisplayState);
             var recipe = scene.Controller.ServiceManager.DeckRecipeService.CreateAllDeckRecipe().Single();
             scene.Settle();
             // The recipe list shows the one recipe of the open tab.
-            Assert.Equal(new uint[] { DeckMasterData.Recipe }, scene.Controller.GetComponentInChildren<DeckRecipeContainer>(true)
-                .GetCurrentAllDeckReicpeBaseContainer().Select(container => container.DeckRecipe.DeckRecipeModel.ID).ToArray());
+            var recipes = scene.Controller.GetComponentInChildren<DeckRecipeContainer>(true);
+            Assert.Equal(new uint[] { DeckMasterData.Recipe }, recipes.GetCurrentAllDeckReicpeBaseContainer().Select(container => container.DeckRecipe.DeckRecipeModel.ID).ToArray());
+
+            // The recipe's detail button shows its cards; its close button leaves it, and the list shows the recipe again.
+            recipes.GetCurrentAllDeckReicpeBaseContainer().Single().OnDeckRecipeDetailClicked();
+            scene.Settle();
+            Assert.Equal(DisplayState.DeckRecipeDetail, transition.CurrentDisplayState);
+            var cards = recipes.GetComponentsInChildren<DeckRecipeDeckCardContainer>();
+            Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Giant }, cards.Select(card => card.CardInfo.ID).OrderBy(id => id).ToArray());
+            // A card of it tapped: its detail window.
+            cards.Single(card => card.CardInfo.ID == DeckMasterData.Giant).OnClicked();
+            var cardDetail = scene.Controller.GetComponentInChildren<CardDetailModalWindow>(true);
+            Assert.True(cardDetail.IsOpen);
+            cardDetail.Hide();
+            recipes.GetCurrentAllDeckReicpeBaseContainer().Single().OnDeckRecipeDetailClicked();
+            scene.Settle();
+            Assert.Equal(DisplayState.DeckRecipeList, transition.CurrentDisplayState);
+            Assert.Equal(new uint[] { DeckMasterData.Recipe }, recipes.GetCurrentAllDeckReicpeBaseContainer().Select(container => container.DeckRecipe.DeckRecipeModel.ID).ToArray());
 
             // The recipe takes two Soldiers; one is owned.
             Assert.False(transition.ConfirmUseRecipe(recipe));

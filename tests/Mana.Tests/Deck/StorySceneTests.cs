@@ -137,6 +137,17 @@ namespace Mana.Tests.Deck
             return machine != null && machine.CurrentState != null ? machine.CurrentState.StateName : "none";
         }
 
+        /// <summary>The world map's button of this world, tapped (its stage list opens).</summary>
+        private static void _TapWorld(StorySceneController controller, uint worldId)
+        {
+            var button = controller.GetComponentsInChildren<Mana.GameComponent.Story.UI.WorldSelect.WorldButton>(true).SingleOrDefault(b => b.StoryWorld.WorldModel.ID == worldId);
+            Assert.True(button != null, "no button for world " + worldId);
+            button.ClickWorldButton();
+            EngineLoop.RunFrames(60);
+            Assert.True(controller.GetComponentInChildren<Mana.GameComponent.Story.UI.StageSelect.NormalStageSelectContainer>(true).gameObject.activeSelf, "no stage list");
+            DeckScene.AssertNoErrors();
+        }
+
         /// <summary>
         /// A new player with this deck in the story scene: the battle stage selected, the deck confirmed; returns what
         /// the story's battle start handed to the switch.
@@ -146,8 +157,7 @@ namespace Mana.Tests.Deck
             var controller = _StartScene(deck);
             var episode = controller.ProgressController.CreateEpisodeList(false).Single();
             var world = episode.GetWorldById(_World);
-            controller.TransitionController.SelectNormalWorld(world, episode, Vector3.zero);
-            EngineLoop.RunFrames(60);
+            _TapWorld(controller, _World);
             var stage = controller.ProgressController.CreateStageList(world.WorldModel, episode.EpisodeModel).Single(s => s.StageModel.ID == BattleStage);
             controller.TransitionController.SelectStage(stage, world, episode);
             EngineLoop.RunFrames(30);
@@ -173,9 +183,8 @@ namespace Mana.Tests.Deck
             var episode = episodes.Single();
             var world = episode.GetWorldById(_World);
 
-            // The world's stages: the one behind the battle stage is not shown yet.
-            transition.SelectNormalWorld(world, episode, Vector3.zero);
-            EngineLoop.RunFrames(60);
+            // The world's button: its stages, the one behind the battle stage not shown yet.
+            _TapWorld(controller, _World);
             var stages = controller.ProgressController.CreateStageList(world.WorldModel, episode.EpisodeModel);
             Assert.Equal(new uint[] { BattleStage, _ScenarioStage }, stages.Select(s => s.StageModel.ID).OrderByDescending(id => id).ToArray());
             transition.ShowStageDetail(stages.Single(s => s.StageModel.ID == BattleStage));
@@ -208,8 +217,7 @@ namespace Mana.Tests.Deck
             var controller = _StartScene();
             var episode = controller.ProgressController.CreateEpisodeList(false).Single();
             var world = episode.GetWorldById(_World);
-            controller.TransitionController.SelectNormalWorld(world, episode, Vector3.zero);
-            EngineLoop.RunFrames(60);
+            _TapWorld(controller, _World);
             var stage = controller.ProgressController.CreateStageList(world.WorldModel, episode.EpisodeModel).Single(s => s.StageModel.ID == _ScenarioStage);
 
             // The scenario stage: its start is saved, then the scenario scene (built by the switch) plays it.

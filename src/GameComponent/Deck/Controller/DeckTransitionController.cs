@@ -597,10 +597,19 @@ namespace Mana.GameComponent.Deck.Controller
 
         public void ShowDeckRecipeList()
         {
-            _HideAll();
             _selectedRecipe = null;
             var recipeList = _RecipeSearchCondition.SortAndFilter(_rootController.ServiceManager.DeckRecipeService.CreateAllDeckRecipe());
-            _deckRecipeContainer.Show(recipeList, _userCardPossession, DustNum, _RecipeSearchCondition.UserType);
+            // Shown already (a recipe's detail left, another tab): the list reloads in place, as a hide's fade would
+            // end after the new show and take its recipes down.
+            if (_deckRecipeContainer.Visible)
+            {
+                _deckRecipeContainer.Reload(recipeList, _userCardPossession, DustNum, _RecipeSearchCondition.UserType);
+            }
+            else
+            {
+                _HideAll();
+                _deckRecipeContainer.Show(recipeList, _userCardPossession, DustNum, _RecipeSearchCondition.UserType);
+            }
             _SetDisplayState(DisplayState.DeckRecipeList);
             _mainFooter.SetBackButtonAction(ShowLanding);
             _mainFooter.SetSearchButtonAction(() =>
