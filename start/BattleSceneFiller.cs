@@ -49,7 +49,7 @@ namespace Mana.Start
         /// <summary>The component a prefab field holds, by the project's naming (_fooBarPrefab holds a FooBar).</summary>
         private Type _PrefabComponent(string fieldName)
         {
-            if (fieldName == "_effectDamageNumberPrefab")
+            if (fieldName == "_effectDamageNumberPrefab" || fieldName == "_effectHealNumberPrefab" || fieldName == "_effectDivideNumberPrefab")
             {
                 return typeof(Mana.GameComponent.Battle.UI.EffectNumberChanger);
             }

@@ -48,6 +48,8 @@ namespace Mana.Start
 
         private static void Arena(SceneWiring wiring, GameObject root)
         {
+            // The run's deck and its detail, as the deck scene holds the deck screens.
+            _DeckScreens(wiring);
             // Empty slots under the owner, in order, for the objects a container spawns one by one.
             List<Transform> Slots(GameObject owner, string name, int count)
             {
@@ -130,6 +132,8 @@ namespace Mana.Start
                     .Select(tab => (ArenaRewardContentsTab)wiring.Wire(tab.gameObject, typeof(ArenaRewardContentsTab))).ToList())
                 // The alliance names, a blank sprite each.
                 .Configure("ResourceStore", _AllianceNameSprites);
+            // The gem shop the entry's gem shortage opens.
+            _GemShop(wiring);
         }
     }
 }

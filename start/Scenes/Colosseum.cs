@@ -23,6 +23,8 @@ namespace Mana.Start
 
         private static void Colosseum(SceneWiring wiring, GameObject root)
         {
+            // The deck list the rank and event matches pick a deck on, as the deck scene holds it.
+            _DeckScreens(wiring);
             // A text of the scene: a Text with its TextLocalization carrying the key the scene file sets.
             Func<GameObject, object> Text(string name, string key)
             {
@@ -82,6 +84,8 @@ namespace Mana.Start
                 // The rank match ranking's rows.
                 .Prefab("RankMatchRankingContainer._rankingListBasePrefab", typeof(RankMatchRankingList))
                 .Sibling("TextLocalization", typeof(UnityEngine.UI.Text));
+            // The reward banner's window, its description.
+            wiring.Prefab("DescriptionModalWindow._descriptionModalPrefab", typeof(Mana.GameComponent.Common.UI.Modal.AchievedDescriptionWindow));
         }
     }
 }

@@ -1,6 +1,6 @@
 // The deck scene's file (DeckScene): the prefabs its deck list, deck edit, card list and recipe screens spawn, the
 // components beside their scripts, its modal window list and the alliance icon stores; the deck screens' part is
-// shared with the scenes that pick a deck (Story, Casual). Art stays blank.
+// shared with the scenes that pick or show a deck (Story, Casual, Arena, Colosseum). Art stays blank.
 using System;
 using System.Collections;
 using System.Linq;

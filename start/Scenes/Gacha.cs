@@ -46,6 +46,8 @@ namespace Mana.Start
             wiring.Override("GachaSceneController._gemErrorModalWindow", owner => _GachaHidden(wiring.Build<GemErrorModalWindow>("GemErrorModalWindow", owner.transform)));
             // The confirm's comment: the price and the count of draws.
             wiring.Override("GachaConfirmModalWindow._commentText", owner => _GachaLocalized(owner, "CommentText", "GACHA_MODAL_CONFIRM_COMMENT"));
+            // The gem shop the gem shortage opens.
+            _GemShop(wiring);
         }
 
         /// <summary>

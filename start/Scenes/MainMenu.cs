@@ -51,20 +51,14 @@ namespace Mana.Start
                 // A mission's reward window, its animator on the window.
                 .Prefab("MissionAchievementController._achievementWindowPrefab", typeof(AchievedWindow))
                 .Override("ModalWindow._windowAnimatorHandler", owner => owner.GetComponent<AnimatorHandler>())
-                // The gem shop's windows and its row with its two frames (normal, first time only).
-                .Prefab("PowerGemPurchaseController._productConfirmModalWindowPrefab", typeof(ProductPurchaseConfirmModalWindow))
-                .Prefab("PowerGemPurchaseController._productFinishWindowPrefab", typeof(ProductFinishModalWindow))
-                .Prefab("PowerGemPurchaseController._paymentLimitModalWindowPrefab", typeof(PaymentLimitErrorModalWindow))
-                .Prefab("PowerGemPurchaseController._existingTransactionWindowPrefab", typeof(ExistingTransactionErrorModalWindow))
-                .Prefab("PowerGemPurchaseController._recoverConfirmModalWindowPrefab", typeof(ProductRecoverConfirmModalWindow))
-                .Prefab("AgeConfirmModalWindow._itemListCellPrefab", typeof(RollItemListCell))
-                .Override("ProductListBase._frameGameObject", owner => new[] { _Child(owner, "Frame"), _Child(owner, "FrameFirstTimeOnly") })
                 // The player's windows: the title and language pickers, the language confirm, the three volumes' mute marks.
                 .Prefab("PulldownYesOrNoModalWindow._itemListCellPrefab", typeof(RollItemListCell))
                 .Prefab("PlayerInfoModalWindow._changePlayerTitleNameModalPrefab", typeof(ChangeTitlePulldownModalWindow))
                 .Prefab("PlayerSettingModalWindow._changeLanguageModalWindowPrefab", typeof(ChangeLanguagePulldownModalWindow))
                 .Prefab("PlayerSettingModalWindow._changeLanguageConfirmModalWindowPrefab", typeof(YesOrNoModalWindow))
                 .Override("PlayerSettingModalWindow._volumeMuteObject", owner => new List<GameObject> { _Child(owner, "BgmMute"), _Child(owner, "SeMute"), _Child(owner, "VoiceMute") });
+            _GemShop(wiring);
+            _InductionWindows(wiring);
             // The windows the scene's ModalWindowManager opens by type (the prefab named like the class).
             wiring.Override("ModalWindowManager._modalWindowPrefabList", _ => new List<GameObject>
             {
@@ -72,6 +66,27 @@ namespace Mana.Start
                 wiring.BuildPrefab(typeof(PickupInformationModalWindow)),
                 wiring.BuildPrefab(typeof(MissionAdviceModalWindow)),
             });
+        }
+
+        /// <summary>The gem shop's windows and its row with its two frames (normal, first time only), in each scene that opens the shop.</summary>
+        private static void _GemShop(SceneWiring wiring)
+        {
+            wiring
+                .Prefab("PowerGemPurchaseController._productConfirmModalWindowPrefab", typeof(ProductPurchaseConfirmModalWindow))
+                .Prefab("PowerGemPurchaseController._productFinishWindowPrefab", typeof(ProductFinishModalWindow))
+                .Prefab("PowerGemPurchaseController._paymentLimitModalWindowPrefab", typeof(PaymentLimitErrorModalWindow))
+                .Prefab("PowerGemPurchaseController._existingTransactionWindowPrefab", typeof(ExistingTransactionErrorModalWindow))
+                .Prefab("PowerGemPurchaseController._recoverConfirmModalWindowPrefab", typeof(ProductRecoverConfirmModalWindow))
+                .Prefab("AgeConfirmModalWindow._itemListCellPrefab", typeof(RollItemListCell))
+                .Override("ProductListBase._frameGameObject", owner => new[] { _Child(owner, "Frame"), _Child(owner, "FrameFirstTimeOnly") });
+        }
+
+        /// <summary>The windows that lead the player on (a stage cleared, a rank match's result): both are induction windows.</summary>
+        private static void _InductionWindows(SceneWiring wiring)
+        {
+            wiring
+                .Prefab("InductionModalController._inductionByCharacterModalWindowPrefab", typeof(InductionModalWindow))
+                .Prefab("InductionModalController._inductionByDescriptionModalWindowPrefab", typeof(InductionModalWindow));
         }
 
         /// <summary>The localization key of a text the main menu's scripts fill, by the field that names the text.</summary>

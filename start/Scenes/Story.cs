@@ -56,6 +56,7 @@ namespace Mana.Start
                     return prefab;
                 });
             }
+            _InductionWindows(wiring);
         }
     }
 }
