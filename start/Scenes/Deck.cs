@@ -1,6 +1,6 @@
 // The deck scene's file (DeckScene): the prefabs its deck list, deck edit, card list and recipe screens spawn, the
 // components beside their scripts, its modal window list and the alliance icon stores; the deck screens' part is
-// shared with the scenes that pick a deck (Story, Casual). Art stays blank.
+// shared with the scenes that pick or show a deck (Story, Casual, Arena, Colosseum). Art stays blank.
 using System;
 using System.Collections;
 using System.Linq;
@@ -71,6 +71,10 @@ namespace Mana.Start
                 .Prefab("CardListBreakAlertModalWindow._cardBreakAlertItemPrefab", typeof(CardBreakAlertItem))
                 .Prefab("DeckRecipeContainer._deckRecipeBaseContainerPrefab", typeof(DeckRecipeBaseContainer))
                 .Prefab("DeckRecipeContainer._deckRecipeDeckCardContainerPrefab", typeof(DeckRecipeDeckCardContainer))
+                .Prefab("DeckRecipeCardContainerList._cardContainerPrefab", typeof(DeckRecipeDeckCardContainer))
+                // A recipe's panel shows the recipe screen's one card list (its Initialize hands it over): the panel's
+                // prefab holds none of its own.
+                .Override("DeckRecipeBaseContainer._deckRecipeCardContainerList", _ => null)
                 .Prefab("RecipeLabelContainer._recipeLabelPrefab", typeof(RecipeLabel))
                 .Prefab("RecipeSetDeckModalWindow._recipeSetDeckToggleItemPrefab", typeof(RecipeSetDeckToggleItem));
             foreach (var name in new[] { "DeckBaseContainer", "DeckAllianceContainer", "DeckGuardianContainer", "DeckLandingContainer", "DeckRecipeBaseContainer" })
