@@ -1,4 +1,6 @@
 using UnityEngine;
+using Mana.Framework.GameComponent;
+using Mana.Model.Card;
 using Mana.GameComponent.ManaDebug.DebugMenu;
 
 namespace Mana.Scene
@@ -25,6 +27,8 @@ namespace Mana.Scene
         {
             // 時間経過を通常に
             Time.timeScale = 1.0f;
+            // The current JST time is cached for the cards' release check (CardInfo.IsReleased).
+            CardInfo.CachedCurrentDateTime = GameSingleton<TimeManager>.Instance.GetCurrentJSTTime();
 
             // デバッグモードを起動する: in a debug build the scene's debug menu sits on the root
             if (Debug.isDebugBuild)

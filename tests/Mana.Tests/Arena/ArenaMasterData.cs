@@ -58,7 +58,6 @@ namespace Mana.Tests.Arena
         /// <summary>The tables above given to the server stand-in and read by the title's master data step.</summary>
         public static void Load()
         {
-            CardInfo.CachedCurrentDateTime = new System.DateTime(2026, 12, 13, 10, 0, 0);
             ServerSession.GiveMasters(new TeldaRel.Transaction.Dao[]
             {
                 new AllianceMaster(new ArrayList { Row(("ID", 1L)), Row(("ID", 2L)), Row(("ID", 3L)) }),
