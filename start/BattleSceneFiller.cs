@@ -8,6 +8,7 @@ using System.Reflection;
 using Mana.GameComponent.Battle;
 using Mana.GameComponent.Battle.Controller;
 using Mana.GameComponent.Battle.UI.Field;
+using Mana.GameComponent.Common.UI.UGUICustom;
 using UnityEngine;
 
 namespace Mana.Start
@@ -35,6 +36,28 @@ namespace Mana.Start
             { typeof(UnityEngine.UI.Image), new[] { typeof(Mana.GameComponent.Common.UI.UGUICustom.UIImageSplitAlpha) } },
         };
 
+        private static readonly Dictionary<string, Type> s_resultModals = new Dictionary<string, Type>
+        {
+            { "_arenaMatchBattleResultModalPrefab", typeof(Mana.GameComponent.Battle.UI.Result.ArenaBattleResultModal) },
+            { "_freeMatchBattleResultModalPrefab", typeof(Mana.GameComponent.Battle.UI.Result.FreeBattleResultModal) },
+            { "_privateMatchBattleResultModalPrefab", typeof(Mana.GameComponent.Battle.UI.Result.PrivateBattleResultModal) },
+            { "_tutorialBattleResultModalPrefab", typeof(Mana.GameComponent.Achivement.UI.DescriptionModalWindow) },
+        };
+
+        /// <summary>The keys of the texts the scene's prefabs show (the event match result's event, league, wins and losses).</summary>
+        private static readonly Dictionary<string, string> s_textKeys = new Dictionary<string, string>
+        {
+            { "EventMatchBattleResultModal._eventNameText", "BATTLE_SCENE_RESULT_EVENT_MATCH_EVENT_NAME" },
+            { "EventMatchBattleResultModal._rankNameText", "BATTLE_SCENE_RESULT_EVENT_MATCH_LEAGUE_NAME" },
+            { "EventMatchBattleResultModal._winLoseNumText", "BATTLE_SCENE_RESULT_EVENT_MATCH_WIN_LOSE_NUM" },
+        };
+
+        /// <summary>The event match result's win and loss count sits in the result container of a normal event (hidden for the other kinds).</summary>
+        private static readonly (string Owner, string Part, string Container)[] s_inside =
+        {
+            ("EventMatchBattleResultModal", "_winLoseNumText", "_eventResultContainerGameObject"),
+        };
+
         public BattleSceneFiller()
         {
             foreach (var t in s_game.GetTypes().Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType))
@@ -56,6 +79,12 @@ namespace Mana.Start
             if (fieldName == "_winModalPrefab" || fieldName == "_loseModalPrefab")
             {
                 return typeof(Mana.GameComponent.Battle.UI.Result.BattleResultModal);
+            }
+            // The result modals the result helpers create from these prefabs (the tutorial's shows its description window).
+            Type resultModal;
+            if (s_resultModals.TryGetValue(fieldName, out resultModal))
+            {
+                return resultModal;
             }
             if (fieldName == "_achievementWindowPrefab")
             {
@@ -167,8 +196,19 @@ namespace Mana.Start
                         {
                             f.SetValue(c, value);
                         }
+                        string key;
+                        if (value is TextLocalization && s_textKeys.TryGetValue(t.Name + "." + f.Name, out key))
+                        {
+                            typeof(TextLocalization).GetField("_localizationKey", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(value, key);
+                        }
                     }
                 }
+            }
+            // Parts that sit inside another part of their owner (shown and hidden with it).
+            foreach (var inside in s_inside.Where(p => p.Owner == c.GetType().Name))
+            {
+                var part = (Component)c.GetType().GetField(inside.Part, own).GetValue(c);
+                part.transform.SetParent(((GameObject)c.GetType().GetField(inside.Container, own).GetValue(c)).transform);
             }
         }
 

@@ -11,7 +11,7 @@ namespace Mana.Tests.Arena
 {
     /// <summary>
     /// The master data the arena screens read, given to the server stand-in beside the services' tables: the battle tests' card pool
-    /// (alliance 1, rarity 1) and three cards each of alliances 2 and 3 (a pick offers three different cards); a hero of each alliance that players may pick
+    /// (alliance 1, rarity 1, released in 2017) and the second attacker's bonus card, three cards each of alliances 2 and 3 (a pick offers three different cards); a hero of each alliance that players may pick
     /// (the choice offers three alliances) and one that they may not; the pick weights (every pick draws rarity 1).
     /// </summary>
     internal static class ArenaMasterData
@@ -74,6 +74,8 @@ namespace Mana.Tests.Arena
                 {
                     Card(BattleMasterData.Soldier, 101), Card(BattleMasterData.Giant, 102), Card(BattleMasterData.Bolt, 201),
                     Card(BattleMasterData.Rally, 202),
+                    // The bonus card of the side attacking second (a bolt; not a normal card, so no pick offers it).
+                    Card(Mana.Tests.BattleScene.BattleScene.BonusCardId, 201),
                     Card(2110, 211), Card(2120, 212), Card(2130, 213), Card(3110, 311), Card(3120, 312), Card(3130, 313),
                 }),
                 new GuardianMaster(new ArrayList

@@ -14,6 +14,7 @@ using Mana.GameComponent.Common.UI.Matching;
 using Mana.Model.Arena;
 using Mana.Model.Reward;
 using Mana.GameComponent.Arena.UI.RewardEffect;
+using Mana.GameComponent.Battle.UI.Result;
 using Mana.Repository.PlayerData;
 using System.Collections;
 using static Mana.Tests.MasterRows;
@@ -123,6 +124,9 @@ namespace Mana.Tests.Arena
                 {
                     Row(("ID", 1L), ("Type", (long)ArenaVariousType.PickRatioSpellCard), ("Value1", "1.0")),
                     Row(("ID", 2L), ("Type", (long)ArenaVariousType.MatchingDefaultMsecTimeout), ("Value1", "1000")),
+                    // The guide's words on the result after the first win and after the first loss.
+                    Row(("ID", 3L), ("Type", (long)ArenaVariousType.GuideCharaSettingWin), ("Value1", "1"), ("Value2", "joy"), ("Value3", "ARENA_GUIDE_WIN_1"), ("Value4", "voice_win_1")),
+                    Row(("ID", 4L), ("Type", (long)ArenaVariousType.GuideCharaSettingLose), ("Value1", "1"), ("Value2", "sad"), ("Value3", "ARENA_GUIDE_LOSE_1"), ("Value4", "voice_lose_1")),
                 }),
             });
             ServerSession.LoadMasters();
@@ -144,6 +148,25 @@ namespace Mana.Tests.Arena
             ServerSession.Wait(tx.Commit());
             typeof(Mana.GameComponent.Battle.Helper.Result.ArenaBattleResultHelper).GetMethod("_BackToArena", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .Invoke(helper, new object[] { false });
+            EngineLoop.RunFrames(60);
+            return UnityEngine.Object.FindObjectsOfType<Mana.Scene.SceneRoot>().Single().gameObject;
+        }
+
+        /// <summary>
+        /// The battle handed over, built by the start from its parameter and played on the screen's handlers to a win (retired
+        /// from its menu for a loss): the arena's result modal, and its OK once it asks for it, back to the arena.
+        /// </summary>
+        private static GameObject PlayInTheBattleScene(Mana.Model.SceneParameter.BattleSceneParam param, bool isWin)
+        {
+            var loader = UnityEngine.SceneManagement.SceneManager.SceneLoader;
+            var scene = Mana.Tests.BattleScene.BattleScene.Switch(param);
+            UnityEngine.SceneManagement.SceneManager.SceneLoader = loader;
+            var modal = scene.PlayToResult<ArenaBattleResultModal>(retire: !isWin);
+            Assert.True(modal != null && EngineLoop.Exceptions.Count == 0, scene.StateName + " " + ArenaScene.Errors());
+            Assert.Equal(isWin, scene.BattleInfo.OpponentUser.IsDead());
+            var confirm = ArenaScene.Field<Mana.Library.Animation.AnimatorHandler>(modal, "_confirmAreaHandler").gameObject;
+            EngineLoop.RunUntil(() => confirm.activeSelf, 600);
+            modal.ClickNextButton();
             EngineLoop.RunFrames(60);
             return UnityEngine.Object.FindObjectsOfType<Mana.Scene.SceneRoot>().Single().gameObject;
         }
@@ -174,11 +197,12 @@ namespace Mana.Tests.Arena
             Assert.Equal(ArenaMasterData.CardsOfAlliance(2), battle.OpponentCardIds);
             Assert.Equal(ArenaMasterData.Heroes[1], battle.OpponentGuardian.GuardianModel.ID);
 
-            // A win, then a loss: each registered on the run, the lobby back with its marks.
-            root = PlayBattle(battle, true);
+            // A win, then a loss, each played in the battle scene: its result modal's OK back to the lobby, the result registered on the run.
+            root = PlayInTheBattleScene(battle, true);
+            Assert.True(root.GetComponentInChildren<ArenaLandingOpenContainer>().gameObject.activeInHierarchy);
             root.GetComponentInChildren<ArenaLandingOpenContainer>().OnBattleStartButtonClicked();
             EngineLoop.RunUntil(() => ArenaScene.Battles.Count > 1, 600);
-            root = PlayBattle(ArenaScene.Battles[1], false);
+            root = PlayInTheBattleScene(ArenaScene.Battles[1], false);
 
             Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
             ServerSession.LoadPlayerData();

@@ -101,7 +101,7 @@ namespace Mana.Tests.Arena
         }
 
         [Fact]
-        public void EventMatch_ThreeLossesThenTheRetry_TheCpuFallbackHandsTheEventBattle_TheWinRegistered()
+        public void EventMatch_ThreeLossesThenTheRetry_TheCpuFallbackHandsTheEventBattle_ItsResultModalOpensAndTheResultIsRegistered()
         {
             ColosseumSceneTests.NewPlayer();
             PlayEventMatch(3);
@@ -126,12 +126,16 @@ namespace Mana.Tests.Arena
             Assert.Equal(EventId, battle.EventMatchId);
             Assert.Equal("Event CPU", battle.OpponentUserName);
 
-            // A win, registered by the battle result's helper: the event panel holds it.
-            ColosseumSceneTests.RegisterResult(battle, true);
+            // The battle, built by the start and played on the screen's handlers to its end: the event match's result modal,
+            // the result registered (the event panel holds it).
+            var scene = Mana.Tests.BattleScene.BattleScene.Switch(battle);
+            var result = scene.PlayToResult<Mana.GameComponent.Battle.UI.Result.EventMatchBattleResultModal>();
+            Assert.True(result != null && EngineLoop.Exceptions.Count == 0, scene.StateName + " " + ArenaScene.Errors());
+            bool won = scene.BattleInfo.OpponentUser.IsDead();
             root = ArenaScene.Enter(Mana.GameComponent.Common.Scenes.Colosseum, new ColosseumSceneParam());
             Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
             var userEventMatch = root.GetComponentInChildren<ColosseumSceneController>().EventMatchController.CurrentUserEventMatch;
-            Assert.Equal((1u, 0u), (userEventMatch.WinNum, userEventMatch.LoseNum));
+            Assert.Equal(won ? (1u, 0u) : (0u, 1u), (userEventMatch.WinNum, userEventMatch.LoseNum));
         }
 
         [Fact]

@@ -158,6 +158,60 @@ namespace Mana.Tests.BattleScene
 
         private uint _tappedTurn;
         private uint _powerTurn;
+        private bool _retired;
+
+        /// <summary>
+        /// Plays the battle on the screen's handlers (PlayerTap; to retire, once in its main state: the menu button, the menu's
+        /// retire, OK on its confirm), taps the result modal's screen once it is open, and runs until the result modal of this
+        /// type is open; returns it (null if none opened).
+        /// </summary>
+        public T PlayToResult<T>(bool retire = false, int frames = 8000) where T : Mana.GameComponent.Common.UI.ModalWindow
+        {
+            T result = null;
+            Action taps = () =>
+            {
+                if (retire && StateName == "main")
+                {
+                    if (!_retired)
+                    {
+                        _Retire();
+                    }
+                }
+                else
+                {
+                    PlayerTap();
+                }
+                var modal = UnityEngine.Object.FindObjectOfType<Mana.GameComponent.Battle.UI.Result.BattleResultModal>();
+                if (modal != null && modal.IsOpen && result == null)
+                {
+                    modal.OnScreenClick();
+                }
+                result = result ?? UnityEngine.Object.FindObjectOfType<T>();
+            };
+            EngineLoop.AfterUpdate += taps;
+            EngineLoop.RunUntil(() => result != null && result.IsOpen, frames);
+            EngineLoop.AfterUpdate -= taps;
+            return result;
+        }
+
+        private void _Retire()
+        {
+            var confirm = Root.GetComponentInChildren<Mana.GameComponent.Battle.UI.Menu.BattleConfirmModalWindow>(true);
+            var menu = Root.GetComponentInChildren<Mana.GameComponent.Battle.UI.Menu.MenuModalWindow>(true);
+            if (confirm.IsOpen)
+            {
+                confirm.ClickOkButton();
+                _retired = true;
+            }
+            else if (menu.IsOpen)
+            {
+                menu.ClickRetireButton();
+            }
+            else
+            {
+                Root.GetComponentInChildren<Mana.GameComponent.Battle.UI.Menu.MenuContainer>(true).ClickMenuButton();
+            }
+        }
 
         /// <summary>
         /// The battle tests' cards, and the bonus card that the side attacking second gets (a spell of the guardian
