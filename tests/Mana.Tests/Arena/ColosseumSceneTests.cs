@@ -201,21 +201,8 @@ namespace Mana.Tests.Arena
             // The battle handed over, built by the start and played on the screen's handlers to a win; its result
             // modal tapped: the battle's result registers it (one of rank G's two stars) and shows the rank match's result.
             var scene = Mana.Tests.BattleScene.BattleScene.Switch(battle);
-            Mana.GameComponent.Battle.UI.Result.RankMatchBattleResultModal rankResult = null;
-            System.Action taps = () =>
-            {
-                scene.PlayerTap();
-                var modal = UnityEngine.Object.FindObjectOfType<Mana.GameComponent.Battle.UI.Result.BattleResultModal>();
-                if (modal != null && modal.IsOpen && rankResult == null)
-                {
-                    modal.OnScreenClick();
-                }
-                rankResult = rankResult ?? UnityEngine.Object.FindObjectOfType<Mana.GameComponent.Battle.UI.Result.RankMatchBattleResultModal>();
-            };
-            EngineLoop.AfterUpdate += taps;
-            EngineLoop.RunUntil(() => rankResult != null && rankResult.IsOpen, 8000);
-            EngineLoop.AfterUpdate -= taps;
-            Assert.True(rankResult != null && rankResult.IsOpen && EngineLoop.Exceptions.Count == 0, scene.StateName + " " + ArenaScene.Errors());
+            var rankResult = scene.PlayToResult<Mana.GameComponent.Battle.UI.Result.RankMatchBattleResultModal>();
+            Assert.True(rankResult != null && EngineLoop.Exceptions.Count == 0, scene.StateName + " " + ArenaScene.Errors());
             Assert.True(scene.BattleInfo.OpponentUser.IsDead());
 
             // Again (the result's "again": the deck select), a loss keeps the star.

@@ -163,7 +163,7 @@ namespace Mana.Tests.BattleScene
         /// <summary>
         /// Plays the battle on the screen's handlers (PlayerTap; to retire, once in its main state: the menu button, the menu's
         /// retire, OK on its confirm), taps the result modal's screen once it is open, and runs until the result modal of this
-        /// type is open; returns it (null if none opened).
+        /// type is open or something throws; returns it (null if none opened).
         /// </summary>
         public T PlayToResult<T>(bool retire = false, int frames = 8000) where T : Mana.GameComponent.Common.UI.ModalWindow
         {
@@ -188,10 +188,11 @@ namespace Mana.Tests.BattleScene
                 }
                 result = result ?? UnityEngine.Object.FindObjectOfType<T>();
             };
+            int errors = EngineLoop.Exceptions.Count;
             EngineLoop.AfterUpdate += taps;
-            EngineLoop.RunUntil(() => result != null && result.IsOpen, frames);
+            EngineLoop.RunUntil(() => (result != null && result.IsOpen) || EngineLoop.Exceptions.Count > errors, frames);
             EngineLoop.AfterUpdate -= taps;
-            return result;
+            return result != null && result.IsOpen ? result : null;
         }
 
         private void _Retire()

@@ -61,7 +61,7 @@ namespace Mana.Tests.Deck
 
         /// <summary>
         /// What the casual scene reads beside the deck tables: the realtime server's application, PvP open (and these
-        /// settings), a battle background, a rank match season.
+        /// settings), a battle background, a rank match season and its CPU.
         /// </summary>
         internal static List<TeldaRel.Transaction.Dao> CasualMasters(params IDictionary[] settings)
         {
@@ -90,7 +90,13 @@ namespace Mana.Tests.Deck
                 {
                     Row(("ID", 20001L), ("UniqueKey", "rank_match_20001"), ("StartTime", "2020/01/01 00:00:00"), ("EndTime", "2099/12/31 23:59:59")),
                 }),
-                new PvpCpuMaster(new ArrayList()),
+                // The CPU a free match falls back to (the rank match's CPUs): four soldiers.
+                new PvpCpuMaster(new ArrayList
+                {
+                    Row(("ID", 7L), ("BattleType", (long)BattleType.RankBattle), ("BattleId", 0L), ("CpuName", "Casual CPU"), ("TitleId", 1L), ("RankId", 115L),
+                        ("Rate", 1500L), ("AILogicType", (long)AILogicType.Evaluation), ("AILogicId", 3L), ("GuardianId", (long)DeckMasterData.Guardian),
+                        ("CardIds", Enumerable.Repeat((object)(long)DeckMasterData.Soldier, 4).ToList()), ("IsValid", true)),
+                }),
                 new BattleBackgroundMaster(new ArrayList { Row(("ID", 1L), ("BackgroundId", 1L), ("BgmName", "bgm_battle"), ("IsRandomAvailable", true)) }),
             };
             return masters;
@@ -208,6 +214,26 @@ namespace Mana.Tests.Deck
             Assert.Equal(BattleType.FreeBattle, battle.Type);
             Assert.Equal(new[] { _HostUserId, _GuestUserId }, new[] { battle.SelfUserId, battle.OpponentUserId }.OrderBy(id => id).ToArray());
             Assert.Equal(deck.CardIdList.ToArray(), battle.SelfCardIds);
+        }
+
+        [Fact]
+        public void FreeMatch_NoOneElseLooking_TheCpuBattle_PlayedToTheFreeMatchResultModal()
+        {
+            _NewPlayer();
+            var connection = new PhotonClient();
+            var scene = _BuildScene(connection, null);
+
+            // Free match, the deck, yes: no one else looks for a match, and after the matching's time the CPU.
+            _ChooseDeck(scene, connection, isPrivate: false);
+            EngineLoop.RunUntil(() => DeckScene.BattleParam != null, 1500);
+            var battle = DeckScene.BattleParam;
+            Assert.True(battle != null, "no battle: " + _Errors());
+            Assert.Equal((BattleType.FreeBattle, "Casual CPU"), (battle.Type, battle.OpponentUserName));
+
+            // The battle, built by the start and played on the screen's handlers to its end: the free match's result modal.
+            var battleScene = Mana.Tests.BattleScene.BattleScene.Switch(battle);
+            var result = battleScene.PlayToResult<Mana.GameComponent.Battle.UI.Result.FreeBattleResultModal>();
+            Assert.True(result != null && EngineLoop.Exceptions.Count == 0, battleScene.StateName + " " + _Errors());
         }
 
         [Fact]
