@@ -15,7 +15,8 @@ namespace Mana.Start
 {
     /// <summary>
     /// What the battle scene file and its prefabs hold: each serialized reference gets an object of its kind (a
-    /// prefab the component its name tells), the engine components a script fetches from its own object are added,
+    /// prefab the component its name tells, a result modal prefab the modal its helper creates; the keys of its texts),
+    /// the engine components a script fetches from its own object are added,
     /// and references the scene links to one object (the controllers, a view two controllers name alike) share it.
     /// </summary>
     public sealed class BattleSceneFiller

@@ -120,36 +120,20 @@ namespace Mana.Tests.Arena
                 }),
                 new BattleBackgroundMaster(new ArrayList { Row(("ID", 1L), ("BackgroundId", 1L), ("BgmName", "bgm_battle"), ("IsRandomAvailable", true)) }),
                 new TipsMaster(new ArrayList()),
-                new ArenaVariousMaster(new ArrayList
+                new ArenaVariousMaster(new ArrayList(new object[]
                 {
                     Row(("ID", 1L), ("Type", (long)ArenaVariousType.PickRatioSpellCard), ("Value1", "1.0")),
                     Row(("ID", 2L), ("Type", (long)ArenaVariousType.MatchingDefaultMsecTimeout), ("Value1", "1000")),
-                    // The guide's words on the result after the first win and after the first loss.
-                    Row(("ID", 3L), ("Type", (long)ArenaVariousType.GuideCharaSettingWin), ("Value1", "1"), ("Value2", "joy"), ("Value3", "ARENA_GUIDE_WIN_1"), ("Value4", "voice_win_1")),
-                    Row(("ID", 4L), ("Type", (long)ArenaVariousType.GuideCharaSettingLose), ("Value1", "1"), ("Value2", "sad"), ("Value3", "ARENA_GUIDE_LOSE_1"), ("Value4", "voice_lose_1")),
-                }),
+                }.Concat(Guide(ArenaVariousType.GuideCharaSettingWin, 1, 2, 3)).Concat(Guide(ArenaVariousType.GuideCharaSettingLose, 1, 2))
+                    .Concat(Guide(ArenaVariousType.GuideCharaSettingFinished, 2, 3)).ToList())),
             });
             ServerSession.LoadMasters();
         }
 
-        /// <summary>
-        /// The battle handed over (its scene parameter) played to this result: stored as the battle's result does it
-        /// (the arena result helper in the result's transaction), then the result modal's back button to the arena.
-        /// </summary>
-        private static GameObject PlayBattle(Mana.Model.SceneParameter.BattleSceneParam param, bool isWin)
+        /// <summary>The guide's words on the arena's result after this many wins (losses; wins at the run's end).</summary>
+        private static IEnumerable<object> Guide(ArenaVariousType type, params int[] counts)
         {
-            var battleInfo = new Mana.Model.Battle.BattleInfo();
-            battleInfo.InitializeBattleDataByBattleInitParam(new Mana.Service.BattleInitParamService().CreateBattleInitParam(param));
-            var services = new Mana.Service.Battle.Manager.BattleServiceManager();
-            services.Initialize();
-            var helper = new Mana.GameComponent.Battle.Helper.Result.ArenaBattleResultHelper(battleInfo, services, null);
-            var tx = new StorableClaimAchievementTransaction();
-            helper.StoreBattleResult(isWin, tx);
-            ServerSession.Wait(tx.Commit());
-            typeof(Mana.GameComponent.Battle.Helper.Result.ArenaBattleResultHelper).GetMethod("_BackToArena", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .Invoke(helper, new object[] { false });
-            EngineLoop.RunFrames(60);
-            return UnityEngine.Object.FindObjectsOfType<Mana.Scene.SceneRoot>().Single().gameObject;
+            return counts.Select(n => (object)Row(("ID", (long)type + n), ("Type", (long)type), ("Value1", n.ToString()), ("Value2", "emotion" + n), ("Value3", "ARENA_GUIDE_" + n), ("Value4", "voice" + n)));
         }
 
         /// <summary>
@@ -200,9 +184,7 @@ namespace Mana.Tests.Arena
             // A win, then a loss, each played in the battle scene: its result modal's OK back to the lobby, the result registered on the run.
             root = PlayInTheBattleScene(battle, true);
             Assert.True(root.GetComponentInChildren<ArenaLandingOpenContainer>().gameObject.activeInHierarchy);
-            root.GetComponentInChildren<ArenaLandingOpenContainer>().OnBattleStartButtonClicked();
-            EngineLoop.RunUntil(() => ArenaScene.Battles.Count > 1, 600);
-            root = PlayInTheBattleScene(ArenaScene.Battles[1], false);
+            root = PlayResults(root, false);
 
             Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
             ServerSession.LoadPlayerData();
@@ -212,14 +194,14 @@ namespace Mana.Tests.Arena
             Assert.True(root.GetComponentInChildren<ArenaLandingOpenContainer>().gameObject.activeInHierarchy);
         }
 
-        /// <summary>The run's rewards (three wins give 50 chips, no win 10 chips), given to the server stand-in and read by the title's master data step.</summary>
+        /// <summary>The run's rewards (three wins give 50 chips, two 30, one 20, no win 10 chips), given to the server stand-in and read by the title's master data step.</summary>
         private static void LoadRewardMasters()
         {
             ServerSession.GiveMasters(new TeldaRel.Transaction.Dao[]
             {
                 new ArenaRewardMaster(new ArrayList
                 {
-                    Reward(1, 3, (RewardType.ArenaChip, 50)), Reward(2, 0, (RewardType.ArenaChip, 10)), Reward(3, 1, (RewardType.ArenaChip, 20)),
+                    Reward(1, 3, (RewardType.ArenaChip, 50)), Reward(2, 0, (RewardType.ArenaChip, 10)), Reward(3, 1, (RewardType.ArenaChip, 20)), Reward(4, 2, (RewardType.ArenaChip, 30)),
                 }),
             });
             ServerSession.LoadMasters();
@@ -237,15 +219,15 @@ namespace Mana.Tests.Arena
             return row;
         }
 
-        /// <summary>The first battle of the run handed over, then these results (each back in the arena).</summary>
+        /// <summary>The lobby's battle start, the battle handed over and played to each of these results in turn (each back in the arena).</summary>
         private static GameObject PlayResults(GameObject root, params bool[] results)
         {
-            root.GetComponentInChildren<ArenaLandingOpenContainer>().OnBattleStartButtonClicked();
-            EngineLoop.RunUntil(() => ArenaScene.Battles.Count > 0, 600);
-            var battle = ArenaScene.Battles.Single();
             foreach (bool isWin in results)
             {
-                root = PlayBattle(battle, isWin);
+                int battles = ArenaScene.Battles.Count;
+                root.GetComponentInChildren<ArenaLandingOpenContainer>().OnBattleStartButtonClicked();
+                EngineLoop.RunUntil(() => ArenaScene.Battles.Count > battles, 600);
+                root = PlayInTheBattleScene(ArenaScene.Battles.Last(), isWin);
             }
             return root;
         }
@@ -286,13 +268,13 @@ namespace Mana.Tests.Arena
         }
 
         [Fact]
-        public void Records_ARetiredRunAndAFinishedOne_TheFooterShowsBestAverageEntriesAndTheLastResult()
+        public void Records_ARunRetiredBeforeABattleAndAFinishedOne_TheFooterShowsBestAverageEntriesAndTheLastResult()
         {
             NewPlayer(2 * Mana.Model.Config.Arena.ARENA_CHIP_ENTRY_FEE);
             LoadMatchMasters();
             LoadRewardMasters();
-            // A first run: one win, then No on the retire question (nothing happens), then retired.
-            var root = PlayResults(PlayToTheLobbyWithADeck(), true);
+            // A first run: No on the retire question (nothing happens), then retired before any battle.
+            var root = PlayToTheLobbyWithADeck();
             root.GetComponentInChildren<ArenaLandingContainer>().OnRetireButtonClicked();
             var retire = root.GetComponentInChildren<ArenaRetireSelectModalWindow>();
             retire.OnNoClicked();
@@ -304,8 +286,8 @@ namespace Mana.Tests.Arena
             confirm.OnYesClicked();
             EngineLoop.RunFrames(30);
             OpenTheEgg(root);
-            // A second run: three wins, three losses.
-            root = PlayResults(PlayToTheLobbyWithADeck(), true, true, true, false, false, false);
+            // A second run: two wins, three losses.
+            root = PlayResults(PlayToTheLobbyWithADeck(), true, true, false, false, false);
             OpenTheEgg(root);
 
             // The footer's record button.
@@ -315,12 +297,12 @@ namespace Mana.Tests.Arena
 
             Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
             Assert.True(records.IsOpen);
-            Assert.Equal("3勝", ArenaScene.Field<UnityEngine.UI.Text>(records, "_totalBestWinNum").text);
-            Assert.Equal("2勝", ArenaScene.Field<UnityEngine.UI.Text>(records, "_totalAverageWinNum").text);
+            Assert.Equal("2勝", ArenaScene.Field<UnityEngine.UI.Text>(records, "_totalBestWinNum").text);
+            Assert.Equal("1勝", ArenaScene.Field<UnityEngine.UI.Text>(records, "_totalAverageWinNum").text);
             Assert.Equal("2回", ArenaScene.Field<UnityEngine.UI.Text>(records, "_totalTryNum").text);
-            Assert.Equal("3勝", ArenaScene.Field<UnityEngine.UI.Text>(records, "_recentLastRecordNum").text);
+            Assert.Equal("2勝", ArenaScene.Field<UnityEngine.UI.Text>(records, "_recentLastRecordNum").text);
             ServerSession.LoadPlayerData();
-            Assert.Equal(20 + 50, ArenaChips());
+            Assert.Equal(10 + 30, ArenaChips());
         }
 
         [Fact]
