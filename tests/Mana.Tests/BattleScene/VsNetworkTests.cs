@@ -130,6 +130,9 @@ namespace Mana.Tests.BattleScene
             EngineLoop.RunUntil(() => !s_second.connected, 600);
             Assert.False(s_second.connected);
             Assert.Equal(1, PhotonServer.Rooms.Single().playerCount);
+            // The private match's result modal (its helper's own) opens.
+            EngineLoop.RunUntil(() => Object.FindObjectOfType<Mana.GameComponent.Battle.UI.Result.PrivateBattleResultModal>() != null, 600);
+            Assert.NotNull(Object.FindObjectOfType<Mana.GameComponent.Battle.UI.Result.PrivateBattleResultModal>());
             Assert.True(EngineLoop.Exceptions.Count == 0, _Errors());
         }
 
