@@ -157,12 +157,12 @@ namespace Mana.Tests.Deck
         private static UserDeck _NewPlayer()
         {
             var deck = new UserDeck(1, "mine", DeckMasterData.Alliance, DeckMasterData.Guardian,
-                new List<uint> { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Soldier }, "2026/12/01 00:00:00");
+                new List<uint> { DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Soldier, DeckMasterData.Giant, DeckMasterData.Giant }, "2026/12/01 00:00:00");
             var illegal = new UserDeck(2, "other guardian's card", DeckMasterData.Alliance, DeckMasterData.Guardian,
                 new List<uint> { DeckMasterData.Soldier, DeckMasterData.GuardianOnly }, "2026/12/02 00:00:00");
             var masters = CasualMasters();
             _tables.AddRange(masters.Select(table => table.GetType().FullName));
-            DeckMasterData.NewPlayer(new Dictionary<uint, int> { { DeckMasterData.Soldier, 3 }, { DeckMasterData.GuardianOnly, 1 } }, 0, masters, deck, illegal);
+            DeckMasterData.NewPlayer(new Dictionary<uint, int> { { DeckMasterData.Soldier, 3 }, { DeckMasterData.Giant, 2 }, { DeckMasterData.GuardianOnly, 1 } }, 0, masters, deck, illegal);
             PhotonServer.Reset();
             // The game starts here: no parameter left from an earlier switch.
             TeldaRel.Scene.SceneSwitchManager.GetParameterAndDelete();
