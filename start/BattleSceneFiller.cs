@@ -15,7 +15,8 @@ namespace Mana.Start
 {
     /// <summary>
     /// What the battle scene file and its prefabs hold: each serialized reference gets an object of its kind (a
-    /// prefab the component its name tells, a result modal prefab the modal its helper creates; the keys of its texts),
+    /// prefab the component its name tells, a result modal prefab the modal its helper creates, a prefab whose name tells
+    /// none the part its table names; the keys of its texts),
     /// the engine components a script fetches from its own object are added,
     /// and references the scene links to one object (the controllers, a view two controllers name alike) share it.
     /// </summary>
@@ -43,6 +44,18 @@ namespace Mana.Start
             { "_freeMatchBattleResultModalPrefab", typeof(Mana.GameComponent.Battle.UI.Result.FreeBattleResultModal) },
             { "_privateMatchBattleResultModalPrefab", typeof(Mana.GameComponent.Battle.UI.Result.PrivateBattleResultModal) },
             { "_tutorialBattleResultModalPrefab", typeof(Mana.GameComponent.Achivement.UI.DescriptionModalWindow) },
+        };
+
+        /// <summary>
+        /// Prefabs whose names tell no component: the battle log's target row for 17 targets or more, the description
+        /// window's page (the story result's first-clear description, the tutorial's result), the induction windows.
+        /// </summary>
+        private static readonly Dictionary<string, Type> s_parts = new Dictionary<string, Type>
+        {
+            { "_targetListMaxNumItemPrefab", typeof(Mana.GameComponent.Battle.BattleLog.TargetListItem) },
+            { "_descriptionModalPrefab", typeof(Mana.GameComponent.Common.UI.Modal.AchievedDescriptionWindow) },
+            { "_inductionByCharacterModalWindowPrefab", typeof(Mana.GameComponent.Common.UI.InductionModalWindow) },
+            { "_inductionByDescriptionModalWindowPrefab", typeof(Mana.GameComponent.Common.UI.InductionModalWindow) },
         };
 
         /// <summary>The keys of the texts the scene's prefabs show (the event match result's event, league, wins and losses).</summary>
@@ -86,6 +99,11 @@ namespace Mana.Start
             if (s_resultModals.TryGetValue(fieldName, out resultModal))
             {
                 return resultModal;
+            }
+            Type part;
+            if (s_parts.TryGetValue(fieldName, out part))
+            {
+                return part;
             }
             if (fieldName == "_achievementWindowPrefab")
             {

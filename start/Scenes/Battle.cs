@@ -1,10 +1,13 @@
 // The battle scene file's part: the battle game info, the scene controller and the battle UI with its controllers,
-// views and prefabs (BattleSceneFiller; the mission progress windows as the scene wiring lays them), the board's
-// cells, and the clips' animation events (BattleClipEvents). The battle itself comes from the scene parameter the
-// scene switch handed over (BattleRoot reads it).
+// views and prefabs (BattleSceneFiller; the mission progress windows and the modal window manager's windows as the
+// scene wiring lays them), the board's cells, and the clips' animation events (BattleClipEvents). The battle itself
+// comes from the scene parameter the scene switch handed over (BattleRoot reads it).
+using System.Collections.Generic;
 using Mana.GameComponent.Battle;
 using Mana.GameComponent.Battle.Controller;
 using Mana.GameComponent.Common.Controller;
+using Mana.GameComponent.Common.UI;
+using Mana.GameComponent.Common.UI.Modal;
 using Mana.GameComponent.Common.UI.MissionProgress;
 using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.GameComponent.Gacha.UI;
@@ -35,6 +38,10 @@ namespace Mana.Start
             typeof(BattleUI).GetField("_missionProgressModalController", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .SetValue(ui, wiring.Build<MissionProgressModalController>("MissionProgressModalController", ui.transform));
             filler.Fill(ui, 0);
+            // The windows the battle gets from its modal window manager, named by their classes: the common window (the
+            // network alert's, the closed ranking's) with its buttons' texts, the tool guide's skill detail.
+            typeof(ModalWindowManager).GetField("_modalWindowPrefabList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(ui.GetModalWindowManager(), new List<GameObject> { wiring.BuildPrefab(typeof(CommonModalWindow)), wiring.BuildPrefab(typeof(SkillDetailModalWindow)) });
             // The battle's tutorial controller gets the tutorial container every scene's has.
             typeof(CommonTutorialController).GetField("_tutorialContainerPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .SetValue(ui.GetTutorialController(), TutorialContainerPrefab(wiring));

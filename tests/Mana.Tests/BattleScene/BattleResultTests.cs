@@ -14,8 +14,8 @@ namespace Mana.Tests.BattleScene
 {
     /// <summary>
     /// A story (CPU) battle as the story scene hands its battle stage to the switch, the battle scene built from that
-    /// parameter, played on the screen's handlers to its result, the result modal tapped through and the stage clear
-    /// saved on the server.
+    /// parameter, played on the screen's handlers to its result, the result modal and the first clear's rewards tapped
+    /// through and the stage clear saved on the server.
     /// </summary>
     [Collection("Battle")]
     public class BattleResultTests
@@ -55,6 +55,17 @@ namespace Mana.Tests.BattleScene
             Assert.Contains("guardian power", taps);
             Assert.True(scene.BattleInfo.OpponentUser.IsDead());
             Assert.NotNull(storyModal);
+            // The first clear's rewards, a tap each: the stage's dust, then its info on a description page; then the result goes on.
+            var rewards = UnityEngine.Object.FindObjectOfType<Mana.GameComponent.Achivement.UI.AchievedWindow>();
+            Assert.Equal(Mana.Model.Reward.RewardType.Dust, rewards.CurrentReward.Type);
+            rewards.OnClickScreen();
+            var page = UnityEngine.Object.FindObjectOfType<Mana.GameComponent.Common.UI.Modal.AchievedDescriptionWindow>();
+            Assert.Equal(StorySceneTests.BattleStageInfoTitle, Mana.Tests.Menu.MenuScene.Get<UnityEngine.UI.Text>(page, "_titleText").text);
+            page.ClickNextButton();
+            EngineLoop.RunFrames(5);
+            Assert.True(rewards.IsFinished);
+            Assert.True(Mana.Tests.Menu.MenuScene.Get<Mana.Library.Animation.AnimatorHandler>(storyModal, "_winConfirmAreaHandler").gameObject.activeSelf);
+            Assert.Empty(EngineLoop.Exceptions);
             // Saved on the server: a later start of the game reads the stage cleared, its first-clear dust and the battle's time.
             ServerSession.LoadPlayerData();
             Assert.Equal(StoryProgress.Cleared, new UserStoryProgressRepository().CreateByTarget(StorySceneTests.BattleStage, StoryTargetType.Stage).Progress);

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using Mana.GameComponent.Battle.UI.ToolGuide;
+using Mana.GameComponent.Common.UI.Modal;
 using Mana.Model.Battle;
 using UnityEngine;
 using Xunit;
@@ -9,7 +11,8 @@ namespace Mana.Tests.BattleScene
 {
     /// <summary>
     /// A CPU battle played from its scene: BattleRoot starts the battle states, the CPU mode plays the opponent and the
-    /// player acts through the scene controller as the buttons do, until the rules engine ends the battle.
+    /// player acts through the scene controller as the buttons do (its guardian power tapped first, and the guide's
+    /// description for the skill detail), until the rules engine ends the battle.
     /// </summary>
     [Collection("Battle")]
     public class BattleSceneTests
@@ -23,6 +26,7 @@ namespace Mana.Tests.BattleScene
                 selfLife: 20, cpuLife: 3);
             var states = new List<string>();
             uint actedTurn = 0;
+            SkillDetailModalWindow skillDetail = null;
             EngineLoop.AfterUpdate += () =>
             {
                 var info = scene.BattleInfo;
@@ -37,6 +41,15 @@ namespace Mana.Tests.BattleScene
                 // The player's turn: the guardian power on the CPU's guardian when it can be paid, then turn end.
                 if (scene.StateName == "main" && info.IsSelfTurn() && actedTurn != info.Turn && scene.SceneController.ViewCommandCount() == 0)
                 {
+                    if (actedTurn == 0)
+                    {
+                        // First the guardian power tapped, and its guide's description: the skill detail opens.
+                        var power = scene.UI.GetGuardianPowerController().GetGuardianPowerByUserId(info.SelfUser.UserId);
+                        power.TouchHandler.OnPointerDown(null);
+                        power.TouchHandler.OnPointerClick(null);
+                        Mana.Tests.Menu.MenuScene.Get<ToolGuideView>(scene.UI.GetToolGuideController(), "_guardianPowerToolGuideView").OnDescriptionAreaClicked();
+                        skillDetail = Mana.Tests.Menu.MenuScene.Get<SkillDetailModalWindow>(scene.UI.GetToolGuideController(), "_skillDetailModalWindow");
+                    }
                     actedTurn = info.Turn;
                     scene.SceneController.UseGuardianPower(info.SelfUser.UserId, new BattleTargetInfo(info.SelfUser.UserId, info.OpponentUser.UserId));
                     scene.SceneController.TurnEnd(info.SelfUser.UserId, false);
@@ -46,6 +59,8 @@ namespace Mana.Tests.BattleScene
             EngineLoop.RunUntil(() => scene.StateName == "result", 6000);
 
             var battleInfo = scene.BattleInfo;
+            Assert.Empty(EngineLoop.Exceptions);
+            Assert.NotNull(skillDetail);
             Assert.Equal("result", scene.StateName);
             Assert.Equal(new[] { "init", "waiting", "opening", "waiting", "deployingGuardians", "waiting", "giveOpeningHand", "waiting", "dueling", "waiting", "beginning" },
                 states.Take(11).ToArray());

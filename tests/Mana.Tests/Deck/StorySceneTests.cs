@@ -34,6 +34,7 @@ namespace Mana.Tests.Deck
         private const uint _ScenarioStage = 111;
         internal const uint BattleStage = 112;
         internal const int BattleStageDust = 50;
+        internal const string BattleStageInfoTitle = "Summoning sickness";
         private const uint _LockedStage = 113;
         private const uint _CpuBattle = 7;
         private const uint _EventEpisode = 3;
@@ -160,12 +161,20 @@ namespace Mana.Tests.Deck
         }
 
         /// <summary>
-        /// A new player with this deck in the story scene: the battle stage selected, the deck confirmed; returns what
-        /// the story's battle start handed to the switch.
+        /// A new player with this deck in the story scene (the battle stage's info in the stage texts): the battle stage
+        /// selected, the deck confirmed; returns what the story's battle start handed to the switch.
         /// </summary>
         internal static BattleSceneParam SelectBattleStage(UserDeck deck)
         {
-            var controller = _StartScene(deck);
+            _NewPlayer(deck);
+            // The battle stage's info, which its first clear adds to its rewards.
+            var builder = new FlatBuffers.FlatBufferBuilder(128);
+            int entry = StoryStageTextMasterRawEntry.CreateStoryStageTextMasterRawEntry(builder, BattleStage,
+                InfoTitle: builder.CreateString(BattleStageInfoTitle).Value, InfoDescription: builder.CreateString("Units attack the turn after they are played.").Value);
+            builder.Finish(StoryStageTextMasterRaw.CreateStoryStageTextMasterRaw(builder, StoryStageTextMasterRaw.CreateEntriesVector(builder, new[] { entry })));
+            ServerSession.GiveTexts(nameof(StoryStageTextMaster), builder.SizedByteArray());
+            ServerSession.LoadMasters();
+            var controller = _EnterStory();
             var episode = controller.ProgressController.CreateEpisodeList(false).Single();
             var world = episode.GetWorldById(_World);
             _TapWorld(controller, _World);
