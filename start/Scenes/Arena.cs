@@ -30,6 +30,8 @@ namespace Mana.Start
             typeof(Mana.GameComponent.Common.UI.Matching.CommonMatchingModalWindow), typeof(Mana.GameComponent.Common.UI.CommonModalWindow),
             typeof(CommonDescriptionModalWindow), typeof(DeckCardListModalWindow), typeof(CommonCardDetailModalWindow), typeof(GuardianDetailModalWindow),
             typeof(Mana.GameComponent.Gacha.UI.Modal.GemErrorModalWindow),
+            // The mission page's: a mission's hint, a guardian's skill.
+            typeof(Mana.GameComponent.Mission.UI.MissionAdviceModalWindow), typeof(SkillDetailModalWindow),
         };
 
         /// <summary>A resource store of the alliance names (the arena's and the colosseum's decks): a blank sprite under each alliance id.</summary>
@@ -131,10 +133,15 @@ namespace Mana.Start
                 .Prefab("WinNumRewardListTable._randomRewardSeparateLinePrefab", typeof(RandomRewardListContainer))
                 .Override("ArenaRewardModalWindow._arenaRewardContentsTabList", go => Slots(go, "Tab", 2)
                     .Select(tab => (ArenaRewardContentsTab)wiring.Wire(tab.gameObject, typeof(ArenaRewardContentsTab))).ToList())
+                // The card odds' four rarity tabs (legendary, epic, rare, common).
+                .Override("CardOddsListContainer._arenaRewardRarityTabList", go => Slots(go, "RarityTab", 4)
+                    .Select(tab => (ArenaRewardRarityTab)wiring.Wire(tab.gameObject, typeof(ArenaRewardRarityTab))).ToList())
                 // The alliance names, a blank sprite each.
                 .Configure("ResourceStore", _AllianceNameSprites);
             // The gem shop the entry's gem shortage opens.
             _GemShop(wiring);
+            // The mission page the lobby's reward button opens.
+            _MissionPage(wiring);
         }
     }
 }

@@ -42,13 +42,8 @@ namespace Mana.Start
                 .Override("PresentBoxListCellView._receivedButtonTextKey", _ => "MAIN_MENU_PRESENT_BOX_RECEIVED_BUTTON")
                 // The news list's rows.
                 .Prefab("PickupInformationModalWindow._pickupInformationListCommonPrefab", typeof(PickupInformationListCommon))
-                // The mission page: its row, the rows' frames (tappable, not), its three tabs (limited, daily, main).
-                .Prefab("MissionContentContainer._missionListPrefab", typeof(MissionListContainer))
-                .Override("MissionListContainer._thumbnailFrameSprites", _ => new[] { Resources.Load<Sprite>("Mission/FrameTappable"), Resources.Load<Sprite>("Mission/Frame") })
-                .Override("MissionContentContainer._missionTabList", owner => Enumerable.Range(0, 3).Select(i => _MissionTab(wiring, owner, i)).ToList())
+                // The tabs of a page are one group: one on at a time.
                 .Override("Tab._group", tab => tab.transform.parent.GetComponentInChildren<TabGroup>() ?? _Child(wiring, tab.transform.parent.gameObject, "TabGroup", typeof(TabGroup)))
-                .Override("MissionContentContainer._missionTabTextList", owner => Enumerable.Range(0, 3)
-                    .Select(i => (TextLocalization)_Child(wiring, owner, "TabText" + i, typeof(TextLocalization))).ToList())
                 // A mission's reward window, its animator on the window.
                 .Prefab("MissionAchievementController._achievementWindowPrefab", typeof(AchievedWindow))
                 .Override("ModalWindow._windowAnimatorHandler", owner => owner.GetComponent<AnimatorHandler>())
@@ -60,6 +55,19 @@ namespace Mana.Start
                 .Override("PlayerSettingModalWindow._volumeMuteObject", owner => new List<GameObject> { _Child(owner, "BgmMute"), _Child(owner, "SeMute"), _Child(owner, "VoiceMute") });
             _GemShop(wiring);
             _InductionWindows(wiring);
+            _MissionPage(wiring);
+            // The colosseum's results on the landing after a season or a league: the rank match's result modal, and what
+            // both result modals spawn for the rewards (an item's row, a card's row, the card's window).
+            wiring.Prefab("ColosseumResultController._rankMatchModalPrefab", typeof(RankMatchResultModal));
+            foreach (var modal in new[] { "RankMatchResultModal", "EventMatchResultModal" })
+            {
+                wiring
+                    .Prefab(modal + "._rewardSDustPrefab", typeof(Mana.GameComponent.Colosseum.UI.Result.RewardsItemContainer))
+                    .Prefab(modal + "._rewardSCardPrefab", typeof(Mana.GameComponent.Colosseum.UI.Result.RewardsCardContainer))
+                    .Prefab(modal + "._getCardRewardModalPrefab", typeof(Mana.GameComponent.Common.UI.Reward.GetCardRewardModalWindow));
+            }
+            _ColosseumTexts(wiring, new[] { typeof(RankMatchResultModal), typeof(EventMatchResultModal),
+                typeof(Mana.GameComponent.Colosseum.UI.Result.RewardsItemContainer), typeof(Mana.GameComponent.Colosseum.UI.Result.RewardsCardContainer) });
             // The windows the scene's ModalWindowManager opens by type (the prefab named like the class).
             wiring.Override("ModalWindowManager._modalWindowPrefabList", _ => new List<GameObject>
             {
@@ -67,6 +75,21 @@ namespace Mana.Start
                 wiring.BuildPrefab(typeof(PickupInformationModalWindow)),
                 wiring.BuildPrefab(typeof(MissionAdviceModalWindow)),
             });
+        }
+
+        /// <summary>The mission page: its row, the rows' frames (tappable, not), its three tabs (limited, daily, main), in each scene that opens it.</summary>
+        private static void _MissionPage(SceneWiring wiring)
+        {
+            wiring
+                .Prefab("MissionContentContainer._missionListPrefab", typeof(MissionListContainer))
+                .Override("MissionListContainer._thumbnailFrameSprites", _ => new[] { Resources.Load<Sprite>("Mission/FrameTappable"), Resources.Load<Sprite>("Mission/Frame") })
+                .Override("MissionContentContainer._missionTabList", owner =>
+                {
+                    var group = (TabGroup)_Child(wiring, owner, "TabGroup", typeof(TabGroup));
+                    return Enumerable.Range(0, 3).Select(i => _MissionTab(wiring, owner, i, group)).ToList();
+                })
+                .Override("MissionContentContainer._missionTabTextList", owner => Enumerable.Range(0, 3)
+                    .Select(i => (TextLocalization)_Child(wiring, owner, "TabText" + i, typeof(TextLocalization))).ToList());
         }
 
         /// <summary>The gem shop's windows and its row with its two frames (normal, first time only), in each scene that opens the shop.</summary>
@@ -111,11 +134,12 @@ namespace Mana.Start
             return wiring.Wire(_Child(owner, name), type);
         }
 
-        private static MissionTab _MissionTab(SceneWiring wiring, GameObject owner, int index)
+        private static MissionTab _MissionTab(SceneWiring wiring, GameObject owner, int index, TabGroup group)
         {
             // The three tabs are one group: one on at a time.
             var tab = (MissionTab)_Child(wiring, owner, "Tab" + index, typeof(MissionTab));
             typeof(MissionTab).GetField("_index", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(tab, index);
+            typeof(Tab).GetField("_group", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(tab, group);
             return tab;
         }
     }

@@ -1,4 +1,5 @@
 using System.Linq;
+using Mana.GameComponent.Arena.UI.Common;
 using Mana.GameComponent.Arena.UI.Landing;
 using Mana.GameComponent.Arena.UI.Modal;
 using Mana.GameComponent.Arena.UI.Modal.ArenaRewardModal;
@@ -70,6 +71,18 @@ namespace Mana.Tests.Arena
             var draws = tables[1].GetComponentsInChildren<RandomRewardListContainer>()
                 .Select(c => ArenaScene.Field<UnityEngine.UI.Text>(c, "_rewardNameText").text + " " + ArenaScene.Field<UnityEngine.UI.Text>(c, "_probabilityText").text).ToArray();
             Assert.Equal(new[] { LocalizationManager.Instance.GetText("COMMON_ITEM_COIN") + "x100 30%", " ", "COMMON_ITEM_DUSTx20 70%" }, draws);
+            // The card odds tab: the odds open on the legendary cards.
+            ArenaScene.Field<System.Collections.Generic.List<ArenaRewardContentsTab>>(window, "_arenaRewardContentsTabList")[1].OnTabClick();
+            EngineLoop.RunFrames(5);
+            Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+            Assert.Equal(LocalizationManager.Instance.GetText("COMMON_CARD_RARITY_LEGENDARY"), ArenaScene.Field<UnityEngine.UI.Text>(window.GetComponentInChildren<CardOddsListContainer>(true), "_rarityNameText").text);
+
+            // The lobby's reward button: the mission page on its daily tab.
+            root.GetComponentInChildren<ArenaLandingContainer>().OnArenaRewardButtonClicked();
+            EngineLoop.RunFrames(10);
+            Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+            var missions = root.GetComponentInChildren<Mana.GameComponent.Gacha.UI.MissionContentContainer>(true);
+            Assert.True(ArenaScene.Field<System.Collections.Generic.List<Mana.GameComponent.Gacha.UI.MissionTab>>(missions, "_missionTabList")[1].IsOn);
         }
     }
 }

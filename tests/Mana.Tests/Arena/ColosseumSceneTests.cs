@@ -149,6 +149,17 @@ namespace Mana.Tests.Arena
             root = ArenaScene.Enter(Scenes.Colosseum, new ColosseumSceneParam());
             Mana.Tests.Menu.ScreenTutorial.AssertNotShown(root.GetComponentInChildren<ColosseumSceneController>().TutorialController);
             Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+
+            // The main screen's mission button: the mission page, its main tab lists the player's missions; a mission's hint opens its window.
+            root.GetComponentInChildren<ColosseumMainContainer>(true).OnMissionClicked();
+            EngineLoop.RunFrames(10);
+            var missions = root.GetComponentInChildren<Mana.GameComponent.Gacha.UI.MissionContentContainer>(true);
+            ArenaScene.Field<List<Mana.GameComponent.Gacha.UI.MissionTab>>(missions, "_missionTabList")[Mana.GameComponent.Mission.Controller.MissionController.TAB_RIGHT].OnTabClick();
+            EngineLoop.RunFrames(10);
+            missions.GetComponentsInChildren<Mana.GameComponent.Gacha.UI.MissionListContainer>(true).First(row => row.gameObject.activeSelf).OnClickAdviceButton();
+            EngineLoop.RunFrames(5);
+            Assert.True(root.GetComponentInChildren<Mana.GameComponent.Mission.UI.MissionAdviceModalWindow>(true).IsOpen);
+            Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
         }
 
         /// <summary>

@@ -145,6 +145,8 @@ namespace Mana.Tests.Arena
             PlayEventMatch(2);
 
             var main = OpenMain(out GameObject root);
+            // The event panel lights a loss mark for each of the two losses.
+            Assert.Equal(new[] { true, true, false }, ArenaScene.Field<GameObject[]>(root.GetComponentInChildren<EventMatchContainer>(true), "_loseNumIconObjects").Select(icon => icon.activeSelf));
             var modes = new List<PvPViewState.MatchMode>();
             main.onEventMatchClicked += modes.Add;
             main.OnEventMatchClicked();
@@ -193,9 +195,15 @@ namespace Mana.Tests.Arena
         }
 
         [Fact]
-        public void RankMatchRanking_ScoresOfThePlayers_ListedInOrderWithTheSelfBadge()
+        public void RankMatchRanking_ScoresOfThePlayers_ListedInOrderWithTheSelfBadge_TheSeasonsRewardsListed()
         {
-            uint self = ColosseumSceneTests.NewPlayer();
+            // The season's rewards: the S rank's, and rank G's two cards and 100 dust.
+            uint self = ColosseumSceneTests.NewPlayer(new RankMatchRewardMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("RankMatchId", 20001L), ("MinOrder", 1L), ("MaxOrder", 100L), ("RankId", (long)Mana.Model.Config.SRANK_ID), ("CardIdList", "")),
+                Row(("ID", 2L), ("RankMatchId", 20001L), ("MinOrder", 0L), ("MaxOrder", 0L), ("RankId", 115L),
+                    ("CardIdList", Mana.Tests.Battle.BattleMasterData.Soldier + "," + Mana.Tests.Battle.BattleMasterData.Giant), ("ItemType1", 2L), ("Num1", 100L), ("Id1", 0L)),
+            }));
             // The season's ranking on the server: two other players and the player.
             PostScore(200001, 1500, "Alice");
             PostScore(200002, 900, "Bob");
@@ -217,6 +225,63 @@ namespace Mana.Tests.Arena
             Assert.Equal(new[] { "Alice", "Carol", "Bob" }, rows.Select(r => Shown(r, "_userNameText")).ToArray());
             Assert.Equal(new[] { "1500", "1200", "900" }, rows.Select(r => Shown(r, "_pointNumText")).ToArray());
             Assert.Equal(new[] { false, true, false }, rows.Select(r => ArenaScene.Field<GameObject>(r, "_selfBadgeImageObject").activeSelf).ToArray());
+
+            // The main screen's reward button: a row for the ranks below S (rank G's), its two cards and its dust.
+            root.GetComponentInChildren<ColosseumMainContainer>(true).OnRankMachRewardClicked();
+            EngineLoop.RunFrames(10);
+            Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+            var reward = Assert.Single(root.GetComponentInChildren<Mana.GameComponent.Colosseum.UI.Reward.RewardWindow>(true).GetComponentsInChildren<Mana.GameComponent.Colosseum.UI.Reward.RewardListBase>());
+            Assert.Equal(2, reward.GetComponentsInChildren<Mana.GameComponent.Common.UI.Card.CardCommon>().Length);
+            Assert.Single(reward.GetComponentsInChildren<Mana.GameComponent.Colosseum.UI.Reward.RewardItem>());
+        }
+
+        [Fact]
+        public void SeasonResult_TheNextMainMenuLanding_ShowsTheSeasonsResultAndReward_OkThroughToTheMenu_TheRewardGiven()
+        {
+            // November's season: played at rank G, whose reward for any place is a card and 100 dust; the player's
+            // score on its ranking.
+            uint self = ColosseumSceneTests.NewPlayer(new RankMatchRewardMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("RankMatchId", 20000L), ("MinOrder", 0L), ("MaxOrder", 0L), ("RankId", 115L),
+                    ("CardIdList", Mana.Tests.Battle.BattleMasterData.Bolt.ToString()), ("ItemType1", 2L), ("Num1", 100L), ("Id1", 0L)),
+            }));
+            var service = new RankMatchService();
+            var tx = new StorableDaoTransaction();
+            service.Store(service.CurrentUserRankMatch(new System.DateTime(2026, 11, 5, 10, 0, 0)), tx);
+            ServerSession.Wait(tx.Commit());
+            ServerSession.LoadPlayerData();
+            SakashoServer.AddRanking(11, "rank_match_20000");
+            SakashoServer.Login(self);
+            ServerSession.Wait(new RankingService().SakashoUpdateRankingScore("rank_match_20000", 1000, "{\"name\":\"Carol\",\"numWin\":3,\"numLose\":1,\"guardianId\":101}"));
+            Mana.Tests.Menu.MainMenuSceneTests.NewDevice();
+            Mana.Framework.GameComponent.GameSingleton<Mana.GameComponent.Tutorial.TutorialManager>.Instance.CompleteTutorial(Mana.GameComponent.Tutorial.TutorialManager.TutorialKey.HeadsUp, string.Empty, true);
+            int dustBefore = new Mana.Repository.PlayerData.UserProfileRepository().CreateSingleOrDefault().DustNum;
+            try
+            {
+                // The landing shows the season's result; OK: its reward (the dust's row, the card's); OK: the next
+                // season's rank; OK: closed, and the landing goes on to the menu.
+                var scene = Mana.Tests.Menu.MainMenuSceneTests.Land();
+                var modal = scene.transform.root.GetComponentsInChildren<RankMatchResultModal>().Single();
+                modal.OnOKButton();
+                EngineLoop.RunFrames(20);
+                Assert.Single(modal.GetComponentsInChildren<Mana.GameComponent.Colosseum.UI.Result.RewardsItemContainer>(true));
+                Assert.Single(modal.GetComponentsInChildren<Mana.GameComponent.Colosseum.UI.Result.RewardsCardContainer>(true));
+                modal.OnOKButton();
+                EngineLoop.RunFrames(20);
+                modal.OnOKButton();
+                EngineLoop.RunFrames(20);
+                Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+                Assert.Equal("Default", Mana.Tests.Menu.MainMenuSceneTests.State(scene));
+
+                // Saved with the claim: the dust and the card are the player's.
+                ServerSession.LoadPlayerData();
+                Assert.Equal(dustBefore + 100, new Mana.Repository.PlayerData.UserProfileRepository().CreateSingleOrDefault().DustNum);
+                Assert.NotNull(new Mana.Repository.PlayerData.UserCardPossessionRepository().CreateByCardId(Mana.Tests.Battle.BattleMasterData.Bolt));
+            }
+            finally
+            {
+                Mana.Tests.Menu.MainMenuSceneTests.LeaveScene();
+            }
         }
 
         /// <summary>The star row of the colosseum's rank match panel (a rank below S): "on", "off" or "-" (hidden) per slot.</summary>
