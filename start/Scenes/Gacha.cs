@@ -1,9 +1,10 @@
 // The gacha scene's file: its states on the root (GachaStateBase reads GachaRoot from its own object), the
-// backgrounds, the rarity tabs and odds texts of the card lot list, the prefabs of its fields, and the keys of the
-// draw confirm's texts.
+// backgrounds, the rarity tabs and odds texts of the card lot list, the prefabs of its fields, its modal window list,
+// and the keys of the draw confirm's texts.
 using System.Collections.Generic;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.Card;
+using Mana.GameComponent.Common.UI.Modal;
 using Mana.GameComponent.Common.UI.UGUICustom;
 using Mana.GameComponent.Gacha.UI;
 using Mana.GameComponent.Gacha.UI.Modal;
@@ -42,6 +43,18 @@ namespace Mana.Start
             _GachaCardOpening(wiring);
             // The feature cards of a detail page.
             wiring.Prefab("GachaDetailController._cardDetailPrefab", typeof(CardDetailCommon));
+            // The window a feature card or a drawn card opens on a tap, listing what its text refers to.
+            wiring.Override("ModalWindowManager._modalWindowPrefabList", _ => new List<GameObject> { wiring.BuildPrefab(typeof(SkillDetailModalWindow)) });
+            // Its rows (a card's, a keyword's) lay their description out by the text's Hyphenation.
+            foreach (var row in new[] { "SkillDetailBaseContainer", "SkillDetailKeywordBaseContainer" })
+            {
+                wiring.Override(row + "._descriptionText", owner =>
+                {
+                    GameObject text = _Child(owner, "DescriptionText");
+                    text.AddComponent<Mana.GameComponent.Common.UI.UGUICustom.Hyphenation.Hyphenation>();
+                    return wiring.Wire(text, typeof(Text));
+                });
+            }
             // The draw's windows wait hidden until shown.
             wiring.Override("GachaSceneController._gachaConfirmModalWindow", owner => _GachaHidden(wiring.Build<GachaConfirmModalWindow>("GachaConfirmModalWindow", owner.transform)));
             wiring.Override("GachaSceneController._gemErrorModalWindow", owner => _GachaHidden(wiring.Build<GemErrorModalWindow>("GemErrorModalWindow", owner.transform)));

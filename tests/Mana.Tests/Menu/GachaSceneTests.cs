@@ -92,10 +92,21 @@ namespace Mana.Tests.Menu
             }
         }
 
+        /// <summary>The server's skill text table holds this skill's text (read by the next master data step).</summary>
+        private static void _GiveSkillText(uint skillId, string description)
+        {
+            var builder = new FlatBuffers.FlatBufferBuilder(64);
+            var entry = SkillTextMasterRawEntry.CreateSkillTextMasterRawEntry(builder, skillId, builder.CreateString(description).Value);
+            builder.Finish(SkillTextMasterRaw.CreateSkillTextMasterRaw(builder, SkillTextMasterRaw.CreateEntriesVector(builder, new[] { entry })));
+            ServerSession.GiveTexts(nameof(SkillTextMaster), builder.SizedByteArray());
+        }
+
         [Fact]
         public void GemDraw_FromTheShowcase_BuysTheTimesChosenCappedByTheGems_ShowsAndSavesTheCards_ThenTheShortageWindow()
         {
             MenuScene.NewPlayer();
+            // Bolt's text refers to the Soldier.
+            _GiveSkillText(Mana.Model.Card.CardInfo.Create(BattleMasterData.Bolt).SkillList.Single().ID, "[[Card:" + BattleMasterData.Soldier + "]]");
             GachaMaster(3, (1, BattleMasterData.Bolt));
             // The server sells gacha 3 (product 31, 300 gems a draw, open now) whose lot holds Bolt; the player has 1000 gems
             // on the server, which the next login reads.
@@ -137,6 +148,13 @@ namespace Mana.Tests.Menu
             TapThroughTheCards(stateMachine);
             RunTo(stateMachine, "Result");
             Assert.Equal(100, SakashoServer.Balances[100]);
+            // A tap on the shown card: the skill detail window lists the Soldier its text refers to.
+            UnityEngine.Object.FindObjectOfType<GachaResultContainer>().GetComponentInChildren<Mana.GameComponent.Common.UI.Card.CardDetailCommon>().OnWholeCardAreaClicked();
+            var skillDetail = UnityEngine.Object.FindObjectOfType<Mana.GameComponent.Common.UI.Modal.SkillDetailModalWindow>();
+            Assert.True(skillDetail.IsOpen);
+            Assert.Equal(Mana.Model.Card.CardInfo.Create(BattleMasterData.Soldier).Name,
+                MenuScene.Get<Text>(skillDetail.GetComponentInChildren<Mana.GameComponent.Common.UI.Modal.SkillDetail.SkillDetailBaseContainer>(), "_nameText").text);
+            skillDetail.Hide();
             ServerSession.LoadPlayerData();
             Assert.Equal(3, new UserCardPossessionRepository().CreateByCardId(BattleMasterData.Bolt).Num);
 
