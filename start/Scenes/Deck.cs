@@ -1,6 +1,7 @@
 // The deck scene's file (DeckScene): the prefabs its deck list, deck edit, card list and recipe screens spawn, the
-// components beside their scripts, its modal window list and the alliance icon stores; the deck screens' part is
-// shared with the scenes that pick or show a deck (Story, Casual, Arena, Colosseum). Art stays blank.
+// components beside their scripts, its modal window list (the recipe search's toggles) and the alliance icon
+// stores; the deck screens' part is shared with the scenes that pick or show a deck (Story, Casual, Arena,
+// Colosseum). Art stays blank.
 using System;
 using System.Collections;
 using System.Linq;
@@ -16,8 +17,11 @@ using Mana.GameComponent.Deck.UI.Common;
 using Mana.GameComponent.Deck.UI.DeckEdit;
 using Mana.GameComponent.Deck.UI.DeckSelect;
 using Mana.GameComponent.Deck.UI.Modal;
+using Mana.GameComponent.Deck.UI.Modal.SearchCondition;
+using Mana.GameComponent.Deck.UI.Modal.SearchRecipeCondition;
 using Mana.GameComponent.Deck.UI.Recipe;
 using Mana.Library.Animation;
+using Mana.Model.Deck;
 using UnityEngine;
 
 namespace Mana.Start
@@ -41,6 +45,32 @@ namespace Mana.Start
             _ScreenTutorial(wiring);
             _DeckScreens(wiring);
             wiring.Override("ModalWindowManager._modalWindowPrefabList", _ => s_deckWindows.Select(type => wiring.BuildPrefab(type)).ToList());
+            // The recipe search window: a toggle for each sort target and, under its alliance toggles' parent, one for each
+            // alliance the recipes are filtered by (the selectable ones: all but the Titans), each named by its selector.
+            wiring.Override("RecipeSearchModalWindow._sortTargetToggleList", owner => Enum.GetValues(typeof(UserRecipeSearchCondition.SortTargetType))
+                .Cast<UserRecipeSearchCondition.SortTargetType>()
+                .Select(target => _SelectorToggle(wiring, owner, typeof(SortTargetSelector), "_sortTargetType", target)).ToList());
+            wiring.Override("RecipeSearchModalWindow._allianceToggleParentTransform", owner =>
+            {
+                GameObject parent = _Child(owner, "AllianceToggles");
+                for (uint alliance = 1; alliance <= Mana.Model.Config.ALLIANCE_NEUTRAL_ID; alliance++)
+                {
+                    if (alliance != Mana.Model.Config.ALLIANCE_TITANS_ID)
+                    {
+                        _SelectorToggle(wiring, parent, typeof(AllianceSelector), "_allianceId", alliance);
+                    }
+                }
+                return parent.transform;
+            });
+        }
+
+        /// <summary>A toggle with its selector, which holds the value it stands for.</summary>
+        private static UnityEngine.UI.Toggle _SelectorToggle(SceneWiring wiring, GameObject owner, Type selectorType, string field, object value)
+        {
+            GameObject go = _Child(owner, selectorType.Name + value);
+            Component selector = wiring.Wire(go, selectorType);
+            selectorType.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(selector, value);
+            return (UnityEngine.UI.Toggle)wiring.Wire(go, typeof(UnityEngine.UI.Toggle));
         }
 
         /// <summary>

@@ -257,6 +257,21 @@ namespace Mana.Tests.Deck
             Assert.Equal(DisplayState.DeckRecipeList, transition.CurrentDisplayState);
             Assert.Equal(new uint[] { DeckMasterData.Recipe }, recipes.GetCurrentAllDeckReicpeBaseContainer().Select(container => container.DeckRecipe.DeckRecipeModel.ID).ToArray());
 
+            // The footer's search: the recipe search window shows its sort target (the alliance) on; another alliance's
+            // toggle finds no recipe, and OK shows the list so filtered.
+            scene.Controller.GetComponentInChildren<Mana.GameComponent.Deck.UI.Main.DeckMainFooter>(true).ClickSearchButton();
+            var search = scene.Controller.GetComponentInChildren<RecipeSearchModalWindow>(true);
+            Assert.True(search.IsOpen);
+            var sortTargets = Menu.MenuScene.Get<List<UnityEngine.UI.Toggle>>(search, "_sortTargetToggleList");
+            Assert.Equal(UserRecipeSearchCondition.SortTargetType.Alliance, sortTargets.Single(toggle => toggle.isOn)
+                .GetComponent<Mana.GameComponent.Deck.UI.Modal.SearchRecipeCondition.SortTargetSelector>().SortTargetType);
+            search.SwitchAllianceFilter(search.GetComponentsInChildren<Mana.GameComponent.Deck.UI.Modal.SearchCondition.AllianceSelector>(true)
+                .First(selector => selector.AllianceId != DeckMasterData.Alliance));
+            Assert.Equal("0", Menu.MenuScene.Get<UnityEngine.UI.Text>(search, "_searchedCardNumText").text);
+            search.OnOkButtonClicked();
+            scene.Settle();
+            Assert.Empty(recipes.GetCurrentAllDeckReicpeBaseContainer());
+
             // The recipe takes two Soldiers; one is owned.
             Assert.False(transition.ConfirmUseRecipe(recipe));
             Assert.True(scene.Controller.GetComponentInChildren<RecipeCardShortModalWindow>(true).IsOpen);
