@@ -55,6 +55,11 @@ namespace Mana.Start
                 // The player's windows: the title and language pickers, the language confirm, the three volumes' mute marks.
                 .Prefab("PulldownYesOrNoModalWindow._itemListCellPrefab", typeof(RollItemListCell))
                 .Prefab("PlayerInfoModalWindow._changePlayerTitleNameModalPrefab", typeof(ChangeTitlePulldownModalWindow))
+                // The player's info: a row for each of its three most winning guardians (name, sub name, wins, icon).
+                .Override("PlayerInfoModalWindow._guardianNameTextList", owner => _GuardianRowParts<UnityEngine.UI.Text>(wiring, owner, "Name"))
+                .Override("PlayerInfoModalWindow._guardianRubyNameTextList", owner => _GuardianRowParts<UnityEngine.UI.Text>(wiring, owner, "RubyName"))
+                .Override("PlayerInfoModalWindow._guardianWinLoseNumTextList", owner => _GuardianRowParts<UnityEngine.UI.Text>(wiring, owner, "WinNum"))
+                .Override("PlayerInfoModalWindow._guardianIconImageList", owner => _GuardianRowParts<UnityEngine.UI.RawImage>(wiring, owner, "Icon"))
                 .Prefab("PlayerSettingModalWindow._changeLanguageModalWindowPrefab", typeof(ChangeLanguagePulldownModalWindow))
                 .Prefab("PlayerSettingModalWindow._changeLanguageConfirmModalWindowPrefab", typeof(YesOrNoModalWindow))
                 .Override("PlayerSettingModalWindow._volumeMuteObject", owner => new List<GameObject> { _Child(owner, "BgmMute"), _Child(owner, "SeMute"), _Child(owner, "VoiceMute") });
@@ -88,6 +93,16 @@ namespace Mana.Start
             wiring
                 .Prefab("InductionModalController._inductionByCharacterModalWindowPrefab", typeof(InductionModalWindow))
                 .Prefab("InductionModalController._inductionByDescriptionModalWindowPrefab", typeof(InductionModalWindow));
+        }
+
+        /// <summary>One part of each guardian row of the player's info (the rows are the parts' parent, shown or hidden whole).</summary>
+        private static List<T> _GuardianRowParts<T>(SceneWiring wiring, GameObject owner, string part) where T : Component
+        {
+            return Enumerable.Range(0, 3).Select(i =>
+            {
+                Transform row = owner.transform.Find("GuardianRow" + i) ?? _Child(owner, "GuardianRow" + i).transform;
+                return (T)_Child(wiring, row.gameObject, part, typeof(T));
+            }).ToList();
         }
 
         /// <summary>The localization key of a text the main menu's scripts fill, by the field that names the text.</summary>

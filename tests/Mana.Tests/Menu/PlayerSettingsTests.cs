@@ -44,9 +44,10 @@ namespace Mana.Tests.Menu
             MenuScene.NewPlayer();
             MainMenuSceneTests.LoadMenuMasters();
             GameSingleton<TutorialManager>.Instance.CompleteTutorial(TutorialManager.TutorialKey.HeadsUp, string.Empty, true);
-            // The player has earned a second title.
+            // The player has earned a second title, and won twice with the guardian.
             var tx = new StorableDaoTransaction();
             new UserTitleRepository().Store(new UserTitleModel(2, 2), tx);
+            new UserBattleStatisticsRepository().Store(new UserBattleStatisticsModel(1, Mana.Tests.Battle.BattleMasterData.GuardianId, 3, 2), tx);
             ServerSession.Wait(tx.Commit());
             ServerSession.LoadPlayerData();
             _startLanguage = GameSingleton<LocalizationManager>.Instance.CurrentLanguageId;
@@ -60,10 +61,16 @@ namespace Mana.Tests.Menu
             Assert.Equal("OptionMenu", MainMenuSceneTests.State(scene));
             var options = MenuScene.Get<OptionMenuModalWindow>(transition, "_optionMenuModalWindow");
 
-            // The player's info: the title picker lists both titles. Yes with the current one still picked sends
-            // nothing; the second title picked and confirmed is saved with the profile.
+            // The player's info: the guardian's row shows its name, the other rows are hidden.
             options.OnPlayerInfoButtonClicked();
             var info = root.GetComponentsInChildren<PlayerInfoModalWindow>().Single();
+            var names = MenuScene.Get<List<UnityEngine.UI.Text>>(info, "_guardianNameTextList");
+            Assert.Equal(new[] { true, false, false }, names.Select(text => text.transform.parent.gameObject.activeSelf));
+            Assert.Equal(new Mana.Repository.MasterData.GuardianRepository(Mana.MasterContextMap.Default).CreateById(Mana.Tests.Battle.BattleMasterData.GuardianId).Name, names[0].text);
+            Assert.True(info.IsOpen);
+
+            // The title picker lists both titles. Yes with the current one still picked sends
+            // nothing; the second title picked and confirmed is saved with the profile.
             info.OnChangePlayerTileNameButton();
             EngineLoop.RunFrames(5);
             var titles = root.GetComponentsInChildren<ChangeTitlePulldownModalWindow>().Single();
