@@ -1,5 +1,6 @@
 // The story scene's file (StoryScene): the deck screens it picks a deck on (as the deck scene holds them), the event
-// banner of the world map and its world slots, each stage list's eyecatch and its modal window list. Art stays blank.
+// banner of the world map and its world slots, each stage list's eyecatch, its modal window list and the locked
+// world window's world pictures. Art stays blank.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,7 +38,10 @@ namespace Mana.Start
                     child.transform.SetParent(owner.transform, false);
                     return wiring.Wire(child, owner.GetComponent<NormalStageSelectContainer>() != null ? typeof(NormalStageEyecatch) : typeof(EventStageEyecatch));
                 })
-                .Override("ModalWindowManager._modalWindowPrefabList", _ => s_storyWindows.Select(type => wiring.BuildPrefab(type)).ToList());
+                .Override("ModalWindowManager._modalWindowPrefabList", _ => s_storyWindows.Select(type => wiring.BuildPrefab(type)).ToList())
+                // A locked world's window pictures the episode's worlds it waits for: at most the five others of a map.
+                .Override("LockedWorldDetailModalWindow._worldThumbList", owner => Enumerable.Range(1, 5)
+                    .Select(i => (WorldThumb)_Child(wiring, owner, "WorldThumb" + i, typeof(WorldThumb))).ToList());
             // The world map's layouts for an episode of one to six worlds: each holds that many world slots, where its
             // world buttons are placed.
             for (int worlds = 1; worlds <= 6; worlds++)

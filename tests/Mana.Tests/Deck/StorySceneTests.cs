@@ -332,7 +332,11 @@ namespace Mana.Tests.Deck
             transition.SelectEventEpisode(episode);
             EngineLoop.RunFrames(60);
             transition.ShowLockedWorldDetail(episode.GetWorldById(_LockedEventWorld), episode);
-            Assert.True(controller.GetComponentInChildren<LockedWorldDetailModalWindow>(true).IsOpen);
+            var locked = controller.GetComponentInChildren<LockedWorldDetailModalWindow>(true);
+            Assert.True(locked.IsOpen);
+            // It pictures the one world it waits for.
+            Assert.Equal(new[] { true, false, false, false, false }, locked.GetComponentsInChildren<Mana.GameComponent.Story.UI.WorldSelect.WorldThumb>(true)
+                .Select(thumb => thumb.gameObject.activeSelf));
 
             transition.SelectEventWorld(episode.GetWorldById(_EventWorld), episode);
             EngineLoop.RunFrames(60);
