@@ -1,7 +1,9 @@
 // The title scene's file: the device migration controller's three SNS window prefabs, and the modal windows the
-// title's window manager holds (support, terms, download confirm, out of disk, cache clear confirm and done).
+// title's window manager holds (support, terms, download confirm, out of disk, cache clear confirm and done, the common
+// window).
 using System.Collections.Generic;
 using Mana.GameComponent.Common.UI.DeviceMigrate;
+using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Title.Modal;
 using UnityEngine;
 
@@ -23,6 +25,8 @@ namespace Mana.Start
                     wiring.BuildPrefab(typeof(AssetDownloadOutOfDiskModalWindow)),
                     wiring.BuildPrefab(typeof(DeleteCacheConfirmModalWindow)),
                     wiring.BuildPrefab(typeof(DeleteCacheCompleteModalWindow)),
+                    // The game platform's sign-in error (the achievements button).
+                    wiring.BuildPrefab(typeof(CommonModalWindow)),
                 });
         }
     }

@@ -251,6 +251,15 @@ namespace Mana.Tests.Framework
             TitleContainer title;
             TitleTransitionController transition = StartTitleBehindTheCheck(out title);
 
+            // The achievements button: this device signs in to no game platform, and the common window says so.
+            title.GetComponentInChildren<PlatformContainer>(true).ClickAchievementButton();
+            EngineLoop.RunFrames(5);
+            var platformError = transition.GetComponentInChildren<Mana.GameComponent.Common.UI.CommonModalWindow>(true);
+            Assert.True(platformError.IsOpen);
+            Menu.MenuScene.Get<Mana.GameComponent.Common.UI.UGUICustom.UIGameButton>(platformError, "_okButton").onClick.Invoke();
+            EngineLoop.RunFrames(5);
+            Assert.False(platformError.IsOpen);
+
             title.OnSupportButtonClicked();
             TitleSupportModalWindow support = transition.GetComponentInChildren<TitleSupportModalWindow>(true);
             Menu.MenuScene.Get<UnityEngine.UI.Button>(support, "_deleteCacheButton").onClick.Invoke();
