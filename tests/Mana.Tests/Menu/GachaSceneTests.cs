@@ -126,6 +126,13 @@ namespace Mana.Tests.Menu
             RunTo(stateMachine, "GemDetail");
             var page = UnityEngine.Object.FindObjectOfType<GachaDetailContainer>();
             Assert.Equal("1,000", MenuScene.Get<Text>(page, "_gemResourceNumText").text);
+            // A tap on the feature card: the skill detail window lists the Soldier its text refers to.
+            page.GetComponentInChildren<Mana.GameComponent.Common.UI.Card.CardDetailCommon>().OnWholeCardAreaClicked();
+            var skillDetail = UnityEngine.Object.FindObjectOfType<Mana.GameComponent.Common.UI.Modal.SkillDetailModalWindow>();
+            Assert.True(skillDetail.IsOpen);
+            Assert.Equal(Mana.Model.Card.CardInfo.Create(BattleMasterData.Soldier).Name,
+                MenuScene.Get<Text>(skillDetail.GetComponentInChildren<Mana.GameComponent.Common.UI.Modal.SkillDetail.SkillDetailBaseContainer>(), "_nameText").text);
+            skillDetail.Hide();
 
             // The gem button opens the confirm; four taps on plus stop at the three draws 1000 gems buy; OK draws them.
             page.OnClickPurchaseByGem();
@@ -148,13 +155,6 @@ namespace Mana.Tests.Menu
             TapThroughTheCards(stateMachine);
             RunTo(stateMachine, "Result");
             Assert.Equal(100, SakashoServer.Balances[100]);
-            // A tap on the shown card: the skill detail window lists the Soldier its text refers to.
-            UnityEngine.Object.FindObjectOfType<GachaResultContainer>().GetComponentInChildren<Mana.GameComponent.Common.UI.Card.CardDetailCommon>().OnWholeCardAreaClicked();
-            var skillDetail = UnityEngine.Object.FindObjectOfType<Mana.GameComponent.Common.UI.Modal.SkillDetailModalWindow>();
-            Assert.True(skillDetail.IsOpen);
-            Assert.Equal(Mana.Model.Card.CardInfo.Create(BattleMasterData.Soldier).Name,
-                MenuScene.Get<Text>(skillDetail.GetComponentInChildren<Mana.GameComponent.Common.UI.Modal.SkillDetail.SkillDetailBaseContainer>(), "_nameText").text);
-            skillDetail.Hide();
             ServerSession.LoadPlayerData();
             Assert.Equal(3, new UserCardPossessionRepository().CreateByCardId(BattleMasterData.Bolt).Num);
 
