@@ -79,6 +79,10 @@ namespace Mana.Start
                 wiring.BuildPrefab(typeof(CommonModalWindow)),
                 wiring.BuildPrefab(typeof(PickupInformationModalWindow)),
                 wiring.BuildPrefab(typeof(MissionAdviceModalWindow)),
+                // A mission's reward tapped on the mission page: the card's, the guardian's window (and its skill's).
+                wiring.BuildPrefab(typeof(Mana.GameComponent.Common.UI.Modal.CommonCardDetailModalWindow)),
+                wiring.BuildPrefab(typeof(Mana.GameComponent.Common.UI.Modal.GuardianDetailModalWindow)),
+                wiring.BuildPrefab(typeof(Mana.GameComponent.Common.UI.Modal.SkillDetailModalWindow)),
             });
         }
 

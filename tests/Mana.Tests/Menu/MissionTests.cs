@@ -131,6 +131,13 @@ namespace Mana.Tests.Menu
             controller.OnChangeTabButton();
             EngineLoop.RunFrames(10);
             Assert.Equal(new[] { MenuScene.WinStreakMissionId, MenuScene.GemMissionId, MenuScene.CardMissionId }, ShownMissionIds(content));
+            // The card mission's reward tapped: the card's window.
+            controller.OnClickedItem(MenuScene.Get<Transform>(content, "_missionScrollParent").GetComponentsInChildren<MissionListContainer>(true)
+                .Single(row => row.gameObject.activeSelf && row.UserMissionModel.MissionID == MenuScene.CardMissionId).UserMissionModel);
+            EngineLoop.RunFrames(10);
+            Assert.True(scene.transform.root.GetComponentInChildren<Mana.GameComponent.Common.UI.Modal.CommonCardDetailModalWindow>().IsOpen);
+            content.CloseModalWindow();
+            EngineLoop.RunFrames(10);
             controller.OnClickBackButton();
             EngineLoop.RunFrames(10);
             Assert.Empty(ShownMissionIds(content));
