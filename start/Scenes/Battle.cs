@@ -1,6 +1,6 @@
 // The battle scene file's part: the battle game info, the scene controller and the battle UI with its controllers,
 // views and prefabs (BattleSceneFiller; the mission progress windows and the modal window manager's windows as the
-// scene wiring lays them), the board's cells, and the clips' animation events (BattleClipEvents). The battle itself
+// scene wiring lays them), the board's cells, and the clips' animation events (ClipEvents). The battle itself
 // comes from the scene parameter the scene switch handed over (BattleRoot reads it).
 using System.Collections.Generic;
 using Mana.GameComponent.Battle;
@@ -52,7 +52,26 @@ namespace Mana.Start
             var blur = new GameObject("RadialBlur");
             blur.transform.SetParent(cameraBase.transform);
             blur.AddComponent<Mana.Render.PostEffect.RadialBlur>();
-            BattleClipEvents.Install();
+            ClipEvents.Install(s_battleClipEvents);
         }
+
+        /// <summary>The animation events of the states the battle plays with an event callback, in order.</summary>
+        private static readonly Dictionary<string, string[]> s_battleClipEvents = new Dictionary<string, string[]>
+        {
+            { "Show", new[] { "FIRST_ATTACKER", "START_BACKGROUND_EFFECT", "SHOW_BATTLE_UI", "SHOW_GUARDIAN", "speakEnd" } },
+            { "Start", new[] { "StartCreatingCard", "TurnEnd" } },
+            { "UnitSummonGlow", new[] { "NEXT" } },
+            { "UnitDestruction", new[] { "OnNext" } },
+            { "GuardianDead", new[] { "ZoomBlur" } },
+            { "EffectExplosion", new[] { "SHAKE_CAMERA" } },
+            { "TerrainBreakStart", new[] { "TerrainDestroy" } },
+            { "PutInCard", new[] { "PutInCard" } },
+            { "DrawPenalty", new[] { "PENALTY_CARD_CLASH_STARTED", "DAMAGE_STARTED" } },
+            { "In", new[] { "In" } },
+            { "SummonUnit", new[] { "SummonUnit" } },
+            { "SummonSpell", new[] { "SummonSpell" } },
+            { "DestructionCard", new[] { "DestructionCard" } },
+            { "MulliganReplace", new[] { "MulliganReplace" } },
+        };
     }
 }

@@ -68,6 +68,9 @@ namespace Mana.Start
             }
             _ColosseumTexts(wiring, new[] { typeof(RankMatchResultModal), typeof(EventMatchResultModal),
                 typeof(Mana.GameComponent.Colosseum.UI.Result.RewardsItemContainer), typeof(Mana.GameComponent.Colosseum.UI.Result.RewardsCardContainer) });
+            // Their clips' animation events: the rank's displays, the bonus cut-in's close and the reward rows' open raise
+            // NEXT (the OK button, the next step); the event result's open and close end calling OnAnimationEnd.
+            ClipEvents.Install(s_colosseumResultClipEvents, s_colosseumResultClipFunctions);
             // The windows the scene's ModalWindowManager opens by type (the prefab named like the class).
             wiring.Override("ModalWindowManager._modalWindowPrefabList", _ => new List<GameObject>
             {
@@ -76,6 +79,23 @@ namespace Mana.Start
                 wiring.BuildPrefab(typeof(MissionAdviceModalWindow)),
             });
         }
+
+        /// <summary>The animation events of the states the colosseum's results play with an event callback.</summary>
+        private static readonly Dictionary<string, string[]> s_colosseumResultClipEvents = new Dictionary<string, string[]>
+        {
+            { "DisplayRank", new[] { "NEXT" } },
+            { "DisplayPercent", new[] { "NEXT" } },
+            { "DisplayNext", new[] { "NEXT" } },
+            { "Close", new[] { "NEXT" } },
+            { "Open", new[] { "NEXT" } },
+        };
+
+        /// <summary>The functions the clips of the event result's animator call on its animation event handler.</summary>
+        private static readonly Dictionary<string, string[]> s_colosseumResultClipFunctions = new Dictionary<string, string[]>
+        {
+            { "Open", new[] { "OnAnimationEnd" } },
+            { "Close", new[] { "OnAnimationEnd" } },
+        };
 
         /// <summary>The mission page: its row, the rows' frames (tappable, not), its three tabs (limited, daily, main), in each scene that opens it.</summary>
         private static void _MissionPage(SceneWiring wiring)

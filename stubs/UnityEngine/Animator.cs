@@ -23,6 +23,9 @@ namespace UnityEngine
         /// <summary>The name of the state last asked for with Play (held, nothing is animated).</summary>
         public string CurrentStateName { get; private set; }
 
+        /// <summary>How many times a state has been asked for with Play (a host firing the clips' events reads it).</summary>
+        public int PlayCount { get; private set; }
+
         public static int StringToHash(string name)
         {
             unchecked
@@ -45,6 +48,7 @@ namespace UnityEngine
         {
             CurrentStateName = stateName;
             m_stateHash = StringToHash(stateName);
+            PlayCount++;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

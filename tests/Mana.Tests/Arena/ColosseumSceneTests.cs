@@ -96,7 +96,7 @@ namespace Mana.Tests.Arena
 
         /// <summary>
         /// The game's settings: the matching's (beginners, the players whose best rank is this one or lower, wait only a
-        /// short time and meet only the CPU; "0": rank G), the stars and the events'.
+        /// short time and meet only the CPU; "0": rank G), the stars and the events', the main menu's beginner banner's.
         /// </summary>
         internal static VariousMaster Various(string beginnerThresholdRankId)
         {
@@ -109,6 +109,7 @@ namespace Mana.Tests.Arena
                 Row(("ID", 5L), ("Key", "BEGINNER_MATCHING_THRESHOLD_RANK_ID"), ("Value", beginnerThresholdRankId)),
                 Row(("ID", 6L), ("Key", "PVP_NUM_DIVIDE_RATE"), ("Value", "10")),
                 Row(("ID", 7L), ("Key", "DENIED_ACCESS_PVP"), ("Value", "NO")),
+                Row(("ID", 8L), ("Key", "MAIN_MENU_BANNER_BEGINNER_CHECK_WORLD_IDS_CSV"), ("Value", "")),
             });
         }
 

@@ -262,10 +262,16 @@ namespace Mana.Tests.Arena
                 // season's rank; OK: closed, and the landing goes on to the menu.
                 var scene = Mana.Tests.Menu.MainMenuSceneTests.Land();
                 var modal = scene.transform.root.GetComponentsInChildren<RankMatchResultModal>().Single();
+                // The rank's display raises NEXT: the OK button opens.
+                Assert.True(ArenaScene.Field<Mana.Library.Animation.AnimatorHandler>(modal, "_affirmButtonAnimatorHandler").IsCurrentAnimation("Open"));
                 modal.OnOKButton();
                 EngineLoop.RunFrames(20);
                 Assert.Single(modal.GetComponentsInChildren<Mana.GameComponent.Colosseum.UI.Result.RewardsItemContainer>(true));
                 Assert.Single(modal.GetComponentsInChildren<Mana.GameComponent.Colosseum.UI.Result.RewardsCardContainer>(true));
+                // The dust's row raises NEXT: the card's window, its next, the card's row.
+                modal.GetComponentInChildren<Mana.GameComponent.Common.UI.Reward.GetCardRewardModalWindow>().ClickNextButton();
+                EngineLoop.RunFrames(5);
+                Assert.True(modal.GetComponentInChildren<Mana.GameComponent.Colosseum.UI.Result.RewardsCardContainer>(true).gameObject.activeSelf);
                 modal.OnOKButton();
                 EngineLoop.RunFrames(20);
                 modal.OnOKButton();
@@ -277,6 +283,60 @@ namespace Mana.Tests.Arena
                 ServerSession.LoadPlayerData();
                 Assert.Equal(dustBefore + 100, new Mana.Repository.PlayerData.UserProfileRepository().CreateSingleOrDefault().DustNum);
                 Assert.NotNull(new Mana.Repository.PlayerData.UserCardPossessionRepository().CreateByCardId(Mana.Tests.Battle.BattleMasterData.Bolt));
+            }
+            finally
+            {
+                Mana.Tests.Menu.MainMenuSceneTests.LeaveScene();
+            }
+        }
+
+        [Fact]
+        public void LeagueResult_TheNextMainMenuLanding_ShowsTheLeaguesResultAndReward_CloseThroughToTheMenu_TheRewardGiven()
+        {
+            // The event's league closed on December 5th (the player stood 12th after the last battle), whose reward for
+            // places 1 to 100 is a card and 100 dust; the player's score on its ranking.
+            uint self = ColosseumSceneTests.NewPlayer(
+                new EventLeagueMaster(new ArrayList
+                {
+                    Row(("ID", 1L), ("EventID", (long)EventId), ("UniqueKey", "event_30001_1"), ("StartTime", "2026/12/10 00:00:00"),
+                        ("EndTime", "2026/12/20 00:00:00"), ("RequireRankIDs", new List<object> { 115L, 114L })),
+                    Row(("ID", 2L), ("EventID", (long)EventId), ("UniqueKey", "event_30001_2"), ("StartTime", "2026/11/25 00:00:00"),
+                        ("EndTime", "2026/12/05 00:00:00"), ("RequireRankIDs", new List<object> { 115L, 114L })),
+                }),
+                new EventRewardMaster(new ArrayList
+                {
+                    Row(("ID", 1L), ("EventId", 2L), ("MinOrder", 1L), ("MaxOrder", 100L),
+                        ("CardIdList", Mana.Tests.Battle.BattleMasterData.Bolt.ToString()), ("ItemType1", 2L), ("Num1", 100L), ("Id1", 0L)),
+                }));
+            PlayEventMatch(1, 2, new System.DateTime(2026, 12, 1, 10, 0, 0), 12);
+            SakashoServer.Login(self);
+            ServerSession.Wait(new RankingService().SakashoUpdateRankingScore("event_30001_2", 300, "{\"name\":\"Carol\",\"numWin\":2,\"numLose\":1,\"guardianId\":101}"));
+            Mana.Tests.Menu.MainMenuSceneTests.NewDevice();
+            Mana.Framework.GameComponent.GameSingleton<Mana.GameComponent.Tutorial.TutorialManager>.Instance.CompleteTutorial(Mana.GameComponent.Tutorial.TutorialManager.TutorialKey.HeadsUp, string.Empty, true);
+            int dustBefore = new Mana.Repository.PlayerData.UserProfileRepository().CreateSingleOrDefault().DustNum;
+            try
+            {
+                // The landing: the event's closing cut-in, the league's result; its opening ends: the dust's row, which
+                // raises NEXT: the card's window; its next: the card's row.
+                var scene = Mana.Tests.Menu.MainMenuSceneTests.Land();
+                var modal = scene.transform.root.GetComponentsInChildren<EventMatchResultModal>().Single();
+                Assert.True(modal.GetComponentInChildren<Mana.GameComponent.Colosseum.UI.Result.RewardsItemContainer>().gameObject.activeSelf);
+                modal.GetComponentInChildren<Mana.GameComponent.Common.UI.Reward.GetCardRewardModalWindow>().ClickNextButton();
+                EngineLoop.RunFrames(5);
+                Assert.True(modal.GetComponentInChildren<Mana.GameComponent.Colosseum.UI.Result.RewardsCardContainer>(true).gameObject.activeSelf);
+
+                // Its close button: the closing ends, and the landing goes on to the menu.
+                ArenaScene.Field<UIGameButton>(modal, "_closeButton").OnPointerUp(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+                EngineLoop.RunFrames(20);
+                Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
+                Assert.True(modal == null);
+                Assert.Equal("Default", Mana.Tests.Menu.MainMenuSceneTests.State(scene));
+
+                // Saved with the claim: the dust and the card are the player's, the league's reward claimed.
+                ServerSession.LoadPlayerData();
+                Assert.Equal(dustBefore + 100, new Mana.Repository.PlayerData.UserProfileRepository().CreateSingleOrDefault().DustNum);
+                Assert.NotNull(new Mana.Repository.PlayerData.UserCardPossessionRepository().CreateByCardId(Mana.Tests.Battle.BattleMasterData.Bolt));
+                Assert.True(new EventMatchService().GetUserEventMatchByEventLeagueId(2).HasGotReward());
             }
             finally
             {
