@@ -120,6 +120,8 @@ namespace Mana.Tests.Arena
         internal static uint NewPlayer(params TeldaRel.Transaction.Dao[] replacing)
         {
             uint playerId = ServerSession.NewPlayer(Masters(replacing));
+            // The server's clock on the day the seasons and leagues above are dated around (10:00 JST, 13 December 2026).
+            SakashoServer.Now = new System.DateTime(2026, 12, 13, 1, 0, 0, System.DateTimeKind.Utc);
             PhotonServer.Reset();
             Mana.Service.Colosseum.RankingService.ResetProcessCache();
             SakashoServer.AddRanking(12, "rank_match_20001");
