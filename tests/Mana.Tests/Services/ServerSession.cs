@@ -151,15 +151,13 @@ namespace Mana.Tests.Services
             empty.Finish(empty.EndObject());
             if (Directory.Exists(folder))
             {
-                foreach (string table in s_givenTexts)
+                // Made already: made again only where a test gave a table its rows.
+                if (s_givenTexts.Count == 0)
                 {
-                    foreach (string variant in s_variants)
-                    {
-                        _WriteRawAsset(table, variant, empty.SizedByteArray());
-                    }
+                    return;
                 }
+                Directory.Delete(folder, true);
                 s_givenTexts.Clear();
-                return;
             }
             Crypter crypter = new Crypter(RawAssetSettings.Key);
             Directory.CreateDirectory(folder);
