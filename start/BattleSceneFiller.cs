@@ -15,8 +15,8 @@ namespace Mana.Start
 {
     /// <summary>
     /// What the battle scene file and its prefabs hold: each serialized reference gets an object of its kind (a
-    /// prefab the component its name tells, a result modal prefab the modal its helper creates, a prefab whose name tells
-    /// none the part its table names; the keys of its texts),
+    /// prefab the component its name tells, or the one its table names where the name does not tell it; the keys of its
+    /// texts),
     /// the engine components a script fetches from its own object are added,
     /// and references the scene links to one object (the controllers, a view two controllers name alike) share it.
     /// </summary>
@@ -38,22 +38,27 @@ namespace Mana.Start
             { typeof(UnityEngine.UI.Image), new[] { typeof(Mana.GameComponent.Common.UI.UGUICustom.UIImageSplitAlpha) } },
         };
 
-        private static readonly Dictionary<string, Type> s_resultModals = new Dictionary<string, Type>
+        /// <summary>
+        /// Prefabs whose names tell not the component the code gets from them: the damage, heal and divide numbers; the
+        /// win and lose modals; the result modals the result helpers create (the tutorial's shows its description window);
+        /// the story result's reward window and the description window's page (its first-clear description, the
+        /// tutorial's result); the draw penalty; the battle log's target row for 17 targets or more; the induction windows.
+        /// </summary>
+        private static readonly Dictionary<string, Type> s_prefabComponents = new Dictionary<string, Type>
         {
+            { "_effectDamageNumberPrefab", typeof(Mana.GameComponent.Battle.UI.EffectNumberChanger) },
+            { "_effectHealNumberPrefab", typeof(Mana.GameComponent.Battle.UI.EffectNumberChanger) },
+            { "_effectDivideNumberPrefab", typeof(Mana.GameComponent.Battle.UI.EffectNumberChanger) },
+            { "_winModalPrefab", typeof(Mana.GameComponent.Battle.UI.Result.BattleResultModal) },
+            { "_loseModalPrefab", typeof(Mana.GameComponent.Battle.UI.Result.BattleResultModal) },
             { "_arenaMatchBattleResultModalPrefab", typeof(Mana.GameComponent.Battle.UI.Result.ArenaBattleResultModal) },
             { "_freeMatchBattleResultModalPrefab", typeof(Mana.GameComponent.Battle.UI.Result.FreeBattleResultModal) },
             { "_privateMatchBattleResultModalPrefab", typeof(Mana.GameComponent.Battle.UI.Result.PrivateBattleResultModal) },
             { "_tutorialBattleResultModalPrefab", typeof(Mana.GameComponent.Achivement.UI.DescriptionModalWindow) },
-        };
-
-        /// <summary>
-        /// Prefabs whose names tell no component: the battle log's target row for 17 targets or more, the description
-        /// window's page (the story result's first-clear description, the tutorial's result), the induction windows.
-        /// </summary>
-        private static readonly Dictionary<string, Type> s_parts = new Dictionary<string, Type>
-        {
-            { "_targetListMaxNumItemPrefab", typeof(Mana.GameComponent.Battle.BattleLog.TargetListItem) },
+            { "_achievementWindowPrefab", typeof(Mana.GameComponent.Achivement.UI.AchievedWindow) },
             { "_descriptionModalPrefab", typeof(Mana.GameComponent.Common.UI.Modal.AchievedDescriptionWindow) },
+            { "_drawPenaltyEffectPrefab", typeof(Mana.GameComponent.Battle.UI.Hand.DrawPenalty) },
+            { "_targetListMaxNumItemPrefab", typeof(Mana.GameComponent.Battle.BattleLog.TargetListItem) },
             { "_inductionByCharacterModalWindowPrefab", typeof(Mana.GameComponent.Common.UI.InductionModalWindow) },
             { "_inductionByDescriptionModalWindowPrefab", typeof(Mana.GameComponent.Common.UI.InductionModalWindow) },
         };
@@ -86,32 +91,10 @@ namespace Mana.Start
         /// <summary>The component a prefab field holds, by the project's naming (_fooBarPrefab holds a FooBar).</summary>
         private Type _PrefabComponent(string fieldName)
         {
-            if (fieldName == "_effectDamageNumberPrefab" || fieldName == "_effectHealNumberPrefab" || fieldName == "_effectDivideNumberPrefab")
+            Type named;
+            if (s_prefabComponents.TryGetValue(fieldName, out named))
             {
-                return typeof(Mana.GameComponent.Battle.UI.EffectNumberChanger);
-            }
-            if (fieldName == "_winModalPrefab" || fieldName == "_loseModalPrefab")
-            {
-                return typeof(Mana.GameComponent.Battle.UI.Result.BattleResultModal);
-            }
-            // The result modals the result helpers create from these prefabs (the tutorial's shows its description window).
-            Type resultModal;
-            if (s_resultModals.TryGetValue(fieldName, out resultModal))
-            {
-                return resultModal;
-            }
-            Type part;
-            if (s_parts.TryGetValue(fieldName, out part))
-            {
-                return part;
-            }
-            if (fieldName == "_achievementWindowPrefab")
-            {
-                return typeof(Mana.GameComponent.Achivement.UI.AchievedWindow);
-            }
-            if (fieldName == "_drawPenaltyEffectPrefab")
-            {
-                return typeof(Mana.GameComponent.Battle.UI.Hand.DrawPenalty);
+                return named;
             }
             string n = fieldName.TrimStart('_');
             int i = n.IndexOf("Prefab", StringComparison.OrdinalIgnoreCase);

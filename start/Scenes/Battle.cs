@@ -44,7 +44,7 @@ namespace Mana.Start
                 .SetValue(ui.GetModalWindowManager(), new List<GameObject> { wiring.BuildPrefab(typeof(CommonModalWindow)), wiring.BuildPrefab(typeof(SkillDetailModalWindow)) });
             // The battle's tutorial controller gets the tutorial container every scene's has.
             typeof(CommonTutorialController).GetField("_tutorialContainerPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .SetValue(ui.GetTutorialController(), TutorialContainerPrefab(wiring));
+                .SetValue(ui.GetTutorialController(), _TutorialContainerPrefab(wiring));
             filler.AddFieldCells(ui);
             // The camera's animated base holds the zoom blur the guardian's death plays.
             var camera = root.GetComponentInChildren<CameraController>(true);

@@ -25,7 +25,7 @@ namespace Mana.Start
         /// </summary>
         private static void _ScreenTutorial(SceneWiring wiring)
         {
-            wiring.Override("CommonTutorialController._tutorialContainerPrefab", _ => TutorialContainerPrefab(wiring));
+            wiring.Override("CommonTutorialController._tutorialContainerPrefab", _ => _TutorialContainerPrefab(wiring));
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace Mana.Start
         /// the base its parts go under (prefabs loaded by name, start/Resources/Prefabs/TutorialParts), the navigator's
         /// picture, the alert with its text (laid out by its Hyphenation), and its own canvas group that shows or hides it.
         /// </summary>
-        private static GameObject TutorialContainerPrefab(SceneWiring wiring)
+        private static GameObject _TutorialContainerPrefab(SceneWiring wiring)
         {
             wiring.Override("TutorialBase._tutorialBaseCanvasGroup", owner => owner.GetComponent<CanvasGroup>())
                 .Override("TutorialAlertContainer._alertText", owner =>
