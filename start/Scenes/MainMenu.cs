@@ -118,7 +118,10 @@ namespace Mana.Start
                     return Enumerable.Range(0, 3).Select(i => _MissionTab(wiring, owner, i, group)).ToList();
                 })
                 .Override("MissionContentContainer._missionTabTextList", owner => Enumerable.Range(0, 3)
-                    .Select(i => (TextLocalization)_Child(wiring, owner, "TabText" + i, typeof(TextLocalization))).ToList());
+                    .Select(i => (TextLocalization)_Child(wiring, owner, "TabText" + i, typeof(TextLocalization))).ToList())
+                // Each badge's count sits in its badge, which the container shows or hides whole.
+                .Override("MissionContentContainer._dailyMissionBadgeCountText", owner => _Child(wiring, _Child(owner, "DailyBadge"), "Count", typeof(UnityEngine.UI.Text)))
+                .Override("MissionContentContainer._limitedMissionBadgeCountText", owner => _Child(wiring, _Child(owner, "LimitedBadge"), "Count", typeof(UnityEngine.UI.Text)));
         }
 
         /// <summary>The gem shop's windows and its row with its two frames (normal, first time only), in each scene that opens the shop.</summary>

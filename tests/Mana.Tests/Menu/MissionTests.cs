@@ -128,6 +128,8 @@ namespace Mana.Tests.Menu
             MenuScene.Get<List<MissionTab>>(content, "_missionTabList")[MissionController.TAB_RIGHT].OnTabClick();
             EngineLoop.RunFrames(10);
             Assert.Equal(new[] { MenuScene.WinChildMissionId }, ShownMissionIds(content));
+            // No daily or limited missions: their badges hide, the page stays open.
+            Assert.True(content.gameObject.activeInHierarchy);
             controller.OnChangeTabButton();
             EngineLoop.RunFrames(10);
             Assert.Equal(new[] { MenuScene.WinStreakMissionId, MenuScene.GemMissionId, MenuScene.CardMissionId }, ShownMissionIds(content));
