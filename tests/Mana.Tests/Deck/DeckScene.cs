@@ -4,6 +4,7 @@ using Mana.GameComponent.Deck.Controller;
 using Mana.GameComponent.Deck.UI.DeckSelect;
 using Mana.Start;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Mana.Tests.Deck
@@ -68,18 +69,24 @@ namespace Mana.Tests.Deck
         }
 
         /// <summary>
-        /// A flick up on the owned card's tile: the flick starts where the finger goes down and ends 100 points higher.
+        /// A flick up on the owned card's tile as the engine delivers it: the tile's enabled handlers get the begin (a
+        /// vertical first move), the drag and the end 100 points above where the finger went down.
         /// </summary>
         internal static void FlickUp(DeckScene scene, uint cardId)
         {
             var tile = scene.Controller.GetComponentInChildren<DeckCardContainerList>(true)
                 .GetComponentsInChildren<DeckEditDeckCardContainer>(true)
                 .First(container => container.CardInfo != null && container.CardInfo.ID == cardId);
-            var flick = tile.GetComponent<Mana.GameComponent.Common.UI.UGUICustom.UIFlick>();
-            flick.enabled = true;
-            flick.OnBeginDrag(new UnityEngine.EventSystems.PointerEventData(null) { pressPosition = new Vector2(0f, 0f) });
-            flick.OnEndDrag(new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(0f, 100f) });
+            _Send<IBeginDragHandler>(tile, h => h.OnBeginDrag(new PointerEventData(null) { delta = new Vector2(0f, 10f) }));
+            _Send<IDragHandler>(tile, h => h.OnDrag(new PointerEventData(null) { delta = new Vector2(0f, 90f), position = new Vector2(0f, 100f) }));
+            _Send<IEndDragHandler>(tile, h => h.OnEndDrag(new PointerEventData(null) { position = new Vector2(0f, 100f) }));
             scene.Settle(10);
+        }
+
+        /// <summary>As Unity's ExecuteEvents: the object's active and enabled handlers, gathered before any is called.</summary>
+        private static void _Send<T>(Component tile, System.Action<T> call)
+        {
+            tile.GetComponents<T>().Where(h => ((Behaviour)(object)h).isActiveAndEnabled).ToList().ForEach(call);
         }
 
         /// <summary>

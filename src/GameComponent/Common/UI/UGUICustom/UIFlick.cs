@@ -7,7 +7,8 @@ namespace Mana.GameComponent.Common.UI.UGUICustom
 	/// <summary>
 	/// Tells a vertical flick of its object: a drag that ends at least <see cref="_threshold"/>
 	/// above where it began is positive, one that ends that far below is negative. Shorter drags
-	/// and drags while the component is disabled tell nothing.
+	/// tell nothing. While disabled the engine sends it nothing, but a begin handed to it (a list's
+	/// vertical drag) is tracked.
 	/// </summary>
 	public class UIFlick : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 	{
@@ -17,7 +18,7 @@ namespace Mana.GameComponent.Common.UI.UGUICustom
 		public event Action<GameObject> onBeginDrag;
 		public event Action<GameObject> onPositiveFlicked;
 		public event Action<GameObject> onNegativeFlicked;
-		/// <summary>Every drag that began while enabled tells its end, flick or not (the arena pick card waits for it).</summary>
+		/// <summary>Every tracked drag tells its end, flick or not (the arena pick card waits for it).</summary>
 		public event Action<GameObject> onEndDrag;
 
 		private bool _isTracking;
@@ -25,10 +26,6 @@ namespace Mana.GameComponent.Common.UI.UGUICustom
 
 		public void OnBeginDrag(PointerEventData eventData)
 		{
-			if (!enabled)
-			{
-				return;
-			}
 			_isTracking = true;
 			_beginPosition = eventData.pressPosition;
 			if (onBeginDrag != null) { onBeginDrag(gameObject); }
@@ -42,10 +39,6 @@ namespace Mana.GameComponent.Common.UI.UGUICustom
 			}
 			_isTracking = false;
 			if (onEndDrag != null) { onEndDrag(gameObject); }
-			if (!enabled)
-			{
-				return;
-			}
 			float distance = eventData.position.y - _beginPosition.y;
 			if (distance >= _threshold)
 			{
