@@ -179,18 +179,22 @@ namespace Mana.Tests.Deck
             Assert.Equal(soldier.ID, createWindow.CardInfo.ID);
             createWindow.OnYesClicked();
             scene.Settle();
+            Assert.False(createWindow.IsOpen);
             Assert.Equal(4, transition.UserCardPossession.GetCardNumByCardId(DeckMasterData.Soldier));
             Assert.Equal(50 - DeckMasterData.SoldierBuy, transition.DustNum);
 
             // Breaking two: the deck holds three, so after the second the game warns first and the deck loses one.
             Assert.True(transition.ConfirmSellCard(soldier));
-            scene.Controller.GetComponentInChildren<CardListBreakConfirmModalWindow>(true).OnYesClicked();
+            var breakConfirm = scene.Controller.GetComponentInChildren<CardListBreakConfirmModalWindow>(true);
+            breakConfirm.OnYesClicked();
             scene.Settle();
+            Assert.False(breakConfirm.IsOpen);
             Assert.True(transition.ConfirmSellCard(soldier));
             var alert = scene.Controller.GetComponentInChildren<CardListBreakAlertModalWindow>(true);
             Assert.True(alert.IsOpen);
             alert.OnYesClicked();
-            scene.Controller.GetComponentInChildren<CardListBreakConfirmModalWindow>(true).OnYesClicked();
+            Assert.False(alert.IsOpen);
+            breakConfirm.OnYesClicked();
             scene.Settle();
 
             ServerSession.LoadPlayerData();
@@ -281,8 +285,10 @@ namespace Mana.Tests.Deck
             scene.Controller.GetComponentInChildren<CardListCreateConfirmModalWindow>(true).OnYesClicked();
             scene.Settle();
             Assert.True(transition.ConfirmUseRecipe(recipe));
-            scene.Controller.GetComponentInChildren<RecipeSetDeckModalWindow>(true).OnYesClicked();
+            var setDeck = scene.Controller.GetComponentInChildren<RecipeSetDeckModalWindow>(true);
+            setDeck.OnYesClicked();
             scene.Settle();
+            Assert.False(setDeck.IsOpen);
 
             ServerSession.LoadPlayerData();
             var deck = new UserDeckRepository().CreateAll().Single();
@@ -315,6 +321,10 @@ namespace Mana.Tests.Deck
             EngineLoop.RunUntil(() => scene.Transition.LastPublishedDeckCode != null, 10);
             string code = scene.Transition.LastPublishedDeckCode;
             Assert.False(string.IsNullOrEmpty(code), string.Join("\n", EngineLoop.Exceptions.Select(e => e.ToString())));
+            // The player is shown it.
+            var shown = scene.Controller.GetComponentInChildren<Mana.GameComponent.Common.UI.CommonModalWindow>(true);
+            Assert.True(shown.IsOpen);
+            Assert.Equal(code, Menu.MenuScene.Get<UnityEngine.UI.Text>(shown, "_bodyText").text);
 
             // The code stands for that deck: read back, it is the deck's guardian and cards.
             var recipe = ServerSession.Wait(Mana.Model.DeckCode.DeckCodeHelper.GetDeckInfoByDeckCode(code));

@@ -657,7 +657,7 @@ namespace Mana.GameComponent.Deck.Controller
         }
 
         /// <summary>
-        /// Asks the deck code server for a code of the deck; the code is kept in LastPublishedDeckCode.
+        /// Asks the deck code server for a code of the deck; the code is kept in LastPublishedDeckCode and shown in the common window.
         /// </summary>
         public IObservable<string> PublishDeckCode(UserDeck userDeck)
         {
@@ -665,7 +665,8 @@ namespace Mana.GameComponent.Deck.Controller
                                            .Do(code =>
                                            {
                                                LastPublishedDeckCode = code;
-                                               Debug.Log("DeckTransitionController: deck code " + code);
+                                               var window = _modalWindowManager.Get<CommonModalWindow>();
+                                               window.Show(userDeck.Name, code, CommonModalWindow.ModalType.Normal, onOK: window.Hide);
                                            });
             return observable;
         }
@@ -770,21 +771,33 @@ namespace Mana.GameComponent.Deck.Controller
             });
             _modalWindowManager.SetInitializer<CardListCreateConfirmModalWindow>(window =>
             {
-                window.OnYesObservable().Subscribe(_ => BuyCard(window.CardInfo).Subscribe());
+                window.OnYesObservable().Subscribe(_ =>
+                {
+                    window.Hide();
+                    BuyCard(window.CardInfo).Subscribe();
+                });
             });
             _modalWindowManager.SetInitializer<CardListBreakAlertModalWindow>(window =>
             {
                 window.OnYesObservable().Subscribe(_ =>
-                    _modalWindowManager.Get<CardListBreakConfirmModalWindow>().Show(window.CardInfo, DustNum));
+                {
+                    window.Hide();
+                    _modalWindowManager.Get<CardListBreakConfirmModalWindow>().Show(window.CardInfo, DustNum);
+                });
             });
             _modalWindowManager.SetInitializer<CardListBreakConfirmModalWindow>(window =>
             {
-                window.OnYesObservable().Subscribe(_ => SellCards(window.CardInfoList.ToList()).Subscribe());
+                window.OnYesObservable().Subscribe(_ =>
+                {
+                    window.Hide();
+                    SellCards(window.CardInfoList.ToList()).Subscribe();
+                });
             });
             _modalWindowManager.SetInitializer<RecipeSetDeckModalWindow>(window =>
             {
                 window.OnYesObservable().Subscribe(_ =>
                 {
+                    window.Hide();
                     if (_selectedRecipe != null)
                     {
                         UseRecipe(_selectedRecipe, window.SelectedDeckId).Subscribe();
