@@ -19,7 +19,7 @@ namespace Mana.Start
         private readonly Dictionary<string, Type> _prefabComponents = new Dictionary<string, Type>();
         private readonly Dictionary<string, Func<GameObject, object>> _overrides = new Dictionary<string, Func<GameObject, object>>();
         private readonly List<GameObject> _prefabs = new List<GameObject>();
-        private readonly Dictionary<Type, Component> _shared = new Dictionary<Type, Component>();
+        private readonly Dictionary<KeyValuePair<Transform, Type>, Component> _shared = new Dictionary<KeyValuePair<Transform, Type>, Component>();
 
         public int MaxDepth { get; set; } = 8;
 
@@ -248,7 +248,7 @@ namespace Mana.Start
 
         /// <summary>
         /// A screen has one of each of its containers, controllers, managers, header and footer: every reference
-        /// to one points at the same object, as in the scene file.
+        /// to one in the scene (or in the prefab) points at the same object, as in the scene file.
         /// </summary>
         private static bool _IsOnePerScene(Type type)
         {
@@ -349,8 +349,19 @@ namespace Mana.Start
             if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsGenericTypeDefinition)
             {
                 Component shared;
-                if (_shared.TryGetValue(type, out shared))
+                if (_shared.TryGetValue(new KeyValuePair<Transform, Type>(owner.transform.root, type), out shared))
                 {
+                    // Named again from elsewhere: it stands above both owners, where the scene holds it (not in a shut
+                    // window that named it first).
+                    Transform above = shared.transform.parent;
+                    while (!Array.Exists(owner.gameObject.GetComponentsInParent(typeof(Transform), true), t => t == above))
+                    {
+                        above = above.parent;
+                    }
+                    if (above != shared.transform.parent)
+                    {
+                        shared.transform.SetParent(above, false);
+                    }
                     return shared;
                 }
                 // A reference to a component the object itself holds (its flick, its button) points at that one, for the
@@ -371,7 +382,7 @@ namespace Mana.Start
                 }
                 if (_IsOnePerScene(type))
                 {
-                    _shared[type] = created;
+                    _shared[new KeyValuePair<Transform, Type>(owner.transform.root, type)] = created;
                 }
                 return created;
             }

@@ -43,10 +43,16 @@ namespace Mana.Start
                 };
             }
 
+            // The one ranking window the transition controller opens and the match controllers fill.
+            RankingWindow ranking = null;
+            Func<GameObject, object> Ranking = go => ranking ?? (ranking = (RankingWindow)Window("RankingWindow", typeof(RankingWindow))(go));
+
             _ColosseumTexts(wiring, typeof(Mana.Scene.SceneRoot).Assembly.GetTypes().Where(t => t.Namespace != null && t.Namespace.StartsWith("Mana.GameComponent.Colosseum", StringComparison.Ordinal)));
 
             wiring
-                .Override("ColosseumTransitionController._rankingWindow", Window("RankingWindow", typeof(RankingWindow)))
+                .Override("ColosseumTransitionController._rankingWindow", Ranking)
+                .Override("ColosseumRankMatchController._rankingWindow", Ranking)
+                .Override("ColosseumEventMatchController._rankingWindow", Ranking)
                 .Override("ColosseumTransitionController._pastEventMatchRankingWindow", Window("PastRankingWindow", typeof(PastRankingWindow)))
                 .Override("ColosseumTransitionController._pastRankMatchRankingWindow", Window("PastRankMatchRankingWindow", typeof(PastRankMatchRankingWindow)))
                 .Override("ColosseumTransitionController._rewardWindow", Window("RewardWindow", typeof(Mana.GameComponent.Colosseum.UI.Reward.RewardWindow)))

@@ -8,6 +8,7 @@ using Mana.Tests.Services;
 using UnityEngine;
 using Mana.GameComponent.Colosseum.UI.Main;
 using Mana.GameComponent.Common.UI.DeckSelect;
+using Mana.GameComponent.Common.UI.Matching;
 using Mana.GameComponent.Common.UI.Modal;
 using Mana.Model.SceneParameter;
 using Xunit;
@@ -173,6 +174,8 @@ namespace Mana.Tests.Arena
         {
             int battles = ArenaScene.Battles.Count;
             ChooseDeck(root, deckId);
+            EngineLoop.RunUntil(() => root.GetComponentInChildren<CommonMatchingModalWindow>(true)?.IsOpen == true, 300);
+            Assert.True(root.GetComponentInChildren<CommonMatchingModalWindow>(true).gameObject.activeInHierarchy);
             EngineLoop.RunUntil(() => ArenaScene.Battles.Count > battles, 1500);
             Assert.True(ArenaScene.Battles.Count > battles, "no battle: " + ArenaScene.Errors());
             EngineLoop.RunFrames(5);
@@ -184,7 +187,7 @@ namespace Mana.Tests.Arena
         {
             root.GetComponentsInChildren<DeckBaseContainer>(true).First(c => c.GetDeck() != null && c.GetDeck().ID == deckId).OnFrameClicked();
             var confirm = root.GetComponentInChildren<ConfirmDeckModalWindow>(true);
-            Assert.True(confirm != null && confirm.IsOpen, "no confirm window: " + ArenaScene.Errors());
+            Assert.True(confirm != null && confirm.IsOpen && confirm.gameObject.activeInHierarchy, "no confirm window: " + ArenaScene.Errors());
             confirm.ClickYesButton();
         }
 
@@ -210,7 +213,8 @@ namespace Mana.Tests.Arena
 
             // The deck with the banned card first: refused, its card named, no confirm.
             root.GetComponentsInChildren<DeckBaseContainer>(true).First(c => c.GetDeck() != null && c.GetDeck().ID == 2).OnFrameClicked();
-            Assert.True(root.GetComponentInChildren<Mana.GameComponent.Deck.UI.Modal.DeckBanCardListModalWindow>(true).IsOpen);
+            var banList = root.GetComponentInChildren<Mana.GameComponent.Deck.UI.Modal.DeckBanCardListModalWindow>(true);
+            Assert.True(banList.IsOpen && banList.gameObject.activeInHierarchy);
             var confirm = root.GetComponentInChildren<ConfirmDeckModalWindow>(true);
             Assert.True(confirm == null || !confirm.IsOpen);
 
