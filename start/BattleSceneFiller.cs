@@ -77,6 +77,14 @@ namespace Mana.Start
             ("EventMatchBattleResultModal", "_winLoseNumText", "_eventResultContainerGameObject"),
         };
 
+        /// <summary>Object arrays the scene holds at the length the code counts, off until the code lights them (the event result's
+        /// loss marks, one a loss of the three-losses event); the others hold ten.</summary>
+        private static readonly Dictionary<string, int> s_marks = new Dictionary<string, int>
+        {
+            { "EventMatchBattleResultModal._loseNumIconForThreeTimesLoseEnd", (int)typeof(Mana.GameComponent.Battle.UI.Result.EventMatchBattleResultModal)
+                .GetField("RESET_NUM_FOR_THREE_TIMES_LOSE_END_EVENT", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null) },
+        };
+
         public BattleSceneFiller()
         {
             foreach (var t in s_game.GetTypes().Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType))
@@ -175,10 +183,17 @@ namespace Mana.Start
                         var array = f.GetValue(c) as Array;
                         if (array == null || array.Length == 0)
                         {
-                            array = Array.CreateInstance(ft.GetElementType(), 10);
-                            for (int i = 0; i < 10; i++)
+                            int marks;
+                            bool isMarks = s_marks.TryGetValue(t.Name + "." + f.Name, out marks);
+                            array = Array.CreateInstance(ft.GetElementType(), isMarks ? marks : 10);
+                            for (int i = 0; i < array.Length; i++)
                             {
-                                array.SetValue(_Make(ft.GetElementType(), f.Name + i, c, depth), i);
+                                var item = _Make(ft.GetElementType(), f.Name + i, c, depth);
+                                if (isMarks)
+                                {
+                                    ((GameObject)item).SetActive(false);
+                                }
+                                array.SetValue(item, i);
                             }
                             f.SetValue(c, array);
                         }

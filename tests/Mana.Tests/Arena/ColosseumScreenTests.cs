@@ -111,7 +111,7 @@ namespace Mana.Tests.Arena
             main.OnEventMatchClicked();
             EngineLoop.RunFrames(10);
             var retry = root.GetComponentInChildren<EventMatchRetryModalWindow>(true);
-            Assert.True(retry.IsOpen);
+            Assert.True(retry.IsOpen && retry.gameObject.activeInHierarchy);
             var transition = root.GetComponentInChildren<ColosseumSceneController>().TransitionController;
             Assert.Equal("Main", ArenaScene.Field<object>(transition, "_displayState").ToString());
             retry.OnClickOK();
@@ -126,16 +126,16 @@ namespace Mana.Tests.Arena
             Assert.Equal(EventId, battle.EventMatchId);
             Assert.Equal("Event CPU", battle.OpponentUserName);
 
-            // The battle, built by the start and played on the screen's handlers to its end: the event match's result modal,
-            // the result registered (the event panel holds it).
+            // The battle, built by the start and retired on the screen's handlers: the event match's result modal with the
+            // first of its three loss marks lit, the loss registered (the event panel holds it).
             var scene = Mana.Tests.BattleScene.BattleScene.Switch(battle);
-            var result = scene.PlayToResult<Mana.GameComponent.Battle.UI.Result.EventMatchBattleResultModal>();
+            var result = scene.PlayToResult<Mana.GameComponent.Battle.UI.Result.EventMatchBattleResultModal>(retire: true);
             Assert.True(result != null && EngineLoop.Exceptions.Count == 0, scene.StateName + " " + ArenaScene.Errors());
-            bool won = scene.BattleInfo.OpponentUser.IsDead();
+            Assert.Equal(new[] { true, false, false }, ArenaScene.Field<GameObject[]>(result, "_loseNumIconForThreeTimesLoseEnd").Select(mark => mark.activeSelf));
             root = ArenaScene.Enter(Mana.GameComponent.Common.Scenes.Colosseum, new ColosseumSceneParam());
             Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
             var userEventMatch = root.GetComponentInChildren<ColosseumSceneController>().EventMatchController.CurrentUserEventMatch;
-            Assert.Equal(won ? (1u, 0u) : (0u, 1u), (userEventMatch.WinNum, userEventMatch.LoseNum));
+            Assert.Equal((0u, 1u), (userEventMatch.WinNum, userEventMatch.LoseNum));
         }
 
         [Fact]
