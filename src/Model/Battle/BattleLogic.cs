@@ -11,7 +11,8 @@ namespace Mana.Model.Battle {
     /// The rules engine's entry: each user action (turn start and end, draw, mulligan, use a card,
     /// attack, guardian power) is checked, turned into logic commands and run on the BattleInfo.
     /// Every call returns the results for the view, in the order they happened. A move that the
-    /// rules refuse returns one result named by its error key and changes nothing.
+    /// rules refuse returns one result named by its error key and changes nothing; on a finished
+    /// game it returns none (the battle scene and the CPU's dry run take that as no move).
     /// </summary>
     public class BattleLogic {
         public enum Phase {
@@ -240,9 +241,11 @@ namespace Mana.Model.Battle {
             }
         }
 
-        private static Queue<LogicResultDataBase> _Refuse(string errorKey, uint callerUserId) {
+        private Queue<LogicResultDataBase> _Refuse(string errorKey, uint callerUserId) {
             var results = new Queue<LogicResultDataBase>();
-            results.Enqueue(new ValidationResultData(errorKey, callerUserId));
+            if (!_battleInfo.IsGameOver) {
+                results.Enqueue(new ValidationResultData(errorKey, callerUserId));
+            }
             return results;
         }
 
