@@ -284,7 +284,7 @@ namespace Mana.Start
             Console.WriteLine("[frame " + Time.frameCount + "] debug menu " + menu.GetType().Name + ": tap '" + tap.Replace("\n", " ") + "'" + (button == null ? " (no such button)" : string.Empty));
             if (button != null)
             {
-                button.GetType().GetMethod("Run").Invoke(button, null);
+                button.GetType().GetMethod("Run").Invoke(button, BindingFlags.DoNotWrapExceptions, null, null, null);
             }
         }
     }
