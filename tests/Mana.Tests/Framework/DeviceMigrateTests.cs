@@ -55,12 +55,23 @@ namespace Mana.Tests.Framework
                 DeviceMigrateModalWindow codeWindow = migrate.GetComponentInChildren<DeviceMigrateModalWindow>(true);
                 Assert.True(codeWindow.IsOpen);
                 Assert.False(attention.IsOpen);
+                EngineLoop.RunFrames(5);
+                // The code window's attention button shows it again.
+                codeWindow.OnClickViewAttention();
+                Assert.True(attention.IsOpen);
+                Menu.MenuScene.Get<Button>(attention, "_okButton").onClick.Invoke();
+                Assert.False(attention.IsOpen);
                 codeWindow.OnClickCodePublish();
                 CodePublishModalWindow publish = migrate.GetComponentInChildren<CodePublishModalWindow>(true);
                 EngineLoop.RunUntil(() => publish.IsOpen, 30);
                 Assert.Equal(oldPlayerId.ToString(), publish.PlayerIdText);
                 string passPhrase = publish.PassPhrase;
                 Assert.False(string.IsNullOrEmpty(passPhrase));
+                // The mail's body holds the id and the passphrase.
+                publish.OnClickSendMail();
+                string mail = System.Uri.UnescapeDataString(Application.OpenedUrls[Application.OpenedUrls.Count - 1]);
+                Assert.Contains(oldPlayerId + "", mail);
+                Assert.Contains(passPhrase, mail);
 
                 // The new device signs in as a new player.
                 PlayerPrefs.DeleteKey(GetOrCreatePlayerDataProcess.PLAYER_ID_KEY);

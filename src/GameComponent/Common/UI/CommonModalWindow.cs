@@ -177,7 +177,7 @@ namespace Mana.GameComponent.Common.UI
 			if(okTextKey != null)
 			{
 				// ボタン内の TextLocalization を取得して、キーでテキストを置き換えます
-				TextLocalization okButtonText = _okButton.gameObject.GetComponentInChildren<TextLocalization>();
+				TextLocalization okButtonText = _okButton.gameObject.GetComponentInChildren<TextLocalization>(true);
 				okButtonText.ReplaceTextByKey(okTextKey);
 			}
 
@@ -186,7 +186,7 @@ namespace Mana.GameComponent.Common.UI
 			if(cancelTextKey != null)
 			{
 				// キャンセルボタン内の TextLocalization を取得して、キーでテキストを置き換えます
-				var cancelButtonText = _cancelButton.gameObject.GetComponentInChildren<TextLocalization>();
+				var cancelButtonText = _cancelButton.gameObject.GetComponentInChildren<TextLocalization>(true);
 				cancelButtonText.ReplaceTextByKey(cancelTextKey);
 			}
 
