@@ -139,6 +139,22 @@ namespace Mana.Tests.Arena
         }
 
         [Fact]
+        public void EventMatch_NormalEvent_ItsResultShowsThePoints()
+        {
+            ColosseumSceneTests.NewPlayer(new EventMatchMaster(new ArrayList
+            {
+                Row(("ID", (long)EventId), ("EventMatchType", (long)EventMatchType.NORMAL), ("EventName", "Cup"), ("BattleBGID", 1L)),
+            }));
+            OpenMain(out GameObject root).OnEventMatchClicked();
+            EngineLoop.RunFrames(10);
+            var scene = Mana.Tests.BattleScene.BattleScene.Switch(ColosseumSceneTests.ChooseDeckAndMatch(root, 1));
+            var result = scene.PlayToResult<Mana.GameComponent.Battle.UI.Result.EventMatchBattleResultModal>();
+            Assert.True(result != null && EngineLoop.Exceptions.Count == 0, scene.StateName + " " + ArenaScene.Errors());
+            var point = new EventMatchService().GetCurrentUserEventMatch(s_now).Point;
+            Assert.Matches("^" + point + " ?pt$", ArenaScene.Field<UnityEngine.UI.Text>(result, "_totalPointText").text);
+        }
+
+        [Fact]
         public void EventMatch_TwoLosses_EntersTheEventMatch()
         {
             ColosseumSceneTests.NewPlayer();

@@ -192,6 +192,8 @@ namespace Mana.Tests.Deck
             alert.OnYesClicked();
             scene.Controller.GetComponentInChildren<CardListBreakConfirmModalWindow>(true).OnYesClicked();
             scene.Settle();
+            // The sale's toast shows the count.
+            Assert.Contains("1", Menu.MenuScene.Get<UnityEngine.UI.Text>(scene.Controller.GetComponentInChildren<CardListBreakToastWindow>(true), "_cardSellNumText").text);
 
             ServerSession.LoadPlayerData();
             Assert.Equal(2, new UserCardPossessionRepository().CreateByCardId(DeckMasterData.Soldier).Num);
