@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Mana.Dao.MasterData;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.MainMenu.Controller;
@@ -42,6 +43,15 @@ namespace Mana.Tests.Menu
         public void OptionMenu_ChangesTheTitle_TheVolumeAndNotifications_TheLanguageRestartsAtPreProcess()
         {
             MenuScene.NewPlayer();
+            // The master data's text of the OK button, in each language.
+            ServerSession.GiveMasters(new TeldaRel.Transaction.Dao[] { new UILocalizationMaster(new System.Collections.ArrayList { MasterRows.Row(("ID", 1L)) }) });
+            foreach (var (language, text) in new[] { (SystemLanguage.Japanese, "決定"), (SystemLanguage.English, "OK") })
+            {
+                var builder = new FlatBuffers.FlatBufferBuilder(64);
+                var entry = UILocalizationTextMasterRawEntry.CreateUILocalizationTextMasterRawEntry(builder, 1, builder.CreateString("COMMON_BUTTON_NAME_OK").Value, builder.CreateString(text).Value);
+                builder.Finish(UILocalizationTextMasterRaw.CreateUILocalizationTextMasterRaw(builder, UILocalizationTextMasterRaw.CreateEntriesVector(builder, new[] { entry })));
+                ServerSession.GiveTexts(nameof(UILocalizationTextMaster), builder.SizedByteArray(), LocalizationManager.GetLanguageString(language));
+            }
             MainMenuSceneTests.LoadMenuMasters();
             GameSingleton<TutorialManager>.Instance.CompleteTutorial(TutorialManager.TutorialKey.HeadsUp, string.Empty, true);
             // The player has earned a second title, and won twice with the guardian.
@@ -112,6 +122,10 @@ namespace Mana.Tests.Menu
             Assert.NotEqual(_startLanguage, GameSingleton<LocalizationManager>.Instance.CurrentLanguageId);
             Assert.Equal("PreProcessScene", SceneManager.GetActiveScene().name);
             Assert.NotNull(UnityEngine.Object.FindObjectOfType<Mana.Scene.PreProcessManager>());
+            // The title's master data step after the restart reads the master data's texts in the new language.
+            ServerSession.Wait(GameSingleton<Mana.Framework.Login.LoginManager>.Instance.ExecuteStartup(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
+            Assert.Equal(GameSingleton<LocalizationManager>.Instance.IsJapanese() ? "決定" : "OK", GameSingleton<LocalizationManager>.Instance.GetText("COMMON_BUTTON_NAME_OK"));
+            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions));
         }
     }
 }

@@ -115,11 +115,11 @@ namespace Mana.Tests.Services
         /// <summary>
         /// The raw asset server holds this text table of the master context with the rows of this FlatBuffers table (the
         /// test's input), in each language's variant; the next start (LoadMasters) reads it. A new start's server holds
-        /// it with no rows again.
+        /// it with no rows again. A variant given: in that language's only.
         /// </summary>
-        public static void GiveTexts(string table, byte[] flatBuffer)
+        public static void GiveTexts(string table, byte[] flatBuffer, string only = null)
         {
-            foreach (string variant in s_variants)
+            foreach (string variant in only == null ? s_variants : new[] { only })
             {
                 _WriteRawAsset(table, variant, flatBuffer);
             }

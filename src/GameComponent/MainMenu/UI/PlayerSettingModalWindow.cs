@@ -174,6 +174,7 @@ namespace Mana.GameComponent.MainMenu.UI {
 				// latest selection, then restarts from the PreProcess scene.
 				_changeLanguageConfirmModalWindow.OnYesObservable()
 				.Do(_ => LocalizationManager.Instance.ChangeLanguage(_selectedLanguageCell.Id))
+				.Do(_ => MasterContextMap.UnloadAll())
 				.ShowDialogIfGameException(ExceptionDialogType.Retry)
 				.Subscribe(_ => SceneSwitcher.SwitchScene (Scenes.PreProcess))
 				.AddTo(this);
