@@ -1,6 +1,19 @@
 using System.Collections.Generic;
+using System.Linq;
+using Mana.Framework.AssetDownload;
 using Mana.Framework.GameComponent;
+using Mana.GameComponent.Common;
+using Mana.Library;
+using Mana.Model;
 using Mana.Model.AnalysisLog;
+using Mana.Model.Battle;
+using Mana.Model.Deck;
+using Mana.Model.MasterData;
+using Mana.Model.SceneParameter;
+using Mana.Model.Tutorial;
+using Mana.Repository.MasterData;
+using Mana.Service;
+using Mana.Service.Deck;
 using UniRx;
 
 namespace Mana.GameComponent.Tutorial
@@ -80,13 +93,64 @@ namespace Mana.GameComponent.Tutorial
         }
 
         /// <summary>
-        /// Moves the first-play tutorial to the step; the step details count again from 1.
+        /// Moves the first-play tutorial to the step (the step details count again from 1) and takes the player to the
+        /// transition row of that order, its scene parameter carrying the next row's order (or the completed step after
+        /// the last). A step with no row ends the tutorial: the title's full download where the assets are not all
+        /// there, else the main menu.
         /// </summary>
         public void SwitchTutorialStep(int tutorialStep)
         {
             PreferenceAccessor.PreferenceAccessor.Instance.SetInt(_STEP_KEY, tutorialStep);
             PreferenceAccessor.PreferenceAccessor.Instance.Save();
             _stepDetail = 0;
+            List<TutorialTransitionModel> rows = new TutorialTransitionRepository().CreateAll().OrderBy(row => row.Order).ToList();
+            TutorialTransitionModel transition = rows.FirstOrDefault(row => row.Order == tutorialStep);
+            if (transition == null)
+            {
+                GameSingleton<AssetDownloadManager>.Instance.IsRequiredDownload(AssetDownloadGroupDefinition.GetAssetGroupStrings(AssetDownloadGroupDefinition.AssetGroups.All))
+                    .Subscribe(result => SceneSwitcher.SwitchScene(result.IsRequiredDownload ? Scenes.Title : Scenes.MainMenu));
+                return;
+            }
+            TutorialTransitionModel next = rows.FirstOrDefault(row => row.Order > tutorialStep);
+            Scenes scene = transition.SceneType == TutorialSceneType.Battle ? Scenes.Battle : transition.SceneType == TutorialSceneType.Scenario ? Scenes.Scenario : Scenes.Gacha;
+            SceneParam param = scene == Scenes.Battle ? _CreateBattleSceneParam(transition)
+                : scene == Scenes.Scenario ? (SceneParam)new ScenarioSceneParam(transition.ParamId1, null) : new GachaSceneParam(transition.ParamId1);
+            param.SetTutorialStep(next != null ? next.Order : COMPLETED_TUTORIAL_STEP);
+            SceneSwitcher.SwitchScene(scene, param);
+        }
+
+        /// <summary>
+        /// The CPU battle the row names, built as the story's battle builds it: the row's player cards and guardian, the
+        /// CPU (user id 0) its enemy deck, both with banned cards replaced; the row's texts as the battle's title.
+        /// </summary>
+        private static BattleSceneParam _CreateBattleSceneParam(TutorialTransitionModel transition)
+        {
+            CpuBattleModel cpuBattle = new CpuBattleRepository().CreateById(transition.ParamId1);
+            var profile = new UserProfileService().CreateCurrentUserProfile();
+            uint selfUserId = profile.UserProfileModel.SakashoUserId;
+            var selfDeck = new UserDeck(0, string.Empty, 0, 0, cpuBattle.PlayerCardIds.ToList(), string.Empty);
+            var enemyDeck = new UserDeck(0, string.Empty, 0, 0, cpuBattle.EnemyCardIds.ToList(), string.Empty);
+            selfDeck.CheckBanCardAndReplace();
+            enemyDeck.CheckBanCardAndReplace();
+            List<uint> selfCards = selfDeck.CardIdList.ToList();
+            List<uint> enemyCards = enemyDeck.CardIdList.ToList();
+            if (cpuBattle.IsPlayerDeckShuffle) { ListUtil.Shuffle(selfCards, null); }
+            if (cpuBattle.IsEnemyDeckShuffle) { ListUtil.Shuffle(enemyCards, null); }
+            var guardianService = new GuardianService();
+            var param = new BattleSceneParam(BattleType.StoryBattle, selfUserId, 0, selfCards.ToArray(), enemyCards.ToArray(),
+                guardianService.CreateById(cpuBattle.PlayerGuardianId), guardianService.CreateById(cpuBattle.EnemyGuardianId), cpuBattle.PlayerHp, cpuBattle.EnemyHp,
+                profile.UserProfileModel.UserName, string.Empty, profile.CurrentTitleModel.Name, string.Empty, Config.DEFAULT_RANK_ID, Config.DEFAULT_RANK_ID,
+                0, 0, 0, 0, 0, 0, cpuBattle.IsFirstAttacker ? selfUserId : 0u, new Rate(0), new Rate(0));
+            BattleBackgroundModel background = new BattleBackgroundRepository().CreateById(cpuBattle.BackgroundId);
+            param.SetBackground(background.BackgroundId, background.BgmName);
+            param.SetBattleTitle(transition.ParamText1, transition.ParamText2);
+            param.SetCpuBattleModel(cpuBattle);
+            List<InitPlacementModel> placements = new InitPlacementRepository().CreateAll().FindAll(placement => placement.BattleId == cpuBattle.ID && placement.BattleType == BattleType.StoryBattle);
+            if (placements.Count != 0)
+            {
+                param.SetInitialMana(placements[0].SelfInitialMana, placements[0].SelfInitialMaxMana, placements[0].OpponentInitialMana, placements[0].OpponentInitialMaxMana, placements);
+            }
+            return param;
         }
 
         public bool IsCompletedAllTutorialStep()

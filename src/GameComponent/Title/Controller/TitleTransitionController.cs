@@ -10,6 +10,7 @@ using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.UI.Modal;
 using Mana.GameComponent.Title.Container;
 using Mana.GameComponent.Title.Modal;
+using Mana.GameComponent.Tutorial;
 using Mana.Model.SceneParameter;
 using Mana.Service.GameApplication;
 using UniRx;
@@ -21,7 +22,7 @@ namespace Mana.GameComponent.Title.Controller
     /// Leads the player through the title after the login: the title screen, then on start the terms
     /// of service (until agreed to), the asset download when the assets are not all there (with the
     /// disk space check), the audio channels, the master data, the player's first data and missions,
-    /// and into the main menu. The support window's cache clear is answered here too.
+    /// and into the main menu (or, for a player who has not finished it, the first-play tutorial's current step). The support window's cache clear is answered here too.
     /// </summary>
     public class TitleTransitionController : GameBehaviour
     {
@@ -70,7 +71,8 @@ namespace Mana.GameComponent.Title.Controller
         /// </summary>
         public void ShowInit(bool isTutorial)
         {
-            _isTutorial = isTutorial;
+            // A player who has not finished the first-play tutorial plays it (the pre-tutorial download first).
+            _isTutorial = isTutorial || !GameSingleton<TutorialManager>.Instance.IsCompletedAllTutorialStep();
             // Not Hide(): that disposes the container's subscriptions for good, and its Show comes later.
             _assetDownloadContainer.CachedGameObject.SetActive(false);
             _titleContainer.Show(_sceneController.UserProfileRepository.CreateSingleOrDefault(), _sceneController.IsPlatformActiveForTitle);
@@ -173,6 +175,12 @@ namespace Mana.GameComponent.Title.Controller
                 .ShowDialogIfGameFatalException(ExceptionDialogType.Quit)
                 .Subscribe(_ =>
                 {
+                    if (_isTutorial)
+                    {
+                        _SetStep("tutorial");
+                        GameSingleton<TutorialManager>.Instance.SwitchTutorialStep(GameSingleton<TutorialManager>.Instance.CurrentTutorialStep);
+                        return;
+                    }
                     _SetStep("main menu");
                     SceneSwitcher.SwitchScene(Scenes.MainMenu);
                 }).AddTo(_subscriptions);
