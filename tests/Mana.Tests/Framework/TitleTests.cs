@@ -41,6 +41,8 @@ namespace Mana.Tests.Framework
             Program.UseResources();
             ServerSession.NewStart();
             PlayerPrefs.DeleteKey("TermsOfAgree_" + GameSingleton<LocalizationManager>.Instance.Language);
+            // A player who has finished the first-play tutorial (the title goes on to the main menu).
+            PlayerPrefs.SetInt("TUTORIAL_STEP", TutorialManager.COMPLETED_TUTORIAL_STEP);
             // The asset bundle server (its default folder): empty unless a test puts bundles there; the device has none.
             _DeleteAssetFolders();
             Directory.CreateDirectory(Path.Combine(AssetBundleSetting.ServerFolder, "Common"));
@@ -198,6 +200,71 @@ namespace Mana.Tests.Framework
             // Saved on the server: what the next start reads.
             ServerSession.LoadPlayerData();
             Assert.Single(new UserProfileRepository().CreateAll());
+        }
+
+        [Fact]
+        public void NewPlayer_FirstPlayTutorial_ScenarioBattleAndNameInput_ThenTheMainMenu_TheNextStartDownloadsTheRest()
+        {
+            foreach (string bundle in new[] { "Movie/Opening/opening.bundle", "Common/title.bundle", "Tutorial/navi.bundle" })
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(AssetBundleSetting.ServerFolder, bundle)));
+                File.WriteAllBytes(Path.Combine(AssetBundleSetting.ServerFolder, bundle), new byte[100]);
+            }
+            GameSingleton<TutorialManager>.Instance.ResetTutorialData();
+            PlayerPrefs.DeleteKey("HAS_MOVIE_WATCHED");
+            GameSingleton<LocalizationManager>.Instance.SetAgreedTermsOfServiceTime(System.DateTime.UtcNow.ToString("o"));
+            List<TeldaRel.Transaction.Dao> masters = NewPlayerMasters();
+            masters.Add(new TutorialTransitionMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("Order", 0L), ("SceneType", 2L), ("ParamId1", 9001L)),
+                Row(("ID", 2L), ("Order", 1L), ("SceneType", 1L), ("ParamId1", 9002L), ("ParamText1", "Tutorial"), ("ParamText2", "First battle")),
+                Row(("ID", 3L), ("Order", 2L), ("SceneType", 3L), ("ParamId1", 0L)),
+            }));
+            masters.Add(new ScenarioAnimationMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("AnimationId", 9001L), ("GroupId", 1L), ("StartFrameNum", 0L), ("EventType", (long)Mana.Model.Scenario.ScenarioEventType.BGM),
+                    ("PrefabName", ""), ("AnimationName", ""), ("CommandType", 0L), ("VoiceFile", ""), ("SoundFile", "bgm_story_1")),
+            }));
+            masters.Add(new CpuBattleMaster(new ArrayList
+            {
+                Row(("ID", 9002L), ("PlayerHp", 20L), ("EnemyHp", 4L), ("AILogicType", 0L), ("AILogicId", 0L),
+                    ("EnemyCardIds", new ArrayList(Enumerable.Repeat((object)(long)BattleMasterData.Soldier, 10).ToList())), ("EnemyGuardianId", (long)BattleMasterData.GuardianId),
+                    ("PlayerCardIds", new ArrayList(Enumerable.Repeat((object)(long)BattleMasterData.Giant, 10).ToList())), ("PlayerGuardianId", (long)BattleMasterData.GuardianId),
+                    ("OptionalEnemyName", ""), ("OptionalEnemyAllianceId", 0L), ("IsPlayerDeckShuffle", false), ("IsEnemyDeckShuffle", false), ("IsFirstAttacker", true),
+                    ("HasTimeLimit", false), ("HasMulligan", true), ("HasMenu", true), ("HasGuardianChat", false), ("BackgroundId", 1L)),
+            }));
+            masters.Add(new InitPlacementMaster(new ArrayList()));
+            masters.Add(new TutorialBattleAnimationMaster(new ArrayList()));
+            masters.Add(new BattleBackgroundMaster(new ArrayList { Row(("ID", 1L), ("BackgroundId", 1L), ("BgmName", "bgm_battle"), ("IsRandomAvailable", false)) }));
+            ServerSession.GiveMasters(masters);
+            List<string> loadedScenes = new List<string>();
+            UnityEngine.SceneManagement.SceneManager.SceneLoader = name =>
+            {
+                loadedScenes.Add(name);
+                Program.BuildScene(name);
+            };
+            List<string> movies = new List<string>();
+            System.Action watch = () =>
+            {
+                if (TeldaRel.MoviePlayer.MoviePlayerPlugin.PlayingPath != null && movies.LastOrDefault() != TeldaRel.MoviePlayer.MoviePlayerPlugin.PlayingPath)
+                {
+                    movies.Add(TeldaRel.MoviePlayer.MoviePlayerPlugin.PlayingPath);
+                }
+            };
+            EngineLoop.AfterUpdate += watch;
+
+            // The title: the pre-tutorial groups downloaded with the opening movie, then the master data, the first data
+            // and the tutorial's first step, the scenario.
+            TitleContainer title;
+            TitleTransitionController transition = StartTitleBehindTheCheck(out title);
+            title.OnStartButtonClicked();
+            EngineLoop.RunUntil(() => transition.CurrentStep == "asset download confirm", 30);
+            transition.GetComponentInChildren<AssetDownloadConfirmModalWindow>(true).OnYesClicked();
+            EngineLoop.RunUntil(() => loadedScenes.Count > 0, 300);
+            Assert.True(loadedScenes.Count > 0, EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : transition.CurrentStep);
+            Assert.Equal(new[] { "ScenarioScene" }, loadedScenes);
+            Assert.Single(movies);
+            Assert.True(File.Exists(Path.Combine(AssetBundleIndexInfo.CacheBasePath, "Tutorial", "navi.bundle")));
         }
 
         [Fact]
