@@ -10,6 +10,7 @@ using Mana.Framework.Login;
 using Mana.Framework.UI;
 using Mana.GameComponent.Common;
 using Mana.GameComponent.MainMenu.Controller;
+using Mana.GameComponent.Scenario.Controller;
 using Mana.GameComponent.Title.Container;
 using Mana.GameComponent.Title.Controller;
 using Mana.GameComponent.Title.Modal;
@@ -233,6 +234,11 @@ namespace Mana.Tests.Framework
                     ("OptionalEnemyName", ""), ("OptionalEnemyAllianceId", 0L), ("IsPlayerDeckShuffle", false), ("IsEnemyDeckShuffle", false), ("IsFirstAttacker", true),
                     ("HasTimeLimit", false), ("HasMulligan", true), ("HasMenu", true), ("HasGuardianChat", false), ("BackgroundId", 1L)),
             }));
+            // The bonus card of the side attacking second (a spell of the guardian power's one damage).
+            masters.Add(new CardStatusMaster(new ArrayList(masters.OfType<CardStatusMaster>().Single().ToDict().Values.Cast<object>().Append(Row(("ID", 171104L), ("AllianceId", 1L),
+                ("Rarity", 1L), ("MaxNumInDeck", 3L), ("Power", 0L), ("Toughness", 0L), ("Cost", 0L), ("Element", 0L), ("CardType", (long)Mana.Model.Card.CardType.Sorcery), ("TribeId", 1L), ("SkillId1", 5002L))).ToList())));
+            masters.Add(new CardMaster(new ArrayList(masters.OfType<CardMaster>().Single().ToDict().Values.Cast<object>()
+                .Append(Row(("ID", (long)Mana.Tests.BattleScene.BattleScene.BonusCardId), ("CardStatusId", 171104L), ("IsGolden", false), ("ReleaseDate", "2017/01/01 00:00:00"))).ToList())));
             masters.Add(new InitPlacementMaster(new ArrayList()));
             masters.Add(new TutorialBattleAnimationMaster(new ArrayList()));
             masters.Add(new BattleBackgroundMaster(new ArrayList { Row(("ID", 1L), ("BackgroundId", 1L), ("BgmName", "bgm_battle"), ("IsRandomAvailable", false)) }));
@@ -265,6 +271,32 @@ namespace Mana.Tests.Framework
             Assert.Equal(new[] { "ScenarioScene" }, loadedScenes);
             Assert.Single(movies);
             Assert.True(File.Exists(Path.Combine(AssetBundleIndexInfo.CacheBasePath, "Tutorial", "navi.bundle")));
+
+            // The scenario played to its end leads to the battle.
+            EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<ScenarioSceneController>() != null, 100);
+            ScenarioSceneController scenario = UnityEngine.Object.FindObjectOfType<ScenarioSceneController>();
+            EngineLoop.RunFrames(5);
+            for (int i = 0; i < 5 && loadedScenes.Count == 1; i++)
+            {
+                scenario.GetComponentInChildren<Mana.GameComponent.Scenario.UI.Main.HudContainer>(true).ClickScreen();
+                EngineLoop.RunFrames(30);
+            }
+            Assert.True(loadedScenes.Count == 2, EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : scenario.ManaStateMachine.CurrentState.StateName);
+            Assert.Equal("BattleScene", loadedScenes[1]);
+            Assert.Equal(1, GameSingleton<TutorialManager>.Instance.CurrentTutorialStep);
+
+            // The battle played to its result: its description window, then the next step stored on the server and the gacha.
+            SakashoServer.Now = new System.DateTime(2026, 1, 1, 3, 0, 0, System.DateTimeKind.Utc);
+            var battle = Mana.Tests.BattleScene.BattleScene.Find();
+            var description = battle.PlayToResult<Mana.GameComponent.Achivement.UI.DescriptionModalWindow>();
+            Assert.True(description != null, EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : battle.StateName);
+            Assert.Equal(new[] { "Tutorial", "First battle" }, new[] { battle.BattleInfo.InitParam.BattleName, battle.BattleInfo.InitParam.BattleSubName });
+            UnityEngine.Object.FindObjectOfType<Mana.GameComponent.Common.UI.Modal.AchievedDescriptionWindow>().ClickNextButton();
+            EngineLoop.RunUntil(() => loadedScenes.Count == 3, 100);
+            Assert.True(loadedScenes.Count == 3, EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : "no gacha");
+            Assert.Equal("GachaScene", loadedScenes[2]);
+            ServerSession.LoadPlayerData();
+            Assert.Equal(2, new UserTutorialProgressRepository().CreateByProgressKey(Mana.Service.Tutorial.TutorialProgressService.TUTORIAL_STEP_KEY).ProgressValue);
         }
 
         [Fact]
