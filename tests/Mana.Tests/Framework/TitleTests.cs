@@ -9,6 +9,9 @@ using Mana.Framework.GameComponent;
 using Mana.Framework.Login;
 using Mana.Framework.UI;
 using Mana.GameComponent.Common;
+using Mana.GameComponent.Gacha.Controller;
+using Mana.GameComponent.Gacha.UI;
+using Mana.GameComponent.Gacha.UI.Modal;
 using Mana.GameComponent.MainMenu.Controller;
 using Mana.GameComponent.Scenario.Controller;
 using Mana.GameComponent.Title.Container;
@@ -52,6 +55,7 @@ namespace Mana.Tests.Framework
         public void Dispose()
         {
             UnityEngine.SceneManagement.SceneManager.SceneLoader = null;
+            Program.DebugMenu = false;
             Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
             PresentBoxController.ResetFetchedResultCache();
             _DeleteAssetFolders();
@@ -286,7 +290,6 @@ namespace Mana.Tests.Framework
             Assert.Equal(1, GameSingleton<TutorialManager>.Instance.CurrentTutorialStep);
 
             // The battle played to its result: its description window, then the next step stored on the server and the gacha.
-            SakashoServer.Now = new System.DateTime(2026, 1, 1, 3, 0, 0, System.DateTimeKind.Utc);
             var battle = Mana.Tests.BattleScene.BattleScene.Find();
             var description = battle.PlayToResult<Mana.GameComponent.Achivement.UI.DescriptionModalWindow>();
             Assert.True(description != null, EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : battle.StateName);
@@ -297,6 +300,66 @@ namespace Mana.Tests.Framework
             Assert.Equal("GachaScene", loadedScenes[2]);
             ServerSession.LoadPlayerData();
             Assert.Equal(2, new UserTutorialProgressRepository().CreateByProgressKey(Mana.Service.Tutorial.TutorialProgressService.TUTORIAL_STEP_KEY).ProgressValue);
+
+            // The gacha's name input: a name holding an NG word and an empty one refused, a good one confirmed and saved; the
+            // touch after it ends the tutorial in the main menu (the assets are all there).
+            EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<PlayerNameInputModalWindow>() != null, 100);
+            PlayerNameInputModalWindow input = UnityEngine.Object.FindObjectOfType<PlayerNameInputModalWindow>();
+            Assert.True(input != null && input.IsOpen, EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : "no name input");
+            UnityEngine.UI.InputField field = Menu.MenuScene.Get<UnityEngine.UI.InputField>(input, "_inputField");
+            PlayerNameConfirmModalWindow confirm = UnityEngine.Object.FindObjectOfType<PlayerNameConfirmModalWindow>();
+            foreach (string name in new[] { "My BadWord", "", "Mana" })
+            {
+                field.text = name;
+                field.onEndEdit.Invoke(name);
+                input.OnOkClicked();
+                Assert.Equal(name == "Mana", confirm.IsOpen);
+            }
+            confirm.OnOkClicked();
+            EngineLoop.RunFrames(10);
+            Menu.MenuScene.Get<GachaMovieSkip>(UnityEngine.Object.FindObjectOfType<TutorialInputNameController>(), "_gachaMovieSkip").OnClick();
+            EngineLoop.RunUntil(() => loadedScenes.Count == 4, 100);
+            Assert.True(loadedScenes.Count == 4, EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : "no main menu");
+            Assert.Equal("MainMenuScene", loadedScenes[3]);
+            Assert.True(GameSingleton<TutorialManager>.Instance.IsCompletedAllTutorialStep());
+            ServerSession.LoadPlayerData();
+            Assert.Equal("Mana", new UserProfileRepository().CreateSingleOrDefault().UserName);
+            EngineLoop.RunFrames(60);
+            Assert.NotNull(SceneSingleton<MainMenuSceneController>.Instance);
+            Assert.Empty(EngineLoop.Exceptions);
+
+            // The next start of the game: the title downloads the rest (no movie) and goes to the main menu, which has its
+            // debug menu; there the tutorial reset and skipped is finished again, under a name of the skip's.
+            Directory.CreateDirectory(Path.Combine(AssetBundleSetting.ServerFolder, "Card"));
+            File.WriteAllBytes(Path.Combine(AssetBundleSetting.ServerFolder, "Card", "cards.bundle"), new byte[100]);
+            EngineLoop.Reset();
+            EngineLoop.AfterUpdate += watch;
+            loadedScenes.Clear();
+            UnityEngine.SceneManagement.SceneManager.SceneLoader = name =>
+            {
+                loadedScenes.Add(name);
+                Program.BuildScene(name);
+            };
+            Program.DebugMenu = true;
+            transition = StartTitleBehindTheCheck(out title);
+            title.OnStartButtonClicked();
+            EngineLoop.RunUntil(() => transition.CurrentStep == "asset download confirm", 30);
+            transition.GetComponentInChildren<AssetDownloadConfirmModalWindow>(true).OnYesClicked();
+            EngineLoop.RunUntil(() => loadedScenes.Count > 0, 300);
+            Assert.Equal(new[] { "MainMenuScene" }, loadedScenes);
+            Assert.True(File.Exists(Path.Combine(AssetBundleIndexInfo.CacheBasePath, "Card", "cards.bundle")));
+            Assert.Single(movies);
+            EngineLoop.RunFrames(60);
+            var debugMenu = UnityEngine.Object.FindObjectOfType<Mana.GameComponent.ManaDebug.DebugMenu.SceneDebug>();
+            Mana.Tests.Debug.DebugMenuTaps.Tap(debugMenu, "Reset\nTutorial");
+            Assert.False(GameSingleton<TutorialManager>.Instance.IsCompletedAllTutorialStep());
+            Mana.Tests.Debug.DebugMenuTaps.Tap(debugMenu, "Skip\nTutorial");
+            EngineLoop.RunUntil(() => loadedScenes.Count == 2, 100);
+            Assert.Equal(new[] { "MainMenuScene", "MainMenuScene" }, loadedScenes);
+            Assert.True(GameSingleton<TutorialManager>.Instance.IsCompletedAllTutorialStep());
+            ServerSession.LoadPlayerData();
+            Assert.Equal("skip" + GameSingleton<LoginManager>.Instance.LoginPlayerId, new UserProfileRepository().CreateSingleOrDefault().UserName);
+            Assert.Empty(EngineLoop.Exceptions);
         }
 
         [Fact]
