@@ -244,9 +244,10 @@ namespace Mana.Tests.Framework
             masters.Add(new CardMaster(new ArrayList(masters.OfType<CardMaster>().Single().ToDict().Values.Cast<object>()
                 .Append(Row(("ID", (long)Mana.Tests.BattleScene.BattleScene.BonusCardId), ("CardStatusId", 171104L), ("IsGolden", false), ("ReleaseDate", "2017/01/01 00:00:00"))).ToList())));
             masters.Add(new InitPlacementMaster(new ArrayList()));
-            masters.Add(new TutorialBattleAnimationMaster(new ArrayList()));
             masters.Add(new BattleBackgroundMaster(new ArrayList { Row(("ID", 1L), ("BackgroundId", 1L), ("BgmName", "bgm_battle"), ("IsRandomAvailable", false)) }));
             ServerSession.GiveMasters(masters);
+            // The battle's tutorial: the CPU battle's animation rows, shown when its opening's background has scrolled.
+            Menu.ScreenTutorial.Give(9002, Mana.Model.Tutorial.TutorialEventTrigger.BattleEndBackgroundScroll);
             List<string> loadedScenes = new List<string>();
             UnityEngine.SceneManagement.SceneManager.SceneLoader = name =>
             {
@@ -291,6 +292,8 @@ namespace Mana.Tests.Framework
 
             // The battle played to its result: its description window, then the next step stored on the server and the gacha.
             var battle = Mana.Tests.BattleScene.BattleScene.Find();
+            EngineLoop.RunUntil(() => battle.UI.GetTutorialController().IsTutorialDisplaying, 300);
+            Menu.ScreenTutorial.TapThrough(battle.UI.GetTutorialController());
             var description = battle.PlayToResult<Mana.GameComponent.Achivement.UI.DescriptionModalWindow>();
             Assert.True(description != null, EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : battle.StateName);
             Assert.Equal(new[] { "Tutorial", "First battle" }, new[] { battle.BattleInfo.InitParam.BattleName, battle.BattleInfo.InitParam.BattleSubName });

@@ -30,7 +30,9 @@ namespace Mana.Tests.Menu
             {
                 return Row(("ID", id), ("AnimationId", (long)animationId), ("GroupId", 1L), ("BattleTrigger", (long)trigger),
                     ("BackgroundType", (long)TutorialBackgroundType.BlackWithClickNext), ("ViewActionType1", (long)view1),
-                    ("ViewActionType2", (long)view2), ("ViewPositionText2", position2), ("ViewActionType3", 0L));
+                    ("ViewActionType2", (long)view2), ("ViewPositionText2", position2), ("ViewActionType3", 0L),
+                    // A battle's tutorial leaves the player free to play after it.
+                    ("LimitModeType", (long)Mana.Model.Battle.TutorialLimitModeType.Free));
             }
             ServerSession.GiveMasters(new[]
             {
