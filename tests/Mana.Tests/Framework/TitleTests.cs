@@ -208,7 +208,7 @@ namespace Mana.Tests.Framework
         }
 
         [Fact]
-        public void NewPlayer_FirstPlayTutorial_ScenarioBattleAndNameInput_ThenTheMainMenu_TheNextStartDownloadsTheRest()
+        public void NewPlayer_FirstPlayTutorialFromTheTitle_ScenarioBattleNameInput_MainMenu_NextStartDownloadsTheRest_SkipFromTheDebugMenu()
         {
             foreach (string bundle in new[] { "Movie/Opening/opening.bundle", "Common/title.bundle", "Tutorial/navi.bundle" })
             {
@@ -249,11 +249,12 @@ namespace Mana.Tests.Framework
             // The battle's tutorial: the CPU battle's animation rows, shown when its opening's background has scrolled.
             Menu.ScreenTutorial.Give(9002, Mana.Model.Tutorial.TutorialEventTrigger.BattleEndBackgroundScroll);
             List<string> loadedScenes = new List<string>();
-            UnityEngine.SceneManagement.SceneManager.SceneLoader = name =>
+            System.Action<string> loader = name =>
             {
                 loadedScenes.Add(name);
                 Program.BuildScene(name);
             };
+            UnityEngine.SceneManagement.SceneManager.SceneLoader = loader;
             List<string> movies = new List<string>();
             System.Action watch = () =>
             {
@@ -266,13 +267,17 @@ namespace Mana.Tests.Framework
 
             // The title: the pre-tutorial groups downloaded with the opening movie, then the master data, the first data
             // and the tutorial's first step, the scenario.
-            TitleContainer title;
-            TitleTransitionController transition = StartTitleBehindTheCheck(out title);
-            title.OnStartButtonClicked();
-            EngineLoop.RunUntil(() => transition.CurrentStep == "asset download confirm", 30);
-            transition.GetComponentInChildren<AssetDownloadConfirmModalWindow>(true).OnYesClicked();
-            EngineLoop.RunUntil(() => loadedScenes.Count > 0, 300);
-            Assert.True(loadedScenes.Count > 0, EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : transition.CurrentStep);
+            System.Action startAndDownload = () =>
+            {
+                TitleContainer title;
+                TitleTransitionController transition = StartTitleBehindTheCheck(out title);
+                title.OnStartButtonClicked();
+                EngineLoop.RunUntil(() => transition.CurrentStep == "asset download confirm", 30);
+                transition.GetComponentInChildren<AssetDownloadConfirmModalWindow>(true).OnYesClicked();
+                EngineLoop.RunUntil(() => loadedScenes.Count > 0, 300);
+                Assert.True(loadedScenes.Count > 0, EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : transition.CurrentStep);
+            };
+            startAndDownload();
             Assert.Equal(new[] { "ScenarioScene" }, loadedScenes);
             Assert.Single(movies);
             Assert.True(File.Exists(Path.Combine(AssetBundleIndexInfo.CacheBasePath, "Tutorial", "navi.bundle")));
@@ -338,17 +343,9 @@ namespace Mana.Tests.Framework
             EngineLoop.Reset();
             EngineLoop.AfterUpdate += watch;
             loadedScenes.Clear();
-            UnityEngine.SceneManagement.SceneManager.SceneLoader = name =>
-            {
-                loadedScenes.Add(name);
-                Program.BuildScene(name);
-            };
+            UnityEngine.SceneManagement.SceneManager.SceneLoader = loader;
             Program.DebugMenu = true;
-            transition = StartTitleBehindTheCheck(out title);
-            title.OnStartButtonClicked();
-            EngineLoop.RunUntil(() => transition.CurrentStep == "asset download confirm", 30);
-            transition.GetComponentInChildren<AssetDownloadConfirmModalWindow>(true).OnYesClicked();
-            EngineLoop.RunUntil(() => loadedScenes.Count > 0, 300);
+            startAndDownload();
             Assert.Equal(new[] { "MainMenuScene" }, loadedScenes);
             Assert.True(File.Exists(Path.Combine(AssetBundleIndexInfo.CacheBasePath, "Card", "cards.bundle")));
             Assert.Single(movies);
