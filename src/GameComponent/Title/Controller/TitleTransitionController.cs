@@ -22,7 +22,8 @@ namespace Mana.GameComponent.Title.Controller
     /// Leads the player through the title after the login: the title screen, then on start the terms
     /// of service (until agreed to), the asset download when the assets are not all there (with the
     /// disk space check), the audio channels, the master data, the player's first data and missions,
-    /// and into the main menu (or, for a player who has not finished it, the first-play tutorial's current step). The support window's cache clear is answered here too.
+    /// and into the main menu (a player who has not finished the first-play tutorial: the pre-tutorial
+    /// download and its current step). The support window's cache clear is answered here too.
     /// </summary>
     public class TitleTransitionController : GameBehaviour
     {
