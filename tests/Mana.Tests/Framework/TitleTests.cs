@@ -9,7 +9,11 @@ using Mana.Framework.GameComponent;
 using Mana.Framework.Login;
 using Mana.Framework.UI;
 using Mana.GameComponent.Common;
+using Mana.GameComponent.Gacha.Controller;
+using Mana.GameComponent.Gacha.UI;
+using Mana.GameComponent.Gacha.UI.Modal;
 using Mana.GameComponent.MainMenu.Controller;
+using Mana.GameComponent.Scenario.Controller;
 using Mana.GameComponent.Title.Container;
 using Mana.GameComponent.Title.Controller;
 using Mana.GameComponent.Title.Modal;
@@ -41,6 +45,8 @@ namespace Mana.Tests.Framework
             Program.UseResources();
             ServerSession.NewStart();
             PlayerPrefs.DeleteKey("TermsOfAgree_" + GameSingleton<LocalizationManager>.Instance.Language);
+            // A player who has finished the first-play tutorial (the title goes on to the main menu).
+            PlayerPrefs.SetInt("TUTORIAL_STEP", TutorialManager.COMPLETED_TUTORIAL_STEP);
             // The asset bundle server (its default folder): empty unless a test puts bundles there; the device has none.
             _DeleteAssetFolders();
             Directory.CreateDirectory(Path.Combine(AssetBundleSetting.ServerFolder, "Common"));
@@ -49,6 +55,7 @@ namespace Mana.Tests.Framework
         public void Dispose()
         {
             UnityEngine.SceneManagement.SceneManager.SceneLoader = null;
+            Program.DebugMenu = false;
             Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
             PresentBoxController.ResetFetchedResultCache();
             _DeleteAssetFolders();
@@ -198,6 +205,161 @@ namespace Mana.Tests.Framework
             // Saved on the server: what the next start reads.
             ServerSession.LoadPlayerData();
             Assert.Single(new UserProfileRepository().CreateAll());
+        }
+
+        [Fact]
+        public void NewPlayer_FirstPlayTutorialFromTheTitle_ScenarioBattleNameInput_MainMenu_NextStartDownloadsTheRest_SkipFromTheDebugMenu()
+        {
+            foreach (string bundle in new[] { "Movie/Opening/opening.bundle", "Common/title.bundle", "Tutorial/navi.bundle" })
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(AssetBundleSetting.ServerFolder, bundle)));
+                File.WriteAllBytes(Path.Combine(AssetBundleSetting.ServerFolder, bundle), new byte[100]);
+            }
+            GameSingleton<TutorialManager>.Instance.ResetTutorialData();
+            PlayerPrefs.DeleteKey("HAS_MOVIE_WATCHED");
+            GameSingleton<LocalizationManager>.Instance.SetAgreedTermsOfServiceTime(System.DateTime.UtcNow.ToString("o"));
+            List<TeldaRel.Transaction.Dao> masters = NewPlayerMasters();
+            masters.Add(new TutorialTransitionMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("Order", 0L), ("SceneType", 2L), ("ParamId1", 9001L)),
+                Row(("ID", 2L), ("Order", 1L), ("SceneType", 1L), ("ParamId1", 9002L), ("ParamText1", "Tutorial"), ("ParamText2", "First battle")),
+                Row(("ID", 3L), ("Order", 2L), ("SceneType", 3L), ("ParamId1", 0L)),
+            }));
+            masters.Add(new ScenarioAnimationMaster(new ArrayList
+            {
+                Row(("ID", 1L), ("AnimationId", 9001L), ("GroupId", 1L), ("StartFrameNum", 0L), ("EventType", (long)Mana.Model.Scenario.ScenarioEventType.BGM),
+                    ("PrefabName", ""), ("AnimationName", ""), ("CommandType", 0L), ("VoiceFile", ""), ("SoundFile", "bgm_story_1")),
+            }));
+            masters.Add(new CpuBattleMaster(new ArrayList
+            {
+                Row(("ID", 9002L), ("PlayerHp", 20L), ("EnemyHp", 4L), ("AILogicType", 0L), ("AILogicId", 0L),
+                    ("EnemyCardIds", new ArrayList(Enumerable.Repeat((object)(long)BattleMasterData.Soldier, 10).ToList())), ("EnemyGuardianId", (long)BattleMasterData.GuardianId),
+                    ("PlayerCardIds", new ArrayList(Enumerable.Repeat((object)(long)BattleMasterData.Giant, 10).ToList())), ("PlayerGuardianId", (long)BattleMasterData.GuardianId),
+                    ("OptionalEnemyName", ""), ("OptionalEnemyAllianceId", 0L), ("IsPlayerDeckShuffle", false), ("IsEnemyDeckShuffle", false), ("IsFirstAttacker", true),
+                    ("HasTimeLimit", false), ("HasMulligan", true), ("HasMenu", true), ("HasGuardianChat", false), ("BackgroundId", 1L)),
+            }));
+            // The bonus card of the side attacking second (a spell of the guardian power's one damage).
+            masters.Add(new CardStatusMaster(new ArrayList(masters.OfType<CardStatusMaster>().Single().ToDict().Values.Cast<object>().Append(Row(("ID", 171104L), ("AllianceId", 1L),
+                ("Rarity", 1L), ("MaxNumInDeck", 3L), ("Power", 0L), ("Toughness", 0L), ("Cost", 0L), ("Element", 0L), ("CardType", (long)Mana.Model.Card.CardType.Sorcery), ("TribeId", 1L), ("SkillId1", 5002L))).ToList())));
+            masters.Add(new CardMaster(new ArrayList(masters.OfType<CardMaster>().Single().ToDict().Values.Cast<object>()
+                .Append(Row(("ID", (long)Mana.Tests.BattleScene.BattleScene.BonusCardId), ("CardStatusId", 171104L), ("IsGolden", false), ("ReleaseDate", "2017/01/01 00:00:00"))).ToList())));
+            masters.Add(new InitPlacementMaster(new ArrayList()));
+            masters.Add(new BattleBackgroundMaster(new ArrayList { Row(("ID", 1L), ("BackgroundId", 1L), ("BgmName", "bgm_battle"), ("IsRandomAvailable", false)) }));
+            ServerSession.GiveMasters(masters);
+            // The battle's tutorial: the CPU battle's animation rows, shown when its opening's background has scrolled.
+            Menu.ScreenTutorial.Give(9002, Mana.Model.Tutorial.TutorialEventTrigger.BattleEndBackgroundScroll);
+            List<string> loadedScenes = new List<string>();
+            System.Action<string> loader = name =>
+            {
+                loadedScenes.Add(name);
+                Program.BuildScene(name);
+            };
+            UnityEngine.SceneManagement.SceneManager.SceneLoader = loader;
+            List<string> movies = new List<string>();
+            System.Action watch = () =>
+            {
+                if (TeldaRel.MoviePlayer.MoviePlayerPlugin.PlayingPath != null && movies.LastOrDefault() != TeldaRel.MoviePlayer.MoviePlayerPlugin.PlayingPath)
+                {
+                    movies.Add(TeldaRel.MoviePlayer.MoviePlayerPlugin.PlayingPath);
+                }
+            };
+            EngineLoop.AfterUpdate += watch;
+
+            // The title: the pre-tutorial groups downloaded with the opening movie, then the master data, the first data
+            // and the tutorial's first step, the scenario.
+            System.Action startAndDownload = () =>
+            {
+                TitleContainer title;
+                TitleTransitionController transition = StartTitleBehindTheCheck(out title);
+                title.OnStartButtonClicked();
+                EngineLoop.RunUntil(() => transition.CurrentStep == "asset download confirm", 30);
+                transition.GetComponentInChildren<AssetDownloadConfirmModalWindow>(true).OnYesClicked();
+                EngineLoop.RunUntil(() => loadedScenes.Count > 0, 300);
+                Assert.True(loadedScenes.Count > 0, EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : transition.CurrentStep);
+            };
+            startAndDownload();
+            Assert.Equal(new[] { "ScenarioScene" }, loadedScenes);
+            Assert.Single(movies);
+            Assert.True(File.Exists(Path.Combine(AssetBundleIndexInfo.CacheBasePath, "Tutorial", "navi.bundle")));
+
+            // The scenario played to its end leads to the battle.
+            EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<ScenarioSceneController>() != null, 100);
+            ScenarioSceneController scenario = UnityEngine.Object.FindObjectOfType<ScenarioSceneController>();
+            EngineLoop.RunFrames(5);
+            for (int i = 0; i < 5 && loadedScenes.Count == 1; i++)
+            {
+                scenario.GetComponentInChildren<Mana.GameComponent.Scenario.UI.Main.HudContainer>(true).ClickScreen();
+                EngineLoop.RunFrames(30);
+            }
+            Assert.True(loadedScenes.Count == 2, EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : scenario.ManaStateMachine.CurrentState.StateName);
+            Assert.Equal("BattleScene", loadedScenes[1]);
+            Assert.Equal(1, GameSingleton<TutorialManager>.Instance.CurrentTutorialStep);
+
+            // The battle played to its result: its description window, then the next step stored on the server and the gacha.
+            var battle = Mana.Tests.BattleScene.BattleScene.Find();
+            EngineLoop.RunUntil(() => battle.UI.GetTutorialController().IsTutorialDisplaying, 300);
+            Menu.ScreenTutorial.TapThrough(battle.UI.GetTutorialController());
+            var description = battle.PlayToResult<Mana.GameComponent.Achivement.UI.DescriptionModalWindow>();
+            Assert.True(description != null, EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : battle.StateName);
+            Assert.Equal(new[] { "Tutorial", "First battle" }, new[] { battle.BattleInfo.InitParam.BattleName, battle.BattleInfo.InitParam.BattleSubName });
+            UnityEngine.Object.FindObjectOfType<Mana.GameComponent.Common.UI.Modal.AchievedDescriptionWindow>().ClickNextButton();
+            EngineLoop.RunUntil(() => loadedScenes.Count == 3, 100);
+            Assert.True(loadedScenes.Count == 3, EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : "no gacha");
+            Assert.Equal("GachaScene", loadedScenes[2]);
+            ServerSession.LoadPlayerData();
+            Assert.Equal(2, new UserTutorialProgressRepository().CreateByProgressKey(Mana.Service.Tutorial.TutorialProgressService.TUTORIAL_STEP_KEY).ProgressValue);
+
+            // The gacha's name input: a name holding an NG word and an empty one refused, a good one confirmed and saved; the
+            // touch after it ends the tutorial in the main menu (the assets are all there).
+            EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<PlayerNameInputModalWindow>() != null, 100);
+            PlayerNameInputModalWindow input = UnityEngine.Object.FindObjectOfType<PlayerNameInputModalWindow>();
+            Assert.True(input != null && input.IsOpen, EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : "no name input");
+            UnityEngine.UI.InputField field = Menu.MenuScene.Get<UnityEngine.UI.InputField>(input, "_inputField");
+            PlayerNameConfirmModalWindow confirm = UnityEngine.Object.FindObjectOfType<PlayerNameConfirmModalWindow>();
+            foreach (string name in new[] { "My BadWord", "", "Mana" })
+            {
+                field.text = name;
+                field.onEndEdit.Invoke(name);
+                input.OnOkClicked();
+                Assert.Equal(name == "Mana", confirm.IsOpen);
+            }
+            confirm.OnOkClicked();
+            EngineLoop.RunFrames(10);
+            Menu.MenuScene.Get<GachaMovieSkip>(UnityEngine.Object.FindObjectOfType<TutorialInputNameController>(), "_gachaMovieSkip").OnClick();
+            EngineLoop.RunUntil(() => loadedScenes.Count == 4, 100);
+            Assert.True(loadedScenes.Count == 4, EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : "no main menu");
+            Assert.Equal("MainMenuScene", loadedScenes[3]);
+            Assert.True(GameSingleton<TutorialManager>.Instance.IsCompletedAllTutorialStep());
+            ServerSession.LoadPlayerData();
+            Assert.Equal("Mana", new UserProfileRepository().CreateSingleOrDefault().UserName);
+            EngineLoop.RunFrames(60);
+            Assert.NotNull(SceneSingleton<MainMenuSceneController>.Instance);
+            Assert.Empty(EngineLoop.Exceptions);
+
+            // The next start of the game: the title downloads the rest (no movie) and goes to the main menu, which has its
+            // debug menu; there the tutorial reset and skipped is finished again, under a name of the skip's.
+            Directory.CreateDirectory(Path.Combine(AssetBundleSetting.ServerFolder, "Card"));
+            File.WriteAllBytes(Path.Combine(AssetBundleSetting.ServerFolder, "Card", "cards.bundle"), new byte[100]);
+            EngineLoop.Reset();
+            EngineLoop.AfterUpdate += watch;
+            loadedScenes.Clear();
+            UnityEngine.SceneManagement.SceneManager.SceneLoader = loader;
+            Program.DebugMenu = true;
+            startAndDownload();
+            Assert.Equal(new[] { "MainMenuScene" }, loadedScenes);
+            Assert.True(File.Exists(Path.Combine(AssetBundleIndexInfo.CacheBasePath, "Card", "cards.bundle")));
+            Assert.Single(movies);
+            EngineLoop.RunFrames(60);
+            var debugMenu = UnityEngine.Object.FindObjectOfType<Mana.GameComponent.ManaDebug.DebugMenu.SceneDebug>();
+            Mana.Tests.Debug.DebugMenuTaps.Tap(debugMenu, "Reset\nTutorial");
+            Assert.False(GameSingleton<TutorialManager>.Instance.IsCompletedAllTutorialStep());
+            Mana.Tests.Debug.DebugMenuTaps.Tap(debugMenu, "Skip\nTutorial");
+            EngineLoop.RunUntil(() => loadedScenes.Count == 2, 100);
+            Assert.Equal(new[] { "MainMenuScene", "MainMenuScene" }, loadedScenes);
+            Assert.True(GameSingleton<TutorialManager>.Instance.IsCompletedAllTutorialStep());
+            ServerSession.LoadPlayerData();
+            Assert.Equal("skip" + GameSingleton<LoginManager>.Instance.LoginPlayerId, new UserProfileRepository().CreateSingleOrDefault().UserName);
+            Assert.Empty(EngineLoop.Exceptions);
         }
 
         [Fact]
