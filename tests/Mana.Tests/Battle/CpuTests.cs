@@ -32,43 +32,9 @@ namespace Mana.Tests.Battle
             logic.TurnStart(OpponentUserId, OpponentUserId);
 
             var cpu = battleInfo.OpponentUser;
-            _PlayCpuTurn(battleInfo, logic, new EvaluationFunctionAILogic(new CpuFeatureRepository().CreateById(1)));
-
-            // With one mana the Soldier is the only card it can pay for; the search has it on the field, then ends.
-            Assert.True(battleInfo.AttackingSide.IsBattleStateMainEnd);
-            Assert.Single(cpu.GetCreatureUserCards());
-            Assert.Equal(Soldier, cpu.GetCreatureUserCards()[0].CardInfo.ID);
-            Assert.Equal(0, cpu.CurrentMana);
-            Assert.Equal(2, cpu.CardInfoListInHand.Count);
-        }
-
-        [Fact]
-        public void Cpu_WithAWinningAttack_MakesIt()
-        {
-            // The player, at 2 life, passes its turns; the CPU's Soldier may attack on its second turn, a card still in hand.
-            var battleInfo = CreateBattle(new[] { Soldier, Soldier, Soldier }, new[] { Soldier, Soldier, Soldier }, life: 2);
-            var logic = new BattleLogic(battleInfo);
             var ai = new EvaluationFunctionAILogic(new CpuFeatureRepository().CreateById(1));
-            for (int turn = 0; turn < 2 && !battleInfo.IsGameOver; turn++)
-            {
-                logic.TurnStart(SelfUserId, SelfUserId);
-                logic.TurnEnd(SelfUserId, false);
-                logic.TurnStart(OpponentUserId, OpponentUserId);
-                _PlayCpuTurn(battleInfo, logic, ai);
-            }
-
-            Assert.Equal(4u, battleInfo.Turn);
-            Assert.True(battleInfo.SelfUser.IsDead());
-            Assert.False(battleInfo.OpponentUser.IsDead());
-            Assert.True(battleInfo.SelfUser.IsRemainingCardInLibrary());
-        }
-
-        /// <summary>The CPU's turn: the AI thinks and its move goes through the rules, until the turn or the battle ends.</summary>
-        private static void _PlayCpuTurn(BattleInfo battleInfo, BattleLogic logic, EvaluationFunctionAILogic ai)
-        {
-            var cpu = battleInfo.OpponentUser;
             ai.TurnStart();
-            for (int step = 0; step < 5 && !battleInfo.AttackingSide.IsBattleStateMainEnd && !battleInfo.IsGameOver; step++)
+            for (int step = 0; step < 5 && !battleInfo.AttackingSide.IsBattleStateMainEnd; step++)
             {
                 CPUActionInfo action = ai.Think(battleInfo);
                 switch (action.CpuAction)
@@ -89,6 +55,13 @@ namespace Mana.Tests.Battle
                 }
                 ai.OnActionEnded();
             }
+
+            // With one mana the Soldier is the only card it can pay for; the search has it on the field, then ends.
+            Assert.True(battleInfo.AttackingSide.IsBattleStateMainEnd);
+            Assert.Single(cpu.GetCreatureUserCards());
+            Assert.Equal(Soldier, cpu.GetCreatureUserCards()[0].CardInfo.ID);
+            Assert.Equal(0, cpu.CurrentMana);
+            Assert.Equal(2, cpu.CardInfoListInHand.Count);
         }
     }
 }

@@ -75,5 +75,34 @@ namespace Mana.Tests.BattleScene
             Assert.NotEmpty(battleInfo.OpponentUser.GetCreatureUserCards());
             Assert.True(battleInfo.SelfUser.GetCurrentLife() < 20);
         }
+
+        [Fact]
+        public void CpuBattle_WithAWinningAttack_TheCpuMakesIt()
+        {
+            // The player, at 4 life, keeps its hand and passes its turns on the turn end button; the CPU's three Soldiers can attack on its third turn
+            // (after its bonus card and one attack), any of them for the win while another attack remains.
+            var scene = BattleScene.Start(Enumerable.Repeat(Soldier, 9).ToArray(), Enumerable.Repeat(Soldier, 9).ToArray(), selfLife: 4, cpuLife: 20);
+            EngineLoop.AfterUpdate += () =>
+            {
+                if (scene.StateName == "giveOpeningHand")
+                {
+                    scene.PlayerTap();
+                }
+                else if (scene.StateName == "main" && scene.BattleInfo.IsSelfTurn() && scene.SceneController.ViewCommandCount() == 0)
+                {
+                    scene.Root.GetComponentInChildren<Mana.GameComponent.Battle.UI.TurnEnd.TurnEndContainer>(true).ClickTurnEndButton();
+                }
+            };
+
+            EngineLoop.RunUntil(() => scene.StateName == "result", 4000);
+
+            var battleInfo = scene.BattleInfo;
+            Assert.Empty(EngineLoop.Exceptions);
+            Assert.Equal("result", scene.StateName);
+            Assert.True(battleInfo.SelfUser.IsDead());
+            Assert.False(battleInfo.OpponentUser.IsDead());
+            Assert.True(battleInfo.SelfUser.IsRemainingCardInLibrary());
+            Assert.True(battleInfo.Turn <= 6);
+        }
     }
 }
