@@ -354,7 +354,8 @@ namespace Mana.Start
                     // Named again from elsewhere: it stands above both owners, where the scene holds it (not in a shut
                     // window that named it first).
                     Transform above = shared.transform.parent;
-                    while (!Array.Exists(owner.gameObject.GetComponentsInParent(typeof(Transform), true), t => t == above))
+                    Component[] ownerPath = owner.gameObject.GetComponentsInParent(typeof(Transform), true);
+                    while (Array.IndexOf(ownerPath, above) < 0)
                     {
                         above = above.parent;
                     }
