@@ -210,7 +210,7 @@ namespace Mana.Tests.Framework
         [Fact]
         public void NewPlayer_FirstPlayTutorialFromTheTitle_ScenarioBattleNameInput_MainMenu_NextStartDownloadsTheRest_SkipFromTheDebugMenu()
         {
-            foreach (string bundle in new[] { "Movie/Opening/opening.bundle", "Common/title.bundle", "Tutorial/navi.bundle" })
+            foreach (string bundle in new[] { "Movie/Opening/opening.bundle", "Common/title.bundle", "Tutorial/navi.bundle", "Card/cards.bundle" })
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(AssetBundleSetting.ServerFolder, bundle)));
                 File.WriteAllBytes(Path.Combine(AssetBundleSetting.ServerFolder, bundle), new byte[100]);
@@ -266,18 +266,24 @@ namespace Mana.Tests.Framework
             EngineLoop.AfterUpdate += watch;
 
             // The title: the pre-tutorial groups downloaded with the opening movie, then the master data, the first data
-            // and the tutorial's first step, the scenario.
-            System.Action startAndDownload = () =>
+            // and the tutorial's first step, the scenario. The confirm and the download screen count the bytes the download
+            // brings: the three pre-tutorial bundles, not the card bundle the tutorial leaves (taken off the server after the
+            // download, so the tutorial's end finds the assets all there; it comes back for the next start).
+            System.Action<ulong> startAndDownload = bytes =>
             {
                 TitleContainer title;
                 TitleTransitionController transition = StartTitleBehindTheCheck(out title);
                 title.OnStartButtonClicked();
                 EngineLoop.RunUntil(() => transition.CurrentStep == "asset download confirm", 30);
-                transition.GetComponentInChildren<AssetDownloadConfirmModalWindow>(true).OnYesClicked();
+                AssetDownloadConfirmModalWindow confirm = transition.GetComponentInChildren<AssetDownloadConfirmModalWindow>(true);
+                Assert.Equal(bytes, (ulong)System.Math.Round(Menu.MenuScene.Get<float>(confirm, "_downloadSize") * 1024 * 1024));
+                confirm.OnYesClicked();
                 EngineLoop.RunUntil(() => loadedScenes.Count > 0, 300);
                 Assert.True(loadedScenes.Count > 0, EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : transition.CurrentStep);
+                Assert.Equal(bytes, Menu.MenuScene.Get<ulong>(Menu.MenuScene.Get<AssetDownloadContainer>(transition, "_assetDownloadContainer"), "_allAssetTotalBytes"));
             };
-            startAndDownload();
+            startAndDownload(300);
+            File.Delete(Path.Combine(AssetBundleSetting.ServerFolder, "Card", "cards.bundle"));
             Assert.Equal(new[] { "ScenarioScene" }, loadedScenes);
             Assert.Single(movies);
             Assert.True(File.Exists(Path.Combine(AssetBundleIndexInfo.CacheBasePath, "Tutorial", "navi.bundle")));
@@ -345,7 +351,7 @@ namespace Mana.Tests.Framework
             loadedScenes.Clear();
             UnityEngine.SceneManagement.SceneManager.SceneLoader = loader;
             Program.DebugMenu = true;
-            startAndDownload();
+            startAndDownload(100);
             Assert.Equal(new[] { "MainMenuScene" }, loadedScenes);
             Assert.True(File.Exists(Path.Combine(AssetBundleIndexInfo.CacheBasePath, "Card", "cards.bundle")));
             Assert.Single(movies);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Mana.Framework.AssetDownload;
 using Mana.Framework.Audio;
 using Mana.Framework.Exception;
@@ -120,7 +121,10 @@ namespace Mana.GameComponent.Title.Controller
         private void _CheckAssetDownload()
         {
             _SetStep("asset download check");
-            string[] groups = AssetDownloadGroupDefinition.GetAssetGroupStrings(AssetDownloadGroupDefinition.AssetGroups.All);
+            // A tutorial player's check, confirm and download screen count what the container downloads before the tutorial.
+            string[] groups = _isTutorial
+                ? AssetDownloadGroupDefinition.GetAssetGroupStrings(AssetDownloadGroupDefinition.AssetGroups.OpeningMovie).Concat(AssetDownloadGroupDefinition.GetAssetGroupStrings(AssetDownloadGroupDefinition.AssetGroups.PreTutorial)).ToArray()
+                : AssetDownloadGroupDefinition.GetAssetGroupStrings(AssetDownloadGroupDefinition.AssetGroups.All);
             GameSingleton<AssetDownloadManager>.Instance.IsRequiredDownload(groups)
                 .RethrowIfSakashoException()
                 .ShowDialogIfGameException(ExceptionDialogType.Retry)
