@@ -1,13 +1,17 @@
 using System.Collections.Generic;
+using System.IO;
+using Mana.Framework.AssetDownload;
 using Mana.Framework.GameComponent;
 using Mana.Framework.Login;
-using Mana.Framework.Login.Process;
 using Mana.GameComponent.Common;
 using Mana.GameComponent.Common.Controller;
 using Mana.GameComponent.Common.UI;
 using Mana.GameComponent.Common.UI.DeviceMigrate;
+using Mana.GameComponent.Title.Container;
 using Mana.GameComponent.Title.Controller;
+using Mana.GameComponent.Title.Modal;
 using Mana.Tests.Services;
+using TeldaRel.AssetBundle;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -16,7 +20,8 @@ namespace Mana.Tests.Framework
 {
     /// <summary>
     /// Device migration from the title scene's migrate controller: the old device publishes its code, the new
-    /// device enters it (a wrong passphrase is refused with the error window) and then plays as the old player.
+    /// device enters it (a wrong passphrase is refused with the error window) and then plays as the old player: the
+    /// first-play tutorial the old player finished is not played again.
     /// </summary>
     public class DeviceMigrateTests
     {
@@ -30,13 +35,13 @@ namespace Mana.Tests.Framework
         public void CodeMigration_PublishedCodeMovesThePlayer_WrongPassphraseRefused()
         {
             Mana.Start.Program.UseResources();
-            ServerSession.NewStart();
+            ServerSession.NewPlayer();
             List<string> loadedScenes = new List<string>();
             UnityEngine.SceneManagement.SceneManager.SceneLoader = name => loadedScenes.Add(name);
             try
             {
-                // The old device: its player publishes the migration code.
-                ServerSession.Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
+                // The old device: its player, who has finished the first-play tutorial, publishes the migration code.
+                ServerSession.FinishedTutorial();
                 int oldPlayerId = GameSingleton<LoginManager>.Instance.LoginPlayerId;
                 // The title scene as the start builds it, the test in its root's part behind the genuine check.
                 GameObject root = Mana.Start.Program.BuildScene("Title", withRoot: false);
@@ -73,8 +78,8 @@ namespace Mana.Tests.Framework
                 Assert.Contains(oldPlayerId + "", mail);
                 Assert.Contains(passPhrase, mail);
 
-                // The new device signs in as a new player.
-                PlayerPrefs.DeleteKey(GetOrCreatePlayerDataProcess.PLAYER_ID_KEY);
+                // The new device (nothing kept on it) signs in as a new player.
+                PlayerPrefs.DeleteAll();
                 ServerSession.Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
                 Assert.NotEqual(oldPlayerId, GameSingleton<LoginManager>.Instance.LoginPlayerId);
 
@@ -91,7 +96,8 @@ namespace Mana.Tests.Framework
                 EngineLoop.RunUntil(() => error.IsOpen, 30);
                 Assert.True(error.IsOpen);
 
-                // The right code: done, back to the title, and the next login plays as the old player.
+                // The right code: done, back to the title, which plays as the old player and goes on to the main menu with
+                // no tutorial and no opening movie (the server holds the movie's bundle, downloaded with the rest).
                 _Enter(codeWindow, oldPlayerId.ToString(), passPhrase);
                 codeWindow.OnClickInputConfirm();
                 confirm.OnClickYes();
@@ -101,12 +107,26 @@ namespace Mana.Tests.Framework
                 finish.OnClickOk();
                 EngineLoop.RunUntil(() => loadedScenes.Count > 0, 30);
                 Assert.Equal(new[] { "TitleScene" }, loadedScenes);
-                ServerSession.Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
+                Directory.CreateDirectory(Path.Combine(AssetBundleSetting.ServerFolder, "Movie", "Opening"));
+                File.WriteAllBytes(Path.Combine(AssetBundleSetting.ServerFolder, "Movie", "Opening", "opening.bundle"), new byte[100]);
+                GameSingleton<LocalizationManager>.Instance.SetAgreedTermsOfServiceTime(System.DateTime.UtcNow.ToString("o"));
+                bool movie = false;
+                EngineLoop.AfterUpdate += () => movie |= TeldaRel.MoviePlayer.MoviePlayerPlugin.PlayingPath != null;
+                TitleContainer title;
+                TitleTransitionController transition = TitleTests.StartTitleBehindTheCheck(out title);
                 Assert.Equal(oldPlayerId, GameSingleton<LoginManager>.Instance.LoginPlayerId);
+                title.OnStartButtonClicked();
+                EngineLoop.RunUntil(() => transition.CurrentStep == "asset download confirm", 30);
+                transition.GetComponentInChildren<AssetDownloadConfirmModalWindow>(true).OnYesClicked();
+                EngineLoop.RunUntil(() => loadedScenes.Count == 2, 300);
+                Assert.Equal(new[] { "TitleScene", "MainMenuScene" }, loadedScenes);
+                Assert.Equal("main menu", transition.CurrentStep);
+                Assert.False(movie);
                 Assert.Empty(EngineLoop.Exceptions);
             }
             finally
             {
+                TitleTests.DeleteAssetFolders();
                 UnityEngine.SceneManagement.SceneManager.SceneLoader = null;
             }
         }

@@ -45,10 +45,8 @@ namespace Mana.Tests.Framework
             Program.UseResources();
             ServerSession.NewStart();
             PlayerPrefs.DeleteKey("TermsOfAgree_" + GameSingleton<LocalizationManager>.Instance.Language);
-            // A player who has finished the first-play tutorial (the title goes on to the main menu).
-            PlayerPrefs.SetInt("TUTORIAL_STEP", TutorialManager.COMPLETED_TUTORIAL_STEP);
             // The asset bundle server (its default folder): empty unless a test puts bundles there; the device has none.
-            _DeleteAssetFolders();
+            DeleteAssetFolders();
             Directory.CreateDirectory(Path.Combine(AssetBundleSetting.ServerFolder, "Common"));
         }
 
@@ -58,10 +56,10 @@ namespace Mana.Tests.Framework
             Program.DebugMenu = false;
             Mana.Service.Sakasho.Payment.SakashoGetProductsProcess.ResetProcessCache();
             PresentBoxController.ResetFetchedResultCache();
-            _DeleteAssetFolders();
+            DeleteAssetFolders();
         }
 
-        private static void _DeleteAssetFolders()
+        internal static void DeleteAssetFolders()
         {
             foreach (string folder in new[] { AssetBundleSetting.ServerFolder, AssetBundleIndexInfo.CacheBasePath }.Where(Directory.Exists))
             {
@@ -73,7 +71,7 @@ namespace Mana.Tests.Framework
         /// The title scene as the start builds it, with the test in its root's part behind the genuine check: log
         /// in, the language for downloads, and the state machine into "init", which sets the scene up and goes on to "main".
         /// </summary>
-        private static TitleTransitionController StartTitleBehindTheCheck(out TitleContainer title)
+        internal static TitleTransitionController StartTitleBehindTheCheck(out TitleContainer title)
         {
             GameObject root = Program.BuildScene("Title", withRoot: false);
             ManaStateMachine stateMachine = root.GetComponentInChildren<ManaStateMachine>();
@@ -161,7 +159,8 @@ namespace Mana.Tests.Framework
                 loadedScenes.Add(name);
                 Program.BuildScene(name);
             };
-            // A player who has seen the heads-up notice.
+            // A player who has finished the first-play tutorial and seen the heads-up notice.
+            ServerSession.FinishedTutorial();
             GameSingleton<TutorialManager>.Instance.CompleteTutorial(TutorialManager.TutorialKey.HeadsUp, string.Empty, true);
 
             TitleContainer title;
@@ -329,15 +328,17 @@ namespace Mana.Tests.Framework
             EngineLoop.RunUntil(() => loadedScenes.Count == 4, 100);
             Assert.True(loadedScenes.Count == 4, EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : "no main menu");
             Assert.Equal("MainMenuScene", loadedScenes[3]);
-            Assert.True(GameSingleton<TutorialManager>.Instance.IsCompletedAllTutorialStep());
             ServerSession.LoadPlayerData();
+            Assert.Equal(TutorialManager.COMPLETED_TUTORIAL_STEP, new UserTutorialProgressRepository().CreateByProgressKey(Mana.Service.Tutorial.TutorialProgressService.TUTORIAL_STEP_KEY).ProgressValue);
             Assert.Equal("Mana", new UserProfileRepository().CreateSingleOrDefault().UserName);
             EngineLoop.RunFrames(60);
             Assert.NotNull(SceneSingleton<MainMenuSceneController>.Instance);
             Assert.Empty(EngineLoop.Exceptions);
 
             // The next start of the game: the title downloads the rest (no movie) and goes to the main menu, which has its
-            // debug menu; there the tutorial reset and skipped is finished again, under a name of the skip's.
+            // debug menu; there the tutorial started again, the server now holding no row of its first step, ends at once
+            // stored as finished; skipped, it is finished again, under a name of the skip's.
+            ServerSession.GiveMasters(new[] { new TutorialTransitionMaster(new ArrayList()) });
             Directory.CreateDirectory(Path.Combine(AssetBundleSetting.ServerFolder, "Card"));
             File.WriteAllBytes(Path.Combine(AssetBundleSetting.ServerFolder, "Card", "cards.bundle"), new byte[100]);
             EngineLoop.Reset();
@@ -350,12 +351,14 @@ namespace Mana.Tests.Framework
             Assert.True(File.Exists(Path.Combine(AssetBundleIndexInfo.CacheBasePath, "Card", "cards.bundle")));
             Assert.Single(movies);
             EngineLoop.RunFrames(60);
-            var debugMenu = UnityEngine.Object.FindObjectOfType<Mana.GameComponent.ManaDebug.DebugMenu.SceneDebug>();
-            Mana.Tests.Debug.DebugMenuTaps.Tap(debugMenu, "Reset\nTutorial");
-            Assert.False(GameSingleton<TutorialManager>.Instance.IsCompletedAllTutorialStep());
-            Mana.Tests.Debug.DebugMenuTaps.Tap(debugMenu, "Skip\nTutorial");
+            Mana.Tests.Debug.DebugMenuTaps.Tap(UnityEngine.Object.FindObjectOfType<Mana.GameComponent.ManaDebug.DebugMenu.SceneDebug>(), "Exec\nTutorial");
             EngineLoop.RunUntil(() => loadedScenes.Count == 2, 100);
-            Assert.Equal(new[] { "MainMenuScene", "MainMenuScene" }, loadedScenes);
+            ServerSession.LoadPlayerData();
+            Assert.True(GameSingleton<TutorialManager>.Instance.IsCompletedAllTutorialStep());
+            EngineLoop.RunFrames(60);
+            Mana.Tests.Debug.DebugMenuTaps.Tap(UnityEngine.Object.FindObjectOfType<Mana.GameComponent.ManaDebug.DebugMenu.SceneDebug>(), "Skip\nTutorial");
+            EngineLoop.RunUntil(() => loadedScenes.Count == 3, 100);
+            Assert.Equal(new[] { "MainMenuScene", "MainMenuScene", "MainMenuScene" }, loadedScenes);
             Assert.True(GameSingleton<TutorialManager>.Instance.IsCompletedAllTutorialStep());
             ServerSession.LoadPlayerData();
             Assert.Equal("skip" + GameSingleton<LoginManager>.Instance.LoginPlayerId, new UserProfileRepository().CreateSingleOrDefault().UserName);
@@ -365,6 +368,7 @@ namespace Mana.Tests.Framework
         [Fact]
         public void MasterDataStep_RawAssetIndexMissing_RetryDialogOpens_RetryAfterItIsBackGoesOn()
         {
+            ServerSession.FinishedTutorial();
             ServerSession.GiveMasters(ServicesMasterData.Tables());
             GameSingleton<LocalizationManager>.Instance.SetAgreedTermsOfServiceTime(System.DateTime.UtcNow.ToString("o"));
             List<string> loadedScenes = new List<string>();
@@ -404,7 +408,8 @@ namespace Mana.Tests.Framework
         [Fact]
         public void SupportWindow_CacheClearConfirmed_DeletesTheDeviceCacheNotTheServers_TheNextStartAsksForTheDownloadAgain()
         {
-            // A device that has agreed to the terms and downloaded the title's bundle.
+            // A player who has finished the first-play tutorial, on a device that has agreed to the terms and downloaded the title's bundle.
+            ServerSession.FinishedTutorial();
             File.WriteAllBytes(Path.Combine(AssetBundleSetting.ServerFolder, "Common", "title.bundle"), new byte[300]);
             ServerSession.Wait(GameSingleton<AssetDownloadManager>.Instance.StartDownload(AssetDownloadGroupDefinition.GetAssetGroupStrings(AssetDownloadGroupDefinition.AssetGroups.All)));
             GameSingleton<LocalizationManager>.Instance.SetAgreedTermsOfServiceTime(System.DateTime.UtcNow.ToString("o"));

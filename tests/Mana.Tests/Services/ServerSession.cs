@@ -182,6 +182,15 @@ namespace Mana.Tests.Services
             File.WriteAllBytes(Path.Combine(folder, RawAssetSettings.IndexName), crypter.Encrypt(System.Text.Encoding.UTF8.GetBytes(MiniJSON.Json.Serialize(index))));
         }
 
+        /// <summary>The server holds this device's player (signed in: a new player on a new start) as one who finished the first-play tutorial.</summary>
+        public static void FinishedTutorial()
+        {
+            Wait(GameSingleton<LoginManager>.Instance.ExecuteLogin(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
+            var tx = new MIDEFEN.Repository.StorableDaoTransaction();
+            new Mana.Service.Tutorial.TutorialProgressService().StoreTutorialStep(tx, Mana.GameComponent.Tutorial.TutorialManager.COMPLETED_TUTORIAL_STEP);
+            Wait(tx.Commit());
+        }
+
         /// <summary>Reads the player's tables from the server again (what a later start of the game sees).</summary>
         public static void LoadPlayerData()
         {

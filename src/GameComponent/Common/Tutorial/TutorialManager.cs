@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Mana.Framework.AssetDownload;
+using Mana.Framework.Exception;
 using Mana.Framework.GameComponent;
 using Mana.GameComponent.Common;
 using Mana.Library;
@@ -12,15 +13,18 @@ using Mana.Model.MasterData;
 using Mana.Model.SceneParameter;
 using Mana.Model.Tutorial;
 using Mana.Repository.MasterData;
+using Mana.Repository.PlayerData;
 using Mana.Service;
 using Mana.Service.Deck;
+using Mana.Service.Tutorial;
+using MIDEFEN.Repository;
 using UniRx;
 
 namespace Mana.GameComponent.Tutorial
 {
     /// <summary>
-    /// Keeps the tutorial's progress on the device: the step of the first-play tutorial the player is
-    /// at, and which of the function tutorials (shown once per screen, or per event) are finished.
+    /// Keeps the tutorial's progress: the step of the first-play tutorial the player is at in the player's data on
+    /// the server, and on the device which of the function tutorials (shown once per screen, or per event) are finished.
     /// </summary>
     public class TutorialManager : GameSingleton<TutorialManager>
     {
@@ -45,7 +49,6 @@ namespace Mana.GameComponent.Tutorial
         /// <summary>The first-play step that means the whole first-play tutorial is done.</summary>
         public const int COMPLETED_TUTORIAL_STEP = 99;
 
-        private const string _STEP_KEY = "TUTORIAL_STEP";
         private const string _FINISHED_KEY_PREFIX = "TUTORIAL_FINISHED_";
         private const string _LATEST_KEY = "TUTORIAL_LATEST";
 
@@ -53,7 +56,7 @@ namespace Mana.GameComponent.Tutorial
 
         public int CurrentTutorialStep
         {
-            get { return PreferenceAccessor.PreferenceAccessor.Instance.GetInt(_STEP_KEY, 0); }
+            get { return new UserTutorialProgressRepository().CreateByProgressKey(TutorialProgressService.TUTORIAL_STEP_KEY).ProgressValue; }
         }
 
         private static string _FinishedKey(string key, string suffix)
@@ -95,16 +98,18 @@ namespace Mana.GameComponent.Tutorial
         /// <summary>
         /// Moves the first-play tutorial to the step (the step details count again from 1) and takes the player to the
         /// transition row of that order, its scene parameter carrying the next row's order (or the completed step after
-        /// the last). A step with no row ends the tutorial: the title's full download where the assets are not all
-        /// there, else the main menu.
+        /// the last). The step is stored in the player's data on the server, as the tutorial battle's result stores it.
+        /// A step with no row ends the tutorial (stored as finished): the title's full download where the assets are not
+        /// all there, else the main menu.
         /// </summary>
         public void SwitchTutorialStep(int tutorialStep)
         {
-            PreferenceAccessor.PreferenceAccessor.Instance.SetInt(_STEP_KEY, tutorialStep);
-            PreferenceAccessor.PreferenceAccessor.Instance.Save();
             _stepDetail = 0;
             List<TutorialTransitionModel> rows = new TutorialTransitionRepository().CreateAll().OrderBy(row => row.Order).ToList();
             TutorialTransitionModel transition = rows.FirstOrDefault(row => row.Order == tutorialStep);
+            var tx = new StorableDaoTransaction();
+            new TutorialProgressService().StoreTutorialStep(tx, transition == null ? COMPLETED_TUTORIAL_STEP : tutorialStep);
+            tx.Commit().RethrowIfSakashoException().ShowDialogIfGameException(ExceptionDialogType.Retry).Subscribe();
             if (transition == null)
             {
                 GameSingleton<AssetDownloadManager>.Instance.IsRequiredDownload(AssetDownloadGroupDefinition.GetAssetGroupStrings(AssetDownloadGroupDefinition.AssetGroups.All))
@@ -168,7 +173,7 @@ namespace Mana.GameComponent.Tutorial
         }
 
         /// <summary>
-        /// Forgets every step and finished tutorial.
+        /// Forgets on the device which tutorials are finished (the first-play step is the server's).
         /// </summary>
         public void ResetTutorialData()
         {
@@ -176,7 +181,6 @@ namespace Mana.GameComponent.Tutorial
             {
                 PreferenceAccessor.PreferenceAccessor.Instance.DeleteKey(_FinishedKey(key.ToString(), string.Empty));
             }
-            PreferenceAccessor.PreferenceAccessor.Instance.DeleteKey(_STEP_KEY);
             PreferenceAccessor.PreferenceAccessor.Instance.DeleteKey(_LATEST_KEY);
             PreferenceAccessor.PreferenceAccessor.Instance.Save();
             _stepDetail = 0;
