@@ -64,9 +64,9 @@ namespace Mana.Tests.Arena
             var tables = window.GetComponentsInChildren<WinNumRewardListTable>();
             Assert.Equal(2, tables.Length);
             // Ordered by win count; the items common to every draw of a win count are fixed, the rest come with their odds.
-            Assert.Equal("COMMON_ITEM_ARENA_CHIPx10", ArenaScene.Field<UnityEngine.UI.Text>(tables[0], "_fixedRewardListText").text);
+            Assert.Equal("アリーナチップx10", ArenaScene.Field<UnityEngine.UI.Text>(tables[0], "_fixedRewardListText").text);
             Assert.Empty(tables[0].GetComponentsInChildren<RandomRewardListContainer>());
-            Assert.Equal("COMMON_ITEM_ARENA_CHIPx50", ArenaScene.Field<UnityEngine.UI.Text>(tables[1], "_fixedRewardListText").text);
+            Assert.Equal("アリーナチップx50", ArenaScene.Field<UnityEngine.UI.Text>(tables[1], "_fixedRewardListText").text);
             // Two draws with a separator line (a blank block) between them.
             var draws = tables[1].GetComponentsInChildren<RandomRewardListContainer>()
                 .Select(c => ArenaScene.Field<UnityEngine.UI.Text>(c, "_rewardNameText").text + " " + ArenaScene.Field<UnityEngine.UI.Text>(c, "_probabilityText").text).ToArray();

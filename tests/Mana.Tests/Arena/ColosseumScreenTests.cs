@@ -136,6 +136,8 @@ namespace Mana.Tests.Arena
             Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
             var userEventMatch = root.GetComponentInChildren<ColosseumSceneController>().EventMatchController.CurrentUserEventMatch;
             Assert.Equal((0u, 1u), (userEventMatch.WinNum, userEventMatch.LoseNum));
+            // The event panel: the player's place on the event's ranking and the points.
+            Assert.Equal("1位 0pt", ArenaScene.Field<UnityEngine.UI.Text>(root.GetComponentInChildren<EventMatchContainer>(true), "_rankingNumTextForThreeTimesLoseEnd").text);
         }
 
         [Fact]

@@ -279,7 +279,7 @@ namespace Mana.Tests.Deck
             guestRoomWindow.ClickRoomNumberEnd();
             var errorWindow = guest.GetComponentInChildren<RoomErrorModalWindow>(true);
             Assert.True(errorWindow.IsOpen);
-            Assert.Contains("CASUAL_SCENE_ROOM_NUMBER_INVALID_DIGIT", errorWindow.GetComponentsInChildren<UnityEngine.UI.Text>(true).Select(text => text.text));
+            Assert.Contains("ルーム番号は6桁で入力してください", errorWindow.GetComponentsInChildren<UnityEngine.UI.Text>(true).Select(text => text.text));
             Assert.Equal(1, room.playerCount);
             // The error window closed, the room window takes a number again.
             errorWindow.Hide();

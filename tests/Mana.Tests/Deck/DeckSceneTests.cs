@@ -177,6 +177,7 @@ namespace Mana.Tests.Deck
             Assert.True(transition.ConfirmBuyCard(soldier));
             var createWindow = scene.Controller.GetComponentInChildren<CardListCreateConfirmModalWindow>(true);
             Assert.Equal(soldier.ID, createWindow.CardInfo.ID);
+            Assert.Equal(DeckMasterData.SoldierBuy + "ダストで" + soldier.Name + "を生成しますか？", Menu.MenuScene.Get<UnityEngine.UI.Text>(createWindow, "_useDustNumText").text);
             createWindow.OnYesClicked();
             scene.Settle();
             Assert.False(createWindow.IsOpen);
@@ -186,6 +187,8 @@ namespace Mana.Tests.Deck
             // Breaking two: the deck holds three, so after the second the game warns first and the deck loses one.
             Assert.True(transition.ConfirmSellCard(soldier));
             var breakConfirm = scene.Controller.GetComponentInChildren<CardListBreakConfirmModalWindow>(true);
+            Assert.Equal(new[] { "分解するカード: 1枚", "レア以上: 0枚", "ゴールデン: 0枚" },
+                new[] { "_sellCardNumText", "_rareOrMoreCardNumText", "_goldenCardNumText" }.Select(field => Menu.MenuScene.Get<UnityEngine.UI.Text>(breakConfirm, field).text));
             breakConfirm.OnYesClicked();
             scene.Settle();
             Assert.False(breakConfirm.IsOpen);
@@ -257,6 +260,7 @@ namespace Mana.Tests.Deck
             cards.Single(card => card.CardInfo.ID == DeckMasterData.Giant).OnClicked();
             var cardDetail = scene.Controller.GetComponentInChildren<CardDetailModalWindow>(true);
             Assert.True(cardDetail.IsOpen);
+            Assert.Equal("1枚", Menu.MenuScene.Get<UnityEngine.UI.Text>(cardDetail, "_cardNumIconText").text);
             cardDetail.Hide();
             recipes.GetCurrentAllDeckReicpeBaseContainer().Single().OnDeckRecipeDetailClicked();
             scene.Settle();

@@ -151,7 +151,7 @@ namespace Mana.Tests.Framework
         [Fact]
         public void BehindTheCheck_TermsDownloadAndMasterData_NewPlayerLandsInTheMainMenuWithTheInitialData()
         {
-            File.WriteAllBytes(Path.Combine(AssetBundleSetting.ServerFolder, "Common", "title.bundle"), new byte[300]);
+            File.WriteAllBytes(Path.Combine(AssetBundleSetting.ServerFolder, "Common", "title.bundle"), new byte[2 << 20]);
             File.WriteAllBytes(Path.Combine(AssetBundleSetting.ServerFolder, "Common", "font.bundle"), new byte[200]);
             ServerSession.GiveMasters(NewPlayerMasters());
             SakashoServer.Balances[100] = 30;
@@ -181,8 +181,14 @@ namespace Mana.Tests.Framework
             title.OnStartButtonClicked();
             terms.OnYesClicked();
             EngineLoop.RunUntil(() => transition.CurrentStep == "asset download confirm", 30);
-            transition.GetComponentInChildren<AssetDownloadConfirmModalWindow>(true).OnYesClicked();
+            // The confirm tells the download's size (2 MB), the space it needs (1.5 times) and the free space; the download
+            // shows its percent.
+            var downloadConfirm = transition.GetComponentInChildren<AssetDownloadConfirmModalWindow>(true);
+            Assert.Equal("ダウンロードサイズ: 2MB", Menu.MenuScene.Get<UnityEngine.UI.Text>(downloadConfirm, "_downloadSizeText").text);
+            Assert.Matches("^データをダウンロードしますか？\n必要な空き容量: 3MB\n現在の空き容量: [0-9]+MB$", Menu.MenuScene.Get<UnityEngine.UI.Text>(downloadConfirm, "_confirmText").text);
+            downloadConfirm.OnYesClicked();
             EngineLoop.RunUntil(() => loadedScenes.Count > 0, 300);
+            Assert.Equal("100%", Menu.MenuScene.Get<UnityEngine.UI.Text>(Menu.MenuScene.Get<AssetDownloadContainer>(transition, "_assetDownloadContainer"), "_downloadedPercentageText").text);
             Assert.Equal(new[] { "terms", "title", "terms", "asset download check", "asset download confirm", "asset download", "master data", "main menu" }, steps);
             Assert.Equal(new[] { "MainMenuScene" }, loadedScenes);
 
@@ -325,6 +331,9 @@ namespace Mana.Tests.Framework
             }
             confirm.OnOkClicked();
             EngineLoop.RunFrames(10);
+            // The navigator's result text greets the player by the name.
+            Assert.Equal("Manaさん、よろしくお願いします！", Menu.MenuScene.Get<Mana.GameComponent.Common.UI.Tutorial.ViewParts.TutorialNaviTextParts>(Menu.MenuScene.Get<TutorialInputNameContainer>(
+                UnityEngine.Object.FindObjectOfType<TutorialInputNameController>(), "_playerNameInputContainer"), "_tutorialNaviTextParts").CurrentText);
             Menu.MenuScene.Get<GachaMovieSkip>(UnityEngine.Object.FindObjectOfType<TutorialInputNameController>(), "_gachaMovieSkip").OnClick();
             EngineLoop.RunUntil(() => loadedScenes.Count == 4, 100);
             Assert.True(loadedScenes.Count == 4, EngineLoop.Exceptions.Count > 0 ? EngineLoop.Exceptions[0].ToString() : "no main menu");
@@ -383,6 +392,8 @@ namespace Mana.Tests.Framework
                 DefaultExceptionModalWindow dialog = UnityEngine.Object.FindObjectOfType<DefaultExceptionModalWindow>();
                 Assert.NotNull(dialog);
                 Assert.True(dialog.IsOpen);
+                // Its error code line (the raw asset server's error has no code of the game server's).
+                Assert.EndsWith("\nエラーコード: ", Menu.MenuScene.Get<UnityEngine.UI.Text>(dialog, "_bodyText").text);
                 Assert.Empty(loadedScenes);
 
                 // The index is back; the player taps retry and the title goes on into the main menu.

@@ -171,6 +171,8 @@ namespace Mana.Tests.Menu
             Assert.True(MenuScene.Get<GetPresentModalWindow>(scene.PresentBoxController, "_getPresentModalWindow").IsOpen);
             Assert.False(badge.gameObject.activeSelf);
             Assert.Equal(dustBefore + 100, new UserProfileRepository().CreateSingleOrDefault().DustNum);
+            // The received window tells how many presents came.
+            Assert.Equal("プレゼントを2個受け取りました", MenuScene.Get<UnityEngine.UI.Text>(MenuScene.Get<GetPresentModalWindow>(scene.PresentBoxController, "_getPresentModalWindow"), "_messageText").text);
 
             // Again with nothing left: nothing is received, the scene's common window tells so.
             scene.PresentBoxController.OnTouchPickUpAllItemButton();

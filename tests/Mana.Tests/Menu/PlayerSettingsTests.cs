@@ -78,6 +78,8 @@ namespace Mana.Tests.Menu
             Assert.Equal(new[] { true, false, false }, names.Select(text => text.transform.parent.gameObject.activeSelf));
             Assert.Equal(new Mana.Repository.MasterData.GuardianRepository(Mana.MasterContextMap.Default).CreateById(Mana.Tests.Battle.BattleMasterData.GuardianId).Name, names[0].text);
             Assert.True(info.IsOpen);
+            // The player's best rank (the first, G) under its name.
+            Assert.Equal(new Mana.Repository.MasterData.RankRepository(Mana.MasterContextMap.Default).CreateById(Mana.Model.Config.DEFAULT_RANK_ID).RankName + "ランク", MenuScene.Get<UnityEngine.UI.Text>(info, "_maxRankText").text);
 
             // The title picker lists both titles. Yes with the current one still picked sends
             // nothing; the second title picked and confirmed is saved with the profile.
