@@ -301,6 +301,10 @@ namespace Mana.Tests.Arena
             Assert.Equal("1勝", ArenaScene.Field<UnityEngine.UI.Text>(records, "_totalAverageWinNum").text);
             Assert.Equal("2回", ArenaScene.Field<UnityEngine.UI.Text>(records, "_totalTryNum").text);
             Assert.Equal("2勝", ArenaScene.Field<UnityEngine.UI.Text>(records, "_recentLastRecordNum").text);
+            // The last run's deck, titled with its wins and losses.
+            records.OnRecentDeckClicked();
+            var deck = root.GetComponentInChildren<Mana.GameComponent.Common.UI.Modal.DeckCardListModalWindow>().GetComponentInChildren<Mana.GameComponent.Common.UI.DeckSelect.DeckBaseContainer>();
+            Assert.Equal("前回のデッキ（2勝3敗）", ArenaScene.Field<UnityEngine.UI.Text>(deck, "_deckText").text);
             ServerSession.LoadPlayerData();
             Assert.Equal(10 + 30, ArenaChips());
         }

@@ -76,6 +76,8 @@ namespace Mana.Tests.Arena
             EngineLoop.RunFrames(5);
             Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
             Assert.Equal(LocalizationManager.Instance.GetText("COMMON_CARD_RARITY_LEGENDARY"), ArenaScene.Field<UnityEngine.UI.Text>(window.GetComponentInChildren<CardOddsListContainer>(true), "_rarityNameText").text);
+            // No legendary card among the arena's cards: each one's odds, 0%.
+            Assert.Equal("このレアリティの各カードの排出率：0%", ArenaScene.Field<UnityEngine.UI.Text>(window.GetComponentInChildren<CardOddsListContainer>(true), "_cardOddsListCautionText").text);
 
             // The lobby's reward button: the mission page on its daily tab.
             root.GetComponentInChildren<ArenaLandingContainer>().OnArenaRewardButtonClicked();

@@ -134,7 +134,8 @@ namespace Mana.Tests.Arena
         [Fact]
         public void Entry_TheMainMenusSwitch_TheSceneReachesItsMainStateWithTheSeasonAndTheOpenEvent_ItsTutorialOnTheFirstEntryOnly()
         {
-            NewPlayer();
+            // The open league's reward for places 1 to 100.
+            NewPlayer(new EventRewardMaster(new ArrayList { Row(("ID", 1L), ("EventId", 1L), ("MinOrder", 1L), ("MaxOrder", 100L), ("CardIdList", "")) }));
             Mana.Tests.Menu.MainMenuSceneTests.NewDevice();
             // The colosseum's tutorial rows are those of animation id 3.
             Mana.Tests.Menu.ScreenTutorial.Give(3, Mana.Model.Tutorial.TutorialEventTrigger.ColosseumFirstLanding);
@@ -145,6 +146,8 @@ namespace Mana.Tests.Arena
             var scene = root.GetComponentInChildren<ColosseumSceneController>();
             Assert.Equal(115u, scene.RankMatchControlller.CurrentUserRankMatchModel.Rank);
             Assert.Equal(1u, scene.EventMatchController.CurrentEventLeagueModel.ID);
+            // The event's ranking names the places of the next reward (the player is not ranked yet).
+            Assert.Equal("1位～100位", ArenaScene.Field<UnityEngine.UI.Text>(root.GetComponentInChildren<Mana.GameComponent.Colosseum.UI.Ranking.EventMatchRankingContainer>(true), "_nextRankNumText").text);
             // The tutorial over the main screen; the event's opening cut-in (shown once) follows once it is tapped through.
             Assert.True(scene.NeedShowBegginingBanner());
             Mana.Tests.Menu.ScreenTutorial.TapThrough(scene.TutorialController);
@@ -233,6 +236,9 @@ namespace Mana.Tests.Arena
             var rankResult = scene.PlayToResult<Mana.GameComponent.Battle.UI.Result.RankMatchBattleResultModal>();
             Assert.True(rankResult != null && EngineLoop.Exceptions.Count == 0, scene.StateName + " " + ArenaScene.Errors());
             Assert.True(scene.BattleInfo.OpponentUser.IsDead());
+            // The battle's sub title names the player's rank.
+            Assert.Equal("ランク" + new Mana.Service.Colosseum.RankMatchService().FindRank(115).RankName,
+                ArenaScene.Field<UnityEngine.UI.Text>(ArenaScene.Field<object>(scene.UI.GetOpeningController(), "_backgroundNameContainer"), "_stageNameText").text);
 
             // Again (the result's "again": the deck select), a loss keeps the star.
             root = ArenaScene.Enter(Scenes.Colosseum, new ColosseumSceneParam(ColosseumSceneParam.State.RankDeck));

@@ -132,6 +132,8 @@ namespace Mana.Tests.Arena
             var result = scene.PlayToResult<Mana.GameComponent.Battle.UI.Result.EventMatchBattleResultModal>(retire: true);
             Assert.True(result != null && EngineLoop.Exceptions.Count == 0, scene.StateName + " " + ArenaScene.Errors());
             Assert.Equal(new[] { true, false, false }, ArenaScene.Field<GameObject[]>(result, "_loseNumIconForThreeTimesLoseEnd").Select(mark => mark.activeSelf));
+            // The opening showed the CPU's wins and losses (the fallback gives it one loss).
+            Assert.Equal("0勝1敗", ArenaScene.Field<UnityEngine.UI.Text>(ArenaScene.Field<object>(scene.UI.GetOpeningController(), "_battleOpeningWindow"), "_winLoseNumText").text);
             root = ArenaScene.Enter(Mana.GameComponent.Common.Scenes.Colosseum, new ColosseumSceneParam());
             Assert.True(EngineLoop.Exceptions.Count == 0, ArenaScene.Errors());
             var userEventMatch = root.GetComponentInChildren<ColosseumSceneController>().EventMatchController.CurrentUserEventMatch;

@@ -27,6 +27,7 @@ namespace Mana.Tests.BattleScene
             var states = new List<string>();
             uint actedTurn = 0;
             SkillDetailModalWindow skillDetail = null;
+            string guideTitles = null, shownCounts = null;
             EngineLoop.AfterUpdate += () =>
             {
                 var info = scene.BattleInfo;
@@ -49,6 +50,13 @@ namespace Mana.Tests.BattleScene
                         power.TouchHandler.OnPointerClick(null);
                         Mana.Tests.Menu.MenuScene.Get<ToolGuideView>(scene.UI.GetToolGuideController(), "_guardianPowerToolGuideView").OnDescriptionAreaClicked();
                         skillDetail = Mana.Tests.Menu.MenuScene.Get<SkillDetailModalWindow>(scene.UI.GetToolGuideController(), "_skillDetailModalWindow");
+                        // The player's deck and the CPU's hand held down: their guides' titles count their cards.
+                        var guide = scene.UI.GetToolGuideController();
+                        Mana.Tests.Menu.MenuScene.Get<Mana.GameComponent.Battle.UI.Deck.DeckContainer>(guide, "_selfDeckContainer").OnBeginLongPress();
+                        Mana.Tests.Menu.MenuScene.Get<Mana.GameComponent.Battle.UI.Hand.HandGridContainer>(guide, "_opponentHandGridContainer").OnBeginLongPress();
+                        guideTitles = string.Join("/", new[] { "_deckToolGuideView", "_opponentHandCardToolGuideView" }
+                            .Select(view => Mana.Tests.Menu.MenuScene.Get<UnityEngine.UI.Text>(Mana.Tests.Menu.MenuScene.Get<ToolGuideView>(guide, view), "_titleText").text));
+                        shownCounts = "デッキ（残り" + info.SelfUser.RemainingCardNumInLibrary() + "枚）/手札（" + info.OpponentUser.CardInfoListInHand.Count + "枚）";
                     }
                     actedTurn = info.Turn;
                     scene.SceneController.UseGuardianPower(info.SelfUser.UserId, new BattleTargetInfo(info.SelfUser.UserId, info.OpponentUser.UserId));
@@ -61,6 +69,7 @@ namespace Mana.Tests.BattleScene
             var battleInfo = scene.BattleInfo;
             Assert.Empty(EngineLoop.Exceptions);
             Assert.NotNull(skillDetail);
+            Assert.Equal(shownCounts, guideTitles);
             Assert.Equal("result", scene.StateName);
             Assert.Equal(new[] { "init", "waiting", "opening", "waiting", "deployingGuardians", "waiting", "giveOpeningHand", "waiting", "dueling", "waiting", "beginning" },
                 states.Take(11).ToArray());
