@@ -36,6 +36,8 @@ namespace Mana.Start
                 // The landing's windows: the common alert (battle result, access denied, quit), the login bonus.
                 .Prefab("MainMenuTransitionController._commonModalWindow", typeof(CommonModalWindow))
                 .Prefab("LoginBonusController._loginBonusWindowPrefab", typeof(LoginBonusWindow))
+                // The main items stand in an object of their own, which the transition controller switches off while the present box is open.
+                .Override("MainMenuTransitionController._mainItemContainer", owner => _Child(wiring, _Child(owner, "MainItems"), "_mainItemContainer", typeof(MainItemContainer)))
                 // The present box's list row, with its button's text keys.
                 .Prefab("PresentBoxListView._itemCellPrefab", typeof(PresentBoxListCellView))
                 .Override("PresentBoxListCellView._notReceivedButtonTextKey", _ => "MAIN_MENU_PRESENT_BOX_RECEIVE_BUTTON")

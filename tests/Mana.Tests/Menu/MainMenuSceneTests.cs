@@ -162,9 +162,13 @@ namespace Mana.Tests.Menu
             Assert.Equal("2", MenuScene.Get<UnityEngine.UI.Text>(badge, "_badgeCount").text);
 
             // The box opens on the box button; "receive all" takes both.
-            MenuScene.Get<MainMenuTransitionController>(scene, "_transitionController").ShowPresentBox();
+            var transition = MenuScene.Get<MainMenuTransitionController>(scene, "_transitionController");
+            transition.ShowPresentBox();
             EngineLoop.RunFrames(10);
             Assert.Equal("PresentBox", State(scene));
+            // The box and the footer's close button are on while the main items are off.
+            Assert.True(MenuScene.Get<PresentBoxModalWindow>(transition, "_presentBoxModalWindow").gameObject.activeInHierarchy);
+            Assert.True(MenuScene.Get<GameObject>(MenuScene.Get<MainMenuFooterButton>(transition, "_mainMenuFooterButton"), "_closeIconObject").activeInHierarchy);
             scene.PresentBoxController.OnTouchPickUpAllItemButton();
             EngineLoop.RunFrames(60);
             Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions));
