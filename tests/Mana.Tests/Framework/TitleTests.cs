@@ -73,7 +73,7 @@ namespace Mana.Tests.Framework
         /// The title scene as the start builds it, with the test in its root's part behind the genuine check: log
         /// in, the language for downloads, and the state machine into "init", which sets the scene up and goes on to "main".
         /// </summary>
-        private static TitleTransitionController StartTitleBehindTheCheck(out TitleContainer title)
+        internal static TitleTransitionController StartTitleBehindTheCheck(out TitleContainer title)
         {
             GameObject root = Program.BuildScene("Title", withRoot: false);
             ManaStateMachine stateMachine = root.GetComponentInChildren<ManaStateMachine>();

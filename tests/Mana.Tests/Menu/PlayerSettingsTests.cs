@@ -122,7 +122,15 @@ namespace Mana.Tests.Menu
             Assert.NotEqual(_startLanguage, GameSingleton<LocalizationManager>.Instance.CurrentLanguageId);
             Assert.Equal("PreProcessScene", SceneManager.GetActiveScene().name);
             Assert.NotNull(UnityEngine.Object.FindObjectOfType<Mana.Scene.PreProcessManager>());
-            // The title's master data step after the restart reads the master data's texts in the new language.
+            // The title's support window clears the device's cache (its raw assets with it).
+            Mana.GameComponent.Title.Container.TitleContainer title;
+            var titleTransition = Mana.Tests.Framework.TitleTests.StartTitleBehindTheCheck(out title);
+            title.OnSupportButtonClicked();
+            MenuScene.Get<UnityEngine.UI.Button>(titleTransition.GetComponentInChildren<Mana.GameComponent.Title.Modal.TitleSupportModalWindow>(true), "_deleteCacheButton").onClick.Invoke();
+            titleTransition.GetComponentInChildren<Mana.GameComponent.Title.Modal.DeleteCacheConfirmModalWindow>(true).OnYesClicked();
+            EngineLoop.RunFrames(5);
+            Assert.False(System.IO.Directory.Exists(TeldaRel.RawAsset.RawAssetSettings.StorageFolder));
+            // The title's master data step after the restart fetches the raw assets again and reads the master data's texts in the new language.
             ServerSession.Wait(GameSingleton<Mana.Framework.Login.LoginManager>.Instance.ExecuteStartup(GameSingleton<GlobalNotifierManager>.Instance.LoadingProgressReporter));
             Assert.Equal(GameSingleton<LocalizationManager>.Instance.IsJapanese() ? "決定" : "OK", GameSingleton<LocalizationManager>.Instance.GetText("COMMON_BUTTON_NAME_OK"));
             Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions));

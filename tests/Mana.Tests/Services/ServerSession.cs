@@ -145,7 +145,8 @@ namespace Mana.Tests.Services
         private static void _UseRawAssets()
         {
             string folder = RawAssetSettings.ServerFolder;
-            RawAssetSettings.StorageFolder = Path.Combine(s_servers, "raw-storage");
+            // The device keeps its copies in its data folder, as the game has it (the support window's cache clear deletes them).
+            RawAssetSettings.StorageFolder = Path.Combine(Application.persistentDataPath, "RawAsset");
             FlatBuffers.FlatBufferBuilder empty = new FlatBuffers.FlatBufferBuilder(64);
             empty.StartObject(1);
             empty.Finish(empty.EndObject());

@@ -3,7 +3,8 @@ using UniRx;
 namespace Mana.Framework.Login.Process
 {
     /// <summary>
-    /// Downloads the raw assets (the master data's text tables) the server's index lists, once; the master
+    /// Downloads the raw assets (the master data's text tables) the server's index lists, on each start (the
+    /// downloader skips those the device keeps, and fetches again those a cache clear deleted); the master
     /// data is then read from them.
     /// </summary>
     public class SetupRawAssetProcess : ILoginProcess
@@ -15,9 +16,7 @@ namespace Mana.Framework.Login.Process
 
         public IObservable<Unit> Execute()
         {
-            return Observable.Defer(() => RawAssetHolder.Default != null
-                ? Observable.ReturnUnit()
-                : RawAssetHolder.Setup().AsUnitObservable());
+            return Observable.Defer(() => RawAssetHolder.Setup().AsUnitObservable());
         }
     }
 }
