@@ -35,6 +35,8 @@ namespace Mana.Tests.Menu
             MainMenuSceneTests.LeaveScene();
             SceneManager.SceneLoader = null;
             GameSingleton<LocalizationManager>.Instance.ChangeLanguage(_startLanguage);
+            // Kept on the device: the title's login and the cache clear saved the preferences with the new language.
+            PlayerPrefs.Save();
         }
 
         private uint _startLanguage;
