@@ -145,8 +145,6 @@ namespace Mana.Tests.Services
         private static void _UseRawAssets()
         {
             string folder = RawAssetSettings.ServerFolder;
-            // The device keeps its copies in its data folder, as the game has it (the support window's cache clear deletes them).
-            RawAssetSettings.StorageFolder = Path.Combine(Application.persistentDataPath, "RawAsset");
             FlatBuffers.FlatBufferBuilder empty = new FlatBuffers.FlatBufferBuilder(64);
             empty.StartObject(1);
             empty.Finish(empty.EndObject());
