@@ -102,6 +102,7 @@ namespace Mana.Dao.MasterData
             this.ConditionArg5 = new GuardString();
             this.RewardForeignKey = new GuardString();
             this.RewardNum = new GuardInt();
+            this.ChildMissionIds = new uint[0];
         }
 
         public MissionMasterEntry( IDictionary dict )
