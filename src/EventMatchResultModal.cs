@@ -191,6 +191,7 @@ public class EventMatchResultModal : GameBehaviour {
     public void Hide()
     {
         // アニメーションが終わったら開始
+        _animationEventHandler.onAnimationEnd -= _OnCloselAnimationEnd;
         _animationEventHandler.onAnimationEnd += _OnCloselAnimationEnd;
         AnimatorHandler.EnableAnimator(_animationEventHandler.GetComponent<Animator>(), true);
         _animationEventHandler.GetComponent<Animator>().Play("Close");
