@@ -201,11 +201,15 @@ namespace Mana.Framework.RealtimeNetwork.Network
 		}
 
 		/// <summary>
-		/// Only the room name is passed on; the visibility, open state and player limit given here
-		/// are ignored.
+		/// Passes the visibility, open state and player limit given here on with the room name.
 		/// </summary>
 		public bool CreateRoom(string roomName, bool isVisible, bool isOpen, int maxPlayers) {
-			return PhotonNetwork.CreateRoom(roomName);
+			RoomOptions photonRoomOptions = new RoomOptions(){
+				IsVisible = isVisible,
+				IsOpen = isOpen,
+				MaxPlayers = (byte)maxPlayers
+			};
+			return PhotonNetwork.CreateRoom(roomName, photonRoomOptions, null);
 		}
 
 		public bool CreateRoom(string roomName, RNRoomOptions roomOptions, RNTypedLobby typedLobby) {
