@@ -59,12 +59,15 @@ namespace Mana.Framework.UI
                 // the next Show.
                 ReferenceCount = Math.Max(ReferenceCount, 0);
 
-                // The null check skips a destroyed object, but the touch guard is then left
-                // uncleared.
-                if (ReferenceCount == LastReference && gameObject != null)
+                // The null check skips only deactivating a destroyed object; the touch guard is
+                // always cleared.
+                if (ReferenceCount == LastReference)
                 {
                     Framework.GameComponent.GameSingleton<Mana.GameComponent.Common.UI.TouchGuard.TouchGuardManager>.Instance.Clear(_TOUCH_GUARD_KEY);
-                    gameObject.SetActive(false);
+                    if (gameObject != null)
+                    {
+                        gameObject.SetActive(false);
+                    }
                 }
             }
 
