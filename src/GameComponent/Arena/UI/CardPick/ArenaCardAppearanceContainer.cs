@@ -94,11 +94,14 @@ namespace Mana.GameComponent.Arena.UI.CardPick
 
         public void Close(Action onAnimationEnd = null)
         {
-            // Only the cards are destroyed. The swipe arrows stay under their parents and are not
-            // destroyed here.
+            // The cards and their swipe arrows are destroyed.
             _arenaPickCardTargetList.ForEach(arenaPickCardTarget =>
             {
                 Destroy(arenaPickCardTarget.CachedGameObject);
+            });
+            _swipeNavigationArrowList.ForEach(swipeNavigationArrow =>
+            {
+                Destroy(swipeNavigationArrow);
             });
             CallbackUtil.Run(onAnimationEnd);
         }
