@@ -191,8 +191,9 @@ namespace Mana.GameComponent.Arena.UI.Modal
 
             _guardianIDList.ForEach(guardianID =>
             {
-                // The count comes straight from the statistics model for each displayed hero id.
-                var pickCount = userArenaTotalStatisticsModel.GetChoiceCount(guardianID);
+                // The count comes straight from the statistics model for each displayed hero id;
+                // a null model counts 0.
+                var pickCount = userArenaTotalStatisticsModel == null ? 0 : userArenaTotalStatisticsModel.GetChoiceCount(guardianID);
 
                 switch (count)
                 {

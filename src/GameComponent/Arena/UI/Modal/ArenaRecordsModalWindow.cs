@@ -92,10 +92,10 @@ namespace Mana.GameComponent.Arena.UI.Modal
                 .Select(g => g.Count())
                 .DefaultIfEmpty(0)
                 .Max();
-            // No DefaultIfEmpty here, so the available guardian list must not be empty, and the
-            // statistics model must not be null even though the lines below check for null.
+            // No DefaultIfEmpty here, so the available guardian list must not be empty; a null
+            // statistics model counts every guardian as 0 picks.
             var maxPickCountOfTotal = _availableGuardianModelList
-                .Select(guardian => userArenaTotalStatisticsModel.GetChoiceCount(guardian.ID))
+                .Select(guardian => userArenaTotalStatisticsModel == null ? 0 : userArenaTotalStatisticsModel.GetChoiceCount(guardian.ID))
                 .Max();
             
             _arenaGuardianListContainerListForRecent.ForEach(a => a.UpdatePickCount(userArenaChallengeHistoryModelList, maxPickCountOfRecent));
