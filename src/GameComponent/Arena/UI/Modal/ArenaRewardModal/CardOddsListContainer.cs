@@ -47,8 +47,8 @@ namespace Mana.GameComponent.Arena.UI.Modal.ArenaRewardModal
             "COMMON_CARD_RARITY_LEGENDARY",
             "COMMON_CARD_RARITY_EPIC",
             "COMMON_CARD_RARITY_RARE",
-            "COMMON_CARD_RARITY_UNCOMMON",
-            "COMMON_CARD_RARITY_COMMON"
+            "COMMON_CARD_RARITY_COMMON",
+            "COMMON_CARD_RARITY_UNCOMMON"
         };
 
         /// <summary>
