@@ -155,10 +155,9 @@ namespace Mana.GameComponent.Battle.BattleLog
 				return;
 			}
 
-			var firstBattleLog = battleLogDataQueue.Peek();
-			// Active items in front of the first incoming log, in cache order, are hidden so their
+			// Active items whose log is no longer in the incoming queue are hidden so their
 			// slots can be reused.
-			var reusedBattleLogItems = _logListItemCacheList.TakeWhile((item) => item.CachedGameObject.activeSelf == true && item.BattleLogData != firstBattleLog).ToList();
+			var reusedBattleLogItems = _logListItemCacheList.Where((item) => item.CachedGameObject.activeSelf == true && !battleLogDataQueue.Contains(item.BattleLogData)).ToList();
 
 			// 完全に再利用できるログアイテムを非表示
 			reusedBattleLogItems.ForEach((item) => item.CachedGameObject.SetActive(false));
