@@ -145,12 +145,13 @@ namespace Mana.GameComponent.Battle
 
     public override IEnumerator WaitUntilOpponentReady(Action callback)
     {
-      // This loop ends only once the message handler reports it is in a room. The callback is not
-      // invoked here.
+      // This loop ends only once the message handler reports it is in a room. The callback is
+      // invoked after that.
       while (!_battleMessageHandler.InRoom()) 
       {
         yield return null;
       }
+      callback();
     }
 
     // 次のフェーズに進めるかを返します
