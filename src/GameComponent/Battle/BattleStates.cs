@@ -195,10 +195,11 @@ namespace Mana.GameComponent.Battle
 
     protected override IEnumerator _Coroutine()
     {
-      // With view commands still pending, this waits one frame only, then moves on whatever the
-      // count is.
-      if (0 < SceneSingleton<BattleSceneController>.Instance.ViewCommandCount())
+      // With view commands still pending, this plays them frame by frame until the count reaches
+      // zero, then moves on.
+      while (0 < SceneSingleton<BattleSceneController>.Instance.ViewCommandCount())
       {
+        SceneSingleton<BattleSceneController>.Instance.UpdateViewCommandInvoker();
         yield return null;
       }
 
@@ -295,7 +296,7 @@ namespace Mana.GameComponent.Battle
           bonusCardResult = handCardController.AddPostAttackerBonusCard(bonusCardGetterUserId);
         });
 
-        while (postMulliganResult == null || bonusCardResult == null || !mulliganResult.IsDone || !bonusCardResult.IsDone)
+        while (postMulliganResult == null || bonusCardResult == null || !postMulliganResult.IsDone || !bonusCardResult.IsDone)
         {
           yield return null;
         }
