@@ -86,12 +86,10 @@ namespace Mana.GameComponent.Battle.Controller
 
         public void ChangeGuardian( Guardian guardian, bool isSelf)
         {
-            // _guardianId is overwritten even when isSelf is false, so an opponent guardian change
-            // also changes the id sent with self chats.
-            _guardianId  = guardian.GuardianModel.ID;
-
             if (isSelf)
             {
+                // _guardianId is overwritten only here, since it is the id sent with self chats.
+                _guardianId  = guardian.GuardianModel.ID;
                 _selfChatBalloon.ChangeGuardian( guardian );
             }
             else
