@@ -281,8 +281,8 @@ namespace Mana.GameComponent.Battle.Controller
             if( isSelf ) {
                 if( _selfGuardianAwakenEffect != null && _selfGuardianAwakenEffect.activeSelf ) {
                     GameObject prefab = TeldaRel.Singleton<ResourceManager>.Instance.LoadPrefab( ResourceManager.PrefabType.UIEffect, "Guardian/GuardianAwakeningAuraLoseEndSelf" );
-                    // The self branch also spawns under _opponentGuardianEffectTransform.
-                    GameObject losingGameObject = CommonUITools.SpawnPrefab( prefab, _opponentGuardianEffectTransform );
+                    // The self branch spawns under _selfGuardianEffectTransform.
+                    GameObject losingGameObject = CommonUITools.SpawnPrefab( prefab, _selfGuardianEffectTransform );
                     AnimatorHandler animatorHandler = losingGameObject.GetComponent< AnimatorHandler >();
                     animatorHandler.Play( "Start" );
                     
