@@ -126,7 +126,7 @@ namespace Mana.GameComponent.Battle.Helper.Result
             else if (isRetry)
             {
                 // Fixed-deck battles start again at once with the same cards and guardians.
-                // sceneParam stays null, and SwitchScene still runs after the battle is started.
+                // The story scene switch is skipped once the battle is started.
                 if(storyStage.CpuBattleModel.IsFixedDeckBattle())
                 {
                     // デッキを変更しないタイプの戦闘の場合ここに来る
@@ -143,6 +143,7 @@ namespace Mana.GameComponent.Battle.Helper.Result
                         userA.InitialGuardian,
                         userB.InitialGuardian
                     );
+                    return;
                 }
                 else
                 {
