@@ -102,6 +102,9 @@ namespace Mana.GameComponent.Battle.Helper
 					case CandidateType.SelfForwardFieldArea:
 						targetCandidateList.Add(fieldCardController.GetRowAreaCandidate(true, 0));
 						break;
+					case CandidateType.OpponentForwardFieldArea:
+						targetCandidateList.Add(fieldCardController.GetRowAreaCandidate(false, 0));
+						break;
 					case CandidateType.SelfRow:
 						for (uint row = 0; row < Config.FIELD_CARD_ROW; ++row)
 							targetCandidateList.Add(fieldCardController.GetRowAreaCandidate(true, row));
