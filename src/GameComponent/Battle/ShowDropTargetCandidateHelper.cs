@@ -99,7 +99,7 @@ namespace Mana.GameComponent.Battle
         {
             // Cleared before hiding so a later OnCandidateTargeted cannot keep a candidate that is
             // no longer shown.
-            _selectedTargetCandidate = null;
+            _UnFocusTargetCandidate();
             _currentCandidateList.ForEach(candidate =>
             {
                 candidate.HideTargetCandidate();
