@@ -50,14 +50,15 @@ namespace Mana.GameComponent.Battle.UI.Hand
 
         /// <summary>
         /// Positions use the full count even when cards are skipped, which leaves their slots
-        /// empty. The callback fires only once the completed count reaches handCardList.Count, so
-        /// if any card is skipped it never fires. On an empty list it also never fires.
+        /// empty. The callback fires once every repositioned card has finished, or at once when
+        /// no card is repositioned.
         /// </summary>
         public void Reposition(List<HandCard> handCardList, float duration, Action callback = null)
         {
             int index = 0;
             int cardNum = handCardList.Count;
             int endNum = 0;
+            int targetNum = handCardList.FindAll(c => c.TouchEnabled || c.IsChoosing).Count;
 
             // 手札エリアのサイズを
             RectTransform uiTransform = CachedTransform as RectTransform;
@@ -81,13 +82,18 @@ namespace Mana.GameComponent.Battle.UI.Hand
                     () =>
                     {
                         endNum++;
-                        if (endNum >= cardNum)
+                        if (endNum >= targetNum)
                         {
                             CallbackUtil.Run(callback);
                         }
                     });
 
                 index++;
+            }
+
+            if (targetNum == 0)
+            {
+                CallbackUtil.Run(callback);
             }
         }
 
