@@ -195,7 +195,7 @@ namespace Mana.GameComponent.Battle.UI.Hand
         {
             if (!IsDrawn) return;
             // The back-key handler is registered before dragging begins so that the back key can
-            // cancel this selection; _CancelSelection removes it again.
+            // cancel this selection; _CancelSelection or OnDeselect removes it again.
             _backKeySeq = GameSingleton<BackKeyManager>.Instance.PushBackKey(_OnBackKey, true);
             _isDragging = true;
             _Select(eventData);
@@ -210,6 +210,7 @@ namespace Mana.GameComponent.Battle.UI.Hand
                 return;
             }
             _isDragging = false;
+            GameSingleton<BackKeyManager>.Instance.RemoveIfContains(_backKeySeq);
             // A still-running follow tween would keep pulling the card toward the pointer and
             // fight the drop or return movement.
             if (_dragTweener != null && _dragTweener.IsPlaying())
