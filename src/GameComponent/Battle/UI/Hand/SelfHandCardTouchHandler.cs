@@ -320,11 +320,11 @@ namespace Mana.GameComponent.Battle.UI.Hand
         if (currentEventData == null || (UnityEngine.Object) currentEventData.enterEventCamera == (UnityEngine.Object) null)
           return;
         Vector3 wp = currentEventData.enterEventCamera.ScreenToWorldPoint((Vector3) currentEventData.position);
-        // Re-picks the card at the current pointer. The card recorded earlier is deselected only
-        // when a different card is found, and the new pick, even if null, replaces it.
+        // Re-picks the card at the current pointer. The card recorded earlier is deselected
+        // whenever the pick differs from it, including no hit, and the new pick, even if null, replaces it.
         SelfHandCard preSelectedCard = this._selfHandCardTouchHandler._currentHandCard;
         SelfHandCard selfHandCard = this._SearchHitSelfHandCard(wp);
-        if ((UnityEngine.Object) selfHandCard != (UnityEngine.Object) null && (UnityEngine.Object) preSelectedCard != (UnityEngine.Object) null && (UnityEngine.Object) selfHandCard != (UnityEngine.Object) preSelectedCard)
+        if ((UnityEngine.Object) preSelectedCard != (UnityEngine.Object) null && (UnityEngine.Object) selfHandCard != (UnityEngine.Object) preSelectedCard)
           preSelectedCard.OnDeselect(currentEventData);
         this._selfHandCardTouchHandler._currentHandCard = selfHandCard;
         preSelectedCard = this._selfHandCardTouchHandler._currentHandCard;
