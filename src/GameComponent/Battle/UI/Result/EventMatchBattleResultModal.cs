@@ -348,9 +348,8 @@ namespace Mana.GameComponent.Battle.UI.Result
 			}
 			else
 			{
-				// The three-times-lose-end branch reuses the result container handler, not the
-				// separate rank handler field.
-				resultRankContainerAnimatorHandler = this._eventResultContainerAnimatorHandlerForThreeTimesLoseEnd;
+				// The three-times-lose-end branch uses its own rank container handler.
+				resultRankContainerAnimatorHandler = this._eventResultRankContainerAnimatorHandlerForThreeTimesLoseEnd;
 			}
 			resultRankContainerAnimatorHandler.CachedGameObject.SetActive(true);
 			// Finishing the start animation moves the state machine forward one step.
