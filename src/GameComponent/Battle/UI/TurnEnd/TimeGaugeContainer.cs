@@ -97,7 +97,8 @@ namespace Mana.GameComponent.Battle.UI.TurnEnd
         
         private void _SetAdjuster()
         {
-            // Each call replaces the field without disposing any earlier subscription.
+            // Each call disposes any earlier subscription before replacing the field.
+            this._turnGaugeAdjuster?.Dispose();
             this._turnGaugeAdjuster = Observable.Interval(TimeSpan.FromSeconds(Config.TURN_GAUGE_ADJUST_CHECK_INTERVAL))
                 .Subscribe((long _) => _AdjustTurnGauge());
         }
