@@ -137,8 +137,8 @@ namespace Mana.GameComponent.BattleNetwork
 
             if (strSetRoomNumber != string.Empty)
             {
-                DateTime setTime = DateTime.Parse(strSetRoomNumber);
-                if (setTime.AddMinutes(ROOM_NUMBER_CHANGE_TIME_MIN) > nowTime)
+                DateTime setTime;
+                if (DateTime.TryParse(strSetRoomNumber, out setTime) && setTime.AddMinutes(ROOM_NUMBER_CHANGE_TIME_MIN) > nowTime)
                 {
                     // 以前生成した部屋番号を返す
                     roomNumber = prefs.GetString(PREFS_ROOM_NUMBER_KEY,string.Empty);
