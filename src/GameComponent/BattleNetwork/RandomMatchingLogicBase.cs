@@ -194,8 +194,11 @@ namespace Mana.GameComponent.BattleNetwork
         public void OnLeftRoom()
         {
             // Going back to BEFORE_IN_THE_ROOM means a later callback, such as a new connection,
-            // can start the search again.
-            _state = State.BEFORE_IN_THE_ROOM;
+            // can start the search again. A matching already reset to START stays there.
+            if (_state != State.START)
+            {
+                _state = State.BEFORE_IN_THE_ROOM;
+            }
             _network.OnLeftRoom();
         }
 
