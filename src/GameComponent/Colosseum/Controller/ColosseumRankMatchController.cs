@@ -253,7 +253,7 @@ namespace Mana.GameComponent.Colosseum.Controller {
             TimeSpan restTimeSpan = endDateTime - _rootController.CurrentDateTime;
 
             _termText.SetValue(Utils.MakeRestTimeString(restTimeSpan));
-            _matchTermText.text = rankMatchModel.Name;
+            _matchTitleText.text = rankMatchModel.Name;
         }
 
         private void _SetDataStar(UserRankMatchModel userRankMatchModel, RankMatchService rankMatchService) {
@@ -264,6 +264,7 @@ namespace Mana.GameComponent.Colosseum.Controller {
                 _totalRankContainer.gameObject.SetActive(true);
                 _rankStarsContainer.gameObject.SetActive(false);
                 _rankMatchContainer.SetStarCount(userRankMatchModel.StartNum);
+                _totalRankText.text = string.Format(TEMPLATE_TOTAL_RANK, userRankMatchModel.StartNum);
             } else {
 
                 _totalRankContainer.gameObject.SetActive(false);
