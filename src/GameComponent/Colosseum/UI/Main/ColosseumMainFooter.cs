@@ -32,8 +32,8 @@ namespace Mana.GameComponent.Colosseum.UI.Main
 		};
 
 		/// <summary>
-		/// The state is stored only; SetState never calls _SyncView, so the past-ranking button
-		/// does not follow it.
+		/// The state is stored and SetState calls _SyncView, so the past-ranking button
+		/// follows it.
 		/// </summary>
 		public ColosseumMainFooter.MainFooterState _currentState
 		{
@@ -62,6 +62,7 @@ namespace Mana.GameComponent.Colosseum.UI.Main
 		public void SetState(ColosseumMainFooter.MainFooterState state)
 		{
 			this._currentState = state;
+			this._SyncView(state);
 		}
 
 		public void OnBackClicked()
