@@ -58,6 +58,7 @@ namespace Mana.GameComponent.Colosseum.UI.Reward
         {
             _hasGettableReward = hasGettableReward;
             _focusRewardId = focusRewardId;
+            _focusRewardIndex = 0;
             _modalRewardTitleText.text = LocalizationManager.Instance.GetText(titleTextKey);
             // The window is shown before the old entries are cleared and new ones built.
             Show();
