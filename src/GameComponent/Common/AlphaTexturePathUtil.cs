@@ -38,7 +38,7 @@ namespace Mana.GameComponent.Common
                 return string.Empty;
             }
 
-            var dirName = Path.GetDirectoryName(sourceTextureAssetPath);
+            var dirName = Path.GetDirectoryName(sourceTextureAssetPath).Replace('\\', '/');
             var fileName = Path.GetFileNameWithoutExtension(sourceTextureAssetPath);
             var extName = Path.GetExtension(sourceTextureAssetPath);
 
@@ -72,7 +72,7 @@ namespace Mana.GameComponent.Common
         /// </summary>
         public static bool IsDefaultAlphaTextureAssetPath(string path)
         {
-            var dirName = Path.GetDirectoryName(path);
+            var dirName = Path.GetDirectoryName(path).Replace('\\', '/');
             // Requires a parent folder; a bare file name has an empty directory and returns false.
             if (!dirName.EndsWith("/" + DefaultAlphaTexSubDirectoryName))
             {
