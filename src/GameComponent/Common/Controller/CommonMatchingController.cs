@@ -326,6 +326,7 @@ namespace Mana.GameComponent.Common.Controller
             var userUserCardIdList = selfDeck.CardIdList.ToList();
             var selfGuardian = new GuardianService().CreateById(userDeckData.GuardianId);
 
+            var firstAttackerUserId = (UnityEngine.Random.value < 0.5) ? userId : cpuUserId;
             var sceneParam = new BattleSceneParam(
                 _battleType,
                 userId,
@@ -349,7 +350,7 @@ namespace Mana.GameComponent.Common.Controller
                 0,
                 1,
                 // 先攻主/後攻主のランダム
-                (UnityEngine.Random.value < 0.5) ? userId : cpuUserId,
+                firstAttackerUserId,
                 _selfRate ?? new Rate(0),
                 new Rate(pvpCpuMaster.Rate),
                 _selfRanking ?? new Ranking(0),     // 自分の順位
@@ -368,7 +369,7 @@ namespace Mana.GameComponent.Common.Controller
             sceneParam.SetBackground(backgroundModel.BackgroundId, backgroundModel.BgmName);
 
             // 初期マナ設定
-            _SetInitMana(sceneParam, true);
+            _SetInitMana(sceneParam, firstAttackerUserId == userId);
 
             // AIロジックタイプ設定
             sceneParam.SetAILogic(pvpCpuMaster.AILogicType, pvpCpuMaster.AILogicId);
