@@ -403,10 +403,11 @@ namespace Mana.GameComponent.Common.Controller
             _tutorialBase.CloseCurrentBackground();
             _currentActiveGroup = null;
 
-            // The callback is cleared after running so a later ShowTutorial or group end cannot
+            // The callback is cleared before running so a later ShowTutorial or group end cannot
             // invoke it twice.
-            CallbackUtil.Run(_endTriggerCallback);
+            var endCallback = _endTriggerCallback;
             _endTriggerCallback = null;
+            CallbackUtil.Run(endCallback);
 
             // Reset last, after the callback, so code run by the callback still sees the tutorial
             // as displaying.
