@@ -111,10 +111,9 @@ namespace Mana.GameComponent.Common.Controller
                     this._snsMigrateController.CheckSNSLink();
                 });
             };
-            // This adds the delegate held in _onClosed at this moment, the empty default. A
-            // callback passed to ShowModalWindow later replaces the field but not this
-            // subscription, so cancel keeps calling the default.
-            _deviceMigrateSelectModalWindow.onClickCancel += this._onClosed;
+            // This reads _onClosed when cancel is clicked, so a callback passed to
+            // ShowModalWindow later is the one that runs.
+            _deviceMigrateSelectModalWindow.onClickCancel += () => this._onClosed();
 
             // コード発行?C?????[
             _deviceMigrateModalWindow = CommonUITools.SpawnPrefab<DeviceMigrateModalWindow>(this._deviceMigrateModalWindowPrefab, this._modalRootTransform);
@@ -122,9 +121,9 @@ namespace Mana.GameComponent.Common.Controller
             _deviceMigrateModalWindow.onClickCodePublish += OnClickCodePublish;
             _deviceMigrateModalWindow.onClickInputConfirm += OnClickInputConfirm;
             _deviceMigrateModalWindow.onClickViewAttention += this.OnClickViewAttention;
-            // Same as above: the handler bound here is the field's value when Initialize runs, not
-            // any later onClosed.
-            _deviceMigrateModalWindow.onClosed += this._onClosed;
+            // Same as above: the field is read when the window closes, so any later onClosed is
+            // used.
+            _deviceMigrateModalWindow.onClosed += () => this._onClosed();
 
             //コード発行画面
             _codePublishModalWindow = CommonUITools.SpawnPrefab<CodePublishModalWindow>(this._codePublishModalWindowPrefab, this._modalRootTransform);
