@@ -177,17 +177,17 @@ namespace Mana.GameComponent.Common.Controller
         /// <returns></returns>
         private InductionModalWindow _GetModalWindow(ModalType modalType, string param1)
         {
+            var key = modalType.ToString() + ":" + param1;
             // Dictionaryにキャッシュが存在しているか調べる
-            if (_modalDictionary.ContainsKey(modalType.ToString()))
+            if (_modalDictionary.ContainsKey(key))
             {
                 // Dictionaryのモーダル情報を取得する
-                var modal = _modalDictionary[modalType.ToString()];
+                var modal = _modalDictionary[key];
 
                 // 切り替えた動作を初期値に戻す
                 modal.onNoButtonClicked -= _ChangeDefaultAnyButtonClickedSubject;
-                // Cached windows are keyed only by modal type, so a reused window keeps the param1
-                // captured when it was first created, even if a later model passes a different
-                // one.
+                // Cached windows are keyed by modal type and param1, so a reused window always
+                // matches the param1 it was created with.
                 modal.onYesButtonClicked -= _ChangeDefaultAnyButtonClickedSubject;
 
                 // 存在している場合は取り出して終了
@@ -196,7 +196,7 @@ namespace Mana.GameComponent.Common.Controller
             // 条件で使うプレハブを生成して誘導モーダルを作る
             var w = _CreateConversationInductionWindow(modalType, param1);
             // 生成したウィンドウを代入する
-            _modalDictionary.Add(modalType.ToString(), w);
+            _modalDictionary.Add(key, w);
             return w;
         }
 
