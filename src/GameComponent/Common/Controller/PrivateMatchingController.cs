@@ -358,20 +358,26 @@ namespace Mana.GameComponent.Common.Controller
 
 			// The back key is pushed when the modal opens, and it cancels matching like the cancel
 			// button does.
-			modal.onOpened += () =>
+			Action onOpened = null;
+			Action onClosed = null;
+			onOpened = () =>
 			{
+				modal.onOpened -= onOpened;
 				_backKeySeq = GameSingleton<BackKeyManager>.Instance.PushBackKey(() =>
 				{
 					modal.Hide();
 					CancelMatching();
 				});
 			};
-			modal.onClosed += () =>
+			onClosed = () =>
 			{
+				modal.onClosed -= onClosed;
 				// The handle is popped when the modal closes so a stale handler is not left on the
 				// back key stack.
 				_backKeySeq = GameSingleton<BackKeyManager>.Instance.RemoveIfContains(_backKeySeq);
 			};
+			modal.onOpened += onOpened;
+			modal.onClosed += onClosed;
 		}
 	}
 }
