@@ -27,6 +27,7 @@ namespace Mana.GameComponent.Common.Movie
 
         private string _movieFileName;
         private Action _callback;
+        private bool _isEnding;
 
         public bool IsSkipWhenTouched
         {
@@ -47,6 +48,7 @@ namespace Mana.GameComponent.Common.Movie
         {
             _touchHandler.interactable = false;
             _callback = callback;
+            _isEnding = false;
 
             _screenAnimatorHandler.PlayFadeInAnimation(null, () =>
             {
@@ -69,6 +71,13 @@ namespace Mana.GameComponent.Common.Movie
         /// </summary>
         public void MovieEndCallback(string msg)
         {
+            if (_isEnding)
+            {
+                return;
+            }
+            _isEnding = true;
+            _touchHandler.interactable = false;
+
             TeldaRel.MoviePlayer.MoviePlayerPlugin.RemoveMovie();
 
             _screenAnimatorHandler.PlayFadeOutAnimation(null, () =>
