@@ -62,6 +62,8 @@ namespace Mana.GameComponent.Common
             {
                 // create new
                 resultMaterial = NewSplitAlphaMaterial(splitAlphaShaderName);
+                if (resultMaterial == null)
+                    return null;
                 // The name carries the material's own id, the shader, the texture name and the
                 // source material id, so instances can be told apart when inspected.
                 resultMaterial.name = resultMaterial.GetInstanceID().ToString() +
