@@ -81,7 +81,7 @@ namespace Mana.GameComponent.Common.Sound
 
         /// <summary>
         /// Loop effects keyed by "bankName_eventName"; playing the same loop twice before stopping
-        /// it throws on the duplicate key.
+        /// it stops the earlier one and keeps the newer one.
         /// </summary>
         private Dictionary<string, DeAL.AudioEvent> _loopSEAudioEventMap = new Dictionary<string, DeAL.AudioEvent>();
        
@@ -330,7 +330,12 @@ namespace Mana.GameComponent.Common.Sound
             {
                 var key = bankName + "_" + soundEventName;
                 var audioEvent = DeALAudio.Instance.Play(bankName, soundEventName, finishCallback);
-                _loopSEAudioEventMap.Add(key, audioEvent);
+                DeAL.AudioEvent previousEvent;
+                if (_loopSEAudioEventMap.TryGetValue(key, out previousEvent))
+                {
+                    StartCoroutine(_StopSE(previousEvent));
+                }
+                _loopSEAudioEventMap[key] = audioEvent;
             }
             else
             {
