@@ -28,7 +28,7 @@ namespace Mana.GameComponent.Common.UI
         private float _elapsedTime;
         private float _currentNormalizedTime;
         private Action _callback;
-        private bool _isDrawEnd;
+        private bool _isDrawEnd = true;
 
         public void StartDraw(Vector3 targetPosition, Action onEndDraw = null)
         {
@@ -48,6 +48,7 @@ namespace Mana.GameComponent.Common.UI
             _currentNormalizedTime = 0;
 
             _callback = onEndDraw;
+            _isDrawEnd = false;
         }
 
         private void DecideControlPoint()
