@@ -44,6 +44,11 @@ namespace Mana.GameComponent.Common.UI.Modal
         private Dictionary<Type, bool> _typeToIsInitializedMap = new Dictionary<Type, bool>();
 
         /// <summary>
+        /// 型と使用済みイニシャライザを紐付けているマップ
+        /// </summary>
+        private Dictionary<Type, Action<ModalWindow>> _typeToUsedInitializerMap = new Dictionary<Type, Action<ModalWindow>>();
+
+        /// <summary>
         /// Initilize済みか否か
         /// </summary>
         private bool _isInitialized;
@@ -91,14 +96,15 @@ namespace Mana.GameComponent.Common.UI.Modal
                 MANA_ASSERT.HasKey(_nameToPrefabMap, name, $"Initializeが呼ばれていない、もしくは{name}のクラス名とPrefab名が一致していません");
                 var modalWindowPrefab = _nameToPrefabMap[name];
                 _typeToModalWindowMap[modalWindowType] = CommonUITools.SpawnPrefab<T>(modalWindowPrefab, _modalWindowParentTransform);
+                _typeToIsInitializedMap[modalWindowType] = false;
             }
 
             var modalWindow = (T)_typeToModalWindowMap[modalWindowType];
             // Moved to last sibling so the requested window draws above the other modals.
             modalWindow.CachedTransform.SetAsLastSibling();
 
-            // Initialization is tracked per type and never reset, so a window spawned again after
-            // being destroyed does not get Initialize or its initializer again.
+            // Initialization is tracked per type and reset on spawn, so a window spawned again after
+            // being destroyed gets Initialize and its initializer again.
             if (!_typeToIsInitializedMap.ContainsKey(modalWindowType) || !_typeToIsInitializedMap[modalWindowType])
             {
                 modalWindow.Initialize();
@@ -110,6 +116,11 @@ namespace Mana.GameComponent.Common.UI.Modal
                     // up.
                     initializer(modalWindow);
                     _typeToInitializerMap.Remove(modalWindowType);
+                    _typeToUsedInitializerMap[modalWindowType] = initializer;
+                }
+                else if (_typeToUsedInitializerMap.TryGetValue(modalWindowType, out var usedInitializer))
+                {
+                    usedInitializer(modalWindow);
                 }
 
                 _typeToIsInitializedMap[modalWindowType] = true;
