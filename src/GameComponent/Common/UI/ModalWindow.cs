@@ -121,7 +121,7 @@ namespace Mana.GameComponent.Common.UI
 
 			// An empty hide animation name closes at once and skips the background close, so
 			// onBgClosed is not raised.
-			if (string.IsNullOrEmpty(animationName))
+			if (string.IsNullOrEmpty(animationName) || _windowAnimatorHandler == null)
 			{
 				_CloseWindow();
 			}
@@ -186,7 +186,7 @@ namespace Mana.GameComponent.Common.UI
 		{
 			string animationName = _GetCloseAnimationName();
 
-			if (string.IsNullOrEmpty(animationName))
+			if (string.IsNullOrEmpty(animationName) || _windowAnimatorHandler == null)
 			{
 				_CloseImmediately();
 			}
