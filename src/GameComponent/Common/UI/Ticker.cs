@@ -35,6 +35,10 @@ namespace Mana.GameComponent.Common.UI
 
         private void Start()
         {
+            if (_playingCoroutine != null)
+            {
+                StopCoroutine(_playingCoroutine);
+            }
             _playingCoroutine = _PlayStart();
             StartCoroutine(_playingCoroutine);
         }
