@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 using Mana.Model.Arena;
@@ -51,19 +52,19 @@ namespace Mana.Service.Arena
 			if (arenaVariousModel != null)
 			{
 				// Value1 must parse as a float; a malformed row throws and aborts the whole pick.
-				spellRatioAdjuster = new SpellRatioAdjuster(float.Parse(arenaVariousModel.Value1));
+				spellRatioAdjuster = new SpellRatioAdjuster(float.Parse(arenaVariousModel.Value1, CultureInfo.InvariantCulture));
 			}
 			List<ArenaVariousModel> arenaVariousModelList = this._arenaVariousRepository.CreateByType(ArenaVariousType.PickRatioCost);
 			arenaVariousModelList.ForEach(delegate(ArenaVariousModel variousModel)
 			{
 				// Each PickRatioCost row supplies a ratio in Value1 and a uint in Value2; both
 				// must parse.
-				costRatioAdjuster.Add(float.Parse(variousModel.Value1), uint.Parse(variousModel.Value2));
+				costRatioAdjuster.Add(float.Parse(variousModel.Value1, CultureInfo.InvariantCulture), uint.Parse(variousModel.Value2));
 			});
 			List<ArenaVariousModel> arenaVariousModelList2 = this._arenaVariousRepository.CreateByType(ArenaVariousType.PickRatioExpansion);
 			arenaVariousModelList2.ForEach(delegate(ArenaVariousModel variousModel)
 			{
-				expansionRatioAdjuster.Add(float.Parse(variousModel.Value1), uint.Parse(variousModel.Value2));
+				expansionRatioAdjuster.Add(float.Parse(variousModel.Value1, CultureInfo.InvariantCulture), uint.Parse(variousModel.Value2));
 			});
 			// Only cards of the drawn rarity enter the lottery; if none have it, there is nothing
 			// to draw from.

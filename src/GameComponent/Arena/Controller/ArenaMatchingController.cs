@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Mana.GameComponent.BattleNetwork;
 using Mana.GameComponent.Common;
@@ -100,14 +101,14 @@ namespace Mana.GameComponent.Arena.Controller
 			var defaultMsecTimeoutData = _arenaVariousRepository.CreateByType(ArenaVariousType.MatchingDefaultMsecTimeout).FirstOrDefault();
 			if (defaultMsecTimeoutData != null)
 			{
-				defaultMsecTimeout = double.Parse(defaultMsecTimeoutData.Value1);
+				defaultMsecTimeout = double.Parse(defaultMsecTimeoutData.Value1, CultureInfo.InvariantCulture);
 			}
 
 			var defaultWaitingInRoomMsecTimeout = DEFAULT_WAITING_IN_ROOM_MSEC_TIMEOUT;
 			var defaultWaitingInRoomMsecTimeoutData = _arenaVariousRepository.CreateByType(ArenaVariousType.MatchingWaitingInRoomMsecTimeout).FirstOrDefault();
 			if (defaultWaitingInRoomMsecTimeoutData != null)
 			{
-				defaultWaitingInRoomMsecTimeout = float.Parse(defaultWaitingInRoomMsecTimeoutData.Value1);
+				defaultWaitingInRoomMsecTimeout = float.Parse(defaultWaitingInRoomMsecTimeoutData.Value1, CultureInfo.InvariantCulture);
 			}
 
 			var rateExpansionRange = DEFAULT_RATE_EXPANSION_RANGE;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace Mana.GameComponent.Common.UI.Tutorial.ViewParts
@@ -84,7 +85,7 @@ namespace Mana.GameComponent.Common.UI.Tutorial.ViewParts
         if (additionalPropertyArray.Length == 2)
         {
           // additionalPropertyArray = {"x", "0"}
-          dictionary.Add(additionalPropertyArray[0].Trim(), float.Parse(additionalPropertyArray[1].Trim()));
+          dictionary.Add(additionalPropertyArray[0].Trim(), float.Parse(additionalPropertyArray[1].Trim(), CultureInfo.InvariantCulture));
         }
       }
 
