@@ -259,6 +259,7 @@ namespace Mana.GameComponent.Common.UI.UGUICustom
 			{
 				case PaginationSign.Bullet:
 					this._DistributeBulletsInfo();
+					this._ChangeBulletsInfo(this.CurrentPageIndex);
 					break;
 				case PaginationSign.Num:
 					this._ChangePageNumInfo(this.CurrentPageIndex);
@@ -298,6 +299,12 @@ namespace Mana.GameComponent.Common.UI.UGUICustom
 				{
 					_cachedPagenationIcon.Add(CommonUITools.SpawnPrefab(_pagenationIcon, _pagenationContainer));
 				}
+			}
+
+			// 必要枚数だけ表示する
+			for (int i = 0; i < _cachedPagenationIcon.Count; i++)
+			{
+				_cachedPagenationIcon[i].SetActive(i < TotalPageNum);
 			}
 		}
 
