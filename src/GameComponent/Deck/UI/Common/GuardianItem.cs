@@ -149,6 +149,7 @@ namespace Mana.GameComponent.Deck.UI.Common
             else
             {
                 _guardianButton.PlayButtonAnimation(_ButtonAnimation.Locked.ToString());
+                _toggle.interactable = false;
             }
         }
 
