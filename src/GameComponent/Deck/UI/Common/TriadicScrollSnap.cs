@@ -27,6 +27,7 @@ namespace Mana.GameComponent.Deck.UI.Common
         private int _lastViewdPageIndex;
         private bool _forceUpdatePage;
         private Dictionary<int, IEnumerator> _pageIndexToCoroutineMap = new Dictionary<int, IEnumerator>();
+        private Coroutine _serialCoroutine;
         #endregion
 
         #region Event Field
@@ -230,7 +231,11 @@ namespace Mana.GameComponent.Deck.UI.Common
                 }
             }
 
-            StartCoroutine(_SerialStartCoroutine(pageIndex));
+            if (_serialCoroutine != null)
+            {
+                StopCoroutine(_serialCoroutine);
+            }
+            _serialCoroutine = StartCoroutine(_SerialStartCoroutine(pageIndex));
         }
 
         private void _RegisterCoroutine(int pageIndex, IEnumerator coroutine)
