@@ -192,7 +192,7 @@ namespace Mana.GameComponent.Deck.UI.DeckEdit {
 			}
 
 			// 受け入れ進行中の時限定カード処理
-			if( CardInfo.IsBanned() ) {
+			if( cardInfo.IsBanned() ) {
 				foreach( var grayoutTargetGraphic in _grayoutTargetGraphicList ) {
 					grayoutTargetGraphic.material = _grayoutMaterial;
 				}
@@ -203,7 +203,7 @@ namespace Mana.GameComponent.Deck.UI.DeckEdit {
 				foreach( var grayoutTargetGraphic in _grayoutTargetGraphicList ) {
 					grayoutTargetGraphic.material = _grayoutMaterial;
 				}
-				_banCardNoticeContainer.SetActive( true );
+				_banCardNoticeContainer.SetActive( false );
 			} else {
 				// A null material restores the default UI material, undoing an earlier grey-out on
 				// a reused thumbnail.
