@@ -76,6 +76,7 @@ namespace Mana.GameComponent.Deck.UI.DeckEdit {
 
 		// 初期化
 		public void Initialize() {
+			_canvasGroup = GetComponent<CanvasGroup>();
 			_packer = new ManaTexturePacker();
 			_packer.Initialize( _ATLAS_SIZE, _TEXTURE_SIZE, _ALPHA_TEXTURE_SIZE, ResourceManager.TextureType.CardSmall );
 		}
@@ -106,13 +107,17 @@ namespace Mana.GameComponent.Deck.UI.DeckEdit {
 			_Show();
 
 			// カード列挙のコルーチンを再生、前のが生きていたら停止して初期化。
+			if( _showThumbnailListCoroutine != null ) {
+				StopCoroutine( _showThumbnailListCoroutine );
+			}
 			if( _hideThumbnailListCoroutine != null ) {
 				StopCoroutine( _hideThumbnailListCoroutine );
 				_hideThumbnailListCoroutine = null;
-				for( int i = 0; i < _cardThumbnailCacheList.Count; i++ ) {
-					_cardThumbnailCacheList[i].CachedGameObject.SetActive( false );
-				}
 			}
+			for( int i = 0; i < _cardThumbnailCacheList.Count; i++ ) {
+				_cardThumbnailCacheList[i].CachedGameObject.SetActive( false );
+			}
+			_cardThumbnailMap.Clear();
 			_showThumbnailListCoroutine = _ShowThumbnailList( cardInfoList );
 			// カードが見つからない時の表示
 			_noDeckCardTextContainer.SetActive( cardInfoList.Count == 0 );
