@@ -61,8 +61,8 @@ namespace Mana.GameComponent.Deck.UI.DeckSelect
         private SerialDisposable _coroutineSubscription = new SerialDisposable();
 
         /// <summary>
-        /// Filled only as a page's cards are drawn, so it holds just the cards that have been
-        /// shown; cards never displayed have no entry and get only their arg updated on add/remove.
+        /// Filled only as a page's cards are drawn, so it holds just the current page's cards that have
+        /// been shown; other cards have no entry and get only their arg updated on add/remove.
         /// </summary>
         private Dictionary<uint, DeckDetailDeckCardContainer> _cardIdToContainerMap = new Dictionary<uint, DeckDetailDeckCardContainer>();
         /// <summary>
@@ -435,6 +435,7 @@ namespace Mana.GameComponent.Deck.UI.DeckSelect
             if (!_pageIndexToCardIdListMap.ContainsKey(pageIndex)) yield break;
 
             var cardIdList = _pageIndexToCardIdListMap[pageIndex];
+            _cardIdToContainerMap.Clear();
 
             yield return null;
             for (int i = 0; i < cardIdList.Count; i++)
@@ -473,8 +474,8 @@ namespace Mana.GameComponent.Deck.UI.DeckSelect
                     _initializedContainerMap.Add(container, true);
                 }
 
-                // Later add/remove calls reach this container through the card id; the entry is
-                // overwritten when the slot shows a different card.
+                // Later add/remove calls reach this container through the card id; the entries are
+                // cleared when a page is drawn, so only the current page's cards are mapped.
                 _cardIdToContainerMap[containerArg.CardId] = container;
                 container.PlayAnimation(DeckCard.DeckCardAnimationTrigger.BackToFront);
 
