@@ -105,14 +105,14 @@ namespace Mana.GameComponent.Deck.UI.DeckSelect
 
             // These re-raise the base class events through this class's overriding events, so
             // subscribers to the override also see events the base raises.
-            base.onDeckDetailClickedBegin += onDeckDetailClickedBegin;
-            base.onDeckDetailClickedEnd += onDeckDetailClickedEnd;
-            base.onGuardianClicked += onGuardianClicked;
-            base.onResetClicked += onResetClicked;
-            base.onRenameClicked += onRenameClicked;
+            base.onDeckDetailClickedBegin += a => onDeckDetailClickedBegin(a);
+            base.onDeckDetailClickedEnd += a => onDeckDetailClickedEnd(a);
+            base.onGuardianClicked += a => onGuardianClicked(a);
+            base.onResetClicked += a => onResetClicked(a);
+            base.onRenameClicked += a => onRenameClicked(a);
 
-            base.onDeckCardPositiveFlicked += onDeckCardPositiveFlicked;
-            base.onDeckCardNegativeFlicked += onDeckCardNegativeFlicked;
+            base.onDeckCardPositiveFlicked += a => onDeckCardPositiveFlicked(a);
+            base.onDeckCardNegativeFlicked += a => onDeckCardNegativeFlicked(a);
         }
 
         public void OnDestroy()
