@@ -116,6 +116,7 @@ namespace Mana.GameComponent.Deck.UI.Modal {
         /// </summary>
         public void UpdateCraftView(CardInfo cardInfo, int cardPossessionNum, int dustPossessionNum) {
 
+            _craftToolContainerGameObject.SetActive(true);
             _craftToolUI.CachedGameObject.SetActive(true);
 
             _cardInfo = cardInfo;
