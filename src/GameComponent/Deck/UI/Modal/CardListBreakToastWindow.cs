@@ -40,7 +40,7 @@ namespace Mana.GameComponent.Deck.UI.Modal {
             _cardSellNumText.text = LocalizationManager.Instance.GetText("DECK_SCENE_MODAL_CARD_LIST_BREAK_RESULT_TEXT", cardSellNum);
         }
 
-        public void Hide() {
+        public override void Hide() {
             _touchSensorGameObject.SetActive(false);
             // The timer is stopped so that a manual Hide is not followed by a second Hide from the
             // coroutine.

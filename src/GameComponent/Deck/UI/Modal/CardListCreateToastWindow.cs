@@ -40,7 +40,7 @@ namespace Mana.GameComponent.Deck.UI.Modal {
             _cardNameText.text = LocalizationManager.Instance.GetText("DECK_SCENE_MODAL_CARD_LIST_CREATE_RESULT_TEXT", createdCardName);
         }
 
-        public void Hide() {
+        public override void Hide() {
             _touchSensorGameObject.SetActive(false);
             // The pending timer is stopped so that an early Hide does not get a second Hide later.
             if (this._waitingCoroutine != null) {
