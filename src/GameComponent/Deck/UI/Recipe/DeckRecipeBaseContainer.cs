@@ -150,6 +150,7 @@ namespace Mana.GameComponent.Deck.UI.Recipe
         private Tweener _showTweener;
         private Tweener _hideTweener;
         private Vector2 _initialSizeDelta;
+        private Color _allianceIconColor;
         private SerialDisposable _allianceImageLoadSubscription
             = new SerialDisposable();
         private SerialDisposable _guardianImageLoadSubscription
@@ -204,6 +205,7 @@ namespace Mana.GameComponent.Deck.UI.Recipe
             _recipeLabelContainer.Initialize();
             _deckRecipeCardContainerList.SetEvent(cardInfo => { onDeckRecpeCardClicked(cardInfo); });
 
+            _allianceIconColor = _allianceIconImage.color;
             _allianceImageLoadSubscription.AddTo(this);
             _guardianImageLoadSubscription.AddTo(this);
             _manaCurveLoadSubscription.AddTo(this);
@@ -340,7 +342,7 @@ namespace Mana.GameComponent.Deck.UI.Recipe
             _referenceButtonContainerGameObject.SetActive(!string.IsNullOrEmpty(_deckRecipe.DeckRecipeModel.Url));
             
             // 陣営アイコンを表示する
-            var beforeAllianceColor = _allianceIconImage.color;
+            var beforeAllianceColor = _allianceIconColor;
             // The icon is transparent while loading so the previous alliance's icon does not show.
             // Its original colour returns when the new texture arrives.
             _allianceIconImage.color = Color.clear;
