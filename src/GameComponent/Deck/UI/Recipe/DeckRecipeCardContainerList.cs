@@ -168,6 +168,8 @@ namespace Mana.GameComponent.Deck.UI.Recipe
                 .ThenBy(cardInfo => cardInfo.CardStatusId)
                 .Select(cardInfo => new DeckCardContainerArg(cardInfo, userDeck.GetCardNumByCardId(cardInfo.ID), userDeck.GetCardNumByCardStatusId(cardInfo.CardStatusId), userCardPossession.GetCardNumByCardStatusId(cardInfo.CardStatusId))).ToList();
 
+            _pageIndexToCardIdListMap.Clear();
+            _cardIdToArgMap.Clear();
             var pageIndex = 0;
             foreach (var chunk in sortedCardInfoList.Chunk(_chunkSize))
             {
