@@ -82,7 +82,7 @@ namespace Mana.GameComponent.Gacha.UI
                 _assuranceRarityLotTextList[rarityIndex].text = probability;
             }
 
-            _cardNoneText.SetActive( ( probability == string.Empty ) ? false : true );
+            _cardNoneText.SetActive( ( probability == string.Empty ) ? true : false );
         }
 
         /// <summary>
