@@ -103,11 +103,12 @@ namespace Mana.GameComponent.MainMenu.Controller
                         .Do(_ => _SaveDate(DateTimeUtil.UtcCurrentUnixTime()))
                         .RethrowIfSakashoException()
                         .ShowDialogIfGameException()
+                        .DoOnError(_ => { _onFinishedSubject.OnNext(Unit.Default); _onFinishedSubject.OnCompleted(); })
                         .Subscribe()
                         .AddTo(_subscriptions);
 
-            // Completes only once the modal closes. After OnCompleted, a second CheckInformation
-            // in the same session gets an already completed subject.
+            // Completes once the modal closes, or once the news fails past its error dialog. After
+            // OnCompleted, a second CheckInformation in the same session gets an already completed subject.
             return _onFinishedSubject.AsObservable();
         }
 
