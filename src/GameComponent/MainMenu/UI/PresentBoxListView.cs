@@ -71,7 +71,7 @@ namespace Mana.GameComponent.MainMenu.UI
 			// Clamped before the page text is updated, so the indicator never shows a page beyond
 			// the last one; _lastPage must already be current.
 			_currentPage = Mathf.Clamp(page, 1, _lastPage);
-			var itemListInPage = GetItemListInPage(inventoryList, page);
+			var itemListInPage = GetItemListInPage(inventoryList, _currentPage);
 			
 			_receiveAllItemButton.gameObject.SetActive(isShowNotReceived && itemListInPage.Count != 0);
 			_UpdatePageText();
