@@ -110,6 +110,7 @@ namespace Mana.GameComponent.ManaDebug.DebugMenu
                 // once.
                 _SearchClearUserMissionList (userMissionList, id);
                 foreach (var mission in userMissionList) {
+                    mission.DebugReset ();
                     _SaveUserMission (mission);
                 }
             });
