@@ -185,7 +185,7 @@ namespace Mana.GameComponent.Mission.Controller
         	// missions the signal would be lost.
         	_ShowAchievementWindow();
 
-            return _receiveRewardAllFinishedSubject.AsObservable();
+            return _receiveRewardAllFinishedSubject.AsObservable().Take(1);
         }
 
         private void _ShowAchievementWindow()
