@@ -36,7 +36,7 @@ namespace Mana.GameComponent.Mission.UI
 			_commentText.text = comment;
 
 			// キャラ画像
-			var texture = ResourceManager.Instance.LoadTexture<Texture>(ResourceManager.TextureType.CharacterStage, Config.DEFAULT_NAVIGATION_CHARA_ID);
+			var texture = ResourceManager.Instance.LoadTexture<Texture>(ResourceManager.TextureType.CharacterStage, characterId);
 			_characterImage.texture = texture;
 
 			base.Show();
