@@ -44,14 +44,14 @@ namespace Mana.GameComponent.Platform
             }
             else
             {
-                // Every PlatformGameException is swallowed and turned into a single unit value, so
+                // Every PlatformGameException is swallowed and turned into an empty sequence, so
                 // the stream completes after the error callback instead of failing.
                 IDisposable disposable = _platformGameAccessor.SignIn()
                     .CatchIf<Unit, PlatformGameException>((Predicate<PlatformGameException>) (e => true),
                         (Func<PlatformGameException, IObservable<Unit>>) (e =>
                         {
                             CallbackUtil.Run(errorCallback);
-                            return Observable.ReturnUnit();
+                            return Observable.Empty<Unit>();
                         })).Subscribe<Unit>((Action<Unit>) (_ =>
                         {
                             PreferenceAccessor.IPreferenceAccessor instance = PreferenceAccessor.PreferenceAccessor.Instance;
@@ -81,7 +81,7 @@ namespace Mana.GameComponent.Platform
             IDisposable disposable =
                 LoadAchievedItems()
                     .SelectMany(o => platformAchievementKeyList.Where(key => !_ContainsKey(key, o)).ToList())
-                    .Select(_Achieve)
+                    .SelectMany(key => _Achieve(key))
                     .Subscribe(_ => { Debug.LogWarning("プラットフォームの実績達成処理が完了しました"); });
         }
 
