@@ -109,9 +109,10 @@ namespace Mana.GameComponent.Scenario.UI.Main
 		 * シナリオ再生
 		 */
 		public void StartToPlay( List<ScenarioAnimationModel> animationModelList ) {
-			// Parts and group lists are rebuilt here, but the group counter and the last group ID
-			// carry over from any earlier call, so a second call starts from the group after the
-			// old one.
+			// Parts and group lists are rebuilt here, and the group counter and the last group ID
+			// are reset, so every call starts from the first group.
+			_animationGroupId = 0;
+			_lastAnimationGroupId = 0;
 			_DeployScenarioParts( animationModelList );
 
 			//最初のグループを再生する
@@ -159,9 +160,9 @@ namespace Mana.GameComponent.Scenario.UI.Main
 		 * シナリオパーツの配備
 		 */ 
 		private void _DeployScenarioParts( List<ScenarioAnimationModel> animationModelList ) {
-			// This destroys the previous spawned parts, including the shared camera parts
-			// registered under the camera key. The group dictionary is not cleared, so groups from
-			// an earlier list stay and new entries are appended to them.
+			// This destroys the previous spawned parts, except the shared camera parts
+			// registered under the camera key. The group dictionary is cleared, so only groups
+			// from this list are kept.
 			_ResetScnearioParts();
 			
 			//カメラ演出振分け
@@ -342,11 +343,19 @@ namespace Mana.GameComponent.Scenario.UI.Main
 		 */ 
 		private void _ResetScnearioParts() {
 			foreach( AbstractScenarioParts scenarioParts in _scenarioPartsDictionary.Values ) {
+				// The shared camera parts are a serialized field and are kept.
+				if( scenarioParts == _cameraScenarioParts ) {
+					continue;
+				}
 				// Destroy is deferred until the end of the frame. The old objects still exist
 				// while the new parts are spawned in the same call.
 				Destroy( scenarioParts.CachedGameObject );
 			}
 			_scenarioPartsDictionary.Clear();
+			_animationDictionary.Clear();
+			_stageCharacterPartsList.Clear();
+			_currentWindowParts = null;
+			_currentCharacterParts = null;
 		}
 		
 		/**
@@ -380,9 +389,6 @@ namespace Mana.GameComponent.Scenario.UI.Main
 				//終了
 				_EndScenario();
 				
-				// _EndScenario has already raised onScenarioEnded, so reaching the end through
-				// group playback raises it twice.
-				onScenarioEnded();
 				return;
 			}
 			
