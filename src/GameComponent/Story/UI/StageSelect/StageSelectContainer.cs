@@ -153,8 +153,9 @@ namespace Mana.GameComponent.Story.UI.StageSelect {
         }
 
         private void _ResetStageView() {
-            // Only releases rows; no objects are destroyed, and inactive pooled rows stay under
-            // the parent.
+            // Only hides and releases rows; no objects are destroyed, and inactive pooled rows stay
+            // under the parent.
+            _currentStageList.ForEach((listBase) => listBase.CachedGameObject.SetActive(false));
             _currentStageList.Clear();
         }
 
@@ -168,7 +169,7 @@ namespace Mana.GameComponent.Story.UI.StageSelect {
                 // The click reports the world and episode as they are when clicked, so reused rows
                 // always give the latest selection.
                 listBase.onStageClicked += (selectedStage) => onStageClicked(selectedStage, _selectedWorld, _selectedEpisode);
-                listBase.onStageDetailClicked += onStageDetailClicked;
+                listBase.onStageDetailClicked += (selectedStage) => onStageDetailClicked(selectedStage);
 
                 _GetAllStageList(stageType).Add(listBase);
             }
