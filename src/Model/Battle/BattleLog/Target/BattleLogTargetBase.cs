@@ -40,19 +40,18 @@ namespace Mana.Model.Battle.BattleLog.Target
 			// Converts the current result to a signed net amount where damage is positive and heal
 			// is negative; any other value type counts as zero.
 			int value = ((ValueType == global::Mana.Model.Battle.BattleLog.ValueType.Damage) ? Value : ((ValueType == global::Mana.Model.Battle.BattleLog.ValueType.Heal) ? (-1 * Value) : 0));
-			if (ValueType == global::Mana.Model.Battle.BattleLog.ValueType.Damage)
+			if (otherTarget.ValueType == global::Mana.Model.Battle.BattleLog.ValueType.Damage)
 			{
-				// The other target's Value is always added or subtracted as given, regardless of
-				// its own ValueType. If this target is neither damage nor heal, the other value is
-				// ignored.
+				// The other target's Value is added or subtracted according to its own ValueType.
+				// If the other target is neither damage nor heal, its value is ignored.
 				value += otherTarget.Value;
 			}
-			else if (ValueType == global::Mana.Model.Battle.BattleLog.ValueType.Heal)
+			else if (otherTarget.ValueType == global::Mana.Model.Battle.BattleLog.ValueType.Heal)
 			{
 				value -= otherTarget.Value;
 			}
-			// Example: damage 5 merged with 3 gives 8 damage; heal 5 merged with 3 gives -8,
-			// stored as heal 8. A net of zero becomes ValueType None with Value 0.
+			// Example: damage 5 merged with damage 3 gives 8 damage; heal 5 merged with heal 3
+			// gives -8, stored as heal 8. A net of zero becomes ValueType None with Value 0.
 			global::Mana.Model.Battle.BattleLog.ValueType valueType = ((value > 0) ? global::Mana.Model.Battle.BattleLog.ValueType.Damage : ((value < 0) ? global::Mana.Model.Battle.BattleLog.ValueType.Heal : global::Mana.Model.Battle.BattleLog.ValueType.None));
 			int value2 = Math.Abs(value);
 			// The merged result always takes the other target's ResultType, so the later entry
