@@ -114,9 +114,8 @@ namespace Mana.Model.Battle
         /// <returns><see cref = "Card.ILifeModel"/>の<see cref = "List"/>インスタンス</returns>
         private List<ILifeModel> _GetCreatureListAsILifeModel(TargetFieldArea targetFieldArea)
         {
-            // Every index in FieldIndexes must belong to a creature in
-            // UserCardAdditionalOrderList. Any other index makes the dictionary lookup throw
-            // KeyNotFoundException.
+            // Indexes in FieldIndexes that do not belong to a creature in
+            // UserCardAdditionalOrderList are skipped.
             BattleUser targetUser = _battleInfo.GetUserByUserId(targetFieldArea.TargetSideUserId);
             // マルチターゲットの際、fieldIndexesの中身がクリーチャー配置の順になっていない可能性がある。
             // クリーチャー配置はUserCardAdditionalOrderListで順序が管理されているため、配置順にサーチしてコマンドの順番を入れ替える。
@@ -130,7 +129,7 @@ namespace Mana.Model.Battle
                 ++priority;
             });
 
-            return targetFieldArea.FieldIndexes.OrderBy(fieldIndex => userCardPriorityMap[fieldIndex]).Select(fieldIndex => (ILifeModel)targetUser.GetCreatureUserCardByFieldIndex(fieldIndex)).ToList();
+            return targetFieldArea.FieldIndexes.Where(fieldIndex => userCardPriorityMap.ContainsKey(fieldIndex)).OrderBy(fieldIndex => userCardPriorityMap[fieldIndex]).Select(fieldIndex => (ILifeModel)targetUser.GetCreatureUserCardByFieldIndex(fieldIndex)).ToList();
         }
 
         /// <summary>
