@@ -359,8 +359,8 @@ namespace Mana.Model.Battle.CPU
             var resultActionResultList = new List<List<CPUActionResult>>();
 
             // This branch runs only when actionNum is 2 or more, the depth limit. With no earlier
-            // steps, the pruned list itself is returned as the sequence. Otherwise the accumulated
-            // steps are re-sorted by score and returned.
+            // steps, the pruned list itself is returned as the sequence. Otherwise the best
+            // candidate at this depth is appended to the accumulated steps and returned.
             if (actionNum >= _MAX_ACTION_NUM)
             {
                 // 計算回数が最大ならば、評価値が高いものだけを返す
@@ -370,10 +370,7 @@ namespace Mana.Model.Battle.CPU
                 }
                 else
                 {
-                    actionResultList.Sort((CPUActionResult a, CPUActionResult b) =>
-                    {
-                        return b.Point - a.Point;
-                    });
+                    actionResultList.Add(tempActionResultList[0]);
 
                     return actionResultList;
                 }
