@@ -51,7 +51,7 @@ namespace Mana.Model.Battle.Command {
                 }
                 else {
                     //移動先が指定されているが、そこに移動不可能、移動しない。
-                    fieldArea.FieldIndexes[0] = fieldIndex;
+                    _destinationBattleTargetInfo = _battleTargetInfo;
                 }
             }
             else { //ステージの移動ロジック
