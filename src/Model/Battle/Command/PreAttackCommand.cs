@@ -20,8 +20,8 @@ namespace Mana.Model.Battle.Command {
         protected override LogicCommandResultInfo _Execute() {
             var childCommandQueue = new Queue<ILogicCommand>();
 
-            var attackerUser = _battleInfo.GetUserByUserId(_commandSource.userId);
-            // The attacker is looked up on the command source's user at the given field index.
+            var attackerUser = _battleInfo.GetUserByUserId(_attackerUserId);
+            // The attacker is looked up on the stored attacker user at the given field index.
             var attacker = attackerUser.GetCreatureUserCardByFieldIndex(_attackerFieldIndex);
             var defender = _battleTargetInfo.GetSingleTarget(_battleInfo);
 
