@@ -60,12 +60,15 @@ namespace Mana.Model.Battle.Skill.TargetCondition
 
                 return false;
             }).ToList();
+            if (mostAttackFieldIndexList.Count == 0)
+            {
+                return fieldIndexList;
+            }
             // Drawing from the battle's own random source keeps the pick reproducible across
             // clients sharing that state. Example: three cards tied at 5 power gives Next(0, 3).
             var mostAttackerFieldIndex = mostAttackFieldIndexList[battleInfo.InternalRandom.Next(0, mostAttackFieldIndexList.Count)];
 
-            // If every index had an empty slot, mostAttackFieldIndexList is empty and the indexing
-            // above throws.
+            // If every index had an empty slot, the list is returned above without any removal.
             fieldIndexList.Remove(mostAttackerFieldIndex);
 
             return fieldIndexList;
