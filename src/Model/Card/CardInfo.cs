@@ -593,7 +593,7 @@ namespace Mana.Model.Card
 				this.Description,
 				this.ElementType,
 				this.CardType,
-				this.TargetType,
+				(this.IsCreature() || this.IsSorcery() || this.IsAwakening()) ? this.TargetType : SkillTargetType.Undef,
 				this.MaxNumInDeck,
 				this.IsGolden,
 				this.DustNumForBuy,
