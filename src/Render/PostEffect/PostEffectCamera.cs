@@ -343,6 +343,7 @@ namespace Mana.Render.PostEffect
                     }
                 }
             }
+            this.FullScreenQuadRenderer.material.mainTexture = this.RenderTarget;
             if (!this.FullScreenQuadRenderer.enabled)
             {
                 FullScreenQuadRenderer.enabled = true;
