@@ -63,11 +63,15 @@ namespace Mana.Repository.PlayerData
 			// A model whose ID is unknown gets a newly numbered entry, but the next line rekeys it
 			// to the model's ID.
 			var userCardPossessionDataEntry = GetEntryOrInsert(userCardPossessionModel.ID);
+			var generatedEntryId = userCardPossessionDataEntry.ID;
 			userCardPossessionDataEntry.ID = userCardPossessionModel.ID;
 			userCardPossessionDataEntry.CardId.Value = userCardPossessionModel.CardId;
 			userCardPossessionDataEntry.Num.Value = userCardPossessionModel.Num;
-			// The entry stays also under its generated ID, so the cache may then hold it under two
-			// keys.
+			// The entry is removed from under its generated ID, so the cache holds it under one key.
+			if (generatedEntryId != userCardPossessionDataEntry.ID)
+			{
+				_cachedDaoEntry.Remove(generatedEntryId);
+			}
 			_cachedDaoEntry[userCardPossessionDataEntry.ID] = (UserCardPossessionDataEntry)userCardPossessionDataEntry;
 		}
 
