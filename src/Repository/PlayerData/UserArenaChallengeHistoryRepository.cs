@@ -63,8 +63,8 @@ namespace Mana.Repository.PlayerData
 		public void FixedRecordNumInsertHistory(UserArenaChallengeModel userArenaChallengeModel, IStorableDaoTransaction tx)
 		{
 			var list = CreateAll();
-			// The first record gets ID 0, and GetEntryOrInsert is then asked for ID 0.
-			uint newId = 0;
+			// The first record gets ID 1, since CreateById treats ID 0 as invalid.
+			uint newId = 1;
 			if (list.Count > 0)
 			{
 				// 固定数のレコードをINSERTする機構
