@@ -82,12 +82,12 @@ namespace Mana.Repository.PlayerData
 
         /// <summary>
         /// Adds num to the held count, creating the entry with that count when the item is not yet
-        /// held. The existing entry is found by item id alone; the itemType argument is used only
-        /// when creating it.
+        /// held. The existing entry is found by both item id and item type.
         /// </summary>
         public void GiveByItemeIdAndType(uint itemId, Model.UserItem.UserItemType itemType, int num, MIDEFEN.Repository.IStorableDaoTransaction tx)
         {
-            var userItem = CreateByItemId(itemId);
+            var userItemEntry = GetFirstMatchedEntry(entry => entry.ItemID == itemId && entry.ItemType == itemType);
+            var userItem = userItemEntry == null ? null : _CreateByEntry(userItemEntry);
             if (userItem == null)
             {
                 userItem = new UserItemModel(0u, itemId, itemType, num);
