@@ -155,8 +155,7 @@ namespace Mana.Resource
 			var alphaTexPath = _alphaTexEx.GetAlphaAssetFromBasePath(basePath);
 			T alphaTextureObject = null;
 
-			// These types are read locally and the rest through Load with caching. GameGuide is
-			// local in LoadTexture but not here or in LoadAsyncTexture.
+			// These types are read locally and the rest through Load with caching.
 			switch( spriteType )
 			{
 				case TextureType.Item:
@@ -168,6 +167,7 @@ namespace Mana.Resource
 				case TextureType.AllianceMedium:
 				case TextureType.AllianceSymbol:
 				case TextureType.ArenaEgg:
+				case TextureType.GameGuide:
 					// An empty alpha path means the base path is itself an alpha asset, so no
 					// alpha texture is loaded and null is returned.
 					if( !string.IsNullOrEmpty(alphaTexPath) )
@@ -255,6 +255,7 @@ namespace Mana.Resource
 				case TextureType.AllianceMedium:
 				case TextureType.AllianceSymbol:
 				case TextureType.ArenaEgg:
+				case TextureType.GameGuide:
 					IObservable<T> alphaTexturePair = null;
 					// AlphaテクスチャをLoad
 					if( !string.IsNullOrEmpty(alphaTexPath) )
@@ -321,7 +322,7 @@ namespace Mana.Resource
 
 			GameObject prefab = null;
 
-			// ArenaReward is local here but goes through the downloaded path in LoadAsyncPrefab.
+			// ArenaReward is local here and in LoadAsyncPrefab.
 			switch(prefabType) {
 				case PrefabType.ArenaReward:
 				case PrefabType.IconRank:
@@ -368,6 +369,7 @@ namespace Mana.Resource
 
 			IObservable<GameObject> prefab = null;
 			switch(prefabType) {
+				case PrefabType.ArenaReward:
 				case PrefabType.IconRank:
 				case PrefabType.TutorialParts:
 				case PrefabType.UIEffect:
