@@ -120,7 +120,10 @@ namespace Mana.Resource
 
 			return _resourceManager.LoadAsyncPrefab(ResourceManager.PrefabType.SkillEffect, path, allowNull).Do(_=>
 			{
-				// The flag clears only when a value is emitted; an error keeps it set.
+				// The flag clears when a value is emitted or when the load ends in an error.
+				_prefabLoadingProgress[path] = false;
+			}, _=>
+			{
 				_prefabLoadingProgress[path] = false;
 			});
 		}
