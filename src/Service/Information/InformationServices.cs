@@ -32,10 +32,11 @@ namespace Mana.Service.Information
 
         public virtual IObservable<List<T>> GetAllEntryObservable(int page = 1, int ipp = 30)
         {
-            FetchList(new List<T>(), page, ipp);
+            var list = new List<T>();
+            FetchList(list, page, ipp);
             // Subscription happens after FetchList starts, so a fetch that completes synchronously
             // would emit before anyone is listening.
-            return GetEntryObservable();
+            return serviceSubject.AsObservable().Where(l => ReferenceEquals(l, list)).Take(1);
         }
     }
 
@@ -51,9 +52,11 @@ namespace Mana.Service.Information
         protected override void FetchList(List<MIDEFEN.Domain.TransactionObject.Response.Information> list, int page = 1, int ipp = 30)
         {
             var getter = new SakashoGetInformationProcess();
+            var subscription = new SingleAssignmentDisposable();
+            disposer.Add(subscription);
             // Server and timeout failures become a null page, so callers still get a list,
             // possibly empty, instead of an error.
-            getter.StartProcess(page, ipp)
+            subscription.Disposable = getter.StartProcess(page, ipp)
                 .CatchIf<InformationPage, TeldaRel.Transaction.SakashoException>(e => true, e => Observable.Return<InformationPage>(null))
                 .CatchIf<InformationPage, TeldaRel.Transaction.OperationTimeoutException>(e => true, e => Observable.Return<InformationPage>(null))
                 .Subscribe(information =>
@@ -63,12 +66,11 @@ namespace Mana.Service.Information
                         list.AddRange(information.EntryList);
                     }
 
-                    // Clearing the disposer ends the fetch subscription, leaving only one request
-                    // per fetch alive.
-                    disposer.Clear();
+                    // Removing this fetch's subscription from the disposer ends it, leaving other
+                    // fetches alive.
+                    disposer.Remove(subscription);
                     serviceSubject.OnNext(list);
-                })
-                .AddTo(disposer);
+                });
         }
     }
 }

@@ -14,7 +14,9 @@ namespace Mana.Service.Information
         #region InformationServiceBase
         protected override void FetchList(List<InquiryResponse> list, int page = 1, int ipp = 30)
         {
-            GetEntryObservable(page).Subscribe(entries => { list.AddRange(entries); disposer.Clear(); serviceSubject.OnNext(list); }).AddTo(disposer);
+            var subscription = new SingleAssignmentDisposable();
+            disposer.Add(subscription);
+            subscription.Disposable = GetEntryObservable(page).Subscribe(entries => { list.AddRange(entries); disposer.Remove(subscription); serviceSubject.OnNext(list); });
         }
 
         protected IObservable<List<InquiryResponse>> GetEntryObservable(int page)
