@@ -41,6 +41,8 @@ namespace Mana.TransactionObject
             {
                 string extraJson = parameters["extra"].ToString();
                 extra = JsonUtility.FromJson<RankDataExtra>(extraJson);
+                if (extra == null)
+                    extra = new RankDataExtra("ERROR", 0, 0, 0);
             }
             catch (Exception)
             {
