@@ -113,5 +113,38 @@ namespace Mana.Tests.BattleScene
             Assert.True(battleInfo.SelfUser.IsRemainingCardInLibrary());
             Assert.True(battleInfo.Turn <= 6);
         }
+
+        [Fact]
+        public void CpuBattle_BattleLogOpenedEachTurn_ShowsTheQueuedLogsOnly()
+        {
+            // Both sides play Soldiers for many turns, so the log queue fills up and drops its oldest logs; the player opens the
+            // log on its button and closes it on each of its turns.
+            var scene = BattleScene.Start(Enumerable.Repeat(Soldier, 30).ToArray(), Enumerable.Repeat(Soldier, 30).ToArray(), selfLife: 60, cpuLife: 60);
+            var logController = scene.UI.GetBattleLogController();
+            var logContainer = Mana.Tests.Menu.MenuScene.Get<Mana.GameComponent.Battle.BattleLog.BattleLogContainer>(logController, "_battleLogContainer");
+            Queue<Mana.Model.Battle.BattleLog.BattleLogData> queue = null;
+            uint openedTurn = 0;
+            var shownNotQueued = new List<string>();
+            EngineLoop.AfterUpdate += () =>
+            {
+                var info = scene.BattleInfo;
+                if (scene.StateName == "main" && info.IsSelfTurn() && openedTurn != info.Turn && scene.SceneController.ViewCommandCount() == 0)
+                {
+                    openedTurn = info.Turn;
+                    queue = Mana.Tests.Menu.MenuScene.Get<Queue<Mana.Model.Battle.BattleLog.BattleLogData>>(logController, "_battleLogDataQueue");
+                    logContainer.OnClickBattleLogButton();
+                    var shown = scene.Root.GetComponentsInChildren<Mana.GameComponent.Battle.BattleLog.LogListItem>(true).Where(item => item.gameObject.activeSelf);
+                    shownNotQueued.AddRange(shown.Where(item => !queue.Contains(item.BattleLogData)).Select(item => "turn " + info.Turn));
+                    logContainer.Hide();
+                }
+                scene.PlayerTap();
+            };
+
+            EngineLoop.RunUntil(() => scene.StateName == "result" || openedTurn >= 24, 20000);
+
+            Assert.Empty(EngineLoop.Exceptions);
+            Assert.True(openedTurn >= 24 && queue.Count == 20);
+            Assert.Empty(shownNotQueued);
+        }
     }
 }
