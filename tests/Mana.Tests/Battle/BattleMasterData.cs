@@ -24,6 +24,7 @@ namespace Mana.Tests.Battle
         public const uint Archer = 1030;    // unit, cost 3, 3/4: before it attacks, 2 damage to every enemy unit
         public const uint Drill = 2030;     // spell, cost 1: every own unit of power 2 or lower gets +1/+1
         public const uint Warcry = 2040;    // spell, cost 1: every own unit of tribe 3 gets +1/+1
+        public const uint Quake = 2050;     // spell, cost 1: 1 damage to every cell of both fields
         public const uint GuardianId = 1;   // guardian power: 1 damage to the enemy guardian
         public const uint SelfUserId = 100;
         public const uint OpponentUserId = 200;
@@ -34,6 +35,7 @@ namespace Mana.Tests.Battle
         private const uint _ArcherSkillId = 5004;
         private const uint _DrillSkillId = 5005;
         private const uint _WarcrySkillId = 5006;
+        private const uint _QuakeSkillId = 5007;
 
         /// <summary>The card pool's master tables, as the server stand-in is given them.</summary>
         public static List<TeldaRel.Transaction.Dao> Tables()
@@ -52,10 +54,11 @@ namespace Mana.Tests.Battle
                     Status(103, CardType.Creature, cost: 3, power: 3, toughness: 4, skillId: _ArcherSkillId, tribeId: 3),
                     Status(203, CardType.Sorcery, cost: 1, power: 0, toughness: 0, skillId: _DrillSkillId),
                     Status(204, CardType.Sorcery, cost: 1, power: 0, toughness: 0, skillId: _WarcrySkillId),
+                    Status(205, CardType.Sorcery, cost: 1, power: 0, toughness: 0, skillId: _QuakeSkillId),
                 }),
                 new CardMaster(new ArrayList
                 {
-                    Card(Soldier, 101), Card(Giant, 102), Card(Bolt, 201), Card(Rally, 202), Card(Archer, 103), Card(Drill, 203), Card(Warcry, 204),
+                    Card(Soldier, 101), Card(Giant, 102), Card(Bolt, 201), Card(Rally, 202), Card(Archer, 103), Card(Drill, 203), Card(Warcry, 204), Card(Quake, 205),
                 }),
                 new SkillMaster(new ArrayList
                 {
@@ -65,6 +68,7 @@ namespace Mana.Tests.Battle
                     Skill(_ArcherSkillId, TimingType.OwnPreAttack, SkillType.DamageSkill, 2, SkillTargetType.AllEnemyUnit),
                     Skill(_DrillSkillId, TimingType.Instant, SkillType.ChangeParameter, 1, SkillTargetType.AllOwnerUnitAtkLow2, continuous: ContinuousType.Eternal),
                     Skill(_WarcrySkillId, TimingType.Instant, SkillType.ChangeParameter, 1, SkillTargetType.AllOwnerUnitByTribe3, continuous: ContinuousType.Eternal),
+                    Skill(_QuakeSkillId, TimingType.Instant, SkillType.DamageSkill, 1, SkillTargetType.BothField),
                 }),
                 new SkillTargetMaster(new ArrayList
                 {
@@ -75,6 +79,7 @@ namespace Mana.Tests.Battle
                     Target(5, SkillTargetType.AllEnemyUnit, SkillTargetSideType.Enemy, isUnit: true, isPlayer: false, num: SkillTargetNumType.All),
                     Target(6, SkillTargetType.AllOwnerUnitAtkLow2, SkillTargetSideType.Owner, isUnit: true, isPlayer: false, num: SkillTargetNumType.All, condition: "AtkLow", arg1: 2),
                     Target(7, SkillTargetType.AllOwnerUnitByTribe3, SkillTargetSideType.Owner, isUnit: true, isPlayer: false, num: SkillTargetNumType.All, condition: "ByTribe", arg1: 3),
+                    Target(8, SkillTargetType.BothField, SkillTargetSideType.Both, isUnit: true, isPlayer: false, num: SkillTargetNumType.All, isCell: true),
                 }),
                 new GuardianMaster(new ArrayList { Guardian(GuardianId, _PowerSkillId) }),
                 new CpuFeatureMaster(new ArrayList

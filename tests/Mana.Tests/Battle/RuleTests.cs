@@ -183,6 +183,20 @@ namespace Mana.Tests.Battle
             Assert.Equal(0, self.CurrentMana);
         }
 
+        [Fact]
+        public void Damage_EveryCellOfBothFields_HitsTheUnitsAndPassesOverTheEmptyCells()
+        {
+            var (battleInfo, logic) = FacingUnits();
+            battleInfo.SelfUser.AddCardToHand(CardInfo.Create(Quake));
+
+            logic.UseCard(1930, SelfUserId, CardInfo.Create(Quake), Cell(SelfUserId, 1));
+
+            // The Giant (3/4) and the Soldier (2/2) take 1 each; the other cells hold no unit.
+            Assert.Equal(3u, battleInfo.SelfUser.GetCreatureUserCardByFieldIndex(0).GetCurrentLife());
+            Assert.Equal(1u, battleInfo.OpponentUser.GetCreatureUserCardByFieldIndex(2).GetCurrentLife());
+            Assert.Equal(0, battleInfo.SelfUser.CurrentMana);
+        }
+
         private static BattleTargetInfo Cell(uint sideUserId, uint fieldIndex)
         {
             return new BattleTargetInfo(SelfUserId, new TargetFieldArea(fieldIndex, sideUserId));
