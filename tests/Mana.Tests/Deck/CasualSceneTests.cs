@@ -299,6 +299,41 @@ namespace Mana.Tests.Deck
             Assert.Equal(deck.CardIdList.ToArray(), battle.SelfCardIds);
         }
 
+        [Fact]
+        public void PrivateMatch_DeviceLanguageChangedAfterARoom_TheHostCreatesARoomAgain()
+        {
+            _NewPlayer();
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            try
+            {
+                var connection = new PhotonClient();
+                var host = _BuildScene(connection, null);
+
+                // The host makes a room on a device set to Korean, then cancels.
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("ko-KR");
+                _ChooseDeck(host, connection, isPrivate: true);
+                var roomWindow = host.GetComponentInChildren<RoomCreateModalWindow>(true);
+                roomWindow.ClickRoomCreateButton();
+                EngineLoop.RunFrames(10);
+                Assert.Single(PhotonServer.Rooms);
+                host.GetComponentInChildren<Mana.GameComponent.Common.UI.Matching.PrivateMatchingModalWindow>(true).OnCancelClicked();
+                EngineLoop.RunFrames(10);
+                Assert.Empty(PhotonServer.Rooms);
+
+                // The device is set to Japanese: the host makes a room again.
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("ja-JP");
+                _ChooseDeck(host, connection, isPrivate: true);
+                roomWindow.ClickRoomCreateButton();
+                EngineLoop.RunFrames(10);
+                Assert.True(PhotonServer.Rooms.Count() == 1, "no room: " + _Errors());
+                Assert.Equal(6, PhotonServer.Rooms.Single().name.Length);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+        }
+
         /// <summary>
         /// The player's taps on one device: free or private match on the main screen, the deck's frame in the deck
         /// list, yes on the confirm window.
