@@ -210,6 +210,27 @@ namespace Mana.Tests.Deck
         }
 
         [Fact]
+        public void CardList_DetailOpenedAgainAfterClosing_StillShowsMakeAndBreak()
+        {
+            var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 1 } }, 50);
+            scene.Transition.ShowCardList();
+            scene.Settle();
+            var tile = scene.Controller.GetComponentInChildren<Mana.GameComponent.Deck.UI.CardList.CardListDeckCardContainerList>(true)
+                .GetComponentsInChildren<Mana.GameComponent.Deck.UI.CardList.CardListDeckCardContainer>()
+                .First(container => container.CardInfo != null && container.CardInfo.ID == DeckMasterData.Soldier);
+
+            // Tapped, closed, tapped again: the make and break tools are there the second time too.
+            tile.OnClicked();
+            var cardDetail = scene.Controller.GetComponentInChildren<CardDetailModalWindow>(true);
+            cardDetail.Hide();
+            scene.Settle();
+            tile.OnClicked();
+            Assert.True(cardDetail.IsOpen);
+            Assert.True(cardDetail.GetComponentInChildren<CraftToolUI>(true).gameObject.activeInHierarchy);
+            _AssertNoErrors();
+        }
+
+        [Fact]
         public void DeleteDeck_NoKeepsIt_YesAfterTheConfirm_GoneFromTheServerAndTheList()
         {
             var first = new UserDeck(1, "first", DeckMasterData.Alliance, DeckMasterData.Guardian, new List<uint> { DeckMasterData.Soldier }, "2026/12/01 00:00:00");
