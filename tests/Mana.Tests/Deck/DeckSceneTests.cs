@@ -392,6 +392,28 @@ namespace Mana.Tests.Deck
         }
 
         [Fact]
+        public void EditCancelledThenAnotherDeckEdited_ItsListShowsOnlyItsOwnCards()
+        {
+            var soldiers = new UserDeck(1, "soldiers", DeckMasterData.Alliance, DeckMasterData.Guardian, new List<uint> { DeckMasterData.Soldier }, "2026/12/01 00:00:00");
+            var giants = new UserDeck(2, "giants", DeckMasterData.Alliance, DeckMasterData.Guardian, new List<uint> { DeckMasterData.Giant }, "2026/12/02 00:00:00");
+            var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 1 }, { DeckMasterData.Giant, 1 } }, 0, soldiers, giants);
+            var transition = scene.Transition;
+            transition.ShowDeckSelect();
+            transition.EditDeck(1);
+            scene.Settle();
+            transition.ConfirmCancelEdit();
+            scene.Controller.GetComponentInChildren<DeckEditCancelConfirmModalWindow>(true).ClickYesButton();
+            scene.Settle();
+
+            transition.EditDeck(2);
+            scene.Settle();
+            Assert.Equal(DisplayState.DeckEdit, transition.CurrentDisplayState);
+            Assert.Equal(new uint[] { DeckMasterData.Giant }, scene.Controller.GetComponentInChildren<Mana.GameComponent.Deck.UI.DeckEdit.CardThumbnailScrollViewContainer>(true)
+                .GetComponentsInChildren<Mana.GameComponent.Deck.UI.DeckEdit.CardThumbnail>().Select(thumbnail => thumbnail.CardInfo.ID).ToArray());
+            _AssertNoErrors();
+        }
+
+        [Fact]
         public void GuardianChangedWhileEditing_ItsOwnCardThenAllowed_SavedWithTheNewGuardian()
         {
             var deck = new UserDeck(1, "mine", DeckMasterData.Alliance, DeckMasterData.Guardian, new List<uint> { DeckMasterData.Soldier }, "2026/12/01 00:00:00");
