@@ -35,7 +35,7 @@ namespace Mana.Tests.Menu
         }
 
         [Fact]
-        public void MainMenuDebugMenu_CompletesAMission_ItsRewardIsClaimed_AnUnknownIdOrACompletedOneChangesNothing()
+        public void MainMenuDebugMenu_CompletesAMission_ItsRewardIsClaimed_AnUnknownIdOrACompletedOneChangesNothing_AResetOpensItAgain()
         {
             MenuScene.NewPlayer();
             MainMenuSceneTests.LoadMenuMasters();
@@ -67,6 +67,17 @@ namespace Mana.Tests.Menu
             // Completed again: a cleared mission is left as it is, nothing is sent.
             DebugMenuTaps.Tap(menu, "(ID)Complete", MenuScene.WinStreakMissionId.ToString());
             Assert.Equal(0, SakashoServer.PendingAnswers);
+
+            // Reset: the cleared mission is open again on the server, at 0; completed again, its reward window shows.
+            DebugMenuTaps.Tap(menu, "(ID)Reset", MenuScene.WinStreakMissionId.ToString());
+            EngineLoop.RunFrames(30);
+            ServerSession.LoadPlayerData();
+            Mana.Tests.Services.ServicesMasterData.InitializeMissions();
+            Assert.Equal(MissionStatus.Unlocked, Mission(MenuScene.WinStreakMissionId).MissionStatus);
+            Assert.Equal(0, Mission(MenuScene.WinStreakMissionId).CurrentNum);
+            DebugMenuTaps.Tap(menu, "(ID)Complete", MenuScene.WinStreakMissionId.ToString());
+            EngineLoop.RunFrames(30);
+            Assert.Single(scene.transform.root.GetComponentsInChildren<AchievedWindow>().Where(w => w.gameObject.activeSelf));
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
