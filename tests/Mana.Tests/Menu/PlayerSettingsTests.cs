@@ -139,5 +139,26 @@ namespace Mana.Tests.Menu
             Assert.Equal(GameSingleton<LocalizationManager>.Instance.IsJapanese() ? "決定" : "OK", GameSingleton<LocalizationManager>.Instance.GetText("COMMON_BUTTON_NAME_OK"));
             Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions));
         }
+
+        [Fact]
+        public void OptionMenu_PlatformAchievements_ASignInThatFails_ShowsTheError_AndKeepsNoSignIn()
+        {
+            MenuScene.NewPlayer();
+            MainMenuSceneTests.LoadMenuMasters();
+            GameSingleton<TutorialManager>.Instance.CompleteTutorial(TutorialManager.TutorialKey.HeadsUp, string.Empty, true);
+            _startLanguage = GameSingleton<LocalizationManager>.Instance.CurrentLanguageId;
+            var scene = MainMenuSceneTests.Land();
+            var transition = MenuScene.Get<MainMenuTransitionController>(scene, "_transitionController");
+            MenuScene.Get<MainMenuFooterButton>(transition, "_mainMenuFooterButton").OnFooterButtonClicked();
+            EngineLoop.RunFrames(10);
+
+            // The platform's achievements: no platform signs the player in here, so the error shows and the device
+            // does not keep the player as signed in.
+            MenuScene.Get<OptionMenuModalWindow>(transition, "_optionMenuModalWindow").OnPlatformClicked();
+            EngineLoop.RunFrames(5);
+            Assert.Contains(scene.transform.root.GetComponentsInChildren<CommonModalWindow>(), window => window.IsOpen);
+            Assert.False(PreferenceAccessor.PreferenceAccessor.Instance.GetBool(PlayerPreferenceKey.PlatformSignedIn.ToString(), false));
+            Assert.True(EngineLoop.Exceptions.Count == 0, string.Join("\n", EngineLoop.Exceptions));
+        }
     }
 }
