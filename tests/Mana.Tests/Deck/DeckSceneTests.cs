@@ -210,6 +210,27 @@ namespace Mana.Tests.Deck
         }
 
         [Fact]
+        public void CardList_DetailOpenedAgainAfterClosing_StillShowsMakeAndBreak()
+        {
+            var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 1 } }, 50);
+            scene.Transition.ShowCardList();
+            scene.Settle();
+            var tile = scene.Controller.GetComponentInChildren<Mana.GameComponent.Deck.UI.CardList.CardListDeckCardContainerList>(true)
+                .GetComponentsInChildren<Mana.GameComponent.Deck.UI.CardList.CardListDeckCardContainer>()
+                .First(container => container.CardInfo != null && container.CardInfo.ID == DeckMasterData.Soldier);
+
+            // Tapped, closed, tapped again: the make and break tools are there the second time too.
+            tile.OnClicked();
+            var cardDetail = scene.Controller.GetComponentInChildren<CardDetailModalWindow>(true);
+            cardDetail.Hide();
+            scene.Settle();
+            tile.OnClicked();
+            Assert.True(cardDetail.IsOpen);
+            Assert.True(cardDetail.GetComponentInChildren<CraftToolUI>(true).gameObject.activeInHierarchy);
+            _AssertNoErrors();
+        }
+
+        [Fact]
         public void DeleteDeck_NoKeepsIt_YesAfterTheConfirm_GoneFromTheServerAndTheList()
         {
             var first = new UserDeck(1, "first", DeckMasterData.Alliance, DeckMasterData.Guardian, new List<uint> { DeckMasterData.Soldier }, "2026/12/01 00:00:00");
@@ -367,6 +388,28 @@ namespace Mana.Tests.Deck
             ServerSession.LoadPlayerData();
             Assert.Equal(new uint[] { DeckMasterData.Soldier, DeckMasterData.Giant }, new UserDeckRepository().CreateById(1).CardIds);
             Assert.Equal(Mana.Model.Config.MAX_DECK_NUM, new UserDeckRepository().CreateAll().Count);
+            _AssertNoErrors();
+        }
+
+        [Fact]
+        public void EditCancelledThenAnotherDeckEdited_ItsListShowsOnlyItsOwnCards()
+        {
+            var soldiers = new UserDeck(1, "soldiers", DeckMasterData.Alliance, DeckMasterData.Guardian, new List<uint> { DeckMasterData.Soldier }, "2026/12/01 00:00:00");
+            var giants = new UserDeck(2, "giants", DeckMasterData.Alliance, DeckMasterData.Guardian, new List<uint> { DeckMasterData.Giant }, "2026/12/02 00:00:00");
+            var scene = _StartScene(new Dictionary<uint, int> { { DeckMasterData.Soldier, 1 }, { DeckMasterData.Giant, 1 } }, 0, soldiers, giants);
+            var transition = scene.Transition;
+            transition.ShowDeckSelect();
+            transition.EditDeck(1);
+            scene.Settle();
+            transition.ConfirmCancelEdit();
+            scene.Controller.GetComponentInChildren<DeckEditCancelConfirmModalWindow>(true).ClickYesButton();
+            scene.Settle();
+
+            transition.EditDeck(2);
+            scene.Settle();
+            Assert.Equal(DisplayState.DeckEdit, transition.CurrentDisplayState);
+            Assert.Equal(new uint[] { DeckMasterData.Giant }, scene.Controller.GetComponentInChildren<Mana.GameComponent.Deck.UI.DeckEdit.CardThumbnailScrollViewContainer>(true)
+                .GetComponentsInChildren<Mana.GameComponent.Deck.UI.DeckEdit.CardThumbnail>().Select(thumbnail => thumbnail.CardInfo.ID).ToArray());
             _AssertNoErrors();
         }
 
