@@ -105,8 +105,7 @@ namespace Mana.Dao.MasterData
 			this.AILogicId = (dict.Contains("AILogicId") && dict["AILogicId"] != null) ? uint.Parse(dict["AILogicId"].ToString()) : 0U;
 			this.GuardianId = uint.Parse(dict["GuardianId"].ToString());
 			IList cardIds = (IList)dict["CardIds"];
-			// Null card ids become 0, and their positions are kept. A missing CardIds key or a
-			// non-list value throws.
+			// Null card ids are skipped. A missing CardIds key or a non-list value throws.
 			this.CardIds = cardIds.OfType<object>().Select((object value) => (value != null) ? uint.Parse(value.ToString()) : 0U).ToArray();
 			this.IsValid = bool.Parse(dict["IsValid"].ToString());
 		}
