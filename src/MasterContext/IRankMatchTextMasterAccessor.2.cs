@@ -6,6 +6,7 @@ namespace Mana.MasterContext
 {
     /// <summary>
     /// RankMatchTextMasterにアクセスするためのクラス;
+    /// Rank match text accessor; wait for BuildAllIndex to complete before reading.
     /// </summary>
     public interface IRankMatchTextMasterAccessor : IFlatBuffersAccessor<RankMatchTextMaster, RankMatchTextMasterEntry, uint>
     {

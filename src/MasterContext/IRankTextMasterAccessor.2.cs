@@ -6,6 +6,7 @@ namespace Mana.MasterContext
 {
     /// <summary>
     /// RankTextMasterにアクセスするためのクラス;
+    /// Rank text accessor; its indexes are built by BuildAllIndex before use.
     /// </summary>
     public interface IRankTextMasterAccessor : IFlatBuffersAccessor<RankTextMaster, RankTextMasterEntry, uint>
     {

@@ -6,6 +6,8 @@ namespace Mana.MasterContext
 {
     /// <summary>
     /// ScenarioAnimationTextMasterにアクセスするためのクラス;
+    /// Scenario animation text accessor; lookups require BuildAllIndex to have completed
+    /// beforehand.
     /// </summary>
     public interface IScenarioAnimationTextMasterAccessor : IFlatBuffersAccessor<ScenarioAnimationTextMaster, ScenarioAnimationTextMasterEntry, uint>
     {

@@ -6,6 +6,7 @@ namespace Mana.MasterContext
 {
     /// <summary>
     /// SkillKeywordTextMasterにアクセスするためのクラス;
+    /// Skill keyword text accessor; entries must not be read until BuildAllIndex has completed.
     /// </summary>
     public interface ISkillKeywordTextMasterAccessor : IFlatBuffersAccessor<SkillKeywordTextMaster, SkillKeywordTextMasterEntry, uint>
     {

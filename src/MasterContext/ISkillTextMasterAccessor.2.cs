@@ -6,6 +6,7 @@ namespace Mana.MasterContext
 {
     /// <summary>
     /// SkillTextMasterにアクセスするためのクラス;
+    /// Skill text accessor; BuildAllIndex must complete before any lookup by id.
     /// </summary>
     public interface ISkillTextMasterAccessor : IFlatBuffersAccessor<SkillTextMaster, SkillTextMasterEntry, uint>
     {

@@ -6,6 +6,7 @@ namespace Mana.MasterContext
 {
     /// <summary>
     /// StoryEpisodeTextMasterにアクセスするためのクラス;
+    /// Story episode text accessor; lookups require BuildAllIndex to have completed beforehand.
     /// </summary>
     public interface IStoryEpisodeTextMasterAccessor : IFlatBuffersAccessor<StoryEpisodeTextMaster, StoryEpisodeTextMasterEntry, uint>
     {

@@ -6,6 +6,7 @@ namespace Mana.MasterContext
 {
     /// <summary>
     /// StoryStageTextMasterにアクセスするためのクラス;
+    /// Story stage text accessor; wait for BuildAllIndex to complete before lookups.
     /// </summary>
     public interface IStoryStageTextMasterAccessor : IFlatBuffersAccessor<StoryStageTextMaster, StoryStageTextMasterEntry, uint>
     {

@@ -6,6 +6,7 @@ namespace Mana.MasterContext
 {
     /// <summary>
     /// StoryWorldTextMasterにアクセスするためのクラス;
+    /// Story world text accessor; its indexes are built by BuildAllIndex before use.
     /// </summary>
     public interface IStoryWorldTextMasterAccessor : IFlatBuffersAccessor<StoryWorldTextMaster, StoryWorldTextMasterEntry, uint>
     {

@@ -6,6 +6,7 @@ namespace Mana.MasterContext
 {
     /// <summary>
     /// TipsTextMasterにアクセスするためのクラス;
+    /// Tips text accessor; BuildAllIndex must complete before entries are read.
     /// </summary>
     public interface ITipsTextMasterAccessor : IFlatBuffersAccessor<TipsTextMaster, TipsTextMasterEntry, uint>
     {

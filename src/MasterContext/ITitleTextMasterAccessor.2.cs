@@ -6,6 +6,7 @@ namespace Mana.MasterContext
 {
     /// <summary>
     /// TitleTextMasterにアクセスするためのクラス;
+    /// Title text accessor; wait for BuildAllIndex to complete before lookups.
     /// </summary>
     public interface ITitleTextMasterAccessor : IFlatBuffersAccessor<TitleTextMaster, TitleTextMasterEntry, uint>
     {

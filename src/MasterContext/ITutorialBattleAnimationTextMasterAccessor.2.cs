@@ -6,6 +6,8 @@ namespace Mana.MasterContext
 {
     /// <summary>
     /// TutorialBattleAnimationTextMasterにアクセスするためのクラス;
+    /// Tutorial battle animation text accessor; lookups require BuildAllIndex to have completed
+    /// before reading any entry.
     /// </summary>
     public interface ITutorialBattleAnimationTextMasterAccessor : IFlatBuffersAccessor<TutorialBattleAnimationTextMaster, TutorialBattleAnimationTextMasterEntry, uint>
     {

@@ -6,6 +6,7 @@ namespace Mana.MasterContext
 {
     /// <summary>
     /// UILocalizationTextMasterにアクセスするためのクラス;
+    /// Localized UI text accessor; BuildAllIndex must complete before any text is looked up.
     /// </summary>
     public interface IUILocalizationTextMasterAccessor : IFlatBuffersAccessor<UILocalizationTextMaster, UILocalizationTextMasterEntry, uint>
     {
