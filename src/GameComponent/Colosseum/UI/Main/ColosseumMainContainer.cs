@@ -172,15 +172,9 @@ namespace Mana.GameComponent.Colosseum.UI.Main
 		/// </summary>
 		public void OnEventMatchClicked()
 		{
-			bool flag = this._eventMatchModel.EventMatchType == EventMatchType.THREE_TIMES_LOSE_END;
-			if (flag)
+			if (this._eventMatchModel.EventMatchType == EventMatchType.THREE_TIMES_LOSE_END)
 			{
-				// The loss count is widened to long so the unsigned value compares against the int
-				// constant without sign issues.
-				long num = (long)((ulong)this._userEventMatch.LoseNum);
-				long resetNum = (long)ColosseumMainContainer.RESET_NUM_FOR_THREE_TIMES_LOSE_END_EVENT;
-				bool flag2 = num == resetNum;
-				if (flag2)
+				if (this._userEventMatch.LoseNum == ColosseumMainContainer.RESET_NUM_FOR_THREE_TIMES_LOSE_END_EVENT)
 				{
 					EventMatchRetryModalWindow eventMatchRetryModalWindow = this._modalWindowManager.Get<EventMatchRetryModalWindow>();
 					eventMatchRetryModalWindow.Show(this._eventMatchModel.ID);

@@ -103,8 +103,7 @@ namespace Mana.GameComponent.Colosseum.UI.Main
 		{
 			this._SetImageTitle(eventMatchModel.ID);
 			this._SetEventWindow(eventMatchModel.ID);
-			bool flag = eventMatchModel.EventMatchType == EventMatchType.THREE_TIMES_LOSE_END;
-			if (flag)
+			if (eventMatchModel.EventMatchType == EventMatchType.THREE_TIMES_LOSE_END)
 			{
 				this._textContainer.SetActive(false);
 				this._textContainerForThreeTimesLoseEnd.SetActive(true);
@@ -116,9 +115,7 @@ namespace Mana.GameComponent.Colosseum.UI.Main
 				// and 1. Counts above the icon count light them all.
 				for (int i = 0; i < this._loseNumIconObjects.Length; i++)
 				{
-					int num = i;
-					bool flag2 = (long)((ulong)userEventMatch.LoseNum) > (long)num;
-					if (flag2)
+					if (userEventMatch.LoseNum > i)
 					{
 						this._loseNumIconObjects[i].SetActive(true);
 					}
@@ -129,8 +126,7 @@ namespace Mana.GameComponent.Colosseum.UI.Main
 				}
 				// "-" marks an unranked player. The rank is then shown as a dash with the suffix,
 				// and no points.
-				bool flag3 = rankString == "-";
-				if (flag3)
+				if (rankString == "-")
 				{
 					this._rankingNumTextForThreeTimesLoseEnd.text = " - " + GameSingleton<LocalizationManager>.Instance.GetText("COMMON_RECORD_RANKING_SUFFIX", new object[0]);
 				}
@@ -163,8 +159,7 @@ namespace Mana.GameComponent.Colosseum.UI.Main
 			string fileName = string.Format("{0}.prefab", id.ToString());
 			GameObject gameObject = TeldaRel.Singleton<ResourceManager>.Instance.LoadPrefab(ResourceManager.PrefabType.EventMatch, fileName, true);
 			// Events with no window prefab are skipped silently.
-			bool flag = gameObject == null;
-			if (!flag)
+			if (gameObject != null)
 			{
 				CommonUITools.SpawnPrefab<AnimatorHandler>(gameObject, this._eventMatchMaskTransform, true);
 			}

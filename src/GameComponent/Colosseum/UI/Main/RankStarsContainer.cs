@@ -20,15 +20,13 @@ namespace Mana.GameComponent.Colosseum.UI.Main
 			for (int i = 0; i < this._rankStarsList.Count; i++)
 			{
 				RankStar rankStar = this._rankStarsList[i];
-				bool flag = (long)i < (long)((ulong)numStars);
-				if (flag)
+				if (i < numStars)
 				{
 					rankStar.TurnOn();
 				}
 				else
 				{
-					bool flag2 = (long)i >= (long)((ulong)maxStars);
-					if (flag2)
+					if (i >= maxStars)
 					{
 						rankStar.Hide();
 					}
