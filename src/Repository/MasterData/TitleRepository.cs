@@ -80,9 +80,8 @@ namespace Mana.Repository.MasterData
 		}
 		public List<TitleModel> CreateInitialUnlockedTitleList()
 		{
-			bool flag = true;
 			// Selects titles flagged IsInitialUnlocked, the ones a player holds from the start.
-			IList<TitleMasterEntry> allMatchedEntry = GetAllMatchedEntry((TitleMasterEntry instance) => instance.IsInitialUnlocked == flag);
+			IList<TitleMasterEntry> allMatchedEntry = GetAllMatchedEntry((TitleMasterEntry instance) => instance.IsInitialUnlocked);
 			return allMatchedEntry.Select((TitleMasterEntry entry) => CreateById(entry.ID)).ToList();
 		}
 	}

@@ -166,8 +166,7 @@ namespace Mana.GameComponent.Title.Container
 			};
 			// The movie plays only once per install. When the flag is present, the end callback
 			// runs right away, so the completion gate still opens.
-			bool flag = PreferenceAccessor.PreferenceAccessor.Instance.HasKey("HAS_MOVIE_WATCHED");
-			if (flag)
+			if (PreferenceAccessor.PreferenceAccessor.Instance.HasKey("HAS_MOVIE_WATCHED"))
 			{
 				onEndMovie();
 			}

@@ -100,8 +100,7 @@ namespace Mana.Model.Battle.Command
 
 		private bool _CanMoveLeft(uint currentFieldIndex, BattleUser user, SlideCreatureSkillCommand.DIRECTION direction)
 		{
-			bool flag = direction == SlideCreatureSkillCommand.DIRECTION.LEFT || direction == SlideCreatureSkillCommand.DIRECTION.RANDOM_SIDE;
-			if (!flag)
+			if (direction != SlideCreatureSkillCommand.DIRECTION.LEFT && direction != SlideCreatureSkillCommand.DIRECTION.RANDOM_SIDE)
 			{
 				return false;
 			}
@@ -112,8 +111,7 @@ namespace Mana.Model.Battle.Command
 
 		private bool _CanMoveRight(uint currentFieldIndex, BattleUser user, SlideCreatureSkillCommand.DIRECTION direction)
 		{
-			bool flag = direction == SlideCreatureSkillCommand.DIRECTION.RIGHT || direction == SlideCreatureSkillCommand.DIRECTION.RANDOM_SIDE;
-			if (!flag)
+			if (direction != SlideCreatureSkillCommand.DIRECTION.RIGHT && direction != SlideCreatureSkillCommand.DIRECTION.RANDOM_SIDE)
 			{
 				return false;
 			}

@@ -29,8 +29,7 @@ namespace Mana.GameComponent.Colosseum.UI.Main
 			this._backLayerImageHandler.Play(EventProductionContainer._Trigger.Open.ToString(), false);
 			this._eventProductionHandler.Play(EventProductionContainer._Trigger.Open.ToString(), delegate(string eventName)
 			{
-				bool flag = "BACK_LAYER_CLOSE" == eventName;
-				if (flag)
+				if ("BACK_LAYER_CLOSE" == eventName)
 				{
 					this._backLayerImageHandler.Play(EventProductionContainer._Trigger.Close.ToString(), false);
 				}

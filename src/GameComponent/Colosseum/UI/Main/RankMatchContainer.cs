@@ -100,8 +100,7 @@ namespace Mana.GameComponent.Colosseum.UI.Main
 			// ELO-rated matches hide the rank count. Other matches hide the rate text and the
 			// reward button. Nothing is re-shown here, so a reused instance keeps what was hidden
 			// earlier.
-			bool flag = rankMatchModel.IsELORateRankMatch();
-			if (flag)
+			if (rankMatchModel.IsELORateRankMatch())
 			{
 				this._rankCountContainer.SetActive(false);
 			}
