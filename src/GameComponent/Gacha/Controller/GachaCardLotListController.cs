@@ -251,9 +251,9 @@ namespace Mana.GameComponent.Gacha.Controller
 		/// </summary>
 		public void ChangeCardLotList()
 		{
-			bool flag = _currentMode == Mode.NORMAL;
-			_gachaCardLotListContainer.ChangeCardLotList(!flag, _gachaSceneController.CurrentGachaHallModel.IsRankUpSaleGacha());
-			if (!flag)
+			bool isNormalMode = _currentMode == Mode.NORMAL;
+			_gachaCardLotListContainer.ChangeCardLotList(!isNormalMode, _gachaSceneController.CurrentGachaHallModel.IsRankUpSaleGacha());
+			if (!isNormalMode)
 			{
 				_currentMode = Mode.NORMAL;
 				_normalRarityTabList[0].IsOn = true;

@@ -105,9 +105,9 @@ namespace Mana.GameComponent.MainMenu.UI
 			this._reviewButtonObject.SetActive(this._serviceManager.VariousRepository.IsReviewInductionActive());
 			// Both legal-notice buttons follow the current language on every Show, unlike the
 			// balance button.
-			bool flag = LocalizationManager.Instance.IsJapanese();
-			this._buttonSCTObject.SetActive(flag);
-			this._buttonFSCObject.SetActive(flag);
+			bool isJapanese = LocalizationManager.Instance.IsJapanese();
+			this._buttonSCTObject.SetActive(isJapanese);
+			this._buttonFSCObject.SetActive(isJapanese);
 			if (this._windowAnimatorHandler != null)
 			{
 				this._windowAnimatorHandler.Play(ModalWindow.WindowTrigger.Open.ToString(), delegate

@@ -52,14 +52,14 @@ namespace Mana.GameComponent.Gacha.UI.Modal
     public void Show(string defaultName, NgWordService service)
     {
       // Only the first Show focuses the field, since _ngWordService is still null only then.
-      bool flag = this._ngWordService == null;
+      bool isFirstShow = this._ngWordService == null;
       this._ngWordService = service;
       this._playerName = defaultName;
       this._playerNameText.text = defaultName;
       this._inputField.text = defaultName;
       this._SetAlertText(string.Empty);
       this.Show();
-      if (!flag)
+      if (!isFirstShow)
         return;
       this._inputField.ActivateInputField();
     }
