@@ -144,16 +144,16 @@ namespace Mana.GameComponent.Colosseum.Controller
 		/// </summary>
 		public Dictionary<string, object> CreateMatchingParam(BattleType battleType)
 		{
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			string text = string.Empty;
-			string text2 = string.Empty;
-			List<BattleBackgroundModel> list = new List<BattleBackgroundModel>();
-			List<InitPlacementModel> list2 = new List<InitPlacementModel>();
+			Dictionary<string, object> matchingParam = new Dictionary<string, object>();
+			string battleName = string.Empty;
+			string subBattleName = string.Empty;
+			List<BattleBackgroundModel> backgroundCandidateList = new List<BattleBackgroundModel>();
+			List<InitPlacementModel> initPlacementModelList = new List<InitPlacementModel>();
 			PvpCpuUser pvpCpuUser = null;
-			UserProfile value = this.ServiceManager.UserProfileService.CreateCurrentUserProfile();
-			RankModel value2 = this.ServiceManager.UserProfileService.CreateCurrentUserRank(this.CurrentDateTime);
-			dictionary.Add(MatchingParamKey.UserProfile.ToString(), value);
-			dictionary.Add(MatchingParamKey.UserRank.ToString(), value2);
+			UserProfile userProfile = this.ServiceManager.UserProfileService.CreateCurrentUserProfile();
+			RankModel userRank = this.ServiceManager.UserProfileService.CreateCurrentUserRank(this.CurrentDateTime);
+			matchingParam.Add(MatchingParamKey.UserProfile.ToString(), userProfile);
+			matchingParam.Add(MatchingParamKey.UserRank.ToString(), userRank);
 			RankMatchService rankMatchService = this.ServiceManager.RankMatchService;
 			// This lookup uses the TimeManager's current JST time, not CurrentDateTime captured at
 			// Initialize.
@@ -161,10 +161,10 @@ namespace Mana.GameComponent.Colosseum.Controller
 			if (rankMatchModel != null)
 			{
 				RankingService rankingService = this.ServiceManager.RankingService;
-				RankData selfRankData = rankingService.GetSelfRankData(value, rankMatchModel.UniqueKey);
+				RankData selfRankData = rankingService.GetSelfRankData(userProfile, rankMatchModel.UniqueKey);
 				// A player with no ranking entry gets order 0.
-				uint value3 = (selfRankData == null) ? 0U : (uint)selfRankData.Rank;
-				dictionary.Add(MatchingParamKey.RankingOrder.ToString(), value3);
+				uint rankingOrder = (selfRankData == null) ? 0U : (uint)selfRankData.Rank;
+				matchingParam.Add(MatchingParamKey.RankingOrder.ToString(), rankingOrder);
 			}
 			switch (battleType)
 			{
@@ -172,17 +172,17 @@ namespace Mana.GameComponent.Colosseum.Controller
 			{
 				UserRankMatchModel currentUserRankMatchModel = this._rankMatchController.CurrentUserRankMatchModel;
 				RankModel rankModel = rankMatchService.FindRank(currentUserRankMatchModel.Rank);
-				text = GameSingleton<LocalizationManager>.Instance.GetText("BATTLE_SCENE_RANK_BATTLE_TITLE", new object[0]);
-				text2 = GameSingleton<LocalizationManager>.Instance.GetText("BATTLE_SCENE_RANK_BATTLE_SUB_TITLE", new object[]
+				battleName = GameSingleton<LocalizationManager>.Instance.GetText("BATTLE_SCENE_RANK_BATTLE_TITLE", new object[0]);
+				subBattleName = GameSingleton<LocalizationManager>.Instance.GetText("BATTLE_SCENE_RANK_BATTLE_SUB_TITLE", new object[]
 				{
 					rankModel.RankName
 				});
 				// Rank battles draw from every available background; event battles use only the
 				// event's own background.
-				list.AddRange(this._randomBackgroundModelList);
+				backgroundCandidateList.AddRange(this._randomBackgroundModelList);
 				pvpCpuUser = this.ServiceManager.PvpCpuService.SearchByRank(currentUserRankMatchModel.Rank);
-				dictionary.Add(MatchingParamKey.UserRankMatch.ToString(), currentUserRankMatchModel);
-				dictionary.Add(MatchingParamKey.UserEventMatch.ToString(), null);
+				matchingParam.Add(MatchingParamKey.UserRankMatch.ToString(), currentUserRankMatchModel);
+				matchingParam.Add(MatchingParamKey.UserEventMatch.ToString(), null);
 				break;
 			}
 			case BattleType.EventBattle:
@@ -192,25 +192,25 @@ namespace Mana.GameComponent.Colosseum.Controller
 				// dereferenced below, so event battles expect it to be set.
 				int rate = (userEventMatch == null) ? 0 : ((int)userEventMatch.Rate);
 				EventMatchModel currentEventMatchModel = this._eventMatchController.CurrentEventMatchModel;
-				text = currentEventMatchModel.EventName;
-				text2 = this._eventMatchController.CurrentEventLeagueModel.LeagueName;
+				battleName = currentEventMatchModel.EventName;
+				subBattleName = this._eventMatchController.CurrentEventLeagueModel.LeagueName;
 				BattleBackgroundModel battleBackgroundModel = this.ServiceManager.BattleBackgroundRepository.CreateById(currentEventMatchModel.BattleBGID);
-				list.Add(battleBackgroundModel);
+				backgroundCandidateList.Add(battleBackgroundModel);
 				// Keeps only placements whose BattleId is this event's ID and whose type is
 				// EventBattle.
-				list2 = this.ServiceManager.InitPlacementRepository.CreateAll().FindAll((InitPlacementModel obj) => currentEventMatchModel.ID == obj.BattleId && obj.BattleType == BattleType.EventBattle);
+				initPlacementModelList = this.ServiceManager.InitPlacementRepository.CreateAll().FindAll((InitPlacementModel obj) => currentEventMatchModel.ID == obj.BattleId && obj.BattleType == BattleType.EventBattle);
 				pvpCpuUser = this.ServiceManager.PvpCpuService.SearchClosestRateCpuUser(userEventMatch.GetModel().RankId, rate, currentEventMatchModel.ID);
-				dictionary.Add(MatchingParamKey.UserRankMatch.ToString(), null);
-				dictionary.Add(MatchingParamKey.UserEventMatch.ToString(), userEventMatch.GetModel());
+				matchingParam.Add(MatchingParamKey.UserRankMatch.ToString(), null);
+				matchingParam.Add(MatchingParamKey.UserEventMatch.ToString(), userEventMatch.GetModel());
 				break;
 			}
 			}
-			dictionary.Add(MatchingParamKey.PvpCpuUser.ToString(), pvpCpuUser);
-			dictionary.Add(MatchingParamKey.BattleName.ToString(), text);
-			dictionary.Add(MatchingParamKey.SubBattleName.ToString(), text2);
-			dictionary.Add(MatchingParamKey.BackgroundCandidateList.ToString(), list);
-			dictionary.Add(MatchingParamKey.InitPlacementModelList.ToString(), list2);
-			return dictionary;
+			matchingParam.Add(MatchingParamKey.PvpCpuUser.ToString(), pvpCpuUser);
+			matchingParam.Add(MatchingParamKey.BattleName.ToString(), battleName);
+			matchingParam.Add(MatchingParamKey.SubBattleName.ToString(), subBattleName);
+			matchingParam.Add(MatchingParamKey.BackgroundCandidateList.ToString(), backgroundCandidateList);
+			matchingParam.Add(MatchingParamKey.InitPlacementModelList.ToString(), initPlacementModelList);
+			return matchingParam;
 		}
 
 		public void UpdateMatchPanel()
