@@ -101,34 +101,32 @@ namespace Mana.GameComponent.Battle.Command.Effect
         {
             if (originalDefender != defender)
             {
-                float num = originalDefender.CachedTransform.position.x;
-                float num2 = originalDefender.CachedTransform.position.y;
-                float num3 = defender.CachedTransform.position.x;
-                float num4 = defender.CachedTransform.position.y;
-                float num5 = attacker.CachedTransform.position.x;
-                float num6 = attacker.CachedTransform.position.y;
+                float originalDefenderX = originalDefender.CachedTransform.position.x;
+                float originalDefenderY = originalDefender.CachedTransform.position.y;
+                float defenderY = defender.CachedTransform.position.y;
+                float attackerX = attacker.CachedTransform.position.x;
+                float attackerY = attacker.CachedTransform.position.y;
                 // The approach point lies on the line from the attacker to the original target,
                 // where it crosses the intercepting card's row. Example: attacker (0,0), original
                 // target (2,4), blocker at y=2 gives slope 2, intercept 0, x=(0-2)/(0-2)=1, so the
                 // point is (1, 1.9) for the player's own card.
-                float num7 = (num2 - num6) / (num - num5);
-                float num8 = num2 - (num7 * num);
-                float num9 = 0f;
-                float y = num4;
+                float slope = (originalDefenderY - attackerY) / (originalDefenderX - attackerX);
+                float intercept = originalDefenderY - (slope * originalDefenderX);
+                float rowSlope = 0f;
                 // An infinite slope means the attacker and the original target share an x, so the
                 // crossing keeps that x.
-                float num11 = float.IsInfinity(num7) ? num : ((num8 - y) / (num9 - num7));
-                float num12 = y;
-                float num13 = 0.1f;
+                float pointX = float.IsInfinity(slope) ? originalDefenderX : ((intercept - defenderY) / (rowSlope - slope));
+                float pointY = defenderY;
+                float rowOffset = 0.1f;
                 // The point is shifted 0.1 off the blocker's row: down for the player's own card,
                 // up otherwise.
                 if (attacker.GetUserCard().IsSelfCard)
                 {
-                    num12 -= num13;
-                    return new Vector3(num11, num12);
+                    pointY -= rowOffset;
+                    return new Vector3(pointX, pointY);
                 }
-                num12 += num13;
-                return new Vector3(num11, num12);
+                pointY += rowOffset;
+                return new Vector3(pointX, pointY);
             }
             return defender.CachedTransform.position;
         }
