@@ -45,19 +45,19 @@ namespace Mana.GameComponent.MainMenu.UI
 		{
 			// Entry forms are checked in order: a [TITLE:x] heading, then [ROLE:x], then [LF] for
 			// a blank row; any other text is a name.
-			string value = Regex.Match(creditText, "(\\[TITLE:)(?<titleName>.+?)(\\])").Groups["titleName"].Value;
-			if (!string.IsNullOrEmpty(value))
+			string titleName = Regex.Match(creditText, "(\\[TITLE:)(?<titleName>.+?)(\\])").Groups["titleName"].Value;
+			if (!string.IsNullOrEmpty(titleName))
 			{
 				CreditTitleParts creditTitleParts = CommonUITools.SpawnPrefab<CreditTitleParts>(this._categoryPartPrefab, this._baseTransform, true);
-				creditTitleParts.SetTitle(value);
+				creditTitleParts.SetTitle(titleName);
 			}
 			else
 			{
-				string value2 = Regex.Match(creditText, "(\\[ROLE:)(?<roleName>.+?)(\\])").Groups["roleName"].Value;
-				if (!string.IsNullOrEmpty(value2))
+				string roleName = Regex.Match(creditText, "(\\[ROLE:)(?<roleName>.+?)(\\])").Groups["roleName"].Value;
+				if (!string.IsNullOrEmpty(roleName))
 				{
 					this._lastRoleParts = CommonUITools.SpawnPrefab<CreditRoleParts>(this._mainPartsPrefab, this._baseTransform, true);
-					this._lastRoleParts.SetRole(value2);
+					this._lastRoleParts.SetRole(roleName);
 				}
 				else if (creditText.Equals("[LF]"))
 				{
