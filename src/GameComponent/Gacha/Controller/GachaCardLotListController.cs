@@ -345,7 +345,7 @@ namespace Mana.GameComponent.Gacha.Controller
 			}
 			_currentPageIndex = page;
 			// Example: 23 cards gives ceil(2.3) = 3 pages; 0 cards gives 0 pages.
-			_currentMaxPageIndex = (int)Mathf.Ceil((float)cardInfoList.Count / 10f);
+			_currentMaxPageIndex = (int)Mathf.Ceil((float)cardInfoList.Count / _PAGE_MAX_NUM);
 			_gachaCardLotListContainer.SetPage(page, _currentMaxPageIndex, cardInfoList.Count);
 			_createCardInfoListCoroutineManager = new CreateCardInfoListCoroutineManager(this, StartCoroutine(_CreateCardInfoList(cardInfoList, cardLotList, onCompleted)), onCompleted);
 		}

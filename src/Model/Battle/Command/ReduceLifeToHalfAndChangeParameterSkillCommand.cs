@@ -42,7 +42,7 @@ namespace Mana.Model.Battle.Command
 				return new LogicCommandResultInfo(false);
 			}
 			Queue<ILogicCommand> queue = new Queue<ILogicCommand>();
-			ChangeLifeCommandBuildInfo commandBuildInfo = new ChangeLifeCommandBuildInfo(this._commandSource, this._battleInfo, this._subSkillTargetInfo, this._battleLogData, 0.5f, 0u, delegate(LogicCommandResultInfo result)
+			ChangeLifeCommandBuildInfo commandBuildInfo = new ChangeLifeCommandBuildInfo(this._commandSource, this._battleInfo, this._subSkillTargetInfo, this._battleLogData, _REDUCE_LIFE_COEFFICIENT, 0u, delegate(LogicCommandResultInfo result)
 			{
 				// The life lost is read from the first result that the change-life command
 				// reports. This callback runs after the halving.

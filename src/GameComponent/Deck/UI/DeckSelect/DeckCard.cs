@@ -134,7 +134,7 @@ namespace Mana.GameComponent.Deck.UI.DeckSelect
 		{
 			for (int i = 0; i < _cardFooterGameObjectList.Count; i++)
 			{
-				if (cardNum >= i + 2)
+				if (cardNum >= i + _FOOTER_DISPLAY_NUM_THRESHOLD)
 				{
 					_cardFooterGameObjectList[i].SetActive(true);
 				}

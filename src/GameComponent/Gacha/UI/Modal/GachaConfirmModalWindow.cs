@@ -67,7 +67,7 @@ namespace Mana.GameComponent.Gacha.UI.Modal
       this._cost = cost;
       this._count = new GuardInt(1);
       // A buyLimit of zero or less means no explicit limit, and the cap of 10 applies.
-      int num = buyLimit > 0 ? buyLimit : 10;
+      int num = buyLimit > 0 ? buyLimit : _MAX_COUNT;
       // Integer division gives the number of affordable draws: total 2500 and cost 300 give 8, so
       // the maximum is min(10, 8) = 8. A cost of zero throws here. If the balance covers no draw,
       // the maximum is 0 while the count stays 1.
