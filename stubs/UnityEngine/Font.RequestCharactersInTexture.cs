@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public static class FontFrameworkExtensions
+    public static class FontExtensions
     {
         private static readonly ConditionalWeakTable<Font, HashSet<string>> s_requested = new ConditionalWeakTable<Font, HashSet<string>>();
 

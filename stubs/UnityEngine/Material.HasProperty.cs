@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Material.HasProperty(int) (Unity engine, not rebuilt): the property id form of HasProperty, as an extension beside the engine stand-in's Material.
 namespace UnityEngine
 {
-    public static class MaterialFrameworkExtensions
+    public static class MaterialExtensions
     {
         public static bool HasProperty(this Material material, int nameID)
         {
