@@ -77,7 +77,7 @@ namespace Mana.Tests.Menu
             Assert.Equal(0, Mission(MenuScene.WinStreakMissionId).CurrentNum);
             DebugMenuTaps.Tap(menu, "(ID)Complete", MenuScene.WinStreakMissionId.ToString());
             EngineLoop.RunFrames(30);
-            Assert.Single(scene.transform.root.GetComponentsInChildren<AchievedWindow>().Where(w => w.gameObject.activeSelf));
+            Assert.Single(scene.transform.root.GetComponentsInChildren<AchievedWindow>(), w => w.gameObject.activeSelf);
             Assert.Empty(EngineLoop.Exceptions);
         }
     }
