@@ -5,8 +5,8 @@ using Mana.Model.MasterData;
 namespace Mana.Model.Battle.Command
 {
     /// <summary>
-    /// Has no constructor; the protected setters let only this class or its subclasses fill in the
-    /// card types, tribes, condition and alliance.
+    /// Its constructor fills in the card types, tribes, condition and alliance; the protected setters
+    /// let only this class or its subclasses change them.
     /// </summary>
     public class AddCardCommandBuildInfo : CommandBuildInfo
     {
