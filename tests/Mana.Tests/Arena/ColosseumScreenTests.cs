@@ -175,6 +175,24 @@ namespace Mana.Tests.Arena
             Assert.Equal(new[] { PvPViewState.MatchMode.EventMatch }, modes);
             Assert.Null(root.GetComponentInChildren<EventMatchRetryModalWindow>(true));
         }
+
+        [Fact]
+        public void EventMatchRanking_TwoWinsAndALoss_TheRecordShowsBoth()
+        {
+            ColosseumSceneTests.NewPlayer();
+            // The master data's text of the event ranking's record line.
+            ServerSession.GiveMasters(new TeldaRel.Transaction.Dao[] { new UILocalizationMaster(new ArrayList { Row(("ID", 1L)) }) });
+            var builder = new FlatBuffers.FlatBufferBuilder(64);
+            var entry = UILocalizationTextMasterRawEntry.CreateUILocalizationTextMasterRawEntry(builder, 1, builder.CreateString("COLOSSEUM_EVENT_MATCH_RANKING_CONTAINER_RECORD_TEXT_LOCALIZATION").Value, builder.CreateString("{0}勝{1}敗").Value);
+            builder.Finish(UILocalizationTextMasterRaw.CreateUILocalizationTextMasterRaw(builder, UILocalizationTextMasterRaw.CreateEntriesVector(builder, new[] { entry })));
+            ServerSession.GiveTexts(nameof(UILocalizationTextMaster), builder.SizedByteArray());
+            ServerSession.LoadMasters();
+            PlayEventMatch(1, 2);
+
+            OpenMain(out GameObject root);
+            var record = ArenaScene.Field<TextLocalization>(root.GetComponentInChildren<EventMatchRankingContainer>(true), "_recordTextLocalization");
+            Assert.Equal("2勝1敗", record.GetComponent<UnityEngine.UI.Text>().text);
+        }
     
         [Fact]
         public void PastRanking_ClosedLeagueWithAFinalPlace_ListedWithItsPlaceTermAndPoints()

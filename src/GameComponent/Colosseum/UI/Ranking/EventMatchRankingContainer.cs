@@ -120,11 +120,11 @@ namespace Mana.GameComponent.Colosseum.UI.Ranking
             _userNameText.text = userName;
             _eventMatchType = eventMatchType;
 
-            // In a WinLose match the record line shows the win count; any other match type shows
-            // the points in that slot instead. The loseNum argument is never displayed.
+            // In a WinLose match the record line shows the win and loss counts; any other match
+            // type shows the points in that slot instead.
             if (_eventMatchType == EventMatchType.THREE_TIMES_LOSE_END)
             {
-                _recordTextLocalization.SetValue(new string[] { winNum });
+                _recordTextLocalization.SetValue(new string[] { winNum, loseNum });
             }
             else
             {
