@@ -79,9 +79,9 @@ public class TestRankingModalWindow : global::Mana.Scene.SceneRoot {
 	}
 	private void _ShowRankingModal()
 	{
-		EventLeagueModel eventLeagueModel = null;
+		EventLeagueModel eventLeagueModel = _eventMatchService.OpenedEventLeague (_nowTime);
 		MANA_ASSERT.IsNotNull(eventLeagueModel, string.Empty) ;
-		var myRanking = _eventMatchService.GetCurrentUserEventMatch (default(System.DateTime));
+		var myRanking = _eventMatchService.GetCurrentUserEventMatch (_nowTime);
 		MANA_ASSERT.IsNotNull(myRanking, string.Empty);
 		var userProfile = _userProfileService.CreateCurrentUserProfile ();
 		MANA_ASSERT.IsNotNull (userProfile, string.Empty);
