@@ -69,7 +69,7 @@ namespace Mana.GameComponent.Colosseum.UI.Ranking
             _eventMatchRankingContainer.SetDefaultView();
             _rankMatchRankingContainer.CachedGameObject.SetActive(false);
             _eventMatchRankingContainer.CachedGameObject.SetActive(true);
-            // The active tab's button is set enabled and the other disabled; the same pattern is
+            // The shown tab's button is disabled and the other enabled; the same pattern is
             // used for the rank match tab.
             _tabButton01.SetButtonEnabled(true);
             _tabButton02.SetButtonEnabled(false);
@@ -142,8 +142,7 @@ namespace Mana.GameComponent.Colosseum.UI.Ranking
         /// </summary>
         public void DisableEventMatchRankingButton()
         {
-            // Tab 02 is the rank match tab in the handlers above, though this method is named for
-            // the event match button.
+            // Tab 02 is the event match tab, as in the handlers above.
             _tabButton02.SetButtonEnabled(false);
             _tabButton02.PlayButtonAnimation("Inactive");
         }
