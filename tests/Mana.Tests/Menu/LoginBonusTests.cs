@@ -49,7 +49,7 @@ namespace Mana.Tests.Menu
         {
             MenuScene.NewPlayer();
             MainMenuSceneTests.LoadMenuMasters();
-            SakashoServer.Now = new System.DateTime(2026, 12, 13, 1, 0, 0, System.DateTimeKind.Utc);
+            SakashoServer.Now = System.DateTime.UtcNow.Date.AddHours(1);
             SakashoServer.LoginBonuses.Add(new Dictionary<string, object>
             {
                 ["id"] = 7L, ["name"] = "Welcome", ["name_for_apis"] = "normal_login_bonus",
