@@ -63,6 +63,8 @@ namespace Mana.Tests.Menu
             Assert.Equal(new[] { "Welcome", "1", "Dust x100" }, new[] { "_nameText", "_countText", "_todayRewardText" }.Select(f => MenuScene.Get<UnityEngine.UI.Text>(window, f).text));
             Assert.Equal(new[] { 1, 2, 3 }, window.ViewModel.ItemList.Select(item => item.DayCount));
             Assert.Equal(2, window.ViewModel.GetNextItem().DayCount);
+            // Only day 2 is marked as the next reward, not day 3 too.
+            Assert.Equal(new[] { 2 }, window.ViewModel.ItemList.Where(item => item.IsNext).Select(item => item.DayCount));
             // Received: the day's dust waits in the player's present box on the server.
             Assert.Equal("COMMON_ITEM_DUST", SakashoServer.Inventories.Single()["item_name"]);
             Assert.Equal("CheckLoginBonus", MainMenuSceneTests.State(scene));

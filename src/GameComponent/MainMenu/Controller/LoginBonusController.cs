@@ -281,18 +281,17 @@ namespace Mana.GameComponent.MainMenu.Controller
                         var viewModel = new LoginBonusViewModel(entry.Name, loginBonusStatus.NameForApis, loginCount);
                         // Assumes EntryList has at least MaxCount entries; a shorter list throws
                         // here.
+                        var isFirst = false;
                         for (var i = 0; i < entry.MaxCount; i++)
                         {
-                            var isFirst = false;
                             var bonus = entry.EntryList[i];
                             for (var j = 0; j < bonus.ItemList.Count; j++)
                             {
                                 var item = bonus.ItemList[j];
                                 var totalDay = bonus.RequiredCount;
                                 var isToday = false;
-                                // isFirst is reset for each reward, so every item of the first
-                                // reward whose RequiredCount is above loginCount gets marked, with
-                                // no carry-over to the next reward.
+                                // Only the first item of the first reward whose RequiredCount is
+                                // above loginCount is marked as the next one.
                                 if (!isFirst && totalDay > loginCount)
                                 {
                                     isToday = true;
