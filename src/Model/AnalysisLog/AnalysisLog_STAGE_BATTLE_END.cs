@@ -95,10 +95,10 @@ namespace Mana.Model.AnalysisLog
             // Here the result is 1 for a win and 0 for a loss, unlike the 1/2 coding in PVP_END.
             analysisLog.result = DataUtil.ConvertToInt(isWin);
             analysisLog.main_cards = _GetCardIdText(recordKeeper.GetUseCardList().ToArray());
-            // After a win, the remaining HP recorded is the enemy's. After a loss, it is the
-            // player's own.
+            // The remaining HP recorded is the winner's: the player's own after a win, the
+            // enemy's after a loss.
             var hitPoints = isWin
-                ? enemy.GetCurrentLife() : self.GetCurrentLife();
+                ? self.GetCurrentLife() : enemy.GetCurrentLife();
             analysisLog.ramain_hp = (int) hitPoints;
             analysisLog.turn = battleInfo.Turn;
             return analysisLog;

@@ -3,8 +3,11 @@ using System.Collections;
 using System.Linq;
 using Mana.Dao.MasterData;
 using Mana.GameComponent.Battle.Record;
+using Mana.GameComponent.Battle.UI.Result;
 using Mana.Model.AnalysisLog;
 using Mana.Model.Battle;
+using Mana.Model.Deck;
+using Mana.Tests.Deck;
 using Xunit;
 using static Mana.Tests.MasterRows;
 
@@ -12,7 +15,7 @@ namespace Mana.Tests.Battle
 {
     /// <summary>
     /// The PvP end log that the result state sends for rank, event, colosseum and arena battles (AnalysisLog_PVP_END
-    /// through AnalysisLogManager, as BattleStateResult sends it).
+    /// through AnalysisLogManager, as BattleStateResult sends it), and the stage end log a story battle's result queues.
     /// </summary>
     [Collection("Battle")]
     public class AnalysisLogTests
@@ -42,6 +45,37 @@ namespace Mana.Tests.Battle
             Assert.Contains("\taf_rating:" + manaRate + "\t", sent.Value + "\t");
             Assert.Contains("result:1", sent.Value);
             Assert.DoesNotContain("rank_match_id", sent.Value);
+        }
+
+        [Fact]
+        public void StageBattleEndLog_AfterAStoryBattleWon_HoldsThePlayersRemainingHp()
+        {
+            // The story's battle stage played to its result on the screen's handlers: the CPU's guardian falls.
+            var param = StorySceneTests.SelectBattleStage(new UserDeck(1, "mine", DeckMasterData.Alliance, DeckMasterData.Guardian,
+                Enumerable.Repeat(DeckMasterData.Soldier, 3).ToList(), "2026/12/01 00:00:00"));
+            SakashoServer.Now = new DateTime(2026, 1, 1, 3, 0, 0, DateTimeKind.Utc);
+            var scene = Mana.Tests.BattleScene.BattleScene.Switch(param);
+            int logsBefore = SakashoServer.Logs.Count;
+            UnityEngine.EngineLoop.AfterUpdate += () =>
+            {
+                scene.PlayerTap();
+                var modal = UnityEngine.Object.FindObjectOfType<BattleResultModal>();
+                if (modal != null && modal.IsOpen)
+                {
+                    modal.OnScreenClick();
+                }
+            };
+            UnityEngine.EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<StoryBattleResultModal>()?.IsOpen == true, 8000);
+            Assert.True(scene.BattleInfo.OpponentUser.IsDead());
+            // The first clear's rewards tapped through (the stage's dust, its info page): the result ends.
+            UnityEngine.Object.FindObjectOfType<Mana.GameComponent.Achivement.UI.AchievedWindow>().OnClickScreen();
+            UnityEngine.Object.FindObjectOfType<Mana.GameComponent.Common.UI.Modal.AchievedDescriptionWindow>().ClickNextButton();
+            UnityEngine.EngineLoop.RunFrames(5);
+
+            AnalysisLogManager.SendQueued();
+            var sent = SakashoServer.Logs.Skip(logsBefore).Single(log => log.Key == "STAGE_BATTLE_END");
+            Assert.Contains("result:1", sent.Value);
+            Assert.Equal("ramain_hp:" + scene.BattleInfo.SelfUser.Life, sent.Value.Split('\t').Single(field => field.StartsWith("ramain_hp:")));
         }
     }
 }
