@@ -25,6 +25,7 @@ namespace Mana.Tests.Battle
         public const uint Drill = 2030;     // spell, cost 1: every own unit of power 2 or lower gets +1/+1
         public const uint Warcry = 2040;    // spell, cost 1: every own unit of tribe 3 gets +1/+1
         public const uint Quake = 2050;     // spell, cost 1: 1 damage to every cell of both fields
+        public const uint Duelist = 1040;   // unit, cost 3, 3/4: before it attacks, fights every enemy unit
         public const uint GuardianId = 1;   // guardian power: 1 damage to the enemy guardian
         public const uint SelfUserId = 100;
         public const uint OpponentUserId = 200;
@@ -36,6 +37,7 @@ namespace Mana.Tests.Battle
         private const uint _DrillSkillId = 5005;
         private const uint _WarcrySkillId = 5006;
         private const uint _QuakeSkillId = 5007;
+        private const uint _DuelistSkillId = 5008;
 
         /// <summary>The card pool's master tables, as the server stand-in is given them.</summary>
         public static List<TeldaRel.Transaction.Dao> Tables()
@@ -55,10 +57,11 @@ namespace Mana.Tests.Battle
                     Status(203, CardType.Sorcery, cost: 1, power: 0, toughness: 0, skillId: _DrillSkillId),
                     Status(204, CardType.Sorcery, cost: 1, power: 0, toughness: 0, skillId: _WarcrySkillId),
                     Status(205, CardType.Sorcery, cost: 1, power: 0, toughness: 0, skillId: _QuakeSkillId),
+                    Status(104, CardType.Creature, cost: 3, power: 3, toughness: 4, skillId: _DuelistSkillId),
                 }),
                 new CardMaster(new ArrayList
                 {
-                    Card(Soldier, 101), Card(Giant, 102), Card(Bolt, 201), Card(Rally, 202), Card(Archer, 103), Card(Drill, 203), Card(Warcry, 204), Card(Quake, 205),
+                    Card(Soldier, 101), Card(Giant, 102), Card(Bolt, 201), Card(Rally, 202), Card(Archer, 103), Card(Drill, 203), Card(Warcry, 204), Card(Quake, 205), Card(Duelist, 104),
                 }),
                 new SkillMaster(new ArrayList
                 {
@@ -69,6 +72,7 @@ namespace Mana.Tests.Battle
                     Skill(_DrillSkillId, TimingType.Instant, SkillType.ChangeParameter, 1, SkillTargetType.AllOwnerUnitAtkLow2, continuous: ContinuousType.Eternal),
                     Skill(_WarcrySkillId, TimingType.Instant, SkillType.ChangeParameter, 1, SkillTargetType.AllOwnerUnitByTribe3, continuous: ContinuousType.Eternal),
                     Skill(_QuakeSkillId, TimingType.Instant, SkillType.DamageSkill, 1, SkillTargetType.BothField),
+                    Skill(_DuelistSkillId, TimingType.OwnPreAttack, SkillType.FightSkill, 0, SkillTargetType.AllEnemyUnit),
                 }),
                 new SkillTargetMaster(new ArrayList
                 {

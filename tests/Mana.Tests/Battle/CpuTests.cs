@@ -1,3 +1,4 @@
+using Mana.Library;
 using Mana.Model.Battle;
 using Mana.Model.Battle.CPU;
 using Mana.Model.Card;
@@ -62,6 +63,35 @@ namespace Mana.Tests.Battle
             Assert.Equal(Soldier, cpu.GetCreatureUserCards()[0].CardInfo.ID);
             Assert.Equal(0, cpu.CurrentMana);
             Assert.Equal(2, cpu.CardInfoListInHand.Count);
+        }
+
+        [Fact]
+        public void DryRun_OnACopyOfTheBattle_ATriggeredFightUsesTheCopiedUnit()
+        {
+            var battleInfo = CreateBattle(new[] { Soldier, Soldier }, new[] { Soldier, Soldier }, life: 10);
+            var logic = new BattleLogic(battleInfo);
+            logic.TurnStart(SelfUserId, SelfUserId);
+            logic.TurnEnd(SelfUserId, false);
+            logic.TurnStart(OpponentUserId, OpponentUserId);
+            var duelist = UserCard.CreateByCardInfo(OpponentUserId, 2900, CardInfo.Create(Duelist), OpponentUserId, 0, battleInfo);
+            battleInfo.OpponentUser.DeployCreature(duelist, battleInfo);
+            duelist.IncrementElapsedTurnNum();
+            var giant = UserCard.CreateByCardInfo(SelfUserId, 1900, CardInfo.Create(Giant), SelfUserId, 0, battleInfo);
+            battleInfo.SelfUser.DeployCreature(giant, battleInfo);
+
+            // As the CPU's search tries a move: on a copy of the battle, Rally on the Duelist, then its attack.
+            var copy = battleInfo.DeepClone(new CloneCache());
+            var dryRun = new BattleLogicForDryRun(null);
+            dryRun.SetBattleInfo(copy);
+            copy.OpponentUser.AddCardToHand(CardInfo.Create(Rally));
+            dryRun.UseCard(3000, OpponentUserId, CardInfo.Create(Rally), new BattleTargetInfo(OpponentUserId, new TargetFieldArea(0, OpponentUserId)));
+            dryRun.Attack(OpponentUserId, 0, null);
+
+            // The copied Duelist (4/5 now) fights the copied Giant (3/4) with its own power; the battle itself is untouched.
+            Assert.Null(copy.SelfUser.GetCreatureUserCardByFieldIndex(0));
+            Assert.Equal(2u, copy.OpponentUser.GetCreatureUserCardByFieldIndex(0).GetCurrentLife());
+            Assert.Equal(4u, giant.GetCurrentLife());
+            Assert.Equal(4u, duelist.GetCurrentLife());
         }
     }
 }

@@ -145,7 +145,9 @@ namespace Mana.Model.Card.Ability
 
         public virtual AbilityBase DeepClone(CloneCache cloneCache)
         {
-            return cloneCache.GetCloneOrCache(this);
+            var clone = cloneCache.GetCloneOrCache(this);
+            clone._abilityInfo = _abilityInfo.DeepClone(cloneCache);
+            return clone;
         }
 
         /// <summary>

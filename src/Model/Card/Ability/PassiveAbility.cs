@@ -202,12 +202,13 @@ namespace Mana.Model.Card.Ability
         }
 
         /// <summary>
-        /// The source card is remapped through the clone cache so the clone points at the cloned
-        /// card, not the original.
+        /// The source card and the info (whose owner card the condition reads) are remapped through
+        /// the clone cache so the clone points at the cloned cards, not the original ones.
         /// </summary>
         public override AbilityBase DeepClone(CloneCache cloneCache)
         {
             var cloneAbility = (PassiveAbility) base.DeepClone(cloneCache);
+            cloneAbility._passiveAbilityInfo = (PassiveAbilityInfo) _passiveAbilityInfo.DeepClone(cloneCache);
 
             if (AbilitySourceUserCard != null)
             {
