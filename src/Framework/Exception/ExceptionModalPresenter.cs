@@ -53,6 +53,11 @@ namespace Mana.Framework.Exception
                 .AddTo(_subscriptions);
 
             _exceptionModalView
+                .OnTouchUpInsideCancelOnlyButtonAsObservable
+                .Subscribe(_ => _OnTouchUp(ExceptionDialogSelection.Cancel))
+                .AddTo(_subscriptions);
+
+            _exceptionModalView
                 .OnTouchUpInsideQuitButtonAsObservable
                 .Subscribe(_ => _OnTouchUp(ExceptionDialogSelection.Quit))
                 .AddTo(_subscriptions);

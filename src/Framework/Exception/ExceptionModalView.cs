@@ -21,10 +21,6 @@ namespace Mana.Framework.Exception
     {
         public IObservable<Unit> OnTouchUpInsideCancelButtonAsObservable { get { return _ButtonOnClickAsObservable(_cancelButton); } }
         public IObservable<Unit> OnTouchUpInsideRetryButtonAsObservable { get { return _ButtonOnClickAsObservable(_retryButton); } }
-        /// <summary>
-        /// Exposed for symmetry with the retry-only button, though the presenter never subscribes
-        /// to it.
-        /// </summary>
         public IObservable<Unit> OnTouchUpInsideCancelOnlyButtonAsObservable { get { return _ButtonOnClickAsObservable(_cancelOnlyButton); } }
         public IObservable<Unit> OnTouchUpInsideRetryOnlyButtonAsObservable { get { return _ButtonOnClickAsObservable(_retryOnlyButton); } }
         public IObservable<Unit> OnTouchUpInsideQuitButtonAsObservable { get { return _ButtonOnClickAsObservable(_quitButton); } }
