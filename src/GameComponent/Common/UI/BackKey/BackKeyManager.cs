@@ -175,8 +175,7 @@ namespace Mana.GameComponent.Common.UI.BackKey
         public void ClearBackKeyStack()
         {
             _backKeyHandlerStack.Clear();
-            // Resets IDs to 0, so a number kept from before the clear can match a newer handler.
-            _currentBackKeyId = 0;
+            // IDs keep counting on, so a number kept from before the clear matches no newer handler.
             _noPopBackKeyIdList.Clear();
         }
 
