@@ -115,6 +115,23 @@ namespace Mana.Tests.BattleScene
         }
 
         [Fact]
+        public void CpuBattle_TheCpuCastsItsBonusSpell_ItsAutoGuideShowsTheCardsArt()
+        {
+            // The CPU attacks second and casts the bonus spell it gets; the skill's guide shows the art of that card (not a
+            // game guide image of the card's image id).
+            var scene = BattleScene.Start(Enumerable.Repeat(Soldier, 20).ToArray(), Enumerable.Repeat(Soldier, 20).ToArray(), selfLife: 20, cpuLife: 20);
+            var window = Mana.Tests.Menu.MenuScene.Get<Mana.GameComponent.Battle.UI.AutoGuide.AutoGuideWindow>(scene.UI.GetNotificationController(), "_autoGuideWindow");
+            EngineLoop.AfterUpdate += () => scene.PlayerTap();
+
+            EngineLoop.RunUntil(() => window.IsOpened || scene.StateName == "result", 6000);
+
+            Assert.Empty(EngineLoop.Exceptions);
+            Assert.True(window.IsOpened);
+            Assert.Equal(Mana.Model.Card.CardInfo.Create(BattleScene.BonusCardId).ImageId + ".png",
+                Mana.Tests.Menu.MenuScene.Get<UnityEngine.UI.RawImage>(window, "_guideImage").texture.name);
+        }
+
+        [Fact]
         public void CpuBattle_BattleLogOpenedEachTurn_ShowsTheQueuedLogsOnly()
         {
             // Both sides play Soldiers for many turns, so the log queue fills up and drops its oldest logs; the player opens the

@@ -46,9 +46,9 @@ namespace Mana.GameComponent.Battle.Command.EffectLogic
             uint cardImageId;
             if (cardInfo != null)
             {
-                // Terrain cards get the UnitCard guide type; every other card type falls back to
-                // Default.
-                guideType = cardInfo.CardType == CardType.Terrain ? NotificationController.GuideType.Terrain : NotificationController.GuideType.Default;
+                // Terrain cards get the Terrain guide type; every other card type gets the Card
+                // guide type.
+                guideType = cardInfo.CardType == CardType.Terrain ? NotificationController.GuideType.Terrain : NotificationController.GuideType.Card;
                 cardImageId = cardInfo.ImageId;
             }
             else
