@@ -276,7 +276,8 @@ namespace Mana.Start
                 return type == typeof(RectTransform) ? (UnityEngine.Object)go.GetComponent<RectTransform>() : go.transform;
             }
             string shareKey = type.Namespace == "Mana.GameComponent.Battle.Controller" ? type.FullName : type.FullName + "/" + name;
-            bool shareable = type.Namespace != null && type.Namespace.StartsWith("Mana.GameComponent.Battle") && !typeof(Mana.Library.Animation.AnimatorHandler).IsAssignableFrom(type);
+            bool shareable = type.Namespace != null && type.Namespace.StartsWith("Mana.GameComponent.Battle") && !typeof(Mana.Library.Animation.AnimatorHandler).IsAssignableFrom(type)
+                && (_prefabs == null || owner.transform.root != _prefabs.transform);
             UnityEngine.Object shared;
             if (shareable && _shared.TryGetValue(shareKey, out shared) && shared != null)
             {

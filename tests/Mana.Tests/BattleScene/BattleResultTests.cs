@@ -15,7 +15,7 @@ namespace Mana.Tests.BattleScene
     /// <summary>
     /// A story (CPU) battle as the story scene hands its battle stage to the switch, the battle scene built from that
     /// parameter, played on the screen's handlers to its result, the result modal and the first clear's rewards tapped
-    /// through and the stage clear saved on the server.
+    /// through and the stage clear saved on the server; an event battle from the colosseum played to its result modal.
     /// </summary>
     [Collection("Battle")]
     public class BattleResultTests
@@ -77,6 +77,38 @@ namespace Mana.Tests.BattleScene
             SakashoServer.Now = later;
             EngineLoop.RunFrames(1);
             Assert.InRange(SakashoServer.Now, later, later.AddSeconds(1));
+        }
+
+        [Fact]
+        public void EventBattle_ThePlaceChangedOnTheRanking_TheConfirmShowsOnceTheNumberHasCountedToTheNewPlace()
+        {
+            // A normal event; the player was 12th on its ranking before this battle, and is the only one on it (1st after).
+            Mana.Tests.Arena.ColosseumSceneTests.NewPlayer(new Mana.Dao.MasterData.EventMatchMaster(new System.Collections.ArrayList
+            {
+                MasterRows.Row(("ID", (long)Mana.Tests.Arena.ColosseumScreenTests.EventId), ("EventMatchType", (long)Mana.Model.EventMatch.EventMatchType.NORMAL),
+                    ("EventName", "Cup"), ("BattleBGID", 1L)),
+            }));
+            var now = new DateTime(2026, 12, 13, 10, 0, 0);
+            var service = new Mana.Service.Colosseum.EventMatchService();
+            var userEventMatch = service.CreateUserEventMatchModel(now, new Mana.Service.Colosseum.RankMatchService().CurrentUserRankMatch(now));
+            userEventMatch.UpdateFinalRankOrder(12);
+            var tx = new MIDEFEN.Repository.StorableDaoTransaction();
+            service.Store(userEventMatch, tx);
+            ServerSession.Wait(tx.Commit());
+            ServerSession.LoadPlayerData();
+            var root = Mana.Tests.Arena.ArenaScene.Enter(Mana.GameComponent.Common.Scenes.Colosseum, new Mana.GameComponent.Colosseum.Controller.ColosseumSceneParam());
+            root.GetComponentInChildren<Mana.GameComponent.Colosseum.UI.Main.ColosseumMainContainer>(true).OnEventMatchClicked();
+            EngineLoop.RunFrames(10);
+            var scene = BattleScene.Switch(Mana.Tests.Arena.ColosseumSceneTests.ChooseDeckAndMatch(root, 1));
+
+            var result = scene.PlayToResult<EventMatchBattleResultModal>();
+            var confirm = Mana.Tests.Menu.MenuScene.Get<GameObject>(result, "_confirmArea");
+            EngineLoop.RunUntil(() => confirm.activeSelf, 300);
+
+            Assert.True(confirm.activeSelf && EngineLoop.Exceptions.Count == 0, Mana.Tests.Arena.ArenaScene.Errors());
+            var rankingNum = Mana.Tests.Menu.MenuScene.Get<RankingNumContainer>(result, "_rankingNumContainer");
+            Assert.Equal("1", Mana.Tests.Menu.MenuScene.Get<Mana.GameComponent.Common.UI.CountDownText>(rankingNum, "_rankingNumText").GetNumText().text);
+            Mana.Tests.Arena.ArenaScene.Leave();
         }
     }
 }

@@ -100,6 +100,7 @@ namespace Mana.GameComponent.Battle.UI.Result
 		private enum _State
 		{
 			Init,
+			Opening,
 			ChangeRankingNum,
 			EndResult,
 		}
@@ -212,7 +213,7 @@ namespace Mana.GameComponent.Battle.UI.Result
 			_ShowInitResult();
 
 			// When the open animation ends, _Next is called. It also runs after the "Start"
-			// animation in _ShowInitResult, and whichever comes first moves the state from Init.
+			// animation in _ShowInitResult; the ranking change waits for both.
 			_windowAnimatorHandler.PlayWithNext(_Trigger.Open.ToString(), this._Next);
 		}
 
@@ -400,12 +401,16 @@ namespace Mana.GameComponent.Battle.UI.Result
 
 		private void _Next()
 		{
-			// The order is Init, then ChangeRankingNum, then EndResult. One more call from
-			// EndResult resets the state to Init without running any step.
+			// The order is Init, then Opening, then ChangeRankingNum, then EndResult. The open and
+			// start animations each make one of the first two steps. One more call from EndResult
+			// resets the state to Init without running any step.
 			var oldState = this._state;
 			switch (this._state)
 			{
 				case _State.Init:
+					this._state = _State.Opening;
+					break;
+				case _State.Opening:
 					this._state = _State.ChangeRankingNum;
 					break;
 				case _State.ChangeRankingNum:
