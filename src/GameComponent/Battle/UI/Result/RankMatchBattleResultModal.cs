@@ -349,9 +349,8 @@ namespace Mana.GameComponent.Battle.UI.Result
 
 		private void _ChangeRatePt()
 		{
-			// When the rate is unchanged and this is not a promotion to S, the container returns
-			// without calling _Next. The SRankInit guard keeps this method from being reached in
-			// that case.
+			// When the rate is unchanged and this is not a promotion to S, the container calls _Next
+			// at once. The SRankInit guard keeps this method from being reached in that case.
 			_ratePtContainer.ChangeRatePt(_nextRatePt, _previousRatePt, _IsRankUpToS(), _Next);
 		}
 

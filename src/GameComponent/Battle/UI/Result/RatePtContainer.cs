@@ -28,13 +28,13 @@ namespace Mana.GameComponent.Battle.UI.Result
 		}
 
 		/// <summary>
-		/// When the rate is unchanged and this is not a promotion to S, this returns without
-		/// calling callback.
+		/// When the rate is unchanged and this is not a promotion to S, this calls back at once.
 		/// </summary>
 		public void ChangeRatePt(int nextRatePt, int previousRatePt, bool isRankUpToS, System.Action callback)
 		{
 			if (!isRankUpToS && nextRatePt == previousRatePt)
 			{
+				callback();
 				return;
 			}
             _Trigger trigger;
