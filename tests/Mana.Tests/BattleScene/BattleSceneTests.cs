@@ -163,5 +163,58 @@ namespace Mana.Tests.BattleScene
             Assert.True(openedTurn >= 24 && queue.Count == 20);
             Assert.Empty(shownNotQueued);
         }
+
+        [Fact]
+        public void CpuBattle_LogOpenWhileTheCpuUsesItsGuardianPower_TheBackKeyClosesTheLog()
+        {
+            // On its turn 3 the player reads the CPU's guardian power (tapped, and tapped again to close its guide); on the
+            // CPU's turn 4 it opens the battle log, the CPU (two mana, a deck of Giants) uses its power, and the player
+            // presses the back key: the log closes and the menu stays shut.
+            var scene = BattleScene.Start(Enumerable.Repeat(Soldier, 20).ToArray(), Enumerable.Repeat(Giant, 20).ToArray(), selfLife: 20, cpuLife: 20);
+            var logContainer = Mana.Tests.Menu.MenuScene.Get<Mana.GameComponent.Battle.BattleLog.BattleLogContainer>(scene.UI.GetBattleLogController(), "_battleLogContainer");
+            var menu = scene.Root.GetComponentInChildren<Mana.GameComponent.Battle.UI.Menu.MenuModalWindow>(true);
+            bool read = false, logOpened = false, pressed = false, logShown = false;
+            EngineLoop.AfterUpdate += () =>
+            {
+                var info = scene.BattleInfo;
+                Input.KeysUp.Clear();
+                if (info == null || info.SelfUser == null || pressed)
+                {
+                    return;
+                }
+                var cpuPower = scene.UI.GetGuardianPowerController().GetGuardianPowerByUserId(info.OpponentUser.UserId);
+                if (!read && scene.StateName == "main" && info.IsSelfTurn() && info.Turn == 3 && scene.SceneController.ViewCommandCount() == 0)
+                {
+                    read = true;
+                    cpuPower.TouchHandler.OnPointerDown(null);
+                    cpuPower.TouchHandler.OnPointerClick(null);
+                    cpuPower.TouchHandler.OnPointerDown(null);
+                    cpuPower.TouchHandler.OnPointerClick(null);
+                }
+                else if (read && !logOpened && info.Turn == 4 && cpuPower.IsUsable)
+                {
+                    logOpened = true;
+                    logContainer.OnClickBattleLogButton();
+                }
+                else if (logOpened && info.Turn == 4 && !cpuPower.IsUsable)
+                {
+                    pressed = true;
+                    logShown = logContainer.gameObject.activeSelf;
+                    Input.KeysUp.Add(KeyCode.Escape);
+                }
+                if (!logOpened)
+                {
+                    scene.PlayerTap();
+                }
+            };
+
+            EngineLoop.RunUntil(() => pressed || scene.StateName == "result", 4000);
+            EngineLoop.RunFrames(60);
+
+            Assert.Empty(EngineLoop.Exceptions);
+            Assert.True(logShown);
+            Assert.False(logContainer.gameObject.activeSelf);
+            Assert.False(menu.IsOpen);
+        }
     }
 }
